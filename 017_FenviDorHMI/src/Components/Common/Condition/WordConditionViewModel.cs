@@ -244,6 +244,7 @@ namespace FenviDor.Hmi.Components.Common.Condition
             // A fresh view each time means B never keeps state from an earlier model.
             var variableBView = this._resolver.Resolve<VariableViewModel>();
             variableBView.Model = this.Model.VariableB;
+            this.DeactivateItem(this.VariableBView, true);
             this.ActivateItem(variableBView);
 
             this.VariableBView = variableBView;
@@ -261,15 +262,19 @@ namespace FenviDor.Hmi.Components.Common.Condition
             {
                 // A new view is bound before locating so the jump always works on the current
                 // model's variable.
+                this.DeactivateItem(this.VariableAView, true);
                 this.VariableAView = this._resolver.Resolve<VariableViewModel>();
                 this.VariableAView.Model = this.Model.VariableA;
+                this.ActivateItem(this.VariableAView);
                 return this.VariableAView.Locate(locatingContext, token, errorCallback);
             }
 
             if (wordFrame == WordConditionLocationTable.VariableBView)
             {
+                this.DeactivateItem(this.VariableBView, true);
                 this.VariableBView = this._resolver.Resolve<VariableViewModel>();
                 this.VariableBView.Model = this.Model.VariableB;
+                this.ActivateItem(this.VariableBView);
                 return this.VariableBView.Locate(locatingContext, token, errorCallback);
             }
 
