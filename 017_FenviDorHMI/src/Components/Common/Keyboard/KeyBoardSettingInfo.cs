@@ -182,7 +182,8 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
 
                 // Also runs when the pop-up keyboard is not used, so a stale id that points to a
                 // deleted window is still flagged.
-                if (!(HmiServices.ProjectService.CurrentProject?.Services.WindowService).WindowManager.Exists(target.NumberKeyBoardId))
+                if (target.NumberKeyBoardId != Guid.Empty &&
+                    !(HmiServices.ProjectService.CurrentProject?.Services.WindowService).WindowManager.Exists(target.NumberKeyBoardId))
                 {
                     context.AddErrorResult(StringParser.Parse("${res:Hmi.Main.RecipeErrorValid.PleaseKeyboardNotExits}"));
                 }
@@ -226,7 +227,8 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
                         }
                     }
 
-                    if (!(HmiServices.ProjectService.CurrentProject?.Services
+                    if (target.CharKeyBoardId != Guid.Empty &&
+                        !(HmiServices.ProjectService.CurrentProject?.Services
                         .WindowService).WindowManager.Exists(target.CharKeyBoardId))
                     {
                         context.AddErrorResult(StringParser.Parse("${res:Hmi.Main.RecipeErrorValid.PleaseKeyboardNotExits}"));
@@ -243,7 +245,8 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
                         }
                     }
 
-                    if (!(HmiServices.ProjectService.CurrentProject?.Services
+                    if (target.CharKeyBoardId != Guid.Empty &&
+                        !(HmiServices.ProjectService.CurrentProject?.Services
                         .WindowService).WindowManager.Exists(target.CharKeyBoardId))
                     {
                         context.AddErrorResult(StringParser.Parse("${res:Hmi.Main.RecipeErrorValid.PleaseKeyboardNotExits}"));
