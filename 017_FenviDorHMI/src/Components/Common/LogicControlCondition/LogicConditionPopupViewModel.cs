@@ -164,11 +164,11 @@ namespace FenviDor.Hmi.Components.Common.LogicControlCondition
                 // reloads the model so the shown values match the rolled-back state.
                 if (this.DialogResult == true)
                 {
-                    this._transaction.Commit();
+                    this._transaction?.Commit();
                 }
                 else
                 {
-                    this._transaction.Dispose();
+                    this._transaction?.Dispose();
                     this.Model?.Reload();
                 }
             }
