@@ -42,6 +42,7 @@ namespace FenviDor.Hmi.Components.Common.Macro
 
                 _macroType = value;
                 NotifyOfPropertyChange(() => MacroType);
+                Macros = BuildMacros();
             }
         }
 
@@ -114,6 +115,18 @@ namespace FenviDor.Hmi.Components.Common.Macro
             // The "No" entry is always first, followed by a live view that tracks additions and
             // removals in the macro library.
             this.Macros = emptyMacro.Concat(macros);
+        }
+
+        private ReadOnlyContinuousCollection<KeyValuePair<Guid, string>> BuildMacros()
+        {
+            var emptyMacro = new ObservableCollection<KeyValuePair<Guid, string>>()
+            {
+                 new KeyValuePair<Guid, string>(Guid.Empty, StringParser.Parse("${res:FenviDor.HMI.HMISetting.No}"))
+            }.AsReadOnly();
+            var macros = FsProjectService.CurrentProject.MacroLib.Macros
+                            .Where(t => t.MacroType == MacroType)
+                            .Select(t => new KeyValuePair<Guid, string>(t.UniqueId, t.Name));
+            return emptyMacro.Concat(macros);
         }
 
         public void AllMacros()
