@@ -366,9 +366,9 @@ namespace FenviDor.Hmi.Components.Common.NumericLimit
                         {
                             target._preMinLimit.Variable.DataType = dataType;
                         }
-                        // The comparison goes through Int32, so values outside Int32 or with
-                        // fractions are compared after that conversion.
-                        target._preMinLimit.Constant = Convert.ToInt32(val) < Convert.ToInt32(minValue)
+                        // The comparison goes through Double, so very large 64-bit values are
+                        // compared after that conversion.
+                        target._preMinLimit.Constant = Convert.ToDouble(val) < Convert.ToDouble(minValue)
                             ? DataTypeHelper.UnBoxingValueByDataType(dataType.Value, minValue)
                             : DataTypeHelper.UnBoxingValueByDataType(dataType.Value, val);
                     }
@@ -381,7 +381,7 @@ namespace FenviDor.Hmi.Components.Common.NumericLimit
                         {
                             target._preMaxLimit.Variable.DataType = dataType;
                         }
-                        target._preMaxLimit.Constant = Convert.ToInt32(val) > Convert.ToInt32(maxValue)
+                        target._preMaxLimit.Constant = Convert.ToDouble(val) > Convert.ToDouble(maxValue)
                             ? DataTypeHelper.UnBoxingValueByDataType(dataType.Value, maxValue)
                            : DataTypeHelper.UnBoxingValueByDataType(dataType.Value, val);
                     }
