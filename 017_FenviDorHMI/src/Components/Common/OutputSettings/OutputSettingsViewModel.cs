@@ -99,12 +99,15 @@ namespace FenviDor.Hmi.Components.Common.OutputSettings
             if(locationFrame == OutputSettingsLocationTable.OutputAddress)
             {
                 OutputSettingsUsage = _resolver.Resolve<OutputSettingsUsageViewModel>();
-                // When output is off the new editor gets no model, and locating still proceeds
-                // into it.
+                // When output is off the new editor gets no model, so there is nothing to locate.
                 if (Model != null && Model.UseOutput)
                 {
                     OutputSettingsUsage.Model = Model?.Usage;
                 }   
+                else
+                {
+                    return Task.FromResult(0);
+                }
                 return OutputSettingsUsage.Locate(locatingContext, token, errorCallback);
             }
             throw new NotRecognizedLocationFrameException(locationFrame);
