@@ -208,13 +208,17 @@ namespace FenviDor.Hmi.Components.Common.Sound
         }
         private void CreateDevice()
         {
-            _playbackDevice = new WaveOut();
+            var device = new WaveOut();
+            _playbackDevice = device;
             // Runs both at natural end and after Stop: it resets the position, raises MediaEnded
             // and halts the timer.
-            _playbackDevice.PlaybackStopped += (sender, e) =>
+            device.PlaybackStopped += (sender, e) =>
             {
+                if (_playbackDevice != null && _playbackDevice != device)
+                    return;
                 NotifyPosition = 0;
-                _playbackDevice.Stop();
+                device.Stop();
+                IsPlaying = false;
                 MediaEnded?.Invoke(this,EventArgs.Empty);
                 _timer.Stop();
                 return;
