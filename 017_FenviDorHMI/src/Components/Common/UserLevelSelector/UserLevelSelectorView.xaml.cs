@@ -128,7 +128,7 @@ namespace FenviDor.Hmi.Components.Common.UserLevelSelector
         /// </summary>
         public void OpenUserLevel()
         {
-            int? levelIdx = Model.MinLevel;
+            int? levelIdx = Model?.MinLevel;
 
             IUserLevelService us = HmiServices.ProjectService.CurrentProject.Services.UserLevelService;
             bool? isSubmitted = us.OpenUserLevelConfiguration();
