@@ -187,6 +187,12 @@ namespace FenviDor.Hmi.Components.Common.Variable
             // Rules run once after loading so a stored constant outside its range shows an error
             // straight away; DataTypeRule runs first because it can rewrite Constant.
             BusinessRules.CheckRules(DataTypeProperty);
+            // A range given by the caller takes the place of the full type limits set by DataTypeRule.
+            using (BypassPropertyChecks)
+            {
+                Minimum = minimum ?? Minimum;
+                Maximum = maximum ?? Maximum;
+            }
             BusinessRules.CheckRules(ConstantProperty);
             return this;
         }
