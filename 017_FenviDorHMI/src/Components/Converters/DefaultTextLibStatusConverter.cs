@@ -30,9 +30,9 @@ namespace FenviDor.Hmi.Components.Converters
             // the empty result.
             if (System.Guid.TryParse(values[0].ToString(), out libId))
             {
-                // The cast needs values[0] to be a boxed Guid; a string that merely parses as one
-                // would throw here.
-                var id = (Guid?)values[0];
+                // The parsed id is used, so a boxed Guid and a string that parses as one both
+                // work here.
+                Guid? id = libId;
                 if (id == null || id == Guid.Empty)
                 {
                     return string.Empty;
