@@ -20,14 +20,11 @@ namespace FenviDor.Hmi.Components.Converters
     {
         public override object MultiConvert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // The unset check runs only when the count is not 4; with 4 values an unset entry
-            // reaches the bool casts and throws.
-            if (values.Length != 4)
+            // Fewer than the 3 values read below, or any unset entry, returns the empty string
+            // before the bool casts.
+            if (values.Length < 3 || values.Any(p => p == DependencyProperty.UnsetValue))
             {
-                if (values.Any(p => p == DependencyProperty.UnsetValue))
-                {
-                    return string.Empty;
-                }
+                return string.Empty;
             }
 
             var isXUsed = (bool)values[0];
