@@ -78,9 +78,9 @@ namespace FenviDor.Hmi.Components.Converters
 
             if (register.HasSubIndex)
             {
-                // This reads the outer newAddressInfo.Raw while the rest reads raw, which differs
-                // when the address came from a label.
-                var messageTo = newAddressInfo.Raw?.NewSubAddressIndexType == NumberType.Variable ? $"_{raw.NewSubAddressIndex.GetAbbreviation(services.DeviceService, services.AddressLabelService)}" : raw.SubAddressIndex.GetAddressHexValue(register.SubIndexType);
+                // This reads raw like the rest, which is the resolved address when it came from a
+                // label.
+                var messageTo = raw.NewSubAddressIndexType == NumberType.Variable ? $"_{raw.NewSubAddressIndex.GetAbbreviation(services.DeviceService, services.AddressLabelService)}" : raw.SubAddressIndex.GetAddressHexValue(register.SubIndexType);
                 stb.Append(messageTo);
                 stb.Append(":");
             }
