@@ -102,6 +102,7 @@ namespace FenviDor.Hmi.Components.Parts.ControlSettingsNew
 
                 UseKeyboard = data.UseKeyboard;
                 KeyId = data.KeyId;
+                _preKeyId = data.KeyId;
                 IsFocuseAlawysInvalid = data.IsFocuseAlawysInvalid;
                 IsFocuseConditionInvalid = data.IsFocuseConditionInvalid;
             }
@@ -142,8 +143,8 @@ namespace FenviDor.Hmi.Components.Parts.ControlSettingsNew
                 var target = (ControlSettingsInfo)context.Target;
                 if (target.UseKeyboard)
                 {
-                    // On the first switch-on after load nothing has been saved yet, so the int
-                    // field's default of 0 is written.
+                    // On the first switch-on after load the KeyId taken from the loaded data is
+                    // written.
                     target.AddOutValueAndSyncData(context, KeyIdProperty, target._preKeyId);
                 }
                 else
