@@ -72,7 +72,10 @@ namespace FenviDor.Hmi.Components.Parts.ControlSettingsNew
             if (e.ChildObject == ConditionControl.EffectiveCondition 
                 && e.PropertyChangedArgs.PropertyName == EffectiveConditionInfo.IsUserLevelProperty.Name)
             {
-                AutoPopupWindow = true;
+                if (ConditionControl.EffectiveCondition.IsUserLevel)
+                {
+                    AutoPopupWindow = true;
+                }
             }
         }
     }
