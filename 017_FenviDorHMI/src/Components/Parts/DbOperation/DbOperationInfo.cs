@@ -111,6 +111,11 @@ namespace FenviDor.Hmi.Components.Parts.DbOperation
                     if (data.GuiExport != null)
                         GuiExport = _resolver.Resolve<GuiExportInfo>().Load(data.GuiExport, deviceService, addressLabelService);
                 }
+                else
+                {
+                    GuiImport = null;
+                    GuiExport = null;
+                }
             }
             return this;
         }
