@@ -91,11 +91,19 @@ namespace FenviDor.Hmi.Components.Parts.DisplaySettingsWithoutPosition
 
             var frame = locatingContext.Dequeue<IdentityLocationFrame>();
 
-            // Locating builds a new output section even when one already exists or the model does
-            // not allow it, replacing the current OutputSettings.
+            // Locating reuses the current output section and builds one only when none exists and
+            // the model allows it.
             if (frame == DisplaySettingsWithoutPositionLocationTable.OutputSettings)
             {
+                if (OutputSettings == null)
                 {
+                    // Like the location manager, a disallowed output section has nothing to
+                    // locate.
+                    if (!Model.CanOutputSettings)
+                    {
+                        return Task.FromResult(0);
+                    }
+
                     OutputSettings = _resolver.Resolve<OutputSettingsViewModel>();
                     OutputSettings.Model = Model.OutputSettings;
                     ActivateItem(OutputSettings);
@@ -107,6 +115,7 @@ namespace FenviDor.Hmi.Components.Parts.DisplaySettingsWithoutPosition
             if (frame == DisplaySettingsWithoutPositionLocationTable.ConditionControl)
             {
                 // condition crtl
+                if (ConditionCtrol == null)
                 {
                     ConditionCtrol = _resolver.Resolve<ConditionControlViewModel>();
                     ConditionCtrol.Model = Model.ConditionControl;
