@@ -171,9 +171,9 @@ namespace FenviDor.Hmi.Components.Parts.DynamicGraph
             // Dequeue consumes the frame, so the nested Locate sees only the frames that remain.
             if (locatingContext.Dequeue<IdentityLocationFrame>() == DynamicGraphLocationTable.ControlAddress)
             {
-                // The nested task is not awaited, so the returned task can complete before
-                // locating inside the address editor has finished.
-                ControlAddressView.Locate(locatingContext, token, errorCallback);
+                // The nested task is returned, so callers wait for locating inside the
+                // address editor to finish.
+                return ControlAddressView.Locate(locatingContext, token, errorCallback);
             }
             return TaskExtensions.FromResult();
         }
