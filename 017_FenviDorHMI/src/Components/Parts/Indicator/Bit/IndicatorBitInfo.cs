@@ -95,6 +95,18 @@ public partial class IndicatorBitInfo : DataModelBase<IndicatorBitInfo, Indicato
         // turned off.
         _preAddressInfo = Address;
 
+        // The linked address is taken from the switch before the rules run. The parents of this
+        // model are not attached yet, so the switch is reached through the data's parents.
+        var switchInfo = data.Parent?.Parent?.Parent?.Parent as SwitchInfo;
+        if (switchInfo == null || !switchInfo.SwitchSettings.UseSwitch)
+        {
+            SetExternalAddress(new SwitchActionsChangedMessage { Actions = null });
+        }
+        else
+        {
+            SetExternalAddress(new SwitchActionsChangedMessage { Actions = switchInfo.SwitchSettings.ActionList });
+        }
+
         // Rules run after load so the address reflects the stored switch-link choice at once.
         BusinessRules.CheckRules();
         return this;

@@ -198,6 +198,13 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
             // The address as loaded is remembered so that clearing IsSameAsSwitchAddress can
             // restore it.
             _preAddressInfo = Address;
+            // The linked address is taken from the switch before the rules run; the parents of
+            // this model are not attached yet, so the switch is reached through the data's parents.
+            var switchInfo = data.Parent?.Parent?.Parent?.Parent as SwitchInfo;
+            SetExternalAddress(new SwitchActionsChangedMessage()
+            {
+                Actions = switchInfo != null && switchInfo.SwitchSettings.UseSwitch ? switchInfo.SwitchSettings.ActionList : null,
+            });
             // Rules are checked only after the checks bypass ends, so that the same-as-switch rule
             // runs once against the loaded state.
             BusinessRules.CheckRules();

@@ -129,6 +129,14 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
             // IsSameAsSwitchAddress is cleared after the switch address had replaced it.
             _preAddressInfo = Address;
 
+            // The linked address is taken from the switch before the rules run; the parents of
+            // this model are not attached yet, so the switch is reached through the data's parents.
+            var switchInfo = data.Parent?.Parent?.Parent?.Parent as SwitchInfo;
+            SetExternalAddress(new SwitchActionsChangedMessage
+            {
+                Actions = switchInfo != null && switchInfo.SwitchSettings.UseSwitch ? switchInfo.SwitchSettings.ActionList : null
+            });
+
             // Checks run after the bypass block, so the loaded values are validated once with all
             // fields present.
             BusinessRules.CheckRules();
