@@ -142,10 +142,17 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Bit
             var frame = locatingContext.Dequeue<IdentityLocationFrame>();
             if (frame == IndicatorBitLocationTable.Address && !Model.IsSameAsSwitchAddress)
             {
-                // A new address view replaces the current one without DescriptionChanged being
-                // attached, so abbreviations stop following that editor after a locate.
+                // A new address view replaces the current one as the active child, with
+                // DescriptionChanged attached so abbreviations keep following the editor.
+                if (AddressView != null)
+                {
+                    AddressView.DescriptionChanged -= AddressViewOnDescriptionChanged;
+                    DeactivateItem(AddressView, true);
+                }
                 AddressView = _resolver.Resolve<SmartAddressViewModel>();
+                AddressView.DescriptionChanged += AddressViewOnDescriptionChanged;
                 AddressView.Model = Model.Address;
+                ActivateItem(AddressView);
                 return AddressView.Locate(locatingContext, token, errorCallback);
             }
 

@@ -227,8 +227,10 @@ public class IndicatorCombinedViewModel : ConductorWithModel<object, IndicatorCo
         // address.
         if (identityFrame == IndicatorCombinedLocationTable.Address && !Model.IsSameAsSwitchAddress)
         {
+            DeactivateItem(AddressView, true);
             AddressView = _resolver.Resolve<SmartAddressViewModel>();
             AddressView.Model = Model.Address;
+            ActivateItem(AddressView);
             return AddressView.Locate(locatingContext, token, errorCallback);
         }
         else if (identityFrame == IndicatorCombinedLocationTable.InvalidAddress)

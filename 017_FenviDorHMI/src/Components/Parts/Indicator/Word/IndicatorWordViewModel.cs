@@ -465,8 +465,15 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
             // the address location.
             if (location == IndicatorWordLocationTable.Address && !Model.IsSameAsSwitchAddress)
             {
+                if (AddressView != null)
+                {
+                    AddressView.DescriptionChanged -= AddressViewOnDescriptionChanged;
+                    DeactivateItem(AddressView, true);
+                }
                 AddressView = _resolver.Resolve<SmartAddressViewModel>();
+                AddressView.DescriptionChanged += AddressViewOnDescriptionChanged;
                 AddressView.Model = Model.Address;
+                ActivateItem(AddressView);
                 return AddressView.Locate(locatingContext, token, errorCallback);
             }
             else if (location == IndicatorWordLocationTable.InvalidAddress)
