@@ -339,7 +339,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
 
 
         /// <summary>
-        /// BCD conditions address a word, while hex conditions address a bit.
+        /// BCD and hex conditions both address a word.
         /// </summary>
         public DataTypeCase GetAddressDataTypeCase()
         {
@@ -352,7 +352,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
                 }
                 case MultiBitCombineDataType.SignedNum:
                 {
-                    return DataTypeCase.Bit;
+                    return DataTypeCase.Word;
                 }
                 default:
                 {
