@@ -78,7 +78,7 @@ public class IndicatorCombinedViewModel : ConductorWithModel<object, IndicatorCo
             {
                 // An error row drops the detail view instead of showing it; a valid row reuses the
                 // existing view and only swaps its model.
-                if (!value.IsError)
+                if (value != null && !value.IsError)
                 {
                     if (StatusView == null)
                     {
