@@ -195,31 +195,43 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
             // matching child editor.
             var identityLocationFrame = locatingContext.Dequeue<IdentityLocationFrame>();
 
-            // Each branch re-resolves the editor and binds it to the current child, which is null
-            // when that mode is not active.
-            if (identityLocationFrame == IndicatorRegisterControlLocationTable.Bit)
+            // Each branch locates in the active editor of the current mode, resolving and binding it
+            // to the current child only when it has not been created yet.
+            if (identityLocationFrame == IndicatorRegisterControlLocationTable.Bit && Model.ControlType == RegisterControlType.BitRegister)
             {
-                IndicatorBitView = _resolver.Resolve<IndicatorBitViewModel>();
-                IndicatorBitView.Model = Model.Bit;
-                IndicatorBitView.Locate(locatingContext, token, errorCallback);
+                if (IndicatorBitView == null)
+                {
+                    IndicatorBitView = _resolver.Resolve<IndicatorBitViewModel>();
+                    IndicatorBitView.Model = Model.Bit;
+                }
+                ActivateItem(IndicatorBitView);
+                return IndicatorBitView.Locate(locatingContext, token, errorCallback);
             }
 
-            if (identityLocationFrame == IndicatorRegisterControlLocationTable.Word)
+            if (identityLocationFrame == IndicatorRegisterControlLocationTable.Word && Model.ControlType == RegisterControlType.WordRegister)
             {
-                IndicatorWordView = _resolver.Resolve<IndicatorWordViewModel>();
-                IndicatorWordView.Model = Model.Word;
-                IndicatorWordView.Locate(locatingContext, token, errorCallback);
+                if (IndicatorWordView == null)
+                {
+                    IndicatorWordView = _resolver.Resolve<IndicatorWordViewModel>();
+                    IndicatorWordView.Model = Model.Word;
+                }
+                ActivateItem(IndicatorWordView);
+                return IndicatorWordView.Locate(locatingContext, token, errorCallback);
             }
 
-            if (identityLocationFrame == IndicatorRegisterControlLocationTable.Combined)
+            if (identityLocationFrame == IndicatorRegisterControlLocationTable.Combined && Model.ControlType == RegisterControlType.MultiBitCombine)
             {
-                IndicatorCombinedView = _resolver.Resolve<IndicatorCombinedViewModel>();
-                IndicatorCombinedView.Model = Model.Combined;
-                IndicatorCombinedView.Locate(locatingContext, token, errorCallback);
+                if (IndicatorCombinedView == null)
+                {
+                    IndicatorCombinedView = _resolver.Resolve<IndicatorCombinedViewModel>();
+                    IndicatorCombinedView.Model = Model.Combined;
+                }
+                ActivateItem(IndicatorCombinedView);
+                return IndicatorCombinedView.Locate(locatingContext, token, errorCallback);
             }
 
-            // Returns at once without awaiting the child Locate calls, and a RecipeSelection frame
-            // matches none of the branches.
+            // A RecipeSelection frame, or a frame for an inactive mode, matches none of the
+            // branches and completes at once.
             return FenviDor.TaskExtensions.FromResult();
         }
 

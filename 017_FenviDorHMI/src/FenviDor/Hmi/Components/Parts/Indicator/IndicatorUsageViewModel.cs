@@ -123,18 +123,22 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
         }
 
         /// <summary>
-        /// Consumes one frame. Only the register-control identity is passed on; any other frame
-        /// completes with no action.
+        /// Consumes one frame. Only the register-control identity is passed on, in register mode, to
+        /// the editor on show; any other frame completes with no action.
         /// </summary>
         public Task Locate(LocatingContext locatingContext, CancellationToken token, Action<Error> errorCallback)
         {
             var identify = locatingContext.Dequeue<IdentityLocationFrame>();
 
-            if (identify == IndicatorRegisterControlLocationTable.RigsterControl)
+            if (identify == IndicatorRegisterControlLocationTable.RigsterControl && Model.DisplayType == IndicatorDisplayType.RegisterMode)
             {
-                IndicatorRegisterControlView = _resolver.Resolve<IndicatorRegisterControlViewModel>();
-                IndicatorRegisterControlView.Model = Model.RegisterControl;
-                IndicatorRegisterControlView.Locate(locatingContext, token, errorCallback);
+                if (IndicatorRegisterControlView == null)
+                {
+                    IndicatorRegisterControlView = _resolver.Resolve<IndicatorRegisterControlViewModel>();
+                    IndicatorRegisterControlView.Model = Model.RegisterControl;
+                }
+                ActivateItem(IndicatorRegisterControlView);
+                return IndicatorRegisterControlView.Locate(locatingContext, token, errorCallback);
             }
 
             return TaskExtensions.FromResult();

@@ -91,11 +91,15 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
 
             var identify = locatingContext.Dequeue<IdentityLocationFrame>();
 
-            if (identify == IndicatorUsageLocationTable.Usage)
+            if (identify == IndicatorUsageLocationTable.Usage && Model.UseIndicator)
             {
-                IndicatorUsageView = _resolver.Resolve<IndicatorUsageViewModel>();
-                IndicatorUsageView.Model = Model.Usage;
-                IndicatorUsageView.Locate(locatingContext, token, errorCallback);
+                if (IndicatorUsageView == null)
+                {
+                    IndicatorUsageView = _resolver.Resolve<IndicatorUsageViewModel>();
+                    IndicatorUsageView.Model = Model.Usage;
+                }
+                ActivateItem(IndicatorUsageView);
+                return IndicatorUsageView.Locate(locatingContext, token, errorCallback);
             }
 
             return TaskExtensions.FromResult();
