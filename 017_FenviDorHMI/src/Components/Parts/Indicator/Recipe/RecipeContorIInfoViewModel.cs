@@ -166,7 +166,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
                 _selectedStatus = value;
                 if (IsInitialized)
                 {
-                    if (!value.IsError)
+                    if (value != null && !value.IsError)
                     {
                         if (StatusView == null)
                         {
@@ -369,7 +369,8 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
             // MainAddress is the number after the last underscore of RecipeAddress. An
             // IndexAddress of "x_0_4" gives 4; a suffix that is not a number makes
             // Convert.ToUInt32 throw.
-            Model.Address.Raw.MainAddress = Convert.ToUInt32(Model.RecipeAddress.Split('_').LastOrDefault());
+            if (!string.IsNullOrEmpty(Model.RecipeAddress))
+                Model.Address.Raw.MainAddress = Convert.ToUInt32(Model.RecipeAddress.Split('_').LastOrDefault());
             //原始地址(=地址)
             AddressView.Description = Model.RecipeAddress;
             //根据显示条件赋值
@@ -601,7 +602,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
                 NotifyOfPropertyChange(() => _formulaDataInfos);
             }
         }
-        private List<FormulaDataInfo> _formulaDataInfos;
+        private List<FormulaDataInfo> _formulaDataInfos = new List<FormulaDataInfo>();
 
         /// <summary>
         /// 绑定配方信息，地址
@@ -800,10 +801,11 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
             if (result == true)
             {
                 Model.RecipeId = viewModel.Model.RecipeId;
+                Model.DataType = viewModel.Model.DataType;
+                LoadRecipeInfo();
                 // Setting RecipeAddress raises the model change handler, which re-binds the
                 // address and switches the bit or word views.
                 Model.RecipeAddress = viewModel.Model.RecipeAddress;
-                Model.DataType = viewModel.Model.DataType;
             }
         }
     }
