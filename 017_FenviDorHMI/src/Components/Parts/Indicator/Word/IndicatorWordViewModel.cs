@@ -355,8 +355,8 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
 
                 if (IsInitialized)
                 {
-                    // A null value throws here once the view model is initialized.
-                    if (!value.IsError)
+                    // A null value closes the editor, as an error item does.
+                    if (value != null && !value.IsError)
                     {
                         if (StatusView == null)
                         {
