@@ -411,6 +411,10 @@ namespace FenviDor.Hmi.Components.Parts.MediaPlayerPart
         /// <inheritdoc />
         public void OpenFileLocation()
         {
+            if (FileIndex < 0 || FileIndex >= PlayList.Count)
+            {
+                return;
+            }
             var fileInfo = new FileInfo(PlayList[FileIndex]);
 
             var path = fileInfo.FullName;
