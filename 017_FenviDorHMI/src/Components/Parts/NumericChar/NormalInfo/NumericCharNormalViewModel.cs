@@ -396,6 +396,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             {
                 WriteAddressView.Model = Model.WriteAddress;
                 WriteAddressView.Model.IsFormulaIsVisibilit = true;
+                WriteAddressView.Model.UpdateAddressLength(Model.OperationAttrib == OperationAttrib.NumericInput
+                || Model.OperationAttrib == OperationAttrib.NumericDisplay);
                 if (WriteAddressView.Model.Raw != null)
                 {
                     WriteAddressView.Model.Raw.UseWordRegisterAsBit = false;
