@@ -60,6 +60,14 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Logic
             NumericCharLogicTypeCollection = NumericCharLogicTypeCollection.Fetch();
         }
 
+        protected override void OnInitialize()
+        {
+            base.OnInitialize();
+            // Attached after the opening Model and DataType are set, so only later DataType
+            // changes adjust the loaded operand.
+            PropertyChanged += LogicOperatorViewModel_PropertyChanged;
+        }
+
         private void LogicOperatorViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(DataType))
