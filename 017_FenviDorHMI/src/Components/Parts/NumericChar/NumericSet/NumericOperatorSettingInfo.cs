@@ -174,10 +174,12 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet {
 				if (info == null) {
 					return;
 				}
+				if (info._preComputationType == info.ComputationType) {
+					return;
+				}
 
-				// Order matters: InitComputation sets the new child first. SetComputationNull then
-				// stashes and clears the child of the previous mode. Reversing them would clear
-				// the child that was just set when the mode does not change.
+				// On a change of mode, InitComputation sets the new child first. SetComputationNull
+				// then stashes and clears the child of the previous mode.
 				info.InitComputation();
                 info.SetComputationNull();
 			}
