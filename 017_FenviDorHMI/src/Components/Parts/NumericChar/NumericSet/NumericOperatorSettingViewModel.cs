@@ -309,19 +309,19 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
             {
                 // Locate runs on the child that is stored, which is null if that type was never
                 // built.
-                return RatioConversionView.Locate(locatingContext, token, errorCallback);
+                return RatioConversionView?.Locate(locatingContext, token, errorCallback) ?? TaskExtensions.FromResult();
             }
             if (locationFrame == Models.Components.Parts.NumericCharPart.NumericSet.NumericCharNumericSetLocationTable.Zoom)
             {
-                return ZoomView.Locate(locatingContext, token, errorCallback);
+                return ZoomView?.Locate(locatingContext, token, errorCallback) ?? TaskExtensions.FromResult();
             }
             if (locationFrame == Models.Components.Parts.NumericCharPart.NumericSet.NumericCharNumericSetLocationTable.LogicOperator)
             {
-                return LogicOperatorView.Locate(locatingContext, token, errorCallback);
+                return LogicOperatorView?.Locate(locatingContext, token, errorCallback) ?? TaskExtensions.FromResult();
             }
             if (locationFrame == Models.Components.Parts.NumericCharPart.NumericSet.NumericCharNumericSetLocationTable.SubMicro)
             {
-                return SubMicroConversionView.Locate(locatingContext, token, errorCallback);
+                return SubMicroConversionView?.Locate(locatingContext, token, errorCallback) ?? TaskExtensions.FromResult();
             }
 
             // Frames with no match, Offset among them, finish at once without reporting an error.
