@@ -74,6 +74,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
         public NumericOperatorViewModel(IDependencyResolver resolver)
         {
             _resolver = resolver ?? throw new ArgumentNullException(nameof(resolver));
+            PropertyChanged += NumericOperatorViewModel_PropertyChanged;
         }
 
         /// <summary>
@@ -81,7 +82,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
         /// </summary>
         private void NumericOperatorViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if(Model.UseNumericalOperator && NumericOperatorSettingView != null)
+            if(Model != null && Model.UseNumericalOperator && NumericOperatorSettingView != null)
             {
                 NumericOperatorSettingView.DataType = DataType;
             }
