@@ -255,10 +255,26 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Ratio
             // Each setter checks against the other bound as it stands at that moment, so the order
             // of assignment decides which values are accepted. A rejected value shows a message
             // and leaves the field at its previous value.
-            NumericMaxValue = numericMaxValue;
-            NumericMinValue = numericMinValue;
-            RatioMaxValue = ratioMaxValue;
-            RatioMinValue = ratioMinValue;
+            if (numericMaxValue > NumericMinValue)
+            {
+                NumericMaxValue = numericMaxValue;
+                NumericMinValue = numericMinValue;
+            }
+            else
+            {
+                NumericMinValue = numericMinValue;
+                NumericMaxValue = numericMaxValue;
+            }
+            if (ratioMaxValue > RatioMinValue)
+            {
+                RatioMaxValue = ratioMaxValue;
+                RatioMinValue = ratioMinValue;
+            }
+            else
+            {
+                RatioMinValue = ratioMinValue;
+                RatioMaxValue = ratioMaxValue;
+            }
             DataType = datatype;
             DecimalValue = decimalValue;
             // DataType and DecimalValue are assigned after the setters have already run Caculate,
@@ -322,6 +338,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Ratio
             // Linear map from the device range onto the shown range. Example: limits 0..100, ratio
             // 0..1000, PlcValue 50 gives 0 + 50 * (1000 / 100) = 500, shown as "500.00" when
             // DecimalValue is 2.
+            if (NumericMaxValue == NumericMinValue)
+                return;
             var hmiValue = RatioMinValue + (PlcValue - NumericMinValue) * ((RatioMaxValue - RatioMinValue) / (NumericMaxValue - NumericMinValue));
             // DecimalValue sets the number of fixed-point digits in the text, so 0 gives a whole
             // number with no decimal point.
