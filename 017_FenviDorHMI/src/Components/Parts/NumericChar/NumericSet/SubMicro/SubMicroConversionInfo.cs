@@ -69,8 +69,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.SubMicro
         protected override void AddBusinessRules()
         {
             base.AddBusinessRules();
-            // A change to UseInputMicro also reruns the rules for OutputMacro.
-            BusinessRules.AddRule(new Dependency(UseInputMicroProperty,OutputMacroProperty));
+            // A change to UseInputMicro also reruns the rules for InputMacro.
+            BusinessRules.AddRule(new Dependency(UseInputMicroProperty,InputMacroProperty));
             AddInputMacroRule();
             AddOutputMacroRule();
         }
