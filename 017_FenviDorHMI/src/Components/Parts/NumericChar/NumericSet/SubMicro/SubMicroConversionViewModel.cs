@@ -76,7 +76,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.SubMicro
             }
             // Validates the loaded macro references at once, so a reference to a deleted macro
             // shows an error without any user edit.
-            Model.CheckRules();
+            Model?.CheckRules();
         }
 
         public void SubMicroManager()
