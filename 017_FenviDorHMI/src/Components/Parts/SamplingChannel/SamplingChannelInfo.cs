@@ -415,13 +415,13 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 
         public void UpdateChannelHiddenAddressOccupiedWords()
         {
-            var sum = Configures.Count(t => t.IsUse);
-            // The used-channel count is taken first, but nothing is written without a current
-            // project, a chosen source and the hidden register turned on.
-            if (HmiServices.ProjectService.CurrentProject == null || (!SampleId.HasValue || !UseHiddenReg))
+            // Nothing is written without a current project, a chosen source, channel settings
+            // and the hidden register turned on.
+            if (HmiServices.ProjectService.CurrentProject == null || (!SampleId.HasValue || !UseHiddenReg) || Configures == null)
             {
                 return;
             }
+            var sum = Configures.Count(t => t.IsUse);
             // Reserves one word per 16 used channels, rounding up: 0 used gives 0 words, 16 gives
             // 1, 17 gives 2.
             ChannelHiddenAddress.OccupiedWord = sum % 16 == 0 ? sum / 16 : sum / 16 + 1;
