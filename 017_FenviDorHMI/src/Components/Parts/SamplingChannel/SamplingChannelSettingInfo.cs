@@ -241,8 +241,8 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
                 }
                 // The open project's services are preferred, and the ones captured at load are the
                 // fallback. This lets the rule run before a project is open.
-                var deviceService = HmiServices.ProjectService.CurrentProject?.Services.DeviceService ?? DeviceService;
-                var addressLabelService = HmiServices.ProjectService.CurrentProject?.Services.AddressLabelService ?? AddressLabelService;
+                var deviceService = HmiServices.ProjectService.CurrentProject?.Services.DeviceService ?? target.DeviceService;
+                var addressLabelService = HmiServices.ProjectService.CurrentProject?.Services.AddressLabelService ?? target.AddressLabelService;
                 if (target.MinValue.VariableType == VariableType.Variable && target.MaxValue.VariableType == VariableType.Variable)
                 {
                     if (target.MinValue.VariableType == VariableType.Variable && target.MaxValue.VariableType == VariableType.Variable
