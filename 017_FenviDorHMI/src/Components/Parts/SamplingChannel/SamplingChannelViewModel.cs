@@ -196,7 +196,7 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
                 if (DataSourceInfoView != null)
                 {
                     // A new sample always selects its first channel, so the type below is read
-                    // from channel 0 and assumes the sample has at least one channel.
+                    // from channel 0 and is skipped when the sample has no channels.
                     DataSourceInfoView.SelectedIndex = 0;
                     if (ChannelSettingView == null)
                     {
@@ -205,6 +205,13 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 
                     // Serial-address samples keep channel types in the channel config, others in
                     // the non-serial info; both lists share the same indexing.
+                    var hasChannels = DataSourceInfoView.DataSampleInfo.PropertyInfo.UseSerialAddress ?
+                        DataSourceInfoView.DataSampleInfo.ChannelConfigInfo.ChannelInfos.Any() :
+                        DataSourceInfoView.DataSampleInfo.NonSerialInfo.ChannelInfos.Any();
+                    if (!hasChannels)
+                    {
+                        return;
+                    }
                     var channelType = DataSourceInfoView.DataSampleInfo.PropertyInfo.UseSerialAddress ?
                         DataSourceInfoView.DataSampleInfo.ChannelConfigInfo.ChannelInfos[0].ChannelType :
                         DataSourceInfoView.DataSampleInfo.NonSerialInfo.ChannelInfos[0].ChannelType;
