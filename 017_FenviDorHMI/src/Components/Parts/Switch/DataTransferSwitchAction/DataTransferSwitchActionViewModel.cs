@@ -132,11 +132,11 @@ namespace FenviDor.Hmi.Components.Parts.Switch.DataTransferSwitchAction
             {
                 if (DialogResult == true)
                 {
-                    _transaction.Commit();
+                    _transaction?.Commit();
                 }
                 else
                 {
-                    ((IDisposable)_transaction).Dispose();
+                    ((IDisposable)_transaction)?.Dispose();
                     Model?.Reload();
                 }
             }
