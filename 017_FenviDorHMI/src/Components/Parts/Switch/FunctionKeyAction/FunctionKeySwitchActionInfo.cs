@@ -106,6 +106,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction {
       // Data is set first because the rest of Load and Reload work from it.
       Data = data ?? throw new ArgumentNullException(nameof(data));
       using (BypassPropertyChecks) {
+        ExecutionCondition = data.ExecutionCondition;
         Action = data.Action;
         Function = data.Function;
 
