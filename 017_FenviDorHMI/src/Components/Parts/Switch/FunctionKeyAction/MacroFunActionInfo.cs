@@ -71,7 +71,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction
                     return;
                 }
 
-                if (!((IReadonlyMacroService)Services.HmiServices.ProjectService.CurrentProject?.Services.MacroService).Exists(info.Macro))
+                if (((IReadonlyMacroService)Services.HmiServices.ProjectService.CurrentProject?.Services.MacroService)?.Exists(info.Macro) == false)
                     context.AddErrorResult(StringParser.Parse("${res:引用的宏不存在。}"));
             }
         }
