@@ -59,7 +59,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
         private LogicCaculateOperationInfo _preLogicCaculate;
 
         /// <summary>
-        /// Only the ConstSet case reads or writes this, and Load never sets it.
+        /// Only the ConstSet case reads or writes this, and Load seeds it with a loaded ConstSet.
         /// </summary>
         private SwitchWordFuncType _preFuncType;
 
@@ -156,6 +156,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                         ConstSet = _resolver.Resolve<ConstSetOperationInfo>()
                             .Load(data.ConstSet, dataType, deviceService, addressLabelService, data.FuncType);
                         _preConstSet = ConstSet;
+                        _preFuncType = data.FuncType;
                         break;
                     case SwitchWordFuncType.Bitwise:
                         BitCaculate = _resolver.Resolve<BitCaculateOperationInfo>().Load(data.BitCaculate);
@@ -227,13 +228,13 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                                     target.AddressLabelService);
                         }
                         // The stash is taken after the new value is assigned, so it keeps the
-                        // child that was shown before this switch, and null for types that were
-                        // not shown.
+                        // child that was shown before this switch, and the earlier stash for types
+                        // that were not shown.
                         target.AddOutValueAndSyncData(context, ManualCaculateProperty, target._preManualCaculate);
-                        target._preAutoCaculate = target.AutoCaculate;
-                        target._preConstSet = target.ConstSet;
-                        target._preBitCaculate = target.BitCaculate;
-                        target._preLogicCaculate = target.LogicCaculate;
+                        target._preAutoCaculate = target.AutoCaculate ?? target._preAutoCaculate;
+                        target._preConstSet = target.ConstSet ?? target._preConstSet;
+                        target._preBitCaculate = target.BitCaculate ?? target._preBitCaculate;
+                        target._preLogicCaculate = target.LogicCaculate ?? target._preLogicCaculate;
 
                         target.AddOutValueAndSyncData(context, AutoCaculateProperty, null);
                         target.AddOutValueAndSyncData(context, ConstSetProperty, null);
@@ -253,10 +254,10 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                                     target.AddressLabelService);
                         }
                         target.AddOutValueAndSyncData(context, AutoCaculateProperty, target._preAutoCaculate);
-                        target._preManualCaculate = target.ManualCaculate;
-                        target._preConstSet = target.ConstSet;
-                        target._preBitCaculate = target.BitCaculate;
-                        target._preLogicCaculate = target.LogicCaculate;
+                        target._preManualCaculate = target.ManualCaculate ?? target._preManualCaculate;
+                        target._preConstSet = target.ConstSet ?? target._preConstSet;
+                        target._preBitCaculate = target.BitCaculate ?? target._preBitCaculate;
+                        target._preLogicCaculate = target.LogicCaculate ?? target._preLogicCaculate;
 
                         target.AddOutValueAndSyncData(context, ManualCaculateProperty, null);
                         target.AddOutValueAndSyncData(context, ConstSetProperty, null);
@@ -281,10 +282,10 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                                     target.FuncType);
                         }
                         target.AddOutValueAndSyncData(context, ConstSetProperty, target._preConstSet);
-                        target._preAutoCaculate = target.AutoCaculate;
-                        target._preManualCaculate = target.ManualCaculate;
-                        target._preBitCaculate = target.BitCaculate;
-                        target._preLogicCaculate = target.LogicCaculate;
+                        target._preAutoCaculate = target.AutoCaculate ?? target._preAutoCaculate;
+                        target._preManualCaculate = target.ManualCaculate ?? target._preManualCaculate;
+                        target._preBitCaculate = target.BitCaculate ?? target._preBitCaculate;
+                        target._preLogicCaculate = target.LogicCaculate ?? target._preLogicCaculate;
 
                         target.AddOutValueAndSyncData(context, ManualCaculateProperty, null);
                         target.AddOutValueAndSyncData(context, AutoCaculateProperty, null);
@@ -302,10 +303,10 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                             target._resolver.Resolve<BitCaculateOperationInfo>()
                             .Load(new BitCaculateOperationData(
                                         BitCaculateOperationDto.Default())));
-                        target._preAutoCaculate = target.AutoCaculate;
-                        target._preConstSet = target.ConstSet;
-                        target._preManualCaculate = target.ManualCaculate;
-                        target._preLogicCaculate = target.LogicCaculate;
+                        target._preAutoCaculate = target.AutoCaculate ?? target._preAutoCaculate;
+                        target._preConstSet = target.ConstSet ?? target._preConstSet;
+                        target._preManualCaculate = target.ManualCaculate ?? target._preManualCaculate;
+                        target._preLogicCaculate = target.LogicCaculate ?? target._preLogicCaculate;
 
                         target.AddOutValueAndSyncData(context, ManualCaculateProperty, null);
                         target.AddOutValueAndSyncData(context, AutoCaculateProperty, null);
@@ -320,10 +321,10 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                                 parent.Address.DataType,
                                 target.DeviceService,
                                 target.AddressLabelService));
-                        target._preAutoCaculate = target.AutoCaculate;
-                        target._preConstSet = target.ConstSet;
-                        target._preBitCaculate = target.BitCaculate;
-                        target._preManualCaculate = target.ManualCaculate;
+                        target._preAutoCaculate = target.AutoCaculate ?? target._preAutoCaculate;
+                        target._preConstSet = target.ConstSet ?? target._preConstSet;
+                        target._preBitCaculate = target.BitCaculate ?? target._preBitCaculate;
+                        target._preManualCaculate = target.ManualCaculate ?? target._preManualCaculate;
 
                         target.AddOutValueAndSyncData(context, ManualCaculateProperty, null);
                         target.AddOutValueAndSyncData(context, AutoCaculateProperty, null);
