@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Components.Parts.Tag.Converters
         {
             // Six slots, all DoNothing, so only the target that changed is written back.
             object[] values = { Binding.DoNothing, Binding.DoNothing, Binding.DoNothing, Binding.DoNothing, Binding.DoNothing, Binding.DoNothing };
-            if (value != null)
+            if (value is bool isChecked && isChecked)
             {
                 var horizontalAlignment = (HorizontalAlignment)parameter;
                 if (!_isAllowSettingDifferentPosition)
