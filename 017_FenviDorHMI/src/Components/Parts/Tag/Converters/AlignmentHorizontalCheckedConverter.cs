@@ -63,9 +63,9 @@ namespace FenviDor.Hmi.Components.Parts.Tag.Converters
                     // ConvertBack uses the last values seen by Convert, so Convert must have run
                     // on this instance first.
                     var currentStatusItem = _statuses.First(t => t.Id == _statusId);
-                    // Unlike Convert, this uses First and throws when the language entry is
-                    // missing.
-                    var currentLanguageInfo = currentStatusItem.Items.First(t => t.LanguageId == _displayLanguageId);
+                    // A missing language entry, shown unchecked by Convert, leaves every slot as DoNothing.
+                    var currentLanguageInfo = currentStatusItem.Items.FirstOrDefault(t => t.LanguageId == _displayLanguageId);
+                    if (currentLanguageInfo == null) return values;
                     currentLanguageInfo.HorizontalAlignment = horizontalAlignment;
                     // The list is edited in place and then pushed back to source slot 1.
                     values[1] = _statuses;

@@ -50,7 +50,7 @@ namespace FenviDor.Hmi.Components.Parts.Tag.Converters
         {
             // Every slot starts as DoNothing; only slot 1 or slot 4 is written.
             object[] values = { Binding.DoNothing, Binding.DoNothing, Binding.DoNothing, Binding.DoNothing, Binding.DoNothing, Binding.DoNothing };
-            if (value != null)
+            if (value != null && (bool)value)
             {
                 var verticalAlignment = (VerticalAlignment)parameter;
                 if (!_isAllowSettingDifferentPosition)
@@ -60,9 +60,9 @@ namespace FenviDor.Hmi.Components.Parts.Tag.Converters
                 else
                 {
                     var currentStatusItem = _statuses.First(t => t.Id == _statusId);
-                    // This First throws if the language entry is missing, even where Convert
-                    // showed the button unchecked.
-                    var currentLanguageInfo = currentStatusItem.Items.First(t => t.LanguageId == _displayLanguageId);
+                    // A missing language entry, shown unchecked by Convert, leaves every slot as DoNothing.
+                    var currentLanguageInfo = currentStatusItem.Items.FirstOrDefault(t => t.LanguageId == _displayLanguageId);
+                    if (currentLanguageInfo == null) return values;
                     currentLanguageInfo.VerticalAlignment = verticalAlignment;
                     // Slot 1 gets back the same list it was read from, now changed in place.
                     values[1] = _statuses;
