@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows;
+using System.Windows.Data;
 using Torvoto.Obdetor.Commons.Windows.Converters;
 using FenviDor.Hmi.Components.Text;
 
@@ -25,11 +26,10 @@ namespace FenviDor.Hmi.Components.Parts.Tag.Converters
         public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             TextUsingType mode = (TextUsingType)parameter;
-            // Any value other than true, unchecked included, writes default(TextUsingType) back to
-            // the source.
+            // Any value other than true, unchecked included, leaves the source as it is.
             if (!true.Equals(value))
             {
-                return default(TextUsingType);
+                return Binding.DoNothing;
             }
             return mode;
         }
