@@ -205,7 +205,7 @@ namespace FenviDor.Hmi.DeviceTag.ABCompactImport.ABCompactHelp
         [XmlAttribute("DataType")]
         public string DataType { get; set; }
 
-        [XmlAttribute("Element")]
+        [XmlElement("Element")]
         public Elements[] Element { get; set; }
     }
     public class Structure
