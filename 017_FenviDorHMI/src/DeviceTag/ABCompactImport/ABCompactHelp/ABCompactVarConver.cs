@@ -1014,7 +1014,8 @@ namespace FenviDor.Hmi.DeviceTag.ABCompactImport.ABCompactHelp
 
             dataTypes = new Dictionary<string, string>();
             dataTypes.Add("Data", "INT");
-            ABComact.Add("AB:Embedded_DiscreteIO1:I:0", dataTypes);
+            if (!ABComact.ContainsKey("AB:Embedded_DiscreteIO1:I:0"))
+                ABComact.Add("AB:Embedded_DiscreteIO1:I:0", dataTypes);
 
             dataTypes = new Dictionary<string, string>();
             dataTypes.Add("Data", "INT");
@@ -1315,7 +1316,7 @@ namespace FenviDor.Hmi.DeviceTag.ABCompactImport.ABCompactHelp
             "UDINT",
             "UINT",
             "ULINT",
-            "SINT"};
+            "USINT"};
 
 
     }
