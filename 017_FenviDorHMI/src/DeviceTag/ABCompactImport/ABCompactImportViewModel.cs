@@ -186,7 +186,7 @@ namespace FenviDor.Hmi.DeviceTag.ABCompactImport
             string op = StringParser.Parse("${res:PrivalixImport.one.in.operation.Please.wait}");
             using (AsynchronousWaitDialog.ShowWaitDialog(op, false, false))
             {
-                foreach (var item in DataVariableHeader)
+                foreach (var item in DataVariableHeader ?? new List<ABCompactInfo>())
                 {
                     item.IsSelected = isSelected;
                 }
