@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.DeviceTag.CodeSysTagImport
             }
         }
 
-        public static readonly PropertyInfo<int> StringLengthProperty = RegisterProperty<int>((c) => c.StringLength);
+        public static readonly PropertyInfo<int?> StringLengthProperty = RegisterProperty<int?>((c) => c.StringLength);
         public int? StringLength
         {
             get
