@@ -709,11 +709,11 @@ namespace Packaging
                     try
                     {
                         FileFilingPackage(archivePath, archiveFolder);
-                        // A failed or IO-failed archive returns with no message, so the user sees
-                        // neither an error nor the finish dialog.
+                        // A failed or IO-failed archive shows its error and returns without the
+                        // finish dialog.
                         if (!TransArchiveFile(archivePath, saveDialog, archiveName)) return;
                     }
-                    catch (IOException) { return; }
+                    catch (IOException ex) { _messageService.ShowError(ex.Message); return; }
                     finally
                     {
                         if (_fileSystem.DirectoryExists(archiveFolder))
@@ -777,10 +777,13 @@ namespace Packaging
             }
             catch (Exception ex)
             {
-                // IO and invalid-operation failures return false without a message; other
+                // IO and invalid-operation failures are shown here and return false; other
                 // exceptions reach the catch in FilingPackage, which shows them.
                 if (ex is IOException || ex is InvalidOperationException)
+                {
+                    _messageService.ShowError(ex.Message);
                     return false;
+                }
                 throw;
             }
             return true;

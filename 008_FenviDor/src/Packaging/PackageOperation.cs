@@ -655,8 +655,9 @@ namespace Packaging
 						if (CreateArchive(projectDirectory, saveDialog, VersionInfo) == false)
 							return;
 					}
-					catch (IOException)
+					catch (IOException ex)
 					{
+						messageService.ShowError(ex.Message);
 						return;
 					}
 					finally
@@ -712,7 +713,10 @@ namespace Packaging
 			catch (Exception ex)
 			{
 				if (ex is IOException || ex is InvalidOperationException)
+				{
+					messageService.ShowError(ex.Message);
 					return false;
+				}
 				else
 					throw;
 			}
