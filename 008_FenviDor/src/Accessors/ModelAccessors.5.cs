@@ -102,10 +102,15 @@ namespace Accessors
 
             object registry = GetSourceValue(GetServices(context));
             GetFormulaIdByGuid(registry, filter.info.RecipeId.Value);
-            // First throws if no formula matches the recipe id, unlike the FirstOrDefault lookup
-            // in CountRecipeItems.
-            List<FormulaDataModel> temps = ((FormulaDataPropertyModel)GetFormulaDataInfo(((IFormulaRegistry)registry).GetFormulas()
-                .First(new Func<FormulaModel, bool>(filter.IsMatchingRecipeInfo)))).FormulaDataInfos;
+            // A recipe id that matches no formula references nothing either, as the
+            // FirstOrDefault lookup in CountRecipeItems allows.
+            FormulaModel recipeFormula = ((IFormulaRegistry)registry).GetFormulas()
+                .FirstOrDefault(new Func<FormulaModel, bool>(filter.IsMatchingRecipeInfo));
+            if (recipeFormula == null)
+            {
+                return offsTab;
+            }
+            List<FormulaDataModel> temps = ((FormulaDataPropertyModel)GetFormulaDataInfo(recipeFormula)).FormulaDataInfos;
 
             List<FormulaDataModel> recipeItemFormulaData = new List<FormulaDataModel>();
             // Group entries are flattened in place into their members, so formula indices below

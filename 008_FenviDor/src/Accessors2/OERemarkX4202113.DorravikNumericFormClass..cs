@@ -90,9 +90,13 @@ namespace Accessors2
             object resolver = GetSourceValue(GetServices(b));
             GetFormulaIdByGuid(resolver, setting.Setting.RecipeId.Value);
 
-            // First() throws when no formula matches the stored recipe.
-            var formulaDataInfos = ((FormulaDataPropertyModel)GetFormulaDataInfo(
-                ((IFormulaResolver)GetSourceValue(GetServices(b))).GetFormulas().First(setting.MatchesStoredRecipe))).FormulaDataInfos;
+            // A stored recipe that matches no formula references nothing either.
+            var formulaModel = ((IFormulaResolver)GetSourceValue(GetServices(b))).GetFormulas().FirstOrDefault(setting.MatchesStoredRecipe);
+            if (formulaModel == null)
+            {
+                return lstFrmPrm;
+            }
+            var formulaDataInfos = ((FormulaDataPropertyModel)GetFormulaDataInfo(formulaModel)).FormulaDataInfos;
 
             var lst = new List<FormulaDataModel>();
             for (int i = 0; i < GetFormulaDataCount(formulaDataInfos); i++)
