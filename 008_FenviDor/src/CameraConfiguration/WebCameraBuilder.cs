@@ -260,11 +260,12 @@ namespace CameraConfiguration {
             if (useByteReference) {
                 address.SubAddress = subAddress + (uint)offset;
                 // Worked example: subAddress 10, offset 20, addrMax 15 gives 30. That is over 15,
-                // so the sub address becomes 30 - 15 - 1 = 14 and the main address goes up by 1.
-                // Only one carry is done.
+                // so the sub address becomes 30 - 16 = 14 and the main address goes up by 1; with
+                // offset 40 it is 50 - 3 * 16 = 2 and the main address goes up by 3.
                 if (address.SubAddress > addrMax) {
-                    address.SubAddress = UInt32.Parse(AddressHelper.GetAddressHexValue(address.SubAddress - addrMax - 1u, register.MainType));
-                    address.MainAddress = UInt32.Parse(AddressHelper.GetAddressHexValue(mainAddress + 1u, register.MainType));
+                    var carry = address.SubAddress / (addrMax + 1u);
+                    address.SubAddress = UInt32.Parse(AddressHelper.GetAddressHexValue(address.SubAddress % (addrMax + 1u), register.MainType));
+                    address.MainAddress = UInt32.Parse(AddressHelper.GetAddressHexValue(mainAddress + carry, register.MainType));
                 }
             }
             else {

@@ -234,7 +234,8 @@ namespace WebCameraBuild
         /// Moves a working address to origin plus offset. With byte references the sub address
         /// advances, and past maxSubAddress it carries into the next main address. For example,
         /// with a max of 15, a start of 10 and an offset of 20, 30 becomes sub 14 and the main
-        /// address goes up by one. Otherwise the main address advances by whole words.
+        /// address goes up by one; an offset of 40 gives 50, sub 2 and three main addresses up.
+        /// Otherwise the main address advances by whole words.
         /// </summary>
         private static void ShiftAddress(AddressModel address, AddressInfoDto origin, IRegister register, uint maxSubAddress, bool byteReference, int offset)
         {
@@ -243,8 +244,9 @@ namespace WebCameraBuild
                 address.SubAddress = origin.SubAddress + (uint)offset;
                 if (address.SubAddress > maxSubAddress)
                 {
-                    address.SubAddress = uint.Parse(AddressHelper.GetAddressHexValue(address.SubAddress - maxSubAddress - 1u, register.MainType));
-                    address.MainAddress = uint.Parse(AddressHelper.GetAddressHexValue(origin.MainAddress + 1u, register.MainType));
+                    var carry = address.SubAddress / (maxSubAddress + 1u);
+                    address.SubAddress = uint.Parse(AddressHelper.GetAddressHexValue(address.SubAddress % (maxSubAddress + 1u), register.MainType));
+                    address.MainAddress = uint.Parse(AddressHelper.GetAddressHexValue(origin.MainAddress + carry, register.MainType));
                 }
             }
             else
