@@ -70,20 +70,14 @@ namespace ProcessWatchdog {
   }
 
   void CloseGui() {
-   Process process = guiProcess;
-   if (process != null) {
-    try {
-     if (!process.CloseMainWindow()) {
-      process.Kill();
-     }
-     process.WaitForExit();
-    } catch (InvalidOperationException) {
-    }
-   }
+   Close(guiProcess);
   }
 
   void CloseServer() {
-   Process process = serverProcess;
+   Close(serverProcess);
+  }
+
+  static void Close(Process process) {
    if (process != null) {
     try {
      if (!process.CloseMainWindow()) {
