@@ -429,22 +429,7 @@ namespace FenviDor.HMIWizard.Configurations
 
 				return true;
 			}
-			catch(IOException ioEx)
-			{
-				if(bakCsv != null && File.Exists(bakCsv) && currCsv != null)
-				{
-					File.Copy(bakCsv, currCsv, true);
-					File.Delete(bakCsv);
-				}
-				if(bakUICsv != null && File.Exists(bakUICsv) && currUICsv != null)
-				{
-					File.Copy(bakUICsv, currUICsv, true);
-					File.Delete(bakUICsv);
-				}
-				MessageService.ShowMessage(ioEx.Message);
-				return false;
-			}
-			catch(Exception)
+			catch(Exception ex)
 			{				
 				if(bakCsv != null && File.Exists(bakCsv) && currCsv != null)
 				{
@@ -455,6 +440,10 @@ namespace FenviDor.HMIWizard.Configurations
 				{
 					File.Copy(bakUICsv, currUICsv, true);
 					File.Delete(bakUICsv);
+				}
+				if(ex is IOException)
+				{
+					MessageService.ShowMessage(ex.Message);
 				}
 
 				return false;
