@@ -103,20 +103,14 @@ namespace FenviDor.Hmi.Components.Common.Macro
         {
             _resolver = resolver ?? throw new ArgumentNullException(nameof(resolver));
 
-            var emptyMacro = new ObservableCollection<KeyValuePair<Guid, string>>()
-            {
-                 new KeyValuePair<Guid, string>(Guid.Empty, StringParser.Parse("${res:FenviDor.HMI.HMISetting.No}"))
-            }.AsReadOnly();
-            // The filter reads MacroType when evaluated; at construction it still holds its
-            // default, so set MacroType before relying on the list.
-            var macros = FsProjectService.CurrentProject.MacroLib.Macros
-                            .Where(t => t.MacroType == MacroType)
-                            .Select(t => new KeyValuePair<Guid, string>(t.UniqueId, t.Name));
-            // The "No" entry is always first, followed by a live view that tracks additions and
-            // removals in the macro library.
-            this.Macros = emptyMacro.Concat(macros);
+            this.Macros = BuildMacros();
         }
 
+        /// <summary>
+        /// The "No" entry is always first, followed by a live view that tracks additions and
+        /// removals in the macro library. Its filter is not run again over the listed macros when
+        /// MacroType changes, so setting MacroType builds the list again.
+        /// </summary>
         private ReadOnlyContinuousCollection<KeyValuePair<Guid, string>> BuildMacros()
         {
             var emptyMacro = new ObservableCollection<KeyValuePair<Guid, string>>()
