@@ -129,8 +129,8 @@ namespace FenviDor.Hmi.DeviceTag.CodeSysTagImport
                 if (Path.GetExtension(ProjectFileName).ToLower() == ".xml")
                 {
                     List<VariableTagNode> variableTags = new CodesysTagParser().GetStructVariableTagsFromFile(ProjectFileName);
-                    // A null result from the parser shows the invalid-file message. The grid then
-                    // keeps whatever it held before.
+                    // A null result from the parser hides the import button and shows the
+                    // invalid-file message. The grid then keeps whatever it held before.
                     if (null != variableTags)
                     {
                         // The import button becomes visible before the rows are built, so it stays
@@ -188,6 +188,7 @@ namespace FenviDor.Hmi.DeviceTag.CodeSysTagImport
                     }
                     else
                     {
+                        BtnImportVisibility = Visibility.Hidden;
                         MessageService.Show(StringParser.Parse("${res:Torvoto.Invalid.label.label}"));
                     }
                 }

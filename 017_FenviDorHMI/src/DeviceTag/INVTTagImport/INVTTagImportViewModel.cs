@@ -119,13 +119,14 @@ namespace FenviDor.Hmi.DeviceTag.INVTTagImport
             {
                 var invtCompactVarConver = new INVTCompactVarConverter();
                 BtnImportVisibility = Visibility.Visible;
-                // Import button is shown before the parse result is known, so it stays visible
-                // even when the file fails to deserialize.
+                // Import button is shown before the parse result is known and hidden again
+                // when the file fails to deserialize.
                 INVTTagXmlInfo tagInfo = invtCompactVarConver.DeserializeFromXml<INVTTagXmlInfo>(ProjectFileName);
                 // A null result means the XML did not match the Vars layout; the previous tag list
                 // is left as it was.
                 if (tagInfo == null)
                 {
+                    BtnImportVisibility = Visibility.Hidden;
                     MessageService.Show(StringParser.Parse("${res:Torvoto.Invalid.label.label}"));
                     return;
                 }
@@ -142,7 +143,7 @@ namespace FenviDor.Hmi.DeviceTag.INVTTagImport
                         // Tags are built from the deserialized file for the device passed to the
                         // constructor, which may be null.
                         var variables = invtCompactVarConver.GetStructVariableTagsFromFile(tagInfo,_deviceId);
-                        DataVariableHeader = variables;
+                        DataVariableHeader = variables ?? new List<INVTTagCompactInfo>();
                     }
                     catch (Exception e)
                     {
