@@ -674,7 +674,7 @@ namespace FenviDor.Hmi.DeviceTag.IconCipImport.IconCipHelp
             get { return GetProperty(StringLengthProperty); }
             set
             {
-                SetProperty<int?>(StringLengthProperty, value);
+                SetProperty(StringLengthProperty, value.GetValueOrDefault());
             }
         }
         /// <summary>
