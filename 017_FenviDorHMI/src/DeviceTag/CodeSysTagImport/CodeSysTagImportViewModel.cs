@@ -207,7 +207,7 @@ namespace FenviDor.Hmi.DeviceTag.CodeSysTagImport
             string waitDialogText = StringParser.Parse("${res:PrivalixImport.one.in.operation.Please.wait}");
             using (AsynchronousWaitDialog.ShowWaitDialog(waitDialogText))
             {
-                foreach (var item in DataVariableHeader)
+                foreach (var item in DataVariableHeader ?? new List<CodeSysCompactInfo>())
                 {
                     item.IsSelected = isSelected;
                 }

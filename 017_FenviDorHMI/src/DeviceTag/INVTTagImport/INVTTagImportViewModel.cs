@@ -165,9 +165,9 @@ namespace FenviDor.Hmi.DeviceTag.INVTTagImport
             string message = StringParser.Parse("${res:PrivalixImport.one.in.operation.Please.wait}");
             using (AsynchronousWaitDialog.ShowWaitDialog(message, false))
             {
-                // Throws if no file has been loaded yet, since DataVariableHeader is null until
-                // Browse succeeds.
-                foreach (var info in DataVariableHeader)
+                // DataVariableHeader is null until Browse succeeds, so nothing is set before any
+                // file has been loaded.
+                foreach (var info in DataVariableHeader ?? new List<INVTTagCompactInfo>())
                 {
                     info.IsSelected = isSelected;
                 }

@@ -168,9 +168,9 @@ namespace FenviDor.Hmi.DeviceTag.IconCipImport
             string message = StringParser.Parse("${res:PrivalixImport.one.in.operation.Please.wait}");
             using (AsynchronousWaitDialog.ShowWaitDialog(message, false))
             {
-                // DataVariableHeader is null until an .icsm file has been loaded, so this throws
-                // before any Browse.
-                foreach (var info in DataVariableHeader)
+                // DataVariableHeader is null until an .icsm file has been loaded, so nothing is
+                // set before any Browse.
+                foreach (var info in DataVariableHeader ?? new List<IconCipCompactInfo>())
                 {
                     info.IsSelected = isSelected;
                 }

@@ -217,7 +217,7 @@ namespace FenviDor.Hmi.DeviceTag.IsInovanceCodesysImport
             string waitMessage = FenviDor.Services.Fs.StringParser.Parse("${res:PrivalixImport.one.in.operation.Please.wait}");
             using (AsynchronousWaitDialog.ShowWaitDialog(waitMessage))
             {
-                foreach (var item in DataVariableHeader)
+                foreach (var item in DataVariableHeader ?? new List<InovanceCodesysInfo>())
                 {
                     item.IsSelected = isSelected;
                 }

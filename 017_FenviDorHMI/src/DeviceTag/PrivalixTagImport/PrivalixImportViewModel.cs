@@ -190,7 +190,7 @@ namespace FenviDor.Hmi.DeviceTag.PrivalixTagImport
             string waitDialogText = StringParser.Parse("${res:PrivalixImport.one.in.operation.Please.wait}");
             using (AsynchronousWaitDialog.ShowWaitDialog(waitDialogText))
             {
-                foreach (var item in DataVariableHeader)
+                foreach (var item in DataVariableHeader ?? new List<DataVariableHeaderTypeInfo>())
                 {
                     item.IsSelected = isSelected;
                 }
