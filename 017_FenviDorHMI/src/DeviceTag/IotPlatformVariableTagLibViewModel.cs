@@ -678,6 +678,7 @@ namespace FenviDor.Hmi.DeviceTag
                                     true);
                             }
                             importResult = true;
+                            RefreshVariableTagTree();
                         }
                         catch (FormatException)
                         {

@@ -751,6 +751,7 @@ namespace FenviDor.Hmi.DeviceTag
                             // This is reached even when the extension is neither .xls nor .xml. In
                             // that case nothing is imported but isImported is still set.
                             isImported = true;
+                            RefreshVariableTagTree();
                         }
                         catch (FormatException)
                         {
