@@ -147,13 +147,15 @@ namespace FenviDor.Hmi.DeviceTag.IsInovanceCodesysImport
             if (result == true && !String.IsNullOrEmpty(openExportFileDialog.FileName) && File.Exists(openExportFileDialog.FileName))
             {
                 // The file name and the Import button are set before parsing; if parsing fails
-                // afterwards, the button is already visible.
+                // afterwards, both are cleared again along with the parsed rows.
                 ProjectFileName = openExportFileDialog.FileName;
                 BtnImportVisibility = Visibility.Visible;
 
                 PrivalixTagModel privalixTagModel = new PrivalixTagModel();
 
                 string waitMessage = StringParser.Parse("${res:VariableTagImport_ParsingData}");
+                try
+                {
                 using (AsynchronousWaitDialog.ShowWaitDialog(waitMessage))
                 {
                     // The parser is chosen by driver id; a null result would throw in the foreach
@@ -182,6 +184,15 @@ namespace FenviDor.Hmi.DeviceTag.IsInovanceCodesysImport
                         DataVariableHeader.Add(info);
                     }
 
+                }
+                }
+                catch (Exception ex)
+                {
+                    ProjectFileName = string.Empty;
+                    BtnImportVisibility = Visibility.Hidden;
+                    SourceDataVariableTagNode = null;
+                    DataVariableHeader = new List<InovanceCodesysInfo>();
+                    MessageService.Show(ex.Message);
                 }
             }
         }
