@@ -164,12 +164,27 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     // Conversion runs on a pool thread, but the UI thread blocks on Wait until
                     // Signal, so Browse only returns once conversion is complete.
                     var countdownEvent = new CountdownEvent(1);
+                    Exception workerError = null;
                     ThreadPool.QueueUserWorkItem(delegate
                     {
-                        omronTagInfos = keyencePackTagModel.TxtConvertVariables(omronTags, _deviceId, waitDialogMsg);
-                        countdownEvent.Signal();
+                        try
+                        {
+                            omronTagInfos = keyencePackTagModel.TxtConvertVariables(omronTags, _deviceId, waitDialogMsg);
+                        }
+                        catch (Exception ex)
+                        {
+                            workerError = ex;
+                        }
+                        finally
+                        {
+                            countdownEvent.Signal();
+                        }
                     });
                     countdownEvent.Wait();
+                    if (workerError != null)
+                    {
+                        throw workerError;
+                    }
                     DataVariableHeader = omronTagInfos;
                 }
                 catch (Exception)

@@ -158,14 +158,29 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     // The conversion runs on a pool thread but the UI thread blocks on Wait until
                     // it signals, so the dialog stays unresponsive until conversion finishes.
                     CountdownEvent countdownEvent = new CountdownEvent(1);
+                    Exception workerError = null;
                     ThreadPool.QueueUserWorkItem(state =>
                     {
-                        omronTagInfos = omronTagPack.TxtConvertVariables(omronTags, _deviceId, waitDialogMsg);
-                        // If TxtConvertVariables throws, Signal is never reached and Wait blocks
-                        // forever; the catch below does not see exceptions from the worker.
-                        countdownEvent.Signal();
+                        try
+                        {
+                            omronTagInfos = omronTagPack.TxtConvertVariables(omronTags, _deviceId, waitDialogMsg);
+                        }
+                        catch (Exception ex)
+                        {
+                            // If TxtConvertVariables throws, the exception is kept and rethrown
+                            // after Wait so the catch below reports it.
+                            workerError = ex;
+                        }
+                        finally
+                        {
+                            countdownEvent.Signal();
+                        }
                     });
                     countdownEvent.Wait();
+                    if (workerError != null)
+                    {
+                        throw workerError;
+                    }
                     // Assigned only after Wait returns, so the list is read after the worker has
                     // finished writing it.
                     DataVariableHeader = omronTagInfos;
