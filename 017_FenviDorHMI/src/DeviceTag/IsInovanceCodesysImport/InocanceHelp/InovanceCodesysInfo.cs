@@ -39,15 +39,15 @@ namespace FenviDor.Hmi.DeviceTag.IsInovanceCodesysImport.InocanceHelp
             set { SetProperty(DataTypeProperty, value); }
         }
 
-        public static readonly PropertyInfo<int> StringLengthProperty = RegisterProperty<int>(c => c.StringLength);
+        public static readonly PropertyInfo<int?> StringLengthProperty = RegisterProperty<int?>(c => c.StringLength);
 
         /// <summary>
-        /// This exposes int? over a property registered as int, so null values are stored in an
-        /// int-typed managed field.
+        /// The managed property is registered as int?, matching this accessor, so a null set is
+        /// read back as null.
         /// </summary>
         public int? StringLength
         {
-            get { return GetProperty<int>(StringLengthProperty); }
+            get { return GetProperty(StringLengthProperty); }
             set { SetProperty(StringLengthProperty, value); }
         }
 

@@ -39,15 +39,15 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport.KEYENCETagHelper
             set { SetProperty(DataTypeProperty, value); }
         }
 
-        public static readonly PropertyInfo<int> StringLengthProperty = RegisterProperty<int>(c => c.StringLength);
+        public static readonly PropertyInfo<int?> StringLengthProperty = RegisterProperty<int?>(c => c.StringLength);
 
         /// <summary>
-        /// The managed property is registered as int while this accessor is int?, so a null set and
-        /// a read back pass through the int-typed field.
+        /// The managed property is registered as int?, matching this accessor, so a null set is
+        /// read back as null.
         /// </summary>
         public int? StringLength
         {
-            get { return GetProperty<int>(StringLengthProperty); }
+            get { return GetProperty(StringLengthProperty); }
             set { SetProperty(StringLengthProperty, value); }
         }
 
