@@ -30,6 +30,7 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
         Dictionary<string, string> defaultDataType = new Dictionary<string, string>();
 
         List<KEYENCETagInfo> omronTagInfos = new List<KEYENCETagInfo>();
+        private readonly object batchLock = new object();
         /// <summary>
         /// Entry point. Rebuilds the type table and both caches on every call, runs the batches on
         /// worker threads while a wait dialog shows progress, and returns the collected top-level
@@ -85,7 +86,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
 
                     Thread thread = new Thread(() =>
                     {
-                        ProcessBatch(batch, defaultDataType, CacheModuleNameValuePairs);
+                        lock (batchLock)
+                        {
+                            ProcessBatch(batch, defaultDataType, CacheModuleNameValuePairs);
+                        }
                     });
                     list.Add(thread);
                     thread.Start();
@@ -158,7 +162,7 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                             MatchCollection matches2 = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
                             for (int j = 0; j < matches2.Count; j++)
                             {
-                                if (i == 0)
+                                if (j == 0)
                                 {
                                     omronTagInfoDataType = matches2[j].Value;
                                 }
@@ -582,9 +586,9 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                                     Arrayregex = true;
                                 }
                             }
-                            else if (Regex.IsMatch(dataType, @"\.{2}") && Regex.IsMatch(dataType, @"\.{2}"))
+                            else if (Regex.IsMatch(dataTypes, @"\.{2}") && Regex.IsMatch(dataTypes, @"\.{2}"))
                             {
-                                MatchCollection matches2 = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
+                                MatchCollection matches2 = Regex.Matches(dataTypes, @"([a-zA-Z]+)|(\d+)");
                                 string tempStr = "";
                                 for (int i = 0; i < matches2.Count; i++)
                                 {
@@ -951,6 +955,15 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 else
                 {
                     variableTag.DataType = dataType;
+                }
+                // An array type on the last segment gets its bounds here, after they are parsed.
+                if (ArrayregexRm && (variableTag.ArrayDims == null || variableTag.ArrayDims.Count == 0))
+                {
+                    ArrayDimInfo typeDimInfo = new ArrayDimInfo();
+                    typeDimInfo.ArrStart = 0;
+                    typeDimInfo.ArrEnd = byteSizeByStringLenRm;
+                    variableTag.ArrayDims = new List<ArrayDimInfo>();
+                    variableTag.ArrayDims.Add(typeDimInfo);
                 }
                 // Length is computed again after the type forms; 0 is stored as -1.
                 variableTag.StringLength = byteSizeByStringLenRm;
@@ -1464,12 +1477,12 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             }
             else
             {
-                // Members whose type is a module attach to the sibling named pname. FirstOrDefault
-                // returns null when no sibling has that name, and the property access then throws,
-                // which ends this row in ProcessBatch. A cached module list is shared as a single
+                // Members whose type is a module attach to the sibling named pname. When no sibling
+                // has that name this block is skipped, and the members are added to this node's own
+                // children below. A cached module list is shared as a single
                 // instance, as in GetVariableTagNode.
                 var strList = txtData.Where(x => x.ModuleName == dataType).ToList();
-                if (strList != null && strList.Count > 0)
+                if (strList != null && strList.Count > 0 && variableTagNodes.Any(x => x.Name == pname))
                 {
                     if (CacheModuleNameValuePairs.ContainsKey(dataType))
                     {
@@ -1614,6 +1627,15 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             else
             {
                 variableTag.DataType = dataType;
+            }
+            // An array type on the last level gets its bounds here, after they are parsed.
+            if (Arrayregex && existingZNY == -1 && (variableTag.ArrayDims == null || variableTag.ArrayDims.Count == 0))
+            {
+                ArrayDimInfo typeDimInfo = new ArrayDimInfo();
+                typeDimInfo.ArrStart = 0;
+                typeDimInfo.ArrEnd = byteSizeByStringLen;
+                variableTag.ArrayDims = new List<ArrayDimInfo>();
+                variableTag.ArrayDims.Add(typeDimInfo);
             }
             // 0 is stored as -1, the same no-length rule used throughout.
             variableTag.StringLength = byteSizeByStringLen;
