@@ -186,6 +186,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         throw workerError;
                     }
                     DataVariableHeader = omronTagInfos;
+                    if (!string.IsNullOrEmpty(keyencePackTagModel.Message))
+                    {
+                        MessageBox.Show(keyencePackTagModel.Message);
+                    }
                 }
                 catch (Exception)
                 {

@@ -184,6 +184,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     // Assigned only after Wait returns, so the list is read after the worker has
                     // finished writing it.
                     DataVariableHeader = omronTagInfos;
+                    if (!string.IsNullOrEmpty(omronTagPack.Message))
+                    {
+                        MessageBox.Show(omronTagPack.Message);
+                    }
                 }
                 catch (Exception)
                 {

@@ -40,6 +40,7 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
         {
             defaultDataType = new Dictionary<string, string>();
             CacheModuleNameValuePairs = new Dictionary<string, List<VariableTagNode>>();
+            Message = string.Empty;
             // If the device is not found or is not an Ethernet PLC, the type table stays empty.
             // Every row's type must then resolve through ModuleName, or the row is skipped.
             var config = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
@@ -352,6 +353,7 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 catch (Exception es)
                 {
                     var name = txtData[i].Name;
+                    Message += string.Format("{0}: {1}", name, es.Message) + Environment.NewLine;
                 }
             }
         }

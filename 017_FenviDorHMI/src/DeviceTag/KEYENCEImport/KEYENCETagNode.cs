@@ -33,6 +33,7 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             // next.
             defaultDataType = new Dictionary<string, string>();
             CacheModuleNameValuePairs = new Dictionary<string, List<VariableTagNode>>();
+            Message = string.Empty;
 
             #region 正则表达式
             //匹配字符:128 .. 149
@@ -310,6 +311,7 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     catch (Exception ex)
                     {
                         string name1 = txtData[i].Name;
+                        Message += string.Format("{0}: {1}", name1, ex.Message) + Environment.NewLine;
                     }
 
                 }
@@ -1519,13 +1521,13 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             }
             else
             {
-                // idx2 is -1 when no node named pname is in the list, and indexing with it throws;
-                // the row is then skipped by the caller's catch.
+                // idx2 is -1 when no node named pname is in the list; the members are then added
+                // to this node further down.
                 int idx2 = variableTagNodes.FindIndex(x => x.Name == pname);
 
                 
                 var data = txtData.Where(x => x.ModuleName == variableTag.DataType).ToList();
-                if (data != null && data.Count > 0)
+                if (idx2 != -1 && data != null && data.Count > 0)
                 {
                     //缓存子类型
                     if (CacheModuleNameValuePairs.ContainsKey(variableTag.DataType))
