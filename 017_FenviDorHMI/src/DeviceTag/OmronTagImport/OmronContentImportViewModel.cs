@@ -18,6 +18,7 @@ using ICSharpCode.Core;
 using FenviDor.Macro;
 using FenviDor.Hmi.DeviceTag.OmronTagImport.OmronTagHelper;
 using System.Threading;
+using System.Runtime.ExceptionServices;
 using StringParser = FenviDor.Services.Fs.StringParser;
 using LoggingService = FenviDor.Services.Fs.LoggingService;
 using MessageService = Torvoto.Presentation.Services.MessageService;
@@ -171,13 +172,25 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport
                             // The conversion runs on a pool thread but the UI thread blocks on
                             // Wait, so the dialog stays frozen until it ends.
                             var resetEvent = new CountdownEvent(1);
+                            Exception convertError = null;
                             ThreadPool.QueueUserWorkItem((state) =>
                             {
-                                omronTagInfos = omronPack.TxtConvertVariables(omronTags, _deviceId);
-                                resetEvent.Signal();
+                                try
+                                {
+                                    omronTagInfos = omronPack.TxtConvertVariables(omronTags, _deviceId);
+                                }
+                                catch (Exception e)
+                                {
+                                    convertError = e;
+                                }
+                                finally
+                                {
+                                    resetEvent.Signal();
+                                }
                             });
 
                             resetEvent.Wait();
+                            if (convertError != null) ExceptionDispatchInfo.Capture(convertError).Throw();
                             dataVariableHeader = omronTagInfos;
 
                             ImportResType = ContentImportResType.Ok;
