@@ -40,11 +40,11 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport.OmronTagHelper
             set { SetProperty(DataTypeProperty, value); }
         }
 
-        public static readonly PropertyInfo<int> StringLengthProperty =
-            RegisterProperty<int>(c => c.StringLength);
+        public static readonly PropertyInfo<int?> StringLengthProperty =
+            RegisterProperty<int?>(c => c.StringLength);
         /// <summary>
-        /// The registered type is int while the public property is int?. A null assignment goes
-        /// through SetProperty with the int registration.
+        /// The registered type is int?, matching the public property. A null assignment goes
+        /// through SetProperty with the int? registration.
         /// </summary>
         public int? StringLength
         {
