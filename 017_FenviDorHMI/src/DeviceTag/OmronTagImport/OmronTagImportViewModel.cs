@@ -188,6 +188,7 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport
                     StringParser.Parse("${res:VariableTagImport_Importing}");
 
                     List<OmronTagHelper.OmronTagInfo> GetResult = new List<OmronTagHelper.OmronTagInfo>();
+                    Exception workerError = null;
                     // The conversion runs on a thread-pool thread, but the calling thread blocks
                     // on Wait until Signal. Browse therefore returns only after DataVariableHeader
                     // holds the converted result.
@@ -197,10 +198,24 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport
                         {
                             // This assigns the captured local, which is read only after Wait has
                             // returned.
-                            GetResult = AgileOmronPack.TxtConvertVariables(list, this._deviceId);
-                            resetEvent.Signal();
+                            try
+                            {
+                                GetResult = AgileOmronPack.TxtConvertVariables(list, this._deviceId);
+                            }
+                            catch (Exception ex)
+                            {
+                                workerError = ex;
+                            }
+                            finally
+                            {
+                                resetEvent.Signal();
+                            }
                         });
                         resetEvent.Wait();
+                    }
+                    if (workerError != null)
+                    {
+                        throw workerError;
                     }
                     DataVariableHeader = GetResult;
                 }
@@ -299,7 +314,7 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport
             var exportStr = StringParser.Parse("${res:PrivalixImport.one.in.operation.Please.wait}");
             using (AsynchronousWaitDialog.ShowWaitDialog(exportStr))
             {
-                foreach (var header in DataVariableHeader)
+                foreach (var header in DataVariableHeader ?? Enumerable.Empty<OmronTagHelper.OmronTagInfo>())
                 {
                     header.IsSelected = isSelected;
                 }
