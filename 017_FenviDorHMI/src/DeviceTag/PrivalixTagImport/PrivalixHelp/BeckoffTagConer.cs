@@ -229,6 +229,7 @@ namespace FenviDor.Hmi.DeviceTag.PrivalixTagImport.PrivalixHelp
                         if (repeatItemName.ContainsKey(name))
                         {
                             repeatItemName[name] += 1;
+                            name = name + "_" + repeatItemName[name];
                         }
                         else
                         {
@@ -513,6 +514,7 @@ namespace FenviDor.Hmi.DeviceTag.PrivalixTagImport.PrivalixHelp
                             if (repeatName.ContainsKey(name))
                             {
                                 repeatName[name] += 1;
+                                name = name + "_" + repeatName[name];
                             }
                             else
                             {
@@ -529,7 +531,7 @@ namespace FenviDor.Hmi.DeviceTag.PrivalixTagImport.PrivalixHelp
                             //当有拆分时，添加新的变量
                             if (arrEnd > 0 && stringLength > 0)
                             {
-                                for (int i = 0; i <= arrEnd; i++)
+                                for (var i = arrayDimInfoList[0].ArrStart; i <= arrEnd; i++)
                                 {
                                     var elementVariable = new DataVariableDTO()
                                     {
@@ -576,12 +578,11 @@ namespace FenviDor.Hmi.DeviceTag.PrivalixTagImport.PrivalixHelp
                             dataVariable.LastUpdatedTime = DateTime.Now;
                             dataVariable.Description = item.Comment;
 
-                            // arrEnd is taken again from the first dimension, which decides the
-                            // array category below.
+                            // arrEnd, taken above from the first dimension, decides the array
+                            // category below.
                             if (arrayDimInfoList != null)
                             {
                                 dataVariable.ArrayInfo = arrayDimInfoList;
-                                arrEnd = arrayDimInfoList[0].ArrEnd;
                             }
 
                             if (!string.IsNullOrEmpty(typeName))
