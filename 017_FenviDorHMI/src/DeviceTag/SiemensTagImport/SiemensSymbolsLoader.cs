@@ -119,7 +119,7 @@ namespace FenviDor.Hmi.DeviceTag.SiemensTagImport
 
 			// Entries without an Id (the root, unknown leaf types, or skipped segments) are left
 			// out, but their children are still walked.
-			if (!string.IsNullOrEmpty(item.Id))
+			if (!string.IsNullOrEmpty(item?.Id))
 			{
 				items.Add(item);
 			}
@@ -180,8 +180,8 @@ namespace FenviDor.Hmi.DeviceTag.SiemensTagImport
 			if (l_status != 0)
 			{
 				ErrorHelper.ShowError(l_status, "Symbolic_GetSegmentType");
-				// Returning null here makes ParseNode fail on item.Id, so callers depend on the
-				// segment type call succeeding.
+				// Returning null here makes ParseNode skip this node, and its children are not
+				// walked.
 				return null;
 			}
 
