@@ -44,7 +44,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport
         private Visibility _btnImportVisibility;
 
         private bool _isAllSelected;
-        private List<SuperConInfo> _dataVariableHeader;
+        private List<SuperConInfo> _dataVariableHeader = new List<SuperConInfo>();
         private bool _checkBoxIsEnabled;
 
         public string ProjectFileName
@@ -134,7 +134,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport
                         {
                             var variableTagXml = tagConver.DeserializeFromXml<SuperConGCSInfo>(dialog.ImportListInfo.FilePath);
                             var convertVariables = tagConver.ConvertVariables(variableTagXml, _deviceId);
-                            DataVariableHeader = convertVariables;
+                            DataVariableHeader = convertVariables ?? new List<SuperConInfo>();
                         }
 
                     }
