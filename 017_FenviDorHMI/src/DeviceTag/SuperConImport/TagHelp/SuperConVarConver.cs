@@ -114,6 +114,8 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                         int x = 0;
                         string offset = modChnlSubVarTable.Offset;
                         string bitoffset = modChnlSubVarTable.BitOffset;
+                        string startOffset = modChnlSubVarTable.Offset;
+                        string startBitOffset = modChnlSubVarTable.BitOffset;
                         for (int iindex = 0; iindex < num; iindex++)
                         {
                             for (int j = 0; j < num2; j++)
@@ -181,8 +183,8 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                                 arrZ++;
                             }
                             // Advancing the stored Offset to the last element written is what the
-                            // next row's (j + 1) formula depends on. It also leaves the parent row
-                            // itself holding that final offset.
+                            // next row's (j + 1) formula depends on. The start values are put back
+                            // once all rows are done.
                             modChnlSubVarTable.Offset = offset;
                             modChnlSubVarTable.BitOffset = bitoffset;
                             y = 0;
@@ -191,6 +193,8 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                         y = 0;
 
 
+                        modChnlSubVarTable.Offset = startOffset;
+                        modChnlSubVarTable.BitOffset = startBitOffset;
                         modChnlSubVarTables.Add(modChnlSubVarTable);
 
                     }
@@ -373,11 +377,10 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                                        select x1).FirstOrDefault();
                     if (StructModel != null)
                     {
-                        // For a struct element, the struct's name prefix comes from titleNmae, so
-                        // every array element's members share the same prefix instead of carrying
-                        // the element's index.
+                        // For a struct element, the struct's name prefix is the element's own
+                        // name, so each array element's members carry the element's index.
                         variableTagNode.SubVariableTags = StructMethod(StructModel.Elements,
-                            proInfo, index, variableTagNode.Offset, StructModel.Size, isSafe,  name, accessRight, titleNmae);
+                            proInfo, index, variableTagNode.Offset, StructModel.Size, isSafe,  name, accessRight, variableTagNode.Name);
                     }
                 }
 
@@ -423,8 +426,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                     //Arrays
                     Match match = Regex.Match(variableTagNode.DataType, pattern2DArray);
                     // Two-dimensional members are expanded the same way as top-level tags in
-                    // ConvertVariables, but the children are always marked non-safety regardless
-                    // of isSafe.
+                    // ConvertVariables, with the children taking isSafe.
                     if (match.Success)
                     {
                         variableTagNode.SubVariableTags = new List<HMIWizard.Configurations.VariableTag.VariableTagNode>();
@@ -439,6 +441,8 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                         int x = 0;
                         string offset = variableTagNode.Offset;
                         string bitoffset = variableTagNode.BitOffset;
+                        string startOffset = variableTagNode.Offset;
+                        string startBitOffset = variableTagNode.BitOffset;
                         for (int iindex = 0; iindex < num; iindex++)
                         {
                             for (int j = 0; j < num2; j++)
@@ -481,19 +485,22 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
                                
 
-                                variableTagNode2 = VariableTagNodepattern2DArray(text15, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variableTagNode.Index, bitoffset, offset, findArrayModel.Size, findArrayModel.Name, false, arrZ, AccessRight, titleNmae,x,y);
+                                variableTagNode2 = VariableTagNodepattern2DArray(text15, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variableTagNode.Index, bitoffset, offset, findArrayModel.Size, findArrayModel.Name, isSafe, arrZ, AccessRight, titleNmae,x,y);
                                 variableTagNode.SubVariableTags.Add(variableTagNode2);
 
                                 arrZ++;
                             }
-                            // This overwrites the member node's own Offset with the last element's
-                            // offset, as in ConvertVariables.
+                            // This moves the member node's Offset to the last element's offset for
+                            // the next row, as in ConvertVariables; the start values are put back
+                            // afterwards.
                             variableTagNode.Offset = offset;
                             variableTagNode.BitOffset = bitoffset;
                             y = 0;
                         }
                         x = 0;
                         y = 0;
+                        variableTagNode.Offset = startOffset;
+                        variableTagNode.BitOffset = startBitOffset;
                         variableTagNodes.Add(variableTagNode);
                     }
                     else
@@ -644,6 +651,8 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                 int x = 0;
                 string offset2 = variable.Offset;
                 string bitoffset = variable.BitOffset;
+                string startOffset = variable.Offset;
+                string startBitOffset = variable.BitOffset;
                 for (int iindex = 0; iindex < num; iindex++)
                 {
                     for (int j = 0; j < num2; j++)
@@ -690,7 +699,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
                         // The recursion passes x and y as yy and ii, but this method never reads
                         // them.
-                        variableTagNode2 = VariableTagNodepattern2DArray(text15, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variable.Index, bitoffset, offset2, findArrayModel.Size, findArrayModel.Name, false, arrZ2, accessRight, titleNmae, x, y);
+                        variableTagNode2 = VariableTagNodepattern2DArray(text15, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variable.Index, bitoffset, offset2, findArrayModel.Size, findArrayModel.Name, isSafe, arrZ2, accessRight, titleNmae, x, y);
                         variable.SubVariableTags.Add(variableTagNode2);
 
                         arrZ2++;
@@ -701,6 +710,8 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                 }
                 x = 0;
                 y = 0;
+                variable.Offset = startOffset;
+                variable.BitOffset = startBitOffset;
             }
             else
             {
