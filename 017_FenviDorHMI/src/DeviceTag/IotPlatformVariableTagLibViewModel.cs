@@ -1054,9 +1054,15 @@ namespace FenviDor.Hmi.DeviceTag
                     if (!string.IsNullOrEmpty(_lastSelectedTagName))
                     {
                         // One-shot after 500 ms, giving the view time to bind the new tree. The
-                        // callback runs on a thread-pool thread, not the UI thread.
+                        // callback hands the work to the UI thread.
                         timer = new Timer((x) =>
                         {
+                            Execute.OnUIThread(() =>
+                            {
+                                if (string.IsNullOrEmpty(_lastSelectedTagName))
+                                {
+                                    return;
+                                }
                             FocusOnTagTreeNodeByFullName(_lastSelectedTagName);
                             // For plain names, _lastSelectedTagName is cleared by
                             // RefreshVariableTagListView after the match. For indexed names, it is
@@ -1065,6 +1071,7 @@ namespace FenviDor.Hmi.DeviceTag
                             {
                                 _lastSelectedTagName = null;
                             }
+                            });
                         }, null, 500, 0);
                     }
                 }

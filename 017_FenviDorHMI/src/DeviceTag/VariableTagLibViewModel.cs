@@ -1183,16 +1183,23 @@ namespace FenviDor.Hmi.DeviceTag
                     if (string.IsNullOrEmpty(_lastSelectedTagName) == false)
                     {
                         // The focus step is delayed by 500 ms so the view can build the tree items
-                        // first. The callback runs on a thread-pool thread, not the UI thread. The
+                        // first. The callback hands the work to the UI thread. The
                         // name is cleared only when an index is pending, because otherwise the
                         // list refresh clears it.
                         timer = new System.Threading.Timer((object x) =>
                         {
+                            Execute.OnUIThread(() =>
+                            {
+                                if (string.IsNullOrEmpty(_lastSelectedTagName))
+                                {
+                                    return;
+                                }
                                 FocusOnTagTreeNodeByFullName(_lastSelectedTagName);
                                 if (_lastSelectedTagIndex.HasValue)
                                 {
                                     _lastSelectedTagName = null;
                                 }
+                            });
                         }, null, 500, 0);
                     }
                 }
