@@ -304,11 +304,12 @@ namespace FenviDor.Hmi.Components.Common.Condition {
                 if (variableInfo == null) {
                     // With nothing remembered, a new operand starts from default VariableData of
                     // the current DataType.
-                    return info._resolver
+                    info._preVariableB = info._resolver
                                .Resolve<VariableInfo>()
                                .Load(new VariableData(info.DataType), info.DataType,
-                                     info.DeviceService, info.AddressLabelService, null, null, 
+                                     info.DeviceService, info.AddressLabelService, info.Minimum, info.Maximum, 
                                      info.DataTypeCase, info.IsVariableDataTypeEditable, "");
+                    return info._preVariableB;
                 }
                 // A remembered operand misses any changes made while Relationship was None, so the
                 // current settings are reapplied before it returns.
