@@ -55,6 +55,7 @@ namespace Foundation.Service.Solution.Utilities.StructVariableTag
                     {
                         continue;
                     }
+                    typeNamePinyinNameDic[name] = name;
                     datatypes.Add(datatype);
                 }
             }
