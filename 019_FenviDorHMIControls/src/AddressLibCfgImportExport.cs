@@ -35,7 +35,7 @@ namespace FenviDor.HMI.Controls
         return;
       // Asks before overwriting only when a .cfg with the same full path already exists in the
       // chosen folder; declining cancels the export.
-      if (new FileInfo(saveDialog.FileName).Directory?.GetFiles("*.cfg", SearchOption.TopDirectoryOnly).Any(t => t.FullName.Equals(saveDialog.FileName)) == true)
+      if (new FileInfo(saveDialog.FileName).Directory?.GetFiles("*.cfg", SearchOption.TopDirectoryOnly).Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)) == true)
       {
         if (
           !FenviDor.Services.Fs.MessageService.AskQuestion(

@@ -61,7 +61,7 @@ namespace FenviDor.HMI.Controls
 
             // 如果文件夹中有同名文件，给出提示弹窗
             var files = new FileInfo(saveDialog.FileName).Directory?.GetFiles("*.csv", SearchOption.TopDirectoryOnly);
-            if (files != null && files.Any(t => t.FullName.Equals(saveDialog.FileName)) &&
+            if (files != null && files.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)) &&
                 !FenviDor.Services.Fs.MessageService.AskQuestion(StringParser.Parse("${res:FileFolder_FileExsit}"),
                     StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
                 return;

@@ -782,7 +782,7 @@ namespace FenviDor.HMI
                 var fileList = new FileInfo(saveDialog.FileName).Directory?.GetFiles("*." + filterExtension, SearchOption.TopDirectoryOnly);
                 fileName = saveDialog.FileName;
                 // Asks before overwriting a file that already exists.
-                if (fileList != null && fileList.Any(t => t.FullName.Equals(saveDialog.FileName)))
+                if (fileList != null && fileList.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
                 {
                     if (!MessageService.AskQuestion(StringParser.Parse("${res:FileFolder_FileExsit}"), StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
                     {

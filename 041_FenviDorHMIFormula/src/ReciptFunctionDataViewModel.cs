@@ -1358,7 +1358,7 @@ namespace FenviDor.HMI.Formula
                 FileInfo file = new FileInfo(saveDialog.FileName);
                 FileInfo[] packageFiles = file.Directory?.GetFiles("*." + ext, SearchOption.TopDirectoryOnly);
                 exportPath = saveDialog.FileName;
-                if (packageFiles != null && packageFiles.Any(t => t.FullName.Equals(saveDialog.FileName)))
+                if (packageFiles != null && packageFiles.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
                 {
                     if (!FenviDor.Services.Fs.MessageService.AskQuestion(FenviDor.Services.Fs.StringParser.Parse("${res:FileFolder_FileExsit}"), FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
                     { FenviDor.Services.Fs.MessageService.ShowMessage(exportFail); return; }

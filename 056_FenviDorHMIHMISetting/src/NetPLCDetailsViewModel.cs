@@ -1196,7 +1196,7 @@ namespace FenviDor.HMI.HMISetting
                 FileInfo[] files = directiryInfo.Directory?.GetFiles("*.json", SearchOption.TopDirectoryOnly);//查找扩展名
                 // An existing file is overwritten only after the user agrees. Declining returns
                 // without exporting.
-                if (files != null && files.Any(t => t.FullName.Equals(saveDialog.FileName))
+                if (files != null && files.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase))
                     && !FenviDor.Services.Fs.MessageService.AskQuestion(
                         FenviDor.Services.Fs.StringParser.Parse("${res:FileFolder_FileExsit}"),
                         FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))

@@ -686,9 +686,9 @@ namespace Packaging
             }
             if (fileInfos != null)
             {
-                // The comparison is exact and case sensitive, so a name differing only in case is
-                // not treated as an existing file.
-                if (fileInfos.Any(t => t.FullName.Equals(saveDialog.FileName)))
+                // The comparison ignores letter case, so a name differing only in case is also
+                // treated as an existing file.
+                if (fileInfos.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
                 {
                     if (!Fs.MessageService.AskQuestion(
                             Fs.StringParser.Parse("${res:FileFolder_FileExsit}"),

@@ -628,8 +628,8 @@ namespace Packaging
 
 			DirectoryInfo saveDirectory = new FileInfo(saveDialog.FileName).Directory;
 			FileInfo[] zipFiles = saveDirectory == null ? null : saveDirectory.GetFiles("*.zip", SearchOption.TopDirectoryOnly);
-			// The match is an exact, case-sensitive comparison of the full path.
-			if (zipFiles != null && zipFiles.Any(file => file.FullName.Equals(saveDialog.FileName)))
+			// The full paths are compared ignoring letter case.
+			if (zipFiles != null && zipFiles.Any(file => file.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
 			{
 				if (!FenviDor.Services.Fs.MessageService.AskQuestion(FenviDor.Services.Fs.StringParser.Parse("${res:FileFolder_FileExsit}"), FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
 					return;

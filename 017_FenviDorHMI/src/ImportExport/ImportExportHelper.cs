@@ -52,10 +52,10 @@ namespace FenviDor.Hmi.ImportExport
 
             var diret = new FileInfo(saveDialog.FileName).Directory;
             var csvFiles = diret?.GetFiles("*.csv", System.IO.SearchOption.TopDirectoryOnly);
-            // Names are compared case-sensitively, so a file that differs only in letter case does
-            // not trigger the question.
+            // Names are compared ignoring letter case, so a file that differs only in letter case
+            // also triggers the question.
             if (csvFiles != null &&
-                csvFiles.Any(t => t.FullName.Equals(saveDialog.FileName))
+                csvFiles.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase))
                 )
             {
                 if (FenviDor.Services.Fs.MessageService.AskQuestion(

@@ -35,13 +35,13 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             if (!(value.HasValue && value.Value) || string.IsNullOrEmpty(saveDialog.FileName))
                 return;
 
-            // Only the chosen folder's top level is listed, and an exact full-path match triggers
-            // the overwrite question.
+            // Only the chosen folder's top level is listed, and a full-path match in any letter
+            // case triggers the overwrite question.
             var cfgFinfos = new FileInfo(saveDialog.FileName).Directory?.GetFiles("*.cfg",
                 System.IO.SearchOption.TopDirectoryOnly);
 
             // If the user declines to overwrite the existing file, nothing is written.
-            if (cfgFinfos != null && cfgFinfos.Any(t => t.FullName.Equals(saveDialog.FileName)) &&
+            if (cfgFinfos != null && cfgFinfos.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)) &&
                 !MessageService.AskQuestion("${res:FileFolder_FileExsit}".Parse(),
                     "${res:FenviDor.HMI.AudioConfigView_Tip}".Parse()))
                 return;

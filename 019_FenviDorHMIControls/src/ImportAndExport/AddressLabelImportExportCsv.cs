@@ -65,7 +65,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             saveDialog.InitialDirectory = FilePathHelper.GetProjectDirectory();
             if (saveDialog.ShowDialog() != true || string.IsNullOrEmpty(saveDialog.FileName)) return;
             var fileInfos = new FileInfo(saveDialog.FileName).Directory?.GetFiles("*.csv");
-            if (fileInfos != null && fileInfos.Any(t => t.FullName.Equals(saveDialog.FileName)))
+            if (fileInfos != null && fileInfos.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
             {
                 if (!FenviDor.Services.Fs.MessageService.AskQuestion("${res:FileFolder_FileExsit}".Parse(),
                     "${res:FenviDor.HMI.AudioConfigView_Tip}".Parse())) return;

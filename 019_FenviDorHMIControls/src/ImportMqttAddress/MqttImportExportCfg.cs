@@ -37,7 +37,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             var files = directory?.GetFiles("*.cfg", SearchOption.TopDirectoryOnly);
             // Asks before overwriting an existing file of the same full path; declining aborts the
             // export.
-            if (files != null && files.Any(t => t.FullName.Equals(saveDialog.FileName)))
+            if (files != null && files.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
             {
                 if (!MessageService.AskQuestion(StringParser.Parse("${res:FileFolder_FileExsit}"),
                     StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))

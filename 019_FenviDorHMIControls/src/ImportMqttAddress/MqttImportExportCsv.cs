@@ -53,7 +53,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             var fileInfos = fileInfo.Directory?.GetFiles("*.csv", SearchOption.TopDirectoryOnly);
             // Asks before overwriting an existing file with the same full path. A "no" ends the
             // export without writing.
-            if (fileInfos != null && fileInfos.Any(t => t.FullName.Equals(saveDialog.FileName)))
+            if (fileInfos != null && fileInfos.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
             {
                 if (!FenviDor.Services.Fs.MessageService.AskQuestion(StringParser.Parse("${res:FileFolder_FileExsit}"), StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
                     return;

@@ -61,11 +61,10 @@ namespace FenviDor.HMI.ImportExport
                 //判断文件是否存在 是否要覆盖
                 var fileInfoList = new FileInfo(saveDialog.FileName).Directory
                         ?.GetFiles("*.xls", SearchOption.TopDirectoryOnly);
-                // The match is an exact, case-sensitive comparison of full paths among the
-                // top-level .xls files in the target folder. An existing file whose name differs
-                // only in case is not reported, and FileMode.Create below overwrites it without
-                // asking.
-                if (fileInfoList != null && fileInfoList.Any(t => t.FullName.Equals(saveDialog.FileName)))
+                // The match compares full paths, ignoring letter case, among the top-level .xls
+                // files in the target folder, so an existing file whose name differs only in case
+                // is also reported before FileMode.Create below overwrites it.
+                if (fileInfoList != null && fileInfoList.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
                 {
                     if (!MessageService.AskQuestion(StringParser.Parse("${res:FileFolder_FileExsit}"), StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
                     {

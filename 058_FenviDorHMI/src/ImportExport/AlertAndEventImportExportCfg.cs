@@ -349,7 +349,7 @@ namespace FenviDor.HMI.ImportExport
             var directoryInfo = new FileInfo(saveDialog.FileName).Directory;
             // Null when the chosen path has no directory, and in that case the overwrite question
             // is skipped.
-            var isFileExit = directoryInfo?.GetFiles("*.cfg", SearchOption.TopDirectoryOnly).Any(t => t.FullName.Equals(saveDialog.FileName));
+            var isFileExit = directoryInfo?.GetFiles("*.cfg", SearchOption.TopDirectoryOnly).Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase));
             // Asks before overwriting an existing file of the same name; answering no cancels the
             // export with nothing written.
             if (isFileExit == true && !FenviDor.Services.Fs.MessageService.AskQuestion(StringParser.Parse("${res:FileFolder_FileExsit}"), StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))

@@ -44,7 +44,7 @@ namespace FenviDor.HMI.ImportExport
             if (currentFolder != null)
             {
                 var fileInfo = currentFolder.GetFiles("*.csv", SearchOption.TopDirectoryOnly);
-                if (fileInfo.Any(t => t.FullName.Equals(saveDialog.FileName)))
+                if (fileInfo.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
                 {
                     if (!MessageService.AskQuestion(StringParser.Parse("${res:FileFolder_FileExsit}"), StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
                     {

@@ -39,7 +39,7 @@ namespace FenviDor.HMI.ImportExport
             var files = info?.GetFiles("*.csv", SearchOption.TopDirectoryOnly);
             // Asks before overwriting an existing file of the same name; declining cancels the
             // export.
-            if (files != null && files.Any(t => t.FullName.Equals(saveDialog.FileName))
+            if (files != null && files.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase))
                 && !FenviDor.Services.Fs.MessageService.AskQuestion(StringParser.Parse("${res:FileFolder_FileExsit}"), StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
                 return;
 

@@ -68,7 +68,7 @@ namespace FenviDor.HMI.ImportExportNew
                     ?.GetFiles("*." + fileType, SearchOption.TopDirectoryOnly);
                 // Checks only files with this extension in the chosen folder before asking to
                 // overwrite.
-                if (fileNames != null && fileNames.Any(t => t.FullName.Equals(saveDialog.FileName)))
+                if (fileNames != null && fileNames.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
                     if (!MessageService.AskQuestion("${res:FileFolder_FileExsit}".Parse(),
                         "${res:FenviDor.HMI.AudioConfigView_Tip}".Parse()))
                         return false;

@@ -487,7 +487,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     // Runs before the overwrite question, so it also runs when the user then
                     // cancels.
                     ExportCerFile();
-                    if (null != collection && collection.Any(t => t.FullName.Equals(saveDialog.FileName)))
+                    if (null != collection && collection.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
                     {
                         // Declining the overwrite shows the failure message and leaves the
                         // existing file untouched.

@@ -953,7 +953,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
 
                 // Asks before overwriting an existing file of the default extension. Declining
                 // counts as a failed export.
-                if (fileInfoList != null && fileInfoList.Any(t => t.FullName.Equals(saveDialog.FileName)))
+                if (fileInfoList != null && fileInfoList.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
                 {
                     if (!Fs.MessageService.AskQuestion(Fs.StringParser.Parse("${res:FileFolder_FileExsit}"),
                             Fs.StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
