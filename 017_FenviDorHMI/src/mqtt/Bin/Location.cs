@@ -71,8 +71,8 @@ namespace FenviDor.Hmi.Mqtt.Bin
         public uint Time; //最小时间间隔(如1秒1次:)32bit以下是上升沿间隔,32bit以上31bit是高低电平间隔	
 
         /// <summary>
-        /// StringLength is not written; the reserved bytes follow EventFlag, then Reg and Time,
-        /// then 462 zero bytes of padding.
+        /// StringLength follows EventFlag, then the reserved bytes, then Reg and Time,
+        /// then 464 zero bytes of padding.
         /// </summary>
         public void Write(BinaryWriter writer)
         {
@@ -83,11 +83,12 @@ namespace FenviDor.Hmi.Mqtt.Bin
             writer.Write(this.StationNo);
             writer.Write(this.DeviceId);
             writer.Write(this.EventFlag);
+            writer.Write(this.StringLength);
             writer.Write(this.Reversed1);
             writer.Write(this.Reversed2);
             this.Reg.Write(writer);
             writer.Write(this.Time);
-            int count = 462;
+            int count = 464;
             var ext = new byte[count];
             writer.Write(ext);
         }
