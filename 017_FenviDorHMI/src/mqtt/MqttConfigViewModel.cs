@@ -133,7 +133,7 @@ namespace FenviDor.HMI.mqtt
                 try
                 {
                     // A read or parse failure only shows a message, and Model keeps whatever value
-                    // it had before, which may be null on first load.
+                    // it had before, or starts from the default model when it had none.
                     var dto = DataContractSerializerHelper.LoadDto<MqttConfigDto>(FileName);
                     Model = _resolver.Resolve<MqttConfigInfo>()
                         .Load(new MqttConfigData(dto));
@@ -146,7 +146,7 @@ namespace FenviDor.HMI.mqtt
                     ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:Hmi.Mqtt.FileError}"));
                 }
             }
-            else
+            if (Model == null)
             {
                 Model = _resolver.Resolve<MqttConfigInfo>()
                         .Load(new MqttConfigData()
