@@ -257,10 +257,9 @@ namespace FenviDor.Components
             AddSelectedPermissionValidation();
 
             BusinessRules.AddRule(new CommonRules.Dependency(EnabledProperty, MinEnableLevelProperty));
-            // The level rule depends on IsControlUserPermission, while its lambda reads
-            // IsControlUserLevel; so toggling IsControlUserLevel alone does not recheck it through
-            // these dependencies.
-            BusinessRules.AddRule(new CommonRules.Dependency(IsControlUserPermissionProperty, MinEnableLevelProperty));
+            // The level rule depends on IsControlUserLevel, which its lambda reads, so toggling
+            // that switch rechecks it.
+            BusinessRules.AddRule(new CommonRules.Dependency(IsControlUserLevelProperty, MinEnableLevelProperty));
             AddUserLevelValidation();
         }
 
@@ -382,11 +381,14 @@ namespace FenviDor.Components
                 MinEnableLevel = graphicsVisibilityInfoDto.MinEnableLevel;
                 SelectedPermission = graphicsVisibilityInfoDto.SelectedPermission;
 
-                // A record without conditions leaves the collection as it is; no new empty one is
-                // created here.
+                // A record without conditions gets a new empty collection.
                 if (graphicsVisibilityInfoDto.ConditionCollection != null)
                 {
                     ConditionCollection = GraphicsVisibilityConditionCollection.FetchAsChild(graphicsVisibilityInfoDto.ConditionCollection);
+                }
+                else
+                {
+                    ConditionCollection = GraphicsVisibilityConditionCollection.CreateAsChild();
                 }
                 Enabled = graphicsVisibilityInfoDto.Enabled;
             }
