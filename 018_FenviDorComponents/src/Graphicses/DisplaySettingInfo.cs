@@ -78,8 +78,7 @@ namespace FenviDor.Components.Graphicses
 
             if (propertyName == VisibilityTypeProperty.Name)
             {
-                // This throws if VisibilityInfo is null, which can happen when a fetched DTO has
-                // no VisibilityInfo.
+                // Creation and fetch both supply a VisibilityInfo, so it is not null here.
                 VisibilityInfo.Enabled = (VisibilityType == VisibilityType.Condition);
             }
         }
@@ -143,11 +142,16 @@ namespace FenviDor.Components.Graphicses
             using (this.BypassPropertyChecks)
             {
                 this.VisibilityType = VisibilityTypeExtension.FromDto(displaySettingInfoDto.VisibilityType);
-                // When the DTO has no condition, VisibilityInfo stays null; this is the case where
-                // OnPropertyChanged would fail.
+                // When the DTO has no condition, a new one is created so that OnPropertyChanged
+                // always has a VisibilityInfo to update.
                 if (displaySettingInfoDto.VisibilityInfo != null)
                 {
                     this.VisibilityInfo = GraphicsVisibilityInfo.FetchAsChild(displaySettingInfoDto.VisibilityInfo);
+                }
+                else
+                {
+                    this.VisibilityInfo = GraphicsVisibilityInfo.CreateAsChild();
+                    this.VisibilityInfo.Enabled = (this.VisibilityType == VisibilityType.Condition);
                 }
             }
         }
