@@ -149,9 +149,9 @@ namespace FenviDor.Components.Graphicses
                 // When the graphic is disabled, any address passes, including an empty one.
                 if (dynamicGraph.UseDynamicGraph)
                 {
-                    // The address fails if its abbreviation is empty or the address object is
-                    // itself invalid.
-                    if (dynamicGraph.ControlAddress.Abbreviation == "" || (dynamicGraph.ControlAddress.IsValid == false))
+                    // The address fails if it is missing, its abbreviation is empty or the address
+                    // object is itself invalid.
+                    if (dynamicGraph.ControlAddress == null || dynamicGraph.ControlAddress.Abbreviation == "" || (dynamicGraph.ControlAddress.IsValid == false))
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Graphicses.DynamicGraphWithControl.ErrorInfo_1}"));
                 }
             });
