@@ -243,9 +243,13 @@ namespace FenviDor.Components.Graphicses
 
         private void SyncTagAddressDataType(AddressInfo address)
         {
-            // Returns without touching the address when there is no open project, the device id
+            // Returns without touching the address when there is no address, no open project, the device id
             // matches no device, the device is not a tag device, or no register is named after the
             // tag's data type. In every such case the address keeps its current data type.
+            if (address == null)
+            {
+                return;
+            }
             var services = HmiServices.ProjectService.CurrentProject?.Services;
             var deviceId = services?.DeviceService.GetDeviceCoreInfos().FirstOrDefault(t => t.Id == address.DeviceId)?.DeviceId;
             if (!deviceId.HasValue)

@@ -177,9 +177,12 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph
         private void SyncTagAddressDataType(AddressModel address)
         {
             // Maps the address's DeviceId to the device's own DeviceId via the current project. A
-            // missing project or unknown device gives null and leaves the address unchanged. The
-            // address argument must not be null: the lambda reads address.DeviceId whenever
-            // devices exist.
+            // missing project or unknown device gives null and leaves the address unchanged. A null
+            // address (not in the DTO) returns at once and stays null.
+            if (address == null)
+            {
+                return;
+            }
             var deviceId =
                     HmiServices.ProjectService.CurrentProject?.Services.DeviceService.GetDeviceCoreInfos().FirstOrDefault(
                         t => t.Id == address.DeviceId)?.DeviceId;
