@@ -336,7 +336,9 @@ namespace FenviDor.Components.Graphicses
                 throw new ArgumentNullException("ellipseNormalInfoDto");
 
             // Rules are bypassed so that loading stored values does not switch outline or fill on.
-            // A child missing from the DTO leaves the property at its current value.
+            // A child missing from the DTO leaves the property at its current value, except that a
+            // missing BorderStyle or Fill is created as in Child_Create, because Init and the rules
+            // need both.
             using (BypassPropertyChecks)
             {
                 // The type is loaded with rules bypassed, so a stored Circle type does not reset
@@ -345,6 +347,11 @@ namespace FenviDor.Components.Graphicses
 
                 if (ellipseNormalInfoDto.BorderStyle != null)
                     BorderStyle = GraphicsDashStyle.FetchAsChild(ellipseNormalInfoDto.BorderStyle);
+                else
+                {
+                    BorderStyle = GraphicsDashStyle.CreateAsChild();
+                    BorderStyle.IsLineUsed = true;
+                }
 
                 if (ellipseNormalInfoDto.Position != null)
                     Position = GraphicsPosition.FetchAsChild(ellipseNormalInfoDto.Position);
@@ -354,6 +361,8 @@ namespace FenviDor.Components.Graphicses
 
                 if (ellipseNormalInfoDto.Fill != null)
                     Fill = GraphicsFill.FetchAsChild(ellipseNormalInfoDto.Fill);
+                else
+                    Fill = GraphicsFill.CreateAsChild();
 
                 if (ellipseNormalInfoDto.Shadow != null)
                     Shadow = GraphicsShadow.FetchAsChild(ellipseNormalInfoDto.Shadow);

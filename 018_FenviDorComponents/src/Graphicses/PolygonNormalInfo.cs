@@ -212,7 +212,8 @@ namespace FenviDor.Components.Graphicses
         #region Fetch
 
         /// <summary>
-        /// Loads from a transfer object; parts that are null in it are not loaded.
+        /// Loads from a transfer object; parts that are null in it are not loaded, except that a
+        /// missing BorderStyle or Fill gets the Child_Create default.
         /// </summary>
         public static PolygonNormalInfo FetchAsChild(PolygonNormalInfoDto polygonNormalInfoDto)
         {
@@ -228,13 +229,18 @@ namespace FenviDor.Components.Graphicses
                 throw new ArgumentNullException("polygonNormalInfoDto");
             }
 
-            // A missing part in the transfer object leaves that property unset rather than
-            // creating a default; Init then needs BorderStyle and Fill to be present.
+            // A missing BorderStyle or Fill is created as in Child_Create, because Init and the
+            // rules need both; any other missing part leaves that property unset.
             using (BypassPropertyChecks)
             {
                 if (polygonNormalInfoDto.BorderStyle != null)
                 {
                     BorderStyle = GraphicsDashStyle.FetchAsChild(polygonNormalInfoDto.BorderStyle);
+                }
+                else
+                {
+                    BorderStyle = GraphicsDashStyle.CreateAsChild();
+                    BorderStyle.IsLineUsed = true;
                 }
                 if (polygonNormalInfoDto.Position != null)
                 {
@@ -247,6 +253,10 @@ namespace FenviDor.Components.Graphicses
                 if (polygonNormalInfoDto.Fill != null)
                 {
                     Fill = GraphicsFill.FetchAsChild(polygonNormalInfoDto.Fill);
+                }
+                else
+                {
+                    Fill = GraphicsFill.CreateAsChild();
                 }
                 if (polygonNormalInfoDto.Shadow != null)
                 {

@@ -237,9 +237,16 @@ namespace FenviDor.Components.Graphicses
 				{
 					RectangleType = rectangleNormalInfoDto.RectangleType.FromDto();
 					// A child missing from the DTO is left unset rather than created, so that
-					// property stays null and the null checks in Save skip it.
+					// property stays null and the null checks in Save skip it. BorderStyle and Fill
+					// are the exception: Init and the rules need both, so they get the Child_Create
+					// default.
 					if(rectangleNormalInfoDto.BorderStyle != null)
 					   BorderStyle = GraphicsDashStyle.FetchAsChild(rectangleNormalInfoDto.BorderStyle);
+					else
+					{
+					   BorderStyle = GraphicsDashStyle.CreateAsChild();
+					   BorderStyle.IsLineUsed = true;
+					}
   					if(rectangleNormalInfoDto.Radius != null)
 					   Radius = GraphicsRadius.FetchAsChild(rectangleNormalInfoDto.Radius);
   					if(rectangleNormalInfoDto.Position != null)
@@ -248,6 +255,8 @@ namespace FenviDor.Components.Graphicses
 					   Rotate = GraphicsRotate.FetchAsChild(rectangleNormalInfoDto.Rotate);
   					if(rectangleNormalInfoDto.Fill != null)
 					   Fill = GraphicsFill.FetchAsChild(rectangleNormalInfoDto.Fill);
+					else
+					   Fill = GraphicsFill.CreateAsChild();
   					if(rectangleNormalInfoDto.Shadow != null)
 					   Shadow = GraphicsShadow.FetchAsChild(rectangleNormalInfoDto.Shadow);
 				}

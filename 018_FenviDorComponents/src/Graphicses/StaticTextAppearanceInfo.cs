@@ -625,10 +625,23 @@ namespace FenviDor.Components.Graphicses
                 {
                     BorderStyle = GraphicsDashStyle.FetchAsChild(staticTextAppearanceInfoDto.BorderStyle);
                 }
+                else
+                {
+                    // Init and the border/fill rules need both children, so a missing one gets
+                    // the Child_Create default.
+                    BorderStyle = GraphicsDashStyle.CreateAsChild();
+                    BorderStyle.IsLineUsed = true;
+                }
 
                 if (staticTextAppearanceInfoDto.Fill != null)
                 {
                     Fill = GraphicsFill.FetchAsChild(staticTextAppearanceInfoDto.Fill);
+                }
+                else
+                {
+                    Fill = GraphicsFill.CreateAsChild();
+                    Fill.BackgroundFillColor = "White";
+                    Fill.ForegroundFillColor = "#FFC0C0C0";
                 }
 
                 if (staticTextAppearanceInfoDto.Shadow != null)
