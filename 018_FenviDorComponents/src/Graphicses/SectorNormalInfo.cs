@@ -51,7 +51,8 @@ namespace FenviDor.Components.Graphicses
 
         /// <summary>
         /// The private constructor leaves every child null; only Child_Create fills them all, while
-        /// Child_Fetch sets only those present in the transfer object.
+        /// Child_Fetch sets only those present in the transfer object, plus a default BorderStyle
+        /// and Fill where those are missing.
         /// </summary>
         private SectorNormalInfo()
         {
@@ -161,8 +162,8 @@ namespace FenviDor.Components.Graphicses
         }
 
         /// <summary>
-        /// BorderStyle and Fill must not be null here; after a fetch from a transfer object that
-        /// lacks either of them, this throws NullReferenceException.
+        /// BorderStyle and Fill must not be null here; Child_Fetch creates either one that the
+        /// transfer object lacks.
         /// </summary>
         private void Init()
         {
@@ -239,7 +240,8 @@ namespace FenviDor.Components.Graphicses
         private void Child_Fetch(SectorNormalInfoDto sectorNormalInfoDto)
         {
             // A null transfer object is rejected; a null child inside it is skipped instead, which
-            // leaves that property null.
+            // leaves that property null, except BorderStyle and Fill: Init and the rules need both,
+            // so they get the Child_Create default.
             if (sectorNormalInfoDto == null)
             {
                 throw new ArgumentNullException("sectorNormalInfoDto");
@@ -250,6 +252,11 @@ namespace FenviDor.Components.Graphicses
                 if (sectorNormalInfoDto.BorderStyle != null)
                 {
                     BorderStyle = GraphicsDashStyle.FetchAsChild(sectorNormalInfoDto.BorderStyle);
+                }
+                else
+                {
+                    BorderStyle = GraphicsDashStyle.CreateAsChild();
+                    BorderStyle.IsLineUsed = true;
                 }
 
                 if (sectorNormalInfoDto.Angle != null)
@@ -270,6 +277,10 @@ namespace FenviDor.Components.Graphicses
                 if (sectorNormalInfoDto.Fill != null)
                 {
                     Fill = GraphicsFill.FetchAsChild(sectorNormalInfoDto.Fill);
+                }
+                else
+                {
+                    Fill = GraphicsFill.CreateAsChild();
                 }
 
                 if (sectorNormalInfoDto.Shadow != null)
