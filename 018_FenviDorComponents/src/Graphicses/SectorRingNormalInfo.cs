@@ -331,12 +331,18 @@ namespace FenviDor.Components.Graphicses
                 throw new ArgumentNullException("sectorRingNormalInfoDto");
             }
             // Child objects missing from the record are skipped, leaving those properties as the
-            // type default. Scale is always copied, so a missing value becomes 0.
+            // type default, except BorderStyle and Fill: Init and the rules need both, so they get
+            // the Child_Create default. Scale is always copied, so a missing value becomes 0.
             using (BypassPropertyChecks)
             {
                 if (sectorRingNormalInfoDto.BorderStyle != null)
                 {
                     BorderStyle = GraphicsDashStyle.FetchAsChild(sectorRingNormalInfoDto.BorderStyle);
+                }
+                else
+                {
+                    BorderStyle = GraphicsDashStyle.CreateAsChild();
+                    BorderStyle.IsLineUsed = true;
                 }
                 if (sectorRingNormalInfoDto.Angle != null)
                 {
@@ -354,6 +360,10 @@ namespace FenviDor.Components.Graphicses
                 if (sectorRingNormalInfoDto.Fill != null)
                 {
                     Fill = GraphicsFill.FetchAsChild(sectorRingNormalInfoDto.Fill);
+                }
+                else
+                {
+                    Fill = GraphicsFill.CreateAsChild();
                 }
                 if (sectorRingNormalInfoDto.Shadow != null)
                 {
