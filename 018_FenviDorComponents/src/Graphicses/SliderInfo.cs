@@ -166,18 +166,18 @@ namespace FenviDor.Components.Graphicses
         }
 
         /// <summary>
-        /// The name uses the position held by DisplaySettingModelInfo, not GraphicsPosition, and is
+        /// The name uses the position held by GraphicsPosition, and is
         /// only refreshed when GraphicsPosition changes, as handled below.
         /// </summary>
         protected override void UpdateDisplayNameCore()
         {
             StringBuilder name = new StringBuilder();
             name.Append(ComponentNameWithId);
-            if (DisplaySettingModelInfo != null)
+            if (GraphicsPosition != null)
             {
                 name.Append(": ");
                 // Example: 5,6 sized 120x30 produces "[5,6,120,30]" after the component name.
-                name.AppendFormat("[{0},{1},{2},{3}]", DisplaySettingModelInfo.Position.X, DisplaySettingModelInfo.Position.Y, DisplaySettingModelInfo.Position.Width, DisplaySettingModelInfo.Position.Height);
+                name.AppendFormat("[{0},{1},{2},{3}]", GraphicsPosition.X, GraphicsPosition.Y, GraphicsPosition.Width, GraphicsPosition.Height);
             }
             DisplayName = name.ToString();
         }
