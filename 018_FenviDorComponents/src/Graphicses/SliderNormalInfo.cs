@@ -109,7 +109,7 @@ namespace FenviDor.Components.Graphicses
         /// whitespace or a path-forbidden character. For example "\image" and "/a/b/" match, while
         /// "image" (no leading separator) does not.
         /// </summary>
-        protected static Regex LocalPathRegex = new Regex(@"^[\\/](?:((([^\\/:*?""<>|\r\n]*[^\\/:*?""<>|\s])|\.)[\\/]?))+$", RegexOptions.Compiled);
+        protected static Regex LocalPathRegex = new Regex(@"^[\\/](?:[^\\/:*?""<>|\r\n]*[^\\/:*?""<>|\s][\\/])*[^\\/:*?""<>|\r\n]*[^\\/:*?""<>|\s][\\/]?$", RegexOptions.Compiled);
 
         #region Business Rules
 

@@ -400,7 +400,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
         #region Command Methods
 
         protected const string IllegalCharacters = @"/:*?""<>|.;[]{}~@#$%&()-+=";
-        protected static Regex LocalPathRegex = new Regex(@"^[\\/](?:((([^\\/:*?""<>|\r\n]*[^\\/:*?""<>|\s])|\.)[\\/]?))+$", RegexOptions.Compiled);
+        protected static Regex LocalPathRegex = new Regex(@"^[\\/](?:[^\\/:*?""<>|\r\n]*[^\\/:*?""<>|\s][\\/])*[^\\/:*?""<>|\r\n]*[^\\/:*?""<>|\s][\\/]?$", RegexOptions.Compiled);
         /// <summary>
         /// Reads the file's details with MediaInfo and adds it as a new item. It throws
         /// FormatException if no usable duration is found, and the item is then not added. The
