@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Csla;
 using Csla.Core;
@@ -468,13 +469,21 @@ namespace FenviDor.Components.Graphicses
             }
             if (!string.IsNullOrEmpty(staticPictureNormalInfoDto.ImageImportPath))
             {
-                var currentProjectDir = HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
+                var currentProjectDir = HmiServices.ProjectService.CurrentProject == null
+                    ? DAL.DALInit.TempProjectDir
+                    : (string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
                 if (!staticPictureNormalInfoDto.ImageImportPath.Contains(currentProjectDir))
                 {
                     var imageImportName = Path.GetFileName(staticPictureNormalInfoDto.ImageImportPath);
                     var projectImageImportFullName = Path.Combine(currentProjectDir, "HMI", "Lib", "ImportImage", imageImportName);
                     var projectImageImportDir = Path.Combine(currentProjectDir, "HMI", "Lib", "ImportImage");
                     if (!Directory.Exists(projectImageImportDir)) Directory.CreateDirectory(projectImageImportDir);
+                    var index = 1;
+                    while (ImageData != null && File.Exists(projectImageImportFullName) && !File.ReadAllBytes(projectImageImportFullName).SequenceEqual(ImageData))
+                    {
+                        imageImportName = Path.GetFileNameWithoutExtension(staticPictureNormalInfoDto.ImageImportPath) + "_" + index++ + Path.GetExtension(staticPictureNormalInfoDto.ImageImportPath);
+                        projectImageImportFullName = Path.Combine(projectImageImportDir, imageImportName);
+                    }
                     if (!File.Exists(projectImageImportFullName))
                     {
                         File.Copy(staticPictureNormalInfoDto.ImageImportPath, projectImageImportFullName);

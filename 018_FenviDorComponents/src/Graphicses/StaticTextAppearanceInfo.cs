@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows;
 using Csla;
@@ -271,14 +272,14 @@ namespace FenviDor.Components.Graphicses
 
                 if (target.PictureOrigin == PictureOriginType.None && target.IsEnableTextImage)
                 {
-                    // This sets the rule owner's property from inside the rule; it drives the
+                    // This sets the checked object's property from inside the rule; it drives the
                     // error picture shown in the UI.
-                    ErrorImageShow = Visibility.Visible;
+                    target.ErrorImageShow = Visibility.Visible;
                     t.AddErrorResult(StringParser.Parse("${res:请从文件或者图库导入图片。}"));
                 }
                 else
                 {
-                    ErrorImageShow = Visibility.Collapsed;
+                    target.ErrorImageShow = Visibility.Collapsed;
                 }
             }));
 
@@ -481,6 +482,7 @@ namespace FenviDor.Components.Graphicses
         /// <param name="stream">数据流。</param>
         public void Load(Stream stream)
         {
+            ImageImportPath = null;
             ImageData = stream.ReadAllBytes();
             LoadedFromStream();
         }
@@ -761,13 +763,14 @@ namespace FenviDor.Components.Graphicses
                 }
 
                 // Imported files outside the project folder are copied into HMI\Lib\ImportImage,
-                // and the DTO path is redirected there. An existing file with the same name is
-                // kept, not overwritten, so two different images sharing a file name end up
-                // pointing at the first copy. This needs a current project; Child_Fetch falls back
-                // to a temporary folder, but this method does not.
+                // and the DTO path is redirected there. An existing file with the same name and
+                // the same bytes is reused; a different image gets a numbered file name. Without a
+                // current project the temporary folder is used, as in Child_Fetch.
                 if (!string.IsNullOrEmpty(staticTextAppearanceInfoDto.ImageImportPath))
                 {
-                    var tempPath = (string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
+                    var tempPath = HmiServices.ProjectService.CurrentProject == null
+                        ? DAL.DALInit.TempProjectDir
+                        : (string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
                     if (!staticTextAppearanceInfoDto.ImageImportPath.Contains(tempPath))
                     {
                         var importFileName = Path.GetFileName(staticTextAppearanceInfoDto.ImageImportPath);
@@ -776,6 +779,12 @@ namespace FenviDor.Components.Graphicses
                         if (!Directory.Exists(path))
                         {
                             Directory.CreateDirectory(path);
+                        }
+                        var index = 1;
+                        while (ImageData != null && File.Exists(saveImportFile) && !File.ReadAllBytes(saveImportFile).SequenceEqual(ImageData))
+                        {
+                            importFileName = Path.GetFileNameWithoutExtension(staticTextAppearanceInfoDto.ImageImportPath) + "_" + index++ + Path.GetExtension(staticTextAppearanceInfoDto.ImageImportPath);
+                            saveImportFile = Path.Combine(path, importFileName);
                         }
                         if (!File.Exists(saveImportFile))
                         {

@@ -6,6 +6,7 @@ using FenviDor.Hmi.Components.Graphicses.StaticPicture;
 using FenviDor.Hmi.Components.Graphicses.StaticText;
 using FenviDor.Hmi.Services;
 using System.IO;
+using System.Linq;
 using FenviDor.DAL;
 
 namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
@@ -209,9 +210,10 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
 
                 if (!string.IsNullOrEmpty(staticTextAppearanceInfoDto.ImageImportPath))
                 {
-                    // Unlike Load there is no temporary-directory fallback here, so saving an
-                    // image with a path requires an open project.
-                    System.String projectRootPath = HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
+                    // Without an open project the temporary project directory is the root, as in Load.
+                    System.String projectRootPath = HmiServices.ProjectService.CurrentProject == null
+                        ? DALInit.TempProjectDir
+                        : (string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
 
                     if (!staticTextAppearanceInfoDto.ImageImportPath.Contains(projectRootPath))
                     {
@@ -224,9 +226,14 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                             System.IO.Directory.CreateDirectory(dirPath);
                         }
 
-                        // An existing file of the same name is kept, not overwritten. Two
-                        // different images with one file name therefore end up sharing the first
-                        // copy.
+                        // An existing file of the same name and bytes is reused, not overwritten;
+                        // a different image gets a numbered file name.
+                        var index = 1;
+                        while (ImageData != null && System.IO.File.Exists(destFileName) && !System.IO.File.ReadAllBytes(destFileName).SequenceEqual(ImageData))
+                        {
+                            oleFileName = Path.GetFileNameWithoutExtension(staticTextAppearanceInfoDto.ImageImportPath) + "_" + index++ + Path.GetExtension(staticTextAppearanceInfoDto.ImageImportPath);
+                            destFileName = Path.Combine(dirPath, oleFileName);
+                        }
                         if (!System.IO.File.Exists(destFileName))
                         {
                             System.IO.File.Copy(staticTextAppearanceInfoDto.ImageImportPath, destFileName);

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Torvoto.Annotations;
 using FenviDor.Components;
 using FenviDor.Components.Graphicses;
@@ -209,9 +210,10 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticPicture.StaticPictureN
 
             if (!string.IsNullOrEmpty(staticPictureNormalInfoDto.ImageImportPath))
             {
-                // Unlike loading, this needs an open project and does not fall back to the
-                // temporary folder.
-                var projDir = (string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
+                // Without an open project the temporary folder is used, as in loading.
+                var projDir = HmiServices.ProjectService.CurrentProject == null
+                    ? DAL.DALInit.TempProjectDir
+                    : (string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
                 // Matching is a plain substring test on the project folder text, not a path
                 // comparison.
                 if (!staticPictureNormalInfoDto.ImageImportPath.Contains(projDir))
@@ -224,6 +226,12 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticPicture.StaticPictureN
                         Directory.CreateDirectory(dir);
                     }
                     // do file operations.
+                    var index = 1;
+                    while (ImageData != null && File.Exists(secureFileName) && !File.ReadAllBytes(secureFileName).SequenceEqual(ImageData))
+                    {
+                        filename = Path.GetFileNameWithoutExtension(staticPictureNormalInfoDto.ImageImportPath) + "_" + index++ + Path.GetExtension(staticPictureNormalInfoDto.ImageImportPath);
+                        secureFileName = Path.Combine(dir, filename);
+                    }
                     if (!File.Exists(secureFileName))
                     {
                         File.Copy(staticPictureNormalInfoDto.ImageImportPath, secureFileName);
