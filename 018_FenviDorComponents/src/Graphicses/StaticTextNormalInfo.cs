@@ -440,6 +440,8 @@ namespace FenviDor.Components.Graphicses
 			// A change to UsingType runs the rules for the text library Id, the status number and
 			// IsTextValid again.
 			BusinessRules.AddRule(new Dependency(UsingTypeProperty, TextLibIdProperty, TextStatusSNProperty, IsTextValidProperty));
+			BusinessRules.AddRule(new TextLibIdRule());
+			BusinessRules.AddRule(new TextStatusSnRule());
 			BusinessRules.AddRule(new IsTextValidRule());
 
 			// The language number and IsLanguageIndependent are checked together, and a change to
