@@ -152,11 +152,16 @@ namespace FenviDor.Components.Parts
             using (BypassPropertyChecks)
             {
                 VisibilityType = communicationSettingInfoDto.VisibilityType.FromDto();
-                // When the DTO has no VisibilityInfo, the property stays unset and no child is
-                // created here.
+                // When the DTO has no VisibilityInfo, a new child is created, enabled only when
+                // VisibilityType is Condition.
                 if (communicationSettingInfoDto.VisibilityInfo != null)
                 {
                     VisibilityInfo = GraphicsVisibilityInfo.FetchAsChild(communicationSettingInfoDto.VisibilityInfo);
+                }
+                else
+                {
+                    VisibilityInfo = GraphicsVisibilityInfo.CreateAsChild();
+                    VisibilityInfo.Enabled = VisibilityType == VisibilityType.Condition;
                 }
             }
         }
