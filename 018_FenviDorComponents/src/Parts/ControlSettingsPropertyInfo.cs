@@ -517,10 +517,8 @@ namespace FenviDor.Components.Parts
 		protected override void OnFetched()
 		{
 			base.OnFetched();
-			// A fetched object always comes back enabled, whatever value was stored. Child_Fetch
-			// copies IsEnabled from the DTO and then calls this, so the stored value is
-			// overwritten.
-			LoadProperty(IsEnabledProperty, true);
+			// Child_Fetch copies IsEnabled from the DTO and then calls this, so the stored value
+			// is kept.
 			Init();
 		}
 
@@ -528,9 +526,6 @@ namespace FenviDor.Components.Parts
 		{
 			base.OnDeserialized(context);
 			Init();
-			// Deserialization also forces IsEnabled to true, so a cloned or undone copy matches a
-			// freshly loaded one.
-			LoadProperty(IsEnabledProperty, true);
 		}
 
 		/// <summary>
@@ -1086,8 +1081,7 @@ namespace FenviDor.Components.Parts
 				PulseWidthBefore = controlSettingsPropertyInfoDto.PulseWidthBefore;
 				PulseWidthAfter = controlSettingsPropertyInfoDto.PulseWidthAfter;
 			}
-			// OnFetched must come last: it hooks the child events with Init and overrides
-			// IsEnabled.
+			// OnFetched must come last: it hooks the child events with Init.
 			OnFetched();
 		}
 
