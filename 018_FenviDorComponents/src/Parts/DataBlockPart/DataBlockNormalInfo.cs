@@ -731,9 +731,9 @@ namespace FenviDor.Components.Parts.DataBlockPart
                 IsScrollBar = dataBlockNormalInfoDto.IsScrollBar;
                 ScrollBarWidth = dataBlockNormalInfoDto.ScrollBarWidth;
                 IsDelimitScreen = dataBlockNormalInfoDto.IsDelimitScreen;
-                // A null child in the transfer object leaves that property unset, because fetching
-                // does not run Child_Create. The later Init call needs every address to be
-                // present.
+                // A null mode box in the transfer object leaves that property unset, because fetching
+                // does not run Child_Create. A null address gets a new default one, because the later
+                // Init call needs every address to be present.
                 if (dataBlockNormalInfoDto.ModeBoxInfo != null)
                 {
                     ModeBoxInfo = ModeBoxInfo.FetchAsChild(dataBlockNormalInfoDto.ModeBoxInfo);
@@ -743,20 +743,40 @@ namespace FenviDor.Components.Parts.DataBlockPart
                 {
                     StopControl = AddressInfo.FetchAsChild(dataBlockNormalInfoDto.StopControl);
                 }
+                else
+                {
+                    StopControl = AddressInfo.CreateAsChild();
+                    StopControl.AddressType = AddressType.Bit;
+                }
                 IsClearControl = dataBlockNormalInfoDto.IsClearControl;
                 if (dataBlockNormalInfoDto.ClearControl != null)
                 {
                     ClearControl = AddressInfo.FetchAsChild(dataBlockNormalInfoDto.ClearControl);
+                }
+                else
+                {
+                    ClearControl = AddressInfo.CreateAsChild();
+                    ClearControl.AddressType = AddressType.Bit;
                 }
                 IsUseCursor = dataBlockNormalInfoDto.IsUseCursor;
                 if (dataBlockNormalInfoDto.CursorVisibility != null)
                 {
                     CursorVisibility = AddressInfo.FetchAsChild(dataBlockNormalInfoDto.CursorVisibility);
                 }
+                else
+                {
+                    CursorVisibility = AddressInfo.CreateAsChild();
+                    CursorVisibility.AddressType = AddressType.Bit;
+                }
                 CursorColor = dataBlockNormalInfoDto.CursorColor;
                 if (dataBlockNormalInfoDto.CursorDataArea != null)
                 {
                     CursorDataArea = AddressInfo.FetchAsChild(dataBlockNormalInfoDto.CursorDataArea);
+                }
+                else
+                {
+                    CursorDataArea = AddressInfo.CreateAsChild();
+                    CursorDataArea.AddressType = AddressType.Word;
                 }
                 IsUseZoom = dataBlockNormalInfoDto.IsUseZoom;
                 IsTwoTouchZoom = dataBlockNormalInfoDto.IsTwoTouchZoom;
@@ -764,6 +784,11 @@ namespace FenviDor.Components.Parts.DataBlockPart
                 if (dataBlockNormalInfoDto.RegisterControlZoom != null)
                 {
                     RegisterControlZoom = AddressInfo.FetchAsChild(dataBlockNormalInfoDto.RegisterControlZoom);
+                }
+                else
+                {
+                    RegisterControlZoom = AddressInfo.CreateAsChild();
+                    RegisterControlZoom.AddressType = AddressType.Word;
                 }
             }
 
