@@ -1030,10 +1030,15 @@ namespace FenviDor.Components.Parts
 				// Both lost-focus flags only exist from version 3 on. Older data reads as false.
 				IsLostFocusForever = controlSettingsPropertyInfoDto.Version >= 3 && controlSettingsPropertyInfoDto.IsLostFocusForever;
 				IsLostFocusWhenNotMatch = controlSettingsPropertyInfoDto.Version >= 3 && controlSettingsPropertyInfoDto.IsLostFocusWhenNotMatch;
-				// Children missing from the DTO are not fetched, so they stay whatever the object
-				// already holds.
+				// The visibility info and the four addresses that Init needs are created as in
+				// Child_Create when the DTO lacks them; other missing children stay unset.
 				if (controlSettingsPropertyInfoDto.VisibilityInfo != null)
 					VisibilityInfo = GraphicsVisibilityInfo.FetchAsChild(controlSettingsPropertyInfoDto.VisibilityInfo);
+				else
+				{
+					VisibilityInfo = GraphicsVisibilityInfo.CreateAsChild();
+					VisibilityInfo.Enabled = EnableType == ControlSettingsEnableType.Condition;
+				}
 
 				IsAutoPopupPasswordWindow = controlSettingsPropertyInfoDto.IsAutoPopupPasswordWindow;
 				MinPressTime = controlSettingsPropertyInfoDto.MinPressTime;
@@ -1054,6 +1059,11 @@ namespace FenviDor.Components.Parts
 				IsNoticeWordAddressAfter = controlSettingsPropertyInfoDto.IsNoticeWordAddressAfter;
 				if (controlSettingsPropertyInfoDto.BeforeBitAddress != null)
 					BeforeBitAddress = AddressInfo.FetchAsChild(controlSettingsPropertyInfoDto.BeforeBitAddress);
+				else
+				{
+					BeforeBitAddress = AddressInfo.CreateAsChild();
+					BeforeBitAddress.AddressType = AddressType.Bit;
+				}
 				if (controlSettingsPropertyInfoDto.BeforeWordAddress != null)
 				{
 					BeforeWordAddress = AddressInfo.FetchAsChild(controlSettingsPropertyInfoDto.BeforeWordAddress);
@@ -1061,12 +1071,27 @@ namespace FenviDor.Components.Parts
 					// Word cannot survive a load. Save forces it again before writing.
 					BeforeWordAddress.AddressType = AddressType.Word;
 				}
+				else
+				{
+					BeforeWordAddress = AddressInfo.CreateAsChild();
+					BeforeWordAddress.AddressType = AddressType.Word;
+				}
 					
 				if (controlSettingsPropertyInfoDto.AfterBitAddress != null)
 					AfterBitAddress = AddressInfo.FetchAsChild(controlSettingsPropertyInfoDto.AfterBitAddress);
+				else
+				{
+					AfterBitAddress = AddressInfo.CreateAsChild();
+					AfterBitAddress.AddressType = AddressType.Bit;
+				}
 				if (controlSettingsPropertyInfoDto.AfterWordAddress != null)
 				{
 					AfterWordAddress = AddressInfo.FetchAsChild(controlSettingsPropertyInfoDto.AfterWordAddress);
+					AfterWordAddress.AddressType = AddressType.Word;
+				}
+				else
+				{
+					AfterWordAddress = AddressInfo.CreateAsChild();
 					AfterWordAddress.AddressType = AddressType.Word;
 				}
 					

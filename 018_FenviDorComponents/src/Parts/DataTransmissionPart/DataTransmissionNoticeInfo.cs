@@ -717,23 +717,43 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
                 IsNoticeBitAddressAfter = dataTransmissionNoticeInfoDto.IsNoticeBitAddressAfter;
                 IsNoticeWordAddressBefore = dataTransmissionNoticeInfoDto.IsNoticeWordAddressBefore;
                 IsNoticeWordAddressAfter = dataTransmissionNoticeInfoDto.IsNoticeWordAddressAfter;
-                // When the DTO holds no address, the property keeps whatever it already holds.
+                // When the DTO holds no address, a new empty address of the matching type is created.
                 // Init still needs a non-null address for each of the four.
                 if (dataTransmissionNoticeInfoDto.BeforeBitAddress != null)
                 {
                     BeforeBitAddress = AddressInfo.FetchAsChild(dataTransmissionNoticeInfoDto.BeforeBitAddress);
                 }
+                else
+                {
+                    BeforeBitAddress = AddressInfo.CreateAsChild();
+                    BeforeBitAddress.AddressType = AddressType.Bit;
+                }
                 if (dataTransmissionNoticeInfoDto.BeforeWordAddress != null)
                 {
                     BeforeWordAddress = AddressInfo.FetchAsChild(dataTransmissionNoticeInfoDto.BeforeWordAddress);
+                }
+                else
+                {
+                    BeforeWordAddress = AddressInfo.CreateAsChild();
+                    BeforeWordAddress.AddressType = AddressType.Word;
                 }
                 if (dataTransmissionNoticeInfoDto.AfterBitAddress != null)
                 {
                     AfterBitAddress = AddressInfo.FetchAsChild(dataTransmissionNoticeInfoDto.AfterBitAddress);
                 }
+                else
+                {
+                    AfterBitAddress = AddressInfo.CreateAsChild();
+                    AfterBitAddress.AddressType = AddressType.Bit;
+                }
                 if (dataTransmissionNoticeInfoDto.AfterWordAddress != null)
                 {
                     AfterWordAddress = AddressInfo.FetchAsChild(dataTransmissionNoticeInfoDto.AfterWordAddress);
+                }
+                else
+                {
+                    AfterWordAddress = AddressInfo.CreateAsChild();
+                    AfterWordAddress.AddressType = AddressType.Word;
                 }
                 IsSetOnBefore = dataTransmissionNoticeInfoDto.IsSetOnBefore;
                 IsSetOnAfter = dataTransmissionNoticeInfoDto.IsSetOnAfter;
