@@ -525,10 +525,10 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
 				var mWeValidateAddress = (AddressInfo)context.InputPropertyValues[PrimaryProperty];
 				var dataType = (DataTransmissionDataType)context.InputPropertyValues[_effectiveProperty];
 
-				// An address with an abbreviation passes with no further check. Only an address
-				// without one is checked for a bit or word type that does not match the current
-				// DataType.
-				if (!string.IsNullOrEmpty(mWeValidateAddress.Abbreviation))
+				// An address without an abbreviation, or in a slot the current DataType does not
+				// use, passes with no further check. Only a used address with one is checked for a
+				// bit or word type that does not match the current DataType.
+				if (string.IsNullOrEmpty(mWeValidateAddress.Abbreviation) || !((DataTransmissionSetInfo)context.Target).IsPropertyEffective(PrimaryProperty))
 				{
 					return;
 				}
@@ -696,9 +696,10 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
 
 			if (property == DataTypeProperty ||
 				property == TransportDataTypeProperty ||
-				property == IsUseTransportDatatypeProperty)
+				property == IsUseTransportDatatypeProperty ||
+				property == RegisterNumberTypeProperty)
 			{
-				// A change to the data type, the transfer data type, or the option flag can make
+				// A change to the data type, the transfer data type, the option flag, or the count mode can make
 				// an odd constant count become valid or invalid. Re-raising NumberConstant reruns
 				// RegisterCountConstantPropertyRule, which is not run by CheckRules.
 				PropertyHasChanged(NumberConstantProperty);
