@@ -185,9 +185,13 @@ namespace FenviDor.Components.Parts.DiskCurvePart
                 {
                     SamplingChannel = new SamplingChannelData(diskCurveInfoDto.SamplingChannel);
                 }
+                else
+                {
+                    SamplingChannel = new SamplingChannelData();
+                }
                 // This runs after SamplingChannel is loaded, because the cursor length comes from
-                // the sample that the channel refers to. If the data has no sampling channel, the
-                // one from Child_Create is kept.
+                // the sample that the channel refers to. If the data has no sampling channel, an
+                // empty one is used, as in Child_Create.
                 SetCursorDataAreaLength();
             }
             base.Child_Fetch(diskCurveInfoDto);

@@ -767,6 +767,10 @@ namespace FenviDor.Components.Parts.TrendChartPart
 				{
 					SamplingChannel = new SamplingChannelData(trendChartInfoDto.SamplingChannel);
 				}
+				else
+				{
+					SamplingChannel = new SamplingChannelData();
+				}
 
 				// Runs after SamplingChannel is assigned because the cursor length depends on the
 				// selected sample.

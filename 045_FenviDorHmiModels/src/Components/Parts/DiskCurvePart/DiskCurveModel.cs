@@ -99,6 +99,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.DiskCurvePart
             // 添加 SamplingChannel 字段
             if (diskCurveInfoDto.SamplingChannel != null)
             { this.SamplingChannel = new SamplingChannelData(diskCurveInfoDto.SamplingChannel); }
+            else
+            { this.SamplingChannel = new SamplingChannelData(); }
 
             // Runs after NormalInfo and SamplingChannel are set, since the cursor length is
             // computed from both; it must also run before the base load.
@@ -110,8 +112,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.DiskCurvePart
         // 初始化 光标数据区 的区域长度
         public void SetCursorDataAreaLength()
         {
-            // Assumes SamplingChannel is set; a DTO without one would fail here. Without a linked
-            // sample id the cursor area keeps its saved length.
+            // LoadCore always sets SamplingChannel. Without a linked sample id the cursor area
+            // keeps its saved length.
             if (!this.SamplingChannel.SampleId.HasValue) return;
 
             // With no open project, or no sample under this id, nothing is resized.

@@ -263,6 +263,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
             {
                 SamplingChannel = new SamplingChannelData(trendChartInfoDto.SamplingChannel);
             }
+            else
+            {
+                SamplingChannel = new SamplingChannelData();
+            }
 
             #region [v7-v8]:光标功能整合
 
