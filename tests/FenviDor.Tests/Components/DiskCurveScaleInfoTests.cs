@@ -45,6 +45,20 @@ namespace FenviDor.Tests.Components
         }
 
         [Fact]
+        public void AScaleStoredWithoutFontsIsSavedWithTheFontsOfANewScale()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var saved = new DiskCurveScaleInfoDto();
+
+            DiskCurveScaleInfo.FetchAsChild(new DiskCurveScaleInfoDto { Version = 3 }).Save(saved);
+
+            Assert.Equal(8d, saved.FontInfoY.FontSize);
+            Assert.Equal(8d, saved.FontInfoTime.FontSize);
+        }
+
+        [Fact]
         public void ANewScaleHasATimeAndDateLabelTheBuildLaysOut()
         {
             var container = DependencyResolverStartup.Start();

@@ -719,6 +719,11 @@ namespace FenviDor.Components.Parts.DiskCurvePart {
 				//FontInfoY是一个标量的包含值的对象。
 				if (diskCurveScaleInfoDto.FontInfoY != null) {
 					FontInfoY = FontInfo.FetchAsChild(diskCurveScaleInfoDto.FontInfoY);
+				} else {
+					FontInfoY = FontInfo.CreateAsChild();
+					FontInfoY.FontSize = 8;
+					FontInfoY.FontType = FontType.Vector;
+					FontInfoY.FontColor = "Black";
 				}
 
 				YScaleValueType = diskCurveScaleInfoDto.YScaleValueType.FromDto();
@@ -727,6 +732,11 @@ namespace FenviDor.Components.Parts.DiskCurvePart {
 				//FontInfoTime是一个标量的包含值的对象。
 				if (diskCurveScaleInfoDto.FontInfoTime != null) {
 					FontInfoTime = FontInfo.FetchAsChild(diskCurveScaleInfoDto.FontInfoTime);
+				} else {
+					FontInfoTime = FontInfo.CreateAsChild();
+					FontInfoTime.FontSize = 8;
+					FontInfoTime.FontType = FontType.Vector;
+					FontInfoTime.FontColor = "Black";
 				}
 
 				TimeScaleColor = diskCurveScaleInfoDto.TimeScaleColor;
@@ -812,6 +822,7 @@ namespace FenviDor.Components.Parts.DiskCurvePart {
 
 			diskCurveScaleInfoDto.UseTimeFormat = UseTimeFormat;
 			diskCurveScaleInfoDto.TimeFormat = TimeFormat.ToDto();
+			diskCurveScaleInfoDto.DateFormat = DateFormat.ToDto();
 			// Here UseDateFormat is written as false, but it is assigned again further down from
 			// the property. The later assignment decides the stored value, so moving or removing
 			// either line changes what gets persisted.
