@@ -359,11 +359,11 @@ namespace FenviDor.Components.Parts
             AddExportProgressAddressRule();
 
 
-            // This links the subdirectory-address switch to the progress address property, not to
-            // SubDirectoryAddressPDFProperty. So turning IsUseSubAddressDirectoryPDF on or off
-            // does not re-run the subdirectory address rule through this dependency.
+            // This links the subdirectory-address switch to SubDirectoryAddressPDFProperty. So
+            // turning IsUseSubAddressDirectoryPDF on or off re-runs the subdirectory address rule
+            // through this dependency.
             BusinessRules.AddRule(new Csla.Rules.CommonRules.Dependency(IsUseSubAddressDirectoryPDFProperty,
-                                                                         ExportProgressAddressPDFProperty));
+                                                                         SubDirectoryAddressPDFProperty));
 
             BusinessRules.AddRule(new Csla.Rules.CommonRules.Dependency(IsExportPDFProperty,
                                                                          SubDirectoryAddressPDFProperty));
