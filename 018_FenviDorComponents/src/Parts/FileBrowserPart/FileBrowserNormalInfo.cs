@@ -211,7 +211,6 @@ namespace FenviDor.Components.Parts.FileBrowserPart {
                 }
                 else {
                     target._preOutputAddress = target.OutputAddress;
-                    target._preOutputAddress = AddressData.CreateWord(cs.DeviceService, 50, false);
                     target.OutputAddress = null;
                 }
             }
