@@ -128,7 +128,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 throw new ArgumentNullException("calendarAndTimeInfoDto");
             }
             // Data saved before Version 1 carries no dynamic graph. A default is supplied, driven
-            // by a word address and typed as SecondHand, and it replaces whatever the DTO held.
+            // by a word address and typed as CalendarAndTime, and it replaces whatever the DTO held.
             if (calendarAndTimeInfoDto.Version < 1)
             {
                 calendarAndTimeInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto { ControlAddress = AddressInfoDto.GetWordAddress(), ComponentType = ComponentTypeDto.CalendarAndTime };
