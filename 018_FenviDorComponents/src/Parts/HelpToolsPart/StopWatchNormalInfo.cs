@@ -398,21 +398,37 @@ namespace FenviDor.Components.Parts.HelpToolsPart
 
             using (BypassPropertyChecks)
             {
-                // A null child in the record leaves that property as it was. On a fresh fetch that
-                // means null, and Init would then fail when it subscribes.
+                // A null address child in the record gets a new default child, as on create, so
+                // that Init can subscribe to it.
                 if (stopWatchNormalInfoDto.StartStopAddress != null)
                 {
                     StartStopAddress = AddressInfo.FetchAsChild(stopWatchNormalInfoDto.StartStopAddress);
                 }
+                else
+                {
+                    StartStopAddress = AddressInfo.CreateAsChild();
+                    StartStopAddress.AddressType = AddressType.Bit;
+                }
                 if (stopWatchNormalInfoDto.ResetAddress != null)
                 {
                     ResetAddress = AddressInfo.FetchAsChild(stopWatchNormalInfoDto.ResetAddress);
+                }
+                else
+                {
+                    ResetAddress = AddressInfo.CreateAsChild();
+                    ResetAddress.AddressType = AddressType.Bit;
                 }
                 // The flag is copied even when ResultAddress is absent from the record.
                 IsResultAddress = stopWatchNormalInfoDto.IsResultAddress;
                 if (stopWatchNormalInfoDto.ResultAddress != null)
                 {
                     ResultAddress = AddressInfo.FetchAsChild(stopWatchNormalInfoDto.ResultAddress);
+                }
+                else
+                {
+                    ResultAddress = AddressInfo.CreateAsChild();
+                    ResultAddress.AddressType = AddressType.Word;
+                    ResultAddress.WordCountIsVisible = false;
                 }
 
                 if (stopWatchNormalInfoDto.FontSetting != null)
