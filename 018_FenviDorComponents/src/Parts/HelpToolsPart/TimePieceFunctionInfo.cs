@@ -512,11 +512,15 @@ namespace FenviDor.Components.Parts.HelpToolsPart {
                 UseTriggerMacro = timePieceFunctionInfoDto.UseTriggerMacro;
                 TriggerMacroGuid = timePieceFunctionInfoDto.TriggerMacroGuid;
                 UseNotifyBit = timePieceFunctionInfoDto.UseNotifyBit;
-                // When the record has no address, the property is left as it is. Because
-                // Child_Create does not run on fetch, that leaves it null, and the address rules
-                // then fail on it if their Use flag is set.
+                // When the record has no address, a new one is created as Child_Create does,
+                // because Child_Create does not run on fetch and the address rules read it when
+                // their Use flag is set.
                 if (timePieceFunctionInfoDto.NotifyBitAddress != null) {
                     NotifyBitAddress = AddressInfo.FetchAsChild(timePieceFunctionInfoDto.NotifyBitAddress);
+                }
+                else {
+                    NotifyBitAddress = AddressInfo.CreateAsChild();
+                    NotifyBitAddress.AddressType = Hmi.Address.AddressType.Bit;
                 }
                 // FromDto is called without a null check, so the record must always carry a
                 // BitValue.
@@ -524,6 +528,9 @@ namespace FenviDor.Components.Parts.HelpToolsPart {
                 UseNotifyWord = timePieceFunctionInfoDto.UseNotifyWord;
                 if (timePieceFunctionInfoDto.NotifyWordAddress != null) {
                     NotifyWordAddress = AddressInfo.FetchAsChild(timePieceFunctionInfoDto.NotifyWordAddress);
+                }
+                else {
+                    NotifyWordAddress = AddressInfo.CreateAsChild();
                 }
                 WordValue = timePieceFunctionInfoDto.WordValue;
                 UsePopupWindow = timePieceFunctionInfoDto.UsePopupWindow;
