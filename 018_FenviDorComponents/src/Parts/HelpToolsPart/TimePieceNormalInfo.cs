@@ -250,7 +250,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
             {
                 // The rule reads StartupAddress.Abbreviation without a null check, so
                 // StartupAddress must never be null when rules run. Child_Create always assigns
-                // one, and Child_Fetch keeps it unless the transfer object supplies a replacement.
+                // one, and Child_Fetch creates a default one when the transfer object has none.
                 if (string.IsNullOrEmpty((t.Target as TimePieceNormalInfo).StartupAddress.Abbreviation))
                 {
                     t.AddErrorResult(ADDRESS_IS_REQUIRED);
@@ -285,7 +285,8 @@ namespace FenviDor.Components.Parts.HelpToolsPart
 
             // Each part is replaced only when the transfer object carries it. A null part in the
             // transfer object leaves the current value of that property unchanged, so a fetch with
-            // missing parts gives those properties null.
+            // missing parts gives those properties null, except StartupAddress, which gets a new
+            // default address.
             using (BypassPropertyChecks)
             {
                 if (timePieceNormalInfoDto.Second != null)
@@ -313,6 +314,11 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 if (timePieceNormalInfoDto.StartupAddress != null)
                 {
                     StartupAddress = AddressInfo.FetchAsChild(timePieceNormalInfoDto.StartupAddress);
+                }
+                else
+                {
+                    StartupAddress = AddressInfo.CreateAsChild();
+                    StartupAddress.AddressType = AddressType.Word;
                 }
                 if (timePieceNormalInfoDto.Font != null)
                 {
