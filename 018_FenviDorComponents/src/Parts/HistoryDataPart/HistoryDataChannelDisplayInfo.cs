@@ -134,7 +134,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             var historyDataInfo = Parent as HistoryDataInfo;
             if (historyDataInfo != null)
             {
-                if (historyDataInfo.HistoryDataNormalInfo.DataSourceId == message.DataSampleId)
+                if (SimpleHistoryDataChannels != null && historyDataInfo.HistoryDataNormalInfo.DataSourceId == message.DataSampleId)
                 {
                     // Only the first entry with the channel id is rebuilt; duplicates keep their
                     // old settings.
