@@ -381,7 +381,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             {
                 FsServiceContainer serviceContainer = HmiServices.ProjectService.CurrentProject?.Services;
                 // 使用翻转
-                if (this.UseHiddenReg && serviceContainer != null)
+                if (historyDataNormalInfoDto.UseHiddenReg && serviceContainer != null)
                 {
                     var registerAddress = historyDataNormalInfoDto.ColumnHiddenAddress ;
                     if (registerAddress != null)
@@ -424,10 +424,10 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             {
                 if (HmiServices.ProjectService.CurrentProject != null)
                 {
-                    // DataSourceId is read from this object before the assignment below runs, so
-                    // the lookup does not use the id stored in the DTO.
+                    // DataSourceId is read from the DTO, because the assignment below has not
+                    // run yet.
                     var findModel = HmiServices.ProjectService.CurrentProject.Services.DataSampleService
-                        .GetDataSampleInfoByDataSampleId(DataSourceId);
+                        .GetDataSampleInfoByDataSampleId(historyDataNormalInfoDto.DataSourceId);
                     if (findModel != null)
                     {
                         historyDataNormalInfoDto.EachPipeNum =
@@ -469,6 +469,11 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 if (historyDataNormalInfoDto.PauseAddress != null)
                 {
                     PauseAddress = AddressInfo.FetchAsChild(historyDataNormalInfoDto.PauseAddress);
+                }
+                else
+                {
+                    PauseAddress = AddressInfo.CreateAsChild();
+                    PauseAddress.AddressType = AddressType.Bit;
                 }
                 
                 
@@ -1059,8 +1064,8 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             }));
             BusinessRules.AddRule(new Lambda(PauseAddressProperty, t =>
             {
-                // This assumes PauseAddress is set. Child_Create always creates it, but
-                // Child_Fetch leaves it unset when the DTO has none.
+                // This assumes PauseAddress is set. Child_Create always creates it, and
+                // Child_Fetch creates one when the DTO has none.
                 if (string.IsNullOrEmpty(((HistoryDataNormalInfo)t.Target).PauseAddress.Abbreviation))
                 {
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.TrendChartPart.TrendChartNormalView.AddressNull}"));
