@@ -60,6 +60,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 // The register address is required only for full scan, so its rule must be
                 // rechecked when the search type changes.
                 CheckRulesAndNotifyChanged(RegisterAddressProperty);
+                CheckRulesAndNotifyChanged(SearchChannelAddressProperty);
             }
         }
 
