@@ -356,11 +356,14 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 			get
 			{
 				Dictionary<int, string> titleDescribeCollection = new Dictionary<int, string>();
-				// This throws when TitleDescribeCollection is null; Child_Fetch leaves it unset if
-				// the DTO has no collection.
-				foreach(LocalizedTitleDescriptionItem localizedTitleDescriptionItem in TitleDescribeCollection)
+				// When TitleDescribeCollection is null (Child_Fetch leaves it unset if the DTO has
+				// no collection), the result is empty.
+				if(TitleDescribeCollection != null)
 				{
-					titleDescribeCollection.Add(localizedTitleDescriptionItem.Key, localizedTitleDescriptionItem.Value);
+					foreach(LocalizedTitleDescriptionItem localizedTitleDescriptionItem in TitleDescribeCollection)
+					{
+						titleDescribeCollection.Add(localizedTitleDescriptionItem.Key, localizedTitleDescriptionItem.Value);
+					}
 				}
 				return titleDescribeCollection;
 			}
