@@ -535,6 +535,24 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 						PropertyHasChanged(ZoomOffsetAddressProperty);
 					}
 				}
+
+				if (e.ChildObject == MinValueAddress)
+				{
+					if (e.PropertyChangedArgs.PropertyName == "Abbreviation" || e.PropertyChangedArgs.PropertyName == "Id" ||
+						e.PropertyChangedArgs.PropertyName == "AddressType" || e.PropertyChangedArgs.PropertyName == string.Empty)
+					{
+						PropertyHasChanged(MinValueAddressProperty);
+					}
+				}
+
+				if (e.ChildObject == MaxValueAddress)
+				{
+					if (e.PropertyChangedArgs.PropertyName == "Abbreviation" || e.PropertyChangedArgs.PropertyName == "Id" ||
+						e.PropertyChangedArgs.PropertyName == "AddressType" || e.PropertyChangedArgs.PropertyName == string.Empty)
+					{
+						PropertyHasChanged(MaxValueAddressProperty);
+					}
+				}
 			}
 
 			base.OnChildChanged(e);
@@ -686,19 +704,31 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 				ChannelAddress = simpleHistoryDataChannelInfoDto.ChannelAddress;
 
 				UseStatistics = simpleHistoryDataChannelInfoDto.UseStatistics;
-				// A missing statistics address in the transfer object leaves the property unset
-				// rather than creating a default address.
+				// A missing statistics address in the transfer object gets a word address, as in
+				// Child_Create, since the address rules read its Abbreviation.
 				if (simpleHistoryDataChannelInfoDto.MinAddress != null)
 				{
 					MinAddress = AddressInfo.FetchAsChild(simpleHistoryDataChannelInfoDto.MinAddress);
+				}
+				else
+				{
+					MinAddress = AddressInfo.FetchAsChild(AddressInfoDto.GetWordAddress());
 				}
 				if (simpleHistoryDataChannelInfoDto.MaxAddress != null)
 				{
 					MaxAddress = AddressInfo.FetchAsChild(simpleHistoryDataChannelInfoDto.MaxAddress);
 				}
+				else
+				{
+					MaxAddress = AddressInfo.FetchAsChild(AddressInfoDto.GetWordAddress());
+				}
 				if (simpleHistoryDataChannelInfoDto.AvgAddress != null)
 				{
 					AvgAddress = AddressInfo.FetchAsChild(simpleHistoryDataChannelInfoDto.AvgAddress);
+				}
+				else
+				{
+					AvgAddress = AddressInfo.FetchAsChild(AddressInfoDto.GetWordAddress());
 				}
 
 				if (simpleHistoryDataChannelInfoDto.MinValueAddress != null)
@@ -751,17 +781,25 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 				DisplayDataType = simpleHistoryDataChannelInfoDto.DisplayDataType.FromDto();
 				ZoomGainValueType = simpleHistoryDataChannelInfoDto.ZoomGainValueType.FromDto();
 				ZoomGainConstant = simpleHistoryDataChannelInfoDto.ZoomGainConstant;
-				// If no gain address is stored, ZoomGainAddress stays unset. The gain address rule
-				// then reads its Abbreviation.
+				// If no gain address is stored, a new empty address is created, since the gain
+				// address rule reads its Abbreviation.
 				if (simpleHistoryDataChannelInfoDto.ZoomGainAddress != null)
 				{
 					ZoomGainAddress = AddressInfo.FetchAsChild(simpleHistoryDataChannelInfoDto.ZoomGainAddress);
+				}
+				else
+				{
+					ZoomGainAddress = AddressInfo.CreateAsChild();
 				}
 				ZoomOffsetValueType = simpleHistoryDataChannelInfoDto.ZoomOffsetValueType.FromDto();
 				ZoomOffsetConstant = simpleHistoryDataChannelInfoDto.ZoomOffsetConstant;
 				if (simpleHistoryDataChannelInfoDto.ZoomOffsetAddress != null)
 				{
 					ZoomOffsetAddress = AddressInfo.FetchAsChild(simpleHistoryDataChannelInfoDto.ZoomOffsetAddress);
+				}
+				else
+				{
+					ZoomOffsetAddress = AddressInfo.CreateAsChild();
 				}
 
 				// IsDisplayDataType is loaded last while checks are bypassed, so the side effect
