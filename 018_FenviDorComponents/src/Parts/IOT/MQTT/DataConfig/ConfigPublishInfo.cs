@@ -111,6 +111,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                 }
                 // Each DTO entry becomes a child here, so a DTO with three variables adds three
                 // children in the same order.
+                ConfigPublishVariableData = new System.Collections.ObjectModel.ObservableCollection<ConfigPublishVariableInfo>();
                 foreach (ConfigPublishVariableDto cpvd in configPublishTopicDto.ConfigPublishVariableDto)
                 {
                     ConfigPublishVariableInfo configPublishVariableInfo = ConfigPublishVariableInfo.FetchAsChild(cpvd);
@@ -154,7 +155,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
             {
                 configPublishTopicDto.ConfigPublishVariableDto = new List<ConfigPublishVariableDto>();
             }
-            if (ConfigPublishVariableData.Count < 0)
+            if (ConfigPublishVariableData == null || ConfigPublishVariableData.Count == 0)
             {
                 ConfigPublishVariableInfo configPublishVariableInfo = ConfigPublishVariableInfo.CreateAsChild();
                 ConfigPublishVariableData = new System.Collections.ObjectModel.ObservableCollection<ConfigPublishVariableInfo>();
