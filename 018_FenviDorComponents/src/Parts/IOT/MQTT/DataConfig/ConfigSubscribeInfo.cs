@@ -423,6 +423,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                 if (configSubscribeDto.ConfigSubscribeVariableDto == null)
                      configSubscribeDto.ConfigSubscribeVariableDto = new System.Collections.Generic.List<FenviDor.IotMqtt.DataConfigDto.ConfigSubscribeVariableDto>();
 
+                ConfigSubscribeVariableData = new ObservableCollection<ConfigSubscribeVariableInfo>();
                 foreach (var scribe in configSubscribeDto.ConfigSubscribeVariableDto)
 				{
 					// Each variable DTO becomes a fetched child. Rows are appended in DTO order.
