@@ -180,6 +180,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 // with non-null combined-type, publish and subscribe parts after this call.
                 if (dataConfigureDto.CombinationTypeDtos == null)
                     dataConfigureDto.CombinationTypeDtos = new System.Collections.Generic.List<CombinationTypeDto>(0);
+                CombinationTypeDatas = new ObservableCollection<CombinationTypeInfo>();
                 // Each combined-type item is appended in DTO order, so the model list keeps the
                 // order that was saved.
                 foreach (var item in dataConfigureDto.CombinationTypeDtos)
