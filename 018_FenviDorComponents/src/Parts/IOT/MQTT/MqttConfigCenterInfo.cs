@@ -127,6 +127,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 //模块总控
                 IsEnableMqtt = connectionConfigTimeFormatDto.IsEnableMqtt;
                 ConfigId = connectionConfigTimeFormatDto.ConfigId;
+                ConfigureConnection = new ObservableCollection<ConfigureConnectionInfo>();
+                DataConfigure = new ObservableCollection<DataConfigureInfo>();
                 //模块\配置连接
                 foreach (ConfigureConnectionDto item in connectionConfigTimeFormatDto.ConfigureConnectionDto)
                 {
