@@ -180,7 +180,7 @@ namespace FenviDor.Components.Parts.LocusPart
 
         /// <summary>
         /// Called by DataPortal.FetchChild. This does not run Child_Create, so a null ReadAddress
-        /// or point list in the DTO leaves that property unset.
+        /// in the DTO leaves that property unset; a null point list gets an empty collection.
         /// </summary>
         [Obfuscation]
         private void Child_Fetch(LocusCommonPropertyInfoDto locusCommonPropertyInfoDto)
@@ -202,6 +202,10 @@ namespace FenviDor.Components.Parts.LocusPart
                 if (locusCommonPropertyInfoDto.LocusPositionItemInfos != null)
                 {
                     this.LocusPositionItemInfos = LocusPositionItemInfoCollection.FetchAsChild(locusCommonPropertyInfoDto.LocusPositionItemInfos);
+                }
+                else
+                {
+                    this.LocusPositionItemInfos = LocusPositionItemInfoCollection.CreateAsChild();
                 }
             }
         }
