@@ -75,5 +75,20 @@ namespace FenviDor.Tests.Components
             Assert.Equal(180, saved.StartingAngle);
             Assert.Equal(360, saved.EndAngle);
         }
+
+        [Fact]
+        public void AMeterStoredWithoutBandAddressesLoadsWithWordBandAddresses()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+
+            var meter = MeterNormalInfo.FetchAsChild(new MeterNormalInfoDto { MaxConstantValue = 100 });
+
+            var saved = new MeterNormalInfoDto();
+            meter.Save(saved);
+            Assert.Equal(AddressTypeDto.Word, saved.LowerVariablesValue.AddressType);
+            Assert.Equal(AddressTypeDto.Word, saved.UpperVariablesValue.AddressType);
+        }
     }
 }

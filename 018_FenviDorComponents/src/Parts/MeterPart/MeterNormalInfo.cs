@@ -165,7 +165,6 @@ namespace FenviDor.Components.Parts.MeterPart
                 // Changing either side must recheck both fields, or a stale error stays on the
                 // other one.
                 SetProperty(MinConstantValueProperty, value);
-                AddMinthanMaxError();
                 // Both properties are rechecked so the error shows up or clears on whichever field
                 // the user did not edit.
                 CheckRulesAndNotifyChanged(MinConstantValueProperty);
@@ -237,7 +236,6 @@ namespace FenviDor.Components.Parts.MeterPart
                 // This mirrors the MinConstantValue setter. Equal min and max also count as an
                 // error.
                 SetProperty(MaxConstantValueProperty, value);
-                AddMinthanMaxError();
                 CheckRulesAndNotifyChanged(MinConstantValueProperty);
                 CheckRulesAndNotifyChanged(MaxConstantValueProperty);
             }
@@ -314,6 +312,7 @@ namespace FenviDor.Components.Parts.MeterPart
             set
             {
                 SetProperty(DisplayRangeOfScaleProperty, value);
+                this.Validate();
             }
         }
 
@@ -357,7 +356,6 @@ namespace FenviDor.Components.Parts.MeterPart
                 // The band order rule is registered on both band constants and compares them. Both
                 // fields are rechecked so the two error marks stay in step.
                 SetProperty(LowerConstantValueProperty, value);
-                AddLowerThanUpperError();
                 CheckRulesAndNotifyChanged(LowerConstantValueProperty);
                 CheckRulesAndNotifyChanged(UpperConstantValueProperty);
             }
@@ -427,7 +425,6 @@ namespace FenviDor.Components.Parts.MeterPart
                 // This mirrors the LowerConstantValue setter. Lower equal to upper is treated as
                 // an error.
                 this.SetProperty(UpperConstantValueProperty, value);
-                this.AddLowerThanUpperError();
                 CheckRulesAndNotifyChanged(LowerConstantValueProperty);
                 CheckRulesAndNotifyChanged(UpperConstantValueProperty);
             }
@@ -742,6 +739,7 @@ namespace FenviDor.Components.Parts.MeterPart
             base.AddBusinessRules();
             this.AddMinVariableValue();
             this.AddMaxVariableValue();
+            this.AddMinthanMaxError();
 
             // 下限值数值变量显示范围设置存在一定的关联性。
             BusinessRules.AddRule(new Dependency(DisplayRangeOfScaleProperty, LowerValueProperty, LowerConstantValueProperty));
@@ -1057,12 +1055,22 @@ namespace FenviDor.Components.Parts.MeterPart
                 {
                     LowerVariablesValue = AddressInfo.FetchAsChild(meterNormalInfoDto.LowerVariablesValue);
                 }
+                else
+                {
+                    LowerVariablesValue = AddressInfo.CreateAsChild();
+                    LowerVariablesValue.AddressType = AddressType.Word;
+                }
 
                 UpperValue = meterNormalInfoDto.UpperValue.FromDto();
                 UpperConstantValue = meterNormalInfoDto.UpperConstantValue;
                 if (meterNormalInfoDto.UpperVariablesValue != null)
                 {
                     UpperVariablesValue = AddressInfo.FetchAsChild(meterNormalInfoDto.UpperVariablesValue);
+                }
+                else
+                {
+                    UpperVariablesValue = AddressInfo.CreateAsChild();
+                    UpperVariablesValue.AddressType = AddressType.Word;
                 }
 
                 PartialWidth = meterNormalInfoDto.PartialWidth;
