@@ -742,9 +742,9 @@ namespace FenviDor.Components.Parts.MovePart
                 throw new ArgumentNullException(nameof(moveInfoDto));
             }
 
-            // Saved data is always stamped version 2. Every reload therefore repeats the version <
-            // 3 status normalisation in Child_Fetch.
-            moveInfoDto.Version = 2;
+            // Saved data is stamped version 3, so the version < 3 status normalisation in
+            // Child_Fetch applies only to older data.
+            moveInfoDto.Version = 3;
 
             if (MovePartNormalInfo != null)
             {

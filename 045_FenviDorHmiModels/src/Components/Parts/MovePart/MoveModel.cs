@@ -295,7 +295,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart
                 throw new ArgumentNullException("moveInfoDto");
             }
 
-            moveInfoDto.Version = 2;
+            moveInfoDto.Version = 3;
 
             if (MovePartNormalInfo != null)
             {
