@@ -1494,12 +1494,16 @@ namespace FenviDor.Components.Parts.MovePart
             using (BypassPropertyChecks)
             {
                 IsUseXAxis = movePartNormalInfoDto.IsUseXAxis;
-                // An address is built only when the DTO carries one. When the DTO lacks it, the
-                // property keeps its current value, which is not created on this path. Init,
-                // called through OnFetched, needs all ten addresses to be present.
+                // An address is built from the DTO when the DTO carries one. When the DTO lacks
+                // it, a new address is created in its place, because Init, called through
+                // OnFetched, needs all ten addresses to be present.
                 if (movePartNormalInfoDto.XReadAddress != null)
                 {
                     XReadAddress = AddressInfo.FetchAsChild(movePartNormalInfoDto.XReadAddress);
+                }
+                else
+                {
+                    XReadAddress = AddressInfo.CreateAsChild();
                 }
 
                 // The type is stored before its constant and address, but with checks bypassed the
@@ -1510,12 +1514,22 @@ namespace FenviDor.Components.Parts.MovePart
                 {
                     XAxisUpperVariablesValue = AddressInfo.FetchAsChild(movePartNormalInfoDto.XAxisUpperVariablesValue);
                 }
+                else
+                {
+                    XAxisUpperVariablesValue = AddressInfo.CreateAsChild();
+                    XAxisUpperVariablesValue.DataType = DataType.Word;
+                }
 
                 XAxisLowerValueType = movePartNormalInfoDto.XAxisLowerValueType.FromDto();
                 XAxisLowerConstantValue = movePartNormalInfoDto.XAxisLowerConstantValue;
                 if (movePartNormalInfoDto.XAxisLowerVariablesValue != null)
                 {
                     XAxisLowerVariablesValue = AddressInfo.FetchAsChild(movePartNormalInfoDto.XAxisLowerVariablesValue);
+                }
+                else
+                {
+                    XAxisLowerVariablesValue = AddressInfo.CreateAsChild();
+                    XAxisLowerVariablesValue.DataType = DataType.Word;
                 }
 
                 // The ratio and reverse flags are copied as they are. The rules that link them are
@@ -1529,6 +1543,10 @@ namespace FenviDor.Components.Parts.MovePart
                     XInputUpperVariablesValue =
                         AddressInfo.FetchAsChild(movePartNormalInfoDto.XInputUpperVariablesValue);
                 }
+                else
+                {
+                    XInputUpperVariablesValue = AddressInfo.CreateAsChild();
+                }
 
                 XInputLowerValueType = movePartNormalInfoDto.XInputLowerValueType.FromDto();
                 XInputLowerConstantValue = movePartNormalInfoDto.XInputLowerConstantValue;
@@ -1537,11 +1555,19 @@ namespace FenviDor.Components.Parts.MovePart
                     XInputLowerVariablesValue =
                         AddressInfo.FetchAsChild(movePartNormalInfoDto.XInputLowerVariablesValue);
                 }
+                else
+                {
+                    XInputLowerVariablesValue = AddressInfo.CreateAsChild();
+                }
 
                 IsUseYAxis = movePartNormalInfoDto.IsUseYAxis;
                 if (movePartNormalInfoDto.YReadAddress != null)
                 {
                     YReadAddress = AddressInfo.FetchAsChild(movePartNormalInfoDto.YReadAddress);
+                }
+                else
+                {
+                    YReadAddress = AddressInfo.CreateAsChild();
                 }
 
                 YAxisUpperValueType = movePartNormalInfoDto.YAxisUpperValueType.FromDto();
@@ -1550,12 +1576,22 @@ namespace FenviDor.Components.Parts.MovePart
                 {
                     YAxisUpperVariablesValue = AddressInfo.FetchAsChild(movePartNormalInfoDto.YAxisUpperVariablesValue);
                 }
+                else
+                {
+                    YAxisUpperVariablesValue = AddressInfo.CreateAsChild();
+                    YAxisUpperVariablesValue.DataType = DataType.Word;
+                }
 
                 YAxisLowerValueType = movePartNormalInfoDto.YAxisLowerValueType.FromDto();
                 YAxisLowerConstantValue = movePartNormalInfoDto.YAxisLowerConstantValue;
                 if (movePartNormalInfoDto.YAxisLowerVariablesValue != null)
                 {
                     YAxisLowerVariablesValue = AddressInfo.FetchAsChild(movePartNormalInfoDto.YAxisLowerVariablesValue);
+                }
+                else
+                {
+                    YAxisLowerVariablesValue = AddressInfo.CreateAsChild();
+                    YAxisLowerVariablesValue.DataType = DataType.Word;
                 }
 
                 IsUseYRatio = movePartNormalInfoDto.IsUseYRatio;
@@ -1567,6 +1603,10 @@ namespace FenviDor.Components.Parts.MovePart
                     YInputUpperVariablesValue =
                         AddressInfo.FetchAsChild(movePartNormalInfoDto.YInputUpperVariablesValue);
                 }
+                else
+                {
+                    YInputUpperVariablesValue = AddressInfo.CreateAsChild();
+                }
 
                 YInputLowerValueType = movePartNormalInfoDto.YInputLowerValueType.FromDto();
                 YInputLowerConstantValue = movePartNormalInfoDto.YInputLowerConstantValue;
@@ -1574,6 +1614,10 @@ namespace FenviDor.Components.Parts.MovePart
                 {
                     YInputLowerVariablesValue =
                         AddressInfo.FetchAsChild(movePartNormalInfoDto.YInputLowerVariablesValue);
+                }
+                else
+                {
+                    YInputLowerVariablesValue = AddressInfo.CreateAsChild();
                 }
             }
 
