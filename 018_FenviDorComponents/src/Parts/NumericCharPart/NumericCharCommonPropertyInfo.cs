@@ -313,8 +313,14 @@ namespace FenviDor.Components.Parts.NumericCharPart
         protected override void OnFetched()
         {
             base.OnFetched();
-            ReadAddress.DataTypeIsVisible = false;
-            WriteAddress.DataTypeIsVisible = false;
+            if (ReadAddress != null)
+            {
+                ReadAddress.DataTypeIsVisible = false;
+            }
+            if (WriteAddress != null)
+            {
+                WriteAddress.DataTypeIsVisible = false;
+            }
         }
 
         /// <summary>
@@ -324,8 +330,14 @@ namespace FenviDor.Components.Parts.NumericCharPart
         protected override void OnDeserialized(StreamingContext context)
         {
             base.OnDeserialized(context);
-            ReadAddress.DataTypeIsVisible = false;
-            WriteAddress.DataTypeIsVisible = false;
+            if (ReadAddress != null)
+            {
+                ReadAddress.DataTypeIsVisible = false;
+            }
+            if (WriteAddress != null)
+            {
+                WriteAddress.DataTypeIsVisible = false;
+            }
         }
 
         /// <summary>
