@@ -666,13 +666,12 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     string writeAddress = "";
                     if (this.NormalData.IsReadAndWriteAddressDifferent)
                     {
-                        // The null check covers only the formula branch. The abbreviation branch
-                        // dereferences WriteAddress directly.
+                        // A missing write address leaves the write part as empty text.
                         if (this.NormalData.WriteAddress != null && this.NormalData.WriteAddress.IsFormula)
                         {
                             writeAddress = this.NormalData.WriteAddress.RecipeAddress ?? "";
                         }
-                        else
+                        else if (this.NormalData.WriteAddress != null)
                         {
                             writeAddress = this.NormalData.WriteAddress.GetAbbreviation(HmiServices.ProjectService.CurrentProject.Services.DeviceService, HmiServices.ProjectService.CurrentProject.Services.AddressLabelService, 0, false);
                         }

@@ -691,13 +691,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                     string address2String = "";
                     if (this.NormalData.IsReadAndWriteAddressDifferent)
                     {
-                        // A null WriteAddress falls through to GetAbbreviation rather than to the
-                        // formula branch.
+                        // A missing write address leaves the write part as empty text.
                         if (this.NormalData.WriteAddress != null && this.NormalData.WriteAddress.IsFormula)
                         {
                             address2String = this.NormalData.WriteAddress.RecipeAddress ?? "";
                         }
-                        else
+                        else if (this.NormalData.WriteAddress != null)
                         {
                             address2String = AddressHelper.GetAbbreviation(this.NormalData.WriteAddress, deviceServiceObj, addressLabelServiceObj);
                         }
