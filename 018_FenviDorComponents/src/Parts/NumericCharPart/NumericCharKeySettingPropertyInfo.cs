@@ -463,6 +463,14 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 }
 
 
+                // A setting fetched without an address has nothing to validate and reports the
+                // missing address.
+                if (numericCharKeySettingPropertyInfo.BitControlAddress == null)
+                {
+                    t.AddErrorResult(ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.NumericCharKeySettingViewModel.AddressNull}"));
+                    return;
+                }
+
                 // The address's own validity is checked before its abbreviation, so an invalid
                 // address reports only the address error and never both messages.
                 if (!numericCharKeySettingPropertyInfo.BitControlAddress.IsValid)
