@@ -212,6 +212,10 @@ namespace FenviDor.Components.Parts.OperateLogPart
                 {
                     PropertyHasChanged(SearchRegisterAddressProperty);
                 }
+                if (e.ChildObject == RegisterControlAddress)
+                {
+                    PropertyHasChanged(RegisterControlAddressProperty);
+                }
             }
 
             base.OnChildChanged(e);
