@@ -280,11 +280,15 @@ namespace FenviDor.Components.Parts
             {
                 UsePrintting = printtingSettingInfoDto.UsePrintting;
 
-                // A stored setting with no trigger address keeps whatever TriggerAddress already
-                // holds instead of null.
+                // A stored setting with no trigger address gets a new bit address instead of
+                // null.
                 if (printtingSettingInfoDto.TriggerAddress != null)
                 {
                     TriggerAddress = AddressInfo.FetchAsChild(printtingSettingInfoDto.TriggerAddress);
+                }
+                else
+                {
+                    TriggerAddress = AddressInfo.CreateAsChild(AddressInfoDto.GetBitAddress());
                 }
                 IsPrintHeader = printtingSettingInfoDto.IsPrintHeader;
 
@@ -336,8 +340,7 @@ namespace FenviDor.Components.Parts
             {
                 printtingSettingInfoDto.TriggerAddress = new AddressInfoDto();
             }
-            // TriggerAddress must not be null here; both Child_Create and a fetch with an address
-            // set it.
+            // TriggerAddress must not be null here; Child_Create and Child_Fetch always set it.
             TriggerAddress.Save(printtingSettingInfoDto.TriggerAddress);
         }
         #endregion
