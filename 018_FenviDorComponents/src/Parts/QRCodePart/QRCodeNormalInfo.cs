@@ -255,7 +255,7 @@ namespace FenviDor.Components.Parts.QRCodePart
 
         protected override void PropertyHasChanged(IPropertyInfo property)
         {
-            if (property == CharacterCountProperty)
+            if (property == CharacterCountProperty || property == UseUnicodeProperty)
             {
                 // With UseUnicode on, each character takes one whole word, so 512 characters size
                 // the address to 512 words.
@@ -266,8 +266,9 @@ namespace FenviDor.Components.Parts.QRCodePart
                 else
                 {
                     // When UseUnicode is off, two characters share one word, so an odd count
-                    // rounds up: 1024 characters give 512 words and 5 characters give 3 words. Any
-                    // other property change leaves Address's word count untouched.
+                    // rounds up: 1024 characters give 512 words and 5 characters give 3 words.
+                    // Changes to properties other than CharacterCount and UseUnicode leave
+                    // Address's word count untouched.
                     Address.SetWordCount((CharacterCount + 1) / 2);
                 }
 
