@@ -144,8 +144,7 @@ namespace FenviDor.Components.Parts.RecipePart
         /// </summary>
         public override IEditableGraphicsPosition Position
         {
-            // Throws if DisplaySettings is null. Child_Create always sets it, but Child_Fetch
-            // leaves it unset when the transfer object has no display settings.
+            // Throws if DisplaySettings is null. Child_Create and Child_Fetch always set it.
             get { return DisplaySettings.Position; }
         }
 
@@ -264,8 +263,8 @@ namespace FenviDor.Components.Parts.RecipePart
         private void Child_Fetch(RecipeDisplayInfoDto dto)
         {
             // Only parts present in the transfer object replace what the model holds. A null
-            // section leaves that property unset here, and none of the null checks fall back to
-            // defaults except for the buttons.
+            // section leaves that property unset here, except for the display settings, the
+            // recipe setting and the buttons, which fall back to defaults.
             if (dto == null) throw new ArgumentNullException("dto");
 
             using (BypassPropertyChecks)
@@ -273,6 +272,10 @@ namespace FenviDor.Components.Parts.RecipePart
                 if (dto.DisplaySettings != null)
                 {
                     DisplaySettings = DisplaySettingsWithConditionModelInfo.FetchAsChild(dto.DisplaySettings, false);
+                }
+                else
+                {
+                    DisplaySettings = DisplaySettingsWithConditionModelInfo.CreateAsChild(false);
                 }
 
                 if (dto.TableDrawingInfo != null)
@@ -283,6 +286,8 @@ namespace FenviDor.Components.Parts.RecipePart
 
                 if (dto.RecipeSetting != null)
                     RecipeSetting = new RecipeSettingData(dto.RecipeSetting);
+                else
+                    RecipeSetting = new RecipeSettingData();
 
                 if (dto.RecipeQuery != null)
                     RecipeQuery = new RecipeQueryData(dto.RecipeQuery);
@@ -291,8 +296,7 @@ namespace FenviDor.Components.Parts.RecipePart
                     ControlSettings = ControlSettingsPropertyInfo.FetchAsChild(dto.ControlSettings);
 
                 // RecipeSetting must be read before this point because its RecipeId is handed to
-                // the buttons. If the transfer object had no recipe setting, RecipeSetting is null
-                // and this line throws.
+                // the buttons. If the transfer object had no recipe setting, a default one is used.
                 if (dto.ButtonViewInfo != null)
                     ButtonViewInfo = RecipeFunctionButtonViewInfo.FetchAsChild(dto.ButtonViewInfo,RecipeSetting.RecipeId);
                 else

@@ -5,8 +5,11 @@ using Csla;
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons;
 using FenviDor.Components.Common;
+using FenviDor.Components.Common.Condition;
 using FenviDor.Components.Parts;
+using FenviDor.Components.Parts.DisplaySettingsWithoutPosition;
 using FenviDor.Components.Parts.RecipePart;
+using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Parts.ControlSetting;
@@ -353,7 +356,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart
         }
 
         /// <summary>
-        /// Only the sections present in the DTO are loaded; the others keep their default of null.
+        /// Only the sections present in the DTO are loaded; the others keep their default of null,
+        /// except the recipe setting and the display settings, which fall back to defaults.
         /// The base part is loaded last, after all sections.
         /// </summary>
         private void LoadCore(RecipeDisplayInfoDto recipeDisplayInfoDto)
@@ -366,6 +370,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart
             {
                 RecipeSetting = new RecipeSettingData(recipeDisplayInfoDto.RecipeSetting);
             }
+            else
+            {
+                RecipeSetting = new RecipeSettingData();
+            }
             if (recipeDisplayInfoDto.TableDrawingInfo != null)
             {
                 TableDrawing = TableDrawingModel.Load(recipeDisplayInfoDto.TableDrawingInfo);
@@ -373,6 +381,16 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart
             if (recipeDisplayInfoDto.DisplaySettings != null)
             {
                 DisplaySettings = DisplaySettingsWithConditionModel.Load(recipeDisplayInfoDto.DisplaySettings);
+            }
+            else
+            {
+                // A default position and no display condition, as a new recipe display has.
+                DisplaySettings = DisplaySettingsWithConditionModel.Load(new DisplaySettingsWithConditionInfoDto
+                {
+                    Version = 3,
+                    Position = GraphicsPositionDto.Default(),
+                    Settings = new DisplaySettingsWithoutPositionDto { ConditionControl = new ConditionControlDto() }
+                });
             }
             if (recipeDisplayInfoDto.RecipeQuery != null)
             {
