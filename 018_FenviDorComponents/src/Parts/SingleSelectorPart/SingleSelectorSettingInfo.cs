@@ -450,6 +450,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 			AddErrorAddressRule();
 
 			BusinessRules.AddRule(new Dependency(CurrentDataSourceRootTypeProperty, EnableControlAddressProperty));
+			BusinessRules.AddRule(new Dependency(IsUseEnableControlAddressProperty, EnableControlAddressProperty));
 			AddEnableControlAddressRule();
 
 			BusinessRules.AddRule(new Dependency(TextSourceUsingTypeProperty, TextLibIdProperty));
