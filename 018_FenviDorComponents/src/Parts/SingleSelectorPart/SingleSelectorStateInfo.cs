@@ -250,8 +250,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         {
             base.OnChildChanged(e);
 
-            // LanguageTextInfos can be null here, since a fetch from a transfer object without
-            // language texts leaves it unset.
+            // LanguageTextInfos can be null here, since it may be set to null through its setter.
             if (LanguageTextInfos != null)
             {
                 // Only a change of the language text of an entry owned by this state is forwarded;
@@ -300,11 +299,15 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                 ItemData = singleSelectorStateInfoDto.ItemData;
                 Copy = singleSelectorStateInfoDto.Copy;
 
-                // When the transfer object has no language texts, LanguageTextInfos is left unset
-                // rather than given an empty collection, so it stays null on a fetched state.
+                // When the transfer object has no language texts, LanguageTextInfos is given an
+                // empty collection, so it is never null on a fetched state.
                 if (null != singleSelectorStateInfoDto.LanguageTextInfos)
                 {
                     LanguageTextInfos = SingleSelectorLanguageTextInfoCollection.FetchAsChild(singleSelectorStateInfoDto.LanguageTextInfos);
+                }
+                else
+                {
+                    LanguageTextInfos = SingleSelectorLanguageTextInfoCollection.CreateAsChild();
                 }
             }
         }

@@ -134,10 +134,12 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                 Index = switchChangeStateInfoDto.Index;
                 Value = switchChangeStateInfoDto.Value;
                 Content = switchChangeStateInfoDto.Content;
-                // When the DTO carries no language list, LanguageTextInfos is not assigned here
-                // and stays null, so the delegating methods above throw for such a state.
+                // When the DTO carries no language list, LanguageTextInfos is given an empty
+                // collection, so the delegating methods above work for such a state too.
                 if (switchChangeStateInfoDto.LanguageTextInfos != null)
                     LanguageTextInfos = SwitchChangeLanguageTextInfoCollection.FetchAsChild(switchChangeStateInfoDto.LanguageTextInfos);
+                else
+                    LanguageTextInfos = SwitchChangeLanguageTextInfoCollection.CreateAsChild();
             }
         }
 
@@ -150,8 +152,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             switchChangeStateInfoDto.Index = Index;
             switchChangeStateInfoDto.Value = Value;
             switchChangeStateInfoDto.Content = Content;
-            // A state fetched without language texts has a null collection; the DTO list is then
-            // left as it was.
+            // Create and fetch always set the collection, so the list is always written.
             if (!ReferenceEquals(LanguageTextInfos, null))
             {
                 // The list is created only when absent, sized to the current count, e.g. 3 texts

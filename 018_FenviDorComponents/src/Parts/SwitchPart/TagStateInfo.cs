@@ -166,11 +166,15 @@ namespace FenviDor.Components.Parts.SwitchPart
                 // record having one.
                 this.Id = tagStateInfoDto.Id;
 
-                // When the record has no language list, LanguageTextInfos stays unset and may be
-                // null on a fetched state.
+                // When the record has no language list, LanguageTextInfos is given an empty
+                // collection, so it is never null on a fetched state.
                 if (tagStateInfoDto.LanguageTextInfos != null)
                 {
                     this.LanguageTextInfos = TagLanguageTextInfoCollection.FetchAsChild(tagStateInfoDto.LanguageTextInfos);
+                }
+                else
+                {
+                    this.LanguageTextInfos = TagLanguageTextInfoCollection.CreateAsChild();
                 }
 
                 this.IsErrorState = tagStateInfoDto.IsErrorState;
