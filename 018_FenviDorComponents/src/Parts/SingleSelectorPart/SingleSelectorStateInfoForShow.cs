@@ -56,6 +56,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 			set { _fontInfo = value; NotifyPropertyChanged( "FontInfo" ); }
 		}
 
+		[field: NonSerialized]
 		public event PropertyChangedEventHandler PropertyChanged;
 
 		/// <summary>

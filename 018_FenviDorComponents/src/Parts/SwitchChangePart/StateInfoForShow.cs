@@ -89,6 +89,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
       }
     }
 
+    [field: NonSerialized]
     public event PropertyChangedEventHandler PropertyChanged;
 
     /// <summary>
