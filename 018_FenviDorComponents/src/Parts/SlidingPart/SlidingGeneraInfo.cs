@@ -357,16 +357,23 @@ namespace FenviDor.Components.Parts.SlidingPart
                 Type = slidingGeneraInfoDto.Type.FromDto();
                 SlidingDirection = slidingGeneraInfoDto.SlidingDirection.FromDto();
                 ShuttleDirection = slidingGeneraInfoDto.ShuttleDirection.FromDto();
-                // When the DTO lacks a minimum, maximum or address, the property keeps its current
-                // value; after a fetch with no Child_Create that value is null, and Init would
-                // then fail on a missing minimum or maximum.
+                // When the DTO lacks an address, the property keeps its current value; a missing
+                // minimum or maximum is created empty so that Init can attach its handlers.
                 if (slidingGeneraInfoDto.Minimun != null)
                 {
                     Minimun = NumberInfo.FetchAsChild(slidingGeneraInfoDto.Minimun);
                 }
+                else
+                {
+                    Minimun = NumberInfo.CreateAsChild();
+                }
                 if (slidingGeneraInfoDto.Maximun != null)
                 {
                     Maximun = NumberInfo.FetchAsChild(slidingGeneraInfoDto.Maximun);
+                }
+                else
+                {
+                    Maximun = NumberInfo.CreateAsChild();
                 }
                 StartAngle = slidingGeneraInfoDto.StartAngle;
                 IsUseFocusOrder = slidingGeneraInfoDto.IsUseFocusOrder;
@@ -452,8 +459,8 @@ namespace FenviDor.Components.Parts.SlidingPart
 
         private void Maximun_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            // This handler reacts to constant changes only.
-            if (e.PropertyName == NumberInfo.ConstantProperty.Name)
+            // This handler reacts to kind and constant changes only.
+            if (e.PropertyName == NumberInfo.TypeProperty.Name || e.PropertyName == NumberInfo.ConstantProperty.Name)
             {
                 if (ReadAddress.DataType == FenviDor.Hmi.DataType.Double || ReadAddress.DataType == FenviDor.Hmi.DataType.Float)
                 {
@@ -465,6 +472,7 @@ namespace FenviDor.Components.Parts.SlidingPart
                         }
                     }
                 }
+                CheckRulesAndNotifyChanged(MinimunProperty);
             }
         }
 
