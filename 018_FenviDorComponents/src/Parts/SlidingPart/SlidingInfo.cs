@@ -357,13 +357,17 @@ namespace FenviDor.Components.Parts.SlidingPart {
 	    }
 	    /// <summary>
 	    /// When the Position object is replaced rather than edited, the scale is rebuilt. The new
-	    /// Position object does not get the change handlers that Init attached to the old one.
+	    /// Position object gets the same change handlers that Init attached to the old one.
 	    /// </summary>
 	    void DisplaySettings_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // 当 Position 对象发生更改时，重新设置刻度。
             if (e.PropertyName == DisplaySettingsWithConditionModelInfo.PositionProperty.Name)
             {
+                DisplaySettings.Position.PropertyChanging -= Position_PropertyChanging;
+                DisplaySettings.Position.PropertyChanged -= Position_PropertyChanged;
+                DisplaySettings.Position.PropertyChanging += Position_PropertyChanging;
+                DisplaySettings.Position.PropertyChanged += Position_PropertyChanged;
                 ReSetScaleInfo();
             }
         }
