@@ -91,7 +91,7 @@ namespace FenviDor.Components.Parts.SlidingPart
         /// <summary>
         /// 最小值属性
         /// </summary>
-        public static readonly PropertyInfo<NumberInfo> MinimunProperty = RegisterProperty<NumberInfo>(c => c.Minimun, RelationshipTypes.LazyLoad);
+        public static readonly PropertyInfo<NumberInfo> MinimunProperty = RegisterProperty<NumberInfo>(c => c.Minimun, RelationshipTypes.Child);
 
         /// <summary>
         /// 最小值
@@ -105,7 +105,7 @@ namespace FenviDor.Components.Parts.SlidingPart
         /// <summary>
         /// 最大值属性
         /// </summary>
-        public static readonly PropertyInfo<NumberInfo> MaximunProperty = RegisterProperty<NumberInfo>(c => c.Maximun, RelationshipTypes.LazyLoad);
+        public static readonly PropertyInfo<NumberInfo> MaximunProperty = RegisterProperty<NumberInfo>(c => c.Maximun, RelationshipTypes.Child);
 
         /// <summary>
         /// 最大值
@@ -242,7 +242,7 @@ namespace FenviDor.Components.Parts.SlidingPart
         /// <summary>
         /// 读取地址属性
         /// </summary>
-        public static readonly PropertyInfo<AddressInfo> ReadAddressProperty = RegisterProperty<AddressInfo>(c => c.ReadAddress, RelationshipTypes.LazyLoad);
+        public static readonly PropertyInfo<AddressInfo> ReadAddressProperty = RegisterProperty<AddressInfo>(c => c.ReadAddress, RelationshipTypes.Child);
 
         /// <summary>
         /// 读取地址
@@ -256,7 +256,7 @@ namespace FenviDor.Components.Parts.SlidingPart
         /// <summary>
         /// 写入地址属性
         /// </summary>
-        public static readonly PropertyInfo<AddressInfo> WriteAddressProperty = RegisterProperty<AddressInfo>(c => c.WriteAddress, RelationshipTypes.LazyLoad);
+        public static readonly PropertyInfo<AddressInfo> WriteAddressProperty = RegisterProperty<AddressInfo>(c => c.WriteAddress, RelationshipTypes.Child);
 
         /// <summary>
         /// 写入地址

@@ -16,14 +16,14 @@ namespace FenviDor.Components.Parts.SlidingPart
         /// <summary>
         /// 刻度属性属性
         /// </summary>
-        public static readonly PropertyInfo<ScalePropertyInfo> ScalePropertyInfoProperty = RegisterProperty<ScalePropertyInfo>(c => c.ScalePropertyInfo, RelationshipTypes.LazyLoad);
+        public static readonly PropertyInfo<ScalePropertyInfo> ScalePropertyInfoProperty = RegisterProperty<ScalePropertyInfo>(c => c.ScalePropertyInfo, RelationshipTypes.Child);
 
         /// <summary>
         /// 刻度属性
         /// </summary>
         public ScalePropertyInfo ScalePropertyInfo
         {
-            // This child is lazily loaded and may be null for an object that was neither created
+            // This child may be null for an object that was neither created
             // nor fetched with a scale.
             get { return GetProperty(ScalePropertyInfoProperty); }
             set { SetProperty(ScalePropertyInfoProperty, value); }
