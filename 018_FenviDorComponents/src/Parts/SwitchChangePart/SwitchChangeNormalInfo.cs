@@ -454,23 +454,43 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                 SwitchChangeType = switchChangeNormalInfoDto.SwitchChangeType.FromDto();
                 IsReadAndWriteAddressDifferent = switchChangeNormalInfoDto.IsReadAndWriteAddressDifferent;
 
-                // An address that is absent in the stored data is left as it is rather than
-                // replaced, so a missing entry does not clear the property.
+                // An address that is absent in the stored data is created with its default
+                // type, as in Child_Create, so every address property is set.
                 if (switchChangeNormalInfoDto.ReadWordAddress != null)
                 {
                     ReadWordAddress = AddressInfo.FetchAsChild(switchChangeNormalInfoDto.ReadWordAddress);
+                }
+                else
+                {
+                    ReadWordAddress = AddressInfo.CreateAsChild();
+                    ReadWordAddress.AddressType = Hmi.Address.AddressType.Word;
                 }
                 if (switchChangeNormalInfoDto.WriteWordAddress != null)
                 {
                     WriteWordAddress = AddressInfo.FetchAsChild(switchChangeNormalInfoDto.WriteWordAddress);
                 }
+                else
+                {
+                    WriteWordAddress = AddressInfo.CreateAsChild();
+                    WriteWordAddress.AddressType = Hmi.Address.AddressType.Word;
+                }
                 if (switchChangeNormalInfoDto.ReadBitAddress != null)
                 {
                     ReadBitAddress = AddressInfo.FetchAsChild(switchChangeNormalInfoDto.ReadBitAddress);
                 }
+                else
+                {
+                    ReadBitAddress = AddressInfo.CreateAsChild();
+                    ReadBitAddress.AddressType = Hmi.Address.AddressType.Bit;
+                }
                 if (switchChangeNormalInfoDto.WriteBitAddress != null)
                 {
                     WriteBitAddress = AddressInfo.FetchAsChild(switchChangeNormalInfoDto.WriteBitAddress);
+                }
+                else
+                {
+                    WriteBitAddress = AddressInfo.CreateAsChild();
+                    WriteBitAddress.AddressType = Hmi.Address.AddressType.Bit;
                 }
                 // The tab order and key mapping values are copied as stored, with no range check
                 // here.
