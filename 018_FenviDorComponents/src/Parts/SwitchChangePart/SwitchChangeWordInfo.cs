@@ -777,6 +777,11 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                 {
                     ErrorAddress = AddressInfo.FetchAsChild(switchChangeWordInfoDto.ErrorAddress);
                 }
+                else
+                {
+                    ErrorAddress = AddressInfo.CreateAsChild();
+                    ErrorAddress.AddressType = AddressType.Bit;
+                }
                 if (switchChangeWordInfoDto.FontInfo != null)
                 {
                     FontInfo = FontInfo.FetchAsChild(switchChangeWordInfoDto.FontInfo);
