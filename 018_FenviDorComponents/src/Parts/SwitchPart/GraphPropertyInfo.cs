@@ -409,11 +409,15 @@ namespace FenviDor.Components.Parts.SwitchPart
 			{
 				UseGraph = graphPropertyInfoDto.UseGraph;
 				Id = graphPropertyInfoDto.Id;
-				// If the DTO has no state list, the collection stays unset here, so
-				// GraphStateInfos can be null after a fetch.
+				// If the DTO has no state list, an empty collection is created here, so
+				// GraphStateInfos is never null after a fetch.
 				if (graphPropertyInfoDto.GraphStateInfos != null)
 				{
 					GraphStateInfos = GraphStateInfoCollection.FetchAsChild(graphPropertyInfoDto.GraphStateInfos);
+				}
+				else
+				{
+					GraphStateInfos = GraphStateInfoCollection.CreateAsChild();
 				}
 				GraphWidth = graphPropertyInfoDto.GraphWidth;
 				GraphHeight = graphPropertyInfoDto.GraphHeight;
