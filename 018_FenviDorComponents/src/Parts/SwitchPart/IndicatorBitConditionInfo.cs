@@ -481,7 +481,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                     }
                     else if (bitTemp != -1)
                     {
-                        myIndicatorBitCondition.RegIndex = bitTemp;
+                        myIndicatorBitCondition.RegIndex = tempMinIndex + bitTemp;
                     }
                     // BitAddress follows the indicator's device and register. Each is assigned
                     // only when it differs, so no change event is raised for an equal value.
