@@ -264,6 +264,8 @@ namespace FenviDor.Components.Parts.SwitchPart
    var clone = base.GetClone() as SwitchBitFuncInfo;
    if (clone == null)
     return null;
+   if (clone.Address == null)
+    return clone;
 
    switch (clone.Address.AddressType)
    {
