@@ -292,21 +292,19 @@ namespace FenviDor.Components.Parts.SwitchPart
                 throw new ArgumentNullException(nameof(switchInfoDto));
             }
             // Saved data older than version 1 gets fixed size limits: a minimum of 1 and no
-            // maximum for both width and height. If the DTO has no position, the method returns at
-            // once. That early return skips every later upgrade step, all property loading and
-            // base.Child_Fetch.
+            // maximum for both width and height. If the DTO has no position, the limits are
+            // skipped and loading continues with the later upgrade steps.
             if (switchInfoDto.Version < 1)
             {
                 // On a DTO older than version 1, DisplaySettings is dereferenced before any null
                 // check. A null DisplaySettings here throws rather than being skipped.
-                if (switchInfoDto.DisplaySettings.Position == null)
+                if (switchInfoDto.DisplaySettings.Position != null)
                 {
-                    return;
+                    switchInfoDto.DisplaySettings.Position.MinWidth = 1d;
+                    switchInfoDto.DisplaySettings.Position.MaxWidth = Double.PositiveInfinity;
+                    switchInfoDto.DisplaySettings.Position.MinHeight = 1d;
+                    switchInfoDto.DisplaySettings.Position.MaxHeight = Double.PositiveInfinity;
                 }
-                switchInfoDto.DisplaySettings.Position.MinWidth = 1d;
-                switchInfoDto.DisplaySettings.Position.MaxWidth = Double.PositiveInfinity;
-                switchInfoDto.DisplaySettings.Position.MinHeight = 1d;
-                switchInfoDto.DisplaySettings.Position.MaxHeight = Double.PositiveInfinity;
             }
 
             // Data older than version 2 has its dynamic graph replaced outright. The new one uses

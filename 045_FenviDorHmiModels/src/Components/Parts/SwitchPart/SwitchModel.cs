@@ -189,19 +189,16 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             if (switchInfoDto.Version < 1)
             {
                 //修正各种值，防止出现未定义错误
-                if (switchInfoDto.DisplaySettings.Position == null)
+                if (switchInfoDto.DisplaySettings.Position != null)
                 {
-                    // A pre-version-1 file with no position stops here, before any later upgrade
-                    // or property load and before base.LoadCore, leaving every property of this
-                    // model at its default.
-                    return;
+                    // Old files carried no size limits; forcing width and height to at least 1 with no
+                    // upper bound keeps later sizing from working with undefined limits. A file with
+                    // no position skips this and goes on with the later upgrades.
+                    switchInfoDto.DisplaySettings.Position.MinWidth = 1;
+                    switchInfoDto.DisplaySettings.Position.MaxWidth = double.PositiveInfinity;
+                    switchInfoDto.DisplaySettings.Position.MinHeight = 1;
+                    switchInfoDto.DisplaySettings.Position.MaxHeight = double.PositiveInfinity;
                 }
-                // Old files carried no size limits; forcing width and height to at least 1 with no
-                // upper bound keeps later sizing from working with undefined limits.
-                switchInfoDto.DisplaySettings.Position.MinWidth = 1;
-                switchInfoDto.DisplaySettings.Position.MaxWidth = double.PositiveInfinity;
-                switchInfoDto.DisplaySettings.Position.MinHeight = 1;
-                switchInfoDto.DisplaySettings.Position.MaxHeight = double.PositiveInfinity;
             }
 
             if (switchInfoDto.Version < 2)
