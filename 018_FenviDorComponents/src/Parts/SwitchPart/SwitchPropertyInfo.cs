@@ -260,10 +260,11 @@ namespace FenviDor.Components.Parts.SwitchPart
             using (BypassPropertyChecks)
             {
                 SwitchFunctionIsEnabled = switchPropertyInfoDto.SwitchFunctionIsEnabled;
-                // When the transfer object has no action list, the list already in ActionList is
-                // kept.
+                // When the transfer object has no action list, an empty list is created.
                 if (switchPropertyInfoDto.ActionList != null)
                     ActionList = SwitchActionList.FetchAsChild(switchPropertyInfoDto.ActionList);
+                else
+                    ActionList = SwitchActionList.CreateAsChild();
                 TabOrderIsEnabled = switchPropertyInfoDto.TabOrderIsEnabled;
                 TabOrder = switchPropertyInfoDto.TabOrder;
                 MapkeyIsEnabled = switchPropertyInfoDto.MapkeyIsEnabled;
