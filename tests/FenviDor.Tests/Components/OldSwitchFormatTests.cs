@@ -61,5 +61,13 @@ namespace FenviDor.Tests.Components
             Assert.Equal(1.0, System.Convert.ToDouble(automatic.ManualCaculate.PluseWith.Constant));
             Assert.Equal("A", ((FunctionKeySwitchActionData)actions[2]).KeyboardFunc.Key);
         }
+
+        [Fact]
+        public void ATagSavedWithoutStateLabelsLoadsWithAnEmptyStateList()
+        {
+            var tag = TagPropertyInfo.FetchAsChild(new TagPropertyInfoDto());
+
+            Assert.Empty(tag.TagStateInfos);
+        }
     }
 }

@@ -421,6 +421,11 @@ namespace FenviDor.Components.Parts.SwitchPart
 
                     this.TagStateInfos = TagStateInfoCollection.FetchAsChild(tagPropertyInfoDto.TagStateInfos);
                 }
+                else
+                {
+                    // A record without per-state labels gets an empty list, as in Child_Create.
+                    this.TagStateInfos = TagStateInfoCollection.CreateAsChild();
+                }
                 // IsLanguageIndependent is read last, but it depends on no other field, so the
                 // order does not matter.
                 this.IsLanguageIndependent = tagPropertyInfoDto.IsLanguageIndependent;
