@@ -331,8 +331,12 @@ namespace FenviDor.Components.Parts.TimerPart
             {
                 if (timerItemInfoDto.TimerTriggerAndBreakInfo != null)
                 this.TimerTriggerAndBreakInfo = TimerTriggerAndBreakInfo.FetchAsChild(timerItemInfoDto.TimerTriggerAndBreakInfo);
+                else
+                this.TimerTriggerAndBreakInfo = TimerTriggerAndBreakInfo.CreateAsChild();
                 if (timerItemInfoDto.TimerFunctionInfo != null)
                 this.TimerFunctionInfo = TimerFunctionInfo.FetchAsChild(timerItemInfoDto.TimerFunctionInfo);
+                else
+                this.TimerFunctionInfo = TimerFunctionInfo.CreateAsChild();
             }
             // Called explicitly so handlers are attached once loading is finished.
             OnFetched();
