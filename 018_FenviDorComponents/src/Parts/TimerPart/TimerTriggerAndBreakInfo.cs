@@ -230,7 +230,12 @@ namespace FenviDor.Components.Parts.TimerPart
     public bool EnableHighSpeedTimer
     {
       get { return GetProperty(EnableHighSpeedTimerProperty); }
-      set { SetProperty(EnableHighSpeedTimerProperty, value); }
+      set
+      {
+        SetProperty(EnableHighSpeedTimerProperty, value);
+        // ExecutionCycleFloat is scaled by this flag, so its bindings are refreshed here as well.
+        OnPropertyChanged("ExecutionCycleFloat");
+      }
     }
 
     #endregion
@@ -255,8 +260,8 @@ namespace FenviDor.Components.Parts.TimerPart
       {
         SetProperty(ExecutionCycleProperty, value);
         // ExecutionCycleFloat has no backing field and is computed from ExecutionCycle, so
-        // bindings to it are only refreshed by raising its change notification here after every
-        // set.
+        // bindings to it are only refreshed by raising its change notification here and in
+        // EnableHighSpeedTimer after every set.
         OnPropertyChanged("ExecutionCycleFloat");
       }
     }
