@@ -364,17 +364,28 @@ RegisterProperty<AddressInfo>(c => c.CursorDataArea, relationship: RelationshipT
             using (BypassPropertyChecks)
             {
                 IsUseCursor = trendChartChannelInfoDto.IsUseCursor;
-                // When the transfer object has no visibility address, CursorVisibility keeps its
-                // existing value and is not created.
+                // When the transfer object has no visibility address, a default bit address is
+                // created.
                 if (trendChartChannelInfoDto.CursorVisibility != null)
                 {
                     CursorVisibility = AddressInfo.FetchAsChild(trendChartChannelInfoDto.CursorVisibility);
+                }
+                else
+                {
+                    CursorVisibility = AddressInfo.CreateAsChild();
+                    CursorVisibility.AddressType = AddressType.Bit;
                 }
                 CursorColor = trendChartChannelInfoDto.CursorColor;
 
                 if (trendChartChannelInfoDto.CursorDataArea != null)
                 {
                     CursorDataArea = AddressInfo.FetchAsChild(trendChartChannelInfoDto.CursorDataArea);
+                }
+                else
+                {
+                    CursorDataArea = AddressInfo.CreateAsChild();
+                    CursorDataArea.AddressType = AddressType.Word;
+                    CursorDataArea.RegCount = 7;
                 }
 
                 UseWindowInfo = trendChartChannelInfoDto.UseWindowInfo;
