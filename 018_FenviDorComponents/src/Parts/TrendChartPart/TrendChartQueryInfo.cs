@@ -204,6 +204,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
 			// Each Dependency reruns that address's rule when IsUseQuery changes, so turning
 			// querying off clears the address errors and turning it on raises them again.
 			BusinessRules.AddRule(new Dependency(IsUseQueryProperty, RegisterControlModeProperty));
+			BusinessRules.AddRule(new Dependency(QueryTypeProperty, RegisterControlModeProperty));
 			AddRegisterControlModeRules();
 
 			BusinessRules.AddRule(new Dependency(IsUseQueryProperty, QueryTriggerProperty));
@@ -363,19 +364,34 @@ namespace FenviDor.Components.Parts.TrendChartPart
 			{
 				IsUseQuery = trendChartQueryInfoDto.IsUseQuery;
 				QueryType = trendChartQueryInfoDto.QueryType.FromDto();
-				// If the DTO has no address for a slot, that property is left unset instead of
-				// being given a new AddressInfo.
+				// If the DTO has no address for a slot, that property is given a new AddressInfo
+				// with the same address type as in Child_Create.
 				if (trendChartQueryInfoDto.RegisterControlMode != null)
 				{
 					RegisterControlMode = AddressInfo.FetchAsChild(trendChartQueryInfoDto.RegisterControlMode);
+				}
+				else
+				{
+					RegisterControlMode = AddressInfo.CreateAsChild();
+					RegisterControlMode.AddressType = AddressType.Word;
 				}
 				if (trendChartQueryInfoDto.QueryTrigger != null)
 				{
 					QueryTrigger = AddressInfo.FetchAsChild(trendChartQueryInfoDto.QueryTrigger);
 				}
+				else
+				{
+					QueryTrigger = AddressInfo.CreateAsChild();
+					QueryTrigger.AddressType = AddressType.Bit;
+				}
 				if (trendChartQueryInfoDto.QueryRegister != null)
 				{
 					QueryRegister = AddressInfo.FetchAsChild(trendChartQueryInfoDto.QueryRegister);
+				}
+				else
+				{
+					QueryRegister = AddressInfo.CreateAsChild();
+					QueryRegister.AddressType = AddressType.Word;
 				}
 			}
 		}
