@@ -280,17 +280,28 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
             {
                 this.IsUsedQuery = userRightQueryPropertyInfoDto.IsUsedQuery;
                 this.UserQuery = userRightQueryPropertyInfoDto.UserQuery;
-                // A missing address in the DTO keeps the current value, which is null for an
-                // object that is only being fetched; Init would then fail in OnFetched.
+                // A missing address in the DTO is replaced by a new default address, so Init in
+                // OnFetched always finds both addresses.
                 if (userRightQueryPropertyInfoDto.QueryTriggerBit != null)
                 {
                     this.QueryTriggerBit = AddressInfo.FetchAsChild(userRightQueryPropertyInfoDto.QueryTriggerBit);
+                }
+                else
+                {
+                    this.QueryTriggerBit = AddressInfo.CreateAsChild();
+                    this.QueryTriggerBit.AddressType = AddressType.Bit;
                 }
                 if (userRightQueryPropertyInfoDto.QueryRegister != null)
                 {
                     this.QueryRegister = AddressInfo.FetchAsChild(userRightQueryPropertyInfoDto.QueryRegister);
                     // The result register's data type is forced to Int32 whatever the DTO holds,
                     // so loading a saved Int16 register gives Int32.
+                    this.QueryRegister.DataTypeCase = DataTypeCase.Int32;
+                }
+                else
+                {
+                    this.QueryRegister = AddressInfo.CreateAsChild();
+                    this.QueryRegister.AddressType = AddressType.Word;
                     this.QueryRegister.DataTypeCase = DataTypeCase.Int32;
                 }
             }
