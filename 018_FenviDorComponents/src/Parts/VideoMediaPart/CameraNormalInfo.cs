@@ -171,8 +171,8 @@ namespace FenviDor.Components.Parts.VideoMediaPart
         }
 
         /// <summary>
-        /// Assumes all three addresses are non-null; a fetch whose record had no open/close,
-        /// channel or bit address would leave that child null and throw here.
+        /// Assumes all three addresses are non-null; create and fetch both assign every address
+        /// child before this runs.
         /// </summary>
         private void Init()
         {
@@ -319,6 +319,11 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 {
                     OpenAndClose = AddressInfo.FetchAsChild(cameraNormalInfoDto.OpenAndClose);
                 }
+                else
+                {
+                    OpenAndClose = AddressInfo.CreateAsChild();
+                    OpenAndClose.AddressType = AddressType.Bit;
+                }
                 VideoSource = cameraNormalInfoDto.VideoSource;
                 // MonitoringSystem is converted from the stored record form by FromDto; Save uses
                 // ToDto for the reverse.
@@ -328,11 +333,21 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 {
                     ChannelSwitchControl = AddressInfo.FetchAsChild(cameraNormalInfoDto.ChannelSwitchControl);
                 }
+                else
+                {
+                    ChannelSwitchControl = AddressInfo.CreateAsChild();
+                    ChannelSwitchControl.AddressType = AddressType.Word;
+                }
                 IsDoubleClickScreen = cameraNormalInfoDto.IsDoubleClickScreen;
                 IsBitAddressControl = cameraNormalInfoDto.IsBitAddressControl;
                 if (cameraNormalInfoDto.BitAddressControl != null)
                 {
                     BitAddressControl = AddressInfo.FetchAsChild(cameraNormalInfoDto.BitAddressControl);
+                }
+                else
+                {
+                    BitAddressControl = AddressInfo.CreateAsChild();
+                    BitAddressControl.AddressType = AddressType.Bit;
                 }
             }
             // This class calls OnFetched itself rather than leaving it to the base fetch; Init
