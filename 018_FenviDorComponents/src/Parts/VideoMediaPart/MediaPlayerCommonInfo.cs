@@ -488,10 +488,14 @@ namespace FenviDor.Components.Parts.VideoMediaPart
             {
                 UseImportedMediaFiles = mediaPlayerCommonInfoDto.UseImportedMediaFiles;
                 UseDirectoryAutoDiscovery = mediaPlayerCommonInfoDto.UseDirectoryAutoDiscovery;
-                // A DTO without a file list leaves MediaFiles unassigned here.
+                // A DTO without a file list gets an empty MediaFiles collection here.
                 if (mediaPlayerCommonInfoDto.MediaFiles != null)
                 {
                     MediaFiles = MediaFileCollection.FetchAsChild(mediaPlayerCommonInfoDto.MediaFiles);
+                }
+                else
+                {
+                    MediaFiles = MediaFileCollection.CreateAsChild();
                 }
                 MediaFileSource = mediaPlayerCommonInfoDto.MediaFileSource;
                 AutoDiscoveryDirectory = mediaPlayerCommonInfoDto.AutoDiscoveryDirectory;
