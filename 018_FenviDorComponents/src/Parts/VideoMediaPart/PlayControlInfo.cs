@@ -417,10 +417,13 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 RepeatMode = playControlInfoDto.RepeatMode.FromDto();
                 StopAfterPlayedAll = playControlInfoDto.StopAfterPlayedAll;
                 RepeatModeFromRegister = playControlInfoDto.RepeatModeFromRegister;
-                // Fetch does not create default addresses. When the dto has no address, the
-                // property is not assigned here.
+                // When the dto has no address, a default address of the same type as in
+                // Child_Create is assigned, so Init and the rules never meet a null.
                 if (playControlInfoDto.RepeatModeControlBitAddress != null) {
                     RepeatModeControlBitAddress = AddressInfo.FetchAsChild(playControlInfoDto.RepeatModeControlBitAddress);
+                } else {
+                    RepeatModeControlBitAddress = AddressInfo.CreateAsChild();
+                    RepeatModeControlBitAddress.AddressType = AddressType.Bit;
                 }
                 StartPlayingWhenWindowOpened = playControlInfoDto.StartPlayingWhenWindowOpened;
                 UseBuiltinPlayButton = playControlInfoDto.UseBuiltinPlayButton;
@@ -430,23 +433,38 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 UsePlayControl = playControlInfoDto.UsePlayControl;
                 if (playControlInfoDto.PlayControlAddress != null) {
                     PlayControlAddress = AddressInfo.FetchAsChild(playControlInfoDto.PlayControlAddress);
+                } else {
+                    PlayControlAddress = AddressInfo.CreateAsChild();
+                    PlayControlAddress.AddressType = AddressType.Bit;
                 }
                 UsePlayTime = playControlInfoDto.UsePlayTime;
                 if (playControlInfoDto.PlayTimeAddress != null) {
                     PlayTimeAddress = AddressInfo.FetchAsChild(playControlInfoDto.PlayTimeAddress);
+                } else {
+                    PlayTimeAddress = AddressInfo.CreateAsChild();
+                    PlayTimeAddress.AddressType = AddressType.Word;
                 }
                 UseRemainingTime = playControlInfoDto.UseRemainingTime;
                 if (playControlInfoDto.RemainingTimeAddress != null) {
                     RemainingTimeAddress = AddressInfo.FetchAsChild(playControlInfoDto.RemainingTimeAddress);
+                } else {
+                    RemainingTimeAddress = AddressInfo.CreateAsChild();
+                    RemainingTimeAddress.AddressType = AddressType.Word;
                 }
                 UseJumpToTime = playControlInfoDto.UseJumpToTime;
                 if (playControlInfoDto.JumpToTimeAddress != null) {
                     JumpToTimeAddress = AddressInfo.FetchAsChild(playControlInfoDto.JumpToTimeAddress);
+                } else {
+                    JumpToTimeAddress = AddressInfo.CreateAsChild();
+                    JumpToTimeAddress.AddressType = AddressType.Word;
                 }
                 ToggleFullscreenByDoubleClick = playControlInfoDto.ToggleFullscreenByDoubleClick;
                 ToggleFullscreenByRegister = playControlInfoDto.ToggleFullscreenByRegister;
                 if (playControlInfoDto.FullscreenControlBitAddress != null) {
                     FullscreenControlBitAddress = AddressInfo.FetchAsChild(playControlInfoDto.FullscreenControlBitAddress);
+                } else {
+                    FullscreenControlBitAddress = AddressInfo.CreateAsChild();
+                    FullscreenControlBitAddress.AddressType = AddressType.Bit;
                 }
             }
             // Called explicitly at the end of the fetch, so handlers are attached only after every
