@@ -152,10 +152,14 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 {
                     Type = stringInfoDto.Type.FromDto();
                     Constant = stringInfoDto.Constant;
-                    // A null DTO address keeps Variable as it is rather than clearing it.
+                    // A null DTO address gives a new empty Variable, so Variable is never null.
                     if (stringInfoDto.Variable != null)
                     {
                         Variable = AddressInfo.FetchAsChild(stringInfoDto.Variable);
+                    }
+                    else
+                    {
+                        Variable = AddressInfo.CreateAsChild();
                     }
                     Enable = stringInfoDto.Enable;
                 }
