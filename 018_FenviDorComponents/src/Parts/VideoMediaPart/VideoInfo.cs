@@ -175,7 +175,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
         }
 
         /// <summary>
-        /// This assumes all three registers are non-null. Child_Fetch keeps the created instances
+        /// This assumes all three registers are non-null. Child_Fetch creates new instances
         /// when the DTO parts are null, but Init can be called more than once on the same children,
         /// and each call adds another handler.
         /// </summary>
@@ -433,12 +433,17 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 {
                     IsUseVideo = videoInfoDto.IsUseVideo;
                     SaveArea = videoInfoDto.SaveArea.FromDto();
-                    // A null address in the DTO leaves the address created by the DataPortal in
-                    // place. Child_Create sets the defaults, so Init always has an object to
+                    // A null address in the DTO is replaced by a new Word address, as in
+                    // Child_Create, so Init always has an object to
                     // attach to.
                     if (videoInfoDto.RecordAndStop != null)
                     {
                         RecordAndStop = AddressInfo.FetchAsChild(videoInfoDto.RecordAndStop);
+                    }
+                    else
+                    {
+                        RecordAndStop = AddressInfo.CreateAsChild();
+                        RecordAndStop.AddressType = AddressType.Word;
                     }
                     StorageDirectory = videoInfoDto.StorageDirectory;
                     StorageFull = videoInfoDto.StorageFull.FromDto();
@@ -448,10 +453,20 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                     {
                         NoticeRegister = AddressInfo.FetchAsChild(videoInfoDto.NoticeRegister);
                     }
+                    else
+                    {
+                        NoticeRegister = AddressInfo.CreateAsChild();
+                        NoticeRegister.AddressType = AddressType.Word;
+                    }
                     IsClearHisRegister = videoInfoDto.IsClearHisRegister;
                     if (videoInfoDto.ClearHisRegister != null)
                     {
                         ClearHisRegister = AddressInfo.FetchAsChild(videoInfoDto.ClearHisRegister);
+                    }
+                    else
+                    {
+                        ClearHisRegister = AddressInfo.CreateAsChild();
+                        ClearHisRegister.AddressType = AddressType.Word;
                     }
                     CompressionRatio = videoInfoDto.CompressionRatio.FromDto();
                 }
