@@ -141,16 +141,25 @@ namespace FenviDor.Components.Parts.WebCameraPart
 
             using(BypassPropertyChecks)
             {
-                // A dto part that is missing leaves that child unset, so a null child can reach
-                // Save and the view bindings.
+                // A missing dto part is created with the defaults of a new camera.
                 if(dto.WebCameraNormal != null)
                 {
                     WebCameraNormalInfo = WebCameraNormalInfo.FetchAsChild(dto.WebCameraNormal);
+                }
+                else
+                {
+                    WebCameraNormalInfo = WebCameraNormalInfo.CreateAsChild();
                 }
 
                 if(dto.DisplaySettings != null)
                 {
                     GraphicsPosition = GraphicsPosition.FetchAsChild(dto.DisplaySettings);
+                }
+                else
+                {
+                    GraphicsPosition = GraphicsPosition.CreateAsChild();
+                    GraphicsPosition.Width = 500;
+                    GraphicsPosition.Height = 360;
                 }
 
             }
