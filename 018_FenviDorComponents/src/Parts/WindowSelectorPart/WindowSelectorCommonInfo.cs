@@ -173,7 +173,11 @@ namespace FenviDor.Components.Parts.WindowSelectorPart
         /// </summary>
         private void Init()
         {
-            PagingAddress.PropertyChanged += PagingAddress_PropertyChanged;
+            if (PagingAddress != null)
+            {
+                PagingAddress.PropertyChanged -= PagingAddress_PropertyChanged;
+                PagingAddress.PropertyChanged += PagingAddress_PropertyChanged;
+            }
         }
 
 
