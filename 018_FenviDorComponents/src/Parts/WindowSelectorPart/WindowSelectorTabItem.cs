@@ -223,9 +223,9 @@ namespace FenviDor.Components.Parts.WindowSelectorPart
         {
             base.InitializeReferenceRelations(referenceRelations);
 
-            // The text reference is registered with no condition flag, unlike the log entry, so it
-            // counts whatever UseLabel is.
-            referenceRelations.Add(new ReferenceRelationInfo(TabTitleIdProperty, ReferenceTypes.TextLib));
+            // The text reference is re-recorded when UseLabel changes; IsPropertyEffective decides
+            // whether it counts.
+            referenceRelations.Add(new ReferenceRelationInfo(TabTitleIdProperty, UseLabelProperty, ReferenceTypes.TextLib));
 
             referenceRelations.Add(new ReferenceRelationInfo(WindowIdProperty, ReferenceTypes.HMIWindow));
         }
@@ -234,8 +234,8 @@ namespace FenviDor.Components.Parts.WindowSelectorPart
         {
             if (property == TabTitleIdProperty)
             {
-                // TabTitleId is always treated as effective, independent of UseLabel.
-                return true;
+                // TabTitleId is effective only when UseLabel is off.
+                return !UseLabel;
             }
             return base.IsPropertyEffective(property);
         }
