@@ -419,8 +419,9 @@ namespace FenviDor.Components.Parts.XYChartPart
 
             // Files saved before version 1 had no cursor area length stored, so it is computed on
             // the DTO before NormalInfo is loaded from it. Per channel, Bit, Byte and Gray4 count
-            // 2, and Int16, UInt16, S7Bool and S7Bcd count 4. These are the same values
-            // RefreshCursorDataAreaAddressLength gives for those types. Any other type throws.
+            // 2, Int16, UInt16, S7Bool and S7Bcd count 4, and Int32, Float and UInt32 count 8.
+            // These are the same values RefreshCursorDataAreaAddressLength gives for those types.
+            // Any other type throws.
             if (xYChartInfoDto.Version < 1)
             {
                 var regCount = 0;
@@ -442,6 +443,11 @@ namespace FenviDor.Components.Parts.XYChartPart
                             case FenviDor.Models.HMI.DataTypeDto.S7Bool:
                             case FenviDor.Models.HMI.DataTypeDto.S7Bcd:
                                 regCount += 4;
+                                break;
+                            case FenviDor.Models.HMI.DataTypeDto.Int32:
+                            case FenviDor.Models.HMI.DataTypeDto.Float:
+                            case FenviDor.Models.HMI.DataTypeDto.UInt32:
+                                regCount += 8;
                                 break;
                             default:
                                 throw new InvalidCastException(channelSettingInfoDto.DataType.ToString());
