@@ -430,7 +430,8 @@ namespace FenviDor.Components.Parts.XYChartPart
         }
         /// <summary>
         /// Fetch leaves a child as null when its DTO field is null, because the private constructor
-        /// creates no children; Save then skips that child.
+        /// creates no children; Save then skips that child. The two cursor addresses, which Init
+        /// reads, get their Child_Create defaults instead.
         /// </summary>
         [System.Reflection.Obfuscation]
         private void Child_Fetch(XYChartNormalInfoDto xYChartNormalInfoDto)
@@ -472,11 +473,21 @@ namespace FenviDor.Components.Parts.XYChartPart
                 {
                     CursorVisibilityAddress = AddressInfo.FetchAsChild(xYChartNormalInfoDto.CursorVisibilityAddress);
                 }
+                else
+                {
+                    CursorVisibilityAddress = AddressInfo.CreateAsChild();
+                    CursorVisibilityAddress.AddressType = AddressType.Bit;
+                }
 
                 CursorColor = xYChartNormalInfoDto.CursorColor;
                 if (xYChartNormalInfoDto.CursorCoordinateAddress != null)
                 {
                     CursorCoordinateAddress = AddressInfo.FetchAsChild(xYChartNormalInfoDto.CursorCoordinateAddress);
+                }
+                else
+                {
+                    CursorCoordinateAddress = AddressInfo.CreateAsChild();
+                    CursorCoordinateAddress.RegCount = 2;
                 }
             }
 
