@@ -45,12 +45,19 @@ namespace FenviDor.Components.Text
 
         public IText Text { get { return ContinuousCurrentText.CurrentValue; } }
 
+        private INotifyLanguageChanged NotifyLanguageChanged { get { return _notifyLanguageChanged; } }
+
+        private INotifyStatusChanged NotifyStatusChanged { get { return _notifyStatusChanged; } }
+
         static CurrentText()
         {
             var define = Register<CurrentText>();
             // A new effective text collection rebuilds the continuous query, since the old query
             // still watches the old collection.
             define.Call(t => t.RefreshCurrentText()).OnChanged(t => t.EffectiveTextsContainer.EffectiveTexts);
+            // The query reads the ids when it is built, so a language or state change rebuilds it.
+            define.Call(t => t.RefreshCurrentText()).OnChanged(t => t.NotifyLanguageChanged.LanguageId);
+            define.Call(t => t.RefreshCurrentText()).OnChanged(t => t.NotifyStatusChanged.StatusId);
             // Text reads through the continuous value, so its changes are raised as Text changes.
             define.Call(t => t.OnPropertyChanged(() => t.Text)).OnChanged(t => t.ContinuousCurrentText.CurrentValue);
         }
@@ -72,6 +79,8 @@ namespace FenviDor.Components.Text
             // Setting the container through the property raises the change the registered reaction
             // listens for, so the first query is built here.
             EffectiveTextsContainer = effectiveTexts;
+            OnPropertyChanged(() => NotifyLanguageChanged);
+            OnPropertyChanged(() => NotifyStatusChanged);
         }
         /// <summary>
         /// 当前文本设置，功能描述：当状态或语言改变后，需要及时执行
