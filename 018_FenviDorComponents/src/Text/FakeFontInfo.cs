@@ -527,7 +527,7 @@ namespace FenviDor.Components.Text
             }
 
             if (TextModelItem != null)
-                Font = TextModelItem.Font;
+                Font = TextModelItem.Font ?? _languageConfig.EditableFont;
         }
 
         /// <summary>
