@@ -202,7 +202,7 @@ namespace FenviDor.HMI.Controls
 
         /// <summary>
         /// MQTT libraries first ask for a data type; the dialog closes with true only when that
-        /// step is confirmed, and base.OK runs in either case.
+        /// step is confirmed, and base.OK runs only then.
         /// </summary>
         public override void OK()
         {
@@ -217,9 +217,9 @@ namespace FenviDor.HMI.Controls
                 {
                     BinationTypeId = viewModel.BinationTypeId;
                     IsChecked = viewModel.IsChecked;
-                    this.TryClose(true);
+                    base.OK();
                 }
-
+                return;
             }
             #endregion
 
@@ -2390,7 +2390,7 @@ namespace FenviDor.HMI.Controls
                         // Old labels are removed before the new ones are added so that a label
                         // with the same key is replaced and not duplicated.
                         if (deleteAddressLabels.Count > 0)
-                            deleteAddressLabels.ForEach(deleteItem => cacheAddressLabels.Remove(deleteItem));
+                            deleteAddressLabels.ForEach(deleteItem => { cacheAddressLabels.Remove(deleteItem); cacheDelAddressLabels.Add(deleteItem); });
                         cacheAddressLabels.ClearDelete();
                         var count = addressLabelInfos.Count;
                         for (int i = 0; i < count; i++)
