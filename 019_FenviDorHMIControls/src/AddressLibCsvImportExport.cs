@@ -312,7 +312,7 @@ namespace FenviDor.HMI.Controls
                                 addressLabel.AddressInfo.UseByteReference = rows[i].UseWordRegAsBit == "1";
                                 addressLabel.AddressInfo.MainAddress = uint.Parse(rows[i].MainAddress);
                                 addressLabel.AddressInfo.StationNo = int.Parse(rows[i].StationNo);
-                                addressLabel.AddressInfo.AddressType = rows[i].RegType == "Bit" || rows[i].UseWordRegAsBit == "1"
+                                addressLabel.AddressInfo.AddressType = addressWidthType == AddressWidthType.Bit || rows[i].UseWordRegAsBit == "1"
                                     ? AddressType.BOOL
                                     : AddressType.WORD;
                                 addressLabel.AddressInfo.SubAddress = uint.Parse(rows[i].SubAddress);
