@@ -246,18 +246,27 @@ namespace FenviDor.HMI.Controls
 		}
 
 		/// <summary>
-		/// Assumes AlertAndEventAction and both addresses are still set; a null here throws during
-		/// window closing.
+		/// Detaches from AlertAndEventAction and whichever of its addresses are still set.
 		/// </summary>
 		private void _rootWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			this.AlertAndEventAction.PropertyChanged -= AlertAndEventAction_PropertyChanged;
+			var action = this.AlertAndEventAction;
+			if (action != null)
+			{
+				action.PropertyChanged -= AlertAndEventAction_PropertyChanged;
 
-			this.AlertAndEventAction.BitAddress.ChildChanged -= BitAddress_ChildChanged;
-			this.AlertAndEventAction.BitAddress.PropertyChanged -= BitAddress_PropertyChanged;
+				if (action.BitAddress != null)
+				{
+					action.BitAddress.ChildChanged -= BitAddress_ChildChanged;
+					action.BitAddress.PropertyChanged -= BitAddress_PropertyChanged;
+				}
 
-			this.AlertAndEventAction.WordAddress.ChildChanged -= WordAddress_ChildChanged;
-			this.AlertAndEventAction.WordAddress.PropertyChanged -= WordAddress_PropertyChanged;
+				if (action.WordAddress != null)
+				{
+					action.WordAddress.ChildChanged -= WordAddress_ChildChanged;
+					action.WordAddress.PropertyChanged -= WordAddress_PropertyChanged;
+				}
+			}
 
 			this._rootWindow.Closing -= this._rootWindow_Closing;
 
