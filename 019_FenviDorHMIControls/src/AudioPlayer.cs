@@ -219,8 +219,11 @@ DependencyProperty.Register("FileName", typeof(string), typeof(AudioPlayer), new
             // resets to zero and MediaEnded is raised in either case.
             playbackDevice.PlaybackStopped += (sender, e) =>
             {
+                if (playbackDevice != null && playbackDevice != sender)
+                    return;
                 NotifyPosition = 0;
-                playbackDevice.Stop();//必须显式调用停止
+                ((IWavePlayer)sender).Stop();//必须显式调用停止
+                IsPlaying = false;
                 if (MediaEnded != null)
                     MediaEnded(this, EventArgs.Empty);
                 _timer.Stop();
