@@ -66,6 +66,7 @@ namespace FenviDor.HMI.Controls
 				audioService.BeginEdit();
 
 				AudioName = string.Empty;
+				AudioFilePath = null;
 				_player.FileName = null;
 
 				foreach (AudioFileInfo audioFile in audioService.FileCollection)
