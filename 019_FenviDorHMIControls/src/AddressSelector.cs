@@ -735,6 +735,7 @@ namespace FenviDor.HMI.Controls
             // value.
             GetChildObject<TextBox>(_addressLabelComboBox);
             string strInput = string.Empty;
+            string strText = _addressLabelComboBox.Text;
             if (_obj is TextBox)
             {
                 // Only the text before the caret is used as the filter. For example, text "Motor1"
@@ -750,9 +751,9 @@ namespace FenviDor.HMI.Controls
                 p => p.Name.IndexOf(strInput, StringComparison.CurrentCultureIgnoreCase) >= 0);
             this._addressLabelComboBox.ItemsSource = selectedSource;
             _addressLabelComboBox.IsDropDownOpen = true;
-            // The typed prefix is written back and the caret is moved to its end, so typing
-            // continues after the filtered text.
-            _addressLabelComboBox.Text = strInput;
+            // The whole text is written back and the caret is moved to the end of the filter
+            // text, so typing continues where it was.
+            _addressLabelComboBox.Text = strText;
             GetChildObject<TextBox>(_addressLabelComboBox);
             var textbox = _obj as TextBox;
             if (textbox != null) textbox.SelectionStart = strInput.Length; //光标一直在最后

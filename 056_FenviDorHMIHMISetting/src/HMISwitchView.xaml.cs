@@ -46,6 +46,7 @@ namespace FenviDor.HMI.HMISetting
       GetChildObject<TextBox>(comboBoxDeviceType);
 
       string strInput = string.Empty;
+      string strText = comboBoxDeviceType.Text;
       var txtbox = obj as TextBox;
       if (txtbox != null)
       {
@@ -64,9 +65,9 @@ namespace FenviDor.HMI.HMISetting
       this.comboBoxDeviceType.ItemsSource = newHmiConfigCollection;
 
       comboBoxDeviceType.IsDropDownOpen = true;
-      // Setting ItemsSource and opening the drop-down can replace the text, so the typed prefix
+      // Setting ItemsSource and opening the drop-down can replace the text, so the typed text
       // and caret are restored afterwards.
-      comboBoxDeviceType.Text = strInput;
+      comboBoxDeviceType.Text = strText;
       GetChildObject<TextBox>(comboBoxDeviceType);
       (obj as TextBox).SelectionStart = (strInput).Length;
 

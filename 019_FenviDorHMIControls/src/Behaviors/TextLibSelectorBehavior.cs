@@ -125,8 +125,8 @@ namespace FenviDor.HMI.Controls.Behaviors
             txtLib.IsDropDownOpen = true;
             // Setting ItemsSource and Text resets the caret, so it is put back at the end of the
             // filter text below.
-            txtLib.Text = strInput;
-            var selectItem = list.FirstOrDefault(p => p.Name == strInput);
+            txtLib.Text = currentSelectedText;
+            var selectItem = list.FirstOrDefault(p => p.Name == currentSelectedText);
             if (selectItem != null)
             {
                 txtLib.SelectedValue = selectItem.Id;

@@ -123,8 +123,8 @@ namespace FenviDor.HMI.Behaviors
                 var textBox = this._obj as TextBox;
                 if (textBox != null)
                 {
-                    // Only the text before the caret is used as the filter, so text after the
-                    // caret is dropped from the box.
+                    // Only the text before the caret is used as the filter; text after the
+                    // caret stays in the box.
                     var index = textBox.SelectionStart;
                     // Guards Substring against a caret index beyond the text length.
                     if (txt.Length >= index)
@@ -136,15 +136,15 @@ namespace FenviDor.HMI.Behaviors
                 var textList = (combobox.DataContext as AlertAndEventItemViewModel).TextItemsList.Where(p => p.Value.Contains(strInput)).ToList();
                 combobox.ItemsSource = textList;
                 combobox.IsDropDownOpen = true;
-                combobox.Text = strInput;
+                combobox.Text = txt;
                 //IDを再取得
-                var textItemId = textList.FirstOrDefault(p => p.Value == strInput)?.Key;
+                var textItemId = textList.FirstOrDefault(p => p.Value == txt)?.Key;
                 if (textItemId != null)
                 {
                     combobox.SelectedValue = textItemId;
                 }
                 // The inner TextBox is looked up again after the items and text are replaced, then
-                // the caret is put back at the end of the kept input.
+                // the caret is put back at the end of the filter text.
                 this.GetChildObject<TextBox>(combobox);
                 var textBox1 = this._obj as TextBox;
 

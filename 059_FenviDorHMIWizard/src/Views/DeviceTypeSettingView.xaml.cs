@@ -41,6 +41,7 @@ namespace FenviDor.HMIWizard.Views
             var configList = (DataContext as DeviceTypeSettingViewModel).HmiConfigCollection;
             GetChildObject<TextBox>(comboBoxDeviceType);
             string strInput = string.Empty;
+            string strText = comboBoxDeviceType.Text;
             var txtBox = _obj as TextBox;
             if (null != txtBox)
             {
@@ -58,7 +59,7 @@ namespace FenviDor.HMIWizard.Views
             comboBoxDeviceType.IsDropDownOpen = true;
             // Setting Text and ItemsSource can recreate or reset the inner TextBox, so it is
             // looked up again before the caret is moved back to the end of the filter.
-            comboBoxDeviceType.Text = strInput;
+            comboBoxDeviceType.Text = strText;
             GetChildObject<TextBox>(comboBoxDeviceType);
             (_obj as TextBox).SelectionStart = strInput.Length;
         }
