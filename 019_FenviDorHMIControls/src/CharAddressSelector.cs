@@ -187,6 +187,12 @@ using FenviDor.Hmi.Models;
                 charAddressSelector.root.DataContext = e.NewValue;
             }
 
+            CharAddressInfo oldAddress = e.OldValue as CharAddressInfo;
+            if (oldAddress != null)
+            {
+                oldAddress.PropertyChanged -= charAddressSelector.Address_PropertyChanged;
+            }
+
             if (charAddressSelector.Address != null)
             {
                 // Rules are checked before the first refresh so IsSelfValid reflects the new
@@ -195,8 +201,8 @@ using FenviDor.Hmi.Models;
                 // Calls the handler once by hand so the marker and text scroll match the new
                 // address without waiting for a property change.
                 charAddressSelector.Address_PropertyChanged(null, null);
-                // The handler is added to each new address; nothing here removes it from the
-                // previous one, so an old address can still raise refreshes on this control.
+                // The handler is added to each new address after being removed from the
+                // previous one above.
                 charAddressSelector.Address.PropertyChanged += charAddressSelector.Address_PropertyChanged;
             }
             else
