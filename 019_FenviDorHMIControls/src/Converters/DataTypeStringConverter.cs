@@ -13,9 +13,9 @@ namespace FenviDor.HMI.Controls.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // An unset value, for example while the binding is still resolving, shows an empty
+            // A null or unset value, for example while the binding is still resolving, shows an empty
             // string.
-            if (value == DependencyProperty.UnsetValue)
+            if (value == null || value == DependencyProperty.UnsetValue)
             {
                 return "";
             }
