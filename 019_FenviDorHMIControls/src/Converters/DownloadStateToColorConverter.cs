@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using System.Drawing;
+using System.Windows.Media;
 using System.Windows;
 using Torvoto.Obdetor.Commons.Windows.Converters;
 using FenviDor.HMI.Controls.Model;
