@@ -14,7 +14,11 @@ namespace FenviDor.HMI.Controls.Converters
             if (value is string)
             {
                 // TryParse also accepts IPv6 text, so the result is not limited to IPv4.
-                IPAddress.TryParse(value.ToString(), out ret);
+                IPAddress parsed;
+                if (IPAddress.TryParse(value.ToString(), out parsed))
+                {
+                    ret = parsed;
+                }
             }
             return ret;
         }
