@@ -496,9 +496,14 @@ namespace FenviDor.HMI.Controls
             string sMaxValue = Maximum;
             var min = NumericState.GetMinimum(DataType);
             var max = NumericState.GetMaximum(DataType);
-            // double.Parse throws on text the caller has not already accepted. IsVaildText lets
+            // Text that does not parse as a number is not range checked. IsVaildText lets
             // some types through without parsing them.
-            var curr = double.Parse(text);
+            double curr;
+            if (!double.TryParse(text, out curr))
+            {
+                newText = null;
+                return false;
+            }
             // TryParse overwrites min even when it fails, so the type's minimum is assigned again.
             // The same applies to max below.
             if (!double.TryParse(sMinValue, out min) || min < NumericState.GetMinimum(DataType))
