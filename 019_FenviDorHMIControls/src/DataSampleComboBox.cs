@@ -187,6 +187,11 @@ namespace FenviDor.HMI.Controls
 					{
 						c.SetCurrentValue(SelectedDataSampleInfoProperty, info);
 						c.SetCurrentValue(SelectedDataSampleProperty, info.Id);
+
+						if (c.combo != null)
+						{
+							c.combo.SetCurrentValue(Selector.SelectedItemProperty, info);
+						}
 						return;
 					}
 				}
@@ -194,6 +199,11 @@ namespace FenviDor.HMI.Controls
 				if (newVal != null)
 				{
 					c.SetCurrentValue(SelectedDataSampleProperty, newVal.Id);
+
+					if (c.combo != null)
+					{
+						c.combo.SetCurrentValue(Selector.SelectedItemProperty, newVal);
+					}
 				}
 				
 			}

@@ -106,6 +106,7 @@ namespace FenviDor.HMI.Controls
                     // A null info leaves SelectedUserLevel unchanged, so clearing the selection
                     // keeps the last level number.
                     comboBox.SetCurrentValue(SelectedUserLevelProperty, newUserLevelInfo.Level);
+                    comboBox.combo?.SetCurrentValue(Selector.SelectedItemProperty, newUserLevelInfo);
                 }
             }
             finally
