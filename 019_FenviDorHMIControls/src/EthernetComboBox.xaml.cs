@@ -60,7 +60,7 @@ namespace FenviDor.HMI.Controls
 
         private void EthernetItems_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (triggerSelectionChangedEvent)
+            if (triggerSelectionChangedEvent && EthernetItems.SelectedValue != null)
             {
                 // Suppress OnPropertyChanged's write-back so setting SelectedValue here does not
                 // reassign the combo box's selection and re-enter this handler.
@@ -101,8 +101,9 @@ namespace FenviDor.HMI.Controls
             }
 
             // The same list instance is reassigned after clearing; Items is a plain List, so the
-            // combo box learns of changes only through this assignment.
+            // view is refreshed explicitly for the combo box to learn of changes.
             EthernetItems.ItemsSource = Items;
+            EthernetItems.Items.Refresh();
 
             // Select the first port by default; with zero ports nothing is selected, which raises
             // SelectionChanged with a null SelectedValue.
