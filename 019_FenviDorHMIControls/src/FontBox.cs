@@ -299,9 +299,24 @@ namespace FenviDor.HMI.Controls
                         Source = this,
                         Path = new PropertyPath(ColorVisibilityProperty)
                     });
-            // Only the left alignment button is tied to AlignmentVisibility. The centre and right
-            // buttons have no visibility binding in this method.
+            // All three alignment buttons are tied to AlignmentVisibility.
             _tgLeft
+                .SetBinding(
+                    UIElement.VisibilityProperty,
+                    new Binding
+                    {
+                        Source = this,
+                        Path = new PropertyPath(AlignmentVisibilityProperty)
+                    });
+            _tgCenter
+                .SetBinding(
+                    UIElement.VisibilityProperty,
+                    new Binding
+                    {
+                        Source = this,
+                        Path = new PropertyPath(AlignmentVisibilityProperty)
+                    });
+            _tgRight
                 .SetBinding(
                     UIElement.VisibilityProperty,
                     new Binding
