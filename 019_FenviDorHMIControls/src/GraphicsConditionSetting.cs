@@ -122,7 +122,7 @@ namespace FenviDor.HMI.Controls
 
             var isShowRangeBitOffset =0;
             if (!string.IsNullOrEmpty(PropertyService.Get(ISSELECTRANGE)))
-                Convert.ToBoolean(PropertyService.Get(ISSELECTRANGE));
+                isShowRangeBitOffset = Convert.ToBoolean(PropertyService.Get(ISSELECTRANGE)) ? 1 : 0;
             // The range, offset and logic controls start hidden and are shown only when
             // isShowRangeBitOffset is non-zero.
             rbRangeRange.Visibility = System.Windows.Visibility.Hidden;
