@@ -390,8 +390,8 @@ namespace FenviDor.HMI.Controls
             // so switching targets does not shift the rest of the box.
             _pnlMain.Visibility = _rbUnSave.IsChecked == true || IsGimped ? Visibility.Hidden : Visibility.Visible;
 
-            // Unlike SaveTarget_Checked, this initial layout does not consult HideMaxMemoryPanel.
-            _pnlMaxMemory.Visibility = _rbUnSave.IsChecked == true ? Visibility.Visible : Visibility.Hidden;
+            // Like SaveTarget_Checked, this initial layout consults HideMaxMemoryPanel.
+            _pnlMaxMemory.Visibility = _rbUnSave.IsChecked == true && !HideMaxMemoryPanel ? Visibility.Visible : Visibility.Hidden;
 
             _txtMsg1.Visibility = _rbUnSave.IsChecked == true ? Visibility.Visible : Visibility.Collapsed;
 
