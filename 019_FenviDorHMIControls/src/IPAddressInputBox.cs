@@ -55,7 +55,7 @@ namespace FenviDor.HMI.Controls
             if (!DesignerProperties.GetIsInDesignMode(this))
             {
                 //值设置默认值
-                if (GetValue(IPAddressInputInfoProperty) == DependencyProperty.UnsetValue)
+                if (GetValue(IPAddressInputInfoProperty) == null)
                 {
                     SetCurrentValue(IPAddressInputInfoProperty, IPAddressInputInfo.Default);
                 }
