@@ -302,10 +302,12 @@ namespace FenviDor.HMI.Controls
 
       foreach (var failed in failedList)
       {
-        // First throws if the failed label's device Id is not among the file's devices, which is
-        // exactly how such labels reach the failed list; the general catch then reports a format
-        // error.
-        var dtoone = dtos.First(t => t.Id == failed.AddressInfo.DeviceId);
+        // A failed label whose device Id is not among the file's devices has no device to name.
+        var dtoone = dtos.FirstOrDefault(t => t.Id == failed.AddressInfo.DeviceId);
+        if (dtoone == null)
+        {
+          continue;
+        }
 
         // For a recipe device the running summary text is extended and added again, so repeated
         // lines can appear; the caller removes exact duplicates with Distinct.

@@ -302,7 +302,11 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             var nRecipeNum = false;
             foreach (var failed in failedList)
             {
-                var deviceInfo = dtos.First(t => t.Id == failed.AddressInfo.DeviceId);
+                var deviceInfo = dtos.FirstOrDefault(t => t.Id == failed.AddressInfo.DeviceId);
+                if (deviceInfo == null)
+                {
+                    continue;
+                }
 
                 if (deviceInfo.DeviceType == HMIWizard.DeviceTypeDto.Recipe)
                 {
