@@ -1243,7 +1243,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             int.TryParse(fs.Length.ToString(), out i);
             byte[] ss = r.ReadBytes(i);
             // The UTF-8 scan runs before the byte-order-mark test. If the file ends in the middle
-            // of a multi-byte sequence, the exception thrown there propagates out of this method.
+            // of a multi-byte sequence, the scan reports the content as not UTF-8.
             if (IsUTF8Bytes(ss) || (ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF))
             {
                 reVal = Encoding.UTF8;
@@ -1299,10 +1299,10 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                     }
                 }
                 // The data ended before the last multi-byte sequence was complete. This case
-                // throws instead of returning false.
+                // returns false.
                 if (charByteCounter > 1)
                 {
-                    throw new Exception("非预期的byte格式");
+                    return false;
                 }
                 return true;
             }

@@ -64,5 +64,15 @@ namespace FenviDor.Tests.AddrLabel
             Assert.Equal(label.AddressInfo.RegisterId, imported.RegisterId);
             Assert.Equal(100u, imported.MainAddress);
         }
+
+        [Fact]
+        public void AnAnsiFileEndingInALeadByteIsReadAsAnsi()
+        {
+            var file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(file, new byte[] { 0x41, 0x2C, 0xD6 });
+            using (var fs = System.IO.File.OpenRead(file))
+                Assert.Equal(System.Text.Encoding.Default, AddressLabelImportExportCsv.GetTypeByCode(fs));
+            System.IO.File.Delete(file);
+        }
     }
 }

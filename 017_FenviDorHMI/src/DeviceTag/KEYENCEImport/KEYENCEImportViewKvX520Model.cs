@@ -263,11 +263,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     charByteCounter--;
                 }
             }
-            // Data that ends partway through a multi-byte character throws instead of returning
-            // false. In Browse this surfaces as the invalid-data message.
+            // Data that ends partway through a multi-byte character is not UTF-8.
             if (charByteCounter > 1)
             {
-                throw new Exception("非预期的byte格式");
+                return false;
             }
             return true;
         }

@@ -267,9 +267,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             }
             if (charByteCounter > 1)
             {
-                // A file ending partway through a multi-byte sequence throws rather than returning
-                // false; Browse catches this and shows the invalid-data message.
-                throw new Exception("非预期的byte格式");
+                // A file ending partway through a multi-byte sequence is not UTF-8.
+                return false;
             }
             return true;
         }

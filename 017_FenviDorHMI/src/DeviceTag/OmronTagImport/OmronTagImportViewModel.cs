@@ -296,11 +296,10 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport
                     charByteCounter--;
                 }
             }
-            // If the data ends in the middle of a sequence, this throws rather than returning
-            // false. Browse catches it and shows the message.
+            // If the data ends in the middle of a sequence, it is not UTF-8.
             if (charByteCounter > 1)
             {
-                throw new Exception("非预期的byte格式");
+                return false;
             }
             return true;
         }
