@@ -175,9 +175,14 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             int Decimal = 0, base16 = 1;
             for (int i = HexaDecimalString.Length - 1; i >= 0; i--)
             {
-                // A non-hex character adds -1 times its place value instead of failing, and no
+                // A non-hex character throws a FormatException, and no
                 // check is made for int overflow past eight digits.
-                Decimal += HexaToDecimal(HexaDecimalString[i]) * base16;
+                int digit = HexaToDecimal(HexaDecimalString[i]);
+                if (digit < 0)
+                {
+                    throw new FormatException();
+                }
+                Decimal += digit * base16;
                 base16 = base16 * 16;
             }
             return Decimal;
