@@ -441,7 +441,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             try
             {
                 // The indexer throws KeyNotFoundException for an unknown type; the catch below
-                // only logs it, so that structure's members are silently left out.
+                // logs it and passes it on to the caller.
                 INVTUserDefineStructs usTagInfo = typeStructDictionary[structType];
                 if (usTagInfo != null)
                 {
@@ -455,6 +455,14 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                             int arraycount = Convert.ToInt32(structMatch.Groups[1].Value);
                             for (uint us1i = 0; us1i < arraycount; us1i++)
                             {
+                                if (typeStructDictionary.ContainsKey(type))
+                                {
+                                    // An array of structures is expanded member by member: the
+                                    // element's base is this member's address, and index us1i
+                                    // makes the call add us1i * element struct size itself.
+                                    ParseStructTypeMembers(type, xmlName + "." + item.Name + "[" + us1i + "]", Convert.ToUInt32(item.ByteOffset) + offSize + itemCount * lengthUs, us1i);
+                                    continue;
+                                }
                                 uint length = Convert.ToUInt32(typeSimpleDictionary[type].Size);
                                 var model = new XMLAddressLabelModel();
                                 model.XMLName = xmlName + "." + item.Name + "[" + us1i + "]";
@@ -483,6 +491,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             catch (Exception ex)
             {
                 ICSharpCode.Core.LoggingService.Error("ParseStructTypeMembers Exception===>" + ex.ToString());
+                throw;
             }
         }
         /// <summary>
