@@ -173,10 +173,13 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             var isIgnoreRecipe = false;
             foreach (var failed in failedList)
             {
-                // First, not FirstOrDefault: every failed entry reaching here was found in the
-                // file's device list, except entries whose device was missing from the file, which
-                // make this throw and end up in the general format-error handler of LoadFromData.
-                DeviceCoreInfoDto device = dtos.First(t => t.Id == failed.VariableAddress.DeviceId);
+                // Entries whose device is missing from the file's device list have no device to
+                // name and are only counted in the failed total.
+                DeviceCoreInfoDto device = dtos.FirstOrDefault(t => t.Id == failed.VariableAddress.DeviceId);
+                if (device == null)
+                {
+                    continue;
+                }
                 if (device.DeviceType == DeviceTypeDto.Recipe)
                 {
                     isIgnoreRecipe = true;
