@@ -431,7 +431,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
                             }
                         }                      
                         // Converted files take LoadFromFile, which builds station-index addresses.
-                        // The plain path in this method skips rows that use a station index.
+                        // The plain path in this method builds them the same way.
                         return LoadFromFile(tagFileName, source, IsMqttLabel, isInovance);
                     }
                     catch (Exception)
@@ -516,7 +516,8 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
                                 continue;
                             if (Convert.ToBoolean(tagLabels[i].IsUseStationNoIndex))
                             {
-                                continue;
+                                if (!InitStationAddressInfo(services, tagLabels[i], addressLabel.VariableAddress, i, failedList))
+                                    continue;
                             }
 
                             if (Convert.ToBoolean(tagLabels[i].IsUseBlockAddressIndex))
