@@ -57,6 +57,7 @@ namespace FenviDor.HMI.Controls
             IsTimeFormat = time;
             //是否打开组合类型
             IsComType = comtype;
+            ConnId = connId;
             //设备变量显示区分
             IntVariaDisplay = intVariaDisplay;
             //获取特殊变量和时间格式数据
@@ -113,7 +114,6 @@ namespace FenviDor.HMI.Controls
             NotifyOfPropertyChange(() => IsSelectExitOk);
             NotifyOfPropertyChange(() => IsInternalExitOk);
             IsMqttLabel = isMqttLabel;
-            ConnId = connId;
             //是否显示保存按钮
             IsShowOK = true;
             IsEnabledVisibility = Visibility.Visible.ToString();
@@ -1368,15 +1368,15 @@ namespace FenviDor.HMI.Controls
                         type = AddressType.Word;
                         break;
                 }
-                MonitorPointInfo = CacheMonitorPoint.Where(x => (int)x.VariableAddress.AddressType == ((int)type)).ToObservableCollection();
+                MonitorPointInfo = MonitorPointInfo.Where(x => (int)x.VariableAddress.AddressType == ((int)type)).ToObservableCollection();
             }
             if (!string.IsNullOrEmpty(_information))
             {
-                MonitorPointInfo = CacheMonitorPoint.Where(x => x.Name.Contains(_information)).ToObservableCollection();
+                MonitorPointInfo = MonitorPointInfo.Where(x => x.Name.Contains(_information)).ToObservableCollection();
             }
             if (!string.IsNullOrEmpty(_groupName))
             {
-                MonitorPointInfo = CacheMonitorPoint.Where(x => x.GroupName.Contains(_groupName)).ToObservableCollection();
+                MonitorPointInfo = MonitorPointInfo.Where(x => x.GroupName.Contains(_groupName)).ToObservableCollection();
             }
         }
         public void SelectExitOk()
