@@ -259,8 +259,7 @@ namespace FenviDor.HMI.Controls
             {
                 if (!string.IsNullOrEmpty(GeneralTagFileName))
                 {
-                    // The general tag file counts as one file on top of the DB files; compared
-                    // against parseErrorList.Count to see whether every file failed.
+                    // The general tag file counts as one file on top of the DB files.
                     return (DbBlocks.Count + 1);
                 }
                 else
@@ -500,8 +499,7 @@ namespace FenviDor.HMI.Controls
                         return null;
                     }
 
-                    // A missing file is skipped silently and adds nothing to parseErrorList, so it
-                    // does not count towards the all-files-failed check.
+                    // A missing file is skipped silently and adds nothing to parseErrorList.
                     DbBlocks.ForEach(block =>
                     {
                         if (!File.Exists(block.FileName))
@@ -734,9 +732,10 @@ namespace FenviDor.HMI.Controls
                         ParseStatusMsg += StringParser.Parse("${res:ParseFailedList}").FormatWith(failMsg);
                     }
 
-                    // Parsing stays disabled when every file failed or nothing succeeded.
-                    // Otherwise the parse button is hidden, which also shows the import button.
-                    if (parseErrorList.Count == TotalFileCount || totalSuccessNum == 0)
+                    // Parsing stays disabled when nothing succeeded, which includes every file
+                    // failing. Otherwise the parse button is hidden, which also shows the import
+                    // button.
+                    if (totalSuccessNum == 0)
                     {
                         IsParseEnabled = false;
                     }
