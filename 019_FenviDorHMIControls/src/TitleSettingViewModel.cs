@@ -55,10 +55,11 @@ namespace FenviDor.HMI.Controls
             LanguageInfoCollection = FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos;
 
             LanguageInfo info2 = AppService.Invoke<LanguageInfo>("GetCurrentLanguageInfo");
-            // Setting LanguageSn raises its change notification, which runs through the
+            // Setting the field and raising the LanguageSn change notification runs through the
             // NotifyOfPropertyChange override and loads the current content row and library text
             // for this language.
-            LanguageSn = info2.SN;
+            _languageSn = info2.SN;
+            NotifyOfPropertyChange(() => LanguageSn);
 
             // Runs after LanguageSn is set, so any row that the LanguageSn notification added for
             // the current language is included here.

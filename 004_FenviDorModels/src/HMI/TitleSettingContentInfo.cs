@@ -135,11 +135,15 @@ namespace FenviDor.Models.HMI {
                 LanguageSN = titleSettingContentInfoDto.LanguageSN;
                LabelContent = titleSettingContentInfoDto.LabelContent;
 
-                // When the DTO has no font, the font field is left unassigned rather than cleared,
-                // so FontInfo stays null after a fetch.
+                // When the DTO has no font, a new font child is created as Child_Create does, so
+                // FontInfo is never null after a fetch.
                 if (titleSettingContentInfoDto.FontInfo!= null)
                 {
                     FontInfo = FontInfo.FetchAsChild(titleSettingContentInfoDto.FontInfo);
+                }
+                else
+                {
+                    FontInfo = FontInfo.CreateAsChild();
                 }
             }
         }
