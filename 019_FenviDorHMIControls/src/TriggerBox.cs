@@ -51,7 +51,11 @@ namespace FenviDor.HMI.Controls
 
         private static void OnBitConditionStyleChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            (sender as TriggerBox)._bitCondition.Style = e.NewValue as Style;
+            TriggerBox triggerBox = sender as TriggerBox;
+            if (triggerBox._bitCondition != null)
+            {
+                triggerBox._bitCondition.Style = e.NewValue as Style;
+            }
         }
 
         public static readonly DependencyProperty WordConditionStyleProperty = DependencyProperty.Register(
@@ -68,7 +72,11 @@ namespace FenviDor.HMI.Controls
 
         private static void OnWordConditionStyleChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            (sender as TriggerBox)._wordCondition.Style = e.NewValue as Style;
+            TriggerBox triggerBox = sender as TriggerBox;
+            if (triggerBox._wordCondition != null)
+            {
+                triggerBox._wordCondition.Style = e.NewValue as Style;
+            }
         }
 
         public static readonly DependencyProperty TriggerConditionInfoProperty = DependencyProperty.Register(
@@ -112,6 +120,14 @@ namespace FenviDor.HMI.Controls
                 _wordRadioButton = this.GetTemplateChild("PART_WordType") as System.Windows.Controls.RadioButton;
                 _bitCondition = this.GetTemplateChild("PART_BitCondition") as BitConditionBox;
                 _wordCondition = this.GetTemplateChild("PART_WordCondition") as WordConditionBox;
+                if (BitConditionStyle != null)
+                {
+                    _bitCondition.Style = BitConditionStyle;
+                }
+                if (WordConditionStyle != null)
+                {
+                    _wordCondition.Style = WordConditionStyle;
+                }
                 // The bindings in BindCondition use relative paths, so they resolve against this
                 // DataContext. Replacing TriggerConditionInfo only changes the DataContext, and
                 // the bindings follow it.
