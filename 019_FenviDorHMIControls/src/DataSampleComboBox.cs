@@ -118,11 +118,21 @@ namespace FenviDor.HMI.Controls
 				return;
 			}
 			
-			SavedEventManager.AddListener(
-				FsProjectService.CurrentProject.HMIConfigInfo.DataSampleConfigInfo,
-				this);
+			ListenToDataSampleConfig();
 
 			RefreshItems();
+		}
+
+		object subscribedDataSampleConfig;
+
+		void ListenToDataSampleConfig()
+		{
+			var config = FsProjectService.CurrentProject?.HMIConfigInfo?.DataSampleConfigInfo;
+			if (config != null && !ReferenceEquals(config, subscribedDataSampleConfig))
+			{
+				subscribedDataSampleConfig = config;
+				SavedEventManager.AddListener(config, this);
+			}
 		}
 
 		/// <summary>
@@ -137,6 +147,7 @@ namespace FenviDor.HMI.Controls
 			}
 			else if(managerType == typeof(ProjectLoadedWeakEventManager))
 			{
+				ListenToDataSampleConfig();
 				RefreshItems();
 			}
 			else if(managerType == typeof(ProjectClosedWeakEventManager))

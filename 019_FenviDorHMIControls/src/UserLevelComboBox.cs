@@ -77,7 +77,7 @@ namespace FenviDor.HMI.Controls
             ProjectClosedWeakEventManager.AddListener(this);
             if (DesignTimeHelper.IsInDesignMode == false)
             {
-                SavedEventManager.AddListener(FsProjectService.CurrentProject.HMIConfigInfo.UserLevelConfigInfo, this);
+                ListenToUserLevelConfig();
                 RefreshItems();
             }
         }
@@ -174,7 +174,18 @@ namespace FenviDor.HMI.Controls
         private ComboBox combo;
         private bool isSelectedUserLevelChanging;
         private bool isSelectedUserLevelInfoChanging;
+        private object subscribedUserLevelConfig;
         #endregion
+
+        private void ListenToUserLevelConfig()
+        {
+            var config = FsProjectService.CurrentProject?.HMIConfigInfo?.UserLevelConfigInfo;
+            if (config != null && !ReferenceEquals(config, subscribedUserLevelConfig))
+            {
+                subscribedUserLevelConfig = config;
+                SavedEventManager.AddListener(config, this);
+            }
+        }
 
         private bool RefreshItems()
         {
@@ -220,6 +231,7 @@ namespace FenviDor.HMI.Controls
             }
             else if (managerType == typeof(ProjectLoadedWeakEventManager))
             {
+                ListenToUserLevelConfig();
                 RefreshItems();
             }
             else if (managerType != typeof(ProjectClosedWeakEventManager))

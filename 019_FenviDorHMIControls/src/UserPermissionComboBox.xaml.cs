@@ -101,9 +101,11 @@ namespace FenviDor.HMI.Controls
             ProjectLoadedWeakEventManager.AddListener(this);
             ProjectClosedWeakEventManager.AddListener(this);
             if (DesignTimeHelper.IsInDesignMode) return;
-            // Requires an open project with HMI configuration here; otherwise this line throws
-            // before RefreshItems is reached.
-            SavedEventManager.AddListener(FsProjectService.CurrentProject.HMIConfigInfo.UserPermissionConfigInfo, this);
+            // With no open project there is nothing to listen to yet; RefreshItems then keeps the
+            // current items.
+            var config = FsProjectService.CurrentProject?.HMIConfigInfo?.UserPermissionConfigInfo;
+            if (config != null)
+                SavedEventManager.AddListener(config, this);
             RefreshItems();
         }
 
