@@ -56,6 +56,7 @@ namespace FenviDor.HMI.Controls
         /// </summary>
         private bool _isSelectedUserPermissionChanging;
         private bool _isSelectedUserPermissionInfoChanging;
+        private object _subscribedUserPermissionConfig;
 
         static UserPermissionComboBox()
         {
@@ -103,10 +104,18 @@ namespace FenviDor.HMI.Controls
             if (DesignTimeHelper.IsInDesignMode) return;
             // With no open project there is nothing to listen to yet; RefreshItems then keeps the
             // current items.
-            var config = FsProjectService.CurrentProject?.HMIConfigInfo?.UserPermissionConfigInfo;
-            if (config != null)
-                SavedEventManager.AddListener(config, this);
+            ListenToUserPermissionConfig();
             RefreshItems();
+        }
+
+        private void ListenToUserPermissionConfig()
+        {
+            var config = FsProjectService.CurrentProject?.HMIConfigInfo?.UserPermissionConfigInfo;
+            if (config != null && !ReferenceEquals(config, _subscribedUserPermissionConfig))
+            {
+                _subscribedUserPermissionConfig = config;
+                SavedEventManager.AddListener(config, this);
+            }
         }
 
         /// <summary>
@@ -123,7 +132,10 @@ namespace FenviDor.HMI.Controls
             if (managerType == typeof (SavedEventManager))
                 RefreshItems();
             else if (managerType == typeof (ProjectLoadedWeakEventManager))
+            {
+                ListenToUserPermissionConfig();
                 RefreshItems();
+            }
             else if (managerType != typeof (ProjectClosedWeakEventManager))
                 return false;
             return true;
@@ -205,12 +217,18 @@ namespace FenviDor.HMI.Controls
                     {
                         c.SetCurrentValue(SelectedUserPermissionInfoProperty, max);
                         c.SetCurrentValue(SelectedUserPermissionProperty, max.SN);
+                        if (c._combo != null)
+                            c._combo.SetCurrentValue(Selector.SelectedItemProperty, max);
                         return;
                     }
                 }
                 // Reached with an empty list too, where any non-null item is accepted as it is.
                 if (newVal != null)
+                {
                     c.SetCurrentValue(SelectedUserPermissionProperty, newVal.SN);
+                    if (c._combo != null)
+                        c._combo.SetCurrentValue(Selector.SelectedItemProperty, newVal);
+                }
             }
             finally
             {
