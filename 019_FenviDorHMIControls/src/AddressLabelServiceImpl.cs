@@ -504,12 +504,14 @@ namespace FenviDor.HMI.Controls
                         if (hasSubAddress)
                         {
                             var maxSubAddress = AddressHelper.GetMaxSubAddress(addressReplaceOptions.AddressType, addressReplaceOptions.UseWordRegisterAsBit, register.AddressWidth, register.SubAddrLen);
-                            var subAddress = addressReplaceOptions.SubAddress + (address.SubAddress - addressReplaceOptions.BaseOffsetSubAddress);
+                            var subAddress = (long)addressReplaceOptions.SubAddress + address.SubAddress - addressReplaceOptions.BaseOffsetSubAddress;
+                            var subCount = (long)maxSubAddress + 1;
+                            var carry = subAddress >= 0 ? subAddress / subCount : -((-subAddress + subCount - 1) / subCount);
                             // Overflowing sub-addresses carry into the main address. Example:
                             // maxSubAddress 15, options SubAddress 8, base 0, old 10 gives
                             // subAddress 18, so SubAddress becomes 2 and MainAddress grows by 1.
-                            naw.NewAddress.Raw.SubAddress = subAddress % (maxSubAddress + 1);
-                            naw.NewAddress.Raw.MainAddress += subAddress / (maxSubAddress + 1);
+                            naw.NewAddress.Raw.SubAddress = (uint)(subAddress - carry * subCount);
+                            naw.NewAddress.Raw.MainAddress = (uint)(naw.NewAddress.Raw.MainAddress + carry);
                         }
                         // Marks on the shared range model that at least one replacement took place
                         // in this pass.

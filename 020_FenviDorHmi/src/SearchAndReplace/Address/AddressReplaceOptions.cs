@@ -159,10 +159,9 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 }
                 return address;
             }
-            address.TagName = "";
             if (isTagDevice)
             {
-                if (string.IsNullOrEmpty(address.TagName))
+                if (string.IsNullOrEmpty(address.TagName) || string.IsNullOrEmpty(SourceTag))
                 {
                     address.TagName = TagName;
                 }
@@ -172,6 +171,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 }
                 return address;
             }
+            address.TagName = "";
 
             if (ByStation)
             {
@@ -231,13 +231,15 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                     if (hasSubAddress)
                     {
                         var maxSubAddress = AddressHelper.GetMaxSubAddress(AddressType, UseWordRegisterAsBit, register.AddressWidth, register.SubAddrLen);
-                        var subAddress = SubAddress + (address.SubAddress - BaseOffsetSubAddress);
+                        var subAddress = (long)SubAddress + address.SubAddress - BaseOffsetSubAddress;
+                        var subCount = (long)maxSubAddress + 1;
+                        var carry = subAddress >= 0 ? subAddress / subCount : -((-subAddress + subCount - 1) / subCount);
                         // The sub address carries over into the main address. With maxSubAddress
                         // 15 (16 positions), a base sub of 0, a SubAddress of 4 and an address at
                         // sub 14, the sum is 18. That gives sub 18 % 16 = 2, and 18 / 16 = 1 is
                         // added to the main address.
-                        address.SubAddress = subAddress % (maxSubAddress + 1);
-                        address.MainAddress = address.MainAddress + subAddress / (maxSubAddress + 1);
+                        address.SubAddress = (uint)(subAddress - carry * subCount);
+                        address.MainAddress = (uint)(address.MainAddress + carry);
                     }
                 }
             }
