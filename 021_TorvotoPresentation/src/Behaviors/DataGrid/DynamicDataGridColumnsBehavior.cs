@@ -58,7 +58,7 @@ namespace Torvoto.Presentation.Behaviors.DataGrid
             if (e.OldValue != null)
             {
                 // Old columns are removed before the listener is dropped, matching columns by
-                // header reference equality.
+                // header equality.
                 behavior.RemoveColumns(e.OldValue as IEnumerable);
 
                 var incc = e.OldValue as INotifyCollectionChanged;
@@ -163,6 +163,12 @@ namespace Torvoto.Presentation.Behaviors.DataGrid
 
             AssociatedObject.Loaded -= AssociatedObject_Loaded;
             AssociatedObject.Unloaded -= AssociatedObject_Unloaded;
+
+            var incc = Columns as INotifyCollectionChanged;
+            if (incc != null)
+            {
+                CollectionChangedEventManager.RemoveListener(incc, _changedHandler);
+            }
         }
 
         #endregion
@@ -176,6 +182,13 @@ namespace Torvoto.Presentation.Behaviors.DataGrid
         {
             // 为目标对象生成列。
             InsertColumns(0, Columns);
+
+            var incc = Columns as INotifyCollectionChanged;
+            if (incc != null)
+            {
+                CollectionChangedEventManager.RemoveListener(incc, _changedHandler);
+                CollectionChangedEventManager.AddListener(incc, _changedHandler);
+            }
         }
 
         /// <summary>
@@ -185,6 +198,12 @@ namespace Torvoto.Presentation.Behaviors.DataGrid
         {
             // 清除自动生成的列。
             RemoveColumns(Columns);
+
+            var incc = Columns as INotifyCollectionChanged;
+            if (incc != null)
+            {
+                CollectionChangedEventManager.RemoveListener(incc, _changedHandler);
+            }
         }
 
         /// <summary>
@@ -259,7 +278,7 @@ namespace Torvoto.Presentation.Behaviors.DataGrid
             {
                 // SingleOrDefault throws if two columns share the same header object, static
                 // columns included.
-                var columnToRemove = AssociatedObject.Columns.SingleOrDefault(x => x.Header == column);
+                var columnToRemove = AssociatedObject.Columns.SingleOrDefault(x => Equals(x.Header, column));
                 if (columnToRemove != null)
                 {
                     AssociatedObject.Columns.Remove(columnToRemove);
@@ -272,9 +291,9 @@ namespace Torvoto.Presentation.Behaviors.DataGrid
         /// </summary>
         private bool ExistsColumn(object column)
         {
-            // Uses reference equality on Header, so an equal but distinct value counts as a new
+            // Uses Equals on Header, so an equal but distinct value counts as an existing
             // column.
-            return AssociatedObject.Columns.Any(t => t.Header == column);
+            return AssociatedObject.Columns.Any(t => Equals(t.Header, column));
         }
 
         #region 类:CollectionChangedHandler
@@ -322,9 +341,10 @@ namespace Torvoto.Presentation.Behaviors.DataGrid
                         _behavior.InsertColumns(e.NewStartingIndex, e.NewItems);
                         break;
                     case NotifyCollectionChangedAction.Move:
-                        // Move is not mapped to column reordering. A source that raises Move, such
-                        // as ObservableCollection.Move, throws here.
-                        throw new NotSupportedException("The move operation is not supported.");
+                        // Move is handled as a removal followed by an insertion at the new index.
+                        _behavior.RemoveColumns(e.OldItems);
+                        _behavior.InsertColumns(e.NewStartingIndex, e.NewItems);
+                        break;
                     case NotifyCollectionChangedAction.Remove:
                         _behavior.RemoveColumns(e.OldItems);
                         break;
