@@ -81,6 +81,12 @@ namespace Torvoto.Presentation.Behaviors
 
 			AssociatedObject.TextChanged += AssociatedObject_TextChanged;
 			AssociatedObject.SelectionChanged += AssociatedObject_SelectionChanged;
+
+			if (TargetTextBox != null)
+			{
+				TargetTextBox.TextChanged += TargetTextBox_TextChanged;
+				TargetTextBox.SelectionChanged += TargetTextBox_SelectionChanged;
+			}
 		}
 
 		protected override void OnDetaching()
