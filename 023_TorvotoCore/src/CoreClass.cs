@@ -231,7 +231,22 @@ namespace Torvoto.Core
         /// <summary>
         /// Контекстное меню узла.
         /// </summary>
-        public ObservableCollection<MenuNode> ContextMenu { get { return contextMenu; } set { contextMenu = value; } }
+        public ObservableCollection<MenuNode> ContextMenu
+        {
+            get { return contextMenu; }
+            set
+            {
+                if (contextMenu == value)
+                    return;
+                if (contextMenu != null)
+                    contextMenu.CollectionChanged -= _OnContextMenuCollectionChanged;
+                contextMenu = value;
+                if (contextMenu != null)
+                    contextMenu.CollectionChanged += _OnContextMenuCollectionChanged;
+                OnPropertyChanged("ContextMenu");
+                OnPropertyChanged("HasContextMenu");
+            }
+        }
         /// <summary>
         /// Проверяет установленно ли контекстное меню
         /// </summary>

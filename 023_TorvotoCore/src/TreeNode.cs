@@ -220,11 +220,28 @@ namespace Torvoto.Core
 
         public TreeNode()
         {
-            ContextMenu = new ObservableCollection<MenuNode>();
-            ContextMenu.CollectionChanged += ContextMenu_CollectionChanged;
+            contextMenu = new ObservableCollection<MenuNode>();
+            contextMenu.CollectionChanged += ContextMenu_CollectionChanged;
         }
 
-        public ObservableCollection<MenuNode> ContextMenu { get; set; }
+        private ObservableCollection<MenuNode> contextMenu;
+
+        public ObservableCollection<MenuNode> ContextMenu
+        {
+            get { return contextMenu; }
+            set
+            {
+                if (contextMenu == value)
+                    return;
+                if (contextMenu != null)
+                    contextMenu.CollectionChanged -= ContextMenu_CollectionChanged;
+                contextMenu = value;
+                if (contextMenu != null)
+                    contextMenu.CollectionChanged += ContextMenu_CollectionChanged;
+                OnPropertyChanged("ContextMenu");
+                OnPropertyChanged("HasContextMenu");
+            }
+        }
 
         public bool HasContextMenu
         {
@@ -232,8 +249,8 @@ namespace Torvoto.Core
         }
 
         /// <summary>
-        /// Attached to the collection the constructor makes: adding or removing items notifies
-        /// HasContextMenu; a collection set in its place is not watched.
+        /// Attached to the current collection: adding or removing items notifies
+        /// HasContextMenu.
         /// </summary>
         void ContextMenu_CollectionChanged(object o, System.Collections.Specialized.NotifyCollectionChangedEventArgs t)
         {
