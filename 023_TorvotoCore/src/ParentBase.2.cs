@@ -22,14 +22,17 @@ namespace Torvoto.Core
 		private void On_childrenChanged(object o, NotifyCollectionChangedEventArgs t)
 		{
 			#region action
-			// Move and Reset are rejected, so a Move on _children (from InsertChild, or a re-add
-			// of an existing child) throws here unless the collection raises it some other way.
+			// Reset is rejected; a Move on _children (from InsertChild, or a re-add of an existing
+			// child) changes no links.
 			switch (t.Action)
 			{
 				case NotifyCollectionChangedAction.Add:
 				case NotifyCollectionChangedAction.Remove:
 				case NotifyCollectionChangedAction.Replace:
 				break;
+
+				case NotifyCollectionChangedAction.Move:
+				return;
 
 				default:
 				throw new NotSupportedException();

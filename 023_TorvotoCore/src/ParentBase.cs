@@ -51,8 +51,8 @@ namespace Torvoto.Core
 		private void OnChildrenChanged( Object o, NotifyCollectionChangedEventArgs t )
 		{
 			// Old items are detached before new ones are attached, so a Replace from ExchangeChild
-			// detaches and reattaches a node that stays in the list. Any action other than Add,
-			// Remove or Replace throws.
+			// detaches and reattaches a node that stays in the list. A Move changes no links.
+			// Any action other than Add, Remove, Replace or Move throws.
 			switch( t.Action )
 			{
 				case NotifyCollectionChangedAction.Add:
@@ -73,6 +73,10 @@ namespace Torvoto.Core
 							((IChild)child).OnAttached( this );
 						}
 					}
+					break;
+
+
+				case NotifyCollectionChangedAction.Move:
 					break;
 
 

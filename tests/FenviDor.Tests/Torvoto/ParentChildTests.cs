@@ -62,5 +62,19 @@ namespace FenviDor.Tests.Torvoto
 
             Assert.Throws<InvalidOperationException>(() => parent.AddChild(parent));
         }
+
+        [Fact]
+        public void InsertingAChildAlreadyThereMovesIt()
+        {
+            var parent = new ParentBase();
+            var a = new Node();
+            var b = new Node();
+            parent.AddChild(a);
+            parent.AddChild(b);
+
+            parent.InsertChild(0, b);
+            Assert.Same(b, parent.ChildAt(0));
+            Assert.Same(parent, b.Parent);
+        }
     }
 }
