@@ -321,7 +321,9 @@ namespace FenviDor.HMI.SplashScreen
                 }
                 catch (FsImageFileDamagedException)
                 { 
-                    throw new FsImageFileDamagedException(ImagePath = value);
+                    SetProperty(ImageDisplayPathProperty, oldImagePath);
+                    _imageSize = oldSize;
+                    throw new FsImageFileDamagedException(value);
                 }
                 catch (Exception)
                 {
@@ -645,14 +647,15 @@ namespace FenviDor.HMI.SplashScreen
             if (!hmiInfo.HMIConfig.Runtime.Equals("a8", StringComparison.OrdinalIgnoreCase) && !hmiInfo.HMIConfig.Runtime.Equals("h500s", StringComparison.OrdinalIgnoreCase))
             {
                 //默认画布大小是屏幕大小
-                int defaultCanvasWidth = hmiInfo.DisplaySize.X;
-                int defaultCanvasHeight = hmiInfo.DisplaySize.Y;
+                bool isVertical = _displayType == DisplayType.Counterclockwise || _displayType == DisplayType.Clockwise;
+                int defaultCanvasWidth = isVertical ? hmiInfo.DisplaySize.Y : hmiInfo.DisplaySize.X;
+                int defaultCanvasHeight = isVertical ? hmiInfo.DisplaySize.X : hmiInfo.DisplaySize.Y;
 
                 //LogoDefault不为空则LOGO默认显示且大小发生变化
                 if (hmiInfo.HMIConfig.LogoDefault != null)
                 {
-                    defaultCanvasWidth = hmiInfo.HMIConfig.LogoDefault.X;
-                    defaultCanvasHeight = hmiInfo.HMIConfig.LogoDefault.Y;
+                    defaultCanvasWidth = isVertical ? hmiInfo.HMIConfig.LogoDefault.Y : hmiInfo.HMIConfig.LogoDefault.X;
+                    defaultCanvasHeight = isVertical ? hmiInfo.HMIConfig.LogoDefault.X : hmiInfo.HMIConfig.LogoDefault.Y;
                 }
 
                 CanvasWidth = defaultCanvasWidth;
