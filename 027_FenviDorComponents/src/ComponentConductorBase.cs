@@ -92,7 +92,6 @@ namespace FenviDor.Components
                     new Point(ptservice.ParentWindow.Left, ptservice.ParentWindow.Top);
                 ptservice.LastParentWindowState = ptservice.ParentWindow.WindowState;
             }
-            ptservice.Dispose();
         }
 
         /// <summary>
