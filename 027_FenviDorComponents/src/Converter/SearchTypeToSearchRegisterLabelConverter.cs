@@ -22,7 +22,7 @@ namespace FenviDor.Components.Converter
             // The default is only a placeholder. It is read only inside the SearchType branch,
             // where the cast has succeeded.
             SearchType searchTypeInt = value is SearchType ? (SearchType)value : default(SearchType);
-            string para=parameter.ToString();
+            string para=parameter?.ToString();
             if (value is SearchType)
             {
                 if (para == null)
