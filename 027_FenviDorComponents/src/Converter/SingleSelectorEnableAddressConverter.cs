@@ -26,8 +26,8 @@ namespace FenviDor.Components.Converter
             string note = StringParser.Parse(
                 "${res:FenviDor.HMI.SingleSelectorSetting.EnableControlAddressComment}");
 
-            // Both values are matched with "as", but addressInfo is dereferenced below without a
-            // check, so value[0] must be a non-null AddressInfo.
+            // Both values are matched with "as"; when value[0] is not an AddressInfo, the
+            // abbreviation stays null.
             var addressInfo = value[0] as AddressInfo;
             var info = value[1] as SingleSelectorStateInfoForShow;
             // With no selected state, the bit number is 0 and the text describes bit 0.
@@ -40,7 +40,7 @@ namespace FenviDor.Components.Converter
             uint currentNumber = 0;
             uint currentIndex = 0;
             string currentAbbreviation = null;
-            if (addressInfo.RegInfo != null)
+            if (addressInfo != null && addressInfo.RegInfo != null)
             {
                 if (((IRegister)addressInfo.RegInfo).AddressWidth == AddressWidthType.Word)
                 {
