@@ -39,7 +39,7 @@ namespace FenviDor.Components.DataSource
             // group.
             for (int i = 1; i < 65; i++)
             {
-                Items.Add(new NameValuePair(i, string.Format(value, i)));
+                groups.Add(i, string.Format(value, i));
             }
             // The list is unlocked only while items are added through Add, then locked again
             // afterwards.
