@@ -101,6 +101,9 @@ namespace FenviDor.Components {
 
                 BindStartAngle();
                 BindEndAngle();
+
+                _startAngle.IsEnabled = !IsLock;
+                _endAngle.IsEnabled = !IsLock;
             }
             base.OnApplyTemplate();
         }

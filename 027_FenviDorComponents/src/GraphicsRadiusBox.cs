@@ -122,6 +122,7 @@ namespace FenviDor.Components
                 _radius = this.GetTemplateChild("PART_Radius") as IntegerUpDown;
                 _textBlock = this.GetTemplateChild("PART_TextBlock") as TextBlock;
                 _radiusGrid = this.GetTemplateChild("PART_RadiusGrid") as Grid;
+                _radiusGrid.IsEnabled = !IsLock;
 
                 _root.DataContext = this.GraphicsRadius;
 
