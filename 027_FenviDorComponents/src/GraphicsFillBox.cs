@@ -244,6 +244,8 @@ namespace FenviDor.Components
             // cope with GraphicsFill not yet set.
             if (GraphicsFill == null) return;
 
+            BindGradientList();
+
             // The third and fourth tiles start collapsed on every orientation change; only the
             // Free case makes them visible again.
             _Gc.Visibility = Visibility.Collapsed;
@@ -332,8 +334,8 @@ namespace FenviDor.Components
         {
             _listBox.SetBinding(ItemsControl.ItemsSourceProperty, new Binding { Source = GradientItems });
             // The selected tile index is converted back using a ConverterParameter fixed when the
-            // template is applied; a later change of GradientOrientation does not rebuild this
-            // binding, so the index keeps mapping through the kind chosen at that time.
+            // binding is made; GradientOrientationSelectionChanged rebuilds this binding, so the
+            // index maps through the kind of the current orientation.
             _listBox.SetBinding(Selector.SelectedIndexProperty,
                 new Binding(GraphicsFill.GradientTypeProperty.Name)
                 {
@@ -433,9 +435,19 @@ namespace FenviDor.Components
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // The source value is cast straight to int, so a null GradientType throws here; the
-            // tile index equals the enum's numeric value.
-            return (int)value;
+            // Maps the GradientType to the tile index that ConvertBack uses; a null or unknown
+            // value gives -1, meaning no tile selected.
+            if (value is FillGradientType)
+            {
+                switch ((FillGradientType)value)
+                {
+                    case FillGradientType.LinearGradient: case FillGradientType.LongDiamondGradient: return 0;
+                    case FillGradientType.RadialGradient: case FillGradientType.FlexDiamondGradient: return 1;
+                    case FillGradientType.AxialGradient: case FillGradientType.AxialDiamondGradient: return 2;
+                    case FillGradientType.OctagonGradient: case FillGradientType.DiamondGradient: return 3;
+                }
+            }
+            return -1;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
