@@ -101,6 +101,8 @@ namespace FenviDor.Components
                 _root.DataContext = newValue;
             }
 
+            _lastHeight = double.NaN;
+
             if (oldValue != null)
             {
                 // An empty property name registers for changes to every property, so this removal
