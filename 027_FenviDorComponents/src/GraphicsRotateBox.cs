@@ -61,7 +61,7 @@ namespace FenviDor.Components
  
         /// <summary>
         /// The null test is on _root but _rotateBoxGrid is the control that gets disabled, so the
-        /// grid must exist whenever the root does. A lock set before the template is applied is not
+        /// grid must exist whenever the root does. A lock set before the template is applied is
         /// reapplied by OnApplyTemplate.
         /// </summary>
         private static void OnIsLockChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
@@ -113,6 +113,7 @@ namespace FenviDor.Components
                 _btnNoRotate = this.GetTemplateChild("PART_NoRotate") as Button;
                 _angle = this.GetTemplateChild("PART_Angle") as IntegerUpDown;
                 _rotateBoxGrid = this.GetTemplateChild("PART_RotateBoxGrid") as Grid;
+                _rotateBoxGrid.IsEnabled = !IsLock;
  
                 // Both Checked and Unchecked go to one handler, which reads the state of all nine
                 // buttons rather than the sender, so the order in which WPF raises the two events
@@ -143,6 +144,9 @@ namespace FenviDor.Components
                 // Must come before BindAngle: the angle binding has no Source and resolves against
                 // this inherited DataContext.
                 _root.DataContext = GraphicsRotate;
+                _root.IsEnabled = GraphicsRotate != null;
+                if (GraphicsRotate != null)
+                    UpdateCheckedUI();
                 
                 _angle.LostFocus += new RoutedEventHandler(IntegerUpDown_LostFocus);
  
@@ -172,8 +176,8 @@ namespace FenviDor.Components
         }
  
         /// <summary>
-        /// Also runs before the template exists; the _root checks skip the work then, so enabling
-        /// and radio selection only follow a later change of GraphicsRotate.
+        /// Also runs before the template exists; the _root checks skip the work then, and
+        /// OnApplyTemplate applies enabling and radio selection itself.
         /// </summary>
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
