@@ -54,8 +54,8 @@ namespace FenviDor.Components
         }
  
         /// <summary>
-        /// Locking disables _shadowStackPanel, not _root. Like the rotate box, a lock set before
-        /// the template exists is not reapplied.
+        /// Locking disables _shadowStackPanel, not _root. A lock set before the template exists
+        /// is applied in OnApplyTemplate.
         /// </summary>
         private static void OnIsLockChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
@@ -99,6 +99,7 @@ namespace FenviDor.Components
                 // this DataContext.
                 _root.DataContext = GraphicsShadow;
                 Bind();
+                _shadowStackPanel.IsEnabled = !IsLock;
             }
             base.OnApplyTemplate();
         }
