@@ -53,15 +53,15 @@ namespace FenviDor.Components.Graphicses
             {
                 return Items[0];
             }
-            if (locationFrame == ArcLocationTable.DynamicGraph)
+            if (locationFrame == ArcLocationTable.DynamicGraph && Items.Count > 1)
             {
                 return Items[1];
             }
-            if (locationFrame == ArcLocationTable.Lamp)
+            if (locationFrame == ArcLocationTable.Lamp && Items.Count > 2)
             {
                 return Items[2];
             }
-            if (locationFrame == ArcLocationTable.DisplayInfo)
+            if (locationFrame == ArcLocationTable.DisplayInfo && Items.Count > 3)
             {
                 return Items[3];
             }

@@ -44,15 +44,15 @@ namespace FenviDor.Components.Graphicses
             {
                 return Items[0];
             }
-            if (locationFrame == PolygonLocationTable.DynamicGraph)
+            if (locationFrame == PolygonLocationTable.DynamicGraph && Items.Count > 1)
             {
                 return Items[1];
             }
-            if (locationFrame == PolygonLocationTable.Lamp)
+            if (locationFrame == PolygonLocationTable.Lamp && Items.Count > 2)
             {
                 return Items[2];
             }
-            if (locationFrame == PolygonLocationTable.DisplayInfo)
+            if (locationFrame == PolygonLocationTable.DisplayInfo && Items.Count > 3)
             {
                 return Items[3];
             }

@@ -67,17 +67,17 @@ namespace FenviDor.Components.Graphicses
             {
                 return this.Items[0];
             }
-            // For a graph library component only one tab exists, so indexes 1 to 3 would be out of
-            // range.
-            if (locationFrame == PolygonLocationTable.DynamicGraph)
+            // For a graph library component only one tab exists, so frames 1 to 3 fall back to the
+            // base lookup.
+            if (locationFrame == PolygonLocationTable.DynamicGraph && this.Items.Count > 1)
             {
                 return this.Items[1];
             }
-            if (locationFrame == PolygonLocationTable.Lamp)
+            if (locationFrame == PolygonLocationTable.Lamp && this.Items.Count > 2)
             {
                 return this.Items[2];
             }
-            if (locationFrame == PolygonLocationTable.DisplayInfo)
+            if (locationFrame == PolygonLocationTable.DisplayInfo && this.Items.Count > 3)
             {
                 return this.Items[3];
             }

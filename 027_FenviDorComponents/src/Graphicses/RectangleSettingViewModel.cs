@@ -67,19 +67,19 @@ namespace FenviDor.Components.Graphicses
             {
                 return this.Items[0];
             }
-            // For a graph library component only one tab exists, so indexes 1 to 3 would be out of
-            // range.
-            if (locationFrame == LineLocationTable.DynamicGraph)
+            // For a graph library component only one tab exists, so frames 1 to 3 fall back to the
+            // base lookup.
+            if (locationFrame == LineLocationTable.DynamicGraph && this.Items.Count > 1)
             {
                 return this.Items[1];
             }
             // Indexes follow the order of tabs added in the constructor; reordering those adds
             // breaks locating.
-            if (locationFrame == LineLocationTable.Lamp)
+            if (locationFrame == LineLocationTable.Lamp && this.Items.Count > 2)
             {
                 return this.Items[2];
             }
-            if (locationFrame == LineLocationTable.DisplayInfo)
+            if (locationFrame == LineLocationTable.DisplayInfo && this.Items.Count > 3)
             {
                 return this.Items[3];
             }

@@ -48,15 +48,15 @@ namespace FenviDor.Components.Graphicses
                 // otherwise Items holds a single tab.
                 return Items[0];
             }
-            if (locationFrame == SectorRingLocationTable.DynamicGraph)
+            if (locationFrame == SectorRingLocationTable.DynamicGraph && Items.Count > 1)
             {
                 return Items[1];
             }
-            if (locationFrame == SectorRingLocationTable.Lamp)
+            if (locationFrame == SectorRingLocationTable.Lamp && Items.Count > 2)
             {
                 return Items[2];
             }
-            if (locationFrame == SectorRingLocationTable.DisplayInfo)
+            if (locationFrame == SectorRingLocationTable.DisplayInfo && Items.Count > 3)
             {
                 return Items[3];
             }

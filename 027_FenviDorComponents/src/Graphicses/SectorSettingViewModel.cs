@@ -39,15 +39,15 @@ namespace FenviDor.Components.Graphicses
             {
                 return Items[0];
             }
-            if (locationFrame == SectorLocationTable.DynamicGraph)
+            if (locationFrame == SectorLocationTable.DynamicGraph && Items.Count > 1)
             {
                 return Items[1];
             }
-            if (locationFrame == SectorLocationTable.Lamp)
+            if (locationFrame == SectorLocationTable.Lamp && Items.Count > 2)
             {
                 return Items[2];
             }
-            if (locationFrame == SectorLocationTable.DisplayInfo)
+            if (locationFrame == SectorLocationTable.DisplayInfo && Items.Count > 3)
             {
                 return Items[3];
             }
