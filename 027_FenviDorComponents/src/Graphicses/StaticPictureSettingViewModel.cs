@@ -99,8 +99,8 @@ namespace FenviDor.Components.Graphicses
         }
 
         /// <summary>
-        /// These indexes assume the dynamic graph and display tabs exist. For graph library
-        /// components only Items[0] is present.
+        /// For graph library components only Items[0] is present, so the dynamic graph and
+        /// display frames fall back to the base lookup.
         /// </summary>
         protected override object LocateItem(TabItemLocationFrame locationFrame)
         {
@@ -108,11 +108,11 @@ namespace FenviDor.Components.Graphicses
             {
                 return Items[0];
             }
-            if (locationFrame == StaticPictureLocationTable.DynamicGraph)
+            if (locationFrame == StaticPictureLocationTable.DynamicGraph && Items.Count > 1)
             {
                 return Items[1];
             }
-            if (locationFrame == StaticPictureLocationTable.DisplayInfo)
+            if (locationFrame == StaticPictureLocationTable.DisplayInfo && Items.Count > 2)
             {
                 return Items[2];
             }
