@@ -28,14 +28,13 @@ namespace FenviDor.Components.Graphicses
         public System.Threading.Tasks.Task Locate(LocatingContext locatingContext, System.Threading.CancellationToken token, Action<Error> errorCallback)
         {
             // The map is built by a lambda, so it is created once the view is loaded and its named
-            // controls exist. The text library content frame points to the label, not to the
-            // TbTextLibContent box.
+            // controls exist. The text library content frame points to the TbTextLibContent box.
             return LocatingHelper.LocateOnViewLoaded(locatingContext, token, errorCallback, this,
                 () => new System.Collections.Generic.Dictionary<IdentityLocationFrame, FrameworkElement>
                           {
                               { StaticTextLocationTable.Normal.TextLibItem, TextLibIdComboBox },
                               { StaticTextLocationTable.Normal.TextLibStatus, TextLibStatusIdComboBox },
-                              { StaticTextLocationTable.Normal.TbTextLibContent, LableTextContent },
+                              { StaticTextLocationTable.Normal.TbTextLibContent, TbTextLibContent },
                               { StaticTextLocationTable.Normal.StringTableContent, StringTableContent },
                               { StaticTextLocationTable.Normal.Font, FontStyleView },
                           });
