@@ -102,9 +102,9 @@ namespace FenviDor.Components.Graphicses
             // 将已经记录过的 LanaguageSN 重新执行一次
             if (LanguageInfoCollection.Count > 0)
             {
-                // Always starts on the first configured language. Because the backing field starts
-                // at 0, a first language whose SN is 0 hits the equality check in the setter and
-                // does not create content or refresh.
+                // Always starts on the first configured language. The backing field is first moved
+                // off that SN so the setter always creates content and refreshes.
+                _LanguageSN = LanguageInfoCollection[0].SN - 1;
                 LanguageSN = LanguageInfoCollection.Count > 0 ? LanguageInfoCollection[0].SN : 0;
             }
 
@@ -235,8 +235,8 @@ namespace FenviDor.Components.Graphicses
                 // cache are refreshed, because both read the language from CurrentContentInfo.
                 CurrentContentInfo = contentInfo;
 
-                // FontStyleView is only created in OnInitialize, so a language change made before
-                // activation skips the font refresh.
+                // FontStyleView is only created in OnInitialize or Locate, so a language change made
+                // before either skips the font refresh.
                 if (FontStyleView != null)
                     FontStyleView.Model = IoC.Resolve<NewFontWithFontStyleInfo>().Load(contentInfo.FontStyleInfo);
 
@@ -378,12 +378,12 @@ namespace FenviDor.Components.Graphicses
                 {
                     item = Model.StaticTextContentInfos.AddNew();
                     item.LanguageSN = langInfo.SN;
-                    // New entries take the target language's own font, so that language's FontInfo
-                    // must not be null here.
-                    item.FontStyleInfo = new NewFontWithFontStyleData
-                    {
-                        Font = new NewFontData(langInfo.FontInfo.SaveTo(new FontInfoDto()).ToNewFont()),
-                    };
+                    // New entries take the target language's own font when one is configured.
+                    if (langInfo.FontInfo != null)
+                        item.FontStyleInfo = new NewFontWithFontStyleData
+                        {
+                            Font = new NewFontData(langInfo.FontInfo.SaveTo(new FontInfoDto()).ToNewFont()),
+                        };
                 }
                 item.LabelContent = content;
             }
@@ -481,9 +481,8 @@ namespace FenviDor.Components.Graphicses
             #region 四个字体部分代码
             #region 一直去使用第一语言的属性值
             var fontStyleInfo = Model.StaticTextContentInfos.FirstOrDefault(t => t.LanguageSN == Model.LanguageSN)?.FontStyleInfo;
-            // The font view is created only when the current language already has a content entry.
-            // Otherwise FontStyleView stays null, and Locate would fail when it reaches the font
-            // frame.
+            // The font view is created here only when the current language already has a font.
+            // Otherwise Locate creates it when it reaches the font frame.
             if (fontStyleInfo != null)
             {
                 FontStyleView = IoC.Resolve<NewFontWithFontStyleViewModel>();
@@ -526,9 +525,9 @@ namespace FenviDor.Components.Graphicses
                     // Switching to Text mode with an unknown library id selects the first library.
                     // When no libraries exist, the mode is forced back to Preset, which raises
                     // this handler again for the Preset value.
-                    if (!TextItemInfoCollection.Select(obj => obj.Id).Contains(Model.TextLibId))
+                    if (!(TextItemInfoCollection?.Select(obj => obj.Id).Contains(Model.TextLibId) ?? false))
                     {
-                        if (TextItemInfoCollection.Count > 0)
+                        if (TextItemInfoCollection?.Count > 0)
                         {
                             Model.TextLibId = TextItemInfoCollection[0].Id;
                         }
@@ -601,6 +600,11 @@ namespace FenviDor.Components.Graphicses
 
                     // Load the requested language's font into the shared font view before passing
                     // the rest of the location context to it.
+                    if (FontStyleView == null)
+                    {
+                        FontStyleView = IoC.Resolve<NewFontWithFontStyleViewModel>();
+                        ActivateItem(FontStyleView);
+                    }
                     FontStyleView.Model = IoC.Resolve<NewFontWithFontStyleInfo>().Load(fontStyleInfo);
                     return FontStyleView.Locate(locatingContext, token, errorCallback);
                 }
