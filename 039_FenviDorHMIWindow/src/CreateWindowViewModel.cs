@@ -920,15 +920,14 @@ namespace FenviDor.HMI.Window
         private bool CanMoveDown(HMIWindowActionCollection alarmEventItems, HMIWindowAction alertAndEventItem)
         {
             var index = alarmEventItems.IndexOf(alertAndEventItem);
-            // An item not in the list gives -1, which passes this check whenever the list holds at
-            // least one item.
-            return index < alarmEventItems.Count - 1;
+            // An item not in the list gives -1 and cannot move down.
+            return index >= 0 && index < alarmEventItems.Count - 1;
         }
 
         private void MoveDown(HMIWindowActionCollection alarmEventItems, HMIWindowAction alertAndEventItem)
         {
             var index = alarmEventItems.IndexOf(alertAndEventItem);
-            if (index >= alarmEventItems.Count - 1)
+            if (index < 0 || index >= alarmEventItems.Count - 1)
             {
                 return;
             }

@@ -144,15 +144,14 @@ public class ExchangeComPortViewModel : DialogScreenBase<HMIProjectInfo>
         private bool CanMoveDown(ObservableCollection<PortInfo> ports, PortInfo portInfo)
         {
             var index = ports.IndexOf(portInfo);
-            // A port not in the list gives index -1, which passes this check; MoveDown then moves
-            // it from -1.
-            return index < ports.Count - 1;
+            // A port not in the list gives index -1 and cannot move down.
+            return index >= 0 && index < ports.Count - 1;
         }
 
         private void MoveDown(ObservableCollection<PortInfo> ports, PortInfo portInfo)
         {
             var index = ports.IndexOf(portInfo);
-            if (index >= ports.Count - 1)
+            if (index < 0 || index >= ports.Count - 1)
             {
                 return;
             }

@@ -219,13 +219,14 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
         private bool CanMoveDown(AlertAndEventItemCollection alarmEventItems, AlertAndEventItem alertAndEventItem)
         {
             // False for the last item. Also false for an empty list.
-            return alarmEventItems.IndexOf(alertAndEventItem) < alarmEventItems.Count - 1;
+            var index = alarmEventItems.IndexOf(alertAndEventItem);
+            return index >= 0 && index < alarmEventItems.Count - 1;
         }
 
         private void MoveDown(AlertAndEventItemCollection alarmEventItems, AlertAndEventItem alertAndEventItem)
         {
             var index = alarmEventItems.IndexOf(alertAndEventItem);
-            if (index >= alarmEventItems.Count - 1)
+            if (index < 0 || index >= alarmEventItems.Count - 1)
                 return;
             alarmEventItems.Move(index, index + 1);
         }

@@ -233,16 +233,15 @@ namespace FenviDor.Components.Parts.VideoMediaPart
         private bool CanMoveDown(MediaFileCollection alarmEventItems, MediaFileItem alertAndEventItem)
         {
             int index = alarmEventItems.IndexOf(alertAndEventItem);
-            // For an item not in the list, index -1 still passes this check; MoveDown would then
-            // call Move(-1, 0).
-            return (index < alarmEventItems.Count - 1);
+            // An item not in the list gives -1 and cannot move down.
+            return (index >= 0 && index < alarmEventItems.Count - 1);
         }
 
         private void MoveDown(MediaFileCollection alarmEventItems, MediaFileItem alertAndEventItem)
         {
             int index = alarmEventItems.IndexOf(alertAndEventItem);
             // For example, in a list of 3, index 2 is the last and returns here.
-            if (index >= alarmEventItems.Count - 1)
+            if (index < 0 || index >= alarmEventItems.Count - 1)
             {
                 return;
             }

@@ -221,9 +221,9 @@ namespace FenviDor.Components.Parts.WindowSelectorPart
 		bool CanMoveDown(WindowSelectorTabItemCollection alarmEventItems,
 			WindowSelectorTabItem alertAndEventItem)
 		{
-			// An item not in the list has index -1, which passes this check; the guard in MoveDown
-			// catches the -1 index only when the list is empty.
-			return alarmEventItems.IndexOf(alertAndEventItem) < alarmEventItems.Count - 1;
+			// An item not in the list has index -1 and cannot move down.
+			int index = alarmEventItems.IndexOf(alertAndEventItem);
+			return index >= 0 && index < alarmEventItems.Count - 1;
 		}
 
 		/// <summary>
@@ -235,7 +235,7 @@ namespace FenviDor.Components.Parts.WindowSelectorPart
 			WindowSelectorTabItem alertAndEventItem)
 		{
 			int index = alarmEventItems.IndexOf(alertAndEventItem);
-			if (index >= alarmEventItems.Count - 1)
+			if (index < 0 || index >= alarmEventItems.Count - 1)
 				return;
 
 			alarmEventItems.Move(index, index + 1);

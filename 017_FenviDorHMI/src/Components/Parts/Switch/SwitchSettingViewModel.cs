@@ -207,10 +207,10 @@ namespace FenviDor.Hmi.Components.Parts.Switch
 
     /// <summary>
     /// Example: with 3 actions, moving down is allowed only for indices 0 and 1 (less than 3 - 1 =
-    /// 2). IndexOf returns -1 for an item not in the list, so such an item can still pass this
-    /// test.
+    /// 2). IndexOf returns -1 for an item not in the list, so such an item cannot move down.
     /// </summary>
     public bool CanMoveDown => CanDelete
+      && Model?.ActionList?.IndexOf(CurrentItem) >= 0
       && Model?.ActionList?.IndexOf(CurrentItem) < Model?.ActionList?.Count - 1;
 
     public bool CanDelete => Model?.ActionList?.Count > 0
