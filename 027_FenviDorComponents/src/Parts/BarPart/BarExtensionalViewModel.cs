@@ -23,6 +23,10 @@ namespace FenviDor.Components.Parts.BarPart
                 StringParser.Parse("${res:FenviDor.Components.Parts.BarPart.BarExtended.DisplayName}");
             Model = info;
             GenericModel = barGenericInfo;
+            // This tab listens to the read address owned by the generic tab from creation, so
+            // changes made while this tab is not open are copied too.
+            GenericModel.ReadAddress.PropertyChanged += ReadAddress_PropertyChanged;
+            RefreshAddressDataType();
         }
         public BarGenericInfo GenericModel { get; set; }
         private void ReadAddress_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -61,10 +65,6 @@ namespace FenviDor.Components.Parts.BarPart
         protected override void OnViewOpened()
         {
             base.OnViewOpened();
-            // This tab listens to the read address owned by the generic tab. The subscription
-            // lasts only while the view is open, so changes made while it is closed are not copied
-            // here.
-            GenericModel.ReadAddress.PropertyChanged += ReadAddress_PropertyChanged;
         }
 
         protected override void OnViewClosed()
