@@ -30,7 +30,7 @@ namespace FenviDor.Components.Parts.BarPart
 
 		/// <summary>
 		/// Maps location-table entries to controls so locating can focus them once the view has
-		/// loaded. The origin control is registered under the minimum entry.
+		/// loaded.
 		/// </summary>
 		public Task Locate(LocatingContext locatingContext, CancellationToken token, Action<Error> errorCallback)
 		{
@@ -40,7 +40,7 @@ namespace FenviDor.Components.Parts.BarPart
 					{ BarGenericLocationTable.Address, Address },
 					{ BarGenericLocationTable.MaximunAddress, MaximunAddress },
 					{ BarGenericLocationTable.MinmunAddress, MinmunAddress },
-					{ BarGenericLocationTable.MinmunAddress, OriginAddress },
+					{ BarGenericLocationTable.OriginAddress, OriginAddress },
 				});
 		}
 
