@@ -77,6 +77,11 @@ namespace FenviDor.Components.Parts.DataBlockPart
                 NotifyOfPropertyChange(() => XAxisSubMaxBisection);
             }
 
+            if (e.PropertyName == DataBlockScaleInfo.YMainScaleBisectionProperty.Name)
+            {
+                NotifyOfPropertyChange(() => YAxisSubMaxBisection);
+            }
+
 
             // This repeats the XMainScaleLength check above, so XAxisSubMaxLength is raised twice
             // for one change.
