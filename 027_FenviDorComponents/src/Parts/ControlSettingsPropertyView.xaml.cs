@@ -54,7 +54,11 @@ namespace FenviDor.Components.Parts
             }
 
             // Every other field is on the panel itself or on the first tab, so it is looked up
-            // once this control has loaded.
+            // once this control has loaded; the first tab is selected again for its fields.
+            if (identityLocationFrame == ControlSettingsPropertyLocationTable.BeforeBitAddress
+                || identityLocationFrame == ControlSettingsPropertyLocationTable.BeforeWordAddress
+                || identityLocationFrame == ControlSettingsPropertyLocationTable.TriggerMacroBefore)
+                NotificationTablControl.SetCurrentValue(Selector.SelectedIndexProperty, 0);
             return LocatingHelper.LocateOnViewLoaded(locatingContext,
                 token,
                 errorCallback,

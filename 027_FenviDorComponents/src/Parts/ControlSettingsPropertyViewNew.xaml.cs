@@ -51,8 +51,12 @@ namespace FenviDor.Components.Parts
 				);
 			}
 
-			// All other frames, including the Before tab fields, resolve against this view without
-			// changing the selected tab.
+			// All other frames, including the Before tab fields, resolve against this view; the
+			// first tab is selected again for the Before fields.
+			if (loc == ControlSettingsPropertyLocationTable.BeforeBitAddress
+			    || loc == ControlSettingsPropertyLocationTable.BeforeWordAddress
+			    || loc == ControlSettingsPropertyLocationTable.TriggerMacroBefore)
+				NotificationTablControl.SetCurrentValue(Selector.SelectedIndexProperty, 0);
 			return LocatingHelper.LocateOnViewLoaded(locatingContext, token, errorCallback, this,
 				() => new Dictionary<IdentityLocationFrame, FrameworkElement>
 				      {

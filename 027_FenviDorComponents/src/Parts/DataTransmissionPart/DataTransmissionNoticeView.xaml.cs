@@ -55,8 +55,9 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
             else
             {
                 // Every other frame, Before fields included, resolves against the first tab, which
-                // is shown by default, so no tab switch is needed and the view itself is waited
-                // on.
+                // is selected again in case the second tab is showing, and the view itself is
+                // waited on.
+                NotificationTablControl.SetCurrentValue(Selector.SelectedIndexProperty, 0);
                 return LocatingHelper.LocateOnViewLoaded(
                     locatingContext,
                     token,
