@@ -115,9 +115,9 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
             {
                 //更改一次make thing done
                 uint oldRegisterId = Model.BeforeBitAddress.RegisterId;
-                // If RegisterId is already 0 the first write changes nothing and only the restore
-                // runs.
-                Model.BeforeBitAddress.RegisterId = 0;
+                // If RegisterId is already 0, 255 is used as the temporary id so the restore is
+                // still a change.
+                Model.BeforeBitAddress.RegisterId = oldRegisterId == 0 ? 255u : 0u;
                 Model.BeforeBitAddress.RegisterId = oldRegisterId;
             }
 
@@ -189,7 +189,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
             {
                 //更改一次make thing done
                 uint oldRegisterId = Model.BeforeWordAddress.RegisterId;
-                Model.BeforeWordAddress.RegisterId = 0;
+                Model.BeforeWordAddress.RegisterId = oldRegisterId == 0 ? 255u : 0u;
                 Model.BeforeWordAddress.RegisterId = oldRegisterId;
             }
 
@@ -251,7 +251,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
             {
                 //更改一次make thing done
                 uint oldRegisterId = Model.AfterBitAddress.RegisterId;
-                Model.AfterBitAddress.RegisterId = 0;
+                Model.AfterBitAddress.RegisterId = oldRegisterId == 0 ? 255u : 0u;
                 Model.AfterBitAddress.RegisterId = oldRegisterId;
             }
 
@@ -312,7 +312,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
             {
                 //更改一次make thing done
                 uint oldRegisterId = Model.AfterWordAddress.RegisterId;
-                Model.AfterWordAddress.RegisterId = 0;
+                Model.AfterWordAddress.RegisterId = oldRegisterId == 0 ? 255u : 0u;
                 Model.AfterWordAddress.RegisterId = oldRegisterId;
             }
 

@@ -311,7 +311,7 @@ namespace FenviDor.Components.Parts.TimerPart
             {
                 var id = Model.TriggerBitAddress.RegisterId;
                 // With several registers, another register's id is used as the temporary value;
-                // with one or none, 0 is used.
+                // with one or none, 0 is used (255 when the id is 0).
                 if (Model.TriggerBitAddress.RegisterCollection.Count > 1)
                 {
                     foreach (var register in Model.TriggerBitAddress.RegisterCollection)
@@ -327,9 +327,9 @@ namespace FenviDor.Components.Parts.TimerPart
                 }
                 else
                 {
-                    // If the stored id is already 0, both assignments set the same value and may
-                    // raise no change.
-                    Model.TriggerBitAddress.RegisterId = 0;
+                    // If the stored id is already 0, 255 is used as the temporary id so the restore
+                    // is still a change.
+                    Model.TriggerBitAddress.RegisterId = id == 0 ? 255u : 0u;
                     Model.TriggerBitAddress.RegisterId = id;
                 }
             }
@@ -359,7 +359,7 @@ namespace FenviDor.Components.Parts.TimerPart
                     }
                     else
                     {
-                        Model.TriggerBitAddress.AddressReference.RegisterId = 0;
+                        Model.TriggerBitAddress.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                         Model.TriggerBitAddress.AddressReference.RegisterId = id;
                     }
                 }
@@ -388,7 +388,7 @@ namespace FenviDor.Components.Parts.TimerPart
                 }
                 else
                 {
-                    Model.TriggerWordAddress.RegisterId = 0;
+                    Model.TriggerWordAddress.RegisterId = id == 0 ? 255u : 0u;
                     Model.TriggerWordAddress.RegisterId = id;
                 }
             }
@@ -403,7 +403,7 @@ namespace FenviDor.Components.Parts.TimerPart
                 else
                 {
                     var id = Model.TriggerWordAddress.AddressReference.RegisterId;
-                    Model.TriggerWordAddress.AddressReference.RegisterId = 0;
+                    Model.TriggerWordAddress.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                     Model.TriggerWordAddress.AddressReference.RegisterId = id;
                 }
             }
@@ -434,7 +434,7 @@ namespace FenviDor.Components.Parts.TimerPart
                     }
                     else
                     {
-                        Model.StatusRegisterAddress.RegisterId = 0;
+                        Model.StatusRegisterAddress.RegisterId = id == 0 ? 255u : 0u;
                         Model.StatusRegisterAddress.RegisterId = id;
                     }
                 }
@@ -449,7 +449,7 @@ namespace FenviDor.Components.Parts.TimerPart
                     else
                     {
                         var id = Model.StatusRegisterAddress.AddressReference.RegisterId;
-                        Model.StatusRegisterAddress.AddressReference.RegisterId = 0;
+                        Model.StatusRegisterAddress.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                         Model.StatusRegisterAddress.AddressReference.RegisterId = id;
                     }
                 }
@@ -484,7 +484,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         }
                         else
                         {
-                            item.BitAddressInfo.RegisterId = 0;
+                            item.BitAddressInfo.RegisterId = id == 0 ? 255u : 0u;
                             item.BitAddressInfo.RegisterId = id;
                         }
                     }
@@ -499,7 +499,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         else
                         {
                             var id = item.BitAddressInfo.AddressReference.RegisterId;
-                            item.BitAddressInfo.AddressReference.RegisterId = 0;
+                            item.BitAddressInfo.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                             item.BitAddressInfo.AddressReference.RegisterId = id;
                         }
                     }
@@ -527,7 +527,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         }
                         else
                         {
-                            item.WordAddressInfo.RegisterId = 0;
+                            item.WordAddressInfo.RegisterId = id == 0 ? 255u : 0u;
                             item.WordAddressInfo.RegisterId = id;
                         }
                     }
@@ -542,7 +542,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         else
                         {
                             var id = item.WordAddressInfo.AddressReference.RegisterId;
-                            item.WordAddressInfo.AddressReference.RegisterId = 0;
+                            item.WordAddressInfo.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                             item.WordAddressInfo.AddressReference.RegisterId = id;
                         }
                     }
@@ -570,7 +570,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         }
                         else
                         {
-                            item.ConditionValue.AValue.Variable.RegisterId = 0;
+                            item.ConditionValue.AValue.Variable.RegisterId = id == 0 ? 255u : 0u;
                             item.ConditionValue.AValue.Variable.RegisterId = id;
                         }
                     }
@@ -585,7 +585,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         else
                         {
                             var id = item.ConditionValue.AValue.Variable.AddressReference.RegisterId;
-                            item.ConditionValue.AValue.Variable.AddressReference.RegisterId = 0;
+                            item.ConditionValue.AValue.Variable.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                             item.ConditionValue.AValue.Variable.AddressReference.RegisterId = id;
                         }
                     }
@@ -613,7 +613,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         }
                         else
                         {
-                            item.ConditionValue.BValue.Variable.RegisterId = 0;
+                            item.ConditionValue.BValue.Variable.RegisterId = id == 0 ? 255u : 0u;
                             item.ConditionValue.BValue.Variable.RegisterId = id;
                         }
                     }
@@ -628,7 +628,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         else
                         {
                             var id = item.ConditionValue.BValue.Variable.AddressReference.RegisterId;
-                            item.ConditionValue.BValue.Variable.AddressReference.RegisterId = 0;
+                            item.ConditionValue.BValue.Variable.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                             item.ConditionValue.BValue.Variable.AddressReference.RegisterId = id;
                         }
                     }
@@ -663,7 +663,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         }
                         else
                         {
-                            item.BitAddressInfo.RegisterId = 0;
+                            item.BitAddressInfo.RegisterId = id == 0 ? 255u : 0u;
                             item.BitAddressInfo.RegisterId = id;
                         }
                     }
@@ -678,7 +678,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         else
                         {
                             var id = item.BitAddressInfo.AddressReference.RegisterId;
-                            item.BitAddressInfo.AddressReference.RegisterId = 0;
+                            item.BitAddressInfo.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                             item.BitAddressInfo.AddressReference.RegisterId = id;
                         }
                     }
@@ -706,7 +706,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         }
                         else
                         {
-                            item.WordAddressInfo.RegisterId = 0;
+                            item.WordAddressInfo.RegisterId = id == 0 ? 255u : 0u;
                             item.WordAddressInfo.RegisterId = id;
                         }
                     }
@@ -721,7 +721,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         else
                         {
                             var id = item.WordAddressInfo.AddressReference.RegisterId;
-                            item.WordAddressInfo.AddressReference.RegisterId = 0;
+                            item.WordAddressInfo.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                             item.WordAddressInfo.AddressReference.RegisterId = id;
                         }
                     }
@@ -749,7 +749,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         }
                         else
                         {
-                            item.ConditionValue.AValue.Variable.RegisterId = 0;
+                            item.ConditionValue.AValue.Variable.RegisterId = id == 0 ? 255u : 0u;
                             item.ConditionValue.AValue.Variable.RegisterId = id;
                         }
                     }
@@ -764,7 +764,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         else
                         {
                             var id = item.ConditionValue.AValue.Variable.AddressReference.RegisterId;
-                            item.ConditionValue.AValue.Variable.AddressReference.RegisterId = 0;
+                            item.ConditionValue.AValue.Variable.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                             item.ConditionValue.AValue.Variable.AddressReference.RegisterId = id;
                         }
                     }
@@ -792,7 +792,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         }
                         else
                         {
-                            item.ConditionValue.BValue.Variable.RegisterId = 0;
+                            item.ConditionValue.BValue.Variable.RegisterId = id == 0 ? 255u : 0u;
                             item.ConditionValue.BValue.Variable.RegisterId = id;
                         }
                     }
@@ -807,7 +807,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         else
                         {
                             var id = item.ConditionValue.BValue.Variable.AddressReference.RegisterId;
-                            item.ConditionValue.BValue.Variable.AddressReference.RegisterId = 0;
+                            item.ConditionValue.BValue.Variable.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                             item.ConditionValue.BValue.Variable.AddressReference.RegisterId = id;
                         }
                     }
@@ -838,7 +838,7 @@ namespace FenviDor.Components.Parts.TimerPart
                 }
                 else
                 {
-                    Model.RepeatFrequency.Variable.RegisterId = 0;
+                    Model.RepeatFrequency.Variable.RegisterId = id == 0 ? 255u : 0u;
                     Model.RepeatFrequency.Variable.RegisterId = id;
                 }
             }
@@ -853,7 +853,7 @@ namespace FenviDor.Components.Parts.TimerPart
                 else
                 {
                     var id = Model.RepeatFrequency.Variable.AddressReference.RegisterId;
-                    Model.RepeatFrequency.Variable.AddressReference.RegisterId = 0;
+                    Model.RepeatFrequency.Variable.AddressReference.RegisterId = id == 0 ? 255u : 0u;
                     Model.RepeatFrequency.Variable.AddressReference.RegisterId = id;
                 }
             }
