@@ -163,6 +163,11 @@ namespace FenviDor.Components.Parts
                 serviceContainer.DeviceService,
                 serviceContainer.AddressLabelService);
 
+            if (vm.Model != null)
+            {
+                vm.Model.CanOutputSettings = IsOutputVisible;
+            }
+            SettingsWithoutPosition = vm;
             ActivateItem(SettingsWithoutPosition);
 
             return vm.Locate(locatingContext, token, errorCallback);
