@@ -185,7 +185,7 @@ namespace FenviDor.Components.Parts.FileBrowserPart
             OutputAddressView = IoC.Resolve<SmartAddressViewModel>();
             OutputAddressView.IsDataTypeVisibility = false;
             var services = HmiServices.ProjectService.CurrentProject?.Services;
-            if (Model.IsOutputAddress)
+            if (Model.IsOutputAddress && services != null)
             {
                 Model.OutputAddress.IsDataTypeVisibility = false;
                 OutputAddressView.Model = IoC.Resolve<NewAddressInfo>()
@@ -208,12 +208,13 @@ namespace FenviDor.Components.Parts.FileBrowserPart
         }
 
         /// <summary>
-        /// The handler is attached on each view load; a second load without a close in between
-        /// would attach it twice.
+        /// The handler is attached on each view load; any earlier attachment is removed first so
+        /// it is attached only once.
         /// </summary>
         protected override void OnViewLoaded(object view)
         {
             base.OnViewLoaded(view);
+            Detach();
             Attach();
         }
         #endregion
