@@ -485,11 +485,10 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             int scale = NeedShiftWordLength(this.HistoryDataQueryInfo.SearchChannelAddress) ? 2 : 1;
             this.HistoryDataQueryInfo.SearchChannelAddress.CombinedBitsCount = channelInfo.Count;
             // When UseByteReference is set, BitCount is the channel count plus the sub-address,
-            // rounded up to a whole 16-bit word and then multiplied by scale; otherwise it is the
-            // plain channel count. Example: 20 channels, SubAddress 3, scale 1 gives (20 + 15 + 3)
-            // / 16 * 1 = 2. The division happens before the multiply, so with scale 2 the same
-            // input gives (20 + 31 + 3) / 16 * 2 = 6.
-            this.HistoryDataQueryInfo.SearchChannelAddress.BitCount = this.HistoryDataQueryInfo.SearchChannelAddress.UseByteReference ? (int)((channelInfo.Count + (16 * scale) - 1 + this.HistoryDataQueryInfo.SearchChannelAddress.SubAddress) / 16 * scale) : channelInfo.Count;
+            // rounded up to a whole 16 * scale bit block and then multiplied by scale; otherwise it
+            // is the plain channel count. Example: 20 channels, SubAddress 3, scale 1 gives (20 +
+            // 15 + 3) / 16 * 1 = 2; with scale 2 the same input gives (20 + 31 + 3) / 32 * 2 = 2.
+            this.HistoryDataQueryInfo.SearchChannelAddress.BitCount = this.HistoryDataQueryInfo.SearchChannelAddress.UseByteReference ? (int)((channelInfo.Count + (16 * scale) - 1 + this.HistoryDataQueryInfo.SearchChannelAddress.SubAddress) / (16 * scale) * scale) : channelInfo.Count;
          }
       }
 
@@ -593,7 +592,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             this.HistoryDataQueryInfo.SearchChannelAddress.CombinedBitsCount = currentDataSample.ChannelConfigInfo.ChannelInfos.Count;
             // This is the same rounding as in UpdateHistoryDataQueryChannelAddress, but it counts
             // the serial ChannelConfigInfo channels instead of the non-serial ones.
-            this.HistoryDataQueryInfo.SearchChannelAddress.BitCount = this.HistoryDataQueryInfo.SearchChannelAddress.UseByteReference ? (int)((currentDataSample.ChannelConfigInfo.ChannelInfos.Count + (16 * scale) - 1 + this.HistoryDataQueryInfo.SearchChannelAddress.SubAddress) / 16 * scale) : currentDataSample.ChannelConfigInfo.ChannelInfos.Count;
+            this.HistoryDataQueryInfo.SearchChannelAddress.BitCount = this.HistoryDataQueryInfo.SearchChannelAddress.UseByteReference ? (int)((currentDataSample.ChannelConfigInfo.ChannelInfos.Count + (16 * scale) - 1 + this.HistoryDataQueryInfo.SearchChannelAddress.SubAddress) / (16 * scale) * scale) : currentDataSample.ChannelConfigInfo.ChannelInfos.Count;
             // The register length is set to the channel length first. The check below cannot then
             // be true unless SetWordCount stores a smaller count than it was given.
             this.HistoryDataQueryInfo.SearchRegisterAddress.SetWordCount(lenth);

@@ -296,13 +296,13 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                     // rounded up to whole 16*shift blocks, then multiplied by shift. For example,
                     // 20 channels, shift 1 and sub address 4 give (20+15+4)/16*1 = 2. Otherwise
                     // BitCount equals the channel count.
-                    Model.SearchChannelAddress.BitCount = Model.SearchChannelAddress.UseByteReference ? (dataSample.ChannelConfigInfo.ChannelInfos.Count + 16 * shift - 1 + (int)Model.SearchChannelAddress.SubAddress) / 16 * shift : dataSample.ChannelConfigInfo.ChannelInfos.Count;
+                    Model.SearchChannelAddress.BitCount = Model.SearchChannelAddress.UseByteReference ? (dataSample.ChannelConfigInfo.ChannelInfos.Count + 16 * shift - 1 + (int)Model.SearchChannelAddress.SubAddress) / (16 * shift) * shift : dataSample.ChannelConfigInfo.ChannelInfos.Count;
                     return dataSample.PropertyInfo.StartingAddress.WordCount;
                 }
                 else
                 {
                     Model.SearchChannelAddress.CombinedBitsCount = dataSample.NonSerialInfo.ChannelInfos.Count;
-                    Model.SearchChannelAddress.BitCount = Model.SearchChannelAddress.UseByteReference ? (dataSample.NonSerialInfo.ChannelInfos.Count + 16 * shift - 1 + (int)Model.SearchChannelAddress.SubAddress) / 16 * shift : dataSample.NonSerialInfo.ChannelInfos.Count;
+                    Model.SearchChannelAddress.BitCount = Model.SearchChannelAddress.UseByteReference ? (dataSample.NonSerialInfo.ChannelInfos.Count + 16 * shift - 1 + (int)Model.SearchChannelAddress.SubAddress) / (16 * shift) * shift : dataSample.NonSerialInfo.ChannelInfos.Count;
                     // For non-serial channels, the returned size is the sum of the words each
                     // channel occupies.
                     return dataSample.NonSerialInfo.ChannelInfos.Sum(channelInfo => channelInfo.OccupiedWordCount);

@@ -211,12 +211,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
                     // query address keeps whatever the record held.
                     HistoryDataQueryInfo.SearchChannelAddress.CombinedBitsCount = list.Count;
                     // Worked example for a byte-referenced channel address: 20 channels, shift 2,
-                    // sub-address 3 gives (20 + 32 - 1 + 3) / 16 * 2 = 3 * 2 = 6. Division happens
+                    // sub-address 3 gives (20 + 32 - 1 + 3) / 32 * 2 = 1 * 2 = 2. Division happens
                     // before the final multiply, so the result is always a multiple of the shift.
                     HistoryDataQueryInfo.SearchChannelAddress.BitCount =
                         HistoryDataQueryInfo.SearchChannelAddress.UseByteReference
                             ? (list.Count + 16 * addressShift - 1 +
-                               (int)HistoryDataQueryInfo.SearchChannelAddress.SubAddress) / 16 * addressShift
+                               (int)HistoryDataQueryInfo.SearchChannelAddress.SubAddress) / (16 * addressShift) * addressShift
                             : list.Count;
                 }
             }
