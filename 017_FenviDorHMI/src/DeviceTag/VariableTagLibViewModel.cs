@@ -1322,8 +1322,9 @@ namespace FenviDor.Hmi.DeviceTag
                         // match keeps the current node, so the walk stops at the deepest node it
                         // could match and selects that node.
                         var currentNode = temp;
-                        foreach (var treeTagName in treeTagNames)
+                        for (int partIndex = 0; partIndex < treeTagNames.Count; partIndex++)
                         {
+                            var treeTagName = treeTagNames[partIndex];
                             currentNode.Expand();
                             foreach (var child in currentNode.Children)
                             {
@@ -1335,12 +1336,13 @@ namespace FenviDor.Hmi.DeviceTag
                                         break;
                                     }
 
-                                    // This also accepts a child named as the segment plus the last
+                                    // This also accepts a child named as the segment plus the next
                                     // array part, for example "Arr" with "[2]" matching a node
-                                    // named "Arr[2]".
-                                    if (node.TagName.EndsWith("]") && node.TagName == treeTagName + treeTagNames[treeTagNames.Count - 1])
+                                    // named "Arr[2]"; the index part is then skipped.
+                                    if (node.TagName.EndsWith("]") && partIndex + 1 < treeTagNames.Count && node.TagName == treeTagName + treeTagNames[partIndex + 1])
                                     {
                                         currentNode = node;
+                                        partIndex++;
                                         break;
                                     }
                                 }

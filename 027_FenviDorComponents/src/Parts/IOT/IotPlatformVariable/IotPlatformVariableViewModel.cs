@@ -815,8 +815,9 @@ namespace FenviDor.Components.Parts.IOT.IotPlatformVariable
 
             VariableTagTreeNode variableTagTreeNodeParent = variableTag;
 
-            foreach (var treePath in TreePathParts)
+            for (int partIndex = 0; partIndex < TreePathParts.Count; partIndex++)
             {
+                var treePath = TreePathParts[partIndex];
                 // Each node is expanded before its children are searched, so lazily loaded
                 // children are present.
                 variableTagTreeNodeParent.Expand();
@@ -830,9 +831,10 @@ namespace FenviDor.Components.Parts.IOT.IotPlatformVariable
                             variableTagTreeNodeParent = variableTagTreeNodeChild;
                             break;
                         }
-                        else if (variableTagTreeNodeChild.TagName.EndsWith("]") && variableTagTreeNodeChild.TagName == treePath + TreePathParts[TreePathParts.Count - 1])
+                        else if (variableTagTreeNodeChild.TagName.EndsWith("]") && partIndex + 1 < TreePathParts.Count && variableTagTreeNodeChild.TagName == treePath + TreePathParts[partIndex + 1])
                         {
                             variableTagTreeNodeParent = variableTagTreeNodeChild;
+                            partIndex++;
                             break;
                         }
                     }
