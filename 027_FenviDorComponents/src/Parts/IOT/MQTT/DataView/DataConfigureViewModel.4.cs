@@ -155,6 +155,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         }
                         string dataConfigureStr = JsonConvert.SerializeObject(dataConfigureDto.DataConfigureNormalDto);
                         bl = IotMqttDAL.AddDataConfiguration(dataConfigureDto.ConfigId.ToString(), dataConfigureDto.ConnId.ToString(), dataConfigureStr, null, null, null, null);
+                        if (!bl)
+                        {
+                            string dialogatitle = StringParser.Parse("${res:FenviDor.HMIControls.AddressLabel.Tip}");
+                            MessageBox.Show(StringParser.Parse("${res:iotmqtt.data.configuration.Adding.failed.Please.try.again.later}"), dialogatitle);
+                            return;
+                        }
                         //数据id
                         p = IotMqttDAL.GetDataConfigMaxId();
                         // i keeps the configuration id for DelTransactionDelete if a later step
