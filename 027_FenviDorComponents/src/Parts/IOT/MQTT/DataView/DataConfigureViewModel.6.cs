@@ -106,7 +106,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 // Children are restored only beneath a parent whose name matched.
                 foreach (ConfigPublishVariableInfo childitem in item.ConfigPublishArrarData)
                 {
-                    UpdateConfigPublishVariableDataRecursive(configVariableInfoHelps, childitem);
+                    UpdateConfigPublishVariableDataRecursive(historyitem.ConfigPublishArrarData.ToList(), childitem);
                 }
             }
         }
@@ -366,8 +366,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             {
                                 jsonBuilder.Append("\"" + item.MQTTName + "\":");
                             }
-                            // Children of an array are written as bare values. The flag is reset
-                            // to false afterwards, not to the value passed in.
+                            // Children of an array are written as bare values. The flag is restored
+                            // to the value passed in afterwards.
                             _isarrs = true;
                             jsonBuilder.Append("[");
                             if (item.PublishJsonDatas.Count > 0)
@@ -385,7 +385,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                                 count++;
                             }
                             jsonBuilder.Append("]");
-                            _isarrs = false;
+                            _isarrs = _isarr;
                             break;
                         case AttributeDataType.Comb:
                             // Inside an array, a Comb is written as its own braced object.
@@ -403,8 +403,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             }
                             else
                             {
-                                // Outside an array, the Comb name is written without quotes.
-                                jsonBuilder.Append(item.MQTTName + ":");
+                                // Outside an array, the Comb is written with its quoted name as key.
+                                jsonBuilder.Append("\"" + item.MQTTName + "\":");
                                 if (item.PublishJsonDatas.Count > 0)
                                 {
                                     var comstr = ModesToJsons(item.PublishJsonDatas, _isarrs);
@@ -412,7 +412,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                                 }
                                 else
                                 {
-                                    jsonBuilder.Append("{-129}");
+                                    jsonBuilder.Append("{\"" + item.MQTTName + "\":-129}");
                                 }
                             }
                             break;
@@ -514,16 +514,21 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         {
                             configPublishVariableInfo.ConfigPublishArrarData = new ObservableCollection<ConfigPublishVariableInfo>();
                         }
-                        // Every array element is parsed with JObject.Parse, so each element must
-                        // be a JSON object. A number or a string element makes Parse throw.
+                        // Object elements are parsed with JObject.Parse. Other elements are added
+                        // as single values with their type inferred from the token.
                         for (var i = 0; i < jToken.Children().Count(); i++)
                         {
+                            if (jToken[i].Type != JTokenType.Object)
+                            {
+                                ParseJObject(new JObject(new JProperty(configPublishVariableInfo.MQTTName + string.Format("_{0}", i), jToken[i])), configPublishVariableInfo);
+                                continue;
+                            }
                             var tempObjects = JObject.Parse(jToken[i].ToString());
                             ConfigPublishVariableInfo configPublishArray = ConfigPublishVariableInfo.CreateAsChild();
                             configPublishArray.Id = Guid.NewGuid();
                             // Elements are named from the array name plus their index, for example
-                            // readings_0 and readings_1. Each element becomes a Comb that holds
-                            // that element's properties.
+                            // readings_0 and readings_1. Each object element becomes a Comb that
+                            // holds that element's properties.
                             configPublishArray.MQTTName = configPublishVariableInfo.MQTTName + string.Format("_{0}", i);
                             configPublishArray.ConnId = this.connId;
                             configPublishArray.MoniInterType = MonitorInternalType.Internal;

@@ -576,12 +576,13 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             model.MQTTName = itemData.MQTTName + string.Format("_{0}", 0);
                             model.AttributeData = AttributeDataType.Array;
                             model.ConfigPublishArrarData = new ObservableCollection<ConfigPublishVariableInfo>();
-                            // All elements are merged under one node named key_0. Each element is
-                            // parsed as an object, so an element that is not an object makes
-                            // JObject.Parse throw.
+                            // All elements are merged under one node named key_0. An object
+                            // element is parsed as an object; any other element is added as a
+                            // single value named key_0_<index>.
                             for (int i = 0; i < itemValue.Children().Count(); i++)
                             {
-                                var childData = JObject.Parse(itemValue[i].ToString());
+                                var childData = itemValue[i].Type == JTokenType.Object ? JObject.Parse(itemValue[i].ToString())
+                                    : new JObject(new JProperty(model.MQTTName + string.Format("_{0}", i), itemValue[i]));
                                 ParseJObject(childData, model);
                             }
                             itemData.ConfigPublishArrarData.Add(model);

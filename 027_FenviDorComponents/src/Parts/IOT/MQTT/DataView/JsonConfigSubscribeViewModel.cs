@@ -237,9 +237,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         int count = ((System.Collections.Generic.IEnumerable<JToken>)value).Count<JToken>();
                         for (int m = 0; m < count; m++)
                         {
-                            // Each element is parsed as an object. An array of numbers or strings
-                            // throws here.
-                            var arrJjObject = JObject.Parse(value[m].ToString());
+                            // An object element is parsed as an object; any other element is
+                            // added as a single value named <name>_0_<index>.
+                            var arrJjObject = value[m].Type == JTokenType.Object ? JObject.Parse(value[m].ToString())
+                                : new JObject(new JProperty(variableArrInfo.MQTTName + string.Format("_{0}", m), value[m]));
                             ParseJObject(arrJjObject, variableArrInfo);
                         }
                         variableInfo.ConfigSubscribeArrarData.Add(variableArrInfo);
