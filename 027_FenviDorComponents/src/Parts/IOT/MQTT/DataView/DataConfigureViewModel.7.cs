@@ -345,8 +345,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             }
         }
         /// <summary>
-        /// Matching is against the top-level snapshot only, found by MQTTName. A nested row takes
-        /// its values only if a top-level snapshot entry shares its name. The first match wins when
+        /// Matching is against the snapshot entries at the same level, found by MQTTName. A nested
+        /// row takes its values from the children of its parent's matched entry. The first match wins when
         /// names repeat, and rows with no match keep their dialog values and are not descended
         /// into.
         /// </summary>
@@ -368,7 +368,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 // The code assumes this list is non-null on every matched row.
                 foreach (ConfigSubscribeVariableInfo publishInfo in item.ConfigSubscribeArrarData)
                 {
-                    UpdateConfigSubscribeVariableDataRecursive(configVariableInfoHelps, publishInfo);
+                    UpdateConfigSubscribeVariableDataRecursive(configVariableInfoHelpModel.ConfigPublishArrarData.ToList(), publishInfo);
                 }
             }
         }
