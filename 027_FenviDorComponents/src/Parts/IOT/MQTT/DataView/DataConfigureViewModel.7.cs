@@ -141,11 +141,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
         /// <summary>
         /// This mirrors DeletePublishRowIdItems but adds instead of removing. The parameter is
-        /// named delId, but it holds the parent id. It recurses into child lists without a null
-        /// check, which the delete path also assumes.
+        /// named delId, but it holds the parent id. A null child list has no rows, so that level
+        /// ends at once.
         /// </summary>
         private void AddPublishRowIdItems(Guid delId, ObservableCollection<ConfigPublishVariableInfo> configPublishArrarData)
         {
+            if (configPublishArrarData == null)
+            {
+                return;
+            }
             for (int i = configPublishArrarData.Count - 1; i >= 0; i--)
             {
                 if (configPublishArrarData[i].Id == delId)

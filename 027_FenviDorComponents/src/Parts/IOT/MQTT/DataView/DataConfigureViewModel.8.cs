@@ -74,10 +74,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
         /// <summary>
         /// Depth-first search of one level, walking from the last row to the first. The child is
         /// added to the first matching row found, and the return ends only this level of recursion.
-        /// A null collection reaches Count and throws, so every level searched needs a collection.
+        /// A null collection has no rows, so that level ends at once.
         /// </summary>
         private void AddSubscribeRowIdItems(Guid delId, ObservableCollection<ConfigSubscribeVariableInfo> configSubscribeArrarData)
         {
+            if (configSubscribeArrarData == null)
+            {
+                return;
+            }
             for (int i = configSubscribeArrarData.Count - 1; i >= 0; i--)
             {
                 if (configSubscribeArrarData[i].Id == delId)
