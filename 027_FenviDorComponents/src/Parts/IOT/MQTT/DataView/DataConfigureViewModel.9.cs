@@ -577,12 +577,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
             // Only the five listed types are checked here. INT16, STRING and anything else fall to
             // default and always pass, although DataTypeToMinMaxLength has INT16 bounds.
+            try
+            {
             switch (attributeData)
             {
                 case AttributeDataType.Float:
                     // A blank count is treated as 0 decimals and 1 integer digit, so an untouched
-                    // row passes. A non-numeric, non-blank string makes Convert.ToInt32 throw
-                    // instead of returning false.
+                    // row passes. A non-numeric or too large, non-blank string makes the check
+                    // return false.
                     if (string.IsNullOrWhiteSpace(decimalPlace)) { decimalPlace = "0"; }
                     if (string.IsNullOrWhiteSpace(intergerPlace)) { intergerPlace = "1"; }
                     // For FLOAT, REAL, UINT16, UINT32 and INT32 the integer digit count is first
@@ -672,6 +674,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 default:
                     break;
             }
+            }
+            catch (FormatException) { return false; }
+            catch (OverflowException) { return false; }
 
             return bol;
         }
