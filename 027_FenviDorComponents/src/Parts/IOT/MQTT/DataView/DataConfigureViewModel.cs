@@ -111,7 +111,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
         /// <summary>
         /// Walks the tree depth-first and cycles each node's BinationTypeId through other values so
         /// a change is raised on every node. Example: 5 goes to -100, -99, the last id, the last id
-        /// + 1, then back to 5. An id of 0 is not restored and ends at -99.
+        /// + 1, then back to 5. An id of 0 goes to -100, -99, then back to 0.
         /// </summary>
         private void PublishSetBintype(ObservableCollection<ConfigPublishVariableInfo> ConfigPublishVariableData) {
             foreach (var index in ConfigPublishVariableData) {
@@ -125,6 +125,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
                     index.BinationTypeId++;
                     index.BinationTypeId = defaultNumber;
 
+                } else {
+                    index.BinationTypeId = defaultNumber;
                 }
                 if (index.ConfigPublishArrarData.Count > 0) {
                     this.PublishSetBintype(index.ConfigPublishArrarData);
@@ -198,6 +200,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
                     index.BinationTypeId++;
                     index.BinationTypeId = defaultNumber;
 
+                } else {
+                    index.BinationTypeId = defaultNumber;
                 }
                 if (index.ConfigSubscribeArrarData.Count > 0) {
                     this.PublishSetBintype(index.ConfigSubscribeArrarData);
