@@ -683,9 +683,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
 
                     saveModel.MQTTName = key;
-                    // A JSON null reaches here as a null object, so ToString throws. Ok catches
-                    // that throw and shows the format-error message.
-                    saveModel.AttributeData = ValueSuggestMqttType(value.ToString());
+                    // A JSON null reaches here as a null object and is treated as empty text,
+                    // which suggests String.
+                    saveModel.AttributeData = ValueSuggestMqttType(value == null ? string.Empty : value.ToString());
 
 
                     result.Add(saveModel);

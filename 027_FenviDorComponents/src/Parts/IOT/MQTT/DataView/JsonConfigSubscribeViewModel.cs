@@ -349,9 +349,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     {
                         ConfigSubscribeVariableInfo variableInfo = GeConfigPublishVariableInfo();
                         variableInfo.MQTTName = key;
-                        // A null JSON value makes value.ToString() throw here, which Ok reports as
-                        // a format error.
-                        variableInfo.AttributeData = this.ValueSuggestMqttType(value.ToString());
+                        // A JSON null reaches here as a null object and is treated as empty text,
+                        // which suggests String.
+                        variableInfo.AttributeData = this.ValueSuggestMqttType(value == null ? string.Empty : value.ToString());
                         collection.Add(variableInfo);
                     }
                 }
