@@ -43,15 +43,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT {
                             item.Id = Guid.NewGuid();
                         }
                         item.MQTTName = item.MQTTName.Trim();
-                            // The Id lookup only picks the branch. In both branches the type that
-                            // is finally stored comes from matching the name.
+                            // The type is matched by Id first, and by name only when no Id
+                            // matches.
                             var type = CombinationTypeDatas.FirstOrDefault(x => x.Id == item.BinationTypeId);
                         if (type == null) {
                             type = CombinationTypeDatas.FirstOrDefault(x => x.Name == item.BinationTypeName);
                             if (type == null) {
-                                // Falls back to the system type named "KV" whenever the stored
-                                // name matches no grouping type, even if the stored Id did match
-                                // one.
+                                // Falls back to the system type named "KV" when neither the stored
+                                // Id nor the stored name matches a grouping type.
                                 var defaultType = CombinationTypeDatas.FirstOrDefault(x => x.IsSystem && x.Name == "KV");
                                 item.BinationTypeId = defaultType.Id;
                                 item.BinationTypeName = defaultType.Name;
@@ -60,9 +59,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT {
                                 item.BinationTypeName = type.Name;
                             }
                         } else {
-                            // When the Id matches, the stored name is still what decides. A type
-                            // renamed since it was saved therefore falls back to "KV" here.
-                            type = CombinationTypeDatas.FirstOrDefault(x => x.Name == item.BinationTypeName);
+                            // When the Id matches, that type is kept and its current name is
+                            // stored.
+                            type = CombinationTypeDatas.FirstOrDefault(x => x.Id == item.BinationTypeId);
                             if (type == null) {
                                 var defaultType = CombinationTypeDatas.FirstOrDefault(x => x.IsSystem && x.Name == "KV");
                                 item.BinationTypeId = defaultType.Id;
@@ -111,9 +110,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT {
                             }
                             else
                             {
-                                // Here too the name match decides, and an unmatched name falls
-                                // back to the system "KV" type.
-                                type = CombinationTypeDatas.FirstOrDefault(x => x.Name == item.BinationTypeName);
+                                // Here too the Id match is kept and its current name is stored.
+                                type = CombinationTypeDatas.FirstOrDefault(x => x.Id == item.BinationTypeId);
                                 if (type == null)
                                 {
                                     var defaultType = CombinationTypeDatas.FirstOrDefault(x => x.IsSystem && x.Name == "KV");
