@@ -776,6 +776,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
             if (focusItem != null)
             {
                 SelectedMonitorPointInfoData = focusItem;
+                SelectedMqttTagInfo = new SelectedMqttTagInfo();
                 if (isSelected)
                 {
                     SelectedMqttTagInfo.MonitorInternalTagType = MonitorInternalType.Monitor;
@@ -796,6 +797,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
             if (focusItem != null)
             {
                 SelectedInternalVariable = focusItem;
+                SelectedMqttTagInfo = new SelectedMqttTagInfo();
                 if (isSelected)
                 {
                     SelectedMqttTagInfo.MonitorInternalTagType = MonitorInternalType.Internal;
@@ -1006,7 +1008,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
 
             var portDataList = new List<MonitorPointExportHelpDto>();
             // A null result from an empty file and an empty list are both reported as "no data".
-            portDataList = JsonConvert.DeserializeObject<List<MonitorPointExportHelpDto>>(portDataListJson);
+            try
+            {
+                portDataList = JsonConvert.DeserializeObject<List<MonitorPointExportHelpDto>>(portDataListJson);
+            }
+            catch (JsonException)
+            {
+                portDataList = null;
+            }
 
 
             if (portDataList == null)
