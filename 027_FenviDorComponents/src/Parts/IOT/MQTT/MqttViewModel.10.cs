@@ -75,6 +75,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 // Saving the selected connection into a fresh DTO gives an in-memory copy of its
                 // settings; everything below edits this copy, not the selected item.
                 ConnectionConfigNormal.ConnectionConfigNormal.Save(addData.ConnectionConfigNormalDto);
+                addData.ConnectionConfigNormalDto.Id = Guid.NewGuid();
                 // This Id is read from the copied DTO and later names the destination certificate
                 // folder.
                 newConnId = addData.ConnectionConfigNormalDto.Id.ToString();
@@ -385,7 +386,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         address.WordCountIsVisible = false;
                                         AddressDeviceInfo addressDeviceInfo = IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfo();
                                         address.LocalDeviceInfo = addressDeviceInfo;
-                                        address.Save(model.VariableTypeAddress);
+                                        address.Save(VariableTypeAddress2);
                                     }
                                     else
                                     {
@@ -561,12 +562,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         address.WordCountIsVisible = false;
                                         AddressDeviceInfo addressDeviceInfo = IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfo();
                                         address.LocalDeviceInfo = addressDeviceInfo;
-                                        address.Save(model.VariableTypeAddress);
+                                        address.Save(VariableTypeAddress1);
                                     }
                                     else
                                     {
                                         VariableTypeAddress1 = JsonConvert.DeserializeObject<AddressInfoDto>(dtsub.Rows[0]["VariableTypeAddress"].ToString());
                                     }
+
+                                    model.VariableTypeAddress = VariableTypeAddress1;
 
                                     // The address stored with the subscribe row is
                                     // model.VariableTypeAddress as it stands here.
