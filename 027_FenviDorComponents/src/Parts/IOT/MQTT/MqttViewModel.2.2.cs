@@ -335,8 +335,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     taholdingages.WordCountIsVisible = false;
                     var deviceInfo = IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfo();
                     taholdingages.LocalDeviceInfo = deviceInfo;
-                    // Unlike the publish side and the cache address, there is no null check after
-                    // deserializing here. The fetched result is used directly.
+                    // As on the publish side and for the cache address, stored JSON that deserializes
+                    // to null keeps the default address built above.
                     if (string.IsNullOrEmpty(dt.Rows[0]["VariableTypeAddress"].ToString()))
                     {
                         dataConfig.ConfigSubscribeData.VariableTypeAddress = taholdingages;
@@ -344,7 +344,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     else
                     {
                         AddressInfoDto model = JsonConvert.DeserializeObject<AddressInfoDto>(dt.Rows[0]["VariableTypeAddress"].ToString());
-                        taholdingages = FenviDor.Models.HMI.AddressInfo.FetchAsChild(model);
+                        if (model != null) taholdingages = FenviDor.Models.HMI.AddressInfo.FetchAsChild(model);
                     }
                     dataConfig.ConfigSubscribeData.VariableTypeAddress = taholdingages;
 
