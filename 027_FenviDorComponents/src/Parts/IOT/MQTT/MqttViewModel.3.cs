@@ -353,7 +353,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     }
                     else
                     {
-                        variableTypeAddress = AddressInfo.FetchAsChild(JsonConvert.DeserializeObject<AddressInfoDto>(configSubscribe.Rows[0]["VariableTypeAddress"].ToString()));
+                        var fromJson = JsonConvert.DeserializeObject<AddressInfoDto>(configSubscribe.Rows[0]["VariableTypeAddress"].ToString());
+                        if (fromJson != null)
+                        {
+                            variableTypeAddress = AddressInfo.FetchAsChild(fromJson);
+                        }
                     }
                     dataInfo.ConfigSubscribeData.VariableTypeAddress = variableTypeAddress;
                     // Subscribe variables are rebuilt from the ConfigSubscribeData JSON column,
