@@ -1182,6 +1182,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             DataTable constDataTable = DAL.IotMqttDAL.GetDataConfigurationByIdExist(exportConfigId);
 
                                             var descExit = false;
+                                            int descExitId = 0;
 
                                             if (constDataTable.Rows.Count > 0)
                                             {
@@ -1195,6 +1196,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                         if (dataJsonNormal.ConfigDesc == item.ConfigNormal.ConfigDesc)
                                                         {
                                                             descExit = true;
+                                                            descExitId = Convert.ToInt32(constDataTable.Rows[i]["Id"]);
                                                             break;
                                                         }
                                                     }
@@ -1301,13 +1303,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     item.ConfigNormal.AddressMonitorDto = AddressMonitorInternalTypeDto.Monitor;
                                                 }
                                                 var ConfigNormalValue = JsonConvert.SerializeObject(item.ConfigNormal);
-                                                // An update is keyed by item.NormalId taken from the
-                                                // file, so the row that is rewritten is the one
-                                                // whose id is in the file, not the row matched by
-                                                // description.
-                                                IsdataSaveSeccess = DAL.IotMqttDAL.UpdateDataConfiguration(dataConfigureDto.ConfigId.ToString(), dataConfigureDto.ConnId.ToString(), ConfigNormalValue, item.NormalId);
+                                                // An update is keyed by the id of the row matched by
+                                                // description, not by the id carried in the file.
+                                                IsdataSaveSeccess = DAL.IotMqttDAL.UpdateDataConfiguration(dataConfigureDto.ConfigId.ToString(), dataConfigureDto.ConnId.ToString(), ConfigNormalValue, descExitId);
                                                 //更新存储的主配置ID
-                                                maxDataInfo = item.NormalId;
+                                                maxDataInfo = descExitId;
                                                 configDatNormaleCount = maxDataInfo;
                                                 #region 对监控点数据处理
                                                 var monitorPointDt = DAL.IotMqttDAL.GetIotMqttMonitorPointUseData(maxDataInfo);
