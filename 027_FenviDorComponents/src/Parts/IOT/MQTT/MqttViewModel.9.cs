@@ -100,15 +100,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT
         /// </summary>
         public bool MontorsIsCheckedSelectAll
         {
-            // Rows with Id 0 are left out of both counts. When DataConfigure is null the first
-            // count is null, but the second count still dereferences it.
+            // Rows with Id 0 are left out of both counts. When DataConfigure is null both
+            // counts are null.
             get
             {
                 //选中的数量等于记录总数
                 int? selectedRowCount = Model.DataConfigure?.Count(x => x.Id != 0 && x.IsSelected == true);
                 // With no saved rows both counts are zero, so the getter reports everything as
                 // selected.
-                if (selectedRowCount == Model.DataConfigure.Count(x => x.Id != 0))
+                if (selectedRowCount == Model.DataConfigure?.Count(x => x.Id != 0))
                 {
                     return true;
                 }
