@@ -330,13 +330,13 @@ MessageBoxButton.OKCancel, MessageBoxImage.Asterisk, MessageBoxResult.Cancel, fa
                 using (monitor.CreateSubTask(1))
                 {
                     // Only this call sets the success flag. The monitor point and time format
-                    // cleanups below run even when it returns false.
+                    // cleanups below run only when it returns true.
                     flag = IotMqttDAL.DeleteMqttConfigConnection(ConnectionConfigNormal.Id);
                     //删除对应测点表中的 
-                    IotMqttDAL.DeleteMonitorPointUseByConnId(ConnectionConfigNormal.Id, 1);
-                    IotMqttDAL.DeletetMqttTimeFormatUse(ConnectionConfigNormal.Id);
+                    if (flag) IotMqttDAL.DeleteMonitorPointUseByConnId(ConnectionConfigNormal.Id, 1);
+                    if (flag) IotMqttDAL.DeletetMqttTimeFormatUse(ConnectionConfigNormal.Id);
                     //删除保存证书的文件。
-                    if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
+                    if (flag && ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
                     {
                         // Certificates live under ProjectDirectory/iotmqtt/<inner connection Id>,
                         // and only SSL connections have such a folder.
