@@ -161,12 +161,14 @@ namespace FenviDor.Components.Parts.NumericCharPart {
       if (NumberFormat.MaxValueConstant < PlcValue) {
         MessageService.ShowMessage(StringParser.Parse("${res:NumericRatio_InvalidHint}"),
           StringParser.Parse("${res:TextLib.View.DeleteTextItem.Hint}"));
-        PlcValue = NumberFormat.MaxValueConstant;
+        _plcValue = NumberFormat.MaxValueConstant;
+        NotifyOfPropertyChange(() => PlcValue);
       }
       if (NumberFormat.MinValueConstant > PlcValue) {
         MessageService.ShowMessage(StringParser.Parse("${res:NumericRatio_InvalidHint}"),
           StringParser.Parse("${res:TextLib.View.DeleteTextItem.Hint}"));
-        PlcValue = NumberFormat.MinValueConstant;
+        _plcValue = NumberFormat.MinValueConstant;
+        NotifyOfPropertyChange(() => PlcValue);
       }
     }
 
