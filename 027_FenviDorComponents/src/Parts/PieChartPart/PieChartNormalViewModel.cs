@@ -179,7 +179,9 @@ namespace FenviDor.Components.Parts.PieChartPart
             Model.PercentageVisibility = Visibility.Collapsed.ToString();
             // Changing the data type replaces the command address and turns the percentage write
             // off, so both restart from defaults.
+            Model.CommandOperationAddress.PropertyChanged -= CommandOperationAddress_PropertyChanged;
             Model.CommandOperationAddress = AddressInfo.CreateAsChild();
+            Model.CommandOperationAddress.PropertyChanged += CommandOperationAddress_PropertyChanged;
             Model.IsPresentationPercentageWrite = false;
             Model.RegisterDesVisibility = Model.IsPresentationPercentageWrite ? Visibility.Visible.ToString() : Visibility.Collapsed.ToString();
             switch (Model.PieChartDataType)
@@ -195,7 +197,9 @@ namespace FenviDor.Components.Parts.PieChartPart
         public void enableCommandOperation() {
             // A new command address with its data type fixed each time the command operation
             // switch is used.
+            Model.CommandOperationAddress.PropertyChanged -= CommandOperationAddress_PropertyChanged;
             Model.CommandOperationAddress = AddressInfo.CreateAsChild();
+            Model.CommandOperationAddress.PropertyChanged += CommandOperationAddress_PropertyChanged;
             Model.CommandOperationAddress.DataTypeIsEnabled = false;
             Model.RegisterDesVisibility = Model.IsPresentationPercentageWrite ? Visibility.Visible.ToString() : Visibility.Collapsed.ToString();
         }
