@@ -37,7 +37,7 @@ namespace FenviDor.Components.Parts.PopupWindowPart
         /// <summary>
         /// Loads the window list without the empty-Guid entry. A stored window number that is no
         /// longer in the list falls back to the first remaining window. If the list is empty,
-        /// BasicWins[0] has nothing to return.
+        /// the stored window number is kept.
         /// </summary>
         public PopupWindowCommonViewModel(PopupWindowCommonInfo info)
   {
@@ -48,7 +48,7 @@ namespace FenviDor.Components.Parts.PopupWindowPart
     // Removing Guid.Empty keeps it out of the window-number combo box and the fallback.
     BasicWins.RemoveItem(Guid.Empty);
 
-    if (!BasicWins.ContainsKey(Model.PopupWindowNumber))
+    if (!BasicWins.ContainsKey(Model.PopupWindowNumber) && BasicWins.Count > 0)
     {
       Model.PopupWindowNumber = BasicWins[0].Key;
     }
