@@ -226,10 +226,16 @@ namespace FenviDor.Components.Parts.RecipePart
                     }
 
                     IFormulaService    formulaService = HmiServices.ProjectService.CurrentProject.Services.FormulaService;
-                    // With no recipe chosen, no formula columns can be built. This returns before
-                    // the double-word snapshot at the end is refreshed.
+                    // With no recipe chosen, no formula columns can be built, so only the fixed
+                    // columns are inserted. This returns before the double-word snapshot at the
+                    // end is refreshed.
                     if (data.RecipeId==null||data.RecipeId==Guid.Empty)
                     {
+                        var fixedColumns = new RecipeItemSettingDataList(hmiProject.Services.LanguageConfigurationService,
+                            data.DisplayFormat);
+                        for (int i = 0; i < fixedColumns.Count; i++) {
+                            data.RecipeItemSettingList.Insert(i, fixedColumns[i]);
+                        }
                         return;
                     }
                     // GetFormula may return null, or a formula whose DataProperty is not
@@ -329,8 +335,11 @@ namespace FenviDor.Components.Parts.RecipePart
                 {
                     // Snapshot of the double-word column list taken before leaving that format. A
                     // later switch back reuses these per-formula rows by Id instead of rebuilding
-                    // them with default settings.
-                    DwCacheSetData = _recipeDataSettingsView.Model.RecipeItemSettingList.Data.Clone();
+                    // them with default settings. It is only taken when the list holds formula rows.
+                    if (data.RecipeItemSettingList.Any(x => x.Id != Guid.Empty))
+                    {
+                        DwCacheSetData = _recipeDataSettingsView.Model.RecipeItemSettingList.Data.Clone();
+                    }
                     data.RecipeItemSettingList.Clear();
                     var temp = new RecipeItemSettingDataList(hmiProject.Services.LanguageConfigurationService,
                         data.DisplayFormat);
