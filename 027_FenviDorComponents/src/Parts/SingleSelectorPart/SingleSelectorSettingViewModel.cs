@@ -796,6 +796,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                         AddStateInfoToList(i, userNames[i].SN.ToString(), userNames[i].SN.ToString(), userNames[i].Name, userNames[i].Name);
 
                     }
+                    AddStateInfoToList(userNames.Count, userNames.Count + _error, _errorStr, "", "");
                 }
                 SingleSelectorDropListCollectionForShowView.Refresh();
             }
@@ -824,7 +825,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                         rights.Add(description);
                     }
                 }
-                var rightsCount = rights.Count;
+                var rightsCount = rights.Count(r => r.Description != string.Empty);
                 if (Model.SingleSelectorStateInfos == null || Model.SingleSelectorStateInfos.Count < 1)
                 {
                     foreach (var r in rights)
@@ -840,9 +841,9 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                 }
                 else
                 {
-                    // This check compares the number of rights with the stored count, which
-                    // includes the fallback entry.
-                    if (rightsCount != Model.SingleSelectorStateInfos.Count)
+                    // This check compares the number of rights with the stored count, leaving out
+                    // the fallback entry.
+                    if (rightsCount != Model.SingleSelectorStateInfos.Count - 1)
                     {
                         StateInfos.Clear();
                         Model.SingleSelectorStateInfos.Clear();
@@ -877,7 +878,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         /// <summary>
         /// One entry per project language, with Index and value taken from the language SN and text
         /// from its name, followed by the fallback. This check compares against the stored count
-        /// including the fallback.
+        /// excluding the fallback.
         /// </summary>
         private void LanguageSet()
         {
@@ -894,7 +895,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                     AddStateInfoToModel(languages.Count, languages.Count + _error, _errorStr, "", "");
                     AddStateInfoToList(languages.Count, languages.Count + _error, _errorStr, "", "");
                 }
-                else if (languages.Count != Model.SingleSelectorStateInfos.Count)
+                else if (languages.Count != Model.SingleSelectorStateInfos.Count - 1)
                 {
                     StateInfos.Clear();
                     Model.SingleSelectorStateInfos.Clear();
@@ -922,8 +923,8 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 
         /// <summary>
         /// Sizes the enable-control address from the item count. Byte addresses use ceil(n/16)
-        /// words, so 20 items need 2. Word addresses use ceil(n/32)*2 when n is not a multiple of
-        /// 32, so 40 items give 4; a multiple of 32 gives n/32, so 64 gives 2. A count of 0 gives 1
+        /// words, so 20 items need 2. Word addresses use ceil(n/32)*2, so 40 items give 4 and
+        /// 64 give 4. A count of 0 gives 1
         /// for byte and 2 for word. WordCountIsEnabled is raised only around these writes.
         /// </summary>
         private void UpdateEnableAddressWordCount()
@@ -950,7 +951,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                     }
                     if (Model.EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.Word)
                     {
-                        Model.EnableControlAddress.WordCount = Model.ItemCount % 32 == 0 ? Model.ItemCount / 32 : (Model.ItemCount / 32 + 1) * 2;
+                        Model.EnableControlAddress.WordCount = Model.ItemCount % 32 == 0 ? Model.ItemCount / 32 * 2 : (Model.ItemCount / 32 + 1) * 2;
                     }
                 }
             }
@@ -1128,6 +1129,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         /// </summary>
         private void GetModel()
         {
+            Model.SingleSelectorStateInfos = Model.SingleSelectorStateInfos.Clone();
             StateInfos.Clear();
             Model.SingleSelectorStateInfos.Clear();
             var value = _tempmModel.FirstOrDefault(c => c.Key == Model.CurrentDataSourceRootType).Value;
@@ -1452,7 +1454,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
             }
             NotifyOfPropertyChange(() => LanguageInfos);
             NotifyOfPropertyChange(() => TextItemInfos);
-            if (TextItemInfos.Count > 0)
+            if (TextItemInfos != null && TextItemInfos.Count > 0)
             {
                 if (oldTextIteminfo == null)
                 {
