@@ -58,8 +58,8 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 
         #region Ctor
         /// <summary>
-        /// Language is 1-based, so values below 1 are raised to 1 before states are indexed by
-        /// Language - 1. Languages are synchronized before the state rows are built so that each
+        /// Language is matched against language serials, so values below 1 are raised to 1 before
+        /// states are read with it. Languages are synchronized before the state rows are built so that each
         /// state has an entry for every project language.
         /// </summary>
         public SwitchChangeBitViewModel(SwitchChangeBitInfo info)
@@ -343,19 +343,13 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                         Value = switchStateInfo.Value,
                     };
 
-                    // Model.Language is clamped down to this state's entry count so that the
-                    // Language - 1 index below stays in range. Example: Language 3 with two
-                    // entries becomes 2, and index 1 is read.
-                    if(switchStateInfo.LanguageTextInfos.Count < Model.Language)
+                    // Read by the entry whose LanguageSN equals the current language serial.
+                    var languageTextInfo = switchStateInfo.LanguageTextInfos.FirstOrDefault(c => c.LanguageSN == Model.Language);
+                    if (languageTextInfo != null)
                     {
-                        Model.Language = switchStateInfo.LanguageTextInfos.Count;
+                        newStateInfo.Content = languageTextInfo.LanguageText;
+                        newStateInfo.FontInfo = languageTextInfo.FontInfo;
                     }
-
-                    // This indexes by position and treats Model.Language as 1-based. Elsewhere the
-                    // same value is matched against LanguageSN, so the two agree only while
-                    // entries are kept in language-SN order.
-                    newStateInfo.Content = switchStateInfo.LanguageTextInfos[Model.Language - 1].LanguageText;
-                    newStateInfo.FontInfo = switchStateInfo.LanguageTextInfos[Model.Language - 1].FontInfo;
                     StateInfos.Add(newStateInfo);
                 }
             }
@@ -406,19 +400,20 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             }
 
             // Trims per-state language entries so that no state keeps more entries than there are
-            // project languages. Entries past that count are dropped by position, not by
-            // LanguageSN.
+            // project languages. Entries whose LanguageSN is no longer a project language are
+            // dropped.
             foreach (var stateInfo in Model.SwitchChangeStateInfos)
             {
                 if (stateInfo.LanguageTextInfos.Count > LanguageInfos.Count)
                 {
-                    // The loop index never advances, because the decrement and increment cancel,
-                    // so it keeps removing at the same position. Each RemoveAt shifts later
-                    // entries down until the count equals LanguageInfos.Count. Example: three
-                    // entries and two languages removes index 2 once, then stops.
-                    for (int iCount = LanguageInfos.Count; iCount < stateInfo.LanguageTextInfos.Count; iCount--, iCount++)
+                    var languageInfos = LanguageInfos;
+                    for (int iCount = stateInfo.LanguageTextInfos.Count - 1; iCount >= 0; iCount--)
                     {
-                        stateInfo.LanguageTextInfos.RemoveAt(iCount);
+                        var languageSN = stateInfo.LanguageTextInfos[iCount].LanguageSN;
+                        if (!languageInfos.Any(c => c.LanguageInfo.SN == languageSN))
+                        {
+                            stateInfo.LanguageTextInfos.RemoveAt(iCount);
+                        }
                     }
                 }
                 

@@ -65,8 +65,8 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             this.AddressDataType = addressDataType;
             this.Model = info;
 
-            // Language is used below as a 1-based position (LanguageTextInfos[Language - 1]), so 0
-            // or a negative value is raised to 1 before anything indexes with it.
+            // Language is matched below against language serials, so 0 or a negative value is
+            // raised to 1 before anything reads with it.
             if (Model.Language < 1)
             {
                 Model.Language = 1;
@@ -394,12 +394,12 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                     switchChangeStateViewInfo.Id = state.Id;
                     switchChangeStateViewInfo.Index = state.Index;
                     switchChangeStateViewInfo.Value = state.Value;
-                    if (state.LanguageTextInfos.Count > 0 && state.LanguageTextInfos != null)
+                    var languageTextInfo = state.LanguageTextInfos != null ? state.LanguageTextInfos.Where(c => c.LanguageSN == this.Model.Language).FirstOrDefault() : null;
+                    if (languageTextInfo != null)
                     {
-                        // Read by position Language - 1, which relies on each state's language
-                        // entries being in the same order as the configured languages.
-                        switchChangeStateViewInfo.Content = state.LanguageTextInfos[this.Model.Language - 1].LanguageText;
-                        switchChangeStateViewInfo.FontInfo = state.LanguageTextInfos[this.Model.Language - 1].FontInfo;
+                        // Read by the entry whose LanguageSN equals the current language serial.
+                        switchChangeStateViewInfo.Content = languageTextInfo.LanguageText;
+                        switchChangeStateViewInfo.FontInfo = languageTextInfo.FontInfo;
                     }
 
                     this.StateInfos.Add(switchChangeStateViewInfo);
@@ -1048,10 +1048,14 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             {
                 if (state.LanguageTextInfos.Count > this.LanguageInfos.Count)
                 {
-                    for (int i = this.LanguageInfos.Count; i < state.LanguageTextInfos.Count; i--)
+                    var languageInfos = this.LanguageInfos;
+                    for (int i = state.LanguageTextInfos.Count - 1; i >= 0; i--)
                     {
-                        state.LanguageTextInfos.RemoveAt(i);
-                        i++;
+                        var languageSN = state.LanguageTextInfos[i].LanguageSN;
+                        if (!languageInfos.Any(c => c.LanguageInfo.SN == languageSN))
+                        {
+                            state.LanguageTextInfos.RemoveAt(i);
+                        }
                     }
                 }
             }
