@@ -231,14 +231,14 @@ namespace FenviDor.Components.Parts.SwitchPart
                     }
                     else
                     {
-                        // Cancelling the conflict dialog only leaves the loop; the copy below
-                        // still runs with the unchanged name.
-                        break;
+                        // Cancelling the conflict dialog returns without copying and leaves this
+                        // dialog open.
+                        return;
                     }
                     break;
                 }
             }
-            // The copy always follows the loop, whether or not a conflict was found or resolved.
+            // The copy follows the loop unless the conflict dialog was cancelled.
             GraphCategory.CopyGraphToCategory(_sourceGraph, Model.Name, SelectedPath);
             TryClose(true);
         }
