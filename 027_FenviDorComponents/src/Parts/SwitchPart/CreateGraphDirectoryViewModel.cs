@@ -60,6 +60,12 @@ namespace FenviDor.Components.Parts.SwitchPart
                     Tip = StringParser.Parse("${res:FenviDor.HMI.GraphCategory_Rule1}");
                     return false;
                 }
+                if (Name.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
+                {
+                    Tip = string.Format(StringParser.Parse("${res:FenviDor.HMI.GraphCategory_Rule2}"),
+                        string.Join(" ", Name.Where(c => System.IO.Path.GetInvalidFileNameChars().Contains(c)).Distinct()));
+                    return false;
+                }
                 // In add mode _baseDir is the parent whose subfolders must not clash. In edit mode
                 // it is the folder being renamed, so clashes are checked among its siblings.
                 var current = new System.IO.DirectoryInfo(_baseDir);
