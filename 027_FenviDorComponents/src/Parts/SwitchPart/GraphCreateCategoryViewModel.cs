@@ -38,7 +38,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 }
                 _name = value; 
                 NotifyOfPropertyChange(() => Name);
-                NotifyOfPropertyChange(() => IsNameValid);
+                IsNameValid = true;
             }
         }
 
@@ -52,7 +52,10 @@ namespace FenviDor.Components.Parts.SwitchPart
                 {
                     _isNameValid = false;
                 }
-                _isNameValid = true;
+                else
+                {
+                    _isNameValid = true;
+                }
                 NotifyOfPropertyChange(()=>IsNameValid);
                 NotifyOfPropertyChange(()=>CanOK);
             }
