@@ -383,11 +383,10 @@ namespace FenviDor.Components.Parts.SwitchPart {
 			}
 			var graphStateInfo = Model.GraphStateInfos.FirstOrDefault(o => o.Index == index);
 			if (graphStateInfo != null) {
-				// This entry is keyed by Model.Id, while the lookup above uses
-				// SelectedGraphInfo.Id. The two keys match only while both refer to the same
-				// graph.
-				var key = $"{Model.Id}{index}";
-				_statusStateInfosCache.Add(key, graphStateInfo);
+				// This entry is keyed by SelectedGraphInfo.Id, like the lookup above, and falls
+				// back to Model.Id when no graph is selected.
+				var key = SelectedGraphInfo != null ? $"{SelectedGraphInfo.Id}{index}" : $"{Model.Id}{index}";
+				_statusStateInfosCache[key] = graphStateInfo;
 				return graphStateInfo;
 			}
 			var statusVectorGraphic =
