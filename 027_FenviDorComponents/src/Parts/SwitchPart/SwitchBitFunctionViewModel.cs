@@ -44,6 +44,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             // Subscribed when the view opens and removed when it closes, so the model does not
             // keep a closed dialog alive through this handler.
             Model.PropertyChanged += Model_PropertyChanged;
+            SwitchActionIsEnabled = Model.FuncType != SwitchBitFuncType.Const;
 	    }
 
 		/// <summary>
