@@ -441,8 +441,8 @@ namespace FenviDor.Components.Parts.SwitchPart
         {
             var windowManager = Torvoto.Infrastructure.IoC.Resolve<IWindowManager>();
             // BeginEdit snapshots the item so that CancelEdit can roll back whatever the dialog
-            // changed. ShowWord and the other Show methods below take no snapshot, so changes made
-            // in those dialogs stay even if the dialog is cancelled.
+            // changed. ShowWord does the same; the other Show methods below take no snapshot, so
+            // changes made in those dialogs stay even if the dialog is cancelled.
             model.Model.BeginEdit();
             if (windowManager.ShowDialog(model) == true)
             {
@@ -461,7 +461,15 @@ namespace FenviDor.Components.Parts.SwitchPart
         public void ShowWord(SwitchWordFunctionViewModel model)
         {
             var windowManager = Torvoto.Infrastructure.IoC.Resolve<IWindowManager>();
-            windowManager.ShowDialog(model);
+            model.Model.BeginEdit();
+            if (windowManager.ShowDialog(model) == true)
+            {
+                model.Model.ApplyEdit();
+            }
+            else
+            {
+                model.Model.CancelEdit();
+            }
         }
 
         /// <summary>
