@@ -188,8 +188,8 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 
 
         /// <summary>
-        /// A new wrapper list is built on every read, so the query runs again on each call. It also
-        /// sets each project language font's alignment to MiddleCenter as a side effect.
+        /// A new wrapper list is built on every read, so the query runs again on each call. The
+        /// project's language fonts are left as they are; fonts cloned from them are centred.
         /// </summary>
         public List<BindingLanguageInfo> LanguageInfos
         {
@@ -204,7 +204,6 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                             Name = _languageColumnHelper.GetLanguageName(languageInfo),
                             LanguageInfo = languageInfo
                         };
-                    itemSource.LanguageInfo.FontInfo.Alignment = FontAlignment.Center;
                     result.Add(itemSource);
                 }
                 return result;
@@ -327,6 +326,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                             switchChangeTextInfo.LanguageSN = languageInfo.LanguageInfo.SN;
                             switchChangeTextInfo.LanguageText = String.Empty;
                             switchChangeTextInfo.FontInfo = languageInfo.LanguageInfo.FontInfo.Clone();
+                            switchChangeTextInfo.FontInfo.Alignment = FontAlignment.Center;
                         }
                     }
 
@@ -394,6 +394,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                             languageInfo.LanguageSN = info.LanguageInfo.SN;
                             languageInfo.LanguageText = string.Empty;
                             languageInfo.FontInfo = info.LanguageInfo.FontInfo.Clone();
+                            languageInfo.FontInfo.Alignment = FontAlignment.Center;
                         }
                     } 
                 }
@@ -875,6 +876,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                         // Model.Language exceeds the configured languages.
                         BindingLanguageInfo selectedItem = LanguageInfos.First(t => t.LanguageInfo.SN == newSwitchLanguageTextInfo.LanguageSN);
                         newSwitchLanguageTextInfo.FontInfo = selectedItem.LanguageInfo.FontInfo.Clone();
+                        newSwitchLanguageTextInfo.FontInfo.Alignment = FontAlignment.Center;
                         CurrentFontInfo = newSwitchLanguageTextInfo.FontInfo;
                     }
 
@@ -890,6 +892,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 
                     BindingLanguageInfo selectedItem = LanguageInfos.First(t => t.LanguageInfo.SN == newSwitchLanguageTextInfo.LanguageSN);
                     newSwitchLanguageTextInfo.FontInfo = selectedItem.LanguageInfo.FontInfo.Clone();
+                    newSwitchLanguageTextInfo.FontInfo.Alignment = FontAlignment.Center;
 
                     CurrentFontInfo = newSwitchLanguageTextInfo.FontInfo;
                 }

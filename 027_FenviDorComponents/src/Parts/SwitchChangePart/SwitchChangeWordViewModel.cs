@@ -206,8 +206,8 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 
         /// <summary>
         /// Built fresh from the project configuration on every read, so the number and order of
-        /// languages always follow the current project. Each language's font alignment is set to
-        /// centre while building.
+        /// languages always follow the current project. The project's language fonts are left as
+        /// they are; fonts cloned from them are centred.
         /// </summary>
         public List<BindingLanguageInfo> LanguageInfos
         {
@@ -219,7 +219,6 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                     var info = new BindingLanguageInfo();
                     info.Name = this._languageColumnHelper.GetLanguageName(item);
                     info.LanguageInfo = item;
-                    info.LanguageInfo.FontInfo.Alignment = FontAlignment.Center;
                     result.Add(info);
                 }
 
@@ -355,6 +354,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                             // Cloned so each state and language gets its own font object; editing
                             // one must not change the language default or other states.
                             newSwitchLanguageTextInfo.FontInfo = languageInfo.LanguageInfo.FontInfo.Clone();
+                            newSwitchLanguageTextInfo.FontInfo.Alignment = FontAlignment.Center;
                         }
                     }
                 }
@@ -383,6 +383,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                         newSwitchLanguageTextInfo.LanguageSN = languageInfo.LanguageInfo.SN;
                         newSwitchLanguageTextInfo.LanguageText = string.Empty;
                         newSwitchLanguageTextInfo.FontInfo = languageInfo.LanguageInfo.FontInfo.Clone();
+                        newSwitchLanguageTextInfo.FontInfo.Alignment = FontAlignment.Center;
                     }
                 }
             }
@@ -896,6 +897,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                         newSwitchLanguageTextInfo.LanguageSN = this.Model.Language;
                         var languageInfo = this.LanguageInfos.First(t => t.LanguageInfo.SN == newSwitchLanguageTextInfo.LanguageSN);
                         newSwitchLanguageTextInfo.FontInfo = languageInfo.LanguageInfo.FontInfo.Clone();
+                        newSwitchLanguageTextInfo.FontInfo.Alignment = FontAlignment.Center;
                         this.CurrentFontInfo = newSwitchLanguageTextInfo.FontInfo;
                     }
                 }
@@ -907,6 +909,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                     newSwitchLanguageTextInfo.LanguageSN = this.Model.Language;
                     var languageInfo = this.LanguageInfos.First(t => t.LanguageInfo.SN == newSwitchLanguageTextInfo.LanguageSN);
                     newSwitchLanguageTextInfo.FontInfo = languageInfo.LanguageInfo.FontInfo.Clone();
+                    newSwitchLanguageTextInfo.FontInfo.Alignment = FontAlignment.Center;
                     this.CurrentFontInfo = newSwitchLanguageTextInfo.FontInfo;
                 }
 
@@ -1037,6 +1040,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                             newSwitchLanguageTextInfo.LanguageSN = languageInfo.LanguageInfo.SN;
                             newSwitchLanguageTextInfo.LanguageText = string.Empty;
                             newSwitchLanguageTextInfo.FontInfo = languageInfo.LanguageInfo.FontInfo.Clone();
+                            newSwitchLanguageTextInfo.FontInfo.Alignment = FontAlignment.Center;
                         }
                     }
                 }

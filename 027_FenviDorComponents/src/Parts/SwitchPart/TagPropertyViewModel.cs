@@ -243,9 +243,8 @@ namespace FenviDor.Components.Parts.SwitchPart
                             Name = _languageColumnHelper.GetLanguageName(i),
                             LanguageInfo = i
                         };
-                    // This writes Center into the project's own LanguageInfo font on every read,
-                    // not into a copy. Fonts cloned from it later therefore always start centered.
-                    localformat.LanguageInfo.FontInfo.Alignment = FontAlignment.Center;
+                    // The project's own LanguageInfo font is left as it is. Fonts cloned from it
+                    // are centered in BindingLanguageInfoFontClone.
                     list.Add(localformat);
                 }
 
@@ -679,6 +678,11 @@ namespace FenviDor.Components.Parts.SwitchPart
             base.OnViewOpened();
 
             this.Model.PropertyChanged += OnModelPropertyChanged;
+            if (this.conductorVM.IndicatorVM != null)
+            {
+                PropertyChangedEventManager.AddListener(this.conductorVM.IndicatorVM, this, string.Empty);
+            }
+            CollectionChangedEventManager.AddListener(StateInfos, this);
             // Weak listener, so the project's language list does not keep this view model alive.
             CollectionChangedEventManager.AddListener(FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos, this);
             UpdateTagStateCollection();
@@ -847,7 +851,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 return;
             }
             var tbValue = ((TextBox)sender).Text;
-            if (SelectedLanguageId != 0 && Model.TagTextSourceUsingType == TagTextSourceUsingType.Tag)
+            if (SelectedLanguageId != 0 && SelectedStateInfo != null && Model.TagTextSourceUsingType == TagTextSourceUsingType.Tag)
             {
                 // Tag state entries are matched to indicator states by Id. If no entry exists yet,
                 // one is created with the state's Id and error flag.
@@ -1088,6 +1092,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 newTagLanguageTextInfo.FontInfo = langInfo.LanguageInfo.FontInfo.Clone();
                 newTagLanguageTextInfo.FontInfo.IsMonospaced = false;
+                newTagLanguageTextInfo.FontInfo.Alignment = FontAlignment.Center;
             }
         }
 
@@ -1533,9 +1538,10 @@ namespace FenviDor.Components.Parts.SwitchPart
                                     {
                                         stateInfo.Content = tagLanguageTextInfo.LanguageText;
                                         NotifyOfPropertyChange(() => StateInfos);
-                                        // Unlike the TextLib branch, this compares against
-                                        // SelectedStateInfo without a null check.
-                                        if (stateInfo.Id == SelectedStateInfo.Id)
+                                        // As in the TextLib branch, SelectedStateInfo is
+                                        // checked for null before its Id is compared.
+                                        if (null != SelectedStateInfo &&
+                                            stateInfo.Id == SelectedStateInfo.Id)
                                         {
                                             //because the CurrentText is have changed
                                             CurrentText = tagLanguageTextInfo.LanguageText;
@@ -1586,7 +1592,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         #endregion
 
         /// <summary>
-        /// Returns the selected state's text for the selected language from the active source. As a
+        /// Returns the given state's text for the selected language from the active source. As a
         /// side effect it refreshes every state's displayed content. Returns an empty string when
         /// the source is None or nothing matches.
         /// </summary>
@@ -1612,7 +1618,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                     {
                                         stateInfo.Content = langInfo.LanguageText;                                       
                                         NotifyOfPropertyChange(() => StateInfos);
-                                        if (stateInfo.Id == SelectedStateInfo.Id)
+                                        if (stateInfo.Id == stateId)
                                         {
                                             result = langInfo.LanguageText;
                                         }
@@ -1636,7 +1642,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 {
                                     stateInfo.Content = tagLanguageTextInfo.LanguageText;
                                     NotifyOfPropertyChange(() => StateInfos);
-                                    if (stateInfo.Id == SelectedStateInfo.Id)
+                                    if (stateInfo.Id == stateId)
                                     {
                                         result = tagLanguageTextInfo.LanguageText;
                                     }
