@@ -25,8 +25,8 @@ namespace FenviDor.Components.Parts.TimerPart
     public class TimerTriggerAndBreakViewModel : ScreenBase<TimerTriggerAndBreakInfo>
     {
         /// <summary>
-        /// Created lazily by Locate so a location request can reach child editors; CreateView
-        /// reuses it when present.
+        /// Created lazily by Locate or CreateView, whichever runs first, so a location request
+        /// reaches the child editors of the displayed view.
         /// </summary>
         private TimerTriggerAndBreakView _view;
 
@@ -36,12 +36,12 @@ namespace FenviDor.Components.Parts.TimerPart
         private static IList<TriggerModeIncludeText> _triggerModeIncludeTextList;
 
         /// <summary>
-        /// Returns the view Locate already built, otherwise a new one, so locating and normal
-        /// display share one view when Locate ran first.
+        /// Returns the view Locate already built, otherwise creates and keeps a new one, so
+        /// locating and normal display share one view.
         /// </summary>
         protected override Object CreateView()
         {
-            return _view ?? new TimerTriggerAndBreakView();
+            return _view ?? (_view = new TimerTriggerAndBreakView());
         }
 
         public TimerTriggerAndBreakViewModel(TimerTriggerAndBreakInfo model)
