@@ -34,8 +34,8 @@ namespace FenviDor.Components.Parts.TrendChartPart
         private ReadOnlyContinuousCollection<LanguageItem> _languages;
 
         /// <summary>
-        /// Gives the title and table font lists one entry per project language before any handlers
-        /// are attached, so later lookups by language can find an entry.
+        /// Gives the title and table font lists and the first-line texts one entry per project language
+        /// before any handlers are attached, so later lookups by language can find an entry.
         /// </summary>
         public TrendChartCursorWindowViewModel(TrendChartCursorWindowInfo trendChartCursorWindow)
         {
@@ -44,6 +44,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
             _langInfoList = FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos;
             this.AdjustList(Model.TitleFontCollection);
             this.AdjustList(Model.TableFontCollection);
+            this.AdjustList(Model.FirstLineDisplay);
 
             var project = HmiServices.ProjectService.CurrentProject;
 
@@ -317,7 +318,6 @@ namespace FenviDor.Components.Parts.TrendChartPart
 
         public void OnTextChanged(string text)
         {
-             // Throws if no first line entry exists for the current display language.
              Model.FirstLineDisplay.Where(x => x.Key == this.Model.DisplayLanguage).FirstOrDefault().Value = text;
             // Flipping IsUseLable and then restoring it raises two change notifications, which
             // push the label setting to every cursor term again and refresh anything bound to it.
