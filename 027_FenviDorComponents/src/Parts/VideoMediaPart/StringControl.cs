@@ -156,8 +156,8 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                     BindingExpression bindingExpression = control.tbConstant.GetBindingExpression(TextBox.TextProperty);
                     if (bindingExpression != null)
                     {
-                        // Changes the trigger on the live binding's ParentBinding.
-                        bindingExpression.ParentBinding.UpdateSourceTrigger = (UpdateSourceTrigger)e.NewValue;
+                        // Replaces the live binding with one that uses the new trigger.
+                        control.tbConstant.SetBinding(TextBox.TextProperty, new Binding("StringInfo.Constant") { Source = control, Mode = BindingMode.TwoWay, UpdateSourceTrigger = (UpdateSourceTrigger)e.NewValue });
                     }
                 }
             }));
