@@ -76,6 +76,7 @@ namespace FenviDor.Components.Parts.WebCameraPart {
                             _titleWidth = tmpValue;
                             return;
                         }
+                        _titleWidth = 0;
                     } 
                 
                
