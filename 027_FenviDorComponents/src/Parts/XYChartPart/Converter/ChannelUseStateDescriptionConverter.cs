@@ -33,7 +33,7 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 			{
 				// A single unresolved binding makes the whole description unset, so no partial
 				// text is ever built.
-				if (values.All(t => !t.Equals(DependencyProperty.UnsetValue)))
+				if (values.All(t => t != null && !t.Equals(DependencyProperty.UnsetValue)))
 				{
 					if (values[0] is bool)//布尔类型：是否跟随我的信号 = true
 					{
