@@ -383,8 +383,8 @@ namespace FenviDor.Components.Parts.XYChartPart
         }
 
         /// <summary>
-        /// Channel numbers run from 1 to Count. If Count is 0, Max() throws
-        /// InvalidOperationException on an empty sequence.
+        /// Channel numbers run from 1 to Count. If Count is 0, the reference checks are
+        /// skipped.
         /// </summary>
         private void UpdateChannelNumberList()
         {
@@ -397,12 +397,12 @@ namespace FenviDor.Components.Parts.XYChartPart
 
             // After channels are removed, a reference pointing past the last channel falls back to
             // the first one.
-            if (Model.XAxisSetting.ReferenceChannelIndex > ChannelNumberList.Max())
+            if (ChannelNumberList.Count > 0 && Model.XAxisSetting.ReferenceChannelIndex > ChannelNumberList.Max())
             {
                 Model.XAxisSetting.ReferenceChannelIndex = ChannelNumberList[0];
             }
 
-            if (Model.YAxisSetting.ReferenceChannelIndex > ChannelNumberList.Max())
+            if (ChannelNumberList.Count > 0 && Model.YAxisSetting.ReferenceChannelIndex > ChannelNumberList.Max())
             {
                 Model.YAxisSetting.ReferenceChannelIndex = ChannelNumberList[0];
             }
