@@ -173,8 +173,7 @@ namespace Torvoto.Controls
             // as the pixel coordinate. The file is opened again on every move.
             System.Drawing.Bitmap mpicturecent = new Bitmap(_picker.MyUrl);
 
-            // GetPixel throws ArgumentOutOfRangeException for a position outside the bitmap.
-            System.Drawing.Color cur = mpicturecent.GetPixel(Convert.ToInt32(e.GetPosition(this).X), Convert.ToInt32(e.GetPosition(this).Y));
+            System.Drawing.Color cur = mpicturecent.GetPixel(Math.Max(0, Math.Min(mpicturecent.Width - 1, Convert.ToInt32(e.GetPosition(this).X))), Math.Max(0, Math.Min(mpicturecent.Height - 1, Convert.ToInt32(e.GetPosition(this).Y))));
 
             System.Windows.Media.Color rgb = System.Windows.Media.Color.FromArgb(cur.A, cur.R, cur.G, cur.B);
 
@@ -203,7 +202,7 @@ namespace Torvoto.Controls
             // Stops further moves from opening the file again once it has been deleted below.
             this.MouseMove -= new MouseEventHandler(Window_MouseMove);
             System.Drawing.Bitmap mp = new Bitmap(_picker.MyUrl);
-            System.Drawing.Color curr = mp.GetPixel(Convert.ToInt32(e.GetPosition(this).X), Convert.ToInt32(e.GetPosition(this).Y));
+            System.Drawing.Color curr = mp.GetPixel(Math.Max(0, Math.Min(mp.Width - 1, Convert.ToInt32(e.GetPosition(this).X))), Math.Max(0, Math.Min(mp.Height - 1, Convert.ToInt32(e.GetPosition(this).Y))));
             System.Windows.Media.Color rgbs = System.Windows.Media.Color.FromArgb(curr.A, curr.R, curr.G, curr.B);
             _picker.RefColor = new SolidColorBrush(rgbs);
             _picker.SelectedColor = rgbs;
