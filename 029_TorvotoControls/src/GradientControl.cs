@@ -62,6 +62,10 @@ namespace Torvoto.Controls
 			DefaultStyleKeyProperty.OverrideMetadata(typeof(GradientControl),new FrameworkPropertyMetadata(typeof(GradientControl)));
 		}
 
+		public GradientControl(){
+			SetCurrentValue(OpacityMaskImageBrushProperty, new ImageBrush(new BitmapImage(MakePackUri(OpacityMaskImageKeyMap[GradientType]))));
+		}
+
 		public static readonly DependencyProperty GradientTypeProperty =
 			DependencyProperty.Register("GradientType",typeof(GradientType),typeof(GradientControl),new UIPropertyMetadata(GradientType.CenterRadius,OnGradientTypeChanged));
 
@@ -88,8 +92,8 @@ namespace Torvoto.Controls
 		}
 
 		/// <summary>
-		/// MakePackUri runs only from property changes on an instance, and by then every static
-		/// initializer has run.
+		/// MakePackUri runs only from an instance constructor or property changes on an instance,
+		/// and by then every static initializer has run.
 		/// </summary>
 		private static readonly string AssemblyName = Assembly.GetExecutingAssembly().GetName().Name;
 
