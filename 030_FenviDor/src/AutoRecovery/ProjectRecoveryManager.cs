@@ -106,15 +106,21 @@ namespace AutoRecovery
             }
 
             var list = _recoverDict.Values.Where(r=>r.IsRecoverable()).ToList();
-            // Count runs RecoverProject once for every recoverable entry, so each project gets its
-            // own dialog and is backed up, restored or discarded. Replacing Count with Any or
-            // First would stop after the first true result and leave the rest unprompted.
-            var index = list.Count(r=> RecoverProject(r)) - 1;
-            if (index < 0)
+            // The loop runs RecoverProject once for every recoverable entry, so each project gets its
+            // own dialog and is backed up, restored or discarded. The last restored project is opened.
+            ProjectRecover restored = null;
+            foreach (var r in list)
+            {
+                if (RecoverProject(r))
+                {
+                    restored = r;
+                }
+            }
+            if (restored == null)
             {
                 return;
             }
-            LoadProject(list[index]);
+            LoadProject(restored);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -130,8 +136,8 @@ namespace AutoRecovery
             _windowManager.ShowDialog(viewModel, null, WindowManagerSettings.GetNoResizeFixedWidthDialogSettings(400));
             if (viewModel.DoRecover == false)
             {
-                // A declined project also yields true, even when its quick backup fails, so it is
-                // counted alongside restored ones.
+                // A declined project yields false, even when its quick backup succeeds, so it is
+                // never opened as a restored one.
                 return DoNotRecover(projectRecover);
             }
             return DoRecover(projectRecover);
@@ -196,14 +202,14 @@ namespace AutoRecovery
                 var config = projectRecover.Config;
                 var zipFileName = Path.Combine(RecoveryPaths.BackupPath, RecoveryPaths.GetRecoveredProjectFileName(config.ProjectName));
                 projectRecover.QuicklyBackup(zipFileName);
-                return true;
+                return false;
             }
             catch (ProjectRecoverException e)
             {
                 // A failed quick backup of a discarded project is only logged, and the user is not
                 // interrupted.
                 _loggingService.Error("Backup recovered project faile.", e);
-                return true;
+                return false;
             }
             finally
             {
