@@ -241,7 +241,10 @@ namespace FenviDor.Hmi.Macro
                 return;
             }
             string          newEncryptedKey   = MacroEncrypt.Encrypt(macroPasswordInfo.Password, MacroEncrypt.PublicKey);
-            EncryptePassword(newEncryptedKey, type, IsUse(type));
+            if(!EncryptePassword(newEncryptedKey, type, IsUse(type)))
+            {
+                return;
+            }
             if(type == MacroType.CNC)
             {
                 cncMacroHasVerified = false;
@@ -272,11 +275,17 @@ namespace FenviDor.Hmi.Macro
             string          newEncryptedKey   = MacroEncrypt.Encrypt(macroPasswordInfo.Password, MacroEncrypt.PublicKey);
             if(macroPasswordInfo.IsUse)
             {
-                EncryptePassword(newEncryptedKey, type, IsUse(type));
+                if(!EncryptePassword(newEncryptedKey, type, IsUse(type)))
+                {
+                    return;
+                }
             }
             else
             {
-                DecryptePassword(type, true);
+                if(!DecryptePassword(type, true))
+                {
+                    return;
+                }
             }
 
             if(type == MacroType.CNC)

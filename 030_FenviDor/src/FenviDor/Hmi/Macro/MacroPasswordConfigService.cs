@@ -248,7 +248,10 @@ namespace FenviDor.Hmi.Macro
 
             var newEncryptedKey = MacroEncrypt.Encrypt(password.Password, MacroEncrypt.PublicKey);
 
-            this.EncryptePassword(newEncryptedKey, type, this.IsUse(type));
+            if (!this.EncryptePassword(newEncryptedKey, type, this.IsUse(type)))
+            {
+                return;
+            }
 
             if (type == MacroType.CommonMacro)
             {
@@ -293,11 +296,17 @@ namespace FenviDor.Hmi.Macro
 
             if (password.IsUse)
             {
-                this.EncryptePassword(newEncryptedKey, type, this.IsUse(type));
+                if (!this.EncryptePassword(newEncryptedKey, type, this.IsUse(type)))
+                {
+                    return;
+                }
             }
             else
             {
-                this.DecryptePassword(type, true);
+                if (!this.DecryptePassword(type, true))
+                {
+                    return;
+                }
             }
 
             if (type == MacroType.CommonMacro)
