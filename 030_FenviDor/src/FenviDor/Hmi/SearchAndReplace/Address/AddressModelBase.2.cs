@@ -259,6 +259,8 @@ namespace FenviDor.Hmi.SearchAndReplace.Address {
                 DeviceChanged();
             } else if (property == RegisterIdProperty) {
                 UpdateRegister();
+            } else if (property == FormulaRegisterIdProperty) {
+                UpdateRegister();
             } else if (property == UseWordRegisterAsBitProperty) {
                 UpdateDeviceAndRegister();
             }
@@ -338,9 +340,8 @@ namespace FenviDor.Hmi.SearchAndReplace.Address {
             // configuration appear here without another refill.
             FormulaRegisters = formulaRegisters.Where(t => SupportedByAddressType(t.AddressWidth))
                                               .Select(t => new FormulaRegisterItem(t.Key, t.Name));
-            // Assigning FormulaRegisterId does not trigger a register update in
-            // PropertyHasChanged. Register is resolved afterwards by the UpdateRegister call in
-            // DeviceChanged.
+            // Assigning FormulaRegisterId re-enters PropertyHasChanged, which calls
+            // UpdateRegister to resolve Register.
             FormulaRegisterId = FormulaRegisters.Count <= 0 ? (FormulaRegisterKey?)null : FormulaRegisters[0].Id;
             // An empty list is assigned instead of null, so Registers keeps its NotNull contract
             // while a recipe device is selected.
