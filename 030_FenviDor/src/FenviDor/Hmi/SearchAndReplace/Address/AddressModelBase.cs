@@ -280,7 +280,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
         {
             if (property == DeviceIdProperty)
                 UpdateDevice();
-            else if (property == RegisterIdProperty)
+            else if (property == RegisterIdProperty || property == FormulaRegisterIdProperty)
                 FillRegister();
             else if (property == AddressTypeProperty || property == UseWordRegisterAsBitProperty)
                 FillRegisters();
@@ -293,7 +293,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
         /// <summary>
         /// Device must be resolved first because both fill methods read it. FillRegister is called
         /// explicitly because RegisterId may not change, for example when the first register id
-        /// stays the same. For formula devices this is the only place Register gets set.
+        /// stays the same.
         /// </summary>
         private void UpdateDevice()
         {
