@@ -18,7 +18,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
     /// the lower one.
     /// </summary>
     [Serializable]
-    public class AddressSearchModel : AddressModelBase<AddressSearchModel>
+    public partial class AddressSearchModel : AddressModelBase<AddressSearchModel>
     {
         private class Rule : PropertyRule
         {
