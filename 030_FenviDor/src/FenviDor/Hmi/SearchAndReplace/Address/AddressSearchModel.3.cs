@@ -104,9 +104,9 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
             // device limits.
             this.BusinessRules.AddRule(new AddressChainRule(MainAddressOfUpperProperty,
                 new MainAddressRule(MainAddressOfUpperProperty, DeviceIdProperty, null, null)));
-            // The upper sub address rule is also attached to MainAddressOfUpperProperty, so a
-            // change to the upper main address re-runs the sub address check as well.
-            this.BusinessRules.AddRule(new AddressChainRule(MainAddressOfUpperProperty,
+            // The upper sub address rule is attached to SubAddressOfUpperProperty, so a
+            // change to the upper sub address runs the sub address check.
+            this.BusinessRules.AddRule(new AddressChainRule(SubAddressOfUpperProperty,
                 new SubAddressRule(SubAddressOfUpperProperty, AddressTypeProperty, UseWordRegisterAsBitProperty)));
             // Cross-field check that the lower address does not come after the upper one, so the
             // form cannot accept an inverted range.
