@@ -124,9 +124,9 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 			this.BusinessRules.AddRule(new SubAddressRule(SubAddressOfLowerProperty, AddressTypeProperty, UseWordRegisterAsBitProperty));
 			// For main address of upper
 			this.BusinessRules.AddRule(new ChainedPropertyRule(MainAddressOfUpperProperty, new MainAddressRule(MainAddressOfUpperProperty, DeviceIdProperty, null, null)));
-			// Both upper-bound rules, including the one for SubAddressOfUpper, are keyed on
-			// MainAddressOfUpperProperty through ChainedPropertyRule.
-			this.BusinessRules.AddRule(new ChainedPropertyRule(MainAddressOfUpperProperty, new SubAddressRule(SubAddressOfUpperProperty, AddressTypeProperty, UseWordRegisterAsBitProperty)));
+			// Each upper-bound rule, including the one for SubAddressOfUpper, is keyed on
+			// its own property through ChainedPropertyRule.
+			this.BusinessRules.AddRule(new ChainedPropertyRule(SubAddressOfUpperProperty, new SubAddressRule(SubAddressOfUpperProperty, AddressTypeProperty, UseWordRegisterAsBitProperty)));
 			this.BusinessRules.AddRule(new AddressRangeValidationRule());
 			// For relations
 			this.BusinessRules.AddRule(new Dependency(AddressTypeProperty, SubAddressOfLowerProperty, SubAddressOfUpperProperty, ByRangeProperty));
