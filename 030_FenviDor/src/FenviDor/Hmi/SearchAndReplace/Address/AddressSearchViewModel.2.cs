@@ -247,8 +247,8 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
             var model = HmiServices.ProjectService.CurrentProject;
             var deviceService = model == null ? null : model.Services.DeviceService;
             var variableTagService = model == null ? null : model.Services.VariableTagLibraryService;
-            // Needs a current project and a search DeviceId; with either missing this line throws.
-            var id = deviceService.GetPLCIdByDeviceId(Model.Search.DeviceId.Value);
+            // With no current project or no search DeviceId, id stays null.
+            var id = deviceService == null || !Model.Search.DeviceId.HasValue ? null : deviceService.GetPLCIdByDeviceId(Model.Search.DeviceId.Value);
             bool isTagDevice = id != null &&
                                variableTagService.IsVariableTagDevice(id.Value);
             if (isTagDevice)
@@ -375,7 +375,10 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 return;
             }
 
-            // deviceId.Value throws when the chosen side has no device selected.
+            // Without a device on the chosen side there is nothing to open, so nothing happens.
+            if (!deviceId.HasValue)
+                return;
+
             VariableTagLibViewModel vmTags = new VariableTagLibViewModel(
                 HmiServices.ProjectService.CurrentProject,
                 deviceId.Value,

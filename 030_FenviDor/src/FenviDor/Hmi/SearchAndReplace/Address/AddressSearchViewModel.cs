@@ -243,9 +243,8 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
             var currentProject = HmiServices.ProjectService.CurrentProject;
             var deviceService = currentProject?.Services.DeviceService;
             IVariableTagLibraryService serviceVariable = HmiServices.ProjectService.CurrentProject?.Services.VariableTagLibraryService;
-            // Requires a search device to be chosen and a current project to be open;
-            // DeviceId.Value throws when no device is set.
-            int? plcId = deviceService
+            // With no current project or no search device, plcId stays null.
+            int? plcId = deviceService == null || !((AddressModelBase<AddressSearchModel>) Model.Search).DeviceId.HasValue ? null : deviceService
                 .GetPLCIdByDeviceId(((AddressModelBase<AddressSearchModel>) Model.Search).DeviceId.Value);
             bool isVariableTag = plcId.HasValue &&
                                  serviceVariable.IsVariableTagDevice(plcId.Value);
@@ -349,7 +348,8 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
             int index;
             if (type == SearchAndReplaceType.Search)
             {
-                // Requires a device on the chosen side; Value throws when DeviceId is empty.
+                // Without a device on the chosen side there is nothing to open.
+                if (!Model.Search.DeviceId.HasValue) { return; }
                 deviceId = Model.Search.DeviceId.Value;
                 tagAddressType = Model.Search.AddressType;
                 // An index below zero means the tag name carries none, and it is passed to the
@@ -358,6 +358,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
             }
             else if (type == SearchAndReplaceType.Replace)
             {
+                if (!Model.Replace.DeviceId.HasValue) { return; }
                 deviceId = Model.Replace.DeviceId.Value;
                 tagAddressType = Model.Replace.AddressType;
                 FenviDor.StringHelper.TryGetArrayIndex(Model.Replace.TagName,out index,out mainTagName);
