@@ -279,6 +279,7 @@ namespace FenviDor.Hmi.SearchAndReplace {
             // Results are cleared before the wait dialog starts, so the streamed items are never
             // mixed with an earlier search.
             Results.Clear();
+            SelectedResult = null;
 
             IProgressMonitor dlg = null;
             // dlg is declared first and assigned from this call, so the error handler can capture
