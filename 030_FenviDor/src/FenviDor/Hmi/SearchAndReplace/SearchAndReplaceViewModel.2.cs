@@ -179,8 +179,9 @@ namespace FenviDor.Hmi.SearchAndReplace {
 
         private void OnRequestRefreshResults(object sender, RequestRefreshResultsEventArgs e) {
             // The list is rebuilt as a new collection rather than cleared, so the old
-            // SelectedResult may no longer be in it.
+            // SelectedResult is dropped with it.
             Results = new ObservableCollection<SearchResultItem>(e.NewResults.Select(x => new SearchResultItem(x.Location, x.Target)));
+            SelectedResult = null;
             NotifyOfPropertyChange(() => CanReplace);
             NotifyOfPropertyChange(() => CanReplaceAll);
             NotifyOfPropertyChange(() => CanFindNext);

@@ -330,6 +330,7 @@ namespace FenviDor.Hmi.SearchAndReplace
 			// The whole collection is swapped rather than cleared, so the Results setter raises
 			// its own change notification.
 			Results = new ObservableCollection<SearchResultItem>(e.NewResults.Select(x => new SearchResultItem(x.Location, x.Target)));
+			SelectedResult = null;
 			NotifyOfPropertyChange(() => CanReplace);
 			NotifyOfPropertyChange(() => CanReplaceAll);
 			NotifyOfPropertyChange(() => CanFindNext);
@@ -379,6 +380,7 @@ namespace FenviDor.Hmi.SearchAndReplace
 			// Results is cleared before searching because hits are appended one by one by
 			// Create_output on the UI thread.
 			Results.Clear();
+			SelectedResult = null;
 
 			dlg = _asynchronousWaitDialog.ShowWaitDialogForAsyncOperation2(_stringParser.Parse("${res:Search_SearchingTitle}"), (IProgressMonitor monitor) =>
 			{
@@ -418,10 +420,7 @@ namespace FenviDor.Hmi.SearchAndReplace
 		private void FindFinished()
 		{
 			// The first hit is selected so that Replace and FindNext have a starting point.
-			if (Results.Count > 0)
-			{
-				SelectedResult = Results[0];
-			}
+			SelectedResult = Results.Count > 0 ? Results[0] : null;
 			RefreshReplaceStates();
 			_canFind = false;
 
