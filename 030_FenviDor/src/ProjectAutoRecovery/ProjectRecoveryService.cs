@@ -106,11 +106,15 @@ namespace ProjectAutoRecovery
             if (!this._checkedForRecovery)
                 throw new InvalidOperationException("You must check for recovering first.");
             List<AutoRecoverManager> list = Enumerable.ToList(Enumerable.Where(this._recoverManagers.Values, projectRecover => projectRecover.GetNeedRecover()));
-            // Count evaluates PromptRecover for every entry, so each project is prompted once in
-            // list order, and index is the number of true results minus one. For example, three
-            // prompts with two true results give index 1, so list[1] is opened. No true results
+            // PromptRecover is evaluated for every entry, so each project is prompted once in
+            // list order, and index is the position of the last true result. No true results
             // give -1, and nothing is loaded.
-            int index = Enumerable.Count(list, new Func<AutoRecoverManager, bool>(this.PromptRecover)) - 1;
+            int index = -1;
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (this.PromptRecover(list[i]))
+                    index = i;
+            }
             if (index < 0)
             {
                 return;
@@ -189,14 +193,14 @@ namespace ProjectAutoRecovery
                 RecoverInformation information = projectRecover.Config;
                 string newProjectRecordFileName = Path.Combine((string)RecoveryPaths.BackupDirectory, RecoveryPaths.CreateRecoveredBackupName(information.ProjectName));
                 projectRecover.ExportRecoverData(newProjectRecordFileName);
-                return true;
+                return false;
             }
             catch (ProjectRecoverException ex)
             {
                 this._loggingService.Error("Backup recovered project faile.", ex);
-                // Returns true even when the export fails. The failure is only logged, and the
-                // entry is still counted by Recover.
-                return true;
+                // A failed export is only logged, and like any declined project it is not loaded
+                // by Recover.
+                return false;
             }
             finally
             {
