@@ -174,13 +174,12 @@ namespace ProjectRecovery
 
             // Entries whose config loaded but whose recover directory is gone are not offered.
             var recovers = this.projectRecovers.Values.Where(projectRecover => projectRecover.IsRecoverDirectoryExists()).ToList();
-            // Count runs DoRecover on every entry in order, so each project gets its own prompt;
-            // index is the number of true results minus one, e.g. three true results give index 2,
-            // and none gives -1 so nothing is loaded.
-            int index = recovers.Count(this.DoRecover) - 1;
-            if (index >= 0)
+            // Where runs DoRecover on every entry in order, so each project gets its own prompt;
+            // the last restored project is loaded, and none restored means nothing is loaded.
+            var restored = recovers.Where(this.DoRecover).ToList();
+            if (restored.Count > 0)
             {
-                this.LoadProjectForRecover(recovers[index]);
+                this.LoadProjectForRecover(restored[restored.Count - 1]);
             }
         }
 
@@ -266,14 +265,14 @@ namespace ProjectRecovery
                 ProjectInfo metaInfo = projectRecover.RecoveringMetaInfo;
                 string backupoLocation = Path.Combine(BackupPaths.DocumentBackupRoot, BackupPaths.GetRecoveredFileName(metaInfo.ProjectName));
                 projectRecover.BackupProject(backupoLocation);
-                return true;
+                return false;
             }
             catch (ProjectRecoverException ex)
             {
                 this.loggingService.Error("Backup recovered project faile.", ex);
-                // A failed backup is only logged and still counts as handled, so it still adds to
-                // the count in Recover.
-                return true;
+                // A failed backup is only logged, and like any declined project it is not loaded
+                // in Recover.
+                return false;
             }
             finally
             {
