@@ -145,6 +145,9 @@ namespace FenviDor.Components
 		        if (group != null)
 		        {
 		            GetGropuModelDetail(group.Graphicses, keyValuePairs);
+		            var oldGroupId = group.UniqueId;
+		            group.UniqueId = Guid.NewGuid();
+		            AddCopyInfo(oldGroupId.ToString(), group.UniqueId.ToString(), keyValuePairs);
 		        }
 		        else
 		        {
