@@ -955,6 +955,12 @@ namespace Torvoto.Core
 				throw new InvalidOperationException(StringParser.Parse("${res:Torvoto.Core.Archive.CannotFindAssemblyQualifiedName}"));
 			}
 
+			System.Type type = ObjectCreator.GetType(typeName);
+			if (type != null && !typeof(IArchivable).IsAssignableFrom(type))
+			{
+				throw new InvalidOperationException(StringParser.Parse("${res:Torvoto.Core.Archive.CannotConvertToIArchivable}"));
+			}
+
 			obj = ObjectCreator.CreateObject(typeName) as IArchivable;
 
 			if (obj == null)

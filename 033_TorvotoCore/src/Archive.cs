@@ -515,6 +515,11 @@ namespace Torvoto.Core
 				throw new InvalidOperationException(StringParser.Parse("${res:Torvoto.Core.Archive.CannotFindAssemblyQualifiedName}"));
 			}
 
+			Type t_type = ObjectCreator.GetType(t_assemblyQualifiedName);
+			if(t_type != null && !typeof(IArchivable).IsAssignableFrom(t_type)) {
+				throw new InvalidOperationException(StringParser.Parse("${res:Torvoto.Core.Archive.CannotConvertToIArchivable}"));
+			}
+
 			t_object = ObjectCreator.CreateObject(t_assemblyQualifiedName) as IArchivable;
 			if(t_object == null) {
 				throw new InvalidOperationException(StringParser.Parse("${res:Torvoto.Core.Archive.CannotConvertToIArchivable}"));
