@@ -149,6 +149,7 @@ namespace FenviDor.HMI
 			if (alertAndEventConfigInfoDto.Version < 2)
 			{
 				//具体针对扩散栏目种计数地址的处理
+				AlertAndEventItemsCount = AlertAndEventItems == null ? 0 : AlertAndEventItems.Count;
 				int itemCountOffsetStep = AlertAndEventItemsCount * 2;
 				SingleAlertAndEventStatisticsSet globalSet = AlertAndEventGlobalSet.EventCounterSet.SingleAlertAndEventStatistics;
 				if (globalSet.UseSingleStatistic && globalSet.UseTriggerTimes)
@@ -191,7 +192,6 @@ namespace FenviDor.HMI
 				new AlertAndEventConfigInfoDto();
 			if (AlertAndEventItems != null)
 			{
-				AlertAndEventItems.Clear();
 				if (result.AlertAndEventItems == null)
 					result.AlertAndEventItems = new List<AlertAndEventItemDto>(AlertAndEventItems.Count);
 				AlertAndEventItems.Save(result.AlertAndEventItems);
@@ -204,7 +204,7 @@ namespace FenviDor.HMI
 			}
 			result.ImportExportType = this.ImportExportType.ToDto();
 
-			result.Version = 1;
+			result.Version = 2;
 
 			return result;
 		}

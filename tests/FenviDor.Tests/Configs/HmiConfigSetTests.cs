@@ -133,6 +133,16 @@ namespace FenviDor.Tests.Configs
         }
 
         [Fact]
+        public void AlarmItemsAreSavedWithTheSet()
+        {
+            var config = HMIConfigInfo.Load(_project, new ProgressMonitor());
+            config.AlertAndEventConfigInfo.AlertAndEventItems.Add(AlertAndEventItem.CreateAsChild(1));
+            config.Save();
+
+            Assert.Single(HMIConfigInfo.Load(_project, new ProgressMonitor()).AlertAndEventConfigInfo.AlertAndEventItems);
+        }
+
+        [Fact]
         public void AMissingFileStopsTheLoadAndNamesTheFile()
         {
             var lost = File("PLCControlConfigInfo");

@@ -144,9 +144,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
 
             dto.ImportExportType = ImportExportType.ToDto();
 
-            // Version is written as 1, so a saved file is upgraded again by the version-2 step on
-            // the next load.
-            dto.Version = 1;
+            dto.Version = 2;
 
             return dto;
         }
