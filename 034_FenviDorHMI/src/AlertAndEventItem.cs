@@ -760,7 +760,7 @@ namespace FenviDor.HMI
             }
             if(property == StringIdTypeProperty)
             {
-                return UsingType == TextUsingType.TextLib;
+                return UsingType == TextUsingType.StringTable;
             }
 
             return base.IsPropertyEffective(property);
