@@ -266,8 +266,8 @@ namespace FenviDor.HMI
         }
 
         /// <summary>
-        /// The Dependency rules re-check an id whenever IsUseTextLib changes, so turning the
-        /// library on or off updates the validity of all three ids at once.
+        /// The Dependency rules re-check an id whenever IsUseTextLib or IsAutoPrint changes, so
+        /// turning either switch on or off updates the validity of all three ids at once.
         /// </summary>
         protected override void AddBusinessRules()
         {
@@ -277,6 +277,8 @@ namespace FenviDor.HMI
                 AlarmStateResumeTextIdProperty));
             BusinessRules.AddRule(new Csla.Rules.CommonRules.Dependency(IsUseTextLibProperty,
                 AlarmStateTriggerTextIdProperty));
+            BusinessRules.AddRule(new Csla.Rules.CommonRules.Dependency(IsAutoPrintProperty,
+                AlarmStateConfirmTextIdProperty, AlarmStateResumeTextIdProperty, AlarmStateTriggerTextIdProperty));
 
             // The id check takes both switches, matching IsPropertyEffective. An id is judged only
             // when it would actually be used.
