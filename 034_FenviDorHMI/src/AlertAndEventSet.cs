@@ -61,9 +61,8 @@ namespace FenviDor.HMI
         private AlertAndEventSet() { }
 
         /// <summary>
-        /// Static, so once any CreateAsChild call sees a device whose HMI config has Limfun set,
-        /// every instance's Save clears IsSaveAsCsv for the rest of the process; nothing shown
-        /// resets it to false.
+        /// Static, so after a CreateAsChild call sees a device whose HMI config has Limfun set,
+        /// every instance's Save clears IsSaveAsCsv until the next CreateAsChild or FetchAsChild call re-evaluates it.
         /// </summary>
         private static bool isSaveAsCsvDisabled = false;
         /// <summary>
@@ -73,7 +72,8 @@ namespace FenviDor.HMI
         public static AlertAndEventSet CreateAsChild()
         {
             // Both the project and the device configuration may be absent; then deviceId stays
-            // null and the CSV flag is left as it was.
+            // null and the CSV flag stays cleared.
+            isSaveAsCsvDisabled = false;
             var project = HmiServices.ProjectService.CurrentProject;
             var deviceId = project?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
 
@@ -148,6 +148,9 @@ namespace FenviDor.HMI
         /// <returns> 传入的类型 </returns>
         public static AlertAndEventSet FetchAsChild(AlertAndEventSetDto alertAndEventSetDto)
         {
+            // Re-evaluated as in CreateAsChild, so a flag left by an earlier project does not carry over.
+            var deviceId = HmiServices.ProjectService.CurrentProject?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
+            isSaveAsCsvDisabled = deviceId != null && HMIConfigCollection.Instance.GetHmiConfig(deviceId.Value)?.Limfun == true;
             return DataPortal.FetchChild<AlertAndEventSet>(alertAndEventSetDto);
         }
 

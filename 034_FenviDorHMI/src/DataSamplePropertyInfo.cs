@@ -27,9 +27,9 @@ namespace FenviDor.HMI
         INotifyPropertyChanged, IDataSamplePropertyModel
     {
         /// <summary>
-        /// Set by CreateAsChild when the local device's HMI config has Limfun set, and read by Save
-        /// to force IsSaveAsCsv off. Being static, it applies to every instance in the process, and
-        /// nothing shown sets it back to false.
+        /// Set by CreateAsChild and FetchAsChild when the local device's HMI config has Limfun set, and read by Save
+        /// to force IsSaveAsCsv off. Being static, it applies to every instance in the process, until
+        /// the next CreateAsChild or FetchAsChild call re-evaluates it.
         /// </summary>
         private static bool isSaveAsCsvDisabled;
 
@@ -186,7 +186,8 @@ namespace FenviDor.HMI
         {
             var hmiProject = Hmi.Services.HmiServices.ProjectService.CurrentProject;
             // Each step can be null: no open project, or a device with no configuration, leaves id
-            // empty and the flag untouched.
+            // empty and the flag cleared.
+            isSaveAsCsvDisabled = false;
             int? id = hmiProject?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
             if (id.HasValue)
             {
@@ -651,6 +652,9 @@ namespace FenviDor.HMI
 
         public static DataSamplePropertyInfo FetchAsChild(DataSamplePropertyInfoDto dataSamplePropertyInfoDto)
         {
+            // Re-evaluated as in CreateAsChild, so a flag left by an earlier project does not carry over.
+            int? id = Hmi.Services.HmiServices.ProjectService.CurrentProject?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
+            isSaveAsCsvDisabled = id.HasValue && HMIConfigCollection.Instance.GetHmiConfig(id.Value)?.Limfun == true;
             return DataPortal.FetchChild<DataSamplePropertyInfo>(dataSamplePropertyInfoDto);
         }
 
