@@ -105,10 +105,18 @@ namespace FenviDor.HMI
                 case "Int32":
                 case "UInt32":
                 case "Double":
+                    // Converts to Double, so fractions and the full UInt32 range are kept.
+                    cell.SetCellValue(System.Convert.ToDouble(value));
+                    break;
                 case "Nullable`1":
-                    // Converts to Int32, so a Double loses its fraction (2.7 is written as 3) and
-                    // a UInt32 above Int32.MaxValue throws OverflowException.
-                    cell.SetCellValue(System.Convert.ToInt32(value));
+                    if (value is DateTime)
+                    {
+                        cell.SetCellValue((DateTime)value);
+                    }
+                    else
+                    {
+                        cell.SetCellValue(value is char ? System.Convert.ToInt32(value) : System.Convert.ToDouble(value));
+                    }
                     break;
                 case "Boolean":
                     cell.SetCellValue(System.Convert.ToBoolean(value));

@@ -150,10 +150,18 @@ namespace FenviDor.HMI.ImportExport
                     case "Int32":
                     case "UInt32":
                     case "Double":
+                        // Converts to Double, so fractions and the full UInt32 range are kept.
+                        cell.SetCellValue(Convert.ToDouble(value));
+                        break;
                     case "Nullable`1":
-                        // Doubles are written through Convert.ToInt32, so 2.6 becomes 3; values
-                        // outside Int32 range throw OverflowException.
-                        cell.SetCellValue(Convert.ToInt32(value));
+                        if (value is DateTime)
+                        {
+                            cell.SetCellValue((DateTime)value);
+                        }
+                        else
+                        {
+                            cell.SetCellValue(value is char ? Convert.ToInt32(value) : Convert.ToDouble(value));
+                        }
                         break;
                     case "Boolean":
                         cell.SetCellValue(Convert.ToBoolean(value));

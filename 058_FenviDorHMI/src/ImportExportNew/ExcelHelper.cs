@@ -93,10 +93,18 @@ namespace FenviDor.HMI.ImportExportNew
                 case "Int32":
                 case "UInt32":
                 case "Double":
+                    // Converts to Double, so fractions and the full UInt32 range are kept.
+                    cell.SetCellValue(Convert.ToDouble(value));
+                    break;
                 case "Nullable`1":
-                    // Every numeric type name, Double and nullable included, is written through
-                    // Convert.ToInt32, so the cell only ever holds a whole number.
-                    cell.SetCellValue(Convert.ToInt32(value));
+                    if (value is DateTime)
+                    {
+                        cell.SetCellValue((DateTime)value);
+                    }
+                    else
+                    {
+                        cell.SetCellValue(value is char ? Convert.ToInt32(value) : Convert.ToDouble(value));
+                    }
                     break;
                 case "Boolean":
                     cell.SetCellValue(Convert.ToBoolean(value));

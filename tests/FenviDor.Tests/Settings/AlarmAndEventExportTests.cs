@@ -18,5 +18,15 @@ namespace FenviDor.Tests.Settings
 
             Assert.Single(sheet.GetDataValidations());
         }
+
+        [Fact]
+        public void AFractionalTriggerValueIsExportedAsIs()
+        {
+            var cell = new HSSFWorkbook().CreateSheet("Alarms").CreateRow(0).CreateCell(0);
+
+            new ExcelHelper().SetCellValue(cell, "Double", 2.5);
+
+            Assert.Equal(2.5, cell.NumericCellValue);
+        }
     }
 }
