@@ -452,17 +452,26 @@ namespace FenviDor.HMI
                 MacroID = extendedPropertyActionDto.MacroID;
                 IsBitAddr = extendedPropertyActionDto.IsBitAddr;
                 BitValue = extendedPropertyActionDto.BitValue.FromDto();
-                // A null address in the DTO leaves this property as it was, which on a fetch means
-                // it stays unset.
+                // A null address in the DTO gets the same default address that Child_Create makes.
                 if (extendedPropertyActionDto.BitAddress != null)
                 {
                     BitAddress = AddressInfo.FetchAsChild(extendedPropertyActionDto.BitAddress);
+                }
+                else
+                {
+                    BitAddress = AddressInfo.CreateAsChild();
+                    BitAddress.AddressType = AddressType.Bit;
                 }
                 IsWordAddr = extendedPropertyActionDto.IsWordAddr;
                 WordValue = extendedPropertyActionDto.WordValue;
                 if (extendedPropertyActionDto.WordAddress != null)
                 {
                     WordAddress = AddressInfo.FetchAsChild(extendedPropertyActionDto.WordAddress);
+                }
+                else
+                {
+                    WordAddress = AddressInfo.CreateAsChild();
+                    WordAddress.AddressType = AddressType.Word;
                 }
 
                 IsPopupWindow = extendedPropertyActionDto.IsPopupWindow;
