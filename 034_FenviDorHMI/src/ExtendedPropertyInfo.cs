@@ -2509,13 +2509,9 @@ namespace FenviDor.HMI
             if (hmiConfigId != null)
             {
                 HMIConfig hmiConfig = HMIConfigCollection.Instance.GetHmiConfig(hmiConfigId.Value);
-                // The flag is only ever raised here, when the local device's configuration has
-                // Limfun set. It is static, so it applies to every instance of this class. Nothing
-                // shown sets it back to false.
-                if (hmiConfig != null && hmiConfig.Limfun)
-                {
-                    isSaveAsCsvDisabled = true;
-                }
+                // The flag follows whether the local device's configuration has Limfun set. It is
+                // static, so it applies to every instance of this class.
+                isSaveAsCsvDisabled = hmiConfig != null && hmiConfig.Limfun;
             }
 
             // SaveTo must run before the build item is queued, because SaveTo also pulls the
