@@ -105,8 +105,8 @@ namespace FenviDor.HMI
             base.PropertyHasChanged(property);
             // Pulses per pipe affects how much address space each channel holds, so every channel
             // recomputes its occupied range when it changes.
-            if (property == EachPipeNumProperty) {
-                // This assumes ChannelInfos is set, which Child_Create always does and Child_Fetch
+            if (property == EachPipeNumProperty && this.ChannelInfos != null) {
+                // ChannelInfos may be unset, since Child_Create always sets it but Child_Fetch
                 // does only when the transfer object has a channel list.
                 foreach (var channelInfo in this.ChannelInfos) {
                    channelInfo.RefreshAddressOccupied(); 
