@@ -821,7 +821,8 @@ namespace FenviDor.HMI
             {
               context.AddErrorResult(AudioToPlayProperty, StringParser.Parse("${res:FenviDor.HMI.GlobalConfigView_PleaseChooseAnAudio}"));
             }
-            else if (!info.ProjectContext.Services.AudioService.Exists(info.AudioToPlay))
+            else if (info.ProjectContext != null
+              && !info.ProjectContext.Services.AudioService.Exists(info.AudioToPlay))
             {
               context.AddErrorResult(AudioToPlayProperty, StringParser.Parse("${res:引用的音频文件不存在}"));
             }
