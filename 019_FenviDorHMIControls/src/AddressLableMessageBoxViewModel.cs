@@ -101,11 +101,10 @@ namespace FenviDor.HMI.Controls
                 if(_messages == null) { return null; }//如果消息为null
                 // When there is a single message, a trailing comma is turned into a full stop:
                 // "Done," becomes "Done.", and a full-width comma becomes a full-width full stop.
-                if(_messages.Count == 1)
+                if(_messages.Count == 1 && _messages[0].Length > 0)
                 {
                     string lastputper = _messages[0];
                     int len = lastputper.Length;
-                    // An empty single message has Length 0, so indexing len-1 throws here.
                     switch (lastputper[len-1])
                     {
                         case ',': //检测标点符号为逗号

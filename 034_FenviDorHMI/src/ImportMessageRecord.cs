@@ -40,7 +40,7 @@ namespace FenviDor.HMI
                 // Only a single-message list is touched. A trailing ASCII comma becomes a period
                 // and a full-width comma becomes an ideographic full stop. The change is written
                 // back into the list, so later reads find it already applied.
-                if (_messages != null && _messages.Count == 1)
+                if (_messages != null && _messages.Count == 1 && _messages[0].Length > 0)
                 {
                     string s = _messages[0];
 

@@ -95,7 +95,7 @@ namespace FenviDor.Hmi.ImportExport
                 // Tidying happens only for exactly one message and runs on every read. After the
                 // first read the last character is no longer a comma, so later reads leave it
                 // alone. For example, "Export failed," becomes "Export failed.".
-                if (_messages != null && _messages.Count == 1)
+                if (_messages != null && _messages.Count == 1 && _messages[0].Length > 0)
                 {
                     var text = _messages[0];
                     var lastIndex = text.Length;
