@@ -101,8 +101,8 @@ namespace FenviDor.HMI
 				item.LanguageSN = lang1;
 				item.LanguageText = text2;
 				// Inserts at position SN-1, which assumes the entries before it are in SN order.
-				// An index past Count throws.
-				Insert(lang1 - 1, item);
+				// An index past Count is placed at the end.
+				Insert(Math.Min(lang1 - 1, Count), item);
 			}
 
 			if (item2 != null)
@@ -114,7 +114,7 @@ namespace FenviDor.HMI
 				var item = LanguageTextInfo.CreateAsChild();
 				item.LanguageSN = lang2;
 				item.LanguageText = text1;
-				Insert(lang2 - 1, item);
+				Insert(Math.Min(lang2 - 1, Count), item);
 			}
 		}
 	}
