@@ -204,6 +204,7 @@ namespace FenviDor.HMI
                 this.ID = monitoringRegisterDto.ID;
                 this.Alias = monitoringRegisterDto.Alias;
                 if (monitoringRegisterDto.Address != null) this.Address = AddressInfo.FetchAsChild(monitoringRegisterDto.Address);
+                else this.Address = AddressInfo.CreateAsChild();
                 this.IntegerNumber = monitoringRegisterDto.IntegerNumber;
                 this.DecimalNumber = monitoringRegisterDto.DecimalNumber;
             }
