@@ -547,7 +547,7 @@ namespace FenviDor.HMI
                 // is stored. The waiting dialog text is the same as for the save.
                 List<OperationRecordWindow> recordData = GetLoadRecordData(0, StringParser.Parse("${res:HMI_ExtensionProperty_SaveOperateLog}"), false);
                 string trueIds = string.Empty;
-                bool b = false;
+                string falseIds = string.Empty;
                 foreach (var operationRecordWindow in viewData)
                 {
                     if (operationRecordWindow == null)
@@ -563,14 +563,18 @@ namespace FenviDor.HMI
                     this.GetComponentFullName(operationRecordWindow.WindowId);
                     bool isChanged = false;
                     // A window whose Enable flag was toggled is not saved component by component.
-                    // Its id is added, quoted and comma-separated, to trueIds and handled by one
-                    // call at the end.
+                    // Its id is added, quoted and comma-separated, to trueIds or falseIds by its
+                    // Enable value, and handled by one call per value at the end.
                     if (operationRecordWindow.Enable != originalWindow.Enable && operationRecordWindow.OperationRecordComponentList.FirstOrDefault(x => x.WindowId == originalWindow.WindowId) == null)
                     {
-                        trueIds += "'" + operationRecordWindow.WindowId + "',";
-                        // b keeps only the Enable value of the last window collected. The single
-                        // call below applies that value to every id in trueIds.
-                        b = operationRecordWindow.Enable;
+                        if (operationRecordWindow.Enable)
+                        {
+                            trueIds += "'" + operationRecordWindow.WindowId + "',";
+                        }
+                        else
+                        {
+                            falseIds += "'" + operationRecordWindow.WindowId + "',";
+                        }
                         continue;
                     }
 
@@ -725,11 +729,16 @@ namespace FenviDor.HMI
                     }
                 }
 
-                // Window-level Enable changes are written in one batch at the end, using the
-                // shared value in b.
+                // Window-level Enable changes are written at the end, one batch per Enable value.
                 if (!string.IsNullOrWhiteSpace(trueIds))
                 {
-                    OperationRecordDAL.UpdateOperationRecordComponentForWindows(b, trueIds);
+                    OperationRecordDAL.UpdateOperationRecordComponentForWindows(true, trueIds);
+                    pcm.Progress = 1;
+                }
+
+                if (!string.IsNullOrWhiteSpace(falseIds))
+                {
+                    OperationRecordDAL.UpdateOperationRecordComponentForWindows(false, falseIds);
                     pcm.Progress = 1;
                 }
             }
