@@ -72,7 +72,7 @@ namespace FenviDor.HMI
             {
                 // The limit is 64 bytes in the system default ANSI code page, not 64 characters,
                 // so multi-byte characters count for more than one.
-                if (System.Text.Encoding.Default.GetBytes(value).Length > 64)
+                if (value != null && System.Text.Encoding.Default.GetBytes(value).Length > 64)
                 {
                     // This goes back through the setter, and an empty string is under the limit,
                     // so it takes the SetProperty branch rather than recursing.
@@ -588,11 +588,11 @@ namespace FenviDor.HMI
             paymentInfoDto.TipsDays = TipsDays;
             paymentInfoDto.TipsInterval = TipsInterval;
             paymentInfoDto.ModifySpan = ModifySpan;
-            // The Dto always ends up with an address object, so the following null test always
-            // passes. NoticeRegisterAddress must be non-null here, or Save throws.
+            // The Dto always ends up with an address object, which is filled only when
+            // NoticeRegisterAddress is set.
             if (paymentInfoDto.NoticeRegisterAddress == null)
                 paymentInfoDto.NoticeRegisterAddress = new AddressInfoDto();
-            if (paymentInfoDto.NoticeRegisterAddress != null)
+            if (NoticeRegisterAddress != null)
             {
                 NoticeRegisterAddress.Save(paymentInfoDto.NoticeRegisterAddress);
             }
