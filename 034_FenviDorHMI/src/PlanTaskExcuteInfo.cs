@@ -565,7 +565,7 @@ namespace FenviDor.HMI
         [UsedImplicitly]
         void Child_Fetch(PlanTaskExcuteInfoDto planTaskExcuteInfoDto)
         {
-            // Null DTO is rejected; nested DTO parts that are null keep the defaults created in
+            // Null DTO is rejected; nested DTO parts that are null get the same defaults as
             // Child_Create.
             if (planTaskExcuteInfoDto == null)
             {
@@ -585,6 +585,11 @@ namespace FenviDor.HMI
                 {
                     BitAddress = AddressInfo.FetchAsChild(planTaskExcuteInfoDto.BitAddress);
                 }
+                else
+                {
+                    BitAddress = AddressInfo.CreateAsChild();
+                    BitAddress.AddressType = AddressType.Bit;
+                }
 
                 IsSetByte = planTaskExcuteInfoDto.IsSetByte;
 
@@ -592,10 +597,21 @@ namespace FenviDor.HMI
                 {
                     ByteAddress = AddressInfo.FetchAsChild(planTaskExcuteInfoDto.ByteAddress);
                 }
+                else
+                {
+                    ByteAddress = AddressInfo.CreateAsChild();
+                    ByteAddress.AddressType = AddressType.Word;
+                }
 
                 if (planTaskExcuteInfoDto.SettingValue != null)
                 {
                     SettingValue = DataInfo.FetchAsChild(planTaskExcuteInfoDto.SettingValue);
+                }
+                else
+                {
+                    SettingValue = DataInfo.CreateAsChild();
+                    SettingValue.Variable.AddressType = AddressType.Word;
+                    SettingValue.Variable.DataTypeIsEnabled = false;
                 }
 
                 IsUseBuzzer = planTaskExcuteInfoDto.IsUseBuzzer;
