@@ -313,9 +313,9 @@ namespace FenviDor.HMI
 
                 if (target.IsEnableControl)
                 {
-                    // EnableAddress is read without a null check; it is set in Child_Create and
-                    // kept by Child_Fetch when the transfer object has no address.
-                    if (string.IsNullOrEmpty(target.EnableAddress.Abbreviation))
+                    // A missing EnableAddress counts as empty; it is set in Child_Create but stays
+                    // null after Child_Fetch when the transfer object has no address.
+                    if (target.EnableAddress == null || string.IsNullOrEmpty(target.EnableAddress.Abbreviation))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_EnableAddressError}"));
                     }
