@@ -247,10 +247,11 @@ namespace FenviDor.HMI
         /// </summary>
         public void UpdateProperties()
         {
-            // Throws if TextStatusInfos is null, which can happen for entries loaded without a
-            // state list.
+            // StatusCount is kept as loaded if TextStatusInfos is null, which can happen for
+            // entries loaded without a state list.
             PinyinName = Chinese2PinyinHelper.GetPinyin(Name).Trim();
-            StatusCount = TextStatusInfos.Count;
+            if (TextStatusInfos != null)
+                StatusCount = TextStatusInfos.Count;
         }
         #endregion
         /// <summary>
@@ -360,7 +361,7 @@ namespace FenviDor.HMI
         public string GetText(Guid id, int status, int languageSn)
         {
             var t =  this.FirstOrDefault(t1 => t1.Id == id);
-            var v = t == null ? null : t.TextStatusInfos.SingleOrDefault(item => item.SN == status);
+            var v = t == null || t.TextStatusInfos == null ? null : t.TextStatusInfos.SingleOrDefault(item => item.SN == status);
             var s = v == null ? null : v.LanguageTextInfos.SingleOrDefault(item => item.LanguageSN == languageSn);
             return s == null ? null : s.LanguageText;
         }
