@@ -72,11 +72,11 @@ namespace FenviDor.HMI
 	        {
 	            throw new ArgumentNullException("userPermissionInfo");
 	        }
-            // Adds a copy of the given account, not the instance itself, and always sets full
-            // permission whatever the source's IsFullPermission is.
+            // Adds a copy of the given account, not the instance itself, keeping the source's
+            // IsFullPermission.
             Add(UserPermissionInfo.CreateAsChild(userPermissionInfo.Name, userPermissionInfo.LogoutTime,
                 userPermissionInfo.Password, userPermissionInfo.Permission, userPermissionInfo.PermissionDescriptions,
-                userPermissionInfo.PermissionDetail, userPermissionInfo.SN, true));
+                userPermissionInfo.PermissionDetail, userPermissionInfo.SN, userPermissionInfo.IsFullPermission));
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Xml.Linq;
@@ -140,6 +141,18 @@ namespace FenviDor.Tests.Configs
             config.Save();
 
             Assert.Single(HMIConfigInfo.Load(_project, new ProgressMonitor()).AlertAndEventConfigInfo.AlertAndEventItems);
+        }
+
+        [Fact]
+        public void AnAddedUserKeepsItsLimitedPermission()
+        {
+            var users = HMIConfigInfo.Load(_project, new ProgressMonitor()).UserPermissionConfigInfo.UserPermissionInfos;
+            var user = UserPermissionInfo.CreateAsChild("operator");
+            user.IsFullPermission = false;
+
+            users.AddUserPermissionInfo(user);
+
+            Assert.False(users.Last().IsFullPermission);
         }
 
         [Fact]
