@@ -169,9 +169,8 @@ namespace FenviDor.HMI
                 StartAndStop.AddressType = AddressType.Bit;
 
 
-                // Events are bound only here, after the child addresses exist. Addresses replaced
-                // later by LoadFromDto are not bound by the shown code, so edits to them do not
-                // re-run the parent rules.
+                // Events are bound here, after the child addresses exist. Addresses replaced
+                // later by LoadFromDto are bound there, so edits to them re-run the parent rules.
                 BindEvents();
             }
             base.Child_Create();
@@ -236,7 +235,7 @@ namespace FenviDor.HMI
         /// <summary>
         /// Each Dependency re-checks the address rule when its switch changes. For example, turning
         /// IsRegisterControl off clears a pending RegisterControl error without touching the
-        /// address. The address rules also read IsUseVideoOutput, but only StartAndStop depends on
+        /// address. The address rules also read IsUseVideoOutput, so all four addresses depend on
         /// it.
         /// </summary>
         protected override void AddBusinessRules()
@@ -252,7 +251,8 @@ namespace FenviDor.HMI
             BusinessRules.AddRule(new Dependency(PortTypeProperty, PortRegisterProperty));
             AddPortRegisterRules();
 
-            BusinessRules.AddRule(new Dependency(IsUseVideoOutputProperty, StartAndStopProperty));
+            BusinessRules.AddRule(new Dependency(IsUseVideoOutputProperty, StartAndStopProperty,
+                RegisterControlProperty, ChannelSwitchControlProperty, PortRegisterProperty));
             AddStartAndStopRules();
         }
 
@@ -386,6 +386,7 @@ namespace FenviDor.HMI
                 if (videoOutputInfoDto.RegisterControl != null)
                 {
                     RegisterControl = AddressInfo.FetchAsChild(videoOutputInfoDto.RegisterControl);
+                    RegisterControl.PropertyChanged += RegisterControl_PropertyChanged;
                 }
 
                 VideoSource = videoOutputInfoDto.VideoSource;
@@ -394,6 +395,7 @@ namespace FenviDor.HMI
                 if (videoOutputInfoDto.ChannelSwitchControl != null)
                 {
                     ChannelSwitchControl = AddressInfo.FetchAsChild(videoOutputInfoDto.ChannelSwitchControl);
+                    ChannelSwitchControl.PropertyChanged += ChannelSwitchControl_PropertyChanged;
                 }
 
                 PortType = videoOutputInfoDto.PortType.FromDto();
@@ -401,11 +403,13 @@ namespace FenviDor.HMI
                 if (videoOutputInfoDto.PortRegister != null)
                 {
                     PortRegister = AddressInfo.FetchAsChild(videoOutputInfoDto.PortRegister);
+                    PortRegister.PropertyChanged += PortRegister_PropertyChanged;
                 }
 
                 if (videoOutputInfoDto.StartAndStop != null)
                 {
                     StartAndStop = AddressInfo.FetchAsChild(videoOutputInfoDto.StartAndStop);
+                    StartAndStop.PropertyChanged += StartAndStop_PropertyChanged;
                 }
             }
         }
