@@ -257,8 +257,9 @@ namespace FenviDor.GraphicsDesign
         void IUpdatableComponent.SetComponentId(int id)
         {
             // Uses the private setter, which calls LoadProperty and raises no change event, so
-            // ComponentNameWithId and DisplayName keep their old values until updated explicitly.
+            // ComponentNameWithId is rebuilt here and DisplayName follows through its change.
             ComponentId = id;
+            UpdateComponentNameWithId();
         }
 
         #endregion
