@@ -45,7 +45,7 @@ namespace FenviDor.GraphicsDesign
         public int ComponentId
         {
             get { return GetProperty(ComponentIdProperty); }
-            private set { LoadProperty(ComponentIdProperty, value); }
+            private set { SetProperty(ComponentIdProperty, value); }
         }
 
         #endregion
