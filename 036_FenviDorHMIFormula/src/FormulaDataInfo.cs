@@ -737,7 +737,7 @@ namespace FenviDor.HMI.Formula
                             {
                                 // A grouped column is validated through its group entries only.
                                 // The continue skips the column-level check, and entries are
-                                // checked with StringLength 0.
+                                // checked with the column's StringLength.
                                 if (formulaDataInfo.IsDataGroup)
                                 {
                                     foreach (var groupData in formulaDataInfo.GroupFormulaData)
@@ -756,7 +756,7 @@ namespace FenviDor.HMI.Formula
                                                 MaxVariable = groupData.InputMaxValue,
                                                 MinVariableType = groupData.MinLimit.VariableType,
                                                 MinVariable = groupData.InputMinValue,
-                                                StringLength = 0
+                                                StringLength = formulaDataInfo.StringLength
                                             });
                                         // InitValidation is overwritten after each entry, so on
                                         // success it holds the result of the final entry checked.
@@ -995,6 +995,10 @@ namespace FenviDor.HMI.Formula
             formulaDataInfo.StringLength = formulaDataInfoDto.StringLength;
             formulaDataInfo.GroupLength = formulaDataInfoDto.GroupLength;
             formulaDataInfo.IsDataGroup = formulaDataInfoDto.IsDataGroup;
+            if (formulaDataInfoDto.Version >= 2 && formulaDataInfoDto.Id != Guid.Empty)
+            {
+                formulaDataInfo.Id = formulaDataInfoDto.Id;
+            }
             if (formulaDataInfoDto.Address == null)
             {
                 formulaDataInfo.Address = AddressInfo.CreateAsChild();
@@ -1064,6 +1068,7 @@ namespace FenviDor.HMI.Formula
             }
             formulaDataInfo.RecipePath = formulaDataInfoDto.RecipePath;
             formulaDataInfo.IsExpanded = false;
+            formulaDataInfo.IsNumericalLimit = formulaDataInfoDto.IsNumericalLimit;
 
             return formulaDataInfo;
 

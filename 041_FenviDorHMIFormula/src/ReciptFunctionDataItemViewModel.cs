@@ -391,7 +391,7 @@ namespace FenviDor.HMI.Formula
                             // property object.
                             FormulaDataPropertyInfo Property = ((SelectedItem.Parent as FormulaDataInfoCollection).Parent) as FormulaDataPropertyInfo;
                             FormulaInfo formulaInfo = Property.Parent as FormulaInfo;
-                            var result = FormulaDataInfo.RecipeVerify(new FormulaDataInfo.RecipeVerifyModel() { IntergerPlace = thisModel.IntergerPlace, DecimalPlace = thisModel.DecimalPlace, FormulaId = formulaInfo.Id.ToString(), DataId = thisModel.Id, Name = thisModel.Name, DataType = thisModel.DataType, IsNumericalLimit = thisModel.IsNumericalLimit, MaxVariableType = thisModel.MaxLimit.VariableType, MaxVariable = thisModel.InputMaxValue, MinVariableType = thisModel.MinLimit.VariableType, MinVariable = thisModel.InputMinValue, StringLength = 0 });
+                            var result = FormulaDataInfo.RecipeVerify(new FormulaDataInfo.RecipeVerifyModel() { IntergerPlace = thisModel.IntergerPlace, DecimalPlace = thisModel.DecimalPlace, FormulaId = formulaInfo.Id.ToString(), DataId = thisModel.Id, Name = thisModel.Name, DataType = thisModel.DataType, IsNumericalLimit = thisModel.IsNumericalLimit, MaxVariableType = thisModel.MaxLimit.VariableType, MaxVariable = thisModel.InputMaxValue, MinVariableType = thisModel.MinLimit.VariableType, MinVariable = thisModel.InputMinValue, StringLength = SelectedItem.StringLength });
                             Property.InitValidation = result;
                         }
                     }
@@ -1612,7 +1612,7 @@ namespace FenviDor.HMI.Formula
                     FormulaDataPropertyInfo Property = ((SelectedItem.Parent as FormulaDataInfoCollection).Parent) as FormulaDataPropertyInfo;
                     FormulaInfo formulaInfo = Property.Parent as FormulaInfo;
 
-                    var result = FormulaDataInfo.RecipeVerify(new FormulaDataInfo.RecipeVerifyModel() { IntergerPlace = xx.IntergerPlace, DecimalPlace = xx.DecimalPlace, FormulaId = formulaInfo.Id.ToString(), DataId = xx.Id, Name = xx.Name, DataType = xx.DataType, IsNumericalLimit = xx.IsNumericalLimit, MaxVariableType = xx.MaxLimit.VariableType, MaxVariable = xx.InputMaxValue, MinVariableType = xx.MinLimit.VariableType, MinVariable = xx.InputMinValue, StringLength = 0 });
+                    var result = FormulaDataInfo.RecipeVerify(new FormulaDataInfo.RecipeVerifyModel() { IntergerPlace = xx.IntergerPlace, DecimalPlace = xx.DecimalPlace, FormulaId = formulaInfo.Id.ToString(), DataId = xx.Id, Name = xx.Name, DataType = xx.DataType, IsNumericalLimit = xx.IsNumericalLimit, MaxVariableType = xx.MaxLimit.VariableType, MaxVariable = xx.InputMaxValue, MinVariableType = xx.MinLimit.VariableType, MinVariable = xx.InputMinValue, StringLength = SelectedItem.StringLength });
                     Property.InitValidation = result;
                 }
                 IsSub = false;
