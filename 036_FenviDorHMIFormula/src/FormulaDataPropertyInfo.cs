@@ -202,11 +202,18 @@ namespace FenviDor.HMI.Formula
                     return;
                 }
 
-                // Clear and refill keeps the existing child collection instance; if
-                // FormulaDataInfos is null here this line throws.
+                // The sequence is copied first, since it may be built from this collection.
+                var items = value.ToList();
+
+                // Clear and refill keeps the existing child collection instance; a missing
+                // collection is created first.
+                if (FormulaDataInfos == null)
+                {
+                    FormulaDataInfos = FormulaDataInfoCollection.CreateAsChild();
+                }
                 FormulaDataInfos.Clear();
 
-                value.ForEach(item =>
+                items.ForEach(item =>
                 {
                     // Items that are not FormulaDataInfo become null entries through the "as" cast
                     // instead of throwing.
