@@ -826,11 +826,11 @@ namespace FenviDor.HMI.Formula
             {
                 return this.IsUseOperationAddress;
             }
-            if (IsUseStatusAddressProperty == property)
+            if (StatusAddressProperty == property)
             {
                 return this.IsUseStatusAddress;
             }
-            if (IsEnableCsvProperty == property) return this.IsUseStatusAddress;
+            if (IsEnableCsvProperty == property) return base.IsPropertyEffective(property);
 
             return base.IsPropertyEffective(property);
         }
