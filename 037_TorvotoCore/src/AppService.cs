@@ -254,9 +254,12 @@ namespace Torvoto.Core
             AppServiceCallBack result;
 
             //首先获取现存回撤
-            if( CallBacks.TryGetValue( ( (ServiceConfig)o ).ServiceName, out result ) )
+            lock( CallBacks )
             {
-                return result;
+                if( CallBacks.TryGetValue( ( (ServiceConfig)o ).ServiceName, out result ) )
+                {
+                    return result;
+                }
             }
 
             //锁住待创建回调，获取或创建回调
