@@ -509,13 +509,23 @@ namespace FenviDor.HMI.Window
                 ExecuteType = hMIWindowActionDto.ExecuteType.FromDto();
                 SwitchPageType = hMIWindowActionDto.SwitchPageType.FromDto();
 
-                // When the record has no address the existing child is kept; on fetch that child
-                // is null unless set elsewhere, which Init would then dereference.
+                // When the record has no address an empty child of the matching type is created,
+                // as on create, so Init always has a child to observe.
                 if (hMIWindowActionDto.BitAddress != null)
                     BitAddress = AddressInfo.FetchAsChild(hMIWindowActionDto.BitAddress);
+                else
+                {
+                    BitAddress = AddressInfo.CreateAsChild();
+                    BitAddress.AddressType = Hmi.Address.AddressType.Bit;
+                }
                 BitStage = hMIWindowActionDto.BitStage;
                 if (hMIWindowActionDto.WordAddress != null)
                     WordAddress = AddressInfo.FetchAsChild(hMIWindowActionDto.WordAddress);
+                else
+                {
+                    WordAddress = AddressInfo.CreateAsChild();
+                    WordAddress.AddressType = Hmi.Address.AddressType.Word;
+                }
                 WordAddressConstant = hMIWindowActionDto.WordAddressConstant;
                 MacroId = hMIWindowActionDto.MacroId;
                 SwitchPage = hMIWindowActionDto.SwitchPage;
