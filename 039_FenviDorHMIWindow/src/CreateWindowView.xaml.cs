@@ -39,6 +39,7 @@ namespace FenviDor.HMI.Window
 			if (WindowWidth.Text == "")
 			{
 				WindowWidth.Text = "6";
+				_titleWidth = 0;
 			}
 
             IntegerUpDown ComboBox = sender as IntegerUpDown;
@@ -56,6 +57,7 @@ namespace FenviDor.HMI.Window
 			if (WindowHeight.Text == "")
 			{
 				WindowHeight.Text = "6";
+				_titleHeight = 0;
 			}
 
             IntegerUpDown ComboBox = sender as IntegerUpDown;
