@@ -820,8 +820,12 @@ namespace FenviDor.HMI.Window
             var cloneEditInfo = HMIWindowAction.CreateAsChild();
             var actionVM = new ActionAndFunctionEditViewModel(cloneEditInfo, Model.IsPopup);
             actionVM.DisplayName = StringParser.Parse("${res:FenviDor.HMI.Window.AddActionFunction.Display}");
-            Model.Actions.Add(cloneEditInfo);
-            IoC.Get<IWindowManager>().ShowDialog(actionVM);
+            if (Model.IsReferenced)
+                cloneEditInfo.EnableReference(Model.ProjectContext);
+            if (IoC.Get<IWindowManager>().ShowDialog(actionVM) == true)
+                Model.Actions.Add(cloneEditInfo);
+            else if (cloneEditInfo.IsReferenced)
+                cloneEditInfo.DisableReference();
         }
 
         public void ActionChange()
