@@ -467,7 +467,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                     var config = serviceContainer?.DeviceService.GetLocalDevice().TryGetConfiguration();
                     if (config!=null)
                     {
-                        if (config.IsGimped)
+                        if (config.IsGimped && ChkCopyBasicWindow)
                         {
                             // On a limited panel configuration, both the destination range and the
                             // total screen count must stay within 50. For example, DestWindowNo 45
@@ -514,6 +514,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                 // An exception while checking is logged and shown to the user.
                 IoC.Resolve<Torvoto.Services.ILoggingService>().Error("Cross Project Validation Failed.", ex);
                 MessageService.Show(string.Format(StringParser.Parse("${res:FenviDor.HMI.Window.CrossProjectCopyWindowsFailed}"), ex.Message));
+                return false;
             }
             return true;
         }
