@@ -153,9 +153,9 @@ namespace FenviDor.HMI.Window.Designer {
 
             public void Dispose() {
                 var windowId = _shadow.WindowId;
-                // The shadow may already be gone because its window was deleted, so there is no
-                // count left to decrement and this result does nothing.
-                if(!_windowShadowService._shadows.ContainsKey(windowId)) {
+                // The shadow may already be gone, or replaced by a newer one, because its window was
+                // deleted, so there is no count left to decrement and this result does nothing.
+                if(!_windowShadowService._shadows.ContainsKey(windowId) || _windowShadowService._shadows[windowId] != _shadow) {
                     _loggingService.Debug("The shadow window may be removed.");
                     return;
                 }
