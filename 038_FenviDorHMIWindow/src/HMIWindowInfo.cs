@@ -1862,9 +1862,9 @@ namespace FenviDor.HMI.Window
                 case WindowType.System:
                     return windowManager.SystemWindows;
                 case WindowType.DropDown:
-                    return new[] { windowManager.DropDownWindow };
+                    return new[] { windowManager.DropDownWindow }.Where(w => w != null).ToList();
                 case WindowType.RightDown:
-                    return new[] { windowManager.RightDownWindow };
+                    return new[] { windowManager.RightDownWindow }.Where(w => w != null).ToList();
                 default:
                     return null;
             }

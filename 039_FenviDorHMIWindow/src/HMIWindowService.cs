@@ -293,9 +293,9 @@ namespace FenviDor.HMI.Window
                     case WindowType.System:
                         return GetVacantWindowId(windowManager.SystemWindows);
                     case WindowType.DropDown:
-                        return GetVacantWindowId(new[] { windowManager.DropDownWindow });
+                        return GetVacantWindowId(new[] { windowManager.DropDownWindow }.Where(w => w != null));
                     case WindowType.RightDown:
-                        return GetVacantWindowId(new[] { windowManager.RightDownWindow });
+                        return GetVacantWindowId(new[] { windowManager.RightDownWindow }.Where(w => w != null));
                 }
             }
             return -1;
@@ -318,9 +318,9 @@ namespace FenviDor.HMI.Window
                     case WindowType.System:
                         return GetMaxWindowId(windowManager.SystemWindows);
                     case WindowType.DropDown:
-                        return GetMaxWindowId(new[] { windowManager.DropDownWindow });
+                        return GetMaxWindowId(new[] { windowManager.DropDownWindow }.Where(w => w != null));
                     case WindowType.RightDown:
-                        return GetMaxWindowId(new[] { windowManager.RightDownWindow });
+                        return GetMaxWindowId(new[] { windowManager.RightDownWindow }.Where(w => w != null));
                 }
             }
             return -1;
@@ -815,9 +815,9 @@ namespace FenviDor.HMI.Window
                     case WindowType.System:
                         return GetWindowInfosById(windowManager.SystemWindows, id);
                     case WindowType.DropDown:
-                        return GetWindowInfosById(new[] { windowManager.DropDownWindow }, id);
+                        return GetWindowInfosById(new[] { windowManager.DropDownWindow }.Where(w => w != null), id);
                     case WindowType.RightDown:
-                        return GetWindowInfosById(new[] { windowManager.RightDownWindow }, id);
+                        return GetWindowInfosById(new[] { windowManager.RightDownWindow }.Where(w => w != null), id);
                 }
             }
 

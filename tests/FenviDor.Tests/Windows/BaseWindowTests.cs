@@ -37,6 +37,14 @@ namespace FenviDor.Tests.Windows
             Assert.Equal(new[] { first, second }, WindowsNumberCollection.Fetch().Select(w => w.Key));
         }
 
+        [Fact]
+        public void TheFirstDropDownWindowIsOfferedNumberOne()
+        {
+            OpenProject(MonoProcess.NewFolder());
+
+            Assert.Equal(1, HMIWindowService.GetVacantWindowId(WindowType.DropDown));
+        }
+
         private static IWindowInformation Window(Guid id, int number, string name)
         {
             var settings = Fake.Of<IWindowSettings>((member, args) =>
