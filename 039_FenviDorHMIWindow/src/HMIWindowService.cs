@@ -431,11 +431,17 @@ namespace FenviDor.HMI.Window
                         // This flag is set only around the view construction and ShowView, so code
                         // it drives can tell it is running during a window open.
                         GraphCategory.isOpenWindowShow = true;
-                        HMIWindowViewContent window1 = new HMIWindowViewContent(window, project);
+                        try
+                        {
+                            HMIWindowViewContent window1 = new HMIWindowViewContent(window, project);
 
-                        WorkbenchSingleton.Workbench.ShowView(window1);
-                        content = window1;
-                        GraphCategory.isOpenWindowShow = false;
+                            WorkbenchSingleton.Workbench.ShowView(window1);
+                            content = window1;
+                        }
+                        finally
+                        {
+                            GraphCategory.isOpenWindowShow = false;
+                        }
                         PerfLog.EndPerfLog("ShowView===>");
                     }
 

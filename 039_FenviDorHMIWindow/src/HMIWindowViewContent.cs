@@ -76,8 +76,7 @@ namespace FenviDor.HMI.Window
             if (Model.IsReferenced)
 					throw new InvalidOperationException("The window with id of " + Model.UniqueId + " is already referenced.");
 			
-			// Any load failure other than a missing DLL is swallowed, leaving the window open in
-			// whatever state it reached.
+			// Any load failure is passed on to the caller.
 			using (new HmiWindowDiagnostic("Window Loaded."))
 			{
 				try
@@ -102,7 +101,9 @@ namespace FenviDor.HMI.Window
 				{
 					if (exception is FsDataException.FsDllNotFoundException)
 						throw exception;
-					//Safe
+					if (Model.IsReferenced)
+						Model.DisableReference();
+					throw;
 				}	
 			}
 		}
