@@ -534,11 +534,10 @@ namespace FenviDor.HMI.Window
             {
                 // Removes cached models for windows that were open on the previous call but are
                 // not open now, since their cached entry may be the live editor model rather than
-                // the saved file. When nothing is open (guids empty) nothing is removed, yet the
-                // remembered set is still replaced.
+                // the saved file. The remembered set is then replaced.
                 foreach (var guid in OldOpendWindowIds)
                 {
-                    if (guids.Count > 0 && !guids.Contains(guid))
+                    if (!guids.Contains(guid))
                     {
                         var cache = CacheManager.Instance.GetCache("AllHmiWindowModels") as CacheObject<Dictionary<Guid, IHmiWindowModel>>;
                         if (cache != null)
@@ -641,6 +640,15 @@ namespace FenviDor.HMI.Window
                 var model = HmiWindowModel.Load(fileName);
                 action(model);
                 model.SaveTo(fileName);
+                var cache = CacheManager.Instance.GetCache("AllHmiWindowModels") as CacheObject<Dictionary<Guid, IHmiWindowModel>>;
+                if (cache != null)
+                {
+                    var cachedModels = cache.GetCacheObject();
+                    if (cachedModels != null)
+                    {
+                        cachedModels.Remove(windowId);
+                    }
+                }
             }
         }
 
