@@ -327,8 +327,18 @@ namespace FenviDor.Models.HMI {
 
             // Registers are copied into the device's own list, so adding to the device list does
             // not change the shared config collection.
-            foreach (var item in HMIConfigCollection.Instance.FirstOrDefault(t => t.ID == hmiInfo.ID)
-                .Registers)
+            var hostHmiConfig = HMIConfigCollection.Instance.FirstOrDefault(t => t.ID == hmiInfo.ID);
+            if (hostHmiConfig == null && HMIConfigCollection.TorvotoHMIConfigs != null && HMIConfigCollection.TorvotoHMIConfigs.Count > 0)
+            {
+                hostHmiConfig = HMIConfigCollection.TorvotoHMIConfigs.FirstOrDefault(t => t.ID == hmiInfo.ID);
+            }
+
+            if (hostHmiConfig == null)
+            {
+                throw new DeviceConfigurationMissingException(StringParser.Parse("${res:SoftwareUnsupportHmiException}"));
+            }
+
+            foreach (var item in hostHmiConfig.Registers)
             {
                 rtn.Registers.Add(item);
             }
