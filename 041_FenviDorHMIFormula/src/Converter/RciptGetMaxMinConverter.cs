@@ -126,8 +126,8 @@ namespace FenviDor.HMI.Formula.Converter
 
                 case Hmi.DataType.Double:
                     {
-                        // Both bounds are the same positive 1e19.
-                        min = System.Convert.ToDouble(10000000000000000000);
+                        // Bounds are minus and plus 1e19.
+                        min = -System.Convert.ToDouble(10000000000000000000);
                         max = System.Convert.ToDouble(10000000000000000000);
                         break;
                     }
