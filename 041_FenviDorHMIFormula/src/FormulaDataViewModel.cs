@@ -201,8 +201,10 @@ namespace FenviDor.HMI.Formula
 				tempAdressNum = formulaDataInfo.StringLength;
 			}
 			var dsView = new FormulaDataSetViewModel(formulaDataInfo);
+			this.Model.BeginEdit();
 			if (windowMnager.ShowDialog(dsView, null, WindowManagerSettings.DefaultShowDialogSettings) == true)
 			{
+				this.Model.ApplyEdit();
 				// Following items are shifted by new span minus old span, e.g. length 2 to 5 adds
 				// 3 to each.
 				for (var i = this.Model.FormulaDataInfos.IndexOf(formulaDataInfo) + 1;
@@ -221,6 +223,10 @@ namespace FenviDor.HMI.Formula
 						this.Model.FormulaDataInfos[i].AdressNum += formulaDataInfo.StringLength;
 					}
 				}
+			}
+			else
+			{
+				this.Model.CancelEdit();
 			}
 		}
 
