@@ -213,10 +213,10 @@ namespace FenviDor.HMI.Formula
                 return;
             }
 
-            // Replace passes through both branches: the new formula's registers are added first,
-            // then the registers matching the old formula's Id are removed. If the old and new
-            // formula share an Id, the registers just added are removed as well.
-            if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
+            // Replace passes through the removal branch: the registers matching the old formula's
+            // Id are removed first, then the new formula's registers are added, so a shared Id
+            // keeps the new registers.
+            if (e.Action == NotifyCollectionChangedAction.Add)
             {
                 foreach (FormulaInfo formula in e.NewItems)
                 {
@@ -238,6 +238,13 @@ namespace FenviDor.HMI.Formula
                     // holds to the formula is released.
                     r.Dispose();
                     _formulaRegistersInternal.Remove(r);
+                }
+                if (e.Action == NotifyCollectionChangedAction.Replace)
+                {
+                    foreach (FormulaInfo formula in e.NewItems)
+                    {
+                        AddRegisters(formula);
+                    }
                 }
             }
         }
