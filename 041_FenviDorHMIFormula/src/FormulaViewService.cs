@@ -113,7 +113,9 @@ namespace FenviDor.HMI.Formula
 
         private static FormulaInfo OpenFormula(FormulaInfo model)
         {
-            // Any exception from the dialog or from Save gives null, the same result as a cancel.
+            // Any exception from the dialog gives null, the same result as a cancel; a failed Save
+            // is also shown to the user.
+            var saving = false;
             try
             {
                 var windowManager = IoC.Get<IWindowManager>();
@@ -121,6 +123,7 @@ namespace FenviDor.HMI.Formula
                 var result = windowManager.ShowDialog(viewModel);
                 if (result == true)
                 {
+                    saving = true;
                     model.Save();
                     PerfLog.AddPerfLog("Update Formula : " + model.Id, LogType.UserOperationLog);
                     BuildQueueService.AddBuildItem(BuildItemType.Formula);
@@ -128,8 +131,10 @@ namespace FenviDor.HMI.Formula
                 }
                 return null;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                if (saving)
+                    FenviDor.Services.Fs.MessageService.ShowMessage(ex.Message);
                 return null;
             }
         }
