@@ -824,7 +824,7 @@ namespace FenviDor.HMI.Formula
                                                     max = DataTypeHelper.SetDecimalBit(max, firstFormula.FirstOrDefault().DecimalPlace, firstFormula.FirstOrDefault().DataType);
                                                     if (Convert.ToDecimal(replacedValue) >= Convert.ToDecimal(max))
                                                     {
-                                                        replacedValue = firstFormula.FirstOrDefault().MaxLimit.Constant.ToString();
+                                                        replacedValue = max.ToString();
                                                     }
                                                 }
                                             }
@@ -1408,11 +1408,11 @@ namespace FenviDor.HMI.Formula
             }
             // When clearing, the table read from Excel replaces the current one completely.
             DataTable = redtable;
+            DataTable.Columns[0].ReadOnly = true;
+            UpdateData();
             // Writes the imported rows to the database straight away. The import therefore
             // persists even if the dialog is cancelled later.
             AddReciptData();
-            DataTable.Columns[0].ReadOnly = true;
-            UpdateData();
             // A column's DataType cannot be changed once the table holds rows. The typed table is
             // therefore built from an empty clone and the rows are copied in afterwards.
             DataTable reciptTable = new DataTable();
