@@ -568,6 +568,8 @@ namespace FenviDor.HMI.Formula
         {
             base.OnViewClosed();
             Model.PropertyChanged -= Model_PropertyChanged;
+            Model.MinLimit.PropertyChanged -= MinLimit_PropertyChanged;
+            Model.MaxLimit.PropertyChanged -= MaxLimit_PropertyChanged;
         }
         /// <summary>
         /// Builds both limit editors, seeds them with the stored constants, and runs the checks to

@@ -359,6 +359,23 @@ namespace FenviDor.HMI.Formula
             return new ReciptFunctionGroupDataView();
         }
 
+        protected override void OnDeactivate(bool close)
+        {
+            if (close && ModelGroupDataInfo != null)
+            {
+                ModelGroupDataInfo.PropertyChanged -= Model_PropertyChanged;
+                if (ModelGroupDataInfo.MinLimit != null)
+                {
+                    ModelGroupDataInfo.MinLimit.PropertyChanged -= MinLimit_PropertyChanged;
+                }
+                if (ModelGroupDataInfo.MaxLimit != null)
+                {
+                    ModelGroupDataInfo.MaxLimit.PropertyChanged -= MaxLimit_PropertyChanged;
+                }
+            }
+            base.OnDeactivate(close);
+        }
+
         //下限值设置变量绑定
         private VariableViewModel _minVariableView;
         [NotNull]
