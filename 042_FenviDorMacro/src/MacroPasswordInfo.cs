@@ -102,12 +102,16 @@ namespace FenviDor.Macro
 
             if (dto == null)
             {
-                return CreateAsChild();
+                var created = CreateAsChild();
+                created.MacroType = type;
+                return created;
             }
 
             var decryptDto = DecryptPassword(dto);
 
-            return DataPortal.FetchChild<MacroPasswordInfo>(decryptDto);
+            var fetched = DataPortal.FetchChild<MacroPasswordInfo>(decryptDto);
+            fetched.MacroType = type;
+            return fetched;
         }
 
         #region Private
