@@ -101,8 +101,8 @@ namespace FenviDor.Build.Common.Structs
         }
         private static void ExplanDotType(uint flag, StringBuilder sb)
         {
-            // A marker type of 13 to 15 throws here. Because the explanation runs inside
-            // GenerateStructNode, that aborts the whole read.
+            // A marker type of 13 to 15 is labelled unknown here. Because the explanation runs
+            // inside GenerateStructNode, throwing would abort the whole read.
             var dotType = flag >> 8 & 0xf;
             switch (dotType)
             {
@@ -119,7 +119,7 @@ namespace FenviDor.Build.Common.Structs
                 case 10: sb.AppendLine("bit8~11(标记点类型)-10:二横"); break;
                 case 11: sb.AppendLine("bit8~11(标记点类型)-11:三横"); break;
                 case 12: sb.AppendLine("bit8~11(标记点类型)-12:一竖"); break;
-                default: throw new InvalidOperationException("未知类型" + dotType.ToString(CultureInfo.InvariantCulture));
+                default: sb.AppendLine("bit8~11(标记点类型)-" + dotType.ToString(CultureInfo.InvariantCulture) + ":未知类型"); break;
             }
         }
     }
