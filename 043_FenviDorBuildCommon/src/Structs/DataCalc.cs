@@ -21,12 +21,12 @@ namespace FenviDor.Build.Common.Structs
                 StartReadPosition = reader.BaseStream.Position;
             }
 
-            // Unlike the other readers, this call passes no parentId, so the flag of a nested
-            // DataCalc is labelled as if at the top level.
+            // Like the other readers, this call passes the parentId, so the flag of a nested
+            // DataCalc is labelled under its parent.
             var flagItem = reader.ReadUInt32(node, "_flag", "_flag",
                 "//bit0~3(运算方式)-(0-比例,1-缩放,2-逻辑,3-移位)\r\n"
                 + "//bit4~7(逻辑运算符)-(0-AND,1-OR,2-XOR)\r\n"
-                + "//bit8~11(移位方向)-(0-向左,1-向右)");
+                + "//bit8~11(移位方向)-(0-向左,1-向右)", null, parentId);
             if (string.IsNullOrEmpty(parentId))
             {
                 ExplanFlag(flagItem);
