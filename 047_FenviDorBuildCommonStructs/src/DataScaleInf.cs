@@ -45,9 +45,8 @@ namespace FenviDor.Build.Common.Structs
             var sb = new StringBuilder();
             sb.Append("flag:");
             sb.AppendLine(flag.GetHexStr());
-            // Compares the whole flag to 1, so any channel bits set make this print source 0 even
-            // when bit0 is 1.
-            sb.AppendLine(flag == 1 ? "bit0~2(上下限来源)-1-自设定最大最小值" : "bit0~2(上下限来源)-0-使用通道i最大最小值");
+            // Only bits 0 to 2 are compared with 1, so channel bits do not change the source shown.
+            sb.AppendLine((flag & 0x7) == 1 ? "bit0~2(上下限来源)-1-自设定最大最小值" : "bit0~2(上下限来源)-0-使用通道i最大最小值");
             // Channel number sits in the top byte: 0x05000000 gives channel 5.
             sb.AppendLine("通道为:" + ((flag >> 24) & 0xFF));
             fieldItem.Explanation = sb.ToString();

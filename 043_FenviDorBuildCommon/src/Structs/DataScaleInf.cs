@@ -45,10 +45,10 @@ namespace FenviDor.Build.Common.Structs
             var sb = new StringBuilder();
             sb.Append("flag:");
             sb.AppendLine(flag.GetHexStr());
-            // The whole flag is compared with 1, not just bits 0 to 2, so any channel bits set in
-            // 24 to 31 make this show source 0. For example, 0x02000001 shows source 0 and channel
+            // Only bits 0 to 2 are compared with 1, so channel bits set in 24 to 31 do not change
+            // the source shown. For example, 0x02000001 shows source 1 and channel
             // 2.
-            sb.AppendLine(flag == 1 ? "bit0~2(上下限来源)-1-自设定最大最小值" : "bit0~2(上下限来源)-0-使用通道i最大最小值");
+            sb.AppendLine((flag & 0x7) == 1 ? "bit0~2(上下限来源)-1-自设定最大最小值" : "bit0~2(上下限来源)-0-使用通道i最大最小值");
             // Bits 24 to 31 give the channel number, 0 to 255.
             sb.AppendLine("通道为:" + ((flag >> 24) & 0xFF));
             fieldItem.Explanation = sb.ToString();
