@@ -17,7 +17,7 @@ namespace FenviDor.Build.Common.Structs
             }
 
             // Reads a fixed 32-byte ASCII block, the same length as _pswd.
-            reader.ReadString(Encoding.ASCII, node, 32, "用户密码", "32字节密码", parentId, null);
+            reader.ReadString(Encoding.ASCII, node, 32, "用户密码", "32字节密码", null, parentId);
         }
         #endregion
     }
