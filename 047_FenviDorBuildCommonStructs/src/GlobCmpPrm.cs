@@ -61,8 +61,7 @@ namespace FenviDor.Build.Common.Structs
 
         private void ExplanStyle(StringBuilder sb, uint flag)
         {
-            // Only bits 0~1 are examined here; values 2 and 3 raise InvalidOperationException,
-            // which stops decoding this node.
+            // Only bits 0~1 are examined here; values 2 and 3 are shown as an unknown type.
             var type = flag & 0x3;
             switch (type)
             {
@@ -73,7 +72,8 @@ namespace FenviDor.Build.Common.Structs
                     sb.AppendLine("bit0~1(元件初始化未获取数据前)-1-显示0值");
                     break;
                 default:
-                    throw new InvalidOperationException("未知的类型:" + type);
+                    sb.AppendLine("bit0~1(元件初始化未获取数据前)-未知的类型:" + type);
+                    break;
             }
         }
     }

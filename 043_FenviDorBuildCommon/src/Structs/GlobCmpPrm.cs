@@ -62,15 +62,15 @@ namespace FenviDor.Build.Common.Structs
 
 		private void ExplanStyle(StringBuilder sb, uint flag)
 		{
-			// Only bits 0 and 1 are examined here; a value of 2 or 3 throws, which aborts building
-			// this node.
+			// Only bits 0 and 1 are examined here; a value of 2 or 3 is shown as an unknown type
+			// in the tooltip.
 			uint style = (flag & 3);
 			switch (style)
 			{
 				case 0: sb.AppendLine("bit0~1(元件初始化未获取数据前)-0-不显示"); break;
 				case 1: sb.AppendLine("bit0~1(元件初始化未获取数据前)-1-显示0值"); break;
 				default:
-					throw new InvalidOperationException("未知的类型:" + style);
+					sb.AppendLine("bit0~1(元件初始化未获取数据前)-未知的类型:" + style); break;
 			}
 		}
 	}
