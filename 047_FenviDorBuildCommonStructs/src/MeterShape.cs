@@ -84,9 +84,9 @@ namespace FenviDor.Build.Common.Structs
             text.Append("flag:");
             text.AppendLine(flag.GetHexStr());
             
-            // The style number is shown as flag+1 using the whole flag value, not only bits 0 to
-            // 7. For example, a flag of 1 is shown as 样式2.
-            text.AppendLine("bit0~7(表针样式):样式" + (flag+1));
+            // The style number is shown as bits 0 to 7 plus 1. For example, a flag of 1 is shown
+            // as 样式2.
+            text.AppendLine("bit0~7(表针样式):样式" + ((flag & 0xFF) + 1));
             
             fieldItem.Explanation = text.ToString();
         }

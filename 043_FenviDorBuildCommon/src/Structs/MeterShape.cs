@@ -67,9 +67,9 @@ namespace FenviDor.Build.Common.Structs
             var sb = new StringBuilder();
             sb.Append("flag:");
             sb.AppendLine(flag.GetHexStr());
-            // The shown style number is the whole flag plus 1. For example, a flag of 1 is shown
-            // as style 2.
-            sb.AppendLine("bit0~7(表针样式):样式" + (flag + 1));
+            // The shown style number is bits 0~7 of the flag plus 1, because the build stores the
+            // 0-based needle style index. For example, a flag of 1 is shown as style 2.
+            sb.AppendLine("bit0~7(表针样式):样式" + ((flag & 0xFF) + 1));
             fieldItem.Explanation = sb.ToString();
         }
    }
