@@ -22,6 +22,10 @@ namespace FenviDor.Build.Common.Structs
                 // fields; nested structs skip it.
                 base.GenerateStructNode(reader, node, context, null);
             }
+            else
+            {
+                StartReadPosition = reader.BaseStream.Position;
+            }
 
             // The graph is stored as an offset from StartReadPosition rather than inline, so only
             // the offset is consumed at this point.
