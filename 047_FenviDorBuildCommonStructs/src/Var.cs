@@ -247,8 +247,9 @@ namespace FenviDor.Build.Common.Structs
         }
 
         /// <summary>
-        /// Converts IEEE single bits by hand: mantissa with the hidden bit, scaled by
-        /// 2^(exponent-127-23). Example: 0x3F800000 gives exponent 127 and mantissa 0x800000,
+        /// Converts IEEE single bits by hand: mantissa with the hidden bit (none for a zero
+        /// exponent, which is scaled as exponent 1), scaled by 2^(exponent-127-23).
+        /// Example: 0x3F800000 gives exponent 127 and mantissa 0x800000,
         /// halved 23 times to 1.0. Both signed zeros return 0.
         /// </summary>
         private static float UintToFloat(uint value)
@@ -261,7 +262,8 @@ namespace FenviDor.Build.Common.Structs
             }
             byte sign = (byte)(value >> 31);
             ushort exponent = (ushort)((value & 0x7F800000u) >> 23);
-            float result = (int)((value & 0x7FFFFFu) + 0x800000u);
+            float result = (int)((value & 0x7FFFFFu) + (exponent == 0 ? 0u : 0x800000u));
+            if (exponent == 0) exponent = 1;
             if (exponent - 127 < 23)
             {
                 for (int i = 0; i < 23 - exponent + 127; i++)

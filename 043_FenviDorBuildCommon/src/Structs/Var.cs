@@ -242,7 +242,7 @@ bit9为ON(即寄存器)时。n为(bit10)+ (bit11)+1。
         /// <summary>
         /// Rebuilds a float from its IEEE 754 bits by scaling the 24-bit mantissa by powers of two.
         /// Example: 0x3F800000 has e = 127, so r = 0x800000 is halved 23 times to 1.0. A zero
-        /// exponent is still given the implicit leading one.
+        /// exponent gets no implicit leading one and is scaled as exponent 1 (zero and denormals).
         /// </summary>
         private static float UintToFloat(uint a)
         {
@@ -252,7 +252,8 @@ bit9为ON(即寄存器)时。n为(bit10)+ (bit11)+1。
             var e = (ushort)((a & 0x7F800000) >> 23);
             //// 数字
             // 尾数
-            float r = ((a & 0x7FFFFF) + 0x800000);
+            float r = ((a & 0x7FFFFF) + (e == 0 ? 0u : 0x800000u));
+            if (e == 0) e = 1;
             if (e - 127 < 23)
             {
                 for (var i = 0; i < 23 - e + 127; i++)
