@@ -64,7 +64,7 @@ namespace FenviDor.Build.Common
                 // Multiplying by the prime 397 before the XOR keeps swapped pairs from colliding
                 // as often. unchecked lets the multiply wrap instead of throwing under a checked
                 // build.
-                return (Type.GetHashCode()*397) ^ FieldName.GetHashCode();
+                return (Type.GetHashCode()*397) ^ (FieldName != null ? FieldName.GetHashCode() : 0);
             }
         }
 

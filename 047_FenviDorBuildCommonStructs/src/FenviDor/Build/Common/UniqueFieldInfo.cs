@@ -43,7 +43,7 @@ namespace FenviDor.Build.Common
             {
                 // Combines both hashes using the prime 397. Unchecked lets the product wrap
                 // instead of throwing.
-                return (Type.GetHashCode()*397) ^ FieldName.GetHashCode();
+                return (Type.GetHashCode()*397) ^ (FieldName != null ? FieldName.GetHashCode() : 0);
             }
         }
 
