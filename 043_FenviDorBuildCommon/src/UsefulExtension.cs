@@ -98,7 +98,7 @@ namespace FenviDor.Build.Common
         {
             var tmpBytes = encoding.GetBytes(input);
             var bytes = new byte[length];
-            Array.ConstrainedCopy(tmpBytes, 0, bytes, 0, tmpBytes.Length);
+            Array.ConstrainedCopy(tmpBytes, 0, bytes, 0, Math.Min(tmpBytes.Length, length));
 
             return bytes;
         }

@@ -164,5 +164,21 @@ namespace FenviDor.Tests.Compiler
             Assert.Equal(0x501u, five.ReadUInt32());
             Assert.Equal(new byte[8], five.ReadBytes(8));
         }
+
+        [Fact]
+        public void ALevelPasswordLongerThanItsFieldIsCutToIt()
+        {
+            DependencyResolverStartup.Start();
+            var config = UserLevelConfigModel.Load(new UserLevelConfigInfoDto
+            {
+                UserLevelInfos = new List<UserLevelInfoDto> { new UserLevelInfoDto { Level = 2, Password = "123456789" } },
+            });
+
+            var image = WriteImage(new UserAuthSeg { _sha256s = new EncryptSha256[0] }, config.BuildUserLevelSegment(BuildContext));
+
+            var level = At(image, Segment(image, 6) + 8);
+            Assert.Equal(0x201u, level.ReadUInt32());
+            Assert.Equal("12345678", Ascii(level.ReadBytes(8)));
+        }
     }
 }

@@ -66,9 +66,9 @@ namespace FenviDor.Build.Common
 		{
 			byte[] array = encoding.GetBytes(input);
 			byte[] array2 = new byte[length];
-			// Input longer than length throws; shorter input is zero-padded, with no terminator
-			// guaranteed.
-			Array.ConstrainedCopy(array, 0, array2, 0, array.Length);
+			// Input longer than length is cut to length; shorter input is zero-padded, with no
+			// terminator guaranteed.
+			Array.ConstrainedCopy(array, 0, array2, 0, Math.Min(array.Length, length));
 			return array2;
 		}
 		

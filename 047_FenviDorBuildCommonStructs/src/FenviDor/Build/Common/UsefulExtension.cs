@@ -122,11 +122,11 @@ namespace FenviDor.Build.Common
         /// <returns></returns>
         public static byte[] GetBytes(this string input, int length, Encoding encoding)
         {
-            // Pads with zero bytes up to length. If the encoded text is longer than length,
-            // ConstrainedCopy throws and nothing is returned.
+            // Pads with zero bytes up to length. If the encoded text is longer than length, it is
+            // cut to length.
             byte[] data = encoding.GetBytes(input);
             byte[] result = new byte[length];
-            Array.ConstrainedCopy(data, 0, result, 0, data.Length);
+            Array.ConstrainedCopy(data, 0, result, 0, Math.Min(data.Length, length));
             return result;
         }
 

@@ -57,13 +57,13 @@ namespace FenviDor.Build.Common {
             return input.GetBytes(length, Encoding.ASCII);
         }
         /// <summary>
-        /// Pads to length with zeros. If the encoded input is longer, ConstrainedCopy throws
-        /// instead of truncating, and nothing guarantees a terminating zero.
+        /// Pads to length with zeros. If the encoded input is longer, it is cut to length, and
+        /// nothing guarantees a terminating zero.
         /// </summary>
         public static byte[] GetBytes(this string input, int length, Encoding encoding) {
             var inputBytes = encoding.GetBytes(input);
             var bytes = new byte[length];
-            Array.ConstrainedCopy(inputBytes, 0, bytes, 0, inputBytes.Length);
+            Array.ConstrainedCopy(inputBytes, 0, bytes, 0, Math.Min(inputBytes.Length, length));
             return bytes;
         }
 
