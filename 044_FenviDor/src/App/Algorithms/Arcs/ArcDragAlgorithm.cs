@@ -15,7 +15,7 @@ namespace App.Algorithms.Arcs
         /// Holds the last polynomial root between drags so the next root search starts near the
         /// previous answer; a NaN value means no seed yet.
         /// </summary>
-        private double lastRoot;
+        private double lastRoot = double.NaN;
 
         public override void DragTo(
             Size size, out Rect bound, out Rect fixBound, out double startAngle, out double endAngle)
