@@ -88,6 +88,7 @@ namespace MultiSelectResize
         {
             this.startPlacementAlignment = alignment;
             this.originalBounds = ResizeUtilities.GetBounds(this.selectedItems);
+            this.newBounds = this.originalBounds;
             ((IResizableView)this.resizeAdorner).Start(this.originalBounds);
         }
 
@@ -98,7 +99,7 @@ namespace MultiSelectResize
         public void Resize(Vector sizeDelta)
         {
             // The last computed bounds are kept for Commit, which applies them. If Resize was
-            // never called, Commit applies the default empty Rect.
+            // never called, Commit applies the original bounds set in Start.
             this.newBounds = this.CombineToNewBounds(sizeDelta);
             ((IResizableView)this.resizeAdorner).Resize(this.newBounds);
         }

@@ -44,6 +44,7 @@ namespace ResizeDesignOperations
             // Each Resize works from this snapshot, not from the last preview, so its delta must
             // be the total since Start.
             _originalRectangle = BoundsCalculator.GetCommonBounds(_selectedItems);
+            _modifiedRectangle = _originalRectangle;
 
             _placementOperation.Start(_originalRectangle);
         }

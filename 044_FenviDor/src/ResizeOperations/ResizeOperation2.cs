@@ -37,6 +37,7 @@ namespace ResizeOperations
         {
             this.alignment = alignment;
             originalBounds = LayoutExtensions.GetGroupItemBounds(item);
+            newBounds = originalBounds;
             gesture.Start(originalBounds);
         }
 

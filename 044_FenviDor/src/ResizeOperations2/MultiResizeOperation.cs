@@ -63,6 +63,7 @@ namespace ResizeOperations2
             // The union of all selected items is fixed at the start; every later bounds
             // calculation is relative to this rectangle, not to the previous step.
             this._startBounds = LayoutExtensions.GetUnionBounds(this._selectedItems);
+            this._newBounds = this._startBounds;
             (_resizeManager as IRectangleGesture).Start(_startBounds);
         }
 

@@ -45,6 +45,7 @@ namespace ResizeOperations3
             resizeThumb = direction;
             //record old bounds
             originalBounds = BoundsAccessor.GetBounds(owner);
+            newBounds = originalBounds;
             //  start visual positioning
             ((IResizeSession)transaction).Start(originalBounds);
         }

@@ -54,6 +54,7 @@ namespace App.Resizing
             // The preview and every later delta are measured from the selection's common bounds
             // taken here.
             this.originalBounds = PlacementOperationExtensions.GetCommonBounds(selectedItems);
+            this.newBounds = this.originalBounds;
             adorner.Start(originalBounds);
         }
 
