@@ -83,7 +83,7 @@ namespace ArcHandleCore
             Point point = OffsetPoint(_startPoint, snappedDelta);
             // Moves the point so the centre of the captured bounds becomes the origin for the
             // angle calculation.
-            point.Offset(-_bounds.Left - _bounds.Width / 2, -_bounds.Top - _bounds.Height / 2);
+            point.Offset(-_bounds.Width / 2, -_bounds.Height / 2);
             double angle = 0;
             // Atan only covers -90..90 degrees, so points left of the centre get 180 added. For
             // example, (-1, 1) gives atan(-1) = -45, which becomes 135.

@@ -72,7 +72,7 @@ namespace ArcResize
             Point mp = _initialPoint + screenvector;
             // Moves the origin to the ellipse centre so the angle is taken around the centre, not
             // the corner.
-            mp.Offset(-_rect.Left - _rect.Width / 2, -_rect.Top - _rect.Height / 2);
+            mp.Offset(-_rect.Width / 2, -_rect.Height / 2);
             // Atan only covers -90 to 90 degrees; the quadrant fixes below map it to 0 to 360.
             // With X zero, the division gives an infinity, so Atan returns plus or minus 90.
             double angle = Math.Atan(mp.Y / mp.X);

@@ -122,7 +122,7 @@ namespace ArcResizeAdorners
             pos = OffsetPoint(startPoint, converted);
             // Moves the dragged point so it is relative to the ellipse centre, using the bounds
             // captured at drag start.
-            pos.Offset(-originalBounds.Left - originalBounds.Width / 2, -originalBounds.Top - originalBounds.Height / 2);
+            pos.Offset(-originalBounds.Width / 2, -originalBounds.Height / 2);
             // When pos.X is zero the division gives ±infinity, and Atan turns that into ±90
             // degrees; a drag landing exactly on the centre gives NaN.
             angle = ArcTangent(pos.Y / pos.X);

@@ -64,7 +64,7 @@ namespace ArcResizing
             Point point = startPoint + offset;
             // Shift the point so it is relative to the centre of the bounds captured at drag
             // start; later bound changes during the drag are ignored.
-            point.Offset(-originalBounds.Left - originalBounds.Width / 2d, -originalBounds.Top - originalBounds.Height / 2d);
+            point.Offset(-originalBounds.Width / 2d, -originalBounds.Height / 2d);
             // Atan of Y/X only yields -90..90 degrees, so the quadrant is recovered from the sign
             // of X below. At X = 0 the division gives an infinity (90 or -90) or, at the exact
             // centre, NaN.

@@ -75,7 +75,7 @@ namespace App.Handles.Arc
 
             Point p2 = _startPoint + v2;
             // Measured from the centre of the bounds captured at drag start.
-            p2.Offset(-_srcRect.Left - _srcRect.Width / 2, -_srcRect.Top - _srcRect.Height / 2);
+            p2.Offset(-_srcRect.Width / 2, -_srcRect.Height / 2);
 
             // Atan covers only -90 to 90. The left half adds 180 and negative right-half values
             // add 360, giving 0 to 360; (-1, -1) gives 45 + 180 = 225.
