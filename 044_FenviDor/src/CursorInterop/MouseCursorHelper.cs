@@ -36,7 +36,8 @@ namespace CursorInterop
 			// The element's top-left corner in root visual coordinates; subtracting it makes the
 			// result relative to the element itself.
 			Point position = ((System.Windows.Media.Visual)relativeTo).TransformToAncestor(source.RootVisual).Transform(new Point(0, 0));
-			return new Point(p.X - position.X, p.Y - position.Y);
+			Point clientPoint = source.CompositionTarget.TransformFromDevice.Transform(new Point(p.X, p.Y));
+			return new Point(clientPoint.X - position.X, clientPoint.Y - position.Y);
 		}
 		
 		/// <summary>
