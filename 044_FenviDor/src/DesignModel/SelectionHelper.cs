@@ -101,7 +101,10 @@ namespace DesignModel
                 // The parent must be a DesignItem or the cast throws; components and positions are
                 // paired by index, so both lists need the same order and length.
                 operation = PlacementOperation.TryStartInsertNewComponents(((DesignItem)parentComponent), components, positions, PlacementType.AddItem);
-                operation.Commit();
+                if (operation != null)
+                {
+                    operation.Commit();
+                }
             }
             catch (Exception)
             {
