@@ -73,7 +73,7 @@ namespace Designer.Selection
                     (DesignItem)selectedItem, list, rectList,
                     PlacementType.AddItem
                     );
-                operation.Commit();
+                if (operation != null) { operation.Commit(); }
             }
             catch (Exception)
             {
