@@ -39,9 +39,11 @@ namespace LabelAlignBottomOps
                     }
 
                     bool result = true;
+                    bool handled = false;
                     TextBlockHelper.ApplyToTextItems(AffectedElements2(), Context(), (item, context) =>
                     {
-                        result = AlignTextBlocks(item);
+                        result = (handled && result) | AlignTextBlocks(item);
+                        handled = true;
                     }, (operation, context) => operation.AlignBottom());
 
                     return result;

@@ -39,9 +39,10 @@ namespace TextAlignmentPlugin
                     foreach (var item in AffectedElements2())
                         if (item.Parent == null) return true;
                     var result = true;
-                    // result holds only the value from the last target the callback visited, so an
-                    // earlier change is not reported if the last target needed none.
-                    TextBlockHelper.ApplyToTextItems(AffectedElements2(), Context(), (target, _) => result = ApplyCenteringTo(target), (t, _) => t.AlignHorizontalCenter());
+                    var handled = false;
+                    // The result is true if any target handled by the callback changed, or if the
+                    // callback handles no target.
+                    TextBlockHelper.ApplyToTextItems(AffectedElements2(), Context(), (target, _) => { result = (handled && result) | ApplyCenteringTo(target); handled = true; }, (t, _) => t.AlignHorizontalCenter());
                     return result;
                 }
                 catch { }

@@ -100,12 +100,13 @@ namespace TextLabelAlignment
                 }
 
                 var result = true;
+                var handled = false;
                 // The first callback handles items holding text blocks directly. The second lets
                 // items that expose their own text operation align themselves.
                 TextBlockHelper.ApplyToTextItems(
                     AffectedElements2(),
                     Context(),
-                    (item, context) => result = AlignTextBlocksTop(item),
+                    (item, context) => { result = (handled && result) | AlignTextBlocksTop(item); handled = true; },
                     (operation, context) => operation.AlignTop());
                 return result;
             }

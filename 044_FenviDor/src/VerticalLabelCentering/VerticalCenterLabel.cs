@@ -64,12 +64,13 @@ namespace VerticalLabelCentering
                 }
 
                 var result = true;
+                var handled = false;
                 // The first delegate reports whether any text block changed; the second applies
                 // AlignVerticalCenter to each text operation.
                 TextBlockHelper.ApplyToTextItems(
                     AffectedElements2(),
                     (DesignContext) Context(),
-                    (item, context) => result = CenterTextBlocksVertically(item),
+                    (item, context) => { result = (handled && result) | CenterTextBlocksVertically(item); handled = true; },
                     (operation, context) => operation.AlignVerticalCenter());
                 return result;
             }

@@ -70,12 +70,14 @@ namespace Designer.TextLabel
 					return true;
 				}
 
-				// Only the last item handled by the callback sets the result, because each call
-				// overwrites it.
+				// The result is true if any item handled by the callback changed, or if the
+				// callback handles no item.
 				var result = true;
+				var handled = false;
 				TextBlockHelper.ApplyToTextItems(AffectedElements2(), Context(), (item, context) =>
 																						{
-																							result = HandleTextBlockAlignLeft(item);
+																							result = (handled && result) | HandleTextBlockAlignLeft(item);
+																							handled = true;
 																						},
 																						(operation, context) => operation.AlignLeft());
 
