@@ -198,10 +198,9 @@ namespace DesignerLockMonitoring
             setGroupItemCount(unLockedItems.Count(item => item.IsGroupItem()));
             updatePrimaryItemLock(unLockedItemCount, noRootItemCount);
 
-            // This is a deferred LINQ query over the selection, not a snapshot. Every enumeration,
-            // including the one in unRegisterPropertyChanged, reads SelectedItems again at that
-            // moment.
-            this.linkedDesignItems = noRootItems;
+            // This is a snapshot of the selection at this moment, so unRegisterPropertyChanged
+            // later works on exactly the items that received handlers here.
+            this.linkedDesignItems = noRootItems.ToList();
             this.registerPropertyChanged();
 
         }
