@@ -14,7 +14,7 @@ namespace EllipseArcDragAlgorithms
     internal class EllipseArcDragAlgorithm : EllipseGraphicAlgorithm
     {
         // 上一次求得的根，作为下一次求根的初始值
-        private double lastRoot;
+        private double lastRoot = double.NaN;
 
         /// <summary>
         /// 构造函数
@@ -117,8 +117,8 @@ namespace EllipseArcDragAlgorithms
                 coefficients[3] = scaledWidth * h2 * 2;
                 coefficients[4] = -w2 * h2;
                 NPoly poly = new NPoly(coefficients);
-                // lastRoot starts unset only if it is NaN; a default of 0 is not NaN, so the
-                // half-width seed is used only when lastRoot has been set to NaN.
+                // lastRoot starts as NaN, so the first drag seeds the search with half the
+                // width.
                 if (double.IsNaN(lastRoot))
                     lastRoot = dragedSize.Width / scale / 2;
                 // Newton-style search seeded with the previous drag's root, so successive drags

@@ -23,7 +23,7 @@ namespace EllipseDragResizing
         /// This field holds the last polynomial root between calls. A NaN value means no usable
         /// estimate yet, and the next two-quadrant drag then reseeds it from the size.
         /// </summary>
-        private double rootEstimate;
+        private double rootEstimate = double.NaN;
 
         public override void DragTo(Size totalSize, out Rect newBound, out Rect newDrawBound, out double newStartAngle, out double newEndAngle)
         {
