@@ -15,7 +15,7 @@ namespace EllipseDragAlgorithms
         }
 
         // Root found by the last polynomial solve, reused as the next starting guess.
-        private double lastRoot;
+        private double lastRoot = double.NaN;
 
         // Methods
         public override void DragTo(Size newSize, out Rect newGBound, out Rect newTBound, out double newStartAngle, out double newEndAngle)
