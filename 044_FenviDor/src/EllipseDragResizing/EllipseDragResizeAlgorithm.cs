@@ -174,18 +174,17 @@ namespace EllipseDragResizing
                 }
                 else
                 {
-                    var polynomial = new NPoly(new double[] { StartTangentSquared - EndTangentSquared, scaledWidth * 2d * StartTangentSquared, scaledWidth * (EndTangent * scaledHeight * 4d + StartTangentSquared * scaledWidth), (scaledWidth * scaledHeightSquared + EndTangent * scaledWidthSquared * scaledHeight) * 2d, scaledWidthSquared * scaledHeightSquared });
+                    var polynomial = new NPoly(new double[] { EndCotangentSquared - StartCotangentSquared, -scaledHeight * 2d * StartCotangentSquared, scaledHeight * (EndCotangent * scaledWidth * 4d - StartCotangentSquared * scaledHeight), -(scaledWidthSquared * scaledHeight - EndCotangent * scaledWidth * scaledHeightSquared) * 2d, -scaledWidthSquared * scaledHeightSquared });
                     if (double.IsNaN(rootEstimate))
                     {
-                        rootEstimate = -totalSize.Width / 100d / 2d;
+                        rootEstimate = -totalSize.Height / 100d / 2d;
                     }
 
                     rootEstimate = polynomial.FindRoot(rootEstimate, 1e-06);
-                    var centerX = rootEstimate * 100d;
-                    var offsetX = centerX + width;
-                    var radiusY = height + EndTangent * centerX;
-                    var radiusX = 1d / Math.Sqrt(1d / offsetX / offsetX - StartTangent * StartTangent / radiusY / radiusY);
-                    newBound = new Rect(-radiusX - centerX, -radiusY - EndTangent * centerX, radiusX * 2d, radiusY * 2d);
+                    var centerY = rootEstimate * 100d;
+                    var radiusX = width - EndCotangent * centerY;
+                    var radiusY = 1d / Math.Sqrt(1d / centerY / centerY - EndCotangent * EndCotangent / radiusX / radiusX);
+                    newBound = new Rect(0d, -radiusY - centerY, radiusX * 2d, radiusY * 2d);
                 }
             }
             else if (StartQuadrant == 2 && EndQuadrant == 3)

@@ -184,21 +184,20 @@ namespace EllipseResizing
                 {
                     NPoly poly = new NPoly(new double[]
                     {
-                        StartTanSquared - EndTanSquared,
-                        scaledWidth * 2d * StartTanSquared,
-                        scaledWidth * (EndTan * scaledHeight * 4d + StartTanSquared * scaledWidth),
-                        (scaledWidth * scaledHeightSquared + EndTan * scaledWidthSquared * scaledHeight) * 2d,
-                        scaledWidthSquared * scaledHeightSquared
+                        EndCotSquared - StartCotSquared,
+                        -scaledHeight * 2d * StartCotSquared,
+                        scaledHeight * (EndCot * scaledWidth * 4d - StartCotSquared * scaledHeight),
+                        -(scaledWidthSquared * scaledHeight - EndCot * scaledWidth * scaledHeightSquared) * 2d,
+                        -scaledWidthSquared * scaledHeightSquared
                     });
                     if (IsNotANumber(lastRoot))
-                        lastRoot = -width / 100d / 2d;
+                        lastRoot = -height / 100d / 2d;
                     lastRoot = poly.FindRoot(lastRoot, 1e-06);
 
-                    double x = lastRoot * 100d;
-                    double extentX = x + width;
-                    double radiusY = height + EndTan * x;
-                    double radiusX = 1d / SquareRoot(1d / extentX / extentX - StartTan * StartTan / radiusY / radiusY);
-                    bound = new Rect(-radiusX - x, -radiusY - EndTan * x, radiusX * 2d, radiusY * 2d);
+                    double y = lastRoot * 100d;
+                    double radiusX = width - EndCot * y;
+                    double radiusY = 1d / SquareRoot(1d / y / y - EndCot * EndCot / radiusX / radiusX);
+                    bound = new Rect(0d, -radiusY - y, radiusX * 2d, radiusY * 2d);
                 }
             }
             else if (StartQuadrant == 2 && EndQuadrant == 3)
