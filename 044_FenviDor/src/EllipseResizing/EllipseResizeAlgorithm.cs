@@ -18,7 +18,7 @@ namespace EllipseResizing
         {
         }
 
-        private double lastRoot;
+        private double lastRoot = double.NaN;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void DragTo(Size newSize, out Rect bound, out Rect hotSpotBound, out double startAngle, out double endAngle)
@@ -105,7 +105,7 @@ namespace EllipseResizing
                     });
                     // lastRoot keeps the previous drag step's root so each search starts near the
                     // last answer. It is reseeded with half the scaled size only when it holds
-                    // NaN. A field of type double starts at 0, not NaN.
+                    // NaN. The field starts at NaN.
                     if (IsNotANumber(lastRoot))
                         lastRoot = width / 100d / 2d;
                     // The 1e-06 tolerance applies to the scaled value, which is about 1e-04 in
