@@ -174,7 +174,7 @@ namespace FenviDor.GraphicsDesigner.Algorithm
             // (add 360). For example, angle 135 with k = 2 gives -63.43, which becomes 116.57.
             if (a < 0)
             {
-                if (angle < 180)
+                if (angle <= 180)
                     a += 180;
                 else
                     a += 360;
