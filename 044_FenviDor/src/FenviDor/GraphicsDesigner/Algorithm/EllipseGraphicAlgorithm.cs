@@ -160,7 +160,7 @@ namespace FenviDor.GraphicsDesigner.Algorithm
 
 			if (ret < 0)
 			{
-				if (angle < 180)
+				if (angle <= 180)
 				{
 					ret += 180;
 				}
