@@ -46,7 +46,7 @@ namespace FenviDor.GraphicsDesigner.Algorithm
             {
                 op[i] -= vAngle * prev1 + v * prev2;
                 prev2 = prev1;
-                prev1 = this._poly[i];
+                prev1 = op[i];
             }
             op[n] = vAngle;
             op[n + 1] = v;
