@@ -13,7 +13,7 @@ using FenviDor.Hmi.TextLibrary;
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {
     /// <summary>
-    /// Refreshes static text on text-library changes only while its using type is plain text.
+    /// Refreshes static text on text-library changes only while its using type is the text library.
     /// </summary>
     public class StaticTextTextRefresher : TextRefresher
     {
@@ -50,7 +50,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         {
             // The using type is read at event time, so switching the source later takes effect
             // without reinitializing.
-            if (staticTextInfo.NormalInfo.UsingType == StaticTextUsingType.NormalText)
+            if (staticTextInfo.NormalInfo.UsingType == StaticTextUsingType.TextLib)
             {
                 base.TextLibraryServiceConfigurationsChanged(sender, e);
             }
