@@ -24,7 +24,8 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             }
 
             bool isLocalizedSetting = (bool)values[0];
-            var languageId = (int)HmiServices.ProjectService.CurrentProject.Services.LanguageService.CurrentLanguageId;
+            var openProject = HmiServices.ProjectService.CurrentProject;
+            var languageId = openProject == null ? 0 : (int)openProject.Services.LanguageService.CurrentLanguageId;
             int displayLanguage = (int)values[1];
             // A display language of 0 means none was chosen, so the project's current language is
             // used instead; a nonzero choice is kept even if it differs from the project language.
