@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Data;
 using System;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
@@ -13,7 +14,11 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // These are unboxing casts. Null or DependencyProperty.UnsetValue, as during binding
-            // setup, throws InvalidCastException.
+            // setup, yields DependencyProperty.UnsetValue instead.
+            if (!(values[0] is SlidingType) || !(values[1] is SlidingSlidingDirection))
+            {
+                return DependencyProperty.UnsetValue;
+            }
             var slidingType = (SlidingType)values[0];
             var slidingDirection = (SlidingSlidingDirection)values[1];
 

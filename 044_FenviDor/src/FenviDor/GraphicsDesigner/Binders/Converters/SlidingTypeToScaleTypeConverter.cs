@@ -12,10 +12,12 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
     {
         /// <summary>
         /// values[0] must be a boxed SlidingType and values[1] a boxed SlidingSlidingDirection. Any
-        /// other value, including an unset binding value, makes the unboxing cast throw.
+        /// other value, including an unset binding value, yields DependencyProperty.UnsetValue.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
+            if (!(values[0] is SlidingType) || !(values[1] is SlidingSlidingDirection))
+                return System.Windows.DependencyProperty.UnsetValue;
             var type = (SlidingType)values[0];
             var direction = (SlidingSlidingDirection)values[1];
             // A sliding type gives a Vertical scale for Top and Bottom and a Horizontal one for
