@@ -17,7 +17,8 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters {
             // instead of failing.
             if(values.Length != 4) return DependencyProperty.UnsetValue;
             var channelInfoCollection = values[0] as TrendChartChannelInfoCollection;
-            // values[1] must be a boxed int; any other value makes this cast throw.
+            // values[1] must be a boxed int; any other value yields UnsetValue.
+            if(!(values[1] is int)) return DependencyProperty.UnsetValue;
             var dataSourceId = (int)values[1];
             var channelTags = values[2] as IEnumerable;
 
