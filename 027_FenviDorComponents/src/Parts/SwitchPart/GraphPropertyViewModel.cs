@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
@@ -134,15 +135,24 @@ namespace FenviDor.Components.Parts.SwitchPart {
 				modelState.UseShadowEffects = CurrentState.UseShadowEffects;
 				RefreshGraphStateFill(modelState);
 				// The preview shape follows the shadow settings. ShadowColor must be a colour
-				// string ColorConverter accepts, and the offsets must be numeric strings
-				// double.Parse accepts.
+				// string ColorConverter accepts. Offsets are read with the current culture first,
+				// then the invariant culture; missing or malformed text yields zero.
 				Elbow.ShadowParameter.IsUsed = CurrentState.UseShadowEffects;
 				Elbow.ShadowParameter.ColorBackground =
 					(Color) ColorConverter.ConvertFromString(CurrentState.ShadowColor);
-				Elbow.ShadowParameter.ShadowX = double.Parse(CurrentState.ShadowOffsetX);
-				Elbow.ShadowParameter.ShadowY = double.Parse(CurrentState.ShadowOffsetY);
+				Elbow.ShadowParameter.ShadowX = ParseOffset(CurrentState.ShadowOffsetX);
+				Elbow.ShadowParameter.ShadowY = ParseOffset(CurrentState.ShadowOffsetY);
 				Elbow.IsFirstOpen = false;
 			}
+		}
+
+		private static double ParseOffset(string text) {
+			double result;
+			if (double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out result))
+				return result;
+			if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+				return result;
+			return 0;
 		}
 
 		private void RefreshGraphStateFill(GraphStateInfo modelState) {

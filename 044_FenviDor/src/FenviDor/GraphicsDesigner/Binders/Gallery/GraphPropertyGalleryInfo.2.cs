@@ -6,6 +6,8 @@ using System.Windows.Media;
 
 using System.Collections.Specialized;
 
+using System.Globalization;
+
 using System.Runtime.CompilerServices;
 
 using Csla;
@@ -339,11 +341,28 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
             {
                 UseShadow = value.UseShadowEffects;
                 ShadowColor = value.ShadowColor;
-                // double.Parse uses the current culture and throws on null or malformed text, so a
-                // stored offset such as "2.5" can fail to parse under a comma-decimal culture.
-                ShadowX = double.Parse(value.ShadowOffsetX);
-                ShadowY = double.Parse(value.ShadowOffsetY);
+                // Offsets are read with the current culture first, then the invariant culture;
+                // missing or malformed text yields zero.
+                ShadowX = ParseOffset(value.ShadowOffsetX);
+                ShadowY = ParseOffset(value.ShadowOffsetY);
             }
+        }
+
+
+        private static double ParseOffset(string text)
+        {
+            double result;
+            if (double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out result))
+            {
+                return result;
+            }
+
+            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+            {
+                return result;
+            }
+
+            return 0;
         }
 
 
@@ -366,12 +385,12 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
 
             if (updateAll || e.PropertyName == GraphStateInfo.ShadowOffsetXProperty.Name)
             {
-                ShadowX = double.Parse(StateInfo.ShadowOffsetX);
+                ShadowX = ParseOffset(StateInfo.ShadowOffsetX);
             }
 
             if (updateAll || e.PropertyName == GraphStateInfo.ShadowOffsetYProperty.Name)
             {
-                ShadowY = double.Parse(StateInfo.ShadowOffsetY);
+                ShadowY = ParseOffset(StateInfo.ShadowOffsetY);
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Csla.Core;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Media;
 using FenviDor.HMI;
 using FenviDor.Components.Parts.SwitchPart;
@@ -187,9 +188,10 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
             {
                 UseShadow = a.UseShadowEffects;
                 ShadowColor = (string)a.ShadowColor;
-                // Offsets are stored as text and must parse as numbers under the current culture.
-                ShadowX = double.Parse(a.ShadowOffsetX);
-                ShadowY = double.Parse(a.ShadowOffsetY);
+                // Offsets are stored as text, read with the current culture first, then the
+                // invariant culture; missing or malformed text yields zero.
+                ShadowX = ParseOffset(a.ShadowOffsetX);
+                ShadowY = ParseOffset(a.ShadowOffsetY);
                 return;
             }
 
@@ -198,6 +200,16 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
             ShadowColor = System.Windows.Media.Colors.Transparent.ToString();
             ShadowX = 0;
             ShadowY = 0;
+        }
+
+        private static double ParseOffset(string text)
+        {
+            double result;
+            if (double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out result))
+                return result;
+            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+                return result;
+            return 0;
         }
 
         private void OnStateChanged(object a, PropertyChangedEventArgs b)
@@ -211,10 +223,10 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
                 ShadowColor = (string)GraphState.ShadowColor;
 
             if (b.PropertyName == GraphStateInfo.ShadowOffsetXProperty.Name || b.PropertyName == string.Empty)
-                ShadowX = double.Parse(GraphState.ShadowOffsetX);
+                ShadowX = ParseOffset(GraphState.ShadowOffsetX);
 
             if (b.PropertyName == GraphStateInfo.ShadowOffsetYProperty.Name || b.PropertyName == string.Empty)
-                ShadowY = double.Parse(GraphState.ShadowOffsetY);
+                ShadowY = ParseOffset(GraphState.ShadowOffsetY);
         }
 
         private void UpdateGalleryParam()
