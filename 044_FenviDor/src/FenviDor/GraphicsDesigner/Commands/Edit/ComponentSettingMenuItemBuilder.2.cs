@@ -32,7 +32,8 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
 
             // Hit-tests at the pointer position when the menu is built, so the entry targets the
             // component under the mouse.
-            var hitTestResult = designSurface.DesignContext.Services.DesignPanel.HitTest(Mouse.GetPosition(designSurface),false,true);
+            var designPanel = designSurface.DesignContext.Services.DesignPanel;
+            var hitTestResult = designPanel.HitTest(Mouse.GetPosition(designPanel),false,true);
 
             // Empty space and the root item get no settings entry, only a real child component.
             if (hitTestResult.ModelHit != null && hitTestResult.ModelHit != designSurface.DesignContext.RootItem)
