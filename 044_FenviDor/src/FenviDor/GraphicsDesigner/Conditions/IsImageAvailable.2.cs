@@ -204,12 +204,11 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     }
                 }
 
-                // Any counted item sets result back to true. This overrides a false left by an
-                // unrecognised item or by a non-script picture. For example, a rectangle with no
-                // fill plus an unrecognised item gives count 1, and the command is enabled. Result
-                // stays false only when nothing was counted.
-                if (count > 0)
-                    result = true;
+                // A false left by an unrecognised item or by a non-script picture is kept, even
+                // when other items were counted. A non-empty selection with nothing counted never
+                // enables the command.
+                if (count == 0 && items.Length > 0)
+                    result = false;
                 return result;
             }
             catch (Exception)
