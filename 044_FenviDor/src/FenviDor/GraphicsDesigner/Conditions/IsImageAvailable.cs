@@ -162,11 +162,16 @@ namespace FenviDor.GraphicsDesigner.Conditions
                         return false;
                     }
 
-                    // A group counts as valid here without its children being inspected.
+                    // A group counts as valid here only when its children pass the same checks.
                     if (g is GroupGraphicInfo)
                     {
-                        count++;
-                        continue;
+                        if (IsValid(g as GroupGraphicInfo))
+                        {
+                            count++;
+                            continue;
+                        }
+
+                        return false;
                     }
 
                     // An unknown type does not stop the loop, so a later recognised graphic can
