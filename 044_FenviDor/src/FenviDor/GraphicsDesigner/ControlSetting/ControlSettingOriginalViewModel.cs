@@ -58,8 +58,9 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                 if (keyboardConfig == null)
                 {
                     // With no matching configuration, Keys stays empty and the constructor returns
-                    // early, so ComponentSet never runs: ComponentInfos and every sub-panel view
-                    // model stay null.
+                    // early, so ComponentSet never runs: ComponentInfos stays empty and every
+                    // sub-panel view model stays null.
+                    this.ComponentInfos = new List<IGraphic>();
                     return;
                 }
 
@@ -103,11 +104,10 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
 
                     info.ControlSettingProperty.Save(t);
                 }
-
-                // OK() sits inside the loop, so it runs once per entry in ComponentInfos, and
-                // never when the list is empty.
-                this.OK();
             }
+
+            // OK() runs once, after every entry in ComponentInfos has been handled.
+            this.OK();
         }
 
         public void Cancel()
