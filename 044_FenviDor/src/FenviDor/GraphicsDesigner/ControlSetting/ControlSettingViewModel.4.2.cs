@@ -62,7 +62,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             uint? registerId = ((AddressRawDto)GetRaw(address)).RegisterId;
             // 65535 marks "no register"; in that case the detail keeps its own register id rather
             // than taking a value from the raw data.
-            if (registerId != 65535u)
+            if (registerId.HasValue && registerId.Value != 65535u)
             {
                 registerId = ((AddressRawDto)GetRaw(address)).RegisterId;
                 SetRegisterId(typeInfo, registerId.Value);
