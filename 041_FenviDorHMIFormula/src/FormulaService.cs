@@ -213,16 +213,9 @@ namespace FenviDor.HMI.Formula
                 return;
             }
 
-            // Replace passes through the removal branch: the registers matching the old formula's
-            // Id are removed first, then the new formula's registers are added, so a shared Id
-            // keeps the new registers.
-            if (e.Action == NotifyCollectionChangedAction.Add)
-            {
-                foreach (FormulaInfo formula in e.NewItems)
-                {
-                    AddRegisters(formula);
-                }
-            }
+            // Replace passes through both branches: the registers matching the old formula's Id
+            // are removed first, then the new formula's registers are added, so a shared Id keeps
+            // the new registers.
             if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Replace)
             {
                 var removedRegisters =
@@ -239,12 +232,12 @@ namespace FenviDor.HMI.Formula
                     r.Dispose();
                     _formulaRegistersInternal.Remove(r);
                 }
-                if (e.Action == NotifyCollectionChangedAction.Replace)
+            }
+            if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
+            {
+                foreach (FormulaInfo formula in e.NewItems)
                 {
-                    foreach (FormulaInfo formula in e.NewItems)
-                    {
-                        AddRegisters(formula);
-                    }
+                    AddRegisters(formula);
                 }
             }
         }
