@@ -38,15 +38,8 @@ namespace LabelAlignBottomOps
                         if (designItem.Parent == null) return true;
                     }
 
-                    bool result = true;
-                    bool handled = false;
-                    TextBlockHelper.ApplyToTextItems(AffectedElements2(), Context(), (item, context) =>
-                    {
-                        result = (handled && result) | AlignTextBlocks(item);
-                        handled = true;
-                    }, (operation, context) => operation.AlignBottom());
-
-                    return result;
+                    return TextBlockHelper.ApplyToTextItemsAny(AffectedElements2(), Context(), (item, context) => AlignTextBlocks(item),
+                        (operation, context) => operation.AlignBottom());
                 } catch {
                     return true;
                 }

@@ -644,6 +644,37 @@ namespace Services
         }
 
         /// <summary>
+        /// Runs <see cref="ApplyToTextItems"/> with a function for items without a text operation,
+        /// and reports whether any of them changed. The function is called for every such item.
+        /// </summary>
+        /// <param name="items">The items.</param>
+        /// <param name="designContext">The designContext.</param>
+        /// <param name="defaultFunc">The function for items without a text operation; it reports a change.</param>
+        /// <param name="handleAction">The action for the text operation of an item.</param>
+        /// <returns><c>true</c> if no item reached <paramref name="defaultFunc"/>, or if any call of it returned <c>true</c>.</returns>
+        /// <exception cref="System.ArgumentNullException">An argument is null.</exception>
+        public static bool ApplyToTextItemsAny(
+            [NotNull] IEnumerable<DesignItem> items,
+            [NotNull] DesignContext designContext,
+            [NotNull] Func<DesignItem, DesignContext, bool> defaultFunc,
+            [NotNull] Action<IHandleTextOperation, DesignContext> handleAction)
+        {
+            if (defaultFunc == null)
+            {
+                throw new ArgumentNullException(nameof(defaultFunc));
+            }
+
+            var reached = false;
+            var changed = false;
+            ApplyToTextItems(items, designContext, (item, context) =>
+            {
+                changed |= defaultFunc(item, context);
+                reached = true;
+            }, handleAction);
+            return !reached || changed;
+        }
+
+        /// <summary>
         /// Sets the isBold.
         /// </summary>
         /// <param name="items">The items.</param>

@@ -57,17 +57,10 @@ namespace TextLabelAlignment
                         return true;
                 }
 
-                bool result1 = true;
-                bool handled = false;
                 // Items handled by AlignTextBlocksRight report whether anything changed; items
                 // that take a text operation get AlignRight instead.
-                TextBlockHelper.ApplyToTextItems(AffectedElements2(), (DesignContext)Context(), (DesignItem item, DesignContext _) =>
-                {
-                    result1 = (handled && result1) | AlignTextBlocksRight(item);
-                    handled = true;
-                }, (IHandleTextOperation op, DesignContext _) => op.AlignRight());
-
-                result = result1;
+                result = TextBlockHelper.ApplyToTextItemsAny(AffectedElements2(), (DesignContext)Context(), (DesignItem item, DesignContext _) => AlignTextBlocksRight(item),
+                    (IHandleTextOperation op, DesignContext _) => op.AlignRight());
             }
             catch
             {

@@ -38,12 +38,9 @@ namespace TextAlignmentPlugin
                 {
                     foreach (var item in AffectedElements2())
                         if (item.Parent == null) return true;
-                    var result = true;
-                    var handled = false;
                     // The result is true if any target handled by the callback changed, or if the
                     // callback handles no target.
-                    TextBlockHelper.ApplyToTextItems(AffectedElements2(), Context(), (target, _) => { result = (handled && result) | ApplyCenteringTo(target); handled = true; }, (t, _) => t.AlignHorizontalCenter());
-                    return result;
+                    return TextBlockHelper.ApplyToTextItemsAny(AffectedElements2(), Context(), (target, _) => ApplyCenteringTo(target), (t, _) => t.AlignHorizontalCenter());
                 }
                 catch { }
                 return true;

@@ -99,16 +99,13 @@ namespace TextLabelAlignment
                         return true;
                 }
 
-                var result = true;
-                var handled = false;
                 // The first callback handles items holding text blocks directly. The second lets
                 // items that expose their own text operation align themselves.
-                TextBlockHelper.ApplyToTextItems(
+                return TextBlockHelper.ApplyToTextItemsAny(
                     AffectedElements2(),
                     Context(),
-                    (item, context) => { result = (handled && result) | AlignTextBlocksTop(item); handled = true; },
+                    (item, context) => AlignTextBlocksTop(item),
                     (operation, context) => operation.AlignTop());
-                return result;
             }
             catch
             {

@@ -63,16 +63,13 @@ namespace VerticalLabelCentering
                     }
                 }
 
-                var result = true;
-                var handled = false;
                 // The first delegate reports whether any text block changed; the second applies
                 // AlignVerticalCenter to each text operation.
-                TextBlockHelper.ApplyToTextItems(
+                return TextBlockHelper.ApplyToTextItemsAny(
                     AffectedElements2(),
                     (DesignContext) Context(),
-                    (item, context) => { result = (handled && result) | CenterTextBlocksVertically(item); handled = true; },
+                    (item, context) => CenterTextBlocksVertically(item),
                     (operation, context) => operation.AlignVerticalCenter());
-                return result;
             }
             catch
             {

@@ -72,17 +72,8 @@ namespace Designer.TextLabel
 
 				// The result is true if any item handled by the callback changed, or if the
 				// callback handles no item.
-				var result = true;
-				var handled = false;
-				TextBlockHelper.ApplyToTextItems(AffectedElements2(), Context(), (item, context) =>
-																						{
-																							result = (handled && result) | HandleTextBlockAlignLeft(item);
-																							handled = true;
-																						},
-																						(operation, context) => operation.AlignLeft());
-
-
-				return result;
+				return TextBlockHelper.ApplyToTextItemsAny(AffectedElements2(), Context(), (item, context) => HandleTextBlockAlignLeft(item),
+					(operation, context) => operation.AlignLeft());
 			}
 			catch
 			{
