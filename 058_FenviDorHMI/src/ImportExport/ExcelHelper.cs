@@ -135,42 +135,7 @@ namespace FenviDor.HMI.ImportExport
 
         private static void SetCellValue(ICell cell, string typeName, object value)
         {
-            if (value == null)
-            {
-                // Null values become empty strings even in numeric-typed cells.
-                cell.SetCellValue("");
-            }
-            else
-            {
-                switch (typeName)
-                {
-                    case "String":
-                        cell.SetCellValue(value.ToString());
-                        break;
-                    case "Int32":
-                    case "UInt32":
-                    case "Double":
-                        // Converts to Double, so fractions and the full UInt32 range are kept.
-                        cell.SetCellValue(Convert.ToDouble(value));
-                        break;
-                    case "Nullable`1":
-                        if (value is DateTime)
-                        {
-                            cell.SetCellValue((DateTime)value);
-                        }
-                        else
-                        {
-                            cell.SetCellValue(value is char ? Convert.ToInt32(value) : Convert.ToDouble(value));
-                        }
-                        break;
-                    case "Boolean":
-                        cell.SetCellValue(Convert.ToBoolean(value));
-                        break;
-                    default:
-                        cell.SetCellValue(value.ToString());
-                        break;
-                }
-            }
+            new ImportExportNew.ExcelHelper().SetCellValue(cell, typeName, value);
         }
 
         /// <summary>
