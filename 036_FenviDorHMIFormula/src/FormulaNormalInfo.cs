@@ -830,8 +830,6 @@ namespace FenviDor.HMI.Formula
             {
                 return this.IsUseStatusAddress;
             }
-            if (IsEnableCsvProperty == property) return base.IsPropertyEffective(property);
-
             return base.IsPropertyEffective(property);
         }
         public static FormulaNormalInfo FetchAsChild(FormulaNormalInfoDto formulaNormalInfoDto)
