@@ -108,13 +108,8 @@ namespace VariableTagBuildLibrary
         public AddressWidthType GetAddressTypeByTagName(string name, Guid devId)
         {
             var typename = GetTagDataTypeByTagName(name, devId);
-            // The device service is taken from the current project and refreshed whenever the
-            // project changes.
-            IReadonlyDeviceService currentDeviceService = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
-            if (deviceService == null || !ReferenceEquals(deviceService, currentDeviceService))
-            {
-                deviceService = currentDeviceService;
-            }
+            // The device service is taken from the current project on every call.
+            IReadonlyDeviceService deviceService = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
             var regId = deviceService.GetPLCIdByDeviceId(devId);
             // Throws when the device has no PLC ID or no register matches the tag's data type,
             // including when the tag is not found and the type is null.
