@@ -418,16 +418,9 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                 // from the first window that yields any pictures.
                 if (pictures != null && pictures.Count() > 0)
                 {
-                    CacheObject<List<TaggedPicture>> cacheObject = CacheManager.Instance.GetCache("UniquePictureResult") as CacheObject<List<TaggedPicture>>;
-                    if (cacheObject != null)
+                    List<TaggedPicture> uniquePictures = (CacheManager.Instance.GetCache("UniquePictureResult") as CacheObject<List<TaggedPicture>>)?.GetCacheObject();
+                    if (uniquePictures != null)
                     {
-                        List<TaggedPicture> uniquePictures = cacheObject.GetCacheObject();
-                        if (uniquePictures == null)
-                        {
-                            uniquePictures = new List<TaggedPicture>();
-                            CacheManager.Instance.RemoveCache("UniquePictureResult");
-                            CacheManager.Instance.AddCache("UniquePictureResult", new CacheObject<List<TaggedPicture>>(uniquePictures, true));
-                        }
                         uniquePictures.AddRange(pictures);
                     }
                     else
