@@ -108,7 +108,7 @@ namespace OperateLogTexts {
 
             // Descriptions shared by several permissions are kept once per SN and sorted by SN.
             rights.AddRange(((UserPermissionConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).UserPermissionConfig).UserPermissionInfos
-                .SelectMany(userPermissionInfo => userPermissionInfo.PermissionDescriptions.Where(permissionDescription => rights.All(t => t.SN != permissionDescription.SN)))
+                .SelectMany(userPermissionInfo => userPermissionInfo.PermissionDescriptions)
                 .GroupBy(t => t.SN).Select(g => g.First()).OrderBy(t => t.SN));
 
             foreach (var userPermissionEx in rights) {

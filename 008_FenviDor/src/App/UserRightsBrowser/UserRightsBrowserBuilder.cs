@@ -77,7 +77,7 @@ namespace App.UserRightsBrowser
 			FenviDor.HMI.UserPermissionConfigInfo userPermissionConfigInfo = FsProjectService.CurrentProject.HMIConfigInfo.UserPermissionConfigInfo;
 
 			// Descriptions are ordered by SN before being emitted.
-			rights.AddRange(userPermissionConfigInfo.UserPermissionInfos.SelectMany(userPermissionInfo => userPermissionInfo.PermissionDescriptions.Where(permissionDescription => rights.All(t => t.SN != permissionDescription.SN))).GroupBy(t => t.SN).Select(g => g.First()).OrderBy(t => t.SN));
+			rights.AddRange(userPermissionConfigInfo.UserPermissionInfos.SelectMany(userPermissionInfo => userPermissionInfo.PermissionDescriptions).GroupBy(t => t.SN).Select(g => g.First()).OrderBy(t => t.SN));
 
 			foreach (var right in rights)
 			{
