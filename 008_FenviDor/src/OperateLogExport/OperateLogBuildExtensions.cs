@@ -68,8 +68,7 @@ namespace OperateLogExport {
                     // Action texts follow the same source as the column fonts;
                     // if the language has no entry in the chosen collection, the language's own
                     // font is used.
-                    var fonts = ((OperateLogNormalModel)model).IsUseFontFit && ((OperateLogNormalModel)model).IsUseDisplayTitle ? ((OperateLogNormalModel)model).TitleFontCollection : ((OperateLogNormalModel)model).TableFontCollection;
-                    IReadonlyFont actionFont = FontDictionaryExtensions.GetFontOrNull(fonts, language.Id);
+                    IReadonlyFont actionFont = ((OperateLogNormalModel)model).IsUseFontFit && ((OperateLogNormalModel)model).IsUseDisplayTitle ? titleFont : tableFont;
                     builder.AddUserActionTexts(language.Id, actionFont ?? language.Font);
                 }
             } finally {
