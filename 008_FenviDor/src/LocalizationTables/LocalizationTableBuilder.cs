@@ -22,14 +22,7 @@ namespace LocalizationTables
             {
                 // Languages with no entry in the dictionary are filled with an empty string, so
                 // the table holds exactly one reference per configured language.
-                if (texts.ContainsKey(language.Id))
-                {
-                    item._lang.References.Add(TextStructBuilder.ToLangStr(texts[language.Id], (MirrorCharMap)mirrorMap));
-                }
-                else
-                {
-                    item._lang.References.Add(TextStructBuilder.ToLangStr(string.Empty, (MirrorCharMap)mirrorMap));
-                }
+                item._lang.References.Add(TextStructBuilder.ToLangStr(texts.ContainsKey(language.Id) ? texts[language.Id] : string.Empty, (MirrorCharMap)mirrorMap));
             }
 
             return item;
