@@ -232,10 +232,7 @@ namespace MacroServices
 				PerfLog.EndPerfLog("MacroLibAddressChecker===>");
 			}
 
-			var success = false;
-
-
-			success = await FenviDor.TaskExtensions.Run(() =>
+			return await FenviDor.TaskExtensions.Run(() =>
 			{
 				// Set before the loop. A failing macro clears it, and later iterations then skip
 				// building, so one error stops further compiles.
@@ -270,8 +267,6 @@ namespace MacroServices
 				IsMacroBuilding = false;
 				return true;
 			});
-
-			return success;
 		}	       
 
 
