@@ -253,15 +253,6 @@ namespace Torvoto.Core
         {
             AppServiceCallBack result;
 
-            //首先获取现存回撤
-            lock( CallBacks )
-            {
-                if( CallBacks.TryGetValue( ( (ServiceConfig)o ).ServiceName, out result ) )
-                {
-                    return result;
-                }
-            }
-
             //锁住待创建回调，获取或创建回调
             lock( CallBacks )
             {
