@@ -539,15 +539,7 @@ namespace FenviDor.HMI.Window
                 {
                     if (!guids.Contains(guid))
                     {
-                        var cache = CacheManager.Instance.GetCache("AllHmiWindowModels") as CacheObject<Dictionary<Guid, IHmiWindowModel>>;
-                        if (cache != null)
-                        {
-                            var guidmodel = cache.GetCacheObject();
-                            if (guidmodel != null && guidmodel.ContainsKey(guid))
-                            {
-                                guidmodel.Remove(guid);
-                            }
-                        }
+                        RemoveCachedWindowModel(guid);
                     }
                 }
                 // Clear runs before the reassignment, so the old set is emptied and the passed set
@@ -558,6 +550,22 @@ namespace FenviDor.HMI.Window
             catch (Exception)
             {
                
+            }
+        }
+
+        /// <summary>
+        /// Removes the window's model from the "AllHmiWindowModels" cache, if it is cached.
+        /// </summary>
+        private static void RemoveCachedWindowModel(Guid windowId)
+        {
+            var cache = CacheManager.Instance.GetCache("AllHmiWindowModels") as CacheObject<Dictionary<Guid, IHmiWindowModel>>;
+            if (cache != null)
+            {
+                var cachedModels = cache.GetCacheObject();
+                if (cachedModels != null)
+                {
+                    cachedModels.Remove(windowId);
+                }
             }
         }
 
@@ -640,15 +648,7 @@ namespace FenviDor.HMI.Window
                 var model = HmiWindowModel.Load(fileName);
                 action(model);
                 model.SaveTo(fileName);
-                var cache = CacheManager.Instance.GetCache("AllHmiWindowModels") as CacheObject<Dictionary<Guid, IHmiWindowModel>>;
-                if (cache != null)
-                {
-                    var cachedModels = cache.GetCacheObject();
-                    if (cachedModels != null)
-                    {
-                        cachedModels.Remove(windowId);
-                    }
-                }
+                RemoveCachedWindowModel(windowId);
             }
         }
 
