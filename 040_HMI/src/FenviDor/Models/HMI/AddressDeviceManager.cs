@@ -327,23 +327,33 @@ namespace FenviDor.Models.HMI {
 
             // Registers are copied into the device's own list, so adding to the device list does
             // not change the shared config collection.
-            var hostHmiConfig = HMIConfigCollection.Instance.FirstOrDefault(t => t.ID == hmiInfo.ID);
-            if (hostHmiConfig == null && HMIConfigCollection.TorvotoHMIConfigs != null && HMIConfigCollection.TorvotoHMIConfigs.Count > 0)
-            {
-                hostHmiConfig = HMIConfigCollection.TorvotoHMIConfigs.FirstOrDefault(t => t.ID == hmiInfo.ID);
-            }
-
-            if (hostHmiConfig == null)
-            {
-                throw new DeviceConfigurationMissingException(StringParser.Parse("${res:SoftwareUnsupportHmiException}"));
-            }
-
-            foreach (var item in hostHmiConfig.Registers)
+            foreach (var item in GetHmiConfigOrThrow(hmiInfo.ID).Registers)
             {
                 rtn.Registers.Add(item);
             }
 
             return rtn;
+        }
+
+        /// <summary>
+        /// Gets the HMI config with the given ID. The standard config collection is tried first;
+        /// the vendor list is consulted only when it is non-empty and the first lookup found
+        /// nothing. Throws DeviceConfigurationMissingException when neither has it.
+        /// </summary>
+        private static HMIConfig GetHmiConfigOrThrow(int id)
+        {
+            var hmiConfig = HMIConfigCollection.Instance.FirstOrDefault(t => t.ID == id);
+            if (hmiConfig == null && HMIConfigCollection.TorvotoHMIConfigs != null && HMIConfigCollection.TorvotoHMIConfigs.Count > 0)
+            {
+                hmiConfig = HMIConfigCollection.TorvotoHMIConfigs.FirstOrDefault(t => t.ID == id);
+            }
+
+            if (hmiConfig == null)
+            {
+                throw new DeviceConfigurationMissingException(StringParser.Parse("${res:SoftwareUnsupportHmiException}"));
+            }
+
+            return hmiConfig;
         }
 
         /// <summary>
@@ -728,19 +738,9 @@ namespace FenviDor.Models.HMI {
             localDevice.DeviceType = DeviceType.Local;
             localDevice.IsLocalDevice = true;
 
-            var localHmiConfig = HMIConfigCollection.Instance.FirstOrDefault(t => t.ID == nowHmi.ID);
-            // The standard config collection is tried first. The vendor list is consulted only
-            // when it is non-empty and the first lookup found nothing.
-            if (localHmiConfig == null && HMIConfigCollection.TorvotoHMIConfigs != null && HMIConfigCollection.TorvotoHMIConfigs.Count > 0) {
-                localHmiConfig = HMIConfigCollection.TorvotoHMIConfigs.FirstOrDefault(t => t.ID == nowHmi.ID);
-            }
             // Without a config for the panel's own ID, no device list can be built, so the whole
             // call fails.
-            if (localHmiConfig == null) {
-                throw new DeviceConfigurationMissingException(StringParser.Parse("${res:SoftwareUnsupportHmiException}"));
-            }
-
-            foreach (var item in localHmiConfig.Registers) {
+            foreach (var item in GetHmiConfigOrThrow(nowHmi.ID).Registers) {
                 localDevice.Registers.Add(item);
             }
 
