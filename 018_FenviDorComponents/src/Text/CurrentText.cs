@@ -76,17 +76,21 @@ namespace FenviDor.Components.Text
             if (effectiveTexts == null) { throw new ArgumentNullException("effectiveTexts"); }
             _notifyLanguageChanged = notifyLanguageChanged;
             _notifyStatusChanged = notifyStatusChanged;
+            // These make the language and state reactions watch the given objects; no query is built
+            // yet, since the container is still unset.
+            OnPropertyChanged(() => NotifyLanguageChanged);
+            OnPropertyChanged(() => NotifyStatusChanged);
             // Setting the container through the property raises the change the registered reaction
             // listens for, so the first query is built here.
             EffectiveTextsContainer = effectiveTexts;
-            OnPropertyChanged(() => NotifyLanguageChanged);
-            OnPropertyChanged(() => NotifyStatusChanged);
         }
         /// <summary>
         /// 当前文本设置，功能描述：当状态或语言改变后，需要及时执行
         /// </summary>
         private void RefreshCurrentText()
         {
+            // Only null while the constructor has not set the container yet.
+            if (_effectiveTextsContainer == null) return;
             // Yields null when no text matches the state and language. The ids are read when the
             // query is built, so a later state or language change needs this to run again.
             ContinuousCurrentText = EffectiveTextsContainer.EffectiveTexts
