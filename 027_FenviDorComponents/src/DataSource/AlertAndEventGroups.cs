@@ -44,17 +44,11 @@ namespace FenviDor.Components.DataSource
             // The list is unlocked only while items are added through Add, then locked again
             // afterwards.
             IsReadOnly = false;
+            var itemCounts = groupItems.ToDictionary(g => g.Key, g => g.Count());
             foreach (var group in groups)
             {
-                var itemCount = 0;
-                foreach (var grouping in groupItems)
-                {
-                    if (grouping.Key == group.Key)
-                    {
-                        itemCount = grouping.Count();
-                        break;
-                    }
-                }
+                int itemCount;
+                itemCounts.TryGetValue(group.Key, out itemCount);
                 // The label carries the item count in brackets, for example a group with 3 items
                 // ends in "[3]".
                 Add(new NameValuePair(group.Key, group.Value + "[" + itemCount + "]"));
