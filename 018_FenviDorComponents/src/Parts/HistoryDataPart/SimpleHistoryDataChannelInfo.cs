@@ -489,69 +489,19 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 		{
 			if (e.ChildObject != null && e.PropertyChangedArgs != null)
 			{
-				if (e.ChildObject == MinAddress)
+				// Only changes to an address's identity (abbreviation, id or address type)
+				// re-check the parent's rules. An empty property name is a notification that
+				// the whole object changed, so it is treated the same way.
+				if (e.PropertyChangedArgs.PropertyName == "Abbreviation" || e.PropertyChangedArgs.PropertyName == "Id" ||
+					e.PropertyChangedArgs.PropertyName == "AddressType" || e.PropertyChangedArgs.PropertyName == string.Empty)
 				{
-					// Only changes to an address's identity (abbreviation, id or address type)
-					// re-check the parent's rules. An empty property name is a notification that
-					// the whole object changed, so it is treated the same way.
-					if (e.PropertyChangedArgs.PropertyName == "Abbreviation" || e.PropertyChangedArgs.PropertyName == "Id" ||
-						e.PropertyChangedArgs.PropertyName == "AddressType" || e.PropertyChangedArgs.PropertyName == string.Empty)
-					{
-						PropertyHasChanged(MinAddressProperty);
-					}
-				}
-            
-				if (e.ChildObject == MaxAddress)
-				{
-					if (e.PropertyChangedArgs.PropertyName == "Abbreviation" || e.PropertyChangedArgs.PropertyName == "Id" ||
-						e.PropertyChangedArgs.PropertyName == "AddressType" || e.PropertyChangedArgs.PropertyName == string.Empty)
-					{
-						PropertyHasChanged(MaxAddressProperty);
-					}
-				}
-
-				if (e.ChildObject == AvgAddress)
-				{
-					if (e.PropertyChangedArgs.PropertyName == "Abbreviation" || e.PropertyChangedArgs.PropertyName == "Id" ||
-						e.PropertyChangedArgs.PropertyName == "AddressType" || e.PropertyChangedArgs.PropertyName == string.Empty)
-					{
-						PropertyHasChanged(AvgAddressProperty);
-					}
-				}
-				if (e.ChildObject == ZoomGainAddress)
-				{
-					if (e.PropertyChangedArgs.PropertyName == "Abbreviation" || e.PropertyChangedArgs.PropertyName == "Id" ||
-						e.PropertyChangedArgs.PropertyName == "AddressType" || e.PropertyChangedArgs.PropertyName == string.Empty)
-					{
-						PropertyHasChanged(ZoomGainAddressProperty);
-					}
-				}
-
-				if (e.ChildObject == ZoomOffsetAddress)
-				{
-					if (e.PropertyChangedArgs.PropertyName == "Abbreviation" || e.PropertyChangedArgs.PropertyName == "Id" ||
-						e.PropertyChangedArgs.PropertyName == "AddressType" || e.PropertyChangedArgs.PropertyName == string.Empty)
-					{
-						PropertyHasChanged(ZoomOffsetAddressProperty);
-					}
-				}
-
-				if (e.ChildObject == MinValueAddress)
-				{
-					if (e.PropertyChangedArgs.PropertyName == "Abbreviation" || e.PropertyChangedArgs.PropertyName == "Id" ||
-						e.PropertyChangedArgs.PropertyName == "AddressType" || e.PropertyChangedArgs.PropertyName == string.Empty)
-					{
-						PropertyHasChanged(MinValueAddressProperty);
-					}
-				}
-
-				if (e.ChildObject == MaxValueAddress)
-				{
-					if (e.PropertyChangedArgs.PropertyName == "Abbreviation" || e.PropertyChangedArgs.PropertyName == "Id" ||
-						e.PropertyChangedArgs.PropertyName == "AddressType" || e.PropertyChangedArgs.PropertyName == string.Empty)
-					{
-						PropertyHasChanged(MaxValueAddressProperty);
-					}
+					if (e.ChildObject == MinAddress) PropertyHasChanged(MinAddressProperty);
+					if (e.ChildObject == MaxAddress) PropertyHasChanged(MaxAddressProperty);
+					if (e.ChildObject == AvgAddress) PropertyHasChanged(AvgAddressProperty);
+					if (e.ChildObject == ZoomGainAddress) PropertyHasChanged(ZoomGainAddressProperty);
+					if (e.ChildObject == ZoomOffsetAddress) PropertyHasChanged(ZoomOffsetAddressProperty);
+					if (e.ChildObject == MinValueAddress) PropertyHasChanged(MinValueAddressProperty);
+					if (e.ChildObject == MaxValueAddress) PropertyHasChanged(MaxValueAddressProperty);
 				}
 			}
 
