@@ -646,20 +646,28 @@ namespace FenviDor.HMI.SplashScreen
             // clamped to the canvas limits set by Init.
             if (!hmiInfo.HMIConfig.Runtime.Equals("a8", StringComparison.OrdinalIgnoreCase) && !hmiInfo.HMIConfig.Runtime.Equals("h500s", StringComparison.OrdinalIgnoreCase))
             {
-                //默认画布大小是屏幕大小
-                bool isVertical = _displayType == DisplayType.Counterclockwise || _displayType == DisplayType.Clockwise;
-                int defaultCanvasWidth = isVertical ? hmiInfo.DisplaySize.Y : hmiInfo.DisplaySize.X;
-                int defaultCanvasHeight = isVertical ? hmiInfo.DisplaySize.X : hmiInfo.DisplaySize.Y;
-
-                //LogoDefault不为空则LOGO默认显示且大小发生变化
-                if (hmiInfo.HMIConfig.LogoDefault != null)
-                {
-                    defaultCanvasWidth = isVertical ? hmiInfo.HMIConfig.LogoDefault.Y : hmiInfo.HMIConfig.LogoDefault.X;
-                    defaultCanvasHeight = isVertical ? hmiInfo.HMIConfig.LogoDefault.X : hmiInfo.HMIConfig.LogoDefault.Y;
-                }
-
+                int defaultCanvasWidth, defaultCanvasHeight;
+                GetDefaultCanvasSize(hmiInfo, out defaultCanvasWidth, out defaultCanvasHeight);
                 CanvasWidth = defaultCanvasWidth;
                 CanvasHeight = defaultCanvasHeight;
+            }
+        }
+
+        /// <summary>
+        /// The default canvas size for runtimes other than a8 and h500s, turned for a vertical display.
+        /// </summary>
+        private void GetDefaultCanvasSize(HMIProjectInfo hmiInfo, out int defaultCanvasWidth, out int defaultCanvasHeight)
+        {
+            //默认画布大小是屏幕大小
+            bool isVertical = _displayType == DisplayType.Counterclockwise || _displayType == DisplayType.Clockwise;
+            defaultCanvasWidth = isVertical ? hmiInfo.DisplaySize.Y : hmiInfo.DisplaySize.X;
+            defaultCanvasHeight = isVertical ? hmiInfo.DisplaySize.X : hmiInfo.DisplaySize.Y;
+
+            //LogoDefault不为空则LOGO默认显示且大小发生变化
+            if (hmiInfo.HMIConfig.LogoDefault != null)
+            {
+                defaultCanvasWidth = isVertical ? hmiInfo.HMIConfig.LogoDefault.Y : hmiInfo.HMIConfig.LogoDefault.X;
+                defaultCanvasHeight = isVertical ? hmiInfo.HMIConfig.LogoDefault.X : hmiInfo.HMIConfig.LogoDefault.Y;
             }
         }
         #endregion
@@ -695,16 +703,8 @@ namespace FenviDor.HMI.SplashScreen
                 }
                 else
                 {
-                    //默认画布大小是屏幕大小
-                    int defaultCanvasWidth = isVertical ? hmiInfo.DisplaySize.Y : hmiInfo.DisplaySize.X;
-                    int defaultCanvasHeight = isVertical ? hmiInfo.DisplaySize.X : hmiInfo.DisplaySize.Y;
-
-                    //LogoDefault不为空则LOGO默认显示且大小发生变化
-                    if (hmiInfo.HMIConfig.LogoDefault != null)
-                    {
-                        defaultCanvasWidth = isVertical ? hmiInfo.HMIConfig.LogoDefault.Y : hmiInfo.HMIConfig.LogoDefault.X;
-                        defaultCanvasHeight = isVertical ? hmiInfo.HMIConfig.LogoDefault.X : hmiInfo.HMIConfig.LogoDefault.Y;
-                    }
+                    int defaultCanvasWidth, defaultCanvasHeight;
+                    GetDefaultCanvasSize(hmiInfo, out defaultCanvasWidth, out defaultCanvasHeight);
 
                     // The canvas is set before the image size, and the image size before the
                     // position, so each value is clamped against limits that already hold the
