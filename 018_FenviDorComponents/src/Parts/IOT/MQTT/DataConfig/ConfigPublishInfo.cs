@@ -161,18 +161,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                 ConfigPublishVariableData = new System.Collections.ObjectModel.ObservableCollection<ConfigPublishVariableInfo>();
                 ConfigPublishVariableData.Add(configPublishVariableInfo);
             }
-            if (ConfigPublishVariableData.Count > 0)
+            foreach (ConfigPublishVariableInfo cpvInfo in ConfigPublishVariableData)
             {
-                foreach (ConfigPublishVariableInfo cpvInfo in ConfigPublishVariableData)
+                // Only variables with a non-empty Id are written. An entry whose Id is
+                // Guid.Empty never reaches the DTO, so it is lost on the next load.
+                if (cpvInfo.Id != Guid.Empty)
                 {
-                    // Only variables with a non-empty Id are written. An entry whose Id is
-                    // Guid.Empty never reaches the DTO, so it is lost on the next load.
-                    if (cpvInfo.Id != Guid.Empty)
-                    {
-                        ConfigPublishVariableDto cpvd = new ConfigPublishVariableDto();
-                        cpvInfo.Save(cpvd);
-                        configPublishTopicDto.ConfigPublishVariableDto.Add(cpvd);
-                    }
+                    ConfigPublishVariableDto cpvd = new ConfigPublishVariableDto();
+                    cpvInfo.Save(cpvd);
+                    configPublishTopicDto.ConfigPublishVariableDto.Add(cpvd);
                 }
             }
             configPublishTopicDto.JsonConfig = JsonConfig;
