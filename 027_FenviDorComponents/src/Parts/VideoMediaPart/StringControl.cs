@@ -63,9 +63,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
             }
             if (tbConstant != null)
             {
-                tbConstant.SetBinding(TextBox.TextProperty, new Binding("StringInfo.Constant") { Source = this, Mode = BindingMode.TwoWay, 
-                    UpdateSourceTrigger = UpdateTextTrigger
-                });
+                BindConstantText();
                 // The text box shows only for Fixed and the register panel only for RegisterSetup,
                 // so one editor is visible at a time.
                 tbConstant.SetBinding(TextBox.VisibilityProperty, new Binding("StringInfo.Type") { Source = this, Mode = BindingMode.OneWay, Converter = visibilityConverter, ConverterParameter = "Fixed" });
@@ -88,6 +86,13 @@ namespace FenviDor.Components.Parts.VideoMediaPart
             {
                 sasVariable.SetBinding(SmartAddressSelector.AddressProperty, new Binding("StringInfo.Variable") { Source = this, Mode = BindingMode.OneWay });
             }
+        }
+
+        private void BindConstantText()
+        {
+            tbConstant.SetBinding(TextBox.TextProperty, new Binding("StringInfo.Constant") { Source = this, Mode = BindingMode.TwoWay, 
+                UpdateSourceTrigger = UpdateTextTrigger
+            });
         }
 
         /// <summary>
@@ -157,7 +162,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                     if (bindingExpression != null)
                     {
                         // Replaces the live binding with one that uses the new trigger.
-                        control.tbConstant.SetBinding(TextBox.TextProperty, new Binding("StringInfo.Constant") { Source = control, Mode = BindingMode.TwoWay, UpdateSourceTrigger = (UpdateSourceTrigger)e.NewValue });
+                        control.BindConstantText();
                     }
                 }
             }));
