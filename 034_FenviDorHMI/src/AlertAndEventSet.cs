@@ -71,23 +71,24 @@ namespace FenviDor.HMI
         /// <returns></returns>
         public static AlertAndEventSet CreateAsChild()
         {
-            // Both the project and the device configuration may be absent; then deviceId stays
-            // null and the CSV flag stays cleared.
             isSaveAsCsvDisabled = false;
-            var project = HmiServices.ProjectService.CurrentProject;
-            var deviceId = project?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
-
-            if (deviceId != null)
+            if (IsLocalDeviceLimfun(HmiServices.ProjectService.CurrentProject))
             {
-                var mHMIConfig = HMIConfigCollection.Instance.GetHmiConfig(deviceId.Value);
-                if (mHMIConfig != null && mHMIConfig.Limfun)
-                {
-                    isSaveAsCsvDisabled = true;
-                }
+                isSaveAsCsvDisabled = true;
             }
 
             // Runs after the flag check, so Save on the new object already sees the flag.
             return DataPortal.CreateChild<AlertAndEventSet>();
+        }
+
+        /// <summary>
+        /// Whether the local device's HMI config has Limfun set. Both the project and the device
+        /// configuration may be absent; then deviceId stays null and the result is false.
+        /// </summary>
+        private static bool IsLocalDeviceLimfun(IHmiProject project)
+        {
+            var deviceId = project?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
+            return deviceId != null && HMIConfigCollection.Instance.GetHmiConfig(deviceId.Value)?.Limfun == true;
         }
 
         /// <summary>
@@ -149,8 +150,7 @@ namespace FenviDor.HMI
         public static AlertAndEventSet FetchAsChild(AlertAndEventSetDto alertAndEventSetDto)
         {
             // Re-evaluated as in CreateAsChild, so a flag left by an earlier project does not carry over.
-            var deviceId = HmiServices.ProjectService.CurrentProject?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
-            isSaveAsCsvDisabled = deviceId != null && HMIConfigCollection.Instance.GetHmiConfig(deviceId.Value)?.Limfun == true;
+            isSaveAsCsvDisabled = IsLocalDeviceLimfun(HmiServices.ProjectService.CurrentProject);
             return DataPortal.FetchChild<AlertAndEventSet>(alertAndEventSetDto);
         }
 

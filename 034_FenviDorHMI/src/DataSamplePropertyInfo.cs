@@ -185,17 +185,20 @@ namespace FenviDor.HMI
         public static DataSamplePropertyInfo CreateAsChild()
         {
             var hmiProject = Hmi.Services.HmiServices.ProjectService.CurrentProject;
-            // Each step can be null: no open project, or a device with no configuration, leaves id
-            // empty and the flag cleared.
             isSaveAsCsvDisabled = false;
-            int? id = hmiProject?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
-            if (id.HasValue)
-            {
-                var hmiConfig = HMIConfigCollection.Instance.GetHmiConfig(id.Value);
-                if (hmiConfig != null && hmiConfig.Limfun) isSaveAsCsvDisabled = true;
-            }
+            if (IsLocalDeviceLimfun(hmiProject)) isSaveAsCsvDisabled = true;
 
             return DataPortal.CreateChild<DataSamplePropertyInfo>();
+        }
+
+        /// <summary>
+        /// Whether the local device's HMI config has Limfun set. Each step can be null: no open
+        /// project, or a device with no configuration, leaves id empty and the result false.
+        /// </summary>
+        private static bool IsLocalDeviceLimfun(Hmi.Project.IHmiProject hmiProject)
+        {
+            int? id = hmiProject?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
+            return id.HasValue && HMIConfigCollection.Instance.GetHmiConfig(id.Value)?.Limfun == true;
         }
 
         protected override void Child_Create()
@@ -653,8 +656,7 @@ namespace FenviDor.HMI
         public static DataSamplePropertyInfo FetchAsChild(DataSamplePropertyInfoDto dataSamplePropertyInfoDto)
         {
             // Re-evaluated as in CreateAsChild, so a flag left by an earlier project does not carry over.
-            int? id = Hmi.Services.HmiServices.ProjectService.CurrentProject?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
-            isSaveAsCsvDisabled = id.HasValue && HMIConfigCollection.Instance.GetHmiConfig(id.Value)?.Limfun == true;
+            isSaveAsCsvDisabled = IsLocalDeviceLimfun(Hmi.Services.HmiServices.ProjectService.CurrentProject);
             return DataPortal.FetchChild<DataSamplePropertyInfo>(dataSamplePropertyInfoDto);
         }
 
