@@ -62,11 +62,6 @@ namespace FenviDor.Components.Parts.BarPart
             return new BarExtensionalView();
         }
 
-        protected override void OnViewOpened()
-        {
-            base.OnViewOpened();
-        }
-
         protected override void OnViewClosed()
         {
             base.OnViewClosed();
