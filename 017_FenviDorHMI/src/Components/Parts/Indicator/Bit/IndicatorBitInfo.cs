@@ -97,15 +97,7 @@ public partial class IndicatorBitInfo : DataModelBase<IndicatorBitInfo, Indicato
 
         // The linked address is taken from the switch before the rules run. The parents of this
         // model are not attached yet, so the switch is reached through the data's parents.
-        var switchInfo = data.Parent?.Parent?.Parent?.Parent as SwitchInfo;
-        if (switchInfo == null || !switchInfo.SwitchSettings.UseSwitch)
-        {
-            SetExternalAddress(new SwitchActionsChangedMessage { Actions = null });
-        }
-        else
-        {
-            SetExternalAddress(new SwitchActionsChangedMessage { Actions = switchInfo.SwitchSettings.ActionList });
-        }
+        SetExternalAddressFromSwitch(data.Parent?.Parent?.Parent?.Parent as SwitchInfo);
 
         // Rules run after load so the address reflects the stored switch-link choice at once.
         BusinessRules.CheckRules();
@@ -141,15 +133,7 @@ public partial class IndicatorBitInfo : DataModelBase<IndicatorBitInfo, Indicato
         {
             // The switch is found by walking up the parent chain; any missing link, or an unused
             // switch, clears the external address.
-            var switchInfo = (((Parent as IndicatorRegisterControlInfo)?.Parent as IndicatorUsageInfo)?.Parent as IndicatorInfo)?.Data.Parent as SwitchInfo;
-            if (switchInfo == null || !switchInfo.SwitchSettings.UseSwitch)
-            {
-                SetExternalAddress(new SwitchActionsChangedMessage { Actions = null });
-            }
-            else
-            {
-                SetExternalAddress(new SwitchActionsChangedMessage { Actions = switchInfo.SwitchSettings.ActionList });
-            }
+            SetExternalAddressFromSwitch((((Parent as IndicatorRegisterControlInfo)?.Parent as IndicatorUsageInfo)?.Parent as IndicatorInfo)?.Data.Parent as SwitchInfo);
         }
         base.PropertyHasChanged(property);
     }
@@ -165,6 +149,12 @@ public partial class IndicatorBitInfo
     {
         SetExternalAddress(message);
         PropertyHasChanged(IsSameAsSwitchAddressProperty);
+    }
+
+    // A missing or unused switch clears the external address; otherwise its actions supply it.
+    private void SetExternalAddressFromSwitch(SwitchInfo switchInfo)
+    {
+        SetExternalAddress(new SwitchActionsChangedMessage { Actions = switchInfo != null && switchInfo.SwitchSettings.UseSwitch ? switchInfo.SwitchSettings.ActionList : null });
     }
 
     private void SetExternalAddress(SwitchActionsChangedMessage message)

@@ -200,11 +200,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
             _preAddressInfo = Address;
             // The linked address is taken from the switch before the rules run; the parents of
             // this model are not attached yet, so the switch is reached through the data's parents.
-            var switchInfo = data.Parent?.Parent?.Parent?.Parent as SwitchInfo;
-            SetExternalAddress(new SwitchActionsChangedMessage()
-            {
-                Actions = switchInfo != null && switchInfo.SwitchSettings.UseSwitch ? switchInfo.SwitchSettings.ActionList : null,
-            });
+            SetExternalAddressFromSwitch(data.Parent?.Parent?.Parent?.Parent as SwitchInfo);
             // Rules are checked only after the checks bypass ends, so that the same-as-switch rule
             // runs once against the loaded state.
             BusinessRules.CheckRules();
@@ -242,21 +238,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
             {
                 // The switch is found by walking up four parent levels; when any level is missing
                 // or the switch is not in use, the external address is cleared.
-                if ((((Parent as IndicatorRegisterControlInfo)?.Parent as IndicatorUsageInfo)?.Parent as IndicatorInfo)?.Data.Parent is SwitchInfo switchInfo &&
-                    switchInfo.SwitchSettings.UseSwitch)
-                {
-                    SetExternalAddress(new SwitchActionsChangedMessage()
-                    {
-                        Actions = switchInfo.SwitchSettings.ActionList,
-                    });
-                }
-                else
-                {
-                    SetExternalAddress(new SwitchActionsChangedMessage()
-                    {
-                        Actions = null,
-                    });
-                }
+                SetExternalAddressFromSwitch((((Parent as IndicatorRegisterControlInfo)?.Parent as IndicatorUsageInfo)?.Parent as IndicatorInfo)?.Data.Parent as SwitchInfo);
             }
             base.PropertyHasChanged(property);
         }
@@ -379,6 +361,14 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
         {
             SetExternalAddress(message);
             this.PropertyHasChanged(IsSameAsSwitchAddressProperty);
+        }
+
+        private void SetExternalAddressFromSwitch(SwitchInfo switchInfo)
+        {
+            SetExternalAddress(new SwitchActionsChangedMessage()
+            {
+                Actions = switchInfo != null && switchInfo.SwitchSettings.UseSwitch ? switchInfo.SwitchSettings.ActionList : null,
+            });
         }
 
         private void SetExternalAddress(SwitchActionsChangedMessage message)

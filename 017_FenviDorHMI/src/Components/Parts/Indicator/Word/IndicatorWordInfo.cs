@@ -131,11 +131,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
 
             // The linked address is taken from the switch before the rules run; the parents of
             // this model are not attached yet, so the switch is reached through the data's parents.
-            var switchInfo = data.Parent?.Parent?.Parent?.Parent as SwitchInfo;
-            SetExternalAddress(new SwitchActionsChangedMessage
-            {
-                Actions = switchInfo != null && switchInfo.SwitchSettings.UseSwitch ? switchInfo.SwitchSettings.ActionList : null
-            });
+            SetExternalAddressFromSwitch(data.Parent?.Parent?.Parent?.Parent as SwitchInfo);
 
             // Checks run after the bypass block, so the loaded values are validated once with all
             // fields present.
@@ -289,6 +285,14 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
 
         #region Private Methods
 
+        private void SetExternalAddressFromSwitch(SwitchInfo switchInfo)
+        {
+            SetExternalAddress(new SwitchActionsChangedMessage
+            {
+                Actions = switchInfo != null && switchInfo.SwitchSettings.UseSwitch ? switchInfo.SwitchSettings.ActionList : null
+            });
+        }
+
         private void SetExternalAddress(SwitchActionsChangedMessage message)
         {
             // Only the first word switch action counts; with no actions or none of that kind the
@@ -313,20 +317,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
 
                 // If the indicator does not belong to a switch, or that switch is not in use, the
                 // external address is cleared.
-                if (!(indicator?.Data.Parent is SwitchInfo switchInfo) || !switchInfo.SwitchSettings.UseSwitch)
-                {
-                    SetExternalAddress(new SwitchActionsChangedMessage
-                    {
-                        Actions = null
-                    });
-                }
-                else
-                {
-                    SetExternalAddress(new SwitchActionsChangedMessage
-                    {
-                        Actions = switchInfo.SwitchSettings.ActionList
-                    });
-                }
+                SetExternalAddressFromSwitch(indicator?.Data.Parent as SwitchInfo);
             }
 
             base.PropertyHasChanged(property);
