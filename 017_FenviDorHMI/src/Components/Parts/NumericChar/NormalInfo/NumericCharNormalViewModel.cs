@@ -178,15 +178,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             // addresses differ, which is why handlers check WriteAddressView?.Model.
             if (Model.IsReadAndWriteAddressDifferent)
             {
-                WriteAddressView.Model = Model.WriteAddress;
-                WriteAddressView.Model.IsFormulaIsVisibilit = true;
-                WriteAddressView.Model.UpdateAddressLength(Model.OperationAttrib == OperationAttrib.NumericInput
-                || Model.OperationAttrib == OperationAttrib.NumericDisplay);
-                if (WriteAddressView.Model.Raw != null)
-                {
-                    WriteAddressView.Model.Raw.UseWordRegisterAsBit = false;
-                }
-                ActivateItem(WriteAddressView);
+                BindWriteAddressView();
             }
 
             //数值范围
@@ -394,18 +386,26 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
         {
             if (Model.IsReadAndWriteAddressDifferent)
             {
-                WriteAddressView.Model = Model.WriteAddress;
-                WriteAddressView.Model.IsFormulaIsVisibilit = true;
-                WriteAddressView.Model.UpdateAddressLength(Model.OperationAttrib == OperationAttrib.NumericInput
-                || Model.OperationAttrib == OperationAttrib.NumericDisplay);
-                if (WriteAddressView.Model.Raw != null)
-                {
-                    WriteAddressView.Model.Raw.UseWordRegisterAsBit = false;
-                }
-                ActivateItem(WriteAddressView);
+                BindWriteAddressView();
                 // The write address takes the current data type so both addresses agree.
                 WriteAddressView.Model.DataType = Model.DataType;
             }
+        }
+
+        /// <summary>
+        /// Binds the write address view to the model's write address and activates it.
+        /// </summary>
+        private void BindWriteAddressView()
+        {
+            WriteAddressView.Model = Model.WriteAddress;
+            WriteAddressView.Model.IsFormulaIsVisibilit = true;
+            WriteAddressView.Model.UpdateAddressLength(Model.OperationAttrib == OperationAttrib.NumericInput
+            || Model.OperationAttrib == OperationAttrib.NumericDisplay);
+            if (WriteAddressView.Model.Raw != null)
+            {
+                WriteAddressView.Model.Raw.UseWordRegisterAsBit = false;
+            }
+            ActivateItem(WriteAddressView);
         }
         /// <summary>
         /// This override runs with Model_PropertyChanged; it tells other panels about mode changes
