@@ -492,7 +492,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
                 {
                     if (Parent != null)
                     {
-                        var parentInfo = (Parent as NumericCharNormalInfo);
                         DataType dataType = DataType;
                         var numericOperatorData = new NumericOperatorData(true, dataType);
                         NumericOperator = _preNumericOperator ?? _resolver.Resolve<NumericOperatorInfo>().Load(numericOperatorData, DeviceService, AddressLabelService);
