@@ -205,19 +205,16 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 
                     // Serial-address samples keep channel types in the channel config, others in
                     // the non-serial info; both lists share the same indexing.
-                    var hasChannels = DataSourceInfoView.DataSampleInfo.PropertyInfo.UseSerialAddress ?
-                        DataSourceInfoView.DataSampleInfo.ChannelConfigInfo.ChannelInfos.Any() :
-                        DataSourceInfoView.DataSampleInfo.NonSerialInfo.ChannelInfos.Any();
-                    if (!hasChannels)
+                    var channelType = DataSourceInfoView.DataSampleInfo.PropertyInfo.UseSerialAddress ?
+                        DataSourceInfoView.DataSampleInfo.ChannelConfigInfo.ChannelInfos.FirstOrDefault()?.ChannelType :
+                        DataSourceInfoView.DataSampleInfo.NonSerialInfo.ChannelInfos.FirstOrDefault()?.ChannelType;
+                    if (channelType == null)
                     {
                         return;
                     }
-                    var channelType = DataSourceInfoView.DataSampleInfo.PropertyInfo.UseSerialAddress ?
-                        DataSourceInfoView.DataSampleInfo.ChannelConfigInfo.ChannelInfos[0].ChannelType :
-                        DataSourceInfoView.DataSampleInfo.NonSerialInfo.ChannelInfos[0].ChannelType;
                     // A String channel keeps the setting view's current data type instead of
                     // switching to String.
-                    var type = channelType == Hmi.DataType.String ? ChannelSettingView.ChannelDataType : channelType;
+                    var type = channelType == Hmi.DataType.String ? ChannelSettingView.ChannelDataType : channelType.Value;
                     ChannelSettingView.SetChannelDataType(type, true);
                 }
                 else
