@@ -12,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using MessageService = Torvoto.Presentation.Services.MessageService;
 
@@ -160,32 +161,9 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         }
                     }
                     var waitDialogMsg = StringParser.Parse("${res:VariableTagImport_Importing}");
-                    var omronTagInfos = new List<KEYENCETagInfo>();
-                    // Conversion runs on a pool thread, but the UI thread blocks on Wait until
-                    // Signal, so Browse only returns once conversion is complete.
-                    var countdownEvent = new CountdownEvent(1);
-                    Exception workerError = null;
-                    ThreadPool.QueueUserWorkItem(delegate
-                    {
-                        try
-                        {
-                            omronTagInfos = keyencePackTagModel.TxtConvertVariables(omronTags, _deviceId, waitDialogMsg);
-                        }
-                        catch (Exception ex)
-                        {
-                            workerError = ex;
-                        }
-                        finally
-                        {
-                            countdownEvent.Signal();
-                        }
-                    });
-                    countdownEvent.Wait();
-                    if (workerError != null)
-                    {
-                        throw workerError;
-                    }
-                    DataVariableHeader = omronTagInfos;
+                    // Conversion runs on a pool thread, but the UI thread blocks on GetResult until
+                    // it ends, so Browse only returns once conversion is complete.
+                    DataVariableHeader = Task.Run(() => keyencePackTagModel.TxtConvertVariables(omronTags, _deviceId, waitDialogMsg)).GetAwaiter().GetResult();
                     if (!string.IsNullOrEmpty(keyencePackTagModel.Message))
                     {
                         MessageBox.Show(keyencePackTagModel.Message);

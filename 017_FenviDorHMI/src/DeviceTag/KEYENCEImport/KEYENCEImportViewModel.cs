@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using Csla.Xaml;
 using Torvoto.Presentation.Services;
@@ -154,36 +155,11 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     }
 
                     var waitDialogMsg = StringParser.Parse("${res:VariableTagImport_Importing}");
-                    List<KEYENCETagHelper.KEYENCETagInfo> omronTagInfos = new List<KEYENCETagHelper.KEYENCETagInfo>();
-                    // The conversion runs on a pool thread but the UI thread blocks on Wait until
-                    // it signals, so the dialog stays unresponsive until conversion finishes.
-                    CountdownEvent countdownEvent = new CountdownEvent(1);
-                    Exception workerError = null;
-                    ThreadPool.QueueUserWorkItem(state =>
-                    {
-                        try
-                        {
-                            omronTagInfos = omronTagPack.TxtConvertVariables(omronTags, _deviceId, waitDialogMsg);
-                        }
-                        catch (Exception ex)
-                        {
-                            // If TxtConvertVariables throws, the exception is kept and rethrown
-                            // after Wait so the catch below reports it.
-                            workerError = ex;
-                        }
-                        finally
-                        {
-                            countdownEvent.Signal();
-                        }
-                    });
-                    countdownEvent.Wait();
-                    if (workerError != null)
-                    {
-                        throw workerError;
-                    }
-                    // Assigned only after Wait returns, so the list is read after the worker has
-                    // finished writing it.
-                    DataVariableHeader = omronTagInfos;
+                    // The conversion runs on a pool thread but the UI thread blocks on GetResult
+                    // until it ends, so the dialog stays unresponsive until conversion finishes.
+                    // If TxtConvertVariables throws, GetResult rethrows it and the catch below
+                    // reports it.
+                    DataVariableHeader = Task.Run(() => omronTagPack.TxtConvertVariables(omronTags, _deviceId, waitDialogMsg)).GetAwaiter().GetResult();
                     if (!string.IsNullOrEmpty(omronTagPack.Message))
                     {
                         MessageBox.Show(omronTagPack.Message);

@@ -18,7 +18,7 @@ using ICSharpCode.Core;
 using FenviDor.Macro;
 using FenviDor.Hmi.DeviceTag.OmronTagImport.OmronTagHelper;
 using System.Threading;
-using System.Runtime.ExceptionServices;
+using System.Threading.Tasks;
 using StringParser = FenviDor.Services.Fs.StringParser;
 using LoggingService = FenviDor.Services.Fs.LoggingService;
 using MessageService = Torvoto.Presentation.Services.MessageService;
@@ -168,30 +168,9 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport
                         if (IsCheckFormat)
                         {
                             string msgLable = StringParser.Parse("${res:VariableTagImport_Importing}");
-                            List<OmronTagInfo> omronTagInfos = new List<OmronTagInfo>();
                             // The conversion runs on a pool thread but the UI thread blocks on
-                            // Wait, so the dialog stays frozen until it ends.
-                            var resetEvent = new CountdownEvent(1);
-                            Exception convertError = null;
-                            ThreadPool.QueueUserWorkItem((state) =>
-                            {
-                                try
-                                {
-                                    omronTagInfos = omronPack.TxtConvertVariables(omronTags, _deviceId);
-                                }
-                                catch (Exception e)
-                                {
-                                    convertError = e;
-                                }
-                                finally
-                                {
-                                    resetEvent.Signal();
-                                }
-                            });
-
-                            resetEvent.Wait();
-                            if (convertError != null) ExceptionDispatchInfo.Capture(convertError).Throw();
-                            dataVariableHeader = omronTagInfos;
+                            // GetResult, so the dialog stays frozen until it ends.
+                            dataVariableHeader = Task.Run(() => omronPack.TxtConvertVariables(omronTags, _deviceId)).GetAwaiter().GetResult();
 
                             ImportResType = ContentImportResType.Ok;
                             FinishImportVm = new OmronContentFinishViewModel(_deviceId, dataVariableHeader);

@@ -17,6 +17,7 @@ using FenviDor.Models.HMI;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Device;
 using System.Threading;
+using System.Threading.Tasks;
 using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Hmi.DeviceTag.OmronTagImport
@@ -187,37 +188,10 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport
 
                     StringParser.Parse("${res:VariableTagImport_Importing}");
 
-                    List<OmronTagHelper.OmronTagInfo> GetResult = new List<OmronTagHelper.OmronTagInfo>();
-                    Exception workerError = null;
                     // The conversion runs on a thread-pool thread, but the calling thread blocks
-                    // on Wait until Signal. Browse therefore returns only after DataVariableHeader
-                    // holds the converted result.
-                    using (var resetEvent = new CountdownEvent(1))
-                    {
-                        ThreadPool.QueueUserWorkItem(state =>
-                        {
-                            // This assigns the captured local, which is read only after Wait has
-                            // returned.
-                            try
-                            {
-                                GetResult = AgileOmronPack.TxtConvertVariables(list, this._deviceId);
-                            }
-                            catch (Exception ex)
-                            {
-                                workerError = ex;
-                            }
-                            finally
-                            {
-                                resetEvent.Signal();
-                            }
-                        });
-                        resetEvent.Wait();
-                    }
-                    if (workerError != null)
-                    {
-                        throw workerError;
-                    }
-                    DataVariableHeader = GetResult;
+                    // on GetResult until it ends. Browse therefore returns only after
+                    // DataVariableHeader holds the converted result.
+                    DataVariableHeader = Task.Run(() => AgileOmronPack.TxtConvertVariables(list, this._deviceId)).GetAwaiter().GetResult();
                 }
                 catch (Exception e)
                 {
