@@ -588,7 +588,7 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                                     Arrayregex = true;
                                 }
                             }
-                            else if (Regex.IsMatch(dataTypes, @"\.{2}") && Regex.IsMatch(dataTypes, @"\.{2}"))
+                            else if (Regex.IsMatch(dataTypes, @"\.{2}"))
                             {
                                 MatchCollection matches2 = Regex.Matches(dataTypes, @"([a-zA-Z]+)|(\d+)");
                                 string tempStr = "";

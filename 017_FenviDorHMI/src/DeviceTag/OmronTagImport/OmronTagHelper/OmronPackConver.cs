@@ -377,10 +377,10 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport.OmronTagHelper
                         }
                     }
                 }
-                else if (txtData.Where(x => string.Equals(x.Name, dataType, StringComparison.OrdinalIgnoreCase)).ToList().Count > 0)
+                else if (txtData.FirstOrDefault(x => string.Equals(x.Name, dataType, StringComparison.OrdinalIgnoreCase)) is OmronTagModel structRow)
                 {
                     //非数组类型结构体
-                    dataType = txtData.First(x => string.Equals(x.Name, dataType, StringComparison.OrdinalIgnoreCase)).Name;
+                    dataType = structRow.Name;
                     List<VariableTagNode> variableTagsubs = new List<VariableTagNode>();
 
                     if (CacheVatTagNode.ContainsKey(dataType))
