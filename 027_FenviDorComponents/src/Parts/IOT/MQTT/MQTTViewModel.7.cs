@@ -44,33 +44,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT {
                         }
                         item.MQTTName = item.MQTTName.Trim();
                             // The type is matched by Id first, and by name only when no Id
-                            // matches.
-                            var type = CombinationTypeDatas.FirstOrDefault(x => x.Id == item.BinationTypeId);
-                        if (type == null) {
-                            type = CombinationTypeDatas.FirstOrDefault(x => x.Name == item.BinationTypeName);
-                            if (type == null) {
-                                // Falls back to the system type named "KV" when neither the stored
-                                // Id nor the stored name matches a grouping type.
-                                var defaultType = CombinationTypeDatas.FirstOrDefault(x => x.IsSystem && x.Name == "KV");
-                                item.BinationTypeId = defaultType.Id;
-                                item.BinationTypeName = defaultType.Name;
-                            } else {
-                                item.BinationTypeId = type.Id;
-                                item.BinationTypeName = type.Name;
-                            }
-                        } else {
-                            // When the Id matches, that type is kept and its current name is
-                            // stored.
-                            type = CombinationTypeDatas.FirstOrDefault(x => x.Id == item.BinationTypeId);
-                            if (type == null) {
-                                var defaultType = CombinationTypeDatas.FirstOrDefault(x => x.IsSystem && x.Name == "KV");
-                                item.BinationTypeId = defaultType.Id;
-                                item.BinationTypeName = defaultType.Name;
-                            } else {
-                                item.BinationTypeId = type.Id;
-                                item.BinationTypeName = type.Name;
-                            }
-                        }
+                            // matches. Falls back to the system type named "KV" when neither the
+                            // stored Id nor the stored name matches a grouping type; the current
+                            // name of the chosen type is stored.
+                            var type = CombinationTypeDatas.FirstOrDefault(x => x.Id == item.BinationTypeId)
+                                ?? CombinationTypeDatas.FirstOrDefault(x => x.Name == item.BinationTypeName)
+                                ?? CombinationTypeDatas.FirstOrDefault(x => x.IsSystem && x.Name == "KV");
+                            item.BinationTypeId = type.Id;
+                            item.BinationTypeName = type.Name;
 
                         // Array children go through the same rules, at any depth.
                         if (item.ConfigPublishArrarDataDto.Count > 0) {
@@ -92,38 +73,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT {
                             item.Id = Guid.NewGuid();
                         }
                         item.MQTTName = item.MQTTName.Trim();
-                            var type = CombinationTypeDatas.FirstOrDefault(x => x.Id == item.BinationTypeId);
-                            if (type == null)
-                            {
-                                type = CombinationTypeDatas.FirstOrDefault(x => x.Name == item.BinationTypeName);
-                                if (type == null)
-                                {
-                                    var defaultType = CombinationTypeDatas.FirstOrDefault(x => x.IsSystem && x.Name == "KV");
-                                    item.BinationTypeId = defaultType.Id;
-                                    item.BinationTypeName = defaultType.Name;
-                                }
-                                else
-                                {
-                                    item.BinationTypeId = type.Id;
-                                    item.BinationTypeName = type.Name;
-                                }
-                            }
-                            else
-                            {
-                                // Here too the Id match is kept and its current name is stored.
-                                type = CombinationTypeDatas.FirstOrDefault(x => x.Id == item.BinationTypeId);
-                                if (type == null)
-                                {
-                                    var defaultType = CombinationTypeDatas.FirstOrDefault(x => x.IsSystem && x.Name == "KV");
-                                    item.BinationTypeId = defaultType.Id;
-                                    item.BinationTypeName = defaultType.Name;
-                                }
-                                else
-                                {
-                                    item.BinationTypeId = type.Id;
-                                    item.BinationTypeName = type.Name;
-                                }
-                            }
+                            // Here too the Id match is kept and its current name is stored.
+                            var type = CombinationTypeDatas.FirstOrDefault(x => x.Id == item.BinationTypeId)
+                                ?? CombinationTypeDatas.FirstOrDefault(x => x.Name == item.BinationTypeName)
+                                ?? CombinationTypeDatas.FirstOrDefault(x => x.IsSystem && x.Name == "KV");
+                            item.BinationTypeId = type.Id;
+                            item.BinationTypeName = type.Name;
 
                         if (item.ConfigSubscribeArrarDataDto.Count > 0) {
                             UpdateSubscribeId(item.ConfigSubscribeArrarDataDto, connectId);
