@@ -106,7 +106,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 // Children are restored only beneath a parent whose name matched.
                 foreach (ConfigPublishVariableInfo childitem in item.ConfigPublishArrarData)
                 {
-                    UpdateConfigPublishVariableDataRecursive(historyitem.ConfigPublishArrarData.ToList(), childitem);
+                    UpdateConfigPublishVariableDataRecursive(historyitem.ConfigPublishArrarData, childitem);
                 }
             }
         }

@@ -372,7 +372,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 // The code assumes this list is non-null on every matched row.
                 foreach (ConfigSubscribeVariableInfo publishInfo in item.ConfigSubscribeArrarData)
                 {
-                    UpdateConfigSubscribeVariableDataRecursive(configVariableInfoHelpModel.ConfigPublishArrarData.ToList(), publishInfo);
+                    UpdateConfigSubscribeVariableDataRecursive(configVariableInfoHelpModel.ConfigPublishArrarData, publishInfo);
                 }
             }
         }
