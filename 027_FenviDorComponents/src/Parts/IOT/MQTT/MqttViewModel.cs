@@ -330,38 +330,37 @@ MessageBoxButton.OKCancel, MessageBoxImage.Asterisk, MessageBoxResult.Cancel, fa
                 using (monitor.CreateSubTask(1))
                 {
                     // Only this call sets the success flag. The monitor point and time format
-                    // cleanups below run only when it returns true.
+                    // cleanups, the certificate removal, LodingInit and the reselection run only
+                    // when it returns true; otherwise the deleted entry stays selected.
                     flag = IotMqttDAL.DeleteMqttConfigConnection(ConnectionConfigNormal.Id);
-                    //删除对应测点表中的 
-                    if (flag) IotMqttDAL.DeleteMonitorPointUseByConnId(ConnectionConfigNormal.Id, 1);
-                    if (flag) IotMqttDAL.DeletetMqttTimeFormatUse(ConnectionConfigNormal.Id);
-                    //删除保存证书的文件。
-                    if (flag && ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
-                    {
-                        // Certificates live under ProjectDirectory/iotmqtt/<inner connection Id>,
-                        // and only SSL connections have such a folder.
-                        var path = Path.Combine(Projects.HMIConfigInfo.ProjectDirectory, "iotmqtt", ConnectionConfigNormal.ConnectionConfigNormal.Id.ToString());
-                        try
-                        {
-                            if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
-                            {
-                                if (Directory.Exists(path))
-                                {
-                                    Directory.Delete(path, true);
-                                    Console.WriteLine("证书路径:" + path + "删除成功");
-                                }
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            Console.WriteLine("【证书路径：" + path + "删除失败：" + ex.Message + "】");
-                        }
-
-                    };
-                    // LodingInit and the reselection run only after a successful delete, otherwise
-                    // the deleted entry stays selected.
                     if (flag)
                     {
+                        //删除对应测点表中的 
+                        IotMqttDAL.DeleteMonitorPointUseByConnId(ConnectionConfigNormal.Id, 1);
+                        IotMqttDAL.DeletetMqttTimeFormatUse(ConnectionConfigNormal.Id);
+                        //删除保存证书的文件。
+                        if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
+                        {
+                            // Certificates live under ProjectDirectory/iotmqtt/<inner connection Id>,
+                            // and only SSL connections have such a folder.
+                            var path = Path.Combine(Projects.HMIConfigInfo.ProjectDirectory, "iotmqtt", ConnectionConfigNormal.ConnectionConfigNormal.Id.ToString());
+                            try
+                            {
+                                if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
+                                {
+                                    if (Directory.Exists(path))
+                                    {
+                                        Directory.Delete(path, true);
+                                        Console.WriteLine("证书路径:" + path + "删除成功");
+                                    }
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                Console.WriteLine("【证书路径：" + path + "删除失败：" + ex.Message + "】");
+                            }
+
+                        };
                         LodingInit();
                         if (Model.ConfigureConnection.Count > 0)
                         {
