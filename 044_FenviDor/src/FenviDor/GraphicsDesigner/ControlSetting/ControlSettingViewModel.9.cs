@@ -102,7 +102,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                 // Only the keyboard configuration flagged as current supplies key texts. If
                 // several are flagged, the first one wins.
                 var config = keyboardInfo.KeyboardConfigs.FirstOrDefault(conf => conf.IsCurrentConfig);
-                if (config == null) return;
+                if (config != null)
                 foreach (var keyInfo in config.GetKeyConfigSettings())
                 {
                     // A duplicate key id makes Add throw, which ends in the data error below.
