@@ -101,9 +101,8 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                 var hmiConfig =
                     keyboardInfo.KeyboardConfigs.FirstOrDefault(x => x.ID == keyboardInfo.KeyboardID);
                 // When no keyboard config matches the current keyboard model, Keys stays empty and
-                // the constructor returns at this point, before the component infos are set and
-                // before the model handler is attached.
-                if (hmiConfig == null) return;
+                // the key loop below is skipped.
+                if (hmiConfig != null)
                 foreach (var item in hmiConfig.GetKeyConfigSettings())
                 {
                     // Dictionary.Add throws on a duplicate key Id, and that exception is also
