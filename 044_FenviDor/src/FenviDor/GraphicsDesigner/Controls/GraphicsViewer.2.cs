@@ -11,8 +11,8 @@ namespace FenviDor.GraphicsDesigner.Controls
         static GraphicsViewer()
         {
             FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(GraphicsViewer), new FrameworkPropertyMetadata(typeof(GraphicsViewer)));
-            // Registered as IGraphic while the wrapper casts to IGraphicContainer, so SetValue and
-            // GetValue need a value of both types.
+            // Registered as IGraphic while the wrapper reads it as IGraphicContainer, so a value
+            // that is not a container reads back as null and shows no content.
             GraphicsProperty = DependencyProperty.Register("Graphics", typeof(IGraphic), typeof(GraphicsViewer), new UIPropertyMetadata(new PropertyChangedCallback(PropertyChanged)));
         }
 
@@ -20,14 +20,14 @@ namespace FenviDor.GraphicsDesigner.Controls
 
         public IGraphicContainer Graphic
         {
-            get { return (IGraphicContainer)GetValue(GraphicsProperty); }
+            get { return GetValue(GraphicsProperty) as IGraphicContainer; }
             set { SetValue(GraphicsProperty, value); }
         }
 
         private static void PropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var ctrl = d as GraphicsViewer;
-            if (e.NewValue != null)
+            if (e.NewValue is IGraphicContainer)
             {
                 var graphic = e.NewValue as IGraphicContainer;
                 // Each new value is reparsed from its markup into fresh content; markup whose root
@@ -36,7 +36,7 @@ namespace FenviDor.GraphicsDesigner.Controls
             }
             else
             {
-                // Clearing the property empties the viewer.
+                // Clearing the property, or setting a non-container, empties the viewer.
                 ctrl.Content = null;
             }
         }
