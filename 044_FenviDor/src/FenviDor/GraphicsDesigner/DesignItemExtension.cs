@@ -334,7 +334,7 @@ namespace FenviDor.GraphicsDesigner
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetWidth(this object item, double width)
         {
-            if (DoubleUtil.AreClose(width, item.GetEffectiveWidth()))
+            if (!DoubleUtil.AreClose(width, item.GetEffectiveWidth()))
                 item.SetPropertyValue(FrameworkElement.WidthProperty, width);
         }
 
@@ -346,7 +346,7 @@ namespace FenviDor.GraphicsDesigner
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetHeight(this object item, double height)
         {
-            if (DoubleUtil.AreClose(height, item.GetEffectiveHeight()))
+            if (!DoubleUtil.AreClose(height, item.GetEffectiveHeight()))
                 item.SetPropertyValue(FrameworkElement.HeightProperty, height);
         }
 
