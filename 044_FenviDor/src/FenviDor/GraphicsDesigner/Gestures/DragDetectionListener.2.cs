@@ -107,12 +107,13 @@ namespace FenviDor.GraphicsDesigner.Gestures
 				return;
 			}
 			if (keyArgs.Key == Key.Escape){
-				// Capture is released before the state is reset, and IsCanceled is set last, so
+				// The state is reset and IsCanceled is set before capture is released, so
 				// Completed handlers can tell a cancel from a normal finish.
+				DragDetectionListener instance = DragDetectionListener.ActiveInstance;
+				instance.IsDown = false;
+				instance.IsCanceled = true;
 				Mouse.Capture(null);
-				DragDetectionListener.ActiveInstance.IsDown = false;
-				DragDetectionListener.ActiveInstance.IsCanceled = true;
-				DragDetectionListener.ActiveInstance.ReleaseDragDetectionListenerIfNecessary();
+				instance.ReleaseDragDetectionListenerIfNecessary();
 			}
 		}
 
@@ -162,6 +163,8 @@ namespace FenviDor.GraphicsDesigner.Gestures
 			this.IsDown = false;
 			if (this.IsActive){
 				this.ReleaseDragDetectionListenerIfNecessary();
+			} else {
+				this.Target.ReleaseMouseCapture();
 			}
 		}
 

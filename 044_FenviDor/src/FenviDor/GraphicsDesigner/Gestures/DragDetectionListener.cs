@@ -167,10 +167,13 @@ namespace FenviDor.GraphicsDesigner.Gestures
 				KeyEventArgs keyEventArgs = args.StagingItem.Input as KeyEventArgs;
 				if (keyEventArgs != null && keyEventArgs.Key == Key.Escape)
 				{
+					// The state is set before capture is released, so the lost-capture handler
+					// does not cancel the drag first.
+					DragDetectionListener listener = m_currentListener;
+					listener.IsDown = false;
+					listener.IsCanceled = true;
 					Mouse.Capture(null);
-					m_currentListener.IsDown = false;
-					m_currentListener.IsCanceled = true;
-					m_currentListener.CancelDragDetection();
+					listener.CancelDragDetection();
 				}
 			}
 		}
