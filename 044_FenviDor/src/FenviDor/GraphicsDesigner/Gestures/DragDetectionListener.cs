@@ -143,6 +143,10 @@ namespace FenviDor.GraphicsDesigner.Gestures
 			{
 				CancelDragDetection();
 			}
+			else
+			{
+				Target.ReleaseMouseCapture();
+			}
 		}
 
 		/// <summary>
