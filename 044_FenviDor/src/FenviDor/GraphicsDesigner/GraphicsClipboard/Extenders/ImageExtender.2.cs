@@ -61,6 +61,7 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
                     using (MemoryStream ms = new MemoryStream())
                     {
                         encoder.Save(ms);
+                        ms.Position = 0;
                         // The stream is disposed on return, so Load must read it fully before this
                         // returns.
                         return new[] { this.GetStaticPictureInfo(ms, bitmapSource.PixelWidth, bitmapSource.PixelHeight, parameters) };
@@ -102,8 +103,9 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
                                     || Equals(bitmap.RawFormat, ImageFormat.Png)
                                     || Equals(bitmap.RawFormat, ImageFormat.Gif))
                                 {
-                                    // The same stream the Bitmap decoded from is passed on, so its
-                                    // position is wherever decoding left it.
+                                    // The same stream the Bitmap decoded from is passed on, so it
+                                    // is rewound to its start first.
+                                    fs.Position = 0;
                                     graphicList.Add(this.GetStaticPictureInfo(fs, bitmap.Width, bitmap.Height, parameters));
                                 }
                             }
