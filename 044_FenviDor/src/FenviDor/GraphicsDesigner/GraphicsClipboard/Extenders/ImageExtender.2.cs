@@ -48,9 +48,7 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
         {
             if (dataObject.GetData(DataFormats.Bitmap) != null)
             {
-                // The bitmap is read from the system clipboard, not from the passed data object,
-                // so a drag-drop carrying a bitmap still takes the clipboard content.
-                var bitmapSource = Clipboard.GetData(DataFormats.Bitmap) as BitmapSource;
+                var bitmapSource = dataObject.GetData(DataFormats.Bitmap) as BitmapSource;
                 if (bitmapSource != null)
                 {
                     // The bitmap is re-encoded as PNG so the picture loads from a stream like a

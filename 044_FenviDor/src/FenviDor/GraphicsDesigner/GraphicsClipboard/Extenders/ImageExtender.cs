@@ -60,7 +60,7 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
             // Bitmap data wins. Dropped files are only read when no usable bitmap is found.
             if (dataObject.GetData(DataFormats.Bitmap) != null)
             {
-                var bitmap = Clipboard.GetData(DataFormats.Bitmap) as BitmapSource;
+                var bitmap = dataObject.GetData(DataFormats.Bitmap) as BitmapSource;
                 if (bitmap != null)
                 {
                     // Re-encoding as PNG hands the picture loader one known format, whatever
@@ -70,6 +70,7 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
                     using (MemoryStream stream = new MemoryStream())
                     {
                         encoder.Save(stream);
+                        stream.Position = 0;
                         // The picture is loaded from the stream inside the using block, before the
                         // stream is disposed.
                         return new IGraphic[] { CreateStaticPictureInfo(stream, bitmap.PixelWidth, bitmap.PixelHeight, parameters) };
@@ -108,6 +109,7 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
                                     Equals(bitmap.RawFormat, ImageFormat.Png) ||
                                     Equals(bitmap.RawFormat, ImageFormat.Gif))
                                 {
+                                    source.Position = 0;
                                     graphics.Add((IGraphic)CreateStaticPictureInfo(source, bitmap.Width, bitmap.Height, parameters));
                                 }
                             }
