@@ -462,6 +462,10 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                     return;
                 }
                 IRegister baseAddressRegister = AddressHelper.TryGetRegister(rawData, b);
+                if (baseAddressRegister == null)
+                {
+                    return;
+                }
 
                 Description = (string)componentAddressDescriptor.Description;
                 NewAddressDescriptor = componentAddressDescriptor;
