@@ -350,6 +350,8 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                     return;
 
                 IRegister dev = (IRegister)AddressHelper.TryGetRegister(addressData.Raw, deviceService);
+                if (dev == null)
+                    return;
 
                 Description = addressDescriptor.Description; 
                 NewAddressDescriptor = addressDescriptor;
