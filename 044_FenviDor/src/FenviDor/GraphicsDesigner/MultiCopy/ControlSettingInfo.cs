@@ -116,7 +116,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
         #region データポータル
         /// <summary>
-        /// Created through the CSLA data portal as a child object, which calls DataPortal_Create
+        /// Created through the CSLA data portal as a child object, which calls Child_Create
         /// with the items.
         /// </summary>
         internal static ControlSettingInfo CreateFromGraphics(IEnumerable<IGraphic> items)
@@ -129,7 +129,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
         /// <summary>
         /// インスタンスを作成します。
         /// </summary>
-        private void DataPortal_Create(IEnumerable<IGraphic> items)
+        private void Child_Create(IEnumerable<IGraphic> items)
         {
             // A new list on each create, so results never mix with an earlier run.
             ComponentInfos = new List<ControlSettingsPropertyInfo>();
@@ -160,7 +160,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
         }
 
         /// <summary>
-        /// Null until DataPortal_Create runs or a caller assigns it.
+        /// Null until Child_Create runs or a caller assigns it.
         /// </summary>
         private List<ControlSettingsPropertyInfo> _ComponentInfos = null;
 
