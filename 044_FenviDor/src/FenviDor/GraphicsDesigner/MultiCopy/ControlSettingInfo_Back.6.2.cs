@@ -206,7 +206,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
             // rule runs again when the property changes.
             BusinessRules.AddRule(new Csla.Rules.SimpleRule(EnableTypeProperty, c =>
             {
-                var info = (ControlSettingsPropertyInfo)c.Target;
+                var info = (ControlSettingInfo_Back)c.Target;
                 // Normal enabling needs at least one of dialog, feedback or notice as its control
                 // condition. With all three off there is nothing to control the operation, so this
                 // raises an error.
@@ -218,7 +218,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
             {
                 // The rule needs the control settings info as its target. Any other target throws
                 // here, before any check runs.
-                var info = c.Target as ControlSettingsPropertyInfo;
+                var info = c.Target as ControlSettingInfo_Back;
                 if (info == null)
                     throw new ArgumentNullException("info");
                 // The audio is checked only when an owner exists, because the owner's project
@@ -241,7 +241,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
             BusinessRules.AddRule(new Csla.Rules.SimpleRule(OperationMsgProperty, c =>
             {
-                var info = (ControlSettingsPropertyInfo)c.Target;
+                var info = (ControlSettingInfo_Back)c.Target;
                 if (!info.IsEnabled || !info.IsDialog)
                     return;
                 var selectedLanguageInfo = AppService.Invoke<LanguageInfo>("GetCurrentLanguageInfo");
@@ -275,7 +275,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
             BusinessRules.AddRule(new Csla.Rules.SimpleRule(TriggerMacroBeforeProperty, c =>
             {
-                var info = c.Target as ControlSettingsPropertyInfo;
+                var info = c.Target as ControlSettingInfo_Back;
                 if (info == null)
                     throw new ArgumentNullException("info");
                 // This rule uses the same owner, enabled and flag guard as the audio rule, and the
@@ -296,7 +296,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
             }));
             BusinessRules.AddRule(new Csla.Rules.SimpleRule(TriggerMacroAfterProperty, c =>
             {
-                var info = c.Target as ControlSettingsPropertyInfo;
+                var info = c.Target as ControlSettingInfo_Back;
                 if (info == null)
                     throw new ArgumentNullException("info");
                 // This rule mirrors the before-macro rule for the macro triggered after the
@@ -315,7 +315,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
             BusinessRules.AddRule(new Csla.Rules.SimpleRule(BeforeBitAddressProperty,
                 c =>
                 {
-                    var info = (ControlSettingsPropertyInfo)c.Target;
+                    var info = (ControlSettingInfo_Back)c.Target;
                     // The address check applies only while notification to the bit address before
                     // the operation is switched on. An address that is null or empty fails.
                     if (info.IsEnabled && info.IsNoticeBitAddressBefore==true &&string.IsNullOrEmpty( info.BeforeBitAddress.Address))
@@ -325,7 +325,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
             BusinessRules.AddRule(new Csla.Rules.SimpleRule(BeforeWordAddressProperty,
                 c =>
                 {
-                    var info = c.Target as ControlSettingsPropertyInfo;
+                    var info = c.Target as ControlSettingInfo_Back;
                     if (info == null)
                         throw new ArgumentNullException("info");
                     // The word address must be filled in whenever notification to the word address
@@ -337,7 +337,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
             BusinessRules.AddRule(new Csla.Rules.SimpleRule(AfterBitAddressProperty,
                 c =>
                 {
-                    var info = c.Target as ControlSettingsPropertyInfo;
+                    var info = c.Target as ControlSettingInfo_Back;
                     if (info == null)
                         throw new ArgumentNullException("info");
                     // The bit address for notification after the operation must be filled in
@@ -348,7 +348,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
             BusinessRules.AddRule(new Csla.Rules.SimpleRule(AfterWordAddressProperty,
                 c =>
                 {
-                    var info = c.Target as ControlSettingsPropertyInfo;
+                    var info = c.Target as ControlSettingInfo_Back;
                     if (info == null)
                         throw new ArgumentNullException("info");
                     // The word address for notification after the operation must be filled in

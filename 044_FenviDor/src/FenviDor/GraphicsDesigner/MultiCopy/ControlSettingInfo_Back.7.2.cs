@@ -19,7 +19,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
             /// </summary>
             internal void ValidateBeforeWordAddress(RuleContext context)
             {
-                var info = (ControlSettingsPropertyInfo)context.Target;
+                var info = (ControlSettingInfo_Back)context.Target;
                 // An address is required only when the control is enabled and this notification is
                 // on; an empty abbreviation counts as empty, while a null address object throws.
                 if (info.IsEnabled && info.IsNoticeWordAddressBefore && string.IsNullOrEmpty(info.BeforeWordAddress.Abbreviation))
@@ -28,23 +28,23 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
             internal void ValidateAfterBitAddress(RuleContext context)
             {
-                var info = (ControlSettingsPropertyInfo)context.Target;
+                var info = (ControlSettingInfo_Back)context.Target;
                 if (info.IsEnabled && info.IsNoticeBitAddressAfter && string.IsNullOrEmpty(info.AfterBitAddress.Abbreviation))
                     context.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.ControlSettingsPropertyInfo.AddressCannotBeEmpty}"));
             }
 
             internal void ValidateAfterWordAddress(RuleContext context)
             {
-                var info = (ControlSettingsPropertyInfo)context.Target;
+                var info = (ControlSettingInfo_Back)context.Target;
                 if (info.IsEnabled && info.IsNoticeWordAddressAfter && string.IsNullOrEmpty(info.AfterWordAddress.Abbreviation))
                     context.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.ControlSettingsPropertyInfo.AddressCannotBeEmpty}"));
             }
 
             internal void ValidateKeyboard(RuleContext context)
             {
-                // The target is cast to ControlSettingsPropertyInfo rather than the enclosing
-                // type; any other target throws InvalidCastException.
-                var info = (ControlSettingsPropertyInfo)context.Target;
+                // The target is cast to the enclosing ControlSettingInfo_Back, the object the rule
+                // runs on; any other target throws InvalidCastException.
+                var info = (ControlSettingInfo_Back)context.Target;
                 if (!info.IsUseKeyboard)
                     return;
                 var project = HmiServices.ProjectService.CurrentProject;

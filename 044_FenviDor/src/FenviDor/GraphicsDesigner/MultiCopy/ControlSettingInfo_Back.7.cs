@@ -32,7 +32,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
             {
                 // A direct cast, so a target of another type throws InvalidCastException rather
                 // than the ArgumentNullException used by the audio and macro checks.
-                var info = (ControlSettingsPropertyInfo)GetRuleTarget(c);
+                var info = (ControlSettingInfo_Back)GetRuleTarget(c);
                 if (!IsPropertyEnabled(info))
                     return;
                 if (GetEnableType(info) != ControlSettingsEnableType.Condition)
@@ -51,7 +51,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
             internal void ValidateAudioToPlay(RuleContext c)
             {
-                var info = GetRuleTarget(c) as ControlSettingsPropertyInfo;
+                var info = GetRuleTarget(c) as ControlSettingInfo_Back;
                 if (info == null)
                     throw new ArgumentNullException("info");
                 // An unreferenced model returns before any project service lookup.
@@ -76,7 +76,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
             internal void ValidateOperationMsg(RuleContext c)
             {
-                var info = (ControlSettingsPropertyInfo)GetRuleTarget(c);
+                var info = (ControlSettingInfo_Back)GetRuleTarget(c);
                 if (!IsPropertyEnabled(info))
                     return;
                 if (!IsRecordOperation2(info))
@@ -122,7 +122,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
             internal void ValidateTriggerMacroBefore(RuleContext c)
             {
-                var info = GetRuleTarget(c) as ControlSettingsPropertyInfo;
+                var info = GetRuleTarget(c) as ControlSettingInfo_Back;
                 if (info == null)
                     throw new ArgumentNullException("info");
                 if (!IsModelReferenced(info))
@@ -148,7 +148,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
             internal void ValidateTriggerMacroAfter(RuleContext c)
             {
-                var info = GetRuleTarget(c) as ControlSettingsPropertyInfo;
+                var info = GetRuleTarget(c) as ControlSettingInfo_Back;
                 if (info == null)
                     throw new ArgumentNullException("info");
                 if (!IsModelReferenced(info))
@@ -175,7 +175,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
             internal void ValidateAddress(RuleContext t)
             {
-                var info = (ControlSettingsPropertyInfo)GetRuleTarget(t);
+                var info = (ControlSettingInfo_Back)GetRuleTarget(t);
                 if (!IsPropertyEnabled(info))
                     return;
                 // Only the before-notice address is checked here.

@@ -33,9 +33,9 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                 ControlSettingsPropertyInfo.IsNoticeBitAddressAfterProperty, // target
                 (t) =>
                 {
-                    // The rule's target must be a ControlSettingsPropertyInfo. Any other type
+                    // The rule's target is the instance, a ControlSettingInfo_Back. Any other type
                     // fails this cast with an InvalidCastException.
-                    ControlSettingsPropertyInfo info = (ControlSettingsPropertyInfo)t.Target;
+                    ControlSettingInfo_Back info = (ControlSettingInfo_Back)t.Target;
                     // A disabled control always passes, even with the notice flag set and no
                     // address. The address is required only when both IsEnabled and the flag are
                     // true.
@@ -74,7 +74,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                 ControlSettingsPropertyInfo.IsNoticeWordAddressBeforeProperty, // target
                 (t) =>
                 {
-                    ControlSettingsPropertyInfo info = (ControlSettingsPropertyInfo)t.Target;
+                    ControlSettingInfo_Back info = (ControlSettingInfo_Back)t.Target;
                     if (info.IsEnabled)
                     {
                         if (info.IsNoticeWordAddressBefore)
@@ -107,7 +107,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                 ControlSettingsPropertyInfo.IsNoticeWordAddressAfterProperty, // target
                 (t) =>
                 {
-                    ControlSettingsPropertyInfo info = (ControlSettingsPropertyInfo)t.Target;
+                    ControlSettingInfo_Back info = (ControlSettingInfo_Back)t.Target;
                     if (info.IsEnabled)
                     {
                         if (info.IsNoticeWordAddressAfter)
@@ -140,7 +140,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                 ControlSettingsPropertyInfo.IsUseKeyboardProperty, // target
                 (t) =>
                 {
-                    ControlSettingsPropertyInfo info = (ControlSettingsPropertyInfo)t.Target;
+                    ControlSettingInfo_Back info = (ControlSettingInfo_Back)t.Target;
                     // A control that does not use a keyboard never fails this rule, whatever KeyId
                     // holds.
                     if (!info.IsUseKeyboard)
