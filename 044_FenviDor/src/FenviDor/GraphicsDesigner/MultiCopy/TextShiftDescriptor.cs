@@ -188,10 +188,10 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
             if (propertyName == "SelectedStateID")
             {
-                // Every state ID that can be selected must have an entry in TextContentList. If
-                // none matches, FirstOrDefault returns null and reading TextShow throws. When IDs
+                // The label comes from the entry in TextContentList for the selected state ID. If
+                // none matches, the label becomes null. When IDs
                 // repeat, only the first entry is used.
-                LabelDescription = (from a in TextContentList where a.StateId == SelectedStateID select a).FirstOrDefault().TextShow;
+                LabelDescription = (from a in TextContentList where a.StateId == SelectedStateID select a.TextShow).FirstOrDefault();
                 if (string.IsNullOrEmpty(LabelDescription))
                 {
                     LabelIsEnable = false;
@@ -203,11 +203,15 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                 return;
             }
 
-            // Edits go back to the first entry whose StateId equals SelectedStateID. The same null
-            // precondition applies here as for the read above.
+            // Edits go back to the first entry whose StateId equals SelectedStateID. When no entry
+            // matches, nothing is written.
             if (propertyName == "LabelDescription")
             {
-                (from a in TextContentList where a.StateId == SelectedStateID select a).FirstOrDefault().TextShow = LabelDescription;
+                var entry = (from a in TextContentList where a.StateId == SelectedStateID select a).FirstOrDefault();
+                if (entry != null)
+                {
+                    entry.TextShow = LabelDescription;
+                }
             }
         }
 
