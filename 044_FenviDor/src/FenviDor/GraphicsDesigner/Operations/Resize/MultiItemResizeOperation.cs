@@ -16,6 +16,7 @@ namespace FenviDor.GraphicsDesigner.Operations.Resize
         private readonly ICollection<DesignItem> _selectedItems;
         private PlacementAlignment dragAlignment;
         private Rect originalBounds;
+        private bool committed;
 
         public MultiItemResizeOperation(ICollection<DesignItem> selectedItems)
         {
@@ -106,7 +107,7 @@ namespace FenviDor.GraphicsDesigner.Operations.Resize
 
         public void Commit()
         {
-            
+            committed = true;
         }
 
         /// <summary>
@@ -123,8 +124,9 @@ namespace FenviDor.GraphicsDesigner.Operations.Resize
         /// </summary>
         public void Dispose()
         {
-            // Dispose calls Abort, so the items return to the union box even after a commit.
-            this.Abort();
+            // Dispose calls Abort only when no commit was made, so a committed resize stays.
+            if (!committed)
+                this.Abort();
         }
     }
 }
