@@ -19,6 +19,7 @@ namespace FenviDor.GraphicsDesigner.Operations.Resize
         private PlacementAlignment dragAlignment;
         private Rect originalBounds;
         private Rect newBounds;
+        private bool committed;
 
         public SingleItemResizeOperation(DesignItem itemToResize)
         {
@@ -150,6 +151,7 @@ namespace FenviDor.GraphicsDesigner.Operations.Resize
 
         public void Commit()
         {
+            committed = true;
             
         }
 
@@ -167,9 +169,10 @@ namespace FenviDor.GraphicsDesigner.Operations.Resize
         /// </summary>
         public void Dispose()
         {
-            // Dispose also aborts, so disposing after Commit still puts the item back at its
-            // original bounds.
-            this.Abort();
+            // Dispose aborts only an uncommitted resize, putting the item back at its original
+            // bounds.
+            if (!committed)
+                this.Abort();
         }
     }
 }
