@@ -294,13 +294,13 @@ namespace FenviDor.GraphicsDesigner.OutlineView
 
 		private void OnIconProvider(object sender, [NotNull] PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName == "IconUri")
+			if (e.PropertyName == "Icon")
 			{
-				this.OnPropertyChanged("IconUri");
+				this.OnPropertyChanged("Icon");
 			}
 			else if (e.PropertyName == string.Empty)
 			{
-				this.OnPropertyChanged("IconUri");
+				this.OnPropertyChanged("Icon");
 			}
 		}
 

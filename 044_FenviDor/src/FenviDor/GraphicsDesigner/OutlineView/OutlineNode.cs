@@ -384,14 +384,14 @@ namespace FenviDor.GraphicsDesigner.OutlineView
 
         private void IconUriOnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // An empty property name is forwarded as an IconUri change, the same way as for Name.
-            if (e.PropertyName == "IconUri")
+            // An empty property name is forwarded as an Icon change, the same way as for Name.
+            if (e.PropertyName == "Icon")
             {
-                OnPropertyChanged("IconUri");
+                OnPropertyChanged("Icon");
             }
             else if (e.PropertyName == string.Empty)
             {
-                OnPropertyChanged("IconUri");
+                OnPropertyChanged("Icon");
             }
         }
 
