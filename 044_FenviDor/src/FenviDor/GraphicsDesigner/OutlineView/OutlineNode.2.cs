@@ -46,6 +46,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView
 			// Only reads the stored lock flag into the field. No change notification is raised
 			// during construction.
 			this.LockExplicitly();
+			this.visible = !DesignItemExtension.IsHidden(this.DesignItem);
 
 			this.DesignItem.PropertyChanged += this.OnDesignItemChanged;
 

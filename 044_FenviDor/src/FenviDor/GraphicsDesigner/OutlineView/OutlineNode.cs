@@ -339,8 +339,8 @@ namespace FenviDor.GraphicsDesigner.OutlineView
         }
 
         /// <summary>
-        /// Children and _isVisible are set before the null check. A node starts as visible and
-        /// changes only when an IsHidden notification arrives.
+        /// Children and _isVisible are set before the null check. Visibility is then read from the
+        /// item's stored IsHidden value and later follows IsHidden notifications.
         /// </summary>
         private OutlineNode([NotNull] DesignItem designItem)
         {
@@ -356,6 +356,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView
             // first build is synchronous and not deferred.
             RebuildChildren();
             UpdateLockedState();
+            _isVisible = !DesignItemExtension.IsHidden(DesignItem);
 
             DesignItem.PropertyChanged += DesignItem_OnPropertyChanged;
 
