@@ -227,7 +227,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
             var emptyNames = new ObservableCollection<string> { "" }.AsReadOnly();
             var project = SD.ProjectService.CurrentProject;
             var names = project == null ? null : project.Services.FontStyleLibraryService.GetFontStyleNames();
-            FontStyleNames = emptyNames.Concat(names);
+            FontStyleNames = names == null ? emptyNames : emptyNames.Concat(names);
         }
 
         /// <summary>
@@ -272,9 +272,13 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 foreach (System.Drawing.FontFamily fontFamily in sortedFonts.Where(f => !f.GetName(0).StartsWith("simsun-extb", System.StringComparison.OrdinalIgnoreCase)))
                 {
                     // The key is the family name in en-US (LCID 1033) and the value is the name
-                    // for language 0. Dictionary.Add throws if two families share an en-US name,
-                    // for example a bundled font with the same name as an installed one.
-                    fontLookup.Add(fontFamily.GetName(enusCode), fontFamily.GetName(0));
+                    // for language 0. When two families share an en-US name, for example a bundled
+                    // font with the same name as an installed one, only the first is kept.
+                    string enusName = fontFamily.GetName(enusCode);
+                    if (!fontLookup.ContainsKey(enusName))
+                    {
+                        fontLookup.Add(enusName, fontFamily.GetName(0));
+                    }
                 }
             }
 
@@ -314,8 +318,8 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         Marshal.Copy(data, 0, unmanagedData, (int)stream.Length);
                         fontCollection.AddMemoryFont(unmanagedData, (int)stream.Length);
 
-                        // Free the memory space where the font data was, since it was copied to font collection.
-                        Marshal.FreeCoTaskMem(unmanagedData);
+                        // The memory stays allocated, since the font collection keeps using it for as
+                        // long as the cached families exist.
                     }
                 }
             }

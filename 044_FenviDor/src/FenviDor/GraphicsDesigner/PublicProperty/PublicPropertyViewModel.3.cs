@@ -225,9 +225,9 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
             // A leading empty string gives the style list a blank first option.
             var itemAll = new System.Collections.ObjectModel.ObservableCollection<string> { string.Empty }.AsReadOnly();
             var project = FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject;
-            FontStyleNames = itemAll.Concat(project == null
-                ? null
-                : project.Services.FontStyleLibraryService.GetFontStyleNames());
+            FontStyleNames = project == null
+                ? itemAll
+                : itemAll.Concat(project.Services.FontStyleLibraryService.GetFontStyleNames());
             #endregion //fonts
         }
 
@@ -269,10 +269,12 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 // Keys are family names in the en-US language, used to match Model.FontName.
                 // Values are names in the neutral language (LCID 0), used for display.
                 int enusCode = System.Globalization.CultureInfo.GetCultureInfo("en-us").LCID;
-                // Only families that support a regular style are listed.
+                // Only families that support a regular style are listed. When two families share an
+                // en-US name, only the first is kept.
                 foreach (var item in sortedSystemFonts.Where(t => t.IsStyleAvailable(FontStyle.Regular)))
                 {
-                    fontFamilyMap.Add(item.GetName(enusCode), item.GetName(0));
+                    if (!fontFamilyMap.ContainsKey(item.GetName(enusCode)))
+                        fontFamilyMap.Add(item.GetName(enusCode), item.GetName(0));
                 }
             }
             return fontFamilyMap;
@@ -300,8 +302,8 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             var ptr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem((int)stream.Length);
                             stream.Position = 0;
                             System.Runtime.InteropServices.Marshal.Copy(data, 0, ptr, (int)stream.Length);
+                            // The memory stays allocated, since the font collection keeps using it.
                             fs.AddMemoryFont(ptr, (int)stream.Length);
-                            System.Runtime.InteropServices.Marshal.FreeCoTaskMem(ptr);
                         }
                     }
                 }
