@@ -282,12 +282,13 @@ namespace FenviDor.GraphicsDesigner.Settings.Grid
         #region AddRules
 
         /// <summary>
-        /// The base rules are added first, then the spacing rule.
+        /// The base rules are added first, then the spacing rules.
         /// </summary>
         protected override void AddBusinessRules()
         {
             base.AddBusinessRules();
             AddHorizontalOffsetRule();
+            AddVerticalOffsetRule();
         }
 
         /// <summary>
