@@ -201,6 +201,7 @@ namespace FenviDor.GraphicsDesigner.Settings.Grid
             
             //验证网格偏移
             AddHorizontalOffsetRule();
+            AddVerticalOffsetRule();
         }
 
         public void AddHorizontalOffsetRule()
