@@ -81,6 +81,10 @@ namespace FenviDor.GraphicsDesigner.Tools
 								),
 								DispatcherPriority.Input, undoGroup, designItem);
 						}
+						else
+						{
+							undoGroup.Abort();
+						}
 					}
 					else
 					{
