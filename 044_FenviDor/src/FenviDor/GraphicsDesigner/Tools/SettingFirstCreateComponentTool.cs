@@ -63,6 +63,8 @@ namespace FenviDor.GraphicsDesigner.Tools
                                 System.Windows.Threading.DispatcherPriority.Input,
                                 _changeGroup,
                                 _newComponent);
+                        else
+                            _changeGroup.Abort();
                     }
                     else
                     {
