@@ -91,7 +91,7 @@ namespace FenviDor.GraphicsDesigner
         /// <param name="width">The width.</param>
         internal static void SetWidthIfChanged(this DesignItem item, double width)
         {
-            if (DoubleUtil.AreClose(width, item.GetEffectiveWidth()))
+            if (!DoubleUtil.AreClose(width, item.GetEffectiveWidth()))
             {
                 item.SetPropertyValue(FrameworkElement.WidthProperty, width);
             }
@@ -104,7 +104,7 @@ namespace FenviDor.GraphicsDesigner
         /// <param name="height">The height.</param>
         internal static void SetHeightIfChanged(this DesignItem item, double height)
         {
-            if (DoubleUtil.AreClose(height, item.GetEffectiveHeight()))
+            if (!DoubleUtil.AreClose(height, item.GetEffectiveHeight()))
             {
                 item.SetPropertyValue(FrameworkElement.HeightProperty, height);
             }
