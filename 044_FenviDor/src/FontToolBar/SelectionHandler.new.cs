@@ -52,12 +52,18 @@ namespace FontToolBar
 
         private void OnStateChanged(object o, StateChangedEventArgs statechangedeventargs)
         {
-            UpdateProperties();
+            if (_viewContent == WorkbenchSingleton.Workbench.ActiveViewContent)
+            {
+                UpdateProperties();
+            }
         }
 
         private void OnCurrentLanguageChanged(object sender, CurrentLanguageChangedEventArgs e)
         {
-            UpdateProperties();
+            if (_viewContent == WorkbenchSingleton.Workbench.ActiveViewContent)
+            {
+                UpdateProperties();
+            }
         }
 
         public void UnsubscribeEvents()

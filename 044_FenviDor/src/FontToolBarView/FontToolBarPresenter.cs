@@ -65,12 +65,18 @@ namespace FontToolBarView {
 
         private void OnCurrentStateChanged(object sender, FenviDor.Project.StateChangedEventArgs e)
         {
-            this.UpdateAll();
+            if (this.viewContent == WorkbenchSingleton.Workbench.ActiveViewContent)
+            {
+                this.UpdateAll();
+            }
         }
 
         private void OnCurrentLanguageChanged(object sender, FenviDor.Project.CurrentLanguageChangedEventArgs e)
         {
-            this.UpdateAll();
+            if (this.viewContent == WorkbenchSingleton.Workbench.ActiveViewContent)
+            {
+                this.UpdateAll();
+            }
         }
 
         public void DetachEvents()
