@@ -147,8 +147,8 @@ namespace GraphicDesignSync
         // root's descendants.
         if (((IGraphicModel)this.syncRootDesignItem).UniqueId == guid)
           graphic = (IGraphic)this.syncRootDesignItem;
-        else
-          graphic = storageGraphics[guid];
+        else if (!storageGraphics.TryGetValue(guid, out graphic))
+          continue;
 
         // The maps are not cleared first, so a pairing that already exists makes AddGraphic throw.
         this.AddGraphic(graphic, siteDesignItem.Value);

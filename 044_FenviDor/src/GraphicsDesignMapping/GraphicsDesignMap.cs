@@ -105,6 +105,11 @@ namespace GraphicsDesignMapping
                 {
                     // The root model is checked first because the lookup is done among its
                     // descendants.
+                    if (!descendants.ContainsKey(id))
+                    {
+                        continue;
+                    }
+
                     g = descendants[id];
                 }
                 
