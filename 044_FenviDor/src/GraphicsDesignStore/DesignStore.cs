@@ -105,8 +105,11 @@ namespace GraphicsDesignStore
 				}
 				else
 				{
-					// Throws KeyNotFoundException if the id matches no graphic in the model tree.
-					graphic = descendantsAndSelf[guid];
+					// Sites whose id matches no graphic in the model tree are skipped.
+					if (!descendantsAndSelf.TryGetValue(guid, out graphic))
+					{
+						continue;
+					}
 				}
 				// Calling this twice without clearing throws on the first duplicate key, since
 				// AddGraphic uses Dictionary.Add.
