@@ -148,11 +148,11 @@ namespace GraphicsDesignerHost
             services.AddService(ResolveType(GetTypeHandleFromToken(16777692)), new HistoryBinder(synchronizer));
 
             _contextHandler = new ContextHandler(designSurface.ZoomControl);
-            _contextHandler.Dispose();
+            _contextHandler.Refresh();
             services.AddService(ResolveType(GetTypeHandleFromToken(33554573)), _contextHandler);
 
             _contextMenuBinder = new ContextMenuBinder(designContext, _contextHandler);
-            _contextMenuBinder.Dispose();
+            _contextMenuBinder.Refresh();
             services.AddService(ResolveType(GetTypeHandleFromToken(33554571)), new DesignSurfaceBinder(designSurface));
 
             _designPanelAdapter = new DesignPanelAdapter(services.DesignPanel);
