@@ -434,19 +434,13 @@ namespace GraphicsMirroring
             IntPtr ptr = data.Scan0;
             int numBytes = 0;
 
-            // The byte count assumes rows of exactly width times bytes per pixel. Any other pixel
+            // The byte count covers every row including its stride padding. Any other pixel
             // format leaves numBytes at 0, so nothing is copied.
-            if (bitmap.PixelFormat == System.Drawing.Imaging.PixelFormat.Format8bppIndexed)
+            if (bitmap.PixelFormat == System.Drawing.Imaging.PixelFormat.Format8bppIndexed
+                || bitmap.PixelFormat == System.Drawing.Imaging.PixelFormat.Format24bppRgb
+                || bitmap.PixelFormat == System.Drawing.Imaging.PixelFormat.Format32bppArgb)
             {
-                numBytes = bitmap.Width * bitmap.Height;
-            }
-            else if (bitmap.PixelFormat == System.Drawing.Imaging.PixelFormat.Format24bppRgb)
-            {
-                numBytes = bitmap.Width * bitmap.Height * 3;
-            }
-            else if (bitmap.PixelFormat == System.Drawing.Imaging.PixelFormat.Format32bppArgb)
-            {
-                numBytes = bitmap.Width * bitmap.Height * 4;
+                numBytes = data.Stride * bitmap.Height;
             }
 
             byte[] rgbValues = new byte[numBytes];
@@ -454,22 +448,23 @@ namespace GraphicsMirroring
             System.Runtime.InteropServices.Marshal.Copy(ptr, rgbValues, 0, numBytes);
 
             int half = bitmap.Width / 2;
-            // Only 32bpp ARGB pixels are swapped. The bytes of the other formats are copied out
-            // and written back unchanged.
-            if (bitmap.PixelFormat == System.Drawing.Imaging.PixelFormat.Format32bppArgb)
+            // Pixels of the 8bpp, 24bpp and 32bpp formats are swapped. The bytes of other formats
+            // are not copied.
+            if (numBytes > 0)
             {
+                int pixelSize = Image.GetPixelFormatSize(bitmap.PixelFormat) / 8;
                 for (int y = 0; y < bitmap.Height; y++)
                 {
                     for (int x = 0; x < half; x++)
                     {
-                        int left = y * bitmap.Width * 4 + x * 4;
-                        // For 32bpp the stride equals width * 4, so this is the start of pixel
-                        // (width - 1 - x) in row y. With a width of 5, half is 2: pixels 0 and 4
-                        // swap, pixels 1 and 3 swap, and the middle pixel stays.
-                        int right = (y + 1) * bitmap.Width * 4 - (x + 1) * 4;
-                        // All four bytes of a pixel move together, so the channel order inside
+                        int left = y * data.Stride + x * pixelSize;
+                        // This is the start of pixel (width - 1 - x) in row y. With a width of 5,
+                        // half is 2: pixels 0 and 4 swap, pixels 1 and 3 swap, and the middle
+                        // pixel stays.
+                        int right = y * data.Stride + (bitmap.Width - 1 - x) * pixelSize;
+                        // All bytes of a pixel move together, so the channel order inside
                         // each pixel is kept.
-                        for (int channel = 0; channel < 4; channel++)
+                        for (int channel = 0; channel < pixelSize; channel++)
                         {
                             byte temp = rgbValues[left + channel];
                             rgbValues[left + channel] = rgbValues[right + channel];

@@ -471,49 +471,38 @@ namespace Mirroring
             System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height);
             BitmapData bmpData = bmp.LockBits(rect, ImageLockMode.ReadWrite, bmp.PixelFormat);
             IntPtr ptr = bmpData.Scan0;
-            // The buffer size assumes rows with no padding. For formats other than the three
-            // listed, bytes stays 0 and nothing is copied or swapped.
+            // The buffer size covers every row including its stride padding. For formats other
+            // than the three listed, bytes stays 0 and nothing is copied or swapped.
             int bytes = 0;
-            if (bmp.PixelFormat == System.Drawing.Imaging.PixelFormat.Format8bppIndexed)
+            if (bmp.PixelFormat == System.Drawing.Imaging.PixelFormat.Format8bppIndexed
+                || bmp.PixelFormat == System.Drawing.Imaging.PixelFormat.Format24bppRgb
+                || bmp.PixelFormat == System.Drawing.Imaging.PixelFormat.Format32bppArgb)
             {
-                bytes = bmp.Width * bmp.Height;
-            }
-            if (bmp.PixelFormat == System.Drawing.Imaging.PixelFormat.Format24bppRgb)
-            {
-                bytes = bmp.Width * bmp.Height * 3;
-            }
-            if (bmp.PixelFormat == System.Drawing.Imaging.PixelFormat.Format32bppArgb)
-            {
-                bytes = bmp.Width * bmp.Height * 4;
+                bytes = bmpData.Stride * bmp.Height;
             }
             byte[] rgbvalues = new byte[bytes];
             Marshal.Copy(ptr, rgbvalues, 0, bytes);
 
-            // Only 32-bit ARGB pixels are swapped. For 8- and 24-bit images the bytes are copied
-            // out and back unchanged. With an odd width, the middle column stays where it is.
+            // Pixels of the 8-, 24- and 32-bit formats are swapped. With an odd width, the middle
+            // column stays where it is.
             int half = bmp.Width / 2;
-            if (bmp.PixelFormat == System.Drawing.Imaging.PixelFormat.Format32bppArgb)
+            if (bytes > 0)
             {
+                int pixelSize = System.Drawing.Image.GetPixelFormatSize(bmp.PixelFormat) / 8;
                 for (int y = 0; y < bmp.Height; y++)
                 {
                     for (int x = 0; x < half; x++)
                     {
-                        int leftIndex = y * bmp.Width * 4 + x * 4;
-                        // This is the index of the mirrored pixel in the same row. For width 4,
-                        // row 0 and x=0, the indices are 0 and 12.
-                        int rightIndex = (y + 1) * bmp.Width * 4 - (x + 1) * 4;
-                        byte br = rgbvalues[leftIndex];
-                        byte bg = rgbvalues[1 + leftIndex];
-                        byte bb = rgbvalues[2 + leftIndex];
-                        byte ba = rgbvalues[3 + leftIndex];
-                        rgbvalues[leftIndex] = rgbvalues[rightIndex];
-                        rgbvalues[1 + leftIndex] = rgbvalues[1 + rightIndex];
-                        rgbvalues[2 + leftIndex] = rgbvalues[2 + rightIndex];
-                        rgbvalues[3 + leftIndex] = rgbvalues[3 + rightIndex];
-                        rgbvalues[rightIndex] = br;
-                        rgbvalues[1 + rightIndex] = bg;
-                        rgbvalues[2 + rightIndex] = bb;
-                        rgbvalues[3 + rightIndex] = ba;
+                        int leftIndex = y * bmpData.Stride + x * pixelSize;
+                        // This is the index of the mirrored pixel in the same row. For a 32-bit
+                        // image of width 4, row 0 and x=0, the indices are 0 and 12.
+                        int rightIndex = y * bmpData.Stride + (bmp.Width - 1 - x) * pixelSize;
+                        for (int channel = 0; channel < pixelSize; channel++)
+                        {
+                            byte temp = rgbvalues[leftIndex + channel];
+                            rgbvalues[leftIndex + channel] = rgbvalues[rightIndex + channel];
+                            rgbvalues[rightIndex + channel] = temp;
+                        }
                     }
                 }
             }
