@@ -368,6 +368,10 @@ namespace GraphicsMultiCopy
                 // source address wins whenever both exist.
                 var useNewAddress = sourceAddress == null && destAddress != null;
                 var register = GetShiftRegister(useNewAddress, sourceAddress, destAddress);
+                if (register == null)
+                {
+                    continue;
+                }
                 if (descriptor.ShiftTarget == ShiftTarget.Main)
                 {
                     // A main-only shift ignores the sub address and is done in long, so it can go
@@ -459,14 +463,14 @@ namespace GraphicsMultiCopy
         {
             var project = FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject;
             // For a new-style address this falls back to sourceAddress, which is null on that
-            // path, when there is no current project.
+            // path, when there is no current project; null is then returned.
             if (useNewAddress && project != null && destAddress.Raw?.DeviceId != null)
             {
                 return destAddress.Raw.TryGetRegister(project.Services.DeviceService);
             }
 
-            IRegister register = sourceAddress.RegInfo;
-            return register ?? sourceAddress.Register;
+            IRegister register = sourceAddress?.RegInfo;
+            return register ?? sourceAddress?.Register;
         }
 
         /// <summary>
