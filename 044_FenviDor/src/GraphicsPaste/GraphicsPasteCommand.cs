@@ -346,9 +346,11 @@ namespace GraphicsPaste
                             return true;
                         }
                     } else if (g.UniqueId != Guid.Empty && GraphicTypes.Group.Equals(g.GraphicType)) {
-                        // Returning here ends the scan of this group, so a nested group with no
-                        // qualifying control hides any qualifying siblings listed after it.
-                        return NeedAdd(g);
+                        // A nested group with a qualifying control ends the scan; otherwise the
+                        // scan goes on to the siblings listed after it.
+                        if (NeedAdd(g)) {
+                            return true;
+                        }
                     }
                 }
             }
