@@ -66,11 +66,11 @@ internal class MoveLeftCommand : OffsetItemsOperation
 		return ServiceContainerExtension.GetItemSelectionHelper((global::System.IServiceProvider)services);
 	}
 	/// <summary>
-	/// The operation object must be an AlignmentService, or the cast throws InvalidCastException.
+	/// The operation object must be an OffsetItemsOperation, or the cast throws InvalidCastException.
 	/// </summary>
 	internal static void RunOperation(object operation)
 	{
-		((AlignmentService)operation).Execute();
+		((OffsetItemsOperation)operation).Execute();
 	}
 	internal static object GetGraphicsService(object services)
 	{
