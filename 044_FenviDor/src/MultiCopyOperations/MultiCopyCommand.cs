@@ -315,6 +315,10 @@ namespace MultiCopyOperations
                 // address.
                 bool useNewAddress = (oldAddress == null) && (addressData != null);
                 FenviDor.Hmi.Device.Configuration.IRegister info = ResolveRegister(useNewAddress, oldAddress, addressData);
+                if (info == null)
+                {
+                    continue;
+                }
                 if (descriptor.ShiftTarget == AddressShiftTarget.MainAddress)
                 {
                     // The new main address is the base plus Offset times the copy's grid index.
@@ -386,12 +390,12 @@ namespace MultiCopyOperations
                 }
             }
             // RegInfo is preferred, with Register as the fallback.
-            FenviDor.Hmi.Device.Configuration.IRegister register = oldAddress.RegInfo;
+            FenviDor.Hmi.Device.Configuration.IRegister register = oldAddress?.RegInfo;
             if (register != null)
             {
                 return register;
             }
-            return oldAddress.Register;
+            return oldAddress?.Register;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
