@@ -459,11 +459,11 @@ namespace MultiCopyOperations
                     // For devices with address compensation, the register range is moved down by
                     // this amount before the shifted main address is clamped. Example: MinAddress
                     // 1000, base 0, MaxAddress 1999 gives shift 1000 and a clamp range of 0..999.
-                    uint shift = register.MinAddress - (uint)reBaseAddr;
+                    uint shift = register == null ? 0u : register.MinAddress - (uint)reBaseAddr;
 
                     //==后台处理地址编译器的有效值==
-                    var MaxAddress = hasShiftAddress ? register.MaxAddress - shift : register.MaxAddress;
-                    var MinAddress = hasShiftAddress ? register.MinAddress - shift : register.MinAddress;
+                    var MaxAddress = register == null ? uint.MaxValue : (hasShiftAddress ? register.MaxAddress - shift : register.MaxAddress);
+                    var MinAddress = register == null ? uint.MinValue : (hasShiftAddress ? register.MinAddress - shift : register.MinAddress);
 
                     // The shifted main address is clamped into the register range and never wraps.
                     // Later copies in a long grid can therefore all land on the same end address.
@@ -558,7 +558,7 @@ namespace MultiCopyOperations
                                 item.Offset * multiple,
                                        newAddresss.Raw.MainAddress,//main地址
                                        newAddresss.Raw.SubAddress,//sub地址                            
-                                       register.SubAddrLen, //子地址长度
+                                       register?.SubAddrLen ?? 0u, //子地址长度
                                        (uint)item.MainAddressMax,
                                        (uint)item.MainAddressMin,
                                        item.SubAddressMax,
@@ -593,7 +593,7 @@ namespace MultiCopyOperations
                                 item.Offset * multiple,
                                    address.MainAddress,//main地址
                                    address.SubAddress,//sub地址                            
-                                   register.SubAddrLen, //子地址长度
+                                   register?.SubAddrLen ?? 0u, //子地址长度
                                    (uint)item.MainAddressMax,
                                    (uint)item.MainAddressMin,
                                    item.SubAddressMax,

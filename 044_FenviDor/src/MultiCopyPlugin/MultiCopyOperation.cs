@@ -298,6 +298,8 @@ namespace MultiCopyPlugin
                 bool isNewType = addr == null && newAddr != null;
 
                 IRegister reg = GetRegister(isNewType, addr, newAddr);
+                if (reg == null)
+                    continue;
 
                 if (addrShiftDescriptor.ShiftTarget == ShiftTarget.MainAddress)
                 {
@@ -368,15 +370,18 @@ namespace MultiCopyPlugin
             if (isNewType)
             {
                 var raw = newAddress.Raw;
-                var device = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceByDeviceId(raw.DeviceId.Value);
+                var project = HmiServices.ProjectService.CurrentProject;
+                if (project == null || raw?.DeviceId == null)
+                    return null;
+                var device = project.Services.DeviceService.GetDeviceByDeviceId(raw.DeviceId.Value);
                 return AddressHelper.GetRegister(device, raw.RegisterId, raw.FormulaRegisterId, raw.UseWordRegisterAsBit);
             }
 
-            var register = (IRegister)address.RegInfo;
+            var register = (IRegister)address?.RegInfo;
             if (register != null)
                 return register;
 
-            return address.Register;
+            return address?.Register;
         }
 
         /// <summary>
