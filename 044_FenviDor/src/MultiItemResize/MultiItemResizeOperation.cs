@@ -34,10 +34,12 @@ namespace MultiItemResize
 
 		PlacementAlignment _alignment;
 		Rect _originalBounds;
+		bool _committed;
 
 		public void Start(PlacementAlignment a)
 		{
 			_alignment = a;
+			_committed = false;
 			// These common bounds of all selected items are captured once, and every Resize is
 			// measured from them.
 			_originalBounds = BoundsCalculator.GetBoundsForItems(_selectedItems);
@@ -114,6 +116,7 @@ namespace MultiItemResize
 
 		public void Commit()
 		{
+			_committed = true;
 
 		}
 
@@ -127,7 +130,9 @@ namespace MultiItemResize
 
 		public void Dispose()
 		{
-			Abort();
+			if (!_committed) {
+				Abort();
+			}
 		}
 
 		#endregion
