@@ -20,6 +20,7 @@ namespace ResizeOperations
 		readonly ICollection<DesignItem> _selectedItems;
 		PlacementAlignment _resizeDirection;
 		Rect _originalRect;
+		bool _committed;
 
 		/// <summary>
 		/// Creates a new ResizeSelection instance.
@@ -64,6 +65,7 @@ namespace ResizeOperations
 		/// </summary>
 		public void Commit()
 		{
+			_committed = true;
 		}
 
 		/// <summary>
@@ -75,13 +77,14 @@ namespace ResizeOperations
 		}
 
 		/// <summary>
-		/// Calls <see cref="Abort"/>.
+		/// Calls <see cref="Abort"/> unless the resize was committed.
 		/// </summary>
 		public void Dispose()
 		{
-			// Disposing without Commit reverts the resize. Commit leaves the state untouched, so
+			// Disposing without Commit reverts the resize. Commit records that the resize is kept, so
 			// this runs only when the operation is abandoned.
-			this.Abort();
+			if (!_committed)
+				this.Abort();
 		}
 
 		/// <summary>
