@@ -14,6 +14,7 @@ namespace ResizeOperations2
         PlacementAlignment alignment;
         Rect originalBounds;
         Rect newBounds;
+        bool committed;
         public ItemResizer(DesignItem itemToResize)
         {
             if (itemToResize == null)
@@ -76,7 +77,7 @@ namespace ResizeOperations2
             return new Rect(topLeft, new Size(width, height));
         }
 
-        public void Commit(){}
+        public void Commit(){ committed = true; }
 
         public void Abort()
         {
@@ -116,8 +117,11 @@ namespace ResizeOperations2
 
         public void Dispose()
         {
-            // Disposing always writes the original bounds back, even after Commit.
-            Abort();
+            // Disposing writes the original bounds back unless the resize was committed.
+            if (!committed)
+            {
+                Abort();
+            }
         }
     }
 }
