@@ -199,6 +199,8 @@ namespace RotateAdorners
             if (dragDetectionListener.IsCanceled)
             {
                 ((ChangeGroup)changeGroup).Abort();
+                ShapeRotate.SetAngle(ExtendedItem.View, oldAngle);
+                UpdateThumbsPosition();
             }
             else
             {
