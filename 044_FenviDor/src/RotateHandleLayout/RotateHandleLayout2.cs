@@ -23,9 +23,9 @@ namespace RotateHandleLayout
             var positionType = DesignItemExtension.GetRotatePosition(designItem);
             // The -8 offset centres the 16-pixel handle on the chosen point; for a width of 100
             // the X is -8, 42 or 92.
-            var x = GetXPoint(width, positionType, -8);
+            var x = GetYPoint(width, positionType, -8);
 
-            double y = GetYPoint(height, positionType, -8);
+            double y = GetXPoint(height, positionType, -8);
 
             elem.Arrange(new Rect(x, y, 16, 16));
         }
