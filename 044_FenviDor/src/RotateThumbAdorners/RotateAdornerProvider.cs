@@ -205,10 +205,12 @@ namespace RotateThumbAdorners
         {
             if (null != _changeGroup)
             {
-                // Cancelling aborts the group, which restores the angle from before the drag.
+                // Cancelling aborts the group and puts the view back to the angle from before the drag.
                 if (drag.IsCanceled)
                 {
                     ((ChangeGroup)_changeGroup).Abort();
+                    ShapeRotate.SetAngle(ExtendedItem.View, _startAngle);
+                    RefreshGraphicsBaseResizeThumbExtension();
                 }
                 else
                 {
