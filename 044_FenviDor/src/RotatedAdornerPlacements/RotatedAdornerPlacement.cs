@@ -56,7 +56,7 @@ namespace RotatedAdornerPlacements
                 isArranged = true;
             }
 
-            var newLeft = Canvas.GetLeft(element);
+            var newLeft = Canvas.GetTop(element);
             if (Math.Abs(oldLockLeft - newLeft) > 0.5)
             {
                 oldLockLeft = newLeft;
