@@ -19,8 +19,8 @@ namespace DesignerHandlers
     internal abstract class SelectionBehaviorBase : BehaviorExtension, IHandlePointerToolMouseDown {
         
         /// <summary>
-        /// Set only when a grouped item is clicked and kept until the next group click, so a later
-        /// gesture on an ungrouped item can still see the last group's value.
+        /// Set when a grouped item is clicked and cleared when an ungrouped item is clicked, so each
+        /// gesture sees the value for its own click.
         /// </summary>
         private bool preserveSelection;
         
@@ -92,6 +92,7 @@ namespace DesignerHandlers
             if (GroupElementsCommand.IsInGroup(item)) {
                 SelectGroup(panel, item, MouseCursorHelper.IsRightButtonDown(e));
             } else {
+                preserveSelection = false;
                 UpdateSelectedItems(panel, item);
             }
         }

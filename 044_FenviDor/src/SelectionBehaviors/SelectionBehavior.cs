@@ -98,6 +98,7 @@ namespace SelectionBehaviors
             }
             else
             {
+                this.seriesSelectionMode = false;
                 ApplySelection(designPanel, clickedItem);
             }
         }

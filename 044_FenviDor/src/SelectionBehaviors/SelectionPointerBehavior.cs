@@ -113,6 +113,7 @@ namespace SelectionBehaviors
             }
             else
             {
+                this.keepSelection = false;
                 UpdateSelection(designPanel, element);
             }
         }
@@ -126,8 +127,8 @@ namespace SelectionBehaviors
             // ignored.
             if (rootGroupItem == null) throw new ArgumentNullException("rootGroupItem");
             ISelectionService selectionService = designPanel.Context.Services.Selection;
-            // keepSelection is only assigned here, and it persists on this instance for later
-            // gestures. It is true for right clicks or when the root group was already selected.
+            // keepSelection is set here for grouped items and cleared on clicks of ungrouped items.
+            // It is true for right clicks or when the root group was already selected.
             this.keepSelection = keep || selectionService.IsComponentSelected(rootGroupItem);
             UpdateSelection(designPanel, rootGroupItem);
         }
