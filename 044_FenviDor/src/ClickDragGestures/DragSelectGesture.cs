@@ -100,10 +100,13 @@ namespace ClickDragGestures
                 //顶层组合画布整体选中
                 if (element is GroupCanvas) {
                     DesignItem groupItem = (DesignItem)viewService.GetModel(element);
-                    // A top-level group is taken whole, and its children are skipped so members
-                    // are not selected individually.
+                    // A top-level group lying fully inside the rectangle is taken whole, and the
+                    // children of a top-level group are skipped so members are not selected
+                    // individually.
                     if (GroupElementsCommand.IsTopLevelGroup(groupItem)) {
-                        resultItems.Add(groupItem);
+                        Rect groupBounds = element.TransformToAncestor((Visual)container.View).TransformBounds(new Rect(0, 0, element.ActualWidth, element.ActualHeight));
+                        if (drawingArea.Bounds.Contains(groupBounds))
+                            resultItems.Add(groupItem);
                         return HitTestFilterBehavior.ContinueSkipChildren;
                     }
                 }

@@ -122,14 +122,17 @@ namespace DesignerGestures
                 {
                     return HitTestFilterBehavior.Continue;
                 }
-                // A groupable group is taken as a whole and its children are skipped, so the group
-                // is selected rather than its members.
+                // A groupable group lying fully inside the rectangle is taken as a whole, and the
+                // children of a groupable group are skipped, so the group is selected rather than
+                // its members.
                 if (fe is FenviDor.GraphicsDesigner.Presentation.Shapes.GroupCanvas)
                 {
                     DesignItem model = viewService.GetModel(fe);
                     if (GroupElementsCommand.IsGroupRootChild(model))
                     {
-                        resultItems.Add(model);
+                        Rect groupBounds = fe.TransformToAncestor((Visual)container1.View).TransformBounds(new Rect(0, 0, fe.ActualWidth, fe.ActualHeight));
+                        if (((Geometry)geometry).Bounds.Contains(groupBounds))
+                            resultItems.Add(model);
                         return HitTestFilterBehavior.ContinueSkipChildren;
                     }
                 }

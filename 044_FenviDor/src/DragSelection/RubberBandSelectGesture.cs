@@ -93,12 +93,14 @@ namespace DragSelection
 					if (visual == null) {
 						return HitTestFilterBehavior.Continue;
 					}
-					// A group is taken as a whole and its children are skipped, so members are
-					// never selected on their own.
+					// A group lying fully inside the rectangle is taken as a whole, and the children
+					// of a group are skipped, so members are never selected on their own.
 					if (visual is GroupCanvas) {
 						DesignItem groupItem = viewService.GetModel(visual);
 						if (GroupHelper.IsGroup(groupItem)) {
-							resultItems.Add(groupItem);
+							Rect groupBounds = visual.TransformToAncestor((Visual)_container.View).TransformBounds(new Rect(0, 0, visual.ActualWidth, visual.ActualHeight));
+							if (rectangle.Bounds.Contains(groupBounds))
+								resultItems.Add(groupItem);
 							return HitTestFilterBehavior.ContinueSkipChildren;
 						}
 					}

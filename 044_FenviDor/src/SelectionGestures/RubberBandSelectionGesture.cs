@@ -83,12 +83,15 @@ namespace SelectionGestures
 			{
 				var frameworkElement = potentialHitTestTarget as FrameworkElement;
 				if (frameworkElement == null) return HitTestFilterBehavior.Continue;
-				// A selectable group is added whole from the filter and its children are skipped,
-				// so items nested in it are never selected one by one.
+				// A selectable group lying fully inside the rectangle is added whole from the filter,
+				// and the children of a selectable group are skipped, so items nested in it are
+				// never selected one by one.
 				if (frameworkElement is FenviDor.GraphicsDesigner.Presentation.Shapes.GroupCanvas) {
 					DesignItem designItem = (DesignItem)viewService.GetModel(frameworkElement);
 					if (ItemResolver.IsSelectable(designItem)) {
-						resultItems.Add(designItem);
+						Rect groupBounds = frameworkElement.TransformToAncestor((Visual)container.View).TransformBounds(new Rect(0, 0, frameworkElement.ActualWidth, frameworkElement.ActualHeight));
+						if (((Geometry)geometry).Bounds.Contains(groupBounds))
+							resultItems.Add(designItem);
 						return HitTestFilterBehavior.ContinueSkipChildren;
 					}
 				}

@@ -107,14 +107,17 @@ namespace mOCDw5HIp4s5ZKRaeD
                     if (el == null)
                         return HitTestFilterBehavior.Continue;
 
-                    // A group root child is added once as a whole and its children are skipped, so
-                    // a group counts as one unit.
+                    // A group root child lying fully inside the rectangle is added once as a whole,
+                    // and the children of a group root child are skipped, so a group counts as one
+                    // unit.
                     if (el is GroupCanvas)
                     {
                         DesignItem groupItem = viewService.GetModel(el);
                         if (GroupElementsCommand.IsGroupRootChild(groupItem))
                         {
-                            resultItems.Add(groupItem);
+                            Rect groupBounds = el.TransformToAncestor((Visual)container2.View).TransformBounds(new Rect(0, 0, el.ActualWidth, el.ActualHeight));
+                            if (geo.Bounds.Contains(groupBounds))
+                                resultItems.Add(groupItem);
                             return HitTestFilterBehavior.ContinueSkipChildren;
                         }
                     }
