@@ -33,12 +33,14 @@ namespace SingleItemResize
 		PlacementAlignment _alignment;
 		Rect _originalBounds;
 		Rect _previous;
+		bool _committed;
 		
 		#region IResizeOperation 成员
 
         public void Start(PlacementAlignment a)
 		{
 			_alignment = a;
+			_committed = false;
 			// Every later Resize is measured from these bounds, not from the previous step, so the
 			// drag vector is the total movement since Start.
 			_originalBounds = BoundsCalculator.GetBoundsForItem(_theItem);
@@ -91,6 +93,7 @@ namespace SingleItemResize
 		
 		public void Commit()
 		{
+			_committed = true;
 			
 		}
 		
@@ -143,8 +146,10 @@ namespace SingleItemResize
 		
 		public void Dispose()
 		{
-			// Disposing lays the item back into the bounds captured at Start.
-			Abort();
+			// Disposing without a commit lays the item back into the bounds captured at Start.
+			if (!_committed) {
+				Abort();
+			}
 		}
 		
 		#endregion
