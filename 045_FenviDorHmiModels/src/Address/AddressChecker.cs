@@ -462,7 +462,7 @@ namespace FenviDor.Hmi.Models.Address
                 // Example: a 2-word data type on a 1-word register leaves no remainder.
                 if (registerWordCount % referenceWordCount != 0)
                 {
-                    return;
+                    ruleContext.AddErrorResult(GetRegisterLengthIncorrectMessage(), parentLocation);
                 }
             }
         }

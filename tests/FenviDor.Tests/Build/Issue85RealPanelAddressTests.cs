@@ -32,6 +32,27 @@ namespace FenviDor.Tests.Build
         [Fact]
         public void ANewFormWordAddressOnTheTemplatesPanelPassesTheCheckAndNamesItsRegister()
         {
+            // LW picked in the address dialog (017 AddressRawView.2.xaml.cs): its id combined with its width.
+            string abbreviation;
+            var errors = CheckOnLw(AddressWidthType.Word, out abbreviation);
+
+            Assert.Empty(errors);
+            Assert.Equal("LW7", abbreviation);
+        }
+
+        [Fact]
+        public void AOneWordTypeOnTheDoubleWordRegisterIsReportedAsTheWrongLength()
+        {
+            // The 32-bit LW, picked for a 16-bit value.
+            string abbreviation;
+            var errors = CheckOnLw(AddressWidthType.DWord, out abbreviation);
+
+            Assert.Equal(new[] { AddressChecker.GetRegisterLengthIncorrectMessage() }, errors);
+        }
+
+        /// <summary>A UInt16 word address on the panel's LW of the given width, through the build's address check.</summary>
+        private static List<string> CheckOnLw(AddressWidthType width, out string abbreviation)
+        {
             var home = AppDomain.CurrentDomain.BaseDirectory;
             var model = HMIConfig.Load(XElement.Load(Path.Combine(home, "..", "Device", "HMI", "HMI_index.cfg"))
                 .Element("HMITypes").Element("HMIType"), new HmiConfigSetTests.AllPanels());
@@ -46,8 +67,7 @@ namespace FenviDor.Tests.Build
                 AddressType = AddressTypeDto.Word, Version = 5, OccupiedWord = 1, AddressLength = 1, DataType = DataTypeDto.UInt16,
                 Raw = new AddressRawDto { DeviceId = panelId, MainAddress = 7, Version = 4, Length = 1 },
             });
-            // LW picked in the address dialog (017 AddressRawView.2.xaml.cs): its id combined with its width.
-            IRegister lw = model.Registers.First(r => r.Name == "LW" && r.AddressWidth == AddressWidthType.Word);
+            IRegister lw = model.Registers.First(r => r.Name == "LW" && r.AddressWidth == width);
             address.Raw.RegisterId = new RegisterIdentity(AddressHelper.CombineRegisterId(lw.RegisterId, lw.AddressWidth), lw.AddressWidth);
             // The build's rule services over the project; the errors are kept here (the build files them under the item it
             // is building, and none is being built).
@@ -61,9 +81,8 @@ namespace FenviDor.Tests.Build
             });
 
             new AddressChecker(new NewAddressToWriteableAddressAdapter(address)).Check(rules, new Location());
-
-            Assert.Empty(errors);
-            Assert.Equal("LW7", AddressHelper.GetAbbreviation(address, build.Services.DeviceService, null));
+            abbreviation = AddressHelper.GetAbbreviation(address, build.Services.DeviceService, null);
+            return errors;
         }
 
         /// <summary>The build's services are one instance: the device service placed in it goes with the test.</summary>
