@@ -311,7 +311,7 @@ namespace FenviDor.Hmi.Models.Address
             }
             // Records older than version 3 kept the length only on the raw data, so it is copied
             // to AddressLength here.
-            if (dto.Version < 3 && dto.Raw != null && !IsLabelAddress)
+            if (dto.Version < 3 && dto.Raw != null && !dto.IsLabelAddress)
             {
                 dto.AddressLength = dto.Raw.Length;
             }
@@ -719,9 +719,9 @@ namespace FenviDor.Hmi.Models.Address
         private void SetIndexPosition(AddressDto addressDto)
         {
             addressDto.IndexPosition = 0;
-            // addressDto.Raw is dereferenced here, so an indexed address with a positive
-            // IndexPosition must have Raw set.
-            if (IndexPosition > 0 && addressDto.UseIndex && !string.IsNullOrEmpty(addressDto.Raw.TagName))
+            // addressDto.Raw may be null here, for example on a label address, and then the
+            // position stays 0.
+            if (IndexPosition > 0 && addressDto.UseIndex && !string.IsNullOrEmpty(addressDto.Raw?.TagName))
             {
                 var hmiProject = HmiServices.ProjectService.CurrentProject;
                 if (hmiProject != null)
