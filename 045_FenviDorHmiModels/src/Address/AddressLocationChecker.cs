@@ -42,15 +42,18 @@ namespace FenviDor.Hmi.Models.Address
             }
             if (identityLocationFrame == AddressLocationTable.StationReference)
             {
-                // A reference frame with nothing after it points at the reference itself;
-                // otherwise the next frames are checked against the referenced address.
-                return !locatingContext.HasFrame ||
-                    new AddressLocationChecker(_addressModel.StationAddress).CanLocate(locatingContext);
+                // A reference frame counts only while the reference is in use. With nothing after
+                // it, it points at the reference itself; otherwise the next frames are checked
+                // against the referenced address.
+                return _addressModel.UseStationReference && (!locatingContext.HasFrame ||
+                    _addressModel.StationAddress != null &&
+                    new AddressLocationChecker(_addressModel.StationAddress).CanLocate(locatingContext));
             }
             if (identityLocationFrame == AddressLocationTable.AddressReference)
             {
-                return !locatingContext.HasFrame ||
-                    new AddressLocationChecker(_addressModel.AddressReference).CanLocate(locatingContext);
+                return _addressModel.UseAddressReference && (!locatingContext.HasFrame ||
+                    _addressModel.AddressReference != null &&
+                    new AddressLocationChecker(_addressModel.AddressReference).CanLocate(locatingContext));
             }
             if (identityLocationFrame == AddressLocationTable.NewSubAddressIndex)
             {
