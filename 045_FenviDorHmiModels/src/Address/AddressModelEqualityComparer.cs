@@ -95,7 +95,7 @@ namespace FenviDor.Hmi.Models.Address {
                 hashCode = (hashCode * 397) ^ obj.UseStationReference.GetHashCode();
                 // Nested addresses use their own GetHashCode, not this comparer. A null nested
                 // address contributes 0.
-                hashCode = (hashCode * 397) ^ (obj.StationAddress?.GetHashCode() ?? 0);
+                hashCode = (hashCode * 397) ^ (obj.UseStationReference ? (obj.StationAddress?.GetHashCode() ?? 0) : 0);
                 hashCode = (hashCode * 397) ^ obj.UseByteReference.GetHashCode();
                 // Only the active sub-address source is hashed, matching the either/or check in
                 // Equals.
@@ -123,7 +123,7 @@ namespace FenviDor.Hmi.Models.Address {
             hashCode = (hashCode * 397) ^ obj.Speed.GetHashCode();
             hashCode = (hashCode * 397) ^ obj.DataType.GetHashCode();
             hashCode = (hashCode * 397) ^ obj.UseAddressReference.GetHashCode();
-            hashCode = (hashCode * 397) ^ (obj.AddressReference?.GetHashCode() ?? 0);
+            hashCode = (hashCode * 397) ^ (obj.UseAddressReference ? (obj.AddressReference?.GetHashCode() ?? 0) : 0);
             return hashCode;
 
         }
