@@ -109,7 +109,7 @@ namespace FenviDor.Hmi.Models.Common
 
         void IManageProperties.LoadProperty<TP>(PropertyInfo<TP> propertyInfo, TP newValue)
         {
-            ((IManageProperties) this).LoadProperty(propertyInfo, newValue);
+            LoadProperty(propertyInfo, newValue);
         }
 
         System.Collections.Generic.List<object> IManageProperties.GetChildren()
