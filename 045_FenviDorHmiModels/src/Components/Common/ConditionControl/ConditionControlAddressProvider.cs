@@ -35,7 +35,7 @@ namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
         {
             // Addresses are reported only while the condition mode is active; any other effective
             // type yields nothing, even if condition settings are still stored.
-            if (_model.EffectiveType == EffectiveType.Condition)
+            if (_model.EffectiveType == EffectiveType.Condition && _model.EffectiveCondition != null)
             {
                 foreach (var w in new EffectiveConditionAddressProvider(_model.EffectiveCondition).GetAddresses())
                 {
@@ -48,7 +48,7 @@ namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
 
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
         {
-            if (_model.EffectiveType == EffectiveType.Condition)
+            if (_model.EffectiveType == EffectiveType.Condition && _model.EffectiveCondition != null)
             {
                 foreach (var v in new EffectiveConditionAddressProvider(_model.EffectiveCondition).FindAddresses(parentLocation, filter))
                 {

@@ -35,6 +35,7 @@ namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
 
         {
             if (_model.EffectiveType == EffectiveType.Condition
+                && _model.EffectiveCondition != null
                 && new EffectiveConditionLocationManager(_model.EffectiveCondition).TryGetData<object>(locatingContext, getData))
             {
                 return true;
