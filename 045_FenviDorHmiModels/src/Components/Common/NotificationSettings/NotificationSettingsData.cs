@@ -208,8 +208,12 @@ namespace FenviDor.Hmi.Models.Components.Common.NotificationSettings
                     // match counts.
                     if (!locatingContext.HasFrame)
                     {
-                        // This reads BitNotification.Address before the flag is checked, so a null
-                        // BitNotification throws here even when the trigger is off.
+                        // A null BitNotification has no address to pass on, so the match does not
+                        // count.
+                        if (_model.BitNotification == null)
+                        {
+                            return false;
+                        }
                         getData?.Invoke(new NewAddressToWriteableAddressAdapter(_model.BitNotification.Address));
                         return _model.IsTriggerBit;
                     }
@@ -225,6 +229,10 @@ namespace FenviDor.Hmi.Models.Components.Common.NotificationSettings
                 {
                     if (!locatingContext.HasFrame)
                     {
+                        if (_model.WordNotification == null)
+                        {
+                            return false;
+                        }
                         getData?.Invoke(new NewAddressToWriteableAddressAdapter(_model.WordNotification.Address));
                         return _model.IsTriggerWord;
                     }
