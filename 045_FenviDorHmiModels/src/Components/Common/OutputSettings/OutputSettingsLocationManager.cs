@@ -33,7 +33,7 @@ namespace FenviDor.Hmi.Models.Components.Common.OutputSettings
             if (locationFrame == OutputSettingsLocationTable.OutputAddress)
             {
                 // With output off the path does not resolve, and getData is not called.
-                if (_model.UseOutput == false) return false;
+                if (_model.UseOutput == false || _model.Usage == null) return false;
 
                 // No frames left means the path ends at the address itself. Otherwise the
                 // remaining frames go to AddressLocationManager.
