@@ -60,7 +60,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
 
         /// <summary>
         /// Each part is loaded only when present, so missing parts stay null. The Normal part is
-        /// required later by Save and Position.
+        /// required later by Position.
         /// </summary>
         private void LoadCore([NotNull]StaticTextInfoDto staticTextInfoDto)
         {
@@ -95,13 +95,15 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                 throw new ArgumentNullException("staticTextInfoDto");
             }
 
-            if (staticTextInfoDto.NormalInfo == null)
+            // NormalInfo may be null when the DTO had no normal info; it is then skipped.
+            if (NormalInfo != null)
             {
-                staticTextInfoDto.NormalInfo = new StaticTextNormalInfoDto();
+                if (staticTextInfoDto.NormalInfo == null)
+                {
+                    staticTextInfoDto.NormalInfo = new StaticTextNormalInfoDto();
+                }
+                NormalInfo.Save(staticTextInfoDto.NormalInfo);
             }
-            // NormalInfo must be non-null here. A DTO without normal info loads a model that fails
-            // on save.
-            NormalInfo.Save(staticTextInfoDto.NormalInfo);
             if (DisplaySettingInfo != null)
             {
                 if (staticTextInfoDto.DisplaySettingInfo == null)
