@@ -126,6 +126,11 @@ namespace FenviDor.Components.Graphicses
             {
                 throw new ArgumentNullException("languageConfigItem");
             }
+            var existing = this.FirstOrDefault(t => t.LanguageSN == languageConfigItem.Id);
+            if (existing != null)
+            {
+                return existing;
+            }
             var targetContent = StaticTextContentInfo.CreateAsChild(languageConfigItem.Id,
                                                                     languageConfigItem.Font);
             Insert(index, targetContent);

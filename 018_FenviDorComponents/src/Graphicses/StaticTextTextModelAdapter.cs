@@ -124,8 +124,7 @@ namespace FenviDor.Components.Graphicses
         {
             StaticTextNormalInfo.StaticTextContentInfos.Add(languageConfig);
             // Single relies on the live Items view having picked up the new entry synchronously.
-            // It throws if no item or more than one item has this language id, for example when
-            // the language was already present.
+            // It throws if no item or more than one item has this language id.
             return Items.Single(t => t.LanguageId == languageConfig.Id);
         }
 

@@ -105,8 +105,8 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
         // ReSharper disable once RedundantNameQualifier
         public IStaticTextContentModel Add(IReadonlyLanguageConfigItem languageConfig)
         {
-            // Appending at Count puts the new content after all existing ones. Despite the doc
-            // comment, Insert adds a new entry even when that language already has content.
+            // Appending at Count puts the new content after all existing ones. Insert returns the
+            // existing content when that language already has content.
             return Insert(StaticTextContentInfos.Count, languageConfig);
         }
 
@@ -124,6 +124,10 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
             // collection unchanged.
             if (languageConfig == null)
                 throw new ArgumentNullException("languageConfig");
+
+            var existing = StaticTextContentInfos.FirstOrDefault(t => t.LanguageSN == languageConfig.Id);
+            if (existing != null)
+                return existing;
 
             // The new content takes the language's id and a copy of that language's configured
             // font. It gets no text, so callers fill that in afterwards.
@@ -344,11 +348,13 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                 this.Rotate.Save(staticTextNormalInfoDto.Rotate);
             }
 
-            // Animation is saved without a null check, unlike its neighbours, so this throws for a
-            // model with no animation.
-            if (staticTextNormalInfoDto.Animation == null)
-                staticTextNormalInfoDto.Animation = new GraphicsAnimationDto();
-            this.Animation.Save(staticTextNormalInfoDto.Animation);
+            // Animation is saved only when present, like its neighbours.
+            if (this.Animation != null)
+            {
+                if (staticTextNormalInfoDto.Animation == null)
+                    staticTextNormalInfoDto.Animation = new GraphicsAnimationDto();
+                this.Animation.Save(staticTextNormalInfoDto.Animation);
+            }
 
             if (this.TagPosition != null)
             {
