@@ -88,8 +88,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
                 return _model.AlarmCategory != AlarmCategory.Marquee &&
                 new BrowserModeLocationManager(_model.BrowseMode).TryGetData<object>(locatingContext, getData);
             }
-            // If the frame matches but the category or sort type does not, no branch applies and
-            // it falls through to the throw below.
+            // If the frame matches but the category or sort type does not, the frame does not
+            // resolve and locating returns false.
             if (frame == AlertAndEventLocationTable.StatisticsSortTypeAddress &&
                 _model.AlarmCategory == AlarmCategory.Statistics &&
                 _model.StatisticsSortType == StatisticsSortType.RegisterControl)
@@ -104,6 +104,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
                 }
 
                 return new AddressLocationManager(_model.StatisticsSortTypeAddress).TryGetData<object>(locatingContext, getData);
+            }
+            if (frame == AlertAndEventLocationTable.StatisticsSortTypeAddress)
+            {
+                return false;
             }
             if (frame == AlertAndEventLocationTable.HistoryWithStatistics)
             {
