@@ -67,11 +67,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.Animation
                     UseAnimation = UseAnimation
                 };
 
-            // Usage is written only when animation is on. Turning animation on without setting
-            // Usage makes this line fail on null.
+            // Usage is written only when animation is on. An unset Usage is written with the
+            // defaults, as the editor does when animation is turned on, so the record loads again.
             if (UseAnimation)
             {
-                result.Usage = Usage.SaveTo();
+                result.Usage = (Usage ?? new AnimationUsageData()).SaveTo();
             }
 
             return result;
