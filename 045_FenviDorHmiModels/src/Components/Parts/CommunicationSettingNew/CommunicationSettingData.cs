@@ -3,6 +3,7 @@
 using System;
 using Csla;
 using Torvoto.Annotations;
+using FenviDor.Components.Common.Condition;
 using FenviDor.Components.Parts.CommunicationSetting;
 using FenviDor.Hmi.Components.Parts.CommunicationSetting;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
@@ -69,11 +70,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.CommunicationSettingNew
                           IsSameDisplaySetting = IsSameDisplaySetting
                       };
 
-            // ConditionControl must be non-null here; turning IsSameDisplaySetting off without
-            // assigning a condition makes SaveTo throw.
+            // ConditionControl may be null here when IsSameDisplaySetting was turned off without
+            // assigning a condition; the editor's default, always effective, is saved then, so
+            // the record loads again.
             if (!IsSameDisplaySetting)
             {
-                dto.ConditionControl = ConditionControl.SaveTo();
+                dto.ConditionControl = ConditionControl != null
+                    ? ConditionControl.SaveTo()
+                    : new ConditionControlDto { EffectiveType = EffectiveTypeDto.Always };
             }
 
             return dto;
