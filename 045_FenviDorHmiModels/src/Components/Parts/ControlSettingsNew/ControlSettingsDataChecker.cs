@@ -100,10 +100,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
                 if (conditionControl.EffectiveCondition.IsLogicControl && !System.Linq.Enumerable.Any(conditionControl.EffectiveCondition.LogicControlCondition.LogicConditionItems))
                     ruleContext.AddErrorResult(StringParser.Parse("${res:ConditionControl_AtLeastOneCondition}"), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.EnableControlSettings).AppendNew((LocationFrame)ConditionControlLocationTable.LogicCondition));
             }
-            // Once cached, the project is not looked up again, even if the current project
+            // The cached project and device service are replaced whenever the current project
             // changes.
-            if (ControlSettingsDataChecker.hmiProjectObj == null)
+            if (ControlSettingsDataChecker.hmiProjectObj != HmiServices.ProjectService.CurrentProject)
+            {
                 ControlSettingsDataChecker.hmiProjectObj = HmiServices.ProjectService.CurrentProject;
+                ControlSettingsDataChecker.deviceServiceObj = null;
+            }
 
             // With no open project, the keyboard, sound, logging and macro checks below are
             // skipped.
