@@ -34,9 +34,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Channel
         {
             var resultList = new List<IWritableAddress>();
 
-            // Any() throws if ChannelItemInfoCollection is null. Load leaves it null when the DTO
-            // has no collection.
-            if (_model.ChannelItemInfoCollection.Any())
+            // Load leaves ChannelItemInfoCollection null when the DTO has no collection, so it is
+            // checked for null before Any().
+            if (_model.ChannelItemInfoCollection != null && _model.ChannelItemInfoCollection.Any())
             {
                 foreach (var dataBlockChannelItemInfo in _model.ChannelItemInfoCollection)
                 {
@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Channel
         {
             var resultList = new List<AddressSearchResult>();
 
-            if (_model.ChannelItemInfoCollection.Any())
+            if (_model.ChannelItemInfoCollection != null && _model.ChannelItemInfoCollection.Any())
             {
                 // The list is taken once so each item's index frame matches the position that the
                 // location manager resolves later. IndexOf returns the first match, so an item
