@@ -43,6 +43,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart
             // attached.
             List<IWritableAddress> list = new List<IWritableAddress>();
 
+            if (_model.DataTransmission == null)
+                return list;
+
             foreach (var item in _model.DataTransmission)
             {
                 list.AddRange(new DataTransmissionItemAddressProvider(item).GetAddresses());
@@ -57,7 +60,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart
 
             // For an empty list the result is empty, and the DataTransmission frame is never
             // appended.
-            if (_model.DataTransmission.Any())
+            if (_model.DataTransmission != null && _model.DataTransmission.Any())
             {
                 // Each item's location is the list frame followed by an index frame. IndexOf
                 // returns the first match, so if the same item appears twice, both copies get the
