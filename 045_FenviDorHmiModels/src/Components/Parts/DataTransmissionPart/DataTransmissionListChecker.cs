@@ -46,6 +46,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart
                 throw new ArgumentNullException("parentLocation");
             // The items are copied to a list so that each one's index frame matches the one the
             // address provider builds. Duplicate items share the first index.
+            if (_model.DataTransmission == null)
+                return;
             var items = _model.DataTransmission.ToList();
             var parent = parentLocation.AppendNew(DataTransmissionListLocationTable.DataTransmission);
             // Each item runs its own checks under its indexed location first.
