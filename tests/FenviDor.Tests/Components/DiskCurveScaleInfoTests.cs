@@ -4,6 +4,7 @@ using FenviDor.Components.Parts.DiskCurvePart;
 using FenviDor.Components.Parts.HelpToolsPart;
 using FenviDor.HMI;
 using FenviDor.Hmi.Configurations;
+using FenviDor.Hmi.Models.Components.Parts.DiskCurvePart.Normal;
 using FenviDor.Hmi.Project;
 using FenviDor.Models.HMI;
 using Torvoto.Infrastructure.EnterpriseLibrary;
@@ -56,6 +57,18 @@ namespace FenviDor.Tests.Components
 
             Assert.Equal(8d, saved.FontInfoY.FontSize);
             Assert.Equal(8d, saved.FontInfoTime.FontSize);
+        }
+
+        [Fact]
+        public void ADiskCurvesDayCountIsKeptThroughSaveAndLoad()
+        {
+            // 045's DiskCurveNormalModel, as DiskCurveModel loads and saves a disk curve's normal settings.
+            var model = DiskCurveNormalModel.Load(new DiskCurveNormalInfoDto());
+            model.DayLength = 7;
+            var saved = new DiskCurveNormalInfoDto();
+            model.Save(saved);
+
+            Assert.Equal(7, DiskCurveNormalModel.Load(saved).DayLength);
         }
 
         [Fact]

@@ -268,6 +268,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DiskCurvePart.Normal
             if (diskCurveNormalInfoDto.NexAddress != null)
                 NexAddress = AddressModel.Load(diskCurveNormalInfoDto.NexAddress);
             UseNexReg = diskCurveNormalInfoDto.UseNexReg;
+            DayLength = diskCurveNormalInfoDto.DayLength;
             UseTimeOrigin = diskCurveNormalInfoDto.UseTimeOrigin;
             if (diskCurveNormalInfoDto.TimeOriginAddress != null)
                 TimeOriginAddress = AddressModel.Load(diskCurveNormalInfoDto.TimeOriginAddress);
@@ -347,6 +348,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DiskCurvePart.Normal
                 diskCurveNormalInfoDto.NexAddress = AddressInfoDto.GetWordAddress();
             NexAddress.Save(diskCurveNormalInfoDto.NexAddress);
             diskCurveNormalInfoDto.UseNexReg = UseNexReg;
+            diskCurveNormalInfoDto.DayLength = DayLength;
             diskCurveNormalInfoDto.UseTimeOrigin = UseTimeOrigin;
             if (diskCurveNormalInfoDto.TimeOriginAddress == null)
                 diskCurveNormalInfoDto.TimeOriginAddress = AddressInfoDto.GetWordAddress();
