@@ -46,9 +46,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.ElbowPart
             
             new DynamicGraphChecker(_model.DynamicGraphInfo).Check(ruleContext, parentLocation.AppendNew(ElbowLocationTable.DynamicGraphInfo));
 
-            // The graphic property results are reported under the DynamicGraphInfo frame, not the
-            // GraphicsesProperty frame.
-            new GraphPropertyChecker(_model.GraphicsesProperty).Check(ruleContext, parentLocation.AppendNew(ElbowLocationTable.DynamicGraphInfo));
+            // The graphic property results are reported under the GraphicsesProperty frame.
+            new GraphPropertyChecker(_model.GraphicsesProperty).Check(ruleContext, parentLocation.AppendNew(ElbowLocationTable.GraphicsesProperty));
         }
     }
 }
