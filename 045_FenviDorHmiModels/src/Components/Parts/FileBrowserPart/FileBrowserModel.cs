@@ -96,14 +96,21 @@ namespace FenviDor.Hmi.Models.Components.Parts.FileBrowserPart
                 throw new ArgumentNullException(nameof(fileBrowserInfoDto));
 
             // Existing child DTOs are reused and are created only when absent. Fields that these
-            // Save methods do not write keep their previous values.
-            if (fileBrowserInfoDto.NormalInfo == null)
-                fileBrowserInfoDto.NormalInfo = new FileBrowserNormalInfoDto();
-            this.NormalInfo.Save(fileBrowserInfoDto.NormalInfo);
+            // Save methods do not write keep their previous values. A part that was not loaded is
+            // skipped, so no empty section is written.
+            if (this.NormalInfo != null)
+            {
+                if (fileBrowserInfoDto.NormalInfo == null)
+                    fileBrowserInfoDto.NormalInfo = new FileBrowserNormalInfoDto();
+                this.NormalInfo.Save(fileBrowserInfoDto.NormalInfo);
+            }
 
-            if (fileBrowserInfoDto.DisplaySettings == null)
-                fileBrowserInfoDto.DisplaySettings = new DisplaySettingsWithConditionInfoDto();
-            this.DisplaySettings.Save(fileBrowserInfoDto.DisplaySettings);
+            if (this.DisplaySettings != null)
+            {
+                if (fileBrowserInfoDto.DisplaySettings == null)
+                    fileBrowserInfoDto.DisplaySettings = new DisplaySettingsWithConditionInfoDto();
+                this.DisplaySettings.Save(fileBrowserInfoDto.DisplaySettings);
+            }
 
             // Common component data is saved last. The same DTO instance is returned so calls can
             // be chained.
