@@ -2,7 +2,6 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.GCodeEditorPart;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
-using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.FontSet;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeyBoardSet;
 using FenviDor.Hmi.Models.Font;
 using FenviDor.Hmi.Models.Rule;
@@ -44,9 +43,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.GCodeEditor
             // Each checker gets its own child location, so a reported error can be traced back to
             // the tab it came from.
             new DisplaySettingsWithConditionChecker(_model.DisplaySettings).Check(ruleContext, parentLocation.AppendNew(GCodeEditorLocationTable.DisplaySettings));
-            // The font check is placed under the numeric-char font style frame, not under this
-            // table's FontSettings tab.
-            new NewFontWithFontStyleChecker(_model.FontData.FontWithStyleData).Check(ruleContext, parentLocation.AppendNew(NumericCharFontLocationTable.FontStyle));
+            // The font check is placed under this table's FontSettings tab.
+            new NewFontWithFontStyleChecker(_model.FontData.FontWithStyleData).Check(ruleContext, parentLocation.AppendNew(GCodeEditorLocationTable.FontSettings));
             new GCodeEditorNormalChecker(_model.NormalInfo).Check(ruleContext, parentLocation.AppendNew(GCodeEditorLocationTable.NormalInfo));
         }
         #endregion
