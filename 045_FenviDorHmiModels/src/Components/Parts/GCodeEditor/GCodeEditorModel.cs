@@ -141,9 +141,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.GCodeEditor
         /// </summary>
         public GCodeEditorInfoDto Save(GCodeEditorInfoDto gCodeEditorInfoDto)
         {
-            // Unlike the other parts, the general settings are saved with no null check, so saving
-            // fails if they were never loaded.
-            gCodeEditorInfoDto.GCodeEditorNormalInfo = CodeEditorNormalModel.SaveTo();
+            // Like the other parts, the general settings are saved only when they were loaded.
+            if (CodeEditorNormalModel != null)
+            {
+                gCodeEditorInfoDto.GCodeEditorNormalInfo = CodeEditorNormalModel.SaveTo();
+            }
 
             if (KeyBoardData != null)
             {
