@@ -33,7 +33,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
     public override IEnumerable<FenviDor.Hmi.Address.IWritableAddress> GetAddresses()
     {
       var result = new List<FenviDor.Hmi.Address.IWritableAddress>();
-      foreach (var simpleHistoryDataChannel in _models.SimpleHistoryDataChannels)
+      foreach (var simpleHistoryDataChannel in (_models.SimpleHistoryDataChannels ?? Enumerable.Empty<FenviDor.Hmi.Components.Parts.HistoryDataPart.ISimpleHistoryDataChannelModel>()))
       {
         result.AddRange(new SimpleHistoryDataChannelModellAddressProvider(simpleHistoryDataChannel).GetAddresses());
       }
@@ -45,7 +45,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
       var result = new List<FenviDor.Hmi.SearchAndReplace.Address.AddressSearchResult>();
       // The list is copied first so that the loop index matches the index frame written into each
       // location.
-      var simpleHistoryDataChannels = _models.SimpleHistoryDataChannels.ToList();
+      var simpleHistoryDataChannels = (_models.SimpleHistoryDataChannels ?? Enumerable.Empty<FenviDor.Hmi.Components.Parts.HistoryDataPart.ISimpleHistoryDataChannelModel>()).ToList();
       for (int i = 0; i <simpleHistoryDataChannels.Count; i++)
       {
         // Each location is built as parent, channel-list frame, then index frame. The location

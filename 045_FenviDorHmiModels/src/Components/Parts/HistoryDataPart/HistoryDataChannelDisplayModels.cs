@@ -117,7 +117,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
 
             // The list is copied once so each index refers to the same channel that the location
             // manager later finds by that index.
-            var cs = _models.SimpleHistoryDataChannels.ToList();
+            var cs = (_models.SimpleHistoryDataChannels ?? Enumerable.Empty<ISimpleHistoryDataChannelModel>()).ToList();
             for (var index = 0; index < cs.Count; index++)
                 new SimpleHistoryDataChannelModelChecker(cs[index]).Check(ruleContext,
                     parentLocation.AppendNew(HistoryDataLocationTable.SimpleHistoryDataChannels)

@@ -86,7 +86,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart {
                                 // channel passes only if address, data type, word count and pipe
                                 // count all still agree with the sample configuration.
                                 IDataSampleChannelModel dataSampleChannelModel = channelInfos.FirstOrDefault(t => t.ChannelId == historyChannelItem.ChannelId);
-                                ISimpleHistoryDataChannelModel simpleHistoryDataChannelModel = _displayModel.SimpleHistoryDataChannels.FirstOrDefault(t => t.ChannelId == historyChannelItem.ChannelId);
+                                ISimpleHistoryDataChannelModel simpleHistoryDataChannelModel = (_displayModel.SimpleHistoryDataChannels ?? Enumerable.Empty<ISimpleHistoryDataChannelModel>()).FirstOrDefault(t => t.ChannelId == historyChannelItem.ChannelId);
                                 if ((simpleHistoryDataChannelModel != null) && (dataSampleChannelModel != null)
                                         && (simpleHistoryDataChannelModel.ChannelAddress.Equals(dataSampleChannelModel.Address)) && historyChannelItem.DataType == dataSampleChannelModel.ChannelType
                                         && historyChannelItem.WordCount == dataSampleChannelModel.WordCount && this._model.EachPipeNum == dataSampleModel.ChannelConfigInfo.EachPipeNum) {
@@ -108,7 +108,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart {
                                     break;
                                 }
                                 IDataSampleChannelNonSerialItemModel dataSampleChannelModel = nonSerialInfoChannelInfos[historyChannelItem.ChannelId - 1];
-                                ISimpleHistoryDataChannelModel simpleHistoryDataChannelModel = _displayModel.SimpleHistoryDataChannels.FirstOrDefault(t => t.ChannelId == historyChannelItem.ChannelId);
+                                ISimpleHistoryDataChannelModel simpleHistoryDataChannelModel = (_displayModel.SimpleHistoryDataChannels ?? Enumerable.Empty<ISimpleHistoryDataChannelModel>()).FirstOrDefault(t => t.ChannelId == historyChannelItem.ChannelId);
                                 // The address is compared against the abbreviation here, whereas
                                 // the serial branch compares against the address object itself.
                                 if (historyChannelCollection.Count != dataSampleModel.NonSerialInfo.ChannelInfos.Count() || simpleHistoryDataChannelModel == null || dataSampleChannelModel == null
