@@ -114,9 +114,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
         protected override IAddress ReplaceAddressCore(Hmi.Locating.LocatingContext locatingContext,
                                                        AddressReplaceOptions options)
         {
-            // The manager is built with isKeywordEffective false, so a search channel location is
-            // never resolved and can't be replaced here, even if FindAddressesCore reported it.
-            var address = new HistoryDataQueryLocationManager(_model, false).GetData<IWritableAddress>(locatingContext);
+            // The manager is built with the same keyword flag, so it resolves the same locations
+            // that FindAddressesCore reports.
+            var address = new HistoryDataQueryLocationManager(_model, _isKeywordEffective).GetData<IWritableAddress>(locatingContext);
             return options.Replace(address);
         }
     }
