@@ -205,8 +205,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorCombined
         {
             // Raw is set just above, so the null check below always passes here.
             var ret = new AddressDto {AddressType = AddressTypeDto.Bit, DataType = DataTypeDto.Bit, Raw = new AddressRawDto()};
-            // The default address points at the local device and its first bit register; if the
-            // device is not IHasRegisters or has no bit registers, RegisterId stays null.
+            // With a device service, the default address points at the local device and its first
+            // bit register; if the device is not IHasRegisters or has no bit registers, RegisterId
+            // stays null. Without one, the raw address is left unset.
+            if (deviceService == null)
+            {
+                return ret;
+            }
             var deviceId = deviceService.GetLocalDeviceId();
             if (ret.Raw != null)
             {

@@ -105,7 +105,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
 
         /// <summary>
         /// Rebuilds from a saved DTO. The device service is not set here, so a null Address on such
-        /// an instance cannot fall back to the default address when saved.
+        /// an instance is saved as a word address with no device or register set.
         /// </summary>
         public IndicatorWordData([NotNull] IndicatorWordDto dto)
         {
@@ -154,6 +154,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
                 Raw = new AddressRawDto()
             };
 
+            if (deviceService == null)
+            {
+                return newAddressDto;
+            }
             var localDeviceId = deviceService.GetLocalDeviceId();
             // Raw is set just above, so this branch always runs.
             if (newAddressDto.Raw != null)

@@ -248,6 +248,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
                     Raw = new AddressRawDto()
                 };
 
+            if (deviceService == null)
+            {
+                return address;
+            }
             var localDeviceId = deviceService.GetLocalDeviceId();
 
             if (address.Raw != null)
