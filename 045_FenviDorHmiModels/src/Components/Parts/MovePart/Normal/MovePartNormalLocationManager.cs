@@ -55,10 +55,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart.Normal
       // address by AddressLocationManager.
       var locationFrame = locatingContext.Dequeue<IdentityLocationFrame>();
 
-      // The axis flag is part of this condition. With the X axis off, the frame matches no branch
-      // and reaches the exception at the end instead of returning false.
-      if (locationFrame == MovePartNormalLocationTable.XReadAddress && _model.IsUseXAxis)
+      // With the X axis off, the frame resolves to false like the other table entries.
+      if (locationFrame == MovePartNormalLocationTable.XReadAddress)
       {
+        if (!_model.IsUseXAxis)
+        {
+          return false;
+        }
         // When this was the last frame, the target is the address itself. It is passed to getData
         // if one was given, and the lookup counts as found either way.
         if (!locatingContext.HasFrame)
@@ -163,10 +166,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart.Normal
         }
         return false;
       }
-      // This matches the X read-address case: the axis flag is part of the match. When the flag is
-      // off, the frame falls through to the exception.
-      if (locationFrame == MovePartNormalLocationTable.YReadAddress && _model.IsUseYAxis)
+      // This matches the X read-address case: when the axis flag is off, the frame resolves to
+      // false.
+      if (locationFrame == MovePartNormalLocationTable.YReadAddress)
       {
+        if (!_model.IsUseYAxis)
+        {
+          return false;
+        }
         if (!locatingContext.HasFrame)
         {
           if (getData != null)
@@ -266,8 +273,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart.Normal
         }
         return false;
       }
-      // Only a frame that matches none of the table entries ends here. An X or Y read-address
-      // frame whose axis is off also ends here.
+      // Only a frame that matches none of the table entries ends here.
       throw new NotRecognizedLocationFrameException(locationFrame);
     }
   }
