@@ -39,6 +39,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.Font
 
             var currLoc = parentLocation.AppendNew(CharFontLocationTable.FontBox);
 
+            if (_model.NumericCharFont == null)
+            {
+                return;
+            }
+
             // A monospaced font is rejected whenever the element is in Unicode mode, whatever its
             // operation type.
             if (_parent.IsUnicode && _model.NumericCharFont.IsMonospaced)
