@@ -28,8 +28,8 @@ public class NumericCharKeyBoardChecker
     }
 
     /// <summary>
-    /// Shared across all instances and filled lazily from the current project the first time Check
-    /// runs; once set it is not refreshed when another project becomes current.
+    /// Shared across all instances and refreshed from the current project each time Check runs
+    /// while a project is open; with no current project the last value is kept.
     /// </summary>
     public static IHmiWindowService hmiWindowServiceObj;
     
@@ -44,11 +44,12 @@ public class NumericCharKeyBoardChecker
             throw new ArgumentNullException(nameof(parentLocation));
         }
 
-        if (hmiWindowServiceObj is null)
+        var currentWindowService = HmiServices.ProjectService.CurrentProject?.Services.WindowService;
+        if (currentWindowService != null)
         {
             // With no current project this stays null, and the existence checks below would then
             // throw when a keyboard id is set.
-            hmiWindowServiceObj = HmiServices.ProjectService.CurrentProject?.Services.WindowService;
+            hmiWindowServiceObj = currentWindowService;
         }
         var hmiWindowService = hmiWindowServiceObj;
 
