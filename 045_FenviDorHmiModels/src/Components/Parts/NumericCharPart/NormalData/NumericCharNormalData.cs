@@ -328,8 +328,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData
         #region 初始化
 
         /// <summary>
-        /// Builds a new element for the given operation mode; the read address always starts fresh
-        /// from the current project's device service, and any address in dto is ignored.
+        /// Builds a new element for the given operation mode; the read address (and the write address,
+        /// when the addresses differ) always starts fresh from the current project's device service,
+        /// and any address in dto is ignored.
         /// </summary>
         public NumericCharNormalData(OperationAttrib opera,NumericCharNormalDto dto)
         {
@@ -343,10 +344,18 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData
                 // Requires an open current project; HmiServices.ProjectService.CurrentProject must
                 // not be null here.
                 ReadAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, DataType.Word);
+                if (this.IsReadAndWriteAddressDifferent)
+                {
+                    WriteAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, DataType.Word);
+                }
             }
             else
             {
                 ReadAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, DataType.BitPack);
+                if (this.IsReadAndWriteAddressDifferent)
+                {
+                    WriteAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, DataType.BitPack);
+                }
             }
             this.DataType = dto.DataType.FromDto();
             IntegerValue = dto.IntegerValue;
