@@ -659,16 +659,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
         /// </summary>
         public string GetDisplayName()
         {
-            // The services are cached in static fields on first use and shared by every instance,
-            // so a later project change does not refresh them.
-            if (deviceServiceObj == null)
-            {
-                deviceServiceObj = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
-            }
-            if (addressLabelServiceObj == null)
-            {
-                addressLabelServiceObj = HmiServices.ProjectService.CurrentProject.Services.AddressLabelService;
-            }
+            // The services are kept in static fields shared by every instance, and are set from
+            // the current project on each call.
+            deviceServiceObj = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
+            addressLabelServiceObj = HmiServices.ProjectService.CurrentProject.Services.AddressLabelService;
             var sb = new System.Text.StringBuilder();
 
             if (this.NormalData != null)
@@ -726,14 +720,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
         /// </summary>
         public string GetAddressName()
         {
-            if (deviceServiceObj == null)
-            {
-                deviceServiceObj = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
-            }
-            if (addressLabelServiceObj == null)
-            {
-                addressLabelServiceObj = HmiServices.ProjectService.CurrentProject.Services.AddressLabelService;
-            }
+            deviceServiceObj = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
+            addressLabelServiceObj = HmiServices.ProjectService.CurrentProject.Services.AddressLabelService;
             string resultAddressString = null;
 
             if (this.NormalData != null)
