@@ -204,10 +204,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.PieChartPart
                 // SaveTo passes the same reference on again.
                 TitleText = dto.TitleText;
 
-                // Select is lazy and nothing materializes it here, so the stored sequence re-runs
-                // FetchAsChild on every enumeration, giving new child models each time; edits made
-                // to one enumeration's items are not seen by the next enumeration or by SaveTo.
-                ChannelCollection = dto.ChannelCollection.Select(itemDto => PieChartChannelItemModel.FetchAsChild(itemDto));
+                // The sequence is materialized once here, so every enumeration returns the same child
+                // models and edits made to them are seen by later enumerations and by SaveTo.
+                ChannelCollection = dto.ChannelCollection.Select(itemDto => PieChartChannelItemModel.FetchAsChild(itemDto)).ToList();
             }
         }
         [NotNull]
@@ -308,8 +307,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.PieChartPart
 
         #region 切片元素集合
         /// <summary>
-        /// The registered type is the lazy sequence interface, not a list, so the property can hold
-        /// a deferred query as the constructor assigns.
+        /// The registered type is the sequence interface, not a list, so the property can hold
+        /// any sequence, such as the list the constructor assigns.
         /// </summary>
         private static readonly PropertyInfo<System.Collections.Generic.IEnumerable<IPieChartChannelItem>> ChannelCollectionProperty = RegisterProperty<System.Collections.Generic.IEnumerable<IPieChartChannelItem>>(c => c.ChannelCollection);
         #endregion
