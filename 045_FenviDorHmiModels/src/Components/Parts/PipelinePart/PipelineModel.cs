@@ -112,8 +112,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart
           ComponentType = ComponentTypeDto.Pipeline
         };
       }
-      // Missing parts stay null, but Save calls every part unguarded, so a model loaded without
-      // one throws on save.
+      // Missing parts stay null, and Save skips any part that is null.
       if (pipelineInfoDto.DisplaySettings != null)
         DisplaySettings = DisplaySettingsWithConditionModel.Load(pipelineInfoDto.DisplaySettings, false);
       if (pipelineInfoDto.FlowBlockSettings != null)
@@ -134,27 +133,42 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart
       if (pipelineInfoDto == null)
         throw new ArgumentNullException("pipelineInfoDto");
 
-      if (pipelineInfoDto.DisplaySettings == null)
-        pipelineInfoDto.DisplaySettings = new DisplaySettingsWithConditionInfoDto();
       // Each part writes into the existing dto when there is one, creating a new dto only when
       // absent.
-      DisplaySettings.Save(pipelineInfoDto.DisplaySettings);
+      if (DisplaySettings != null)
+      {
+        if (pipelineInfoDto.DisplaySettings == null)
+          pipelineInfoDto.DisplaySettings = new DisplaySettingsWithConditionInfoDto();
+        DisplaySettings.Save(pipelineInfoDto.DisplaySettings);
+      }
 
-      if (pipelineInfoDto.FlowBlockSettings == null)
-        pipelineInfoDto.FlowBlockSettings = new FlowBlockNormalInfoDto();
-      FlowBlockSettings.Save(pipelineInfoDto.FlowBlockSettings);
+      if (FlowBlockSettings != null)
+      {
+        if (pipelineInfoDto.FlowBlockSettings == null)
+          pipelineInfoDto.FlowBlockSettings = new FlowBlockNormalInfoDto();
+        FlowBlockSettings.Save(pipelineInfoDto.FlowBlockSettings);
+      }
 
-      if (pipelineInfoDto.PipelineSettings == null)
-        pipelineInfoDto.PipelineSettings = new PipelineNormalInfoDto();
-      PipelineSettings.Save(pipelineInfoDto.PipelineSettings);
+      if (PipelineSettings != null)
+      {
+        if (pipelineInfoDto.PipelineSettings == null)
+          pipelineInfoDto.PipelineSettings = new PipelineNormalInfoDto();
+        PipelineSettings.Save(pipelineInfoDto.PipelineSettings);
+      }
 
-      if (pipelineInfoDto.GraphicsesProperty == null)
-        pipelineInfoDto.GraphicsesProperty = new GraphPropertyInfoDto();
-      GraphicsesProperty.Save(pipelineInfoDto.GraphicsesProperty);
+      if (GraphicsesProperty != null)
+      {
+        if (pipelineInfoDto.GraphicsesProperty == null)
+          pipelineInfoDto.GraphicsesProperty = new GraphPropertyInfoDto();
+        GraphicsesProperty.Save(pipelineInfoDto.GraphicsesProperty);
+      }
 
-      if (pipelineInfoDto.DynamicGraphInfo == null)
-        pipelineInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto();
-      DynamicGraphInfo.Save(pipelineInfoDto.DynamicGraphInfo);
+      if (DynamicGraphInfo != null)
+      {
+        if (pipelineInfoDto.DynamicGraphInfo == null)
+          pipelineInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto();
+        DynamicGraphInfo.Save(pipelineInfoDto.DynamicGraphInfo);
+      }
 
       // Marks the data as upgraded so the next load keeps the stored dynamic-graph setting.
       pipelineInfoDto.Version = 1;
