@@ -305,20 +305,20 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.DataConfig
                 dto.DisplayLanguage = DisplayLanguage;
             }
 
-            // This mirrors the branching in the dto constructor. A font list that was never set
-            // can still be reached here, and SaveTo is then called on it.
+            // This mirrors the branching in the dto constructor. An unset font list is saved as
+            // the other font list, so the dto constructor can load it again.
             if (IsShowTitle)
             {
-                dto.TitleFonts = TitleFonts.SaveTo();
+                dto.TitleFonts = (TitleFonts ?? ListFonts).SaveTo();
                 dto.IsListFontSameAsTitle = IsListFontSameAsTitle;
                 if (!IsListFontSameAsTitle)
                 {
-                    dto.ListFonts = ListFonts.SaveTo();
+                    dto.ListFonts = (ListFonts ?? TitleFonts).SaveTo();
                 }
             }
             else
             {
-                dto.ListFonts = ListFonts.SaveTo();
+                dto.ListFonts = (ListFonts ?? TitleFonts).SaveTo();
             }
 
             return dto;
