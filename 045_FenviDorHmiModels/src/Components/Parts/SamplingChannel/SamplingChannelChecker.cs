@@ -113,15 +113,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.SamplingChannel
                         }
                         if (config.IsUse)
                         {
-                            // The range checks use the config's position in Configures, not its
-                            // Id, so they assume positions line up with Ids minus one.
+                            // The channel type is looked up by the config's Id; error locations
+                            // use the config's position in Configures.
                             int index = _model.Configures.ToList().IndexOf(config);
-                            var valueType = GetDataTypeByChannelId(index, _model.SampleId.Value);
+                            var valueType = GetDataTypeByChannelId(config.Id - 1, _model.SampleId.Value);
                             if (valueType == DataType.String)
                             {
-                                // A string channel ends the whole check, so configs after it are
-                                // not examined.
-                                return;
+                                // A string channel skips this config's range checks; later configs
+                                // are still examined.
+                                continue;
                             }
                             GetMaxMinValue(out var min, out var max, valueType);
                             if (config.ChannelSetting.MinValue.VariableType == VariableType.Constant && Convert.ToDouble(config.ChannelSetting.MinValue.Constant) < Convert.ToDouble(min))
