@@ -125,6 +125,16 @@ namespace FenviDor.Tests.Build
         }
 
         [Fact]
+        public void AChartChannelShownWithItsLabelIsSavedSo()
+        {
+            DependencyResolverStartup.Start().RegisterInstance<IEventAggregator>(new EventAggregator());
+            // A trend chart or disk curve (045 TrendChartModel, DiskCurveModel) loads its channel and saves it back.
+            var saved = new SamplingChannelData(new SamplingChannelDto { UseLabel = true }).SaveTo();
+
+            Assert.True(new SamplingChannelData(saved).UseLabel);
+        }
+
+        [Fact]
         public void AHistoryChannelShownInBinaryOrHexBuildsItsFormat()
         {
             var project = FsProjectService.CurrentProject;

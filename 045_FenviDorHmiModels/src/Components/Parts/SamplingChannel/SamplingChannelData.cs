@@ -125,10 +125,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SamplingChannel {
       var result = new SamplingChannelDto
       {
         SampleId = this.SampleId,
+        UseLabel = this.UseLabel,
       };
 
       // Mirrors the loading constructor: an unbound channel saves only SampleId and
-      // UseLabel-independent defaults, dropping DisplayLanguage and configures.
+      // UseLabel, dropping DisplayLanguage and configures.
       if (this.SampleId.HasValue && this.SampleId != Guid.Empty) {
         result.UseHiddenReg = this.UseHiddenReg;
         result.DisplayLanguage = this.DisplayLanguage;
