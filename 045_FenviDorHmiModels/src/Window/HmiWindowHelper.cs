@@ -1057,7 +1057,8 @@ namespace FenviDor.Hmi.Models.Window
                     addresses.AddRange(new CommunicationSettingAddressProvider(singleSelector.CommunicationSetting).GetAddresses());
                     var model = singleSelector.NormalInfo as SingleSelectorNormalModel;
                     //输入地址
-                    if (model != null && model.IsEnterAddress)
+                    // The provider above already lists it for the sample-column type.
+                    if (model != null && model.IsEnterAddress && model.DataSourceRootType != DataSourceRootType.ObtainSampleColumn)
                     {
                         var addr = model.DataSourceAddress;
                         // This is a direct cast, so it throws InvalidCastException if the data

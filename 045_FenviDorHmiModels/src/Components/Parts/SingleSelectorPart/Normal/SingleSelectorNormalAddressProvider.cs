@@ -36,11 +36,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Normal
         {
             var result = new List<IWritableAddress>();
 
-            // The dynamic-variable, sampling-history and sample-column types are not listed here
-            // and fall into the authorized branch below. FindAddressesCore handles these types
-            // separately.
+            // The dynamic-variable, sampling-history and sample-column types follow the same
+            // branches as FindAddressesCore.
             if (_model.DataSourceRootType == DataSourceRootType.VariableAddress ||
-                _model.DataSourceRootType == DataSourceRootType.AliasAddress)
+                _model.DataSourceRootType == DataSourceRootType.AliasAddress ||
+                _model.DataSourceRootType == DataSourceRootType.DynamicVariableAddress)
             {
                 if (_model.IsReadAndWriteAddressDifferent)
                 {
@@ -48,6 +48,17 @@ namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Normal
                 }
 
                 result.Add(_model.ReadAddress);
+            }
+            else if (_model.DataSourceRootType == DataSourceRootType.SamplingHistory)
+            {
+                result.Add(_model.ReadAddress);
+            }
+            else if (_model.DataSourceRootType == DataSourceRootType.ObtainSampleColumn)
+            {
+                if (_model.IsEnterAddress)
+                {
+                    result.Add(_model.DataSourceAddress);
+                }
             }
             else
             {
