@@ -37,9 +37,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Bit
 
             if (locationFrame == SwitchChangeBitLocationTable.LableSource)
             {
-                // The callback gets TextLibId only when the source is not the text library; with
-                // the library source, the frame is still accepted but no data is passed.
-                if (_model.SwitchChangeTextSourceUsingType != SwitchChangeTextSourceUsingType.TextLib)
+                // The callback gets TextLibId only when the source is the text library; with
+                // other sources, the frame is still accepted but no data is passed.
+                if (_model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.TextLib)
                 {
                     if (getData != null)
                     {
