@@ -413,8 +413,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
         {
             var sb = new StringBuilder();
 
-            // These abbreviations read SwitchChangeNormalInfo before the null check below. A null
-            // there therefore throws, and the check never prevents that.
+            if (SwitchChangeNormalInfo == null)
+            {
+                return sb.ToString();
+            }
+
+            // These abbreviations read SwitchChangeNormalInfo, which is non-null from here on.
             var readAddressAbbreviation = SwitchChangeNormalInfo.SwitchChangeType == SwitchChangeType.Bit ?
                 SwitchChangeNormalInfo.ReadBitAddress.Abbreviation : SwitchChangeNormalInfo.ReadWordAddress.Abbreviation;
             // When read and write share one address, the write label repeats the read label.
@@ -427,13 +431,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
                      ? ResourceEnumTextConverter.Instance.Convert(SwitchChangeBitInfo.SwitchType)
                      : ResourceEnumTextConverter.Instance.Convert(SwitchChangeWordInfo.SwitchWordType))?.ToString();
 
-            if (SwitchChangeNormalInfo != null)
-            {
-                // Format order is type, then read, write and switch kind. For example,
-                // "[D0,D1,Toggle]Word" — the type name comes after the brackets.
-                sb.AppendFormat("[{1},{2},{3}]{0}", ResourceEnumTextConverter.Instance.Convert(SwitchChangeNormalInfo.SwitchChangeType),
-                                readAddressAbbreviation, writeAddressAbbreviation, displayName);
-            }
+            // Format order is type, then read, write and switch kind. For example,
+            // "[D0,D1,Toggle]Word" — the type name comes after the brackets.
+            sb.AppendFormat("[{1},{2},{3}]{0}", ResourceEnumTextConverter.Instance.Convert(SwitchChangeNormalInfo.SwitchChangeType),
+                            readAddressAbbreviation, writeAddressAbbreviation, displayName);
 
             return sb.ToString();
         }
