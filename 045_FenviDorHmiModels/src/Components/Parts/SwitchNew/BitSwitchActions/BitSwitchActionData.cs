@@ -59,10 +59,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.BitSwitchActions
             get { return GetProperty(ExecutionConditionProperty); }
             set { SetProperty(ExecutionConditionProperty, value); }
         }
-        [NotNull]
+        [CanBeNull]
         public SwitchTriggerConditionData RegisterTriggerSettings
         {
-            get { return GetProperty(RegisterTriggerSettingsProperty); }
+            get { return FieldManager.FieldExists(RegisterTriggerSettingsProperty) ? GetProperty(RegisterTriggerSettingsProperty) : null; }
             set { SetProperty(RegisterTriggerSettingsProperty, value); }
         }
         public override SwitchActionType Action
