@@ -32,7 +32,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
             description.Call(t => t.OnPropertyChanged(() => t.StateCount))
                 .OnChanged(t => t.IndicatorData.Usage.RegisterControl.Bit.Statuses)
                 .OnChanged(t => t.IndicatorData.Usage.RegisterControl.Word.Statuses)
-                .OnChanged(t => t.IndicatorData.Usage.RegisterControl.Combined.Statuses);
+                .OnChanged(t => t.IndicatorData.Usage.RegisterControl.Combined.Statuses)
+                .OnChanged(t => t.IndicatorData.UseIndicator)
+                .OnChanged(t => t.IndicatorData.Usage.DisplayType)
+                .OnChanged(t => t.IndicatorData.Usage.RegisterControl.ControlType);
 
             // Bit registers have no invalid-input actions, so only the Word and Combined paths are
             // watched.
