@@ -94,7 +94,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
             }
             else if (frame == IndicatorPropertyLocationTable.Collection)
             {
-                // For a Bit register the list stays empty, so any index lookup below throws.
+                // A Bit register has no state list to locate in here.
+                if (_model.RegisterControlType == RegisterControlType.BitRegister)
+                {
+                    return false;
+                }
                 List<IStateModel> stateCollection = new List<IStateModel>();
                 if (_model.RegisterControlType == RegisterControlType.WordRegister)
                 {
