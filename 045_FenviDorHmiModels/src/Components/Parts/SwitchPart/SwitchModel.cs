@@ -253,16 +253,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                         if (switchInfoDto.Version < 6)
                         {
                             //规范Id
-                            List<TagStatusDto> tempResult = new List<TagStatusDto>(switchInfoDto.Tag.Statuses);
+                            List<TagStatusDto> tempResult = new List<TagStatusDto>(switchInfoDto.Tag.Statuses.OrderBy(t => t.Id));
                             // The list was copied first because Statuses is cleared here and
                             // refilled in the new order inside the loop.
                             switchInfoDto.Tag.Statuses.Clear();
-                            // The sorted order is rebuilt on every pass; the count and order stay
-                            // the same because only ids already sorted are renumbered, and equal
+                            // The statuses are sorted once by id before renumbering, and equal
                             // ids keep their relative order as OrderBy is stable.
-                            for (int i = 0; i < tempResult.OrderBy(t => t.Id).Count(); i++)
+                            for (int i = 0; i < tempResult.Count; i++)
                             {
-                                var tempStatus = tempResult.OrderBy(t => t.Id).ToList()[i];
+                                var tempStatus = tempResult[i];
                                 if (tempStatus.Id != i)
                                 {
                                     tempStatus.Id = i;
@@ -431,15 +430,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                 }
                 DisplaySettings.Save(switchInfoDto.DisplaySettings);
             }
-            // DynamicGraphInfo is saved without a null check because it is declared not null; a
-            // model whose load never set it would fail here.
+            // DynamicGraphInfo is written only when the load set it; otherwise the DTO keeps an
+            // empty dynamic graph block.
             if (switchInfoDto.DynamicGraphInfo == null)
             {
                 switchInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto();
             }
             {
                 // Version 1
-                DynamicGraphInfo.Save(switchInfoDto.DynamicGraphInfo);
+                DynamicGraphInfo?.Save(switchInfoDto.DynamicGraphInfo);
             }
             {
                 // Version 3
