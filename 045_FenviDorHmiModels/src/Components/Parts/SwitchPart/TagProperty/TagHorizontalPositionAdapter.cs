@@ -167,7 +167,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty
             // alignment.
             reactiveBus.Call(t => t.OnPropertyChanged(() => t.Margin))
                 .OnChanged(t => t.TagStatusLanguage.Margin.Left)
-                .OnChanged(t => t.TagStatusLanguage.Margin.Right);
+                .OnChanged(t => t.TagStatusLanguage.Margin.Right)
+                .OnChanged(t => t.TagStatusLanguage.HorizontalAlignment);
 
         }
 
