@@ -108,7 +108,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty
             // Margin depends on both edges because which edge it reports comes from the alignment.
             registration.Call(t => t.OnPropertyChanged(()=>t.Margin))
                         .OnChanged(t => t.TagStatusLanguage.Margin.Top)
-                        .OnChanged(t => t.TagStatusLanguage.Margin.Bottom);
+                        .OnChanged(t => t.TagStatusLanguage.Margin.Bottom)
+                        .OnChanged(t => t.TagStatusLanguage.VerticalAlignment);
         }
     }
 }
