@@ -270,10 +270,10 @@ namespace FenviDor.Components.Parts
                 throw new ArgumentNullException("tableDrawingInfoDto");
             }
 
-            // Version 0 files have no print settings. This supplies them with a bit trigger
+            // Version 0 files may lack print settings. This supplies them with a bit trigger
             // address, and it must run before PrinttingSettingInfo.FetchAsChild below reads that
             // DTO.
-            if (tableDrawingInfoDto.Version < 1)
+            if (tableDrawingInfoDto.Version < 1 && tableDrawingInfoDto.PrinttingSettingInfo == null)
             {
                 tableDrawingInfoDto.PrinttingSettingInfo = new PrinttingSettingInfoDto()
                                                                {

@@ -104,7 +104,7 @@ namespace FenviDor.Hmi.Models.Components.Parts
 		{
 			// Version 0 data may lack print settings, so a fresh one with a bit trigger address is
 			// put into the dto before PrinttingSettingModel.Load reads it.
-			if (tableDrawingInfoDto.Version < 1)
+			if (tableDrawingInfoDto.Version < 1 && tableDrawingInfoDto.PrinttingSettingInfo == null)
 			{
 				// バージョン0でプリンタ印刷設定がなかった場合があるため作成
 				tableDrawingInfoDto.PrinttingSettingInfo =
