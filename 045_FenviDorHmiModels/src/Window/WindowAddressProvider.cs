@@ -59,10 +59,7 @@ namespace FenviDor.Hmi.Models.Window
                         break;
                 }
             }
-            foreach (var timer in _model.TimerList.Timers)
-            {
-                addresses.AddRange(new TimerItemAddressProvider(timer).GetAddresses());
-            }
+            addresses.AddRange(new TimerListAddressProvider(_model.TimerList).GetAddresses());
             foreach(var dataTransmission in _model.DataTransmissionListInfo.DataTransmission)
             {
                 addresses.AddRange(new DataTransmissionItemAddressProvider(dataTransmission).GetAddresses());

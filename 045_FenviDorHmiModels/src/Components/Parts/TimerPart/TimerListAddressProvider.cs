@@ -36,6 +36,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
             var addresses = new List<IWritableAddress>();
+            if (_model.Timers == null)
+            {
+                return addresses;
+            }
+
             foreach (var item in _model.Timers)
             {
                 addresses.AddRange(new TimerItemAddressProvider(item).GetAddresses());
@@ -47,6 +52,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
         {
             var searchResults = new List<AddressSearchResult>();
+            if (_model.Timers == null)
+            {
+                return searchResults;
+            }
+
             // Copied to a list so each item's position can give the index frame of its search
             // result.
             var items = _model.Timers.ToList();
