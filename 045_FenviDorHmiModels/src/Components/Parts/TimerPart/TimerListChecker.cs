@@ -7,6 +7,7 @@ using FenviDor.Hmi.Models.Window;
 using FenviDor.Hmi.Rule;
 using FenviDor.Locating;
 using System.Linq;
+using System.Collections.Generic;
 using FenviDor.Hmi.SearchAndReplace.Address;
 
 
@@ -42,7 +43,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart
 
             // Listed once so the index frame of each item is its position in the list; a
             // duplicated item gets the first index.
-            var items = _model.Timers.ToList();
+            var items = _model.Timers == null ? new List<ITimerItemModel>() : _model.Timers.ToList();
 
             var incidentLocation =
                 parentLocation.AppendNew(WindowLocationTable.ProperitesTable.TimerLocation.TimerList);
