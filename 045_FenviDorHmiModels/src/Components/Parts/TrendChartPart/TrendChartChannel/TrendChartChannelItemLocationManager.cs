@@ -41,6 +41,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartChannel
             // limit must also resolve further along the path.
             if (identityLocationFrame == TrendChartLocationTable.ChannelMaxmum)
             {
+                if (_model.Maximun == null)
+                {
+                    return false;
+                }
                 if (_model.Maximun.Type == NumberType.Variable)
                 {
                     return new DataLocationManager(_model.Maximun).TryGetData<object>(locatingContext, getData) && _model.IsUse;
@@ -53,6 +57,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartChannel
 
             if (identityLocationFrame == TrendChartLocationTable.ChannelMinmum)
             {
+                if (_model.Minimun == null)
+                {
+                    return false;
+                }
                 if (_model.Minimun.Type == NumberType.Variable)
                 {
                     return new DataLocationManager(_model.Minimun).TryGetData<object>(locatingContext, getData) && _model.IsUse;
