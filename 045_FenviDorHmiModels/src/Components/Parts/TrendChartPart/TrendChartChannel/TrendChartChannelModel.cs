@@ -82,12 +82,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartChannel
 
             // From version 1, a hidden register that is in use needs one bit per channel item, so
             // its word count is worked out from the register width.
-            if (trendChartChannelInfoDto.Version < 2)
+            if (trendChartChannelInfoDto.Version < 2 && UseHiddenReg)
             {
-                if (!UseHiddenReg)
-                {
-                    return;
-                }
                 //转换默认的隐藏通道地址。
                 var dataType = !ChannelHiddenAddress.IsLabelAddress ? ChannelHiddenAddress : HmiServices.ProjectService.CurrentProject.Services.AddressLabelService.Labels.First(t => t.Id == ChannelHiddenAddress.AddressLabelId).Address;
                 var m = AddressHelper.GetRegister(dataType, HmiServices.ProjectService.CurrentProject.Services.DeviceService).AddressWidth == AddressWidthType.Word ? 16 : 32;
