@@ -753,7 +753,10 @@ namespace FenviDor.Components.Parts.TrendChartPart
 					this.TrendChartCursorWindowInfo.IsUseCursor = this.TrendChartNormalInfo.IsUseCursor;
 					this.TrendChartCursorWindowInfo.CursorVisibility = this.TrendChartNormalInfo.CursorVisibility;
 					this.TrendChartCursorWindowInfo.CursorColor = this.TrendChartNormalInfo.CursorColor;
-					this.TrendChartCursorWindowInfo.CursorDataArea = this.TrendChartNormalInfo.CursorDataArea;
+					if (null != this.TrendChartNormalInfo.CursorDataArea)
+					{
+						this.TrendChartCursorWindowInfo.CursorDataArea = this.TrendChartNormalInfo.CursorDataArea;
+					}
 				}
 
 

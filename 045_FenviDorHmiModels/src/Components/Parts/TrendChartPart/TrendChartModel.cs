@@ -320,7 +320,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
 
                     TrendChartCursorWindow.CursorColor = TrendChartNormalInfo.CursorColor;
 
-                    TrendChartCursorWindow.CursorDataArea = TrendChartNormalInfo.CursorDataArea;
+                    if (TrendChartNormalInfo.CursorDataArea != null)
+                    {
+                        TrendChartCursorWindow.CursorDataArea = TrendChartNormalInfo.CursorDataArea;
+                    }
                 }
             }
 
