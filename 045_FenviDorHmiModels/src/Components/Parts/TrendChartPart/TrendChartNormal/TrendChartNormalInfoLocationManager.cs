@@ -114,21 +114,23 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
                 }
                 return false;
             }
-            // Unlike the other branches, when display type is not 0 this falls through to the
-            // exception instead of returning false.
+            // Like the other branches, when display type is not 0 this returns false.
             if (frame == TrendChartLocationTable.HistoryFileAddress)
+            {
                 if (_model.DisplayType == (TrendChartDisplayType)0)
                 {
                     if (!locatingContext.HasFrame)
                     {
                         if (getData != null)
-                            getData(_model.HistoryFileAddress);
+                            getData(new NewAddressToWriteableAddressAdapter(_model.HistoryFileAddress));
                         return true;
                     }
                     // The adapter lets the address manager walk the history file address as a
                     // writable address.
                     return new AddressLocationManager(new NewAddressToWriteableAddressAdapter(_model.HistoryFileAddress)).TryGetData(locatingContext, getData);
                 }
+                return false;
+            }
 
             throw new NotRecognizedLocationFrameException(frame);
         }
