@@ -45,7 +45,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal
                 throw new ArgumentNullException("parentLocation");
             }
 
-            if (!_model.UseLabel)
+            if (!_model.UseLabel && _model.UserRightsItems != null)
             {
                 var userRightsItemsLocation =
                     parentLocation.AppendNew(UserRightsNormalLocationTable.UserRightsItems);
