@@ -258,11 +258,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.WindowSelectorPart
             // it from here on.
             windowSelectorCommonInfoDto.TitleHorizontalAlignment = TitleHorizontalAlignment;
             windowSelectorCommonInfoDto.TitleHorizontalAlignmentNonLocalized = TitleHorizontalAlignmentNonLocalized.ToDto();
-            // Vertical alignments are added into the DTO's existing dictionary rather than
-            // replacing it. Each entry is converted with ToDto.
-            foreach (KeyValuePair<int, TitleVerticalAlignment> eachDisplayState in TitleVerticalAlignment)
-                windowSelectorCommonInfoDto.TitleVerticalAlignment.Add(eachDisplayState.Key,
-                    eachDisplayState.Value.ToDto());
+            // Vertical alignments are saved into a new dictionary that replaces the DTO's one.
+            // Each entry is converted with ToDto.
+            windowSelectorCommonInfoDto.TitleVerticalAlignment =
+                TitleVerticalAlignment.ToDictionary(eachDisplayState => eachDisplayState.Key,
+                    eachDisplayState => eachDisplayState.Value.ToDto());
             windowSelectorCommonInfoDto.TitleVerticalAlignmentNonLocalized = TitleVerticalAlignmentNonLocalized.ToDto();
             // The margin dictionaries are assigned by reference, so the DTO and the model share
             // the same instances.
