@@ -64,10 +64,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.XYChartPart.Channel.ChannelSettin
             // These frames are the ones ChannelSettingLocationManager reads back when an address
             // is replaced.
             List<AddressSearchResult> list = new List<AddressSearchResult>();
-            list.AddRange(_model.XAddress.FindAddress(parentLocation.AppendNew(XYChartChannelLocationTable.XAddress), filter));
+            if (_model.XAddress != null)
+                list.AddRange(_model.XAddress.FindAddress(parentLocation.AppendNew(XYChartChannelLocationTable.XAddress), filter));
             // This uses the same UseYAddress rule as GetAddresses, so search and listing report
             // the same set of addresses.
-            if (_model.UseYAddress)
+            if (_model.UseYAddress && _model.YAddress != null)
                 list.AddRange(_model.YAddress.FindAddress(parentLocation.AppendNew(XYChartChannelLocationTable.YAddress), filter));
             // Frames for the limits are appended before delegating, so a nested address inside a
             // number still resolves through this channel.
