@@ -32,9 +32,11 @@ namespace FenviDor.Hmi.Models.Components.Text
 
       if (!System.String.IsNullOrEmpty(text))
       {
-        // The key leaves out italic, underline, word spacing, scaling, isChar and canMonospaced.
-        // Texts that differ only in these share one cached size.
-        string key = text + "-" + fontInfo.FontName + "-" + fontInfo.FontSize + "-" + fontInfo.LineSpace + "-" + fontInfo.FontType + "-" + fontInfo.IsBold;
+        // The key includes italic, underline, word spacing, scaling, monospacing, isChar and canMonospaced.
+        // Texts share one cached size only when all of these match.
+        string key = text + "-" + fontInfo.FontName + "-" + fontInfo.FontSize + "-" + fontInfo.LineSpace + "-" + fontInfo.FontType + "-" + fontInfo.IsBold
+          + "-" + fontInfo.IsItalic + "-" + fontInfo.IsUnderline + "-" + fontInfo.WordSpace + "-" + fontInfo.HorizontalScalingIsEnabled + "-" + fontInfo.HorizontalScaling
+          + "-" + fontInfo.IsMonospaced + "-" + isChar + "-" + canMonospaced;
 
         if (dictionaryTextSize.ContainsKey(key))
         {
