@@ -311,6 +311,8 @@ namespace FenviDor.Hmi.Models
 
         public CultureInfo CultureInfo { get; set; }
 
+        private int _loadedLcid;
+
         int IReadonlyLanguageConfigItem.Id
         {
             get { return this.SN; }
@@ -349,6 +351,7 @@ namespace FenviDor.Hmi.Models
             try
             {
                 this.SN = languageInfoDto.SN;
+                this._loadedLcid = languageInfoDto.Lcid;
                 try
                 {
                     this.CultureInfo = new CultureInfo(languageInfoDto.Lcid);
@@ -379,7 +382,7 @@ namespace FenviDor.Hmi.Models
         {
             // The culture is stored by its LCID, the same number Load passes to the CultureInfo
             // constructor.
-            var dto = new LanguageInfoDto {SN = this.SN, Lcid = this.CultureInfo.LCID};
+            var dto = new LanguageInfoDto {SN = this.SN, Lcid = this.CultureInfo != null ? this.CultureInfo.LCID : this._loadedLcid};
 
             // A record's font is written only when this language has one. Otherwise the record
             // keeps no font.
