@@ -55,7 +55,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
 
         public bool UseGroupStatistic { get; set; }
         /// <summary>
-        /// Load never leaves this null, and Save reads its Count, so code assigning it must not set
+        /// Load never leaves this null, and Save reads it, so code assigning it must not set
         /// null.
         /// </summary>
         public List<GroupAlertAndEventCounterSetModel> GroupAlertAndEventCounterSets { get; set; }
@@ -216,13 +216,10 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 }
                 CurrentAlarmStatusAddress.Save(alertAndEventCounterSetDto.CurrentAlarmStatusAddress);
             }
-            // With no groups, neither the flag nor the list is written, so the target keeps
-            // whatever it already held for both.
-            if (GroupAlertAndEventCounterSets.Count > 0)
-            {
-                alertAndEventCounterSetDto.UseGroupStatistic = UseGroupStatistic;
-                alertAndEventCounterSetDto.GroupAlertAndEventCounterSets = GroupAlertAndEventCounterSets.Select(t => t.Save()).ToList();
-            }
+            // The flag and the list are written even with no groups, so the target matches
+            // the model for both.
+            alertAndEventCounterSetDto.UseGroupStatistic = UseGroupStatistic;
+            alertAndEventCounterSetDto.GroupAlertAndEventCounterSets = GroupAlertAndEventCounterSets.Select(t => t.Save()).ToList();
 
             if (SingleAlertAndEventStatistics != null)
             {
