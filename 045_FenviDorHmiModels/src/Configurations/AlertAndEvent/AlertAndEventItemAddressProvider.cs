@@ -35,8 +35,11 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         {
             // Addresses are yielded in a fixed order: trigger conditions, then the before, after
             // and restore actions. Absent actions add nothing.
-            foreach (IWritableAddress withWritableAddress in this._model.TriggerConditionCollection.SelectMany<IGraphicsConditionModel, IWritableAddress>((Func<IGraphicsConditionModel, IEnumerable<IWritableAddress>>) (graphicsConditionModel => (IEnumerable<IWritableAddress>) new GraphicsConditionAddressProvider(graphicsConditionModel).GetAddresses())))
-                yield return (IWritableAddress) withWritableAddress;
+            if (this._model.TriggerConditionCollection != null)
+            {
+                foreach (IWritableAddress withWritableAddress in this._model.TriggerConditionCollection.SelectMany<IGraphicsConditionModel, IWritableAddress>((Func<IGraphicsConditionModel, IEnumerable<IWritableAddress>>) (graphicsConditionModel => (IEnumerable<IWritableAddress>) new GraphicsConditionAddressProvider(graphicsConditionModel).GetAddresses())))
+                    yield return (IWritableAddress) withWritableAddress;
+            }
             if (this._model.BeforeAction != null)
             {
                 foreach (IWritableAddress address in new AlertAndEventActionAddressProvider(this._model.BeforeAction).GetAddresses())
@@ -61,7 +64,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         {
             // With no conditions, nothing is yielded for the collection, and no location is built
             // for it.
-            if (this._model.TriggerConditionCollection.Any<IGraphicsConditionModel>())
+            if (this._model.TriggerConditionCollection != null && this._model.TriggerConditionCollection.Any<IGraphicsConditionModel>())
             {
                 List<IGraphicsConditionModel> list = this._model.TriggerConditionCollection.ToList<IGraphicsConditionModel>();
                 // IndexOf returns the first match, so a condition model present twice gets the
