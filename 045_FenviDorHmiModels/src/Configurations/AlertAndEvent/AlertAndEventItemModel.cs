@@ -245,13 +245,16 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
 			UseBackground = alertAndEventItemDto.UseBackground;
 			IsLoop = alertAndEventItemDto.IsLoop;
 		    IsLanguageIndependent = alertAndEventItemDto.IsLanguageIndependent;
-		    // Every load gives the item a fresh Id, whatever Id the record holds. The summary on
+		    // The item keeps the Id the record holds. The summary on
 		    // Id says animation controls use it to find graphics settings.
-		    Id = Guid.NewGuid();
+		    Id = alertAndEventItemDto.Id;
 
 			SelectedStringTableName = alertAndEventItemDto.SelectedStringTableName;
 			StringIdType = alertAndEventItemDto.StringIdType.FromDto();
             SelectedStringId = alertAndEventItemDto.SelectedStringId;
+            StateConditionType = alertAndEventItemDto.StateConditionTypeDto.FromDto();
+            BitOffset = alertAndEventItemDto.BitOffset;
+            IsNegativeLogic = alertAndEventItemDto.IsNegativeLogic;
             // The string Id address is optional, and a missing one stays null.
             SelectedStringIdAddress = alertAndEventItemDto.SelectedStringIdAddress == null
                 ? null
