@@ -117,9 +117,9 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             }
             // 通讯屏蔽地址
             this.IsShieldcommunication  = groupAlertAndEventCounterSetDto.IsShieldcommunication;
-            // The shield address is loaded only when the feature is on; when it is off the
-            // property stays null and Save writes no shield address.
-            if (groupAlertAndEventCounterSetDto.IsShieldcommunication)
+            // The shield address is loaded whenever one is stored, whether the feature is on or
+            // off, so Save writes it back.
+            if (groupAlertAndEventCounterSetDto.ShieldcommunicationAddress != null)
             {
                 this.ShieldcommunicationAddress = AddressModel.Load(groupAlertAndEventCounterSetDto.ShieldcommunicationAddress);
             }
