@@ -41,7 +41,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
 
 			// Channels are copied to an array so the index used for error locations stays stable
 			// during the loop.
-			var channels = _model.ChannelConfigInfo.ChannelInfos.ToArray();
+			var channels = (_model.ChannelConfigInfo.ChannelInfos ?? Enumerable.Empty<IDataSampleChannelModel>()).ToArray();
 			//检查通道占用数据之和超过65535
 			if (channels.Sum(p => p.OccupiedWordCount) > 65535)
 			{

@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
                 // The 400-channel limit is checked on ChannelConfigInfo whichever address mode is
                 // in use. Its error points at SerialChannel, which the location manager accepts
                 // with no further frames.
-                if (models[i].ChannelConfigInfo.ChannelInfos.Count() > 400)
+                if (models[i].ChannelConfigInfo.ChannelInfos != null && models[i].ChannelConfigInfo.ChannelInfos.Count() > 400)
                 {
                     ruleContext.AddErrorResult(DataSampleChannelModelChecker.ChannelOutofRange, parentLocation.AppendNew(DataSampleConfigLocationTable.GetIndexLocationFrame(i)).AppendNew(DataSampleConfigLocationTable.SerialChannel));
                 }
