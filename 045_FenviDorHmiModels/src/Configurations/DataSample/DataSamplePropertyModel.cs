@@ -420,9 +420,9 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
                 }
                 CSVVHeaderFormatInfos.Save(dataSamplePropertyInfoDto.CSVVHeaderFormatInfos);
             }
-            // Version is set last, to 3. Load applies the MaxDate conversion to any version below
-            // 4, so it also covers data written here.
-            dataSamplePropertyInfoDto.Version = 3;
+            // Version is set last, to 4. Load applies the MaxDate conversion only to versions below
+            // 4, so data written here keeps its history limit.
+            dataSamplePropertyInfoDto.Version = 4;
         }
 
         # endregion
