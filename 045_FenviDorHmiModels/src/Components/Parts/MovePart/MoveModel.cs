@@ -35,7 +35,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart
 {
     /// <summary>
     /// Model of the move graphic element. It upgrades older saved data while loading and always
-    /// writes version 2 when saving.
+    /// writes version 3 when saving.
     /// </summary>
     [Serializable]
     public class MoveModel : ComponentBaseModel, IMoveModel, IHasWritableTextModel
