@@ -146,7 +146,7 @@ namespace FenviDor.HMI
 			}
 			// This must run after AlertAndEventGlobalSet is assigned, because it reads the loaded
 			// set. The word count is twice the item count, so 5 items give 10 words.
-			if (alertAndEventConfigInfoDto.Version < 2)
+			if (alertAndEventConfigInfoDto.Version < 2 && AlertAndEventGlobalSet != null)
 			{
 				//具体针对扩散栏目种计数地址的处理
 				AlertAndEventItemsCount = AlertAndEventItems == null ? 0 : AlertAndEventItems.Count;

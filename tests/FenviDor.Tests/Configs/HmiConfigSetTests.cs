@@ -144,6 +144,18 @@ namespace FenviDor.Tests.Configs
         }
 
         [Fact]
+        public void AnOldAlarmFileWithoutAGlobalSetLoadsAsTheBuildReadsTheSet()
+        {
+            // An alarm settings file of version 1 that holds no global set, read as 058 HmiConfigurationService reads
+            // the set for the build's addresses.
+            FenviDor.Utility.DataContractSerializerHelper.SaveDto(new AlertAndEventConfigInfoDto { Version = 1, ImportExportType = ImportExportTypeDto.Csv }, File("AlertAndEventConfigInfo"));
+
+            var alarms = FenviDor.Hmi.Models.HMIConfigModel.Load(new global::Torvoto.DirectoryName(_project)).AlertAndEventConfigInfo;
+
+            Assert.Equal(FenviDor.Hmi.AddressLabel.ImportExportType.Csv, alarms.ImportExportType);
+        }
+
+        [Fact]
         public void AnAddedUserKeepsItsLimitedPermission()
         {
             var users = HMIConfigInfo.Load(_project, new ProgressMonitor()).UserPermissionConfigInfo.UserPermissionInfos;

@@ -92,8 +92,8 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             AlertAndEventItems = new List<AlertAndEventItemModel>();
             AlertAndEventItemModelHelper.LoadAlertAndEventItems(AlertAndEventItems);
 
-            // Without a global set in the file, AlertAndEventGlobalSet stays null, and a version
-            // below 2 would then fail when reading the counter set.
+            // Without a global set in the file, AlertAndEventGlobalSet stays null, and the
+            // counter-set upgrade below is then skipped.
             if (alertAndEventConfigInfoDto.AlertAndEventGlobalSet != null)
             {
                 AlertAndEventGlobalSet = AlertAndEventSetModel.Load(alertAndEventConfigInfoDto.AlertAndEventGlobalSet);
@@ -101,7 +101,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             // Before version 2, the trigger-count and duration areas are resized to two words per
             // item, for example 15 items giving 30 words, and only for statistics that are
             // switched on.
-            if (alertAndEventConfigInfoDto.Version < 2)
+            if (alertAndEventConfigInfoDto.Version < 2 && AlertAndEventGlobalSet != null)
             {
                 var itemsCount = AlertAndEventItems.Count * 2;
 
@@ -127,7 +127,6 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             if (AlertAndEventItems != null)
             {
                 AlertAndEventItemModelHelper.SaveAlertAndEventItems(AlertAndEventItems);
-                AlertAndEventItems.Clear();
                 dto.AlertAndEventItems = (from t in AlertAndEventItems select t.Save()).ToList();
             }
             if (AlertAndEventGlobalSet != null)
