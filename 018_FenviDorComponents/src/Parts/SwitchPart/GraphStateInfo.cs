@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -75,6 +76,19 @@ namespace FenviDor.Components.Parts.SwitchPart {
         public string ShadowOffsetY {
             get { return GetProperty(ShadowOffsetYProperty); }
             set { SetProperty(ShadowOffsetYProperty, value); }
+        }
+
+        /// <summary>
+        /// Reads a stored shadow offset: the current culture first, then the invariant culture; missing or malformed
+        /// text yields zero.
+        /// </summary>
+        public static double ParseShadowOffset(string text) {
+            double result;
+            if (double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out result))
+                return result;
+            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+                return result;
+            return 0;
         }
 
         #endregion

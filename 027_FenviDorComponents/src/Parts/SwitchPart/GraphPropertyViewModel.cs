@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
@@ -140,19 +139,10 @@ namespace FenviDor.Components.Parts.SwitchPart {
 				Elbow.ShadowParameter.IsUsed = CurrentState.UseShadowEffects;
 				Elbow.ShadowParameter.ColorBackground =
 					(Color) ColorConverter.ConvertFromString(CurrentState.ShadowColor);
-				Elbow.ShadowParameter.ShadowX = ParseOffset(CurrentState.ShadowOffsetX);
-				Elbow.ShadowParameter.ShadowY = ParseOffset(CurrentState.ShadowOffsetY);
+				Elbow.ShadowParameter.ShadowX = GraphStateInfo.ParseShadowOffset(CurrentState.ShadowOffsetX);
+				Elbow.ShadowParameter.ShadowY = GraphStateInfo.ParseShadowOffset(CurrentState.ShadowOffsetY);
 				Elbow.IsFirstOpen = false;
 			}
-		}
-
-		private static double ParseOffset(string text) {
-			double result;
-			if (double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out result))
-				return result;
-			if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
-				return result;
-			return 0;
 		}
 
 		private void RefreshGraphStateFill(GraphStateInfo modelState) {

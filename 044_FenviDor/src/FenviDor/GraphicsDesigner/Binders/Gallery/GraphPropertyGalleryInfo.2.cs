@@ -6,7 +6,6 @@ using System.Windows.Media;
 
 using System.Collections.Specialized;
 
-using System.Globalization;
 
 using System.Runtime.CompilerServices;
 
@@ -343,26 +342,9 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
                 ShadowColor = value.ShadowColor;
                 // Offsets are read with the current culture first, then the invariant culture;
                 // missing or malformed text yields zero.
-                ShadowX = ParseOffset(value.ShadowOffsetX);
-                ShadowY = ParseOffset(value.ShadowOffsetY);
+                ShadowX = GraphStateInfo.ParseShadowOffset(value.ShadowOffsetX);
+                ShadowY = GraphStateInfo.ParseShadowOffset(value.ShadowOffsetY);
             }
-        }
-
-
-        private static double ParseOffset(string text)
-        {
-            double result;
-            if (double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out result))
-            {
-                return result;
-            }
-
-            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
-            {
-                return result;
-            }
-
-            return 0;
         }
 
 
@@ -385,12 +367,12 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
 
             if (updateAll || e.PropertyName == GraphStateInfo.ShadowOffsetXProperty.Name)
             {
-                ShadowX = ParseOffset(StateInfo.ShadowOffsetX);
+                ShadowX = GraphStateInfo.ParseShadowOffset(StateInfo.ShadowOffsetX);
             }
 
             if (updateAll || e.PropertyName == GraphStateInfo.ShadowOffsetYProperty.Name)
             {
-                ShadowY = ParseOffset(StateInfo.ShadowOffsetY);
+                ShadowY = GraphStateInfo.ParseShadowOffset(StateInfo.ShadowOffsetY);
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Csla.Core;
 using System.ComponentModel;
-using System.Globalization;
 using System.Windows.Media;
 using FenviDor.HMI;
 using FenviDor.Components.Parts.SwitchPart;
@@ -190,8 +189,8 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
                 ShadowColor = (string)a.ShadowColor;
                 // Offsets are stored as text, read with the current culture first, then the
                 // invariant culture; missing or malformed text yields zero.
-                ShadowX = ParseOffset(a.ShadowOffsetX);
-                ShadowY = ParseOffset(a.ShadowOffsetY);
+                ShadowX = GraphStateInfo.ParseShadowOffset(a.ShadowOffsetX);
+                ShadowY = GraphStateInfo.ParseShadowOffset(a.ShadowOffsetY);
                 return;
             }
 
@@ -200,16 +199,6 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
             ShadowColor = System.Windows.Media.Colors.Transparent.ToString();
             ShadowX = 0;
             ShadowY = 0;
-        }
-
-        private static double ParseOffset(string text)
-        {
-            double result;
-            if (double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out result))
-                return result;
-            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
-                return result;
-            return 0;
         }
 
         private void OnStateChanged(object a, PropertyChangedEventArgs b)
@@ -223,10 +212,10 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
                 ShadowColor = (string)GraphState.ShadowColor;
 
             if (b.PropertyName == GraphStateInfo.ShadowOffsetXProperty.Name || b.PropertyName == string.Empty)
-                ShadowX = ParseOffset(GraphState.ShadowOffsetX);
+                ShadowX = GraphStateInfo.ParseShadowOffset(GraphState.ShadowOffsetX);
 
             if (b.PropertyName == GraphStateInfo.ShadowOffsetYProperty.Name || b.PropertyName == string.Empty)
-                ShadowY = ParseOffset(GraphState.ShadowOffsetY);
+                ShadowY = GraphStateInfo.ParseShadowOffset(GraphState.ShadowOffsetY);
         }
 
         private void UpdateGalleryParam()
