@@ -339,13 +339,12 @@ namespace FenviDor.GraphicsDesigner.OutlineView
         }
 
         /// <summary>
-        /// Children and _isVisible are set before the null check. Visibility is then read from the
-        /// item's stored IsHidden value and later follows IsHidden notifications.
+        /// Children are set before the null check. Visibility is read from the item's stored
+        /// IsHidden value and later follows IsHidden notifications.
         /// </summary>
         private OutlineNode([NotNull] DesignItem designItem)
         {
             Children = new ObservableCollection<OutlineNode>();
-            _isVisible = true;
 
             if (designItem == null)
                 throw new ArgumentNullException(nameof(designItem));
