@@ -145,6 +145,12 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
                 return new AddressLocationManager(_model.CaptureWindowAddress).TryGetData(locatingContext, getData);
             }
 
+            // The capture window id frame resolves as found without passing any data to the callback.
+            if (locationFrame == PLCControlConfigLocationTable.CaptureWindowId)
+            {
+                return true;
+            }
+
             // Reached by an unknown frame and also by a known frame whose setting is inactive in
             // the model's current state.
             throw new NotRecognizedLocationFrameException(locationFrame);
