@@ -38,9 +38,9 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
         /// </summary>
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
-            // Flattens the addresses of every graphics condition in order. An empty
+            // Flattens the addresses of every graphics condition in order. An empty or null
             // ConditionControls gives an empty sequence.
-            return _model.ConditionControls.SelectMany(t => new GraphicsConditionAddressProvider(t).GetAddresses());
+            return (_model.ConditionControls ?? Enumerable.Empty<IGraphicsConditionModel>()).SelectMany(t => new GraphicsConditionAddressProvider(t).GetAddresses());
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
         {
             // An empty condition list yields no results.
-            if (_model.ConditionControls.Any())
+            if (_model.ConditionControls != null && _model.ConditionControls.Any())
             {
                 // The snapshot gives each condition an index that
                 // PLCTriggerConditionLocationManager later uses to find it by position. IndexOf
