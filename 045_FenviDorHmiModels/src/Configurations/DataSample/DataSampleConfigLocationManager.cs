@@ -40,8 +40,10 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
             // The path must start with an index and then a tab frame, in the same shape built by
             // the provider and the checker.
             var index = locatingContext.Dequeue<IndexLocationFrame>().Index;
-            // An out-of-range index throws rather than returning false.
-            var model = _model.DataSampleInfos.ToList()[index];
+            // An out-of-range index or a missing list returns false.
+            var model = _model.DataSampleInfos?.ElementAtOrDefault(index);
+            if (model == null)
+                return false;
 
             var frame = locatingContext.Dequeue<TabItemLocationFrame>();
             switch (frame)

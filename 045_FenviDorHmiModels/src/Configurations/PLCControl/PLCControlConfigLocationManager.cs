@@ -32,11 +32,13 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             var frame = locatingContext.Dequeue<IdentityLocationFrame>();
             if (frame == PLCControlConfigLocationTable.PLCControlInfos)
             {
-                // The index must be inside the entry list; an out-of-range index throws from the
-                // list indexer, not a false return.
+                // The index must be inside the entry list; an out-of-range index or a missing list
+                // returns false.
                 var index = (locatingContext.Dequeue<IndexLocationFrame>().Index);
-
-                return (new PLCControlModelLocationManager(_model.PLCControlInfos.ToList()[index])).TryGetData(locatingContext, getData);
+                var model = _model.PLCControlInfos?.ElementAtOrDefault(index);
+                if (model == null)
+                    return false;
+                return (new PLCControlModelLocationManager(model)).TryGetData(locatingContext, getData);
             }
             throw new NotRecognizedLocationFrameException(frame);
         }

@@ -32,12 +32,14 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
         /// </summary>
         protected override bool GetDataCore(LocatingContext locatingContext, Action<object> getData = null)
         {
-            // The first frame must be an index. The task is then taken by position from a fresh
-            // copy of PlanTaskInfos.
+            // The first frame must be an index. The task is then taken by position from
+            // PlanTaskInfos.
             int index = locatingContext.Dequeue<IndexLocationFrame>().Index;
-            // An index past the end of PlanTaskInfos throws from List indexing and is not turned
-            // into false.
-            return new PlanTaskDetailsLocationManager(_model.PlanTaskInfos.ToList()[index]).TryGetData(locatingContext, getData);
+            // An index outside PlanTaskInfos, or a missing PlanTaskInfos, is turned into false.
+            var planTask = _model.PlanTaskInfos?.ElementAtOrDefault(index);
+            if (planTask == null)
+                return false;
+            return new PlanTaskDetailsLocationManager(planTask).TryGetData(locatingContext, getData);
         }
 
         /// <summary>
