@@ -86,7 +86,7 @@ namespace FenviDor.Hmi.Models.Device
                                   parentLocation.AppendNew(DeviceLocationTable.GetSerialLocationFrame(port.PortID)).AppendNew(ComLocationTable.WorkMode));
                     }
 
-                    var item = hmiConfig.IPortConfigs.FirstOrDefault(x => x.DeviceName == port.PortName);
+                    var item = hmiConfig == null ? null : hmiConfig.IPortConfigs.FirstOrDefault(x => x.DeviceName == port.PortName);
                     // A port not found in the configuration is not checked here. A port whose
                     // supported types lack the chosen mode gets the same error as NOCOMM, so a
                     // NOCOMM port can get it twice.
