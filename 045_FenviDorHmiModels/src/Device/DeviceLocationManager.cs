@@ -160,10 +160,12 @@ namespace FenviDor.Hmi.Models.Device
                         return itpLm.TryGetData(locatingContext, getData);
                     }
                 }
+
+                return false;
             }
 
-            // An internet controller location that finds no matching entry falls through to here
-            // and throws, unlike the panel and controller branches, which return false.
+            // A tab and list frame pair that matches none of the branches above falls through to
+            // here and throws.
             throw new NotRecognizedLocationFrameException(tabLocationFrame);
         }
     }
