@@ -48,9 +48,9 @@ namespace FenviDor.Hmi.Models.Device.EthernetService
                             String[] arrDll = fullpath.Split('\\');
                             String serviceName = arrDll[arrDll.Length - 1].Replace("Serial", "").Replace(".cfg", "");
                             Guid serviceId;
-                            // Unlike the provider, this test does not compare the GUID with the
-                            // model's DeviceId, so any serial map file with a GUID name qualifies.
-                            if (fullpath.Contains("Serial") && Guid.TryParse(serviceName, out serviceId))
+                            // Like the provider, this test compares the GUID with the model's
+                            // DeviceId, so only the serial map file of this device qualifies.
+                            if (fullpath.Contains("Serial") && Guid.TryParse(serviceName, out serviceId) && _model.DeviceId == serviceId)
                             {
                                 var addresses = DataContractSerializerHelper.LoadDto<IEnumerable<FenviDor.AddrMap.AddressMapSettingDto>>(fullpath);
                                 foreach (var address in addresses)
