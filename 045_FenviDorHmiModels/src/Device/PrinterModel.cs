@@ -132,8 +132,8 @@ namespace FenviDor.Hmi.Models.Device
             jiou = printerInfoDto.jiou;
             Data = printerInfoDto.Data;
             Stop = printerInfoDto.Stop;
-            // IsChar is upgraded onto the record but not copied into the model, so the model's
-            // IsChar stays null after loading and Save does not write it.
+            // IsChar is upgraded onto the record and copied into the model like the other fields.
+            IsChar = printerInfoDto.IsChar;
             Parity = printerInfoDto.Parity;
             Driver = printerInfoDto.Driver;
             WorkMode = printerInfoDto.WorkMode;
@@ -160,6 +160,7 @@ namespace FenviDor.Hmi.Models.Device
             printerInfoDto.Data = Data;
             printerInfoDto.Stop = Stop;
             printerInfoDto.Parity = Parity;
+            printerInfoDto.IsChar = IsChar;
             printerInfoDto.Driver = Driver;
             printerInfoDto.WorkMode = WorkMode;
             printerInfoDto.Name = Name;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;
+using FenviDor.Hmi.Models.Device;
 using FenviDor.Hmi.Models.Device.EthernetService;
 using FenviDor.Hmi.Project;
 using FenviDor.Tests.Configs;
@@ -71,6 +72,17 @@ namespace FenviDor.Tests.Devices
             service.Save(dto);
 
             Assert.False(dto.IsOPCUAService);
+        }
+
+        [Fact]
+        public void A_stored_printers_character_setting_is_kept_when_the_devices_are_saved_again()
+        {
+            // A printer record as the wizard's printer page stores it (013 PrinterInfo: "是" or "否").
+            var printer = new PrinterInfoDto { Version = 1, IsUsePrint = true, IsChar = "是" };
+
+            var saved = new HMIProjectModel { PrinterInfo = PrinterModel.Load(printer) }.Save();
+
+            Assert.Equal("是", saved.PrinterInfo.IsChar);
         }
     }
 }
