@@ -37,12 +37,12 @@ namespace FenviDor.Hmi.Models.Font
             IdentityLocationFrame frame = locatingContext.Dequeue<IdentityLocationFrame>(); // 由于是根, 数据结构和树的Relative不一样, 实际获得的是frame需要去掉头部
             
             // The FontName frame resolves whether or not a style is used. getData reads
-            // Font.FontName, so Font must be non-null when a callback is given.
+            // Font.FontName, or receives null when no font is set.
             if (frame == NewFontWithFontStyleLocationTable.FontName)
             {
                 if (getData != null)
                 {
-                    getData(this._model.Font.FontName);
+                    getData(this._model.Font?.FontName);
                 }
 
                 return true;
