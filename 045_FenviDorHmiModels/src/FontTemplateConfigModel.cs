@@ -37,7 +37,7 @@ namespace FenviDor.Hmi.Models
         /// <summary>
         /// 获取字体类型
         /// </summary>
-        FontType IFontTemplateModel.FontType { get; }
+        FontType IFontTemplateModel.FontType { get { return (FontType)FontType; } }
 
         /// <summary>
         /// 显示字体
