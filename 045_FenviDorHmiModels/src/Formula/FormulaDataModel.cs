@@ -201,9 +201,8 @@ namespace FenviDor.Hmi.Models.Formula
             formulaDataInfoDto.MinLimit = MinLimit.SaveTo();
             formulaDataInfoDto.MaxLimit = MaxLimit.SaveTo();
             formulaDataInfoDto.IsEnterAddress = IsEnterAddress;
-            // Encoding is only written when the dto already has one, so a fresh dto keeps a null
-            // Encoding.
-            if (formulaDataInfoDto.Encoding != null && Encoding != null)
+            // Encoding is only written when the model has one.
+            if (Encoding != null)
             {
                 formulaDataInfoDto.Encoding = Encoding.SaveTo();
             }

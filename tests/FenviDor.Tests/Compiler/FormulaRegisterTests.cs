@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using FenviDor.Components.Common.Encoding;
 using FenviDor.Hmi;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Models.Formula;
@@ -90,5 +92,21 @@ namespace FenviDor.Tests.Compiler
             catalog.Freeze();
             Assert.Throws<InvalidOperationException>(() => catalog.GetFormulaRegisterId(new FormulaRegisterKey(mix.Id, FormulaRegisterType.Word)));
         }
+
+        [Fact]
+        public void ARecipeColumnKeepsItsEncodingWhenTheRecipeIsWrittenAgain()
+        {
+            var recipe = Recipe(1, "Mix");
+            recipe.FormulaDataInfo = new FormulaDataPropertyInfoDto
+            {
+                FormulaDataInfos = new List<FormulaDataInfoDto> { new FormulaDataInfoDto { Version = 2, Name = "Sugar", Encoding = new EncodingDto { IsUTF8 = true } } },
+            };
+
+            // Written into a fresh record as Load writes back an older recipe file (FormulaModel.Save), then read again.
+            var again = FormulaModel.Load(FormulaModel.Load(recipe).Save());
+
+            Assert.True(again.FormulaDataInfo.FormulaDataInfos.Single().Encoding.IsUTF8);
+        }
+
     }
 }
