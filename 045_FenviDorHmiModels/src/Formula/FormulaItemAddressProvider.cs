@@ -265,12 +265,11 @@ namespace FenviDor.Hmi.Models.Formula
 
                     if (_model.Normal.GuiImport.UseProgress)
                     {
-                        // The import progress address is found under the PathAddress location
-                        // entry, the same one used for the import path, so results for these two
-                        // fields share a location.
+                        // The import progress address is found under its own ProgressAddress
+                        // location entry, so results for it point back to the progress field.
                         foreach (var result in AddressUtils.FindAddress(
                             new NewAddressToWriteableAddressAdapter(_model.Normal.GuiImport.ProgressAddress),
-                            location.AppendNew(GuiImportLocationTable.PathAddress), filter))
+                            location.AppendNew(GuiImportLocationTable.ProgressAddress), filter))
                         {
                             yield return result;
                         }
