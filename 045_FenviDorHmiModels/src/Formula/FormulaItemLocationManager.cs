@@ -208,7 +208,7 @@ namespace FenviDor.Hmi.Models.Formula
                     return new AddressLocationManager(new NewAddressToWriteableAddressAdapter(normalModel.GuiImport.PathAddress)).TryGetData<object>(locatingContext, getData);
                 }
             }
-            else if (frame == GuiExportLocationTable.ProgressAddress)
+            else if (frame == GuiImportLocationTable.ProgressAddress)
             {
                 if (normalModel.GuiImport.UseProgress)
                 {
