@@ -71,9 +71,9 @@ namespace FenviDor.Hmi.Models.Formula
 
             formulaInfoModel.LoadCore(dto);
 
-            // Files older than version 2 are rewritten straight away as version 2. This needs an
-            // open current project, and the file name is built from the recipe name.
-            if (dto.Version < 2)
+            // Files older than version 2 that have a normal section are rewritten straight away as
+            // version 2. This needs an open current project, and the file name is built from the recipe name.
+            if (dto.Version < 2 && formulaInfoModel.NormalInfo != null)
             {
                 // For example, a recipe named Mix is written to the HMI\System\Recipe\Mix.cfg file
                 // under the project directory.

@@ -6,6 +6,7 @@ using FenviDor.Components.Common.Encoding;
 using FenviDor.Hmi;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Models.Formula;
+using FenviDor.Hmi.Project;
 using FenviDor.Models.HMI;
 using FenviDor.HMI.Formula;
 using FenviDor.Utility;
@@ -25,10 +26,12 @@ namespace FenviDor.Tests.Compiler
     [Collection("IDE host")]
     public class FormulaRegisterTests
     {
+        private readonly IUnityContainer _services;
+
         public FormulaRegisterTests()
         {
             // A recipe's addresses load as address models, which need the event aggregator.
-            DependencyResolverStartup.Start().RegisterInstance<IEventAggregator>(new EventAggregator());
+            _services = DependencyResolverStartup.Start().RegisterInstance<IEventAggregator>(new EventAggregator());
         }
 
         private static FormulaCatalogService LoadProjectRecipes(params FormulaInfoDto[] recipes)
@@ -108,5 +111,19 @@ namespace FenviDor.Tests.Compiler
             Assert.True(again.FormulaDataInfo.FormulaDataInfos.Single().Encoding.IsUTF8);
         }
 
+        [Fact]
+        public void AnOldRecipeFileWithoutItsNormalSectionLoads()
+        {
+            // a project open, as when the build loads its recipes
+            var information = Fake.Of<IHmiProjectInformation>((name, args) => name == "get_ProjectDirectory" ? new DirectoryName(Path.GetTempPath()) : null);
+            var project = Fake.Of<IHmiProject>((name, args) => name == "get_ProjectInformation" ? information : null);
+            _services.RegisterInstance(Fake.Of<IHmiProjectService>((name, args) => name == "get_CurrentProject" ? project : null));
+            var id = Guid.NewGuid();
+
+            var recipe = FormulaModel.Load(new FormulaInfoDto { Id = id, Index = 3, Version = 1 });
+
+            Assert.Equal(id, recipe.Id);
+            Assert.Equal(3, recipe.Index);
+        }
     }
 }
