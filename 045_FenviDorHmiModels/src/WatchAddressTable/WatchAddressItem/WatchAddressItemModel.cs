@@ -231,14 +231,16 @@ namespace FenviDor.Hmi.Models.WatchAddressTable.WatchAddressItem
                 dto.AddressInfo = new AddressInfoDto();
             }
 
-            // This must run before AddressInfo.Save, so that the data type and word count it sets
-            // are the ones written out. It reads the address width from the still-empty DTO
-            // address.
-            CalDtoSearchRegWordCount(dto);
-
-            // This throws if the model has no AddressInfo, which is possible when it was loaded
-            // without one.
-            AddressInfo.Save(dto.AddressInfo);
+            // This must run before the final AddressInfo.Save, so that the data type and word count
+            // it sets are the ones written out. It reads the address width from the DTO address
+            // filled by the first save.
+            // A model loaded without AddressInfo keeps the empty DTO address.
+            if (AddressInfo != null)
+            {
+                AddressInfo.Save(dto.AddressInfo);
+                CalDtoSearchRegWordCount(dto);
+                AddressInfo.Save(dto.AddressInfo);
+            }
             return dto;
         }
 
