@@ -175,7 +175,7 @@ namespace FenviDor.Build.Common.Structs
             var port = (((uint)cb1) << 8) | db1;
             if (workValue == 0x10)
             {
-                sb.AppendLine("CAN硬件端口号:" + db);
+                sb.AppendLine("CAN硬件端口号:" + db1);
                 db.Explanation = sb.ToString();
             }
 

@@ -132,7 +132,7 @@ namespace FenviDor.Build.Common.Structs
             // explanation here.
             if (mode1 == 0x10)
             {
-                sb.AppendLine("CAN硬件端口号:" + db);
+                sb.AppendLine("CAN硬件端口号:" + db1.ToString(CultureInfo.InvariantCulture));
                 db.Explanation = sb.ToString();
             }
             if (mode1 == 0x55)
