@@ -35,14 +35,14 @@ namespace FenviDor.Build.Common.Structs
         {
             var sb = new StringBuilder();
 
-            // The explanation splits the text into 3-character pieces, two per key, so it assumes
-            // 6 characters per key, not the 8 bytes read; with 24 bytes this gives 4 rows.
-            var a = readString.Value.Length / 6;
+            // The explanation splits the text into 4-character pieces, two per key, so it assumes
+            // 8 characters per key, matching the 8 bytes read; with 24 bytes this gives 3 rows.
+            var a = readString.Value.Length / 8;
             for (var n = 0; n < a; n++)
             {
                 for (var r = 0; r < 2; r++)
                 {
-                    sb.AppendLine("key[" + n + "][" + r + "]=" + readString.Value.Substring((2 * n + r) * 3, 3));
+                    sb.AppendLine("key[" + n + "][" + r + "]=" + readString.Value.Substring((2 * n + r) * 4, 4));
                 }
             }
             readString.Explanation = sb.ToString();
