@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Text;
 
@@ -69,8 +68,8 @@ namespace FenviDor.Build.Common.Structs
         #region Implementation
 
         /// <summary>
-        /// Unlike the other flag explainers, an unknown type or popup value throws here. This stops
-        /// explanation for the whole field rather than marking it abnormal.
+        /// An unknown type or popup value is noted in the explanation as unknown, so explanation
+        /// of the field and parsing of later fields go on.
         /// </summary>
         private void ExplanFlag(FieldItem<uint> flagItem)
         {
@@ -96,7 +95,7 @@ namespace FenviDor.Build.Common.Structs
 
         private static void ExplanPop(StringBuilder sb, uint flag)
         {
-            // For a 2-bit field, 2 or 3 throws InvalidOperationException.
+            // For a 2-bit field, 2 or 3 is noted as unknown.
             uint pop = flag >> 16 & 3;
             switch (pop)
             {
@@ -107,7 +106,8 @@ namespace FenviDor.Build.Common.Structs
                     sb.AppendLine("bit16~17(弹出方式)-1-向上");
                     break;
                 default:
-                    throw new InvalidOperationException("未知的弹出方式:" + pop);
+                    sb.AppendLine("bit16~17(弹出方式)-未知的弹出方式:" + pop);
+                    break;
             }
         }
 
@@ -124,7 +124,8 @@ namespace FenviDor.Build.Common.Structs
                     sb.AppendLine("bit12~14(类型)-1-下拉清单");
                     break;
                 default:
-                    throw new InvalidOperationException("未知的类型:" + type);
+                    sb.AppendLine("bit12~14(类型)-未知的类型:" + type);
+                    break;
             }
         }
 
