@@ -130,7 +130,7 @@ namespace Torvoto
             {
                 // create the mask
                 // 将一个1左移i位，即指定位值
-                int mask = 1 << i;
+                uint mask = (uint)(1 << i);
 
                 // check if this bit in source is on and needs to be moved to dest.
                 if ((input & mask) == mask)
@@ -270,7 +270,7 @@ namespace Torvoto
             for (i = destIndex; i < length + destIndex; i++)
             {
                 // mask of the bit in source
-                int flag = 1 << j;
+                uint flag = (uint)(1 << j);
 
                 // put it in dest
                 if ((source & flag) == flag)
@@ -281,7 +281,7 @@ namespace Torvoto
                 else
                 {
                     // check if this bit in s is on and needs to be turned off.
-                    int t = 1 << i;
+                    uint t = (uint)(1 << i);
 
                     // destination is on, but source is off
                     if ((dest & t) == t)
