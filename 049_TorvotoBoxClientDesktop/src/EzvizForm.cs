@@ -49,7 +49,7 @@ namespace Torvoto.Box.Client.Desktop
         //窗体关闭后，释放相关资源
         private void EzvizForm_FormClosed(object sender, FormClosedEventArgs e)
         {
-            _player.Close();
+            _player?.Close();
         }
 
         /// <summary>
@@ -158,11 +158,11 @@ namespace Torvoto.Box.Client.Desktop
             if (!_isPlaying)
             {
                 var h = pictureBoxEzvizViewer.Handle;
-                _player.StartPlayer(h);
+                _player?.StartPlayer(h);
             }
             else
             {
-                _player.StopPlayer();
+                _player?.StopPlayer();
             }
             // The play button image follows this flag, not the player's own state.
             _isPlaying = !_isPlaying;
@@ -191,7 +191,7 @@ namespace Torvoto.Box.Client.Desktop
                 if ((y <= r && x / y <= 1) || (y >= r && (2 * r - y) / x >= 1))
                 {
                     buttonControl.BackgroundImage = Properties.Resources.ptz_left_sel;
-                    _player.MoveLeft();
+                    _player?.MoveLeft();
                     return;
                 }
             }
@@ -202,7 +202,7 @@ namespace Torvoto.Box.Client.Desktop
                 if ((x <= r && x / y >= 1) || (x >= r && (2 * r - y) / x >= 1))
                 {
                     buttonControl.BackgroundImage = Properties.Resources.ptz_up_sel;
-                    _player.MoveUp();
+                    _player?.MoveUp();
                     return;
                 }
             }
@@ -211,7 +211,7 @@ namespace Torvoto.Box.Client.Desktop
                 if ((y <= r && (2 * r - y) / x <= 1) || (y >= r && x / y >= 1))
                 {
                     buttonControl.BackgroundImage = Properties.Resources.ptz_right_sel;
-                    _player.MoveRight();
+                    _player?.MoveRight();
                     return;
                 }
             }
@@ -220,7 +220,7 @@ namespace Torvoto.Box.Client.Desktop
                 if ((x <= r && (2 * r - y) / x <= 1) || (y >= r && x / y <= 1))
                 {
                     buttonControl.BackgroundImage = Properties.Resources.ptz_bottom_sel;
-                    _player.MoveDown();
+                    _player?.MoveDown();
                     return;
                 }
             }
@@ -233,7 +233,7 @@ namespace Torvoto.Box.Client.Desktop
         private void buttonControl_MouseUp(object sender, MouseEventArgs e)
         {
             buttonControl.BackgroundImage = Properties.Resources.ptz_bg;
-            _player.StopMove();
+            _player?.StopMove();
         }
 
         private void buttonVoice_Click(object sender, EventArgs e)
