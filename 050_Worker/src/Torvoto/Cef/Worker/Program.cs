@@ -67,12 +67,16 @@ namespace Torvoto.Cef.Worker
 
             Trace.AutoFlush = true;
             // "--trace-log-prefix=" is 19 characters, so the rest is the prefix. Prefix "log_" and
-            // process id 42 give "log_42.log". First throws if the argument is absent.
-            Trace.Listeners.Add(new TextWriterTraceListener(args.Where(x => x.StartsWith("--trace-log-prefix"))
-                .Select(x => x.Substring(19)).First() + Process.GetCurrentProcess().Id + ".log")
-                                {
-                                    TraceOutputOptions = TraceOptions.Timestamp | TraceOptions.DateTime
-                                });
+            // process id 42 give "log_42.log". No file listener is added if the argument is absent.
+            var logPrefix = args.Where(x => x.StartsWith("--trace-log-prefix"))
+                .Select(x => x.Substring(19)).FirstOrDefault();
+            if (logPrefix != null)
+            {
+                Trace.Listeners.Add(new TextWriterTraceListener(logPrefix + Process.GetCurrentProcess().Id + ".log")
+                                    {
+                                        TraceOutputOptions = TraceOptions.Timestamp | TraceOptions.DateTime
+                                    });
+            }
 
             Trace.TraceInformation("CefWorker started. " + string.Join(";", args));
 
