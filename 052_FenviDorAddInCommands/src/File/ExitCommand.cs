@@ -6,7 +6,7 @@ using ICSharpCode.SharpDevelop.Gui;
 namespace FenviDor.AddIn.Commands.File
 {
     /// <summary>
-    /// Closes the current project and then the main window; with no open project it does nothing.
+    /// Closes the current project and then the main window; with no open project it closes the main window directly.
     /// </summary>
     public class ExitCommand : AbstractMenuCommand
     {
@@ -27,6 +27,10 @@ namespace FenviDor.AddIn.Commands.File
                     // shutting the main window.
                     FsProjectService.ProjectClosed -= FS1ProjectService_ProjectClosed;
                 }
+            }
+            else
+            {
+                WorkbenchSingleton.MainWindow.Close();
             }
         }
 
