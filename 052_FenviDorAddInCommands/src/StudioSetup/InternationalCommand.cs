@@ -247,6 +247,8 @@ namespace FenviDor.AddIn.Commands.StudioSetup
             catch(Exception ex)
             {
                 LoggingService.Error("GetAITokenAndShowTranslation: 异常, " + (ex.InnerException?.Message ?? ex.Message));
+                MessageService.ShowError(ex.InnerException?.Message ?? ex.Message);
+                CleanupTempFiles();
             }
         }
 
@@ -362,9 +364,10 @@ namespace FenviDor.AddIn.Commands.StudioSetup
 
             using (var wait = AsynchronousWaitDialog.ShowWaitDialog(StringParser.Parse("${res:Torvoto_AI_Getting.text.information.please.wait}"), false, false))
             {
-                // Any files left in this folder from an earlier run are kept, and newer copies
-                // overwrite them.
+                // Any files left in this folder from an earlier run are removed before the new
+                // copies are made.
                 tempFilePath = Path.Combine(projectPath, "aiTransInter_temp");
+                CleanupTempFiles();
                 Directory.CreateDirectory(tempFilePath);
 
                 //拷贝基本界面
