@@ -36,10 +36,6 @@ namespace FenviDor.Build.Common.Structs
             {
                 writer.Write(_pos[i]);
             }
-
-            // Writes the whole _pos array again after the loop, so the bytes appear twice in the
-            // output.
-            writer.Write(_pos);
         }
     }
 }

@@ -94,5 +94,30 @@ namespace FenviDor.Tests.Image
             Assert.Equal(45, System.BitConverter.ToUInt16(image, (int)sys + 4));
             Assert.True(sys < LanguageStart(image));
         }
+
+        // One record written alone, as its parent segment writes it at a reference.
+        private static byte[] WriteRecord(StructBase record)
+        {
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            record.Write(writer, new WriteContext(new StartSeg(), writer));
+            return stream.ToArray();
+        }
+
+        [Fact]
+        public void TheStateIconRecordEndsWithItsEightPositionBytes()
+        {
+            var icons = new SysSeg()._globCmpPrm;
+            // The first two icons centred, as the build places them (008 CompiledAccessors.PropertyAccessors).
+            icons._pos[0] = 0x22;
+            icons._pos[1] = 0x22;
+
+            var record = WriteRecord(icons);
+
+            // flag (4), icon size (4), eight picture ids (32), eight positions (8)
+            Assert.Equal(48, record.Length);
+            Assert.Equal(icons._pos, record.Skip(40).ToArray());
+        }
+
     }
 }
