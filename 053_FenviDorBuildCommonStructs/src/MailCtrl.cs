@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -36,15 +37,20 @@ namespace FenviDor.Build.Common.Structs
 
             RelativeReferenceWriter refWriter = new RelativeReferenceWriter(writer, StartWritePosition);
             writer.Write(_flag);
-            // Chars go through the writer's encoding; non-ASCII content may take more than one
-            // byte each.
-            writer.Write(_smtpServer);
+            // Each text field is encoded as UTF-8 and padded or cut to exactly its char count in
+            // bytes.
+            writer.Write(new string(_smtpServer), _smtpServer.Length, Encoding.UTF8);
             // Port lies inline between server and account.
             writer.Write(_port);
-            writer.Write(_account);
-            writer.Write(_password);
-            writer.Write(_senderName);
-            writer.Write(_senderAddr);
+            writer.Write(new string(_account), _account.Length, Encoding.UTF8);
+            writer.Write(new string(_password), _password.Length, Encoding.UTF8);
+            // The builder already stores the sender name as UTF-8 bytes, one byte per char, so
+            // each char is written as that one byte.
+            foreach (char c in _senderName)
+            {
+                writer.Write((byte)c);
+            }
+            writer.Write(new string(_senderAddr), _senderAddr.Length, Encoding.UTF8);
             refWriter.AddReference(_state, context);
             refWriter.AddReference(_return, context);
             // Recipient table is the last slot.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -23,9 +24,8 @@ namespace FenviDor.Build.Common.Structs
         {
             base.Write(writer, context);
             writer.Write(_flag);
-            // BinaryWriter encodes chars with its own encoding, so the byte length can differ from
-            // 64.
-            writer.Write(_email);
+            // Written as UTF-8, padded or cut to exactly 64 bytes.
+            writer.Write(new string(_email), _email.Length, Encoding.UTF8);
             writer.Write(_groupMask);
         }
     }

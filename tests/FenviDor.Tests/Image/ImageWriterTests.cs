@@ -119,5 +119,23 @@ namespace FenviDor.Tests.Image
             Assert.Equal(icons._pos, record.Skip(40).ToArray());
         }
 
+        [Fact]
+        public void AChineseMailSenderNameKeepsEveryMailTextField64BytesLong()
+        {
+            var mail = new SysSeg()._mail;
+            // As the build fills the mail record (008 Accessors3.PropertyAccessors.WriteMailConfig): the sender name's
+            // UTF-8 bytes one to a char, the other texts char by char.
+            var sender = Encoding.UTF8.GetBytes("张三");
+            for (var i = 0; i < sender.Length; i++)
+                mail._senderName[i] = (char)sender[i];
+            "smtp.example.com".CopyTo(0, mail._smtpServer, 0, 16);
+
+            var record = WriteRecord(mail);
+
+            // flag, server, port, account, password, sender name, sender address (64 bytes each text), three references
+            Assert.Equal(4 + 64 + 4 + 4 * 64 + 3 * 4, record.Length);
+            Assert.Equal(sender, record.Skip(4 + 64 + 4 + 64 + 64).Take(sender.Length).ToArray());
+            Assert.Equal("smtp.example.com", Encoding.ASCII.GetString(record, 4, 16));
+        }
     }
 }
