@@ -9,7 +9,7 @@ namespace FenviDor.Components.Parts.SamplingChannel
     /// The channel's minimum and maximum are written to these addresses. A null address is left out
     /// of the file.
     /// </summary>
-    [DataContract(Name = "SamplingChannelSetting", Namespace = "http://schemas.torvoto.com/fs/model/1")]
+    [DataContract(Name = "SamplingChannelStatistic", Namespace = "http://schemas.torvoto.com/fs/model/1")]
     public class SamplingChannelStatisticDto
     {
         /// <summary>
