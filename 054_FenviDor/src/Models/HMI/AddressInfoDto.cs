@@ -231,7 +231,7 @@ namespace FenviDor.Models.HMI
                     DeviceId = DeviceId,
                     StationNo = StationNO,
                     UseStationAddress = UseStationReference,
-                    StationAddress = UseStationReference ? StationAddress.ToNewAddress() : null,
+                    StationAddress = UseStationReference ? StationAddress?.ToNewAddress() : null,
                     UseWordRegisterAsBit = UseByteReference,
                     RegisterId = RegisterId & 0xFFFF,
                     AddressWidth = (AddressWidthTypeDto)(((RegisterId & 0xFFFF0000) >> 16)),
