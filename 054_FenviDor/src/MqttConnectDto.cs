@@ -85,7 +85,7 @@ namespace FenviDor
             return new MqttConnectDto
             {
                 CloudName = "MQTT",
-                ServerPort = 1,
+                ServerPort = 1883,
             };
         }
     }
