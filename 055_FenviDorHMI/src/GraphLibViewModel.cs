@@ -527,10 +527,11 @@ namespace FenviDor.HMI
                     parentCategory.ChildCategories.Insert(index, currentCategory);
                     parentCategory.Save();
 
-                    // The tree update always acts on CurrentCategoryNode. When the rename comes
-                    // from the shape list (RenameCategroyL), that node is the parent rather than
-                    // the renamed category.
-                    GraphTreeNode currentTreeNode = CurrentCategoryNode;
+                    // The tree update acts on the node of the renamed category. When the rename
+                    // comes from the shape list (RenameCategroyL), that node is a child of
+                    // CurrentCategoryNode.
+                    GraphTreeNode currentTreeNode = CurrentCategoryNode.Model == currentCategory ? CurrentCategoryNode
+                        : CurrentCategoryNode.Children.OfType<GraphTreeNode>().FirstOrDefault(node => node.Model == currentCategory);
                     currentTreeNode.Name = currentCategory.Name;
 
                     GraphTreeNode parentTreeNode = currentTreeNode.Parent as GraphTreeNode;
@@ -754,10 +755,9 @@ namespace FenviDor.HMI
                         CurrentShapeIndex = index;
                         CurrentShape = CurrentCategoryNode.Model.ChildCategories[index];
                     }
-                    else if (index == CurrentCategoryNode.Model.ChildCategories.Count)
+                    else if (index > 0 && index == CurrentCategoryNode.Model.ChildCategories.Count)
                     {
-                        // If the list is now empty, the index is 0 and this branch reads element
-                        // -1.
+                        // If the list is now empty, the index is 0 and this branch is skipped.
                         var category = CurrentCategoryNode.Model.ChildCategories[index - 1];
                         if (category.Type == GraphCategoryType.ProjectShape)
                         {
