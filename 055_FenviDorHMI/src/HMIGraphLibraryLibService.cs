@@ -132,7 +132,7 @@ namespace FenviDor.HMI
         [Service("HMI.OpenReadOnlyHMIGraphLibView")]
         public static void OpenReadOnlyHMIGraphLibView()
         {
-            ShowGraphLibViewNewDialog(new GraphLibViewModelNew(GraphLibType.Normal));
+            ShowGraphLibViewNewDialog(new GraphLibViewModelNew(GraphLibType.Example));
         }
 
         /// <summary>
