@@ -189,9 +189,9 @@ namespace FenviDor.HMI.HMISetting {
                 this.RegId = data.RegId;
                 this.MainAddress = data.MainAddress;
                 this.Length = data.Length;
-                // The stored address is always loaded as a UShort table, even when AddressType is
-                // Bit; only a later AddressType change loads it as Bit.
-                this.MapAddress = this._resolver.Resolve<NewAddressInfo>().Load(data.MapAddress, this.DeviceService, this.AddressLabelService, DataTypeCase.UShortTable, true, true);
+                // The stored address is loaded as Bit when AddressType is Bit, otherwise as a
+                // UShort table.
+                this.MapAddress = this._resolver.Resolve<NewAddressInfo>().Load(data.MapAddress, this.DeviceService, this.AddressLabelService, data.AddressType == AddressType.Bit ? DataTypeCase.Bit : DataTypeCase.UShortTable, true, true);
                 this.WordByteOrder = data.WordByteOrder;
                 this.DWordByteOrder = data.DWordByteOrder;
                 this.AddrMapId = data.AddrMapId;
