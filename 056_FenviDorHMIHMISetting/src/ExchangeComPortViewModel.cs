@@ -188,9 +188,9 @@ public class ExchangeComPortViewModel : DialogScreenBase<HMIProjectInfo>
             var portPairs = TargetPorts.Select(x => new {x.PortID, x.PortName}).ToArray();
             var hmiPorts = Model.LocalConnectionInfo.Ports;
             var outputDeviceComs = HmiServices.ProjectService.CurrentProject?.Services.DeviceService.GetOutputDeviceCOMs();
-            // For each port in use, finds the name it will carry after the exchange. First throws
-            // if a used PortID has no pair in TargetPorts.
-            List<string> usedCom = hmiPorts.Where(t => t.IsUsed).Select(t => t.PortID).Select(usedPort => portPairs.First(p => p.PortID == usedPort).PortName).ToList();
+            // For each port in use, finds the name it will carry after the exchange, which is the
+            // name at its position in portPairs.
+            List<string> usedCom = hmiPorts.Select((t, i) => new { t.IsUsed, portPairs[i].PortName }).Where(t => t.IsUsed).Select(t => t.PortName).ToList();
             // If any used port would take a name that an output device already occupies, the
             // dialog stays open and nothing is written.
             if (outputDeviceComs != null && usedCom.Any(t => outputDeviceComs.Any(p => p.Equals(t))))
