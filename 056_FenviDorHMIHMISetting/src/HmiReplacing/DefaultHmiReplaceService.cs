@@ -2104,16 +2104,19 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
             var switchModel = g as SwitchModel;
             if (switchModel != null)
             {
-                foreach (var item in switchModel.NewTag.Statuses)
+                if (switchModel.NewTag != null)
                 {
-                    foreach (var item1 in item.Items)
+                    foreach (var item in switchModel.NewTag.Statuses)
                     {
-                        // For switches, a style-based font is first turned into font data built
-                        // from the style library.
-                        var font = item1.FontStyleInfo.UseFontStyle ? Hmi.Models.Font.INewFontInfoToNewFontData.ToNewFontData(Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.FontStyleLibraryService.GetNewFontByFontStyleName(item1.FontStyleInfo.FontStyleName)) : item1.FontStyleInfo.Font;
+                        foreach (var item1 in item.Items)
+                        {
+                            // For switches, a style-based font is first turned into font data built
+                            // from the style library.
+                            var font = item1.FontStyleInfo.UseFontStyle ? Hmi.Models.Font.INewFontInfoToNewFontData.ToNewFontData(Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.FontStyleLibraryService.GetNewFontByFontStyleName(item1.FontStyleInfo.FontStyleName)) : item1.FontStyleInfo.Font;
 
-                        var tempFontSize = font.FontSize * 0.5 * (xratio + yratio);
-                        font.FontSize = SetSize(tempFontSize);
+                            var tempFontSize = font.FontSize * 0.5 * (xratio + yratio);
+                            font.FontSize = SetSize(tempFontSize);
+                        }
                     }
                 }
             }
