@@ -330,14 +330,15 @@ namespace FenviDor.HMI.HMISetting
                 // manufacturer has that Id.
                 if (this.selectedManufacturer == value) return;
 
+				var oldManufacturer = this.selectedManufacturer;
 				this.selectedManufacturer = this.Manufacturers.First(t => t.Id == value.Id);
 
 				this.NotifyOfPropertyChange(() => this.SelectedManufacturer);
 				this.NotifyOfPropertyChange(() => this.SerialMasterPLCConfigs);
 
-				// selectedManufacturer was just replaced by the entry in Manufacturers that has
-				// the same Id as value. So this check is false, and SelectedPLC is not reset here.
-				if (this.selectedManufacturer.Id != value.Id)
+				// SelectedPLC is reset only when the manufacturer actually changes from a previous
+				// selection to one with a different Id.
+				if (oldManufacturer != null && oldManufacturer.Id != value.Id)
 				{
 					this.SelectedPLC = this.SerialMasterPLCConfigs.FirstOrDefault();
 				}
