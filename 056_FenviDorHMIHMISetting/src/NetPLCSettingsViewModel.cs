@@ -100,7 +100,7 @@ namespace FenviDor.HMI.HMISetting
 
         protected override void OnViewClosed()
         {
-            base.OnViewOpened();
+            base.OnViewClosed();
             hmi.PropertyChanged -= Hmi_PropertyChanged;
         }
 
