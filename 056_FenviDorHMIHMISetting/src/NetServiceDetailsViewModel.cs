@@ -86,17 +86,20 @@ namespace FenviDor.HMI.HMISetting
             }
             set
             {
-                // Advanced settings are reset before PLCID changes, so the defaults copied come
-                // from the PLC still matched by the old id; setting the same PLC again keeps the
-                // user's edits. Assumes AdvanceSetting is not null.
+                // Advanced settings are reset after PLCID changes, so the defaults copied come
+                // from the newly selected PLC; setting the same PLC again keeps the
+                // user's edits. Skipped while AdvanceSetting has not been created yet.
                 if (value != null && Model.PLCID != value.ID)
                 {
-                    ResetAdvancedDefaultSettings();
                     Model.IsOPCUAService = value.IsOPCUAConfig;
                     Model.PLCID = value.ID;
                     Model.PLCName = value.Name;
-                    Model.AdvanceSetting.PLCID = Model.PLCID;
-                    Model.AdvanceSetting.PLCName = Model.PLCName;
+                    if (Model.AdvanceSetting != null)
+                    {
+                        ResetAdvancedDefaultSettings();
+                        Model.AdvanceSetting.PLCID = Model.PLCID;
+                        Model.AdvanceSetting.PLCName = Model.PLCName;
+                    }
                 }
                 // Every property derived from SelectedPLC is re-announced, even when nothing
                 // changed, so bound controls refresh.
