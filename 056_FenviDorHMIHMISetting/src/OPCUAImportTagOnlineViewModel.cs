@@ -72,6 +72,7 @@ namespace FenviDor.HMI.HMISetting
             VariableTagNode = new List<OpcUaVariableTagInfo>();
 
             this.VariableTagNode = OPCUATagManager.Instance.GetVariableTagNodeInfoListByExe2(_deviceId, _serverPara);
+            _lastGetTagTime = DateTime.Now;
 
 
 
@@ -96,8 +97,8 @@ namespace FenviDor.HMI.HMISetting
         }
 
         /// <summary>
-        /// Works bottom-up: children are settled before the parent is set. Because of the break,
-        /// children after the first unchecked one are not visited. Leaves keep their own state.
+        /// Works bottom-up: children are settled before the parent is set. Every child is
+        /// visited. Leaves keep their own state.
         /// </summary>
         private void UpdateParentSelection(OpcUaVariableTagInfo node)
         {
@@ -110,7 +111,6 @@ namespace FenviDor.HMI.HMISetting
                     if (!child.IsSelected)
                     {
                         allChildrenSelected = false;
-                        break;
                     }
                 }
                 node.IsSelected = allChildrenSelected;
