@@ -20,11 +20,11 @@ namespace FenviDor.HMI.HMISetting
             ParityTypes = ParityTypeCollection.Fetch();
             DisplayName = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMI.HMISetting.Printer}");
             Model = model;
-            // Defaults to the first project port when none is set; FirstOrDefault gives null with
-            // no ports, so DeviceName then throws.
+            // Defaults to the first project port when none is set; with no ports the port
+            // stays unset.
             if (string.IsNullOrEmpty(Model.Tongxun))
             {
-                Model.Tongxun = ComPorts.FirstOrDefault().DeviceName;
+                Model.Tongxun = ComPorts.FirstOrDefault()?.DeviceName;
             }
         }
 
