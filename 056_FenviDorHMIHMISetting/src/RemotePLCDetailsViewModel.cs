@@ -55,8 +55,9 @@ namespace FenviDor.HMI.HMISetting
 
             DisplayName = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMI.HMISetting.RemotePLCDetailsViewModel.DisplayName}");
 
-            // selectedManufacturer is still null at this point, so this always picks the first
-            // serial manufacturer. Its setter also picks the PLC and resets the advanced settings.
+            // Assigning Model above already ran EnsureSelection, which picked the manufacturer
+            // listing the model's PLC (or the first). Its setter picks the PLC again, which
+            // resets the advanced settings only when the PLC differs from the model's.
             SelectedManufacturer = selectedManufacturer != null
                 ? Manufacturers.First(t => t.Id == selectedManufacturer.Id)
                 : Manufacturers.First();
@@ -195,7 +196,7 @@ namespace FenviDor.HMI.HMISetting
                 NotifyOfPropertyChange(() => SerialMasterPLCConfigs);
 
                 // Choosing a PLC here runs the SelectedPLC setter, which overwrites the advanced
-                // settings with that PLC's defaults.
+                // settings with that PLC's defaults when it differs from the model's PLC.
                 Model.CheckRules();
                     SelectedPLC = SerialMasterPLCConfigs.NullSafely(c => c.FirstOrDefault(x => x.ID == Model.PLCID)) ??
                                       (SelectedPLC = SerialMasterPLCConfigs.NullSafely(x => x.FirstOrDefault()));
@@ -241,13 +242,17 @@ namespace FenviDor.HMI.HMISetting
 
                 if (value != null)
                 {
-                    // Picking a PLC always overwrites the advanced settings with its defaults, so
-                    // any hand-tuned values are lost.
+                    // Picking a different PLC overwrites the advanced settings with its defaults;
+                    // reselecting the model's current PLC keeps them.
+                    var plcChanged = Model.PLCID != value.ID;
                     Model.PLCID = value.ID;
                     Model.PLCName = value.Name;
 
                     //switch value when plc changed.
-                    ResetAdvancedDefaultSettings();
+                    if (plcChanged)
+                    {
+                        ResetAdvancedDefaultSettings();
+                    }
                 }
                 else
                 {
