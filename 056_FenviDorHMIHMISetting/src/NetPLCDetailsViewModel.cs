@@ -1012,6 +1012,10 @@ namespace FenviDor.HMI.HMISetting
                     }
                     catch (Exception)
                     {
+                        // SaveFile swaps in the new file only once it is fully written, so the file holds
+                        // the labels as last saved; the library is reloaded from it.
+                        FenviDor.Project.FsProjectService.CurrentProject.AddressLabelLib = XmlFileModelBase<AddressLabelLibInfo>.TryLoadAsChild(filePath);
+                        HmiServices.ProjectService.CurrentProject.Services.ReplaceService(typeof(FenviDor.Hmi.AddressLabel.IAddressLabelService), new AddressLabelServiceImpl(FenviDor.Project.FsProjectService.CurrentProject.AddressLabelLib, Fs.EventAggregator));
                         FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:SaveFailed}"));
                         return;
                     }

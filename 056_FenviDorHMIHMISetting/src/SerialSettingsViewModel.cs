@@ -248,6 +248,23 @@ namespace FenviDor.HMI.HMISetting {
             }
             set
             {
+                if (HmiServices.ProjectService.CurrentProject?.Services.AddressLabelService.IsAddressLabelIdExistInDevice(this.Model.DeviceId) ?? false)
+                {
+                    Torvoto.Presentation.Services.MessageService.Show(ICSharpCode.Core.StringParser.Parse(@"${res:FenviDor.HMI.HMISetting.ServiceSettingsViewModel.AddressLabelLinkToPLCNotification}"));
+                    value = false;
+                }
+
+                if (this.MonitorPointInfo == null)
+                {
+                    this.GetMqttPointInit();
+                }
+
+                if (this.MonitorPointInfo.FirstOrDefault(x => x.VariableAddress.DeviceId == this.Model.DeviceId) != null)
+                {
+                    Torvoto.Presentation.Services.MessageService.Show(ICSharpCode.Core.StringParser.Parse(@"${res:FenviDor.mqtt.associated.MQTT.parameter.library.monitoring.points}"));
+                    value = false;
+                }
+
                 if (value)
                 {
                     if (!Model.IsUsed)
@@ -1037,6 +1054,10 @@ namespace FenviDor.HMI.HMISetting {
                     }
                     catch (Exception)
                     {
+                        // SaveFile swaps in the new file only once it is fully written, so the file holds
+                        // the labels as last saved; the library is reloaded from it.
+                        FsProjectService.CurrentProject.AddressLabelLib = XmlFileModelBase<AddressLabelLibInfo>.TryLoadAsChild(libFilePath);
+                        HmiServices.ProjectService.CurrentProject.Services.ReplaceService(typeof(FenviDor.Hmi.AddressLabel.IAddressLabelService), new AddressLabelServiceImpl(FsProjectService.CurrentProject.AddressLabelLib, EventAggregator));
                         FenviDor.Services.Fs.MessageService.ShowMessage(StringParser.Parse("${res:SaveFailed}"), null);
                         return;
                     }
