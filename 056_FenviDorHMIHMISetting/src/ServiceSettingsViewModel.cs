@@ -305,8 +305,8 @@ namespace FenviDor.HMI.HMISetting
 		    var manger = IoC.Get<IWindowManager>();
 			var vm = new NetServiceDetailsViewModel(newEth, this._projectInfo);
             
-		    // The new service is added before the dialog opens; on cancel it stays in the
-		    // collection and only the list is refreshed, and the driver count is raised only when
+		    // The new service is added before the dialog opens; on cancel it is removed from the
+		    // collection again and the list is refreshed, and the driver count is raised only when
 		    // the dialog returns true.
 		    Model.EthernetServiceInfos.Add(newEth);
 
@@ -319,6 +319,7 @@ namespace FenviDor.HMI.HMISetting
 		    }
             else
             {
+                Model.EthernetServiceInfos.Remove(newEth);
                 RefreshServiceList();
             }
 		}
