@@ -98,7 +98,8 @@ namespace FenviDor.HMI.HMISetting.StationNoSyncing
             }
             configurationService.Save();
 			///更新历史报警与事件配置，冲站号
-			Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.UpdateStationNo(newStationNo,deviceId);
+			if (newStationNoReference == null)
+				Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.UpdateStationNo(newStationNo,deviceId);
 
         }
 

@@ -1,15 +1,29 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using FenviDor.Asynchronous;
 using FenviDor.DAL;
 using FenviDor.DBModel;
 using FenviDor.HMI.AlarmAndEventItems;
+using FenviDor.HMI.HMISetting.StationNoSyncing;
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components.Text;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Project;
+using FenviDor.Hmi.Window;
+using FenviDor.Services;
+using FenviDor.Workbench;
+using Torvoto.Collection;
+using Torvoto.Infrastructure;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+using Unity;
 using Xunit;
 
 namespace FenviDor.Tests.Settings
 {
-    /// <summary>002's alarm table as the alarm list saves its rows and finds a row's page.</summary>
+    /// <summary>002's alarm table as the alarm list saves its rows and finds a row's page, and as a device's station number
+    /// change rewrites them (056).</summary>
     [Collection("IDE host")]
     public class AlarmAndEventRowSaveTests : IDisposable
     {
@@ -82,6 +96,53 @@ namespace FenviDor.Tests.Settings
             Assert.Equal(1, AlarmAndEventDetailInfoBLL.GetRowNumberById(first.Id));
             Assert.Equal(2, AlarmAndEventDetailInfoBLL.GetRowNumberById(middle.Id));
             Assert.Equal(0, AlarmAndEventDetailInfoBLL.GetRowNumberById(Guid.NewGuid()));
+        }
+
+        /// <summary>The services the program's start registers that these steps reach, with the given project open.</summary>
+        private static void Open(IHmiProject project)
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<global::Torvoto.Services.IEventAggregator>(new global::Torvoto.Services.EventAggregator());
+            container.RegisterInstance<global::Torvoto.Services.ILoggingService>(new global::Torvoto.Services.TraceLoggingService());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>((name, args) => name == "get_CurrentProject" ? project : null));
+            // the host's wait dialog is a WPF window (Mono has no WPF)
+            container.RegisterInstance(Fake.Of<IAsynchronousWaitDialog>((name, args) => name == "ShowWaitDialog" ? Fake.Of<IProgressMonitor>() : null));
+            IoC.Initialize(new UnityDependencyResolver(container));
+        }
+
+        [Fact]
+        public void AStationNumberTakenFromAnAddressLeavesTheDevicesAlarmRowsStationAlone()
+        {
+            var plc = Guid.NewGuid();
+            var stored = Row(1);
+            stored.FirstConditionAddressType = "Word";
+            stored.FirstConditionMainAddress = "Dev#D#3#0#100";
+            Assert.True(AlarmAndEventDetailInfoBLL.InsertOrUpdateAlarmAndEventInfo(stored, true));
+            // a project whose only device is the PLC "Dev", with no windows, and no addresses or labels elsewhere
+            var devices = new[] { Fake.Of<IDeviceCoreInfo>((name, args) => name == "get_Id" ? (object)plc : name == "get_Name" ? "Dev" : null) };
+            var labels = Fake.Of<IKeyBasedReadonlyCollection<Guid, IAddressLabel>>((name, args) => name == "GetEnumerator" ? new List<IAddressLabel>().GetEnumerator() : null);
+            var windows = Fake.Of<IHmiWindowManager>((name, args) => name == "GetAllWindows" ? new IWindowInformation[0] : null);
+            var services = new FsServiceContainerProvider(new ServiceMap(type => Fake.Of(type, (name, args) =>
+                name == "GetAddresses" ? new IWritableAddress[0]
+                : name == "get_Labels" ? labels
+                : name == "GetDeviceCoreInfos" ? devices
+                : name == "get_WindowManager" ? (object)windows
+                : null)));
+            var project = Fake.Of<IHmiProject>((name, args) => name == "get_Services" ? services : null);
+            Open(project);
+
+            // as the serial page's station number set to come from an address (SerialSettingsViewModel)
+            new DefaultStationNoReplaceService(Fake.Of<FenviDor.Hmi.Models.Components.IComponentAddressProviderFactory>(), Fake.Of<global::Torvoto.Services.IStringParser>((name, args) => "Syncing"))
+                .Replace(project, plc, Fake.Of<IAddress>());
+
+            Assert.Equal("Dev#D#3#0#100", AlarmAndEventInfoDAL.GetInfoById(stored.Id).Rows[0]["FirstConditionMainAddress"].ToString());
+        }
+
+        private class ServiceMap : IServiceProvider
+        {
+            private readonly Func<Type, object> _service;
+            public ServiceMap(Func<Type, object> service) { _service = service; }
+            public object GetService(Type serviceType) { return serviceType.IsInterface ? _service(serviceType) : null; }
         }
     }
 }
