@@ -657,15 +657,14 @@ namespace FenviDor.HMI.AlarmAndEventItems
                 {
                     infoModel.StringIdAddress = GetAddressStr(item.SelectedStringIdAddress);
                     infoModel.StringIdUseAddressReference = item.SelectedStringIdAddress.UseAddressReference;
-                    // The offset and index position are saved only together with an address
-                    // reference. The reader restores them unconditionally, so without a reference
-                    // they come back as the record's defaults.
+                    // The offset and index position are always saved, because the reader restores
+                    // them unconditionally. The reference JSON is saved only with an address reference.
+                    infoModel.StringIdAddressUseOffset = item.SelectedStringIdAddress.UseOffset;
+                    infoModel.StringIdAddressOffset = item.SelectedStringIdAddress.Offset;
+                    infoModel.StringIdAddressIndexPosition = item.SelectedStringIdAddress.IndexPosition;
                     if (item.SelectedStringIdAddress.UseAddressReference)
                     {
                         infoModel.StringIdAddressIndexInformation = Newtonsoft.Json.JsonConvert.SerializeObject(item.SelectedStringIdAddress.AddressReference.ToDto());
-                        infoModel.StringIdAddressUseOffset = item.SelectedStringIdAddress.UseOffset;
-                        infoModel.StringIdAddressOffset = item.SelectedStringIdAddress.Offset;
-                        infoModel.StringIdAddressIndexPosition = item.SelectedStringIdAddress.IndexPosition;
                     }
                 }
             }
@@ -1270,7 +1269,7 @@ namespace FenviDor.HMI.AlarmAndEventItems
             if (!conditionValue.Contains("#"))
             {
                 info.Type = NumberType.Constant;
-                info.Constant = Convert.ToDouble(conditionValue);
+                info.Constant = Convert.ToDouble(conditionValue, CultureInfo.InvariantCulture);
             }
             else
             {

@@ -220,13 +220,14 @@ namespace FenviDor.HMI.ImportExportNew
             mainAddrStr = "";
             subAddr = 0;
             // Null or empty cells leave both outputs at their empty defaults.
-            if (input == null || string.IsNullOrEmpty(input.ToString()))
+            var text = AlarmAndEventImportHelper.CellToString(input);
+            if (string.IsNullOrEmpty(text))
                 return;
-            var strs = input.ToString().Split('#');
+            var strs = text.Split('#');
             //如果拆分元素个数小于4 即不是位信息 非位地址即内部 或者M位
             if (strs.Length < 4)
             {
-                mainAddrStr = input.ToString();
+                mainAddrStr = text;
                 return;
             }
             switch (strs.Length)

@@ -8,6 +8,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
 using NPOI.SS.UserModel;
 using System;
+using System.Globalization;
 using System.Linq;
 
 namespace FenviDor.HMI.ImportExportNew
@@ -88,6 +89,17 @@ namespace FenviDor.HMI.ImportExportNew
                 if (temp >= min && temp <= max)
                     return temp;
             throw new InvalidCastException("转换失败");
+        }
+
+        /// <summary>
+        /// Cell text, with a number cell written in the invariant culture as the converter writes
+        /// condition constants; a null cell gives "".
+        /// </summary>
+        public static string CellToString(ICell cell)
+        {
+            if (cell == null)
+                return "";
+            return cell.CellType == CellType.Numeric ? cell.NumericCellValue.ToString(CultureInfo.InvariantCulture) : cell.ToString();
         }
 
         /// <summary>

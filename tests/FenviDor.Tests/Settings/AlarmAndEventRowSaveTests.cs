@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using FenviDor.Asynchronous;
 using FenviDor.DAL;
 using FenviDor.DBModel;
@@ -10,6 +13,7 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components.Text;
 using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Models.Configurations.AlertAndEvent;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Window;
 using FenviDor.Services;
@@ -22,8 +26,8 @@ using Xunit;
 
 namespace FenviDor.Tests.Settings
 {
-    /// <summary>002's alarm table as the alarm list saves its rows and finds a row's page, and as a device's station number
-    /// change rewrites them (056).</summary>
+    /// <summary>002's alarm table as the alarm list saves its rows and finds a row's page, reads them back (058, and 045
+    /// for the build), and as a device's station number change rewrites them (056).</summary>
     [Collection("IDE host")]
     public class AlarmAndEventRowSaveTests : IDisposable
     {
@@ -108,6 +112,34 @@ namespace FenviDor.Tests.Settings
             // the host's wait dialog is a WPF window (Mono has no WPF)
             container.RegisterInstance(Fake.Of<IAsynchronousWaitDialog>((name, args) => name == "ShowWaitDialog" ? Fake.Of<IProgressMonitor>() : null));
             IoC.Initialize(new UnityDependencyResolver(container));
+        }
+
+        [Fact]
+        public void AWordConditionsConstantReadsBackAsTheSameNumberUnderACommaCulture()
+        {
+            Open(null);
+            var stored = Row(1);
+            stored.UrgencyLevel = "LOW_LEVEL";
+            stored.FirstConditionAddressType = "Word";
+            stored.FirstConditionMainAddress = "";
+            stored.FirstConditionLogic = ">";
+            // as the alarm list writes a constant (invariant culture)
+            stored.FirstConditionA = "1.5";
+            Assert.True(AlarmAndEventDetailInfoBLL.InsertOrUpdateAlarmAndEventInfo(stored, true));
+
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var listed = AlarmAndEventDetailInfoConverter.ConvertAlarmAndEventInfoToItem(AlarmAndEventDetailInfoBLL.GetAlarmAndEventInfoByGroupId(1).Single());
+                Assert.Equal(1.5, listed.TriggerConditionCollection.Single().ConditionValue.AValue.Constant);
+                var built = AlertAndEventItemModelHelper.GetAlertAndEventItemById(stored.Id);
+                Assert.Equal(1.5, built.TriggerConditionCollection.Single().ConditionValue.AValue.Constant);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1646,7 +1646,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         }
 
         /// <summary>
-        /// Text without '#' is a constant and must parse as a double in the current culture. Text
+        /// Text without '#' is a constant and must parse as a double in the invariant culture. Text
         /// with '#' is read as a word address.
         /// </summary>
         private static void StringToVariable(string conditionValue, uint conditionSubAddress, NumberModel info)
@@ -1658,7 +1658,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             else if (!conditionValue.Contains("#"))
             {
                 info.Type = NumberType.Constant;
-                info.Constant = Convert.ToDouble(conditionValue);
+                info.Constant = Convert.ToDouble(conditionValue, CultureInfo.InvariantCulture);
             }
             else
             {
