@@ -176,7 +176,8 @@ namespace FenviDor.HMI.AlarmAndEventItems
         }
 
         /// <summary>
-        /// Moves file-held items into the database, then empties the file copy and saves it.
+        /// Moves file-held items into the database, then keeps only the items that failed to
+        /// convert in the file copy and saves it.
         /// </summary>
         public static void MigrateItemsFromFileToDb(AlertAndEventConfigInfo config)
         {
@@ -188,6 +189,7 @@ namespace FenviDor.HMI.AlarmAndEventItems
                     // had.
                     var sn = 1;
                     List<AlarmAndEventDetailInfo> list = new List<AlarmAndEventDetailInfo>();
+                    var failedItems = new List<AlertAndEventItem>();
                     config.AlertAndEventItems.ForEach(item =>
                     {
                         // Catching per item lets one bad item be logged and skipped without
@@ -200,6 +202,10 @@ namespace FenviDor.HMI.AlarmAndEventItems
                             {
                                 list.Add(info);
                             }
+                            else
+                            {
+                                failedItems.Add(item);
+                            }
                         }
                         catch (System.Exception exception)
                         {
@@ -207,10 +213,14 @@ namespace FenviDor.HMI.AlarmAndEventItems
                         }
                     });
 
-                    // The file is cleared and saved only if this insert does not throw. A failed
-                    // insert leaves the file items in place.
-                    AlarmAndEventDetailInfoBLL.BulkInsertAlarmAndEventInfo(list);
+                    // The migrated items are removed from the file and it is saved only if this
+                    // insert succeeds. A failed insert leaves the file items in place.
+                    if (!AlarmAndEventDetailInfoBLL.BulkInsertAlarmAndEventInfo(list))
+                    {
+                        return;
+                    }
                     config.AlertAndEventItems.Clear();
+                    config.AlertAndEventItems.AddRange(failedItems);
                     config.Save();
                 }
             }
