@@ -950,11 +950,11 @@ namespace FenviDor.HMI
         {
             int importCount;
             AlarmAndEventImportExcel excel = new AlarmAndEventImportExcel();
-            if (excel.Import(filePath, out importCount))
+            var imported = excel.Import(filePath, out importCount);
+            CurrentPageIndex = 1;
+            AlertAndEventItems_CollectionChanged();
+            if (imported)
             {
-                CurrentPageIndex = 1;
-                AlertAndEventItems_CollectionChanged();
-
                 var windowMgr = Caliburn.Micro.IoC.Get<IWindowManager>();
                 var messageBox =
                     new ImportExportMessageBoxViewModel(new List<string>()
@@ -1213,15 +1213,15 @@ namespace FenviDor.HMI
             // refreshes CanInsertItem and CanEditItem.
             SelectedItem = AlarmAndEventItemCollection.FirstOrDefault();
 
-            Model.AlertAndEventItemsCount = AlarmAndEventItemCollection.Count;
+            Model.AlertAndEventItemsCount = AlarmAndEventDetailInfoBLL.GetTotalCountByGroupId(0);
             var singleAlertAndEventStatisticsSet = Model.AlertAndEventGlobalSet.EventCounterSet.SingleAlertAndEventStatistics;
             if (singleAlertAndEventStatisticsSet.UseSingleStatistic)
             {
                 if (singleAlertAndEventStatisticsSet.UseTriggerTimes)
                 {
                     // Each message gets two words in the statistics address blocks. For example,
-                    // 10 items on the page gives 20 words. The count used is the number of items
-                    // on the loaded page.
+                    // 10 stored items gives 20 words. The count used is the number of items
+                    // stored across all groups.
                     singleAlertAndEventStatisticsSet.TriggerTimesAddress.SetWordCount(Model.AlertAndEventItemsCount * 2);
                 }
                 if (singleAlertAndEventStatisticsSet.UseContinuedTime)
