@@ -331,6 +331,8 @@ namespace FenviDor.HMI
             CurNewAudioFile.FileName = oldFilePath;
             audioLib.FileCollection.Remove(_curValue);
             audioLib.FileCollection.Add(_curKey);
+            // 采用ffmpeg转换文件的采样率
+            ConvertFilesThroughFfmpeg(oldFilePath);
 
             // When checked, every remaining pair is replaced the same way without being shown;
             // these copies are not wrapped in a try, so an error here escapes the method.
@@ -350,11 +352,6 @@ namespace FenviDor.HMI
                     // 采用ffmpeg转换文件的采样率
                     ConvertFilesThroughFfmpeg(oldFilePath);
                 }
-            }
-            else
-            {
-                // 采用ffmpeg转换文件的采样率
-                ConvertFilesThroughFfmpeg(oldFilePath);
             }
             // The library is saved once, after all replacements are done.
             audioLib.Save();
@@ -389,6 +386,8 @@ namespace FenviDor.HMI
             CurNewAudioFile.FileName = newFilePath;
             CurNewAudioFile.Name = Path.GetFileNameWithoutExtension(newFilePath);
             audioLib.FileCollection.Add(_curKey);
+            // 采用ffmpeg转换新文件的采样率
+            ConvertFilesThroughFfmpeg(newFilePath);
             if (IsChecked)
             {
                 AudioFileInfo key;
@@ -408,11 +407,6 @@ namespace FenviDor.HMI
                     // 采用ffmpeg转换新文件的采样率
                     ConvertFilesThroughFfmpeg(newFilePath);
                 }
-            }
-            else
-            {
-                // 采用ffmpeg转换新文件的采样率
-                ConvertFilesThroughFfmpeg(newFilePath);
             }
             audioLib.Save();
             UpdateView();
@@ -545,12 +539,20 @@ namespace FenviDor.HMI
                             }
                         }
                         process.WaitForExit();
+                        if (process.ExitCode != 0)
+                            flag2 = false;
                     }
 
-                    // The temp copy is removed only when the output shows a stream with a rate
-                    // line; otherwise the folder stays behind.
+                    // The temp copy is removed only when ffmpeg succeeds and a stream with a rate
+                    // line was shown; otherwise the original is moved back.
                     if(flag2)
                         Directory.Delete(tempDir, true);
+                    else
+                    {
+                        File.Delete(fileName);
+                        File.Move(tempPath, fileName);
+                        Directory.Delete(tempDir);
+                    }
                 }
             }
             catch (Exception ex)
