@@ -51,6 +51,12 @@ namespace FenviDor.HMI.Behaviors
             e.Row.Loaded += Row_Loaded;
             // 添加行卸载事件处理方法
             e.Row.Unloaded += Row_Unloaded;
+            // A recycled row can stay loaded and get no Loaded event, so the listener removed at
+            // UnloadingRow is added again here.
+            if (e.Row.IsLoaded)
+            {
+                Row_Loaded(e.Row, null);
+            }
         }
 
         // 行卸载事件处理方法
@@ -60,6 +66,8 @@ namespace FenviDor.HMI.Behaviors
             e.Row.Loaded -= Row_Loaded;
             // 移除行卸载事件处理方法
             e.Row.Unloaded -= Row_Unloaded;
+            // 移除DataGridCellsPresenter对象属性Height值改变的事件处理方法
+            Row_Unloaded(e.Row, null);
         }
         // 行加载完毕事件处理方法
         private void Row_Loaded(object sender, RoutedEventArgs e)
