@@ -20,8 +20,8 @@ namespace FenviDor.HMI.Converters
             {
                 return string.Empty;
             }
-            // In Cycle mode no size estimate is shown.
-            if ((DataSampleMode)values[6] == DataSampleMode.Cycle)
+            // A size estimate is shown only in Cycle mode.
+            if ((DataSampleMode)values[6] != DataSampleMode.Cycle)
             {
                 return string.Empty;
             }
