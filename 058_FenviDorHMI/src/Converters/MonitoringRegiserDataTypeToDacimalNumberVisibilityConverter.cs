@@ -41,6 +41,7 @@ namespace FenviDor.HMI.Converters
                     case DataType.UInt:
                     case DataType.Real:
                     case DataType.Float:
+                    case DataType.Double:
                         return Visibility.Visible;
 
                     default:
