@@ -25,9 +25,9 @@ namespace FenviDor.Components.Converter
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // ConvertBack repeats the same rules, so a cleared field maps back to the default.
+            // As Convert, but blank text also falls back, so a cleared field maps back to the default.
             uint currentValue = 0;
-            if (value == null)
+            if (value == null || string.IsNullOrWhiteSpace(value.ToString()))
             {
                 currentValue = uint.Parse(parameter.ToString());
             }

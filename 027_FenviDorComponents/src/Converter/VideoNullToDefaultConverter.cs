@@ -5,7 +5,7 @@ namespace FenviDor.Components.Converter
 {
     /// <summary>
     /// Passes an integer through, falling back to the integer in the converter parameter when the
-    /// value is null; both directions behave the same.
+    /// value is null, and in ConvertBack also when it is blank text.
     /// </summary>
     public class VideoNullToDefaultConverter : IValueConverter
     {
@@ -32,7 +32,7 @@ namespace FenviDor.Components.Converter
         {
             int parInt = 0;
 
-            if (value == null)
+            if (value == null || string.IsNullOrWhiteSpace(value.ToString()))
             {
                 parInt = Int32.Parse(parameter.ToString());
             }

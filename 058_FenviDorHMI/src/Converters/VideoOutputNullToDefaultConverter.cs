@@ -31,12 +31,12 @@ namespace FenviDor.HMI.Converters
         }
 
         /// <summary>
-        /// Same rule in both directions, so a cleared box is stored as the parameter's default.
+        /// As Convert, but blank text also falls back, so a cleared box is stored as the parameter's default.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             int defValue = 0;
-            if (value == null)
+            if (value == null || string.IsNullOrWhiteSpace(value.ToString()))
             {
                 defValue = int.Parse(parameter.ToString());
             }
