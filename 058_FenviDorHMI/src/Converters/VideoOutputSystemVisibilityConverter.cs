@@ -31,10 +31,8 @@ namespace FenviDor.HMI.Converters
             VedioSourceCollection = VideoSourceCollection.Fetch();
             int key = int.Parse(value.ToString());
             string name = VedioSourceCollection[key].Value;
-            // Compares only the first two characters of the source name with the resource text, so
-            // it assumes that text is two characters and the name is at least that long, or
-            // Substring throws.
-            if (name.Substring(0, 2) == Monitoring)
+            // Checks whether the source name starts with the resource text.
+            if (name.StartsWith(Monitoring, StringComparison.Ordinal))
             {
                 return Visibility.Visible;
             }
