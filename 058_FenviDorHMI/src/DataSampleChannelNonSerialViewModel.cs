@@ -254,6 +254,7 @@ namespace FenviDor.HMI
             Model.ChannelInfos.Add(channel);
             // A new channel adds to the word total, so the word limit must be re-evaluated.
             NotifyOfPropertyChange(() => CanAddWord);
+            NotifyOfPropertyChange(() => CanAdd);
         }
 
         /// <summary>
@@ -264,6 +265,7 @@ namespace FenviDor.HMI
             var channel = DataSampleChannelNonSerialItemInfo.CreateAsChild(AddressType.Word);
             Model.ChannelInfos.Add(channel);
             NotifyOfPropertyChange(() => CanAddWord);
+            NotifyOfPropertyChange(() => CanAdd);
         }
 
         /// <summary>
@@ -374,8 +376,9 @@ namespace FenviDor.HMI
                 }
             }
 
-            // Raised in both branches because clearing changes the word total.
+            // Raised in both branches because clearing changes the word total and the count.
             NotifyOfPropertyChange(() => CanAddWord);
+            NotifyOfPropertyChange(() => CanAdd);
         }
 
         private void ChannelInfos_ChildChanged(object sender, ChildChangedEventArgs e)
