@@ -121,7 +121,7 @@ namespace FenviDor.HMI
         private static Visibility GetToolTipVisibility()
         {
             // 如果是模拟HMI，不展示操作提示
-            if (HmiServices.ProjectService.CurrentProject == null || HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetLocalDevice().GetConfiguration().TpType != TPType.SimulatorType)
+            if (HmiServices.ProjectService.CurrentProject == null || HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetLocalDevice()?.GetConfiguration().TpType != TPType.SimulatorType)
             {
                 return Visibility.Visible;
             }
