@@ -240,7 +240,10 @@ namespace FenviDor.HMI.ImportExport {
         /// </summary>
         private void FilterDicInfo() {
             var list = _dicInfo.Values.ToList();
-            // Assumes at least one sheet was parsed. If _dicInfo is empty, list[0] throws.
+            // When no sheet was parsed there is nothing to filter.
+            if (list.Count == 0) {
+                return;
+            }
             var idList = list[0].Select(p => p.Id).ToList();
             for (var i = 1; i < list.Count; i++) {
                 var i1 = i;
