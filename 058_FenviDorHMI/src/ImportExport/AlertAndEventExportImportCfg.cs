@@ -150,19 +150,18 @@ namespace FenviDor.HMI.ImportExport
             // Turns dtos into an array once, so the lookup below does not enumerate it again for
             // each address.
             var deviceInfos = dtos as DeviceCoreInfoDto[] ?? dtos.ToArray();
-            var failedInfo = string.Empty;
             var dic = new Dictionary<Guid, string>();
             foreach (var address in failedList)
             {
                 if (!dic.ContainsKey(address.DeviceId))
                 {
-                    // First throws if the file's device list has no entry for this device id. Each
-                    // device is reported only once, however many of its addresses failed.
-                    var deviceInfo = deviceInfos.First(t => t.Id == address.DeviceId);
-                    // For recipe devices the recipe text is appended to the previous device's
-                    // message, but other device types start a new message.
-                    failedInfo = deviceInfo.DeviceType.Equals(DeviceTypeDto.Recipe) ? 
-                    failedInfo + StringParser.Parse("${res:AddressLabel_Import_RecipeDevice}") :
+                    // A device id missing from the file's device list has no name to report and is
+                    // skipped. Each device is reported only once, however many of its addresses failed.
+                    var deviceInfo = deviceInfos.FirstOrDefault(t => t.Id == address.DeviceId);
+                    if (deviceInfo == null) continue;
+                    // Recipe devices get the recipe text; other device types an add-device line.
+                    var failedInfo = deviceInfo.DeviceType.Equals(DeviceTypeDto.Recipe) ? 
+                    StringParser.Parse("${res:AddressLabel_Import_RecipeDevice}") :
                     StringParser.Parse("${res:AddressLabel_Import_AddDevice}").FormatWith(AddressValidHepler.GetDeviceTypeNameByDeviceType(deviceInfo.DeviceType.FromDto()), deviceInfo.Name);
                     dic.Add(address.DeviceId, failedInfo);
                 }

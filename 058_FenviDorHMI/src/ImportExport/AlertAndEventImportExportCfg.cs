@@ -242,22 +242,21 @@ namespace FenviDor.HMI.ImportExport
               + StringParser.Parse("${res:AddressLabel_Import_FailedItems}").FormatWith(failedList.Count)
               + StringParser.Parse("${res:Supportstation_address}").FormatWith();
             msgList.Add(importResult);
-            var deviceCoreInfoDtos = dtos as DeviceCoreInfoDto[] ?? dtos.ToArray();
+            var exportedCoreInfos = dtos.ToList();
+            var projectInfos = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceCoreInfos().ToList();
             foreach (var alertAndEventItem in failedList)
             {
                 foreach (var address in GetItemAddresses(alertAndEventItem))
                 {
-                    // First throws if a failed address has no device entry in the file. An address
-                    // can fail that way in GetCurrentCoreInfo, and the resulting exception reaches
-                    // the catch-all in LoadFromFile.
-                    var deviceinfo = deviceCoreInfoDtos.First(t => t.Id == address.DeviceId);
-                    // For a recipe device the line is appended to the running text. Otherwise the
-                    // text is replaced by an add-device line, so only the last address of each
-                    // failed item decides the message added below.
-                    importResult = deviceinfo.DeviceType == DeviceTypeDto.Recipe ? importResult + StringParser.Parse("${res:AddressLabel_Import_RecipeDevice}") : StringParser.Parse("${res:AddressLabel_Import_AddDevice}").FormatWith(GetDeviceTypeNameByDeviceType(deviceinfo.DeviceType.FromDto()), deviceinfo.Name);
+                    // Only addresses that do not resolve are reported. An address with no device
+                    // entry in the file has no device name to report and is skipped.
+                    if (GetCurrentCoreInfo(projectInfos, exportedCoreInfos, address) != null) continue;
+                    var deviceinfo = exportedCoreInfos.FirstOrDefault(t => t.Id == address.DeviceId);
+                    if (deviceinfo == null) continue;
+                    // For a recipe device the recipe line is added. Otherwise an add-device line
+                    // naming the unmatched device is added.
+                    msgList.Add(deviceinfo.DeviceType == DeviceTypeDto.Recipe ? StringParser.Parse("${res:AddressLabel_Import_RecipeDevice}") : StringParser.Parse("${res:AddressLabel_Import_AddDevice}").FormatWith(GetDeviceTypeNameByDeviceType(deviceinfo.DeviceType.FromDto()), deviceinfo.Name));
                 }
-
-                msgList.Add(importResult);
             }
 
             if (ignoreCount > 0)

@@ -188,20 +188,18 @@ namespace FenviDor.HMI.ImportExportNew
         
             // Uses the array as it is when possible, so the sequence is not enumerated twice.
             var dtoArray = dtos as DeviceCoreInfoDto[] ?? dtos.ToArray();
-            var failedReason = string.Empty;
             var diction = new Dictionary<Guid, string>();
             foreach (var address in failedList)
             {
                 // One reason per device, however many of its addresses failed.
                 if (!diction.ContainsKey(address.DeviceId))
                 {
-                    // First throws if a failed address names a device missing from the file's
-                    // device list.
-                    var dto = dtoArray.First(t => t.Id == address.DeviceId);
-                    // The recipe branch appends to the previous reason while the other branch
-                    // replaces it, so a recipe reason can carry text from an earlier device.
-                    failedReason = dto.DeviceType == DeviceTypeDto.Recipe
-                        ? failedReason + "${res:AddressLabel_Import_RecipeDevice}".Parse()
+                    // A failed address naming a device missing from the file's device list has
+                    // no device to report and is skipped.
+                    var dto = dtoArray.FirstOrDefault(t => t.Id == address.DeviceId);
+                    if (dto == null) continue;
+                    var failedReason = dto.DeviceType == DeviceTypeDto.Recipe
+                        ? "${res:AddressLabel_Import_RecipeDevice}".Parse()
                         : "${res:AddressLabel_Import_AddDevice}".Parse()
                             .FormatWith(AddressValidHepler
                                 .GetDeviceTypeNameByDeviceType(dto.DeviceType.FromDto()),dto.Name);

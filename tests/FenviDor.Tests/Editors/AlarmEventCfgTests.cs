@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using FenviDor.Asynchronous;
+using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Project;
@@ -36,7 +38,10 @@ namespace FenviDor.Tests.Editors
                 : name == "get_DeviceId" ? (object)12
                 : name == "get_DeviceType" ? (object)DeviceType.EthernetPLC
                 : null);
-            var deviceService = Fake.Of<IDeviceService>((name, args) => name == "GetDeviceCoreInfos" ? new[] { plc } : null);
+            var deviceService = Fake.Of<IDeviceService>((name, args) =>
+                name == "GetDeviceCoreInfos" ? new[] { plc }
+                : name == "get_Devices" ? Fake.Of<global::Torvoto.Collection.IKeyBasedReadonlyCollection<Guid, IDevice>>()
+                : (object)null);
             var services = new FsServiceContainerProvider(new ServiceMap(deviceService));
             var project = Fake.Of<IHmiProject>((name, args) => name == "get_Services" ? services : null);
             var container = new UnityContainer();
@@ -89,6 +94,34 @@ namespace FenviDor.Tests.Editors
             Assert.False(isSuccess);
             Assert.Null(loaded);
             Assert.Null(devices);
+        }
+
+        [Fact]
+        public void AnEntryOnADeviceTheFileDoesNotListFailsAloneAndTheReportIsMade()
+        {
+            var kept = AlertAndEventItem.CreateAsChild(1, false);
+            var orphan = AlertAndEventItem.CreateAsChild(1, false);
+            var trigger = GraphicsVisibilityConditionInfo.CreateAsChild(AddressType.Bit);
+            trigger.ConditionModel = AddressType.Bit;
+            // M 0 of a device that has since left the project, so the file's device list does not name it
+            var address = trigger.BitAddressInfo.Save(new AddressInfoDto());
+            address.DeviceId = Guid.NewGuid();
+            address.Abbreviation = "M 0";
+            address.DeviceAndAbbreviation = "PLC2:M 0";
+            trigger.LoadAddressProperty(AddressInfo.FetchAsChild(address), AddressType.Bit);
+            orphan.TriggerConditionCollection.Add(trigger);
+            var cfg = new AlertAndEventExportImportCfg();
+            cfg.Export(_file, new List<AlertAndEventItem> { kept, orphan });
+
+            var failedList = new List<IAddress>();
+            IEnumerable<DeviceCoreInfoDto> devices = null;
+            var loaded = cfg.Import(_file, out var isSuccess, failedList, out var ignored, out var failed, ref devices);
+            var report = cfg.GetImportReportMessage(loaded.Count, ignored, failed, failedList, devices).ToList();
+
+            Assert.True(isSuccess);
+            Assert.Equal(kept.Id, Assert.Single(loaded).Id);
+            Assert.Equal(1, failed);
+            Assert.Contains("FailedItems", report[0]);
         }
 
         private class ServiceMap : IServiceProvider
