@@ -849,7 +849,7 @@ namespace FenviDor.HMI.ImportExport
                 {
                     // Constant values are clamped to the range of the condition address data type,
                     // so DataType must already be set from the CSV before this runs.
-                    info.Constant = ConvertIllegalValue(address.DataType, Convert.ToDouble(rowItem.ValueA));
+                    info.Constant = ConvertIllegalValue(address.DataType, Convert.ToDouble(rowItem.ValueA, CultureInfo.InvariantCulture));
                 }
                 else if (info.Type == NumberType.Variable)
                 {
@@ -875,7 +875,7 @@ namespace FenviDor.HMI.ImportExport
             {
                 if (info.Type == NumberType.Constant)
                 {
-                    info.Constant = ConvertIllegalValue(address.DataType, Convert.ToDouble(rowItem.ValueB));
+                    info.Constant = ConvertIllegalValue(address.DataType, Convert.ToDouble(rowItem.ValueB, CultureInfo.InvariantCulture));
                 }
                 else if (info.Type == NumberType.Variable)
                 {
