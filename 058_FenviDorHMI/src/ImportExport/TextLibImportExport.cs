@@ -123,14 +123,14 @@ namespace FenviDor.HMI.ImportExport
         private void CreateBody(IList<TextItemInfo> textItemInfos, ISheet sheet)
         {
             var rowIndex = 1;
+            // The body writes one text per language column of the header, in the same order,
+            // picking each status's text by the language SN.
+            var languageInfos = FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos
+                .OrderBy(t => t.SN).Where(t => t.SN > 0 && t.IsValid).ToList();
             foreach (var textItemInfo in textItemInfos)
             {
                 var itemRow = sheet.CreateRow(rowIndex);
                 itemRow.CreateCell(0).SetCellValue(textItemInfo.Id.ToString());
-                // The body writes one text per entry in the project's LanguageInfos, so it assumes
-                // every status has at least that many language texts. The count includes entries
-                // the header skips.
-                var index = FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos.Count;
 
                 for (var i = 0; i < textItemInfo.StatusCount; i++)
                 {
@@ -148,9 +148,9 @@ namespace FenviDor.HMI.ImportExport
                     }
                     statusRow.CreateCell(1).SetCellValue(textItemInfo.Name);
                     statusRow.CreateCell(2).SetCellValue(i);
-                    for (var j = 0; j < index; j++)
+                    for (var j = 0; j < languageInfos.Count; j++)
                     {
-                        statusRow.CreateCell(3 + j).SetCellValue(textItemInfo.TextStatusInfos[i].LanguageTextInfos[j].LanguageText);
+                        statusRow.CreateCell(3 + j).SetCellValue(textItemInfo.TextStatusInfos[i].LanguageTextInfos.FirstOrDefault(t => t.LanguageSN == languageInfos[j].SN)?.LanguageText);
                     }
                     rowIndex++;
                 }
@@ -352,12 +352,10 @@ namespace FenviDor.HMI.ImportExport
                 isAdd = false;
                 var itemRow = sheet.GetRow(i);
                 var id = itemRow.GetCell(0)?.ToString();
-                if (id != null)
+                if (!string.IsNullOrEmpty(id))
                 {
                     // When a Guid has already been seen, every later row with that Guid is skipped
-                    // entirely, including its status rows. An empty Guid cell reads as an empty
-                    // string, so after the first such row, other rows with an empty Guid cell are
-                    // skipped too.
+                    // entirely, including its status rows.
                     if (idList.Exists(p => p == id))
                     {
                         continue;

@@ -364,6 +364,9 @@ namespace FenviDor.HMI.ImportExport
             using (var progessMonitor = AsynchronousWaitDialog.ShowWaitDialog(StringParser.Parse("${res:Exporting}"), false, false))
             {
                 int i = 0;
+                // One text per language column of the header, in the same order, picked by the
+                // language SN.
+                var languageInfos = FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos.OrderBy(t => t.SN).Where(t => t.SN > 0 && t.IsValid).ToList();
                 using (var progress = progessMonitor.CreateSubTask(1))
                 {
                     foreach (var textItemInfo in textItemInfos)
@@ -382,9 +385,9 @@ namespace FenviDor.HMI.ImportExport
                             if (index == 0)
                             {
                                 simpleTextLibFile.Status = index.ToString();
-                                foreach (var info in textItemInfo.TextStatusInfos[index].LanguageTextInfos)
+                                foreach (var languageInfo in languageInfos)
                                 {
-                                    simpleTextLibFile.Languages.Add(info.LanguageText);
+                                    simpleTextLibFile.Languages.Add(textItemInfo.TextStatusInfos[index].LanguageTextInfos.FirstOrDefault(t => t.LanguageSN == languageInfo.SN)?.LanguageText);
                                 }
                                 yield return simpleTextLibFile;
                             }
@@ -396,9 +399,9 @@ namespace FenviDor.HMI.ImportExport
                                 };
                                 extTextItem.Name = string.Empty;
                                 extTextItem.Status = index.ToString();
-                                foreach (var info in textItemInfo.TextStatusInfos[index].LanguageTextInfos)
+                                foreach (var languageInfo in languageInfos)
                                 {
-                                    extTextItem.Languages.Add(info.LanguageText);
+                                    extTextItem.Languages.Add(textItemInfo.TextStatusInfos[index].LanguageTextInfos.FirstOrDefault(t => t.LanguageSN == languageInfo.SN)?.LanguageText);
                                 }
                                 yield return extTextItem;
                             }
