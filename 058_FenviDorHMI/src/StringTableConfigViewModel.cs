@@ -1039,9 +1039,7 @@ namespace FenviDor.HMI
                         if (MessageService.Show(StringParser.Parse("${res:FileFolder_FileExsit}"), StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}"),
                                 MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                         {
-                            // Overwriting is confirmed and the file is deleted first. Writing with
-                            // OpenOrCreate over a longer file would otherwise leave its old tail
-                            // bytes behind.
+                            // Overwriting is confirmed and the file is deleted first.
                             File.Delete(saveDialog.FileName);
                         }
                         else
@@ -1106,7 +1104,7 @@ namespace FenviDor.HMI
                         }
                     }
 
-                    using (FileStream file = new FileStream(saveDialog.FileName, FileMode.OpenOrCreate))
+                    using (FileStream file = new FileStream(saveDialog.FileName, FileMode.Create))
                     {
                         hssfworkbook.Write(file);
                     }

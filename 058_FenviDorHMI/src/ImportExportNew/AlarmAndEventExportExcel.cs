@@ -55,7 +55,7 @@ namespace FenviDor.HMI.ImportExportNew
             try
             {
                 var excel = ExportExcel(items);
-                using (FileStream fileStream = new FileStream(path, FileMode.OpenOrCreate))
+                using (FileStream fileStream = new FileStream(path, FileMode.Create))
                 {
                     excel.Write(fileStream);
                 }
