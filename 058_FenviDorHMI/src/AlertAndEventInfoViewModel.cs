@@ -913,6 +913,11 @@ namespace FenviDor.HMI
                     System.Windows.MessageBox.Show(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.HMIConfiguration.AlertAndEvent_ExcelError}"));
                     return;
                 }
+                if (hssFworkbook == null)
+                {
+                    System.Windows.MessageBox.Show(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.HMIConfiguration.AlertAndEvent_ExcelError}"));
+                    return;
+                }
 
                 var sheet = hssFworkbook.GetSheetAt(0);
 

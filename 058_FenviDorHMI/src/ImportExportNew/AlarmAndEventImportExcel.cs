@@ -54,13 +54,18 @@ namespace FenviDor.HMI.ImportExportNew
 
                     // ".xlsx" is tested first because a ".xls" search would also match ".xlsx"
                     // names. A path containing neither leaves workbook null.
-                    if (filePath.IndexOf(".xlsx", StringComparison.Ordinal) > 0) // = .xlsx
+                    if (filePath.IndexOf(".xlsx", StringComparison.OrdinalIgnoreCase) > 0) // = .xlsx
                         workbook = new XSSFWorkbook(fileStream);
-                    else if (filePath.IndexOf(".xls", StringComparison.Ordinal) > 0) // = .xls
+                    else if (filePath.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) > 0) // = .xls
                         workbook = new HSSFWorkbook(fileStream);
                 }
             }
             catch (Exception)
+            {
+                ShowErrorMessage(StringParser.Parse("${res:FenviDor.HMIConfiguration.AlertAndEvent_ExcelError}"));
+                return false;
+            }
+            if (workbook == null)
             {
                 ShowErrorMessage(StringParser.Parse("${res:FenviDor.HMIConfiguration.AlertAndEvent_ExcelError}"));
                 return false;
