@@ -21,7 +21,7 @@ namespace FenviDor.HMI
                         return null;
                     }
 
-                    return (RoutedPropertyChangedEventArgs<object>)context.EventArgs;
+                    return ((RoutedPropertyChangedEventArgs<object>)context.EventArgs).NewValue;
                 });
         }
 
