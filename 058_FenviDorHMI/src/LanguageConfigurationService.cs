@@ -76,9 +76,16 @@ namespace FenviDor.HMI
             culture = culture ?? new CultureInfo(1033);
             font = font ?? FontModel.Default();
             var fontInfo = font as FontInfo ?? FontInfo.CreateAsChild(font);
-            // The id is count + 1, so removing a language can make a new id repeat an existing
+            // The id is one above the largest existing id, so it never repeats an existing
             // one.
-            var languageInfoId = languageConfigInfo.LanguageInfos.Count + 1;
+            var languageInfoId = 1;
+            foreach (var info in languageConfigInfo.LanguageInfos)
+            {
+                if (info.SN >= languageInfoId)
+                {
+                    languageInfoId = info.SN + 1;
+                }
+            }
             languageConfigInfo.LanguageInfos.Add(LanguageInfo.GetLanguageInfo(languageInfoId, culture, fontInfo));
             // Saves at once, so each added language is persisted right away.
             languageConfigInfo.Save();

@@ -41,5 +41,23 @@ namespace FenviDor.Tests.Settings
                 Assert.Equal("de-DE", saved.Single(l => l.SN == id).CultureInfo.Name);
             }
         }
+
+        [Fact]
+        public void ALanguageAddedAfterOneWasRemovedGetsANumberNoOtherLanguageHas()
+        {
+            using (var set = new HmiConfigSetTests())
+            {
+                var config = HMIConfigInfo.Load(set._project, new ProgressMonitor());
+                var service = new LanguageConfigurationService(config.LanguageConfigInfo);
+                var removed = service.AddItem(new CultureInfo("de-DE"));
+                service.AddItem(new CultureInfo("fr-FR"));
+                config.LanguageConfigInfo.LanguageInfos.Remove(config.LanguageConfigInfo.LanguageInfos.Single(l => l.SN == removed));
+
+                var id = service.AddItem(new CultureInfo("it-IT"));
+
+                Assert.Equal(new[] { 1, 3, 4 }, service.Configurations.Select(c => c.Id));
+                Assert.Equal("it-IT", service.Languages.GetValue(id).Culture.Name);
+            }
+        }
     }
 }
