@@ -208,9 +208,9 @@ namespace FenviDor.HMI
                 //判断窗口是否为全不选
                 if (Model.OperationRecordEntity.Count(x => x.Enable == false) == Model.OperationRecordEntity.Count())
                 {
-                    // With every window disabled, gives "1" only if no window has all its
+                    // With every window disabled, gives "1" only if every window has all its
                     // components disabled; an empty component list counts as all disabled.
-                    if (!Model.OperationRecordEntity.Any(x => x.OperationRecordComponentList.Count(y => y.Enable == false) == 0))
+                    if (Model.OperationRecordEntity.All(x => x.OperationRecordComponentList.All(y => y.Enable == false)))
                     {
                         IsSelectCountent = "1";
                         return;
@@ -219,9 +219,8 @@ namespace FenviDor.HMI
                 //判断窗口是否为全选
                 if (Model.OperationRecordEntity.Count(x => x.Enable == true) == Model.OperationRecordEntity.Count())
                 {
-                    // Checks that any one window, not every window, has all its components
-                    // enabled, so one fully enabled window is enough for "0".
-                    if (Model.OperationRecordEntity.Any(x => x.OperationRecordComponentList.Count(y => y.Enable == true) == x.OperationRecordComponentList.Count))
+                    // Checks that every window has all its components enabled before giving "0".
+                    if (Model.OperationRecordEntity.All(x => x.OperationRecordComponentList.All(y => y.Enable == true)))
                     {
                         IsSelectCountent = "0";
                         return;
