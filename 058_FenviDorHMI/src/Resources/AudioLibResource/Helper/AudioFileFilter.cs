@@ -233,8 +233,8 @@ namespace FenviDor.HMI.Resources.AudioLibResource.Helper
                                 int indexOf = rep.IndexOf("Hz");
                                 if (indexOf != -1)
                                 {
-                                    // Success is counted once a stream line with "Hz" appears in
-                                    // the output.
+                                    // A stream line with "Hz" must appear in the output; the run
+                                    // must also exit cleanly and write the file.
                                     isSucceed = true;
                                     break;
                                 }
@@ -242,12 +242,19 @@ namespace FenviDor.HMI.Resources.AudioLibResource.Helper
                             }
                         }
                         process.WaitForExit();
+                        isSucceed = isSucceed && process.ExitCode == 0 && File.Exists(fileName);
                     }
                     if (isSucceed)
                     {
                         // The subfolder holding the original is deleted only on success. Otherwise
-                        // it stays next to the file.
+                        // the original is moved back.
                         Directory.Delete(tempDir, true);
+                    }
+                    else
+                    {
+                        File.Delete(fileName);
+                        File.Move(tempFile, fileName);
+                        Directory.Delete(tempDir);
                     }
                 }
             }
