@@ -900,10 +900,9 @@ namespace FenviDor.HMI
                             IWorkbook wb = null;
                             using (FileStream stream = new FileStream(importFileName, FileMode.Open, FileAccess.Read))
                             {
-                                // Only HSSFWorkbook is used, which reads the old binary .xls
-                                // format. A .xlsx picked through the filter fails here and goes to
-                                // the catch.
-                                wb = new HSSFWorkbook(stream);
+                                // WorkbookFactory picks the reader for the file's format, so both
+                                // .xls and .xlsx offered by the filter can be read.
+                                wb = WorkbookFactory.Create(stream);
                             }
 
                             ISheet sheet = wb.GetSheetAt(0);
@@ -1172,15 +1171,18 @@ namespace FenviDor.HMI
                 var value = MessageService.Show(string.Format(StringParser.Parse("${res:StringTable.DeleteStringHint}"), stringID), StringParser.Parse("${res:FenviDor.HMI.TextLib.Delete}"), MessageBoxButton.YesNo);
                 if (value == MessageBoxResult.Yes)
                 {
-                    // Removed by the row's current StringID. If the user edited the ID, this
-                    // misses the entry's real dictionary key, and the old entry stays in the cache
-                    // and is saved.
-                    StringTableInfosTempDir.Remove(SelectedStringTableInfo.StringID);
-                    LanguageTextInfosTempDir.Remove(SelectedStringTableInfo.StringID);
-                    if (isClickSearch)
+                    // Removed by the entry's dictionary key, which stays the loaded StringID even
+                    // if the user edited the ID. A row kept off the cache removes no entry.
+                    int? cacheKey = StringTableInfosTempDir.Where(p => ReferenceEquals(p.Value, SelectedStringTableInfo)).Select(p => (int?)p.Key).FirstOrDefault();
+                    if (cacheKey.HasValue)
                     {
-                        StringTableInfosSearch.Remove(SelectedStringTableInfo.StringID);
-                        LanguageTextInfosSearch.Remove(SelectedStringTableInfo.StringID);
+                        StringTableInfosTempDir.Remove(cacheKey.Value);
+                        LanguageTextInfosTempDir.Remove(cacheKey.Value);
+                        if (isClickSearch)
+                        {
+                            StringTableInfosSearch.Remove(cacheKey.Value);
+                            LanguageTextInfosSearch.Remove(cacheKey.Value);
+                        }
                     }
                     Model.StringTableInfos.Remove(SelectedStringTableInfo);
                     // If this was the last row on its page, the view steps back one page.
@@ -1249,14 +1251,18 @@ namespace FenviDor.HMI
                     if (SelectedStringTableInfo != null && Model.StringTableInfos.Count > 0)
                     {
                         // With a row selected, only its texts are replaced and its ID is kept.
-                        // With nothing selected, a new row with ID 0 is added to the page only,
-                        // not to TempDir, so it is not saved.
+                        // With nothing selected, a new row with ID 0 is added to the page and,
+                        // when that key is free, to TempDir.
                         SelectedStringTableInfo.LanguageTextInfos = clonedStringTableInfo.LanguageTextInfos;
                     }
                     else
                     {
                         clonedStringTableInfo.StringID = 0;
                         Model.StringTableInfos.Add(clonedStringTableInfo);
+                        if (!StringTableInfosTempDir.ContainsKey(clonedStringTableInfo.StringID))
+                        {
+                            StringTableInfosTempDir.Add(clonedStringTableInfo.StringID, clonedStringTableInfo);
+                        }
                         SelectedStringTableInfo = Model.StringTableInfos.FirstOrDefault();
                     }
 
