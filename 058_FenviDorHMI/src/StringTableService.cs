@@ -54,10 +54,9 @@ namespace FenviDor.HMI
             }
             else
             {
-                // On cancel the table name passed in is returned, but the id is reset to -1
-                // instead of the one passed in.
+                // On cancel the table name and id passed in are returned.
                 selectedTableName = selectedTableNameValue;
-                selectedStringTableId = -1;
+                selectedStringTableId = selectedStringTableIdValue;
             }
 
             vm.IsOpen = false;
