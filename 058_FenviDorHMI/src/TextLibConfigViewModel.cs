@@ -192,6 +192,10 @@ namespace FenviDor.HMI
 
         private void InitLanguageTextInfos()
         {
+            if (_languageConfigItems.Count == 0)
+            {
+                return;
+            }
             var maxLanguageSn = _languageConfigItems.Max(t => t.Id);
             foreach (var textStatusInfo in Model.TextItemInfos.SelectMany(textItemInfo => textItemInfo.TextStatusInfos))
             {
@@ -551,11 +555,11 @@ namespace FenviDor.HMI
                     {
                         foreach (var name in nameUsed)
                         {
-                            // An imported entry whose name matches an existing one, ignoring case,
-                            // takes over that entry's Id, and the old entry is removed. The
+                            // An imported entry whose name matches an existing one (exactly, as the
+                            // import lists it) takes over that entry's Id, and the old entry is removed. The
                             // imported copy then passes the Id check below and is added, so the
                             // item is replaced in place of a duplicate being created.
-                            var oldItem = Model.TextItemInfos.First(t => t.Name.Equals(name, StringComparison.InvariantCultureIgnoreCase));
+                            var oldItem = Model.TextItemInfos.First(t => t.Name == name);
                             textItemInfoCollections.First(p => p.Name == oldItem.Name).Id = oldItem.Id;
                             Model.TextItemInfos.Remove(oldItem, false);
                         }
