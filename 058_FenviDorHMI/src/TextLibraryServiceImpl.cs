@@ -141,33 +141,16 @@ namespace FenviDor.HMI
                     {
                         LanguageTextInfo targetLanguageText = null;
 
-                        // With a map, the first target entry whose language is unmapped, or maps
-                        // to the source language, is taken; an unmapped entry therefore matches
-                        // any source language.
-                        if (langMap != null)
-                        {
-                            foreach (var li in targetStatus.LanguageTextInfos)
-                            {
-                                if (!langMap.ContainsKey(li.LanguageSN) || langMap[li.LanguageSN] == slangitem.LanguageId)
-                                {
-                                    targetLanguageText = li;
-                                    break;
-                                }
-                            }
-                        }
-                        else
-                        {
-                            targetLanguageText = targetStatus.LanguageTextInfos.FirstOrDefault(x => x.LanguageSN == slangitem.LanguageId);
-                        }
+                        // The first target entry in the mapped language is taken; a source language
+                        // missing from the map, or no map, keeps its own id.
+                        var targetSn = langMap == null || !langMap.ContainsKey(slangitem.LanguageId) ? slangitem.LanguageId : langMap[slangitem.LanguageId];
+                        targetLanguageText = targetStatus.LanguageTextInfos.FirstOrDefault(x => x.LanguageSN == targetSn);
 
                         if(targetLanguageText == null)
                         {
                             var newLanguageText = targetStatus.LanguageTextInfos.AddNew();
 
-                            // With a non-null map, a source language id missing from the map
-                            // throws KeyNotFoundException here, after earlier states may already
-                            // be changed but before Save.
-                            newLanguageText.LanguageSN = langMap == null ? slangitem.LanguageId : langMap[slangitem.LanguageId];
+                            newLanguageText.LanguageSN = targetSn;
                             newLanguageText.LanguageText = slangitem.Text;
                         }
                         else

@@ -73,6 +73,27 @@ namespace FenviDor.Tests.Settings
             Assert.Equal(2, TextLibConfigInfo.FetchAsChild(targetFile).TextItemInfos.Count);
         }
 
+        [Fact]
+        public void ATextPastedOverAnItemThroughALanguageMapReplacesOnlyTheMappedLanguage()
+        {
+            var source = new TextLibraryServiceImpl(TextLibConfigInfo.FetchAsChild(Library("source", Item(Guid.NewGuid(), "Alarm", "Pump stopped"))));
+            var id = Guid.NewGuid();
+            var existing = Item(id, "Alarm", null);
+            existing.TextStatusInfos[0].LanguageTextInfos = new List<LanguageTextInfoDto>
+            {
+                new LanguageTextInfoDto { LanguageSN = 3, LanguageText = "Bomba parada" },
+                new LanguageTextInfoDto { LanguageSN = 2, LanguageText = "Pumpe aus" }
+            };
+            var targetFile = Library("target", existing);
+            var target = new TextLibraryServiceImpl(TextLibConfigInfo.FetchAsChild(targetFile));
+
+            // the source project's language 1 is the target's language 2
+            target.ReplaceText(id, source.Items.Single(), new Dictionary<int, int> { { 1, 2 } });
+
+            var texts = TextLibConfigInfo.FetchAsChild(targetFile).TextItemInfos.Single().TextStatusInfos.Single().LanguageTextInfos;
+            Assert.Equal(new[] { "3 Bomba parada", "2 Pump stopped" }, texts.Select(t => t.LanguageSN + " " + t.LanguageText));
+        }
+
         private sealed class NoWaitDialog : IAsynchronousWaitDialog, IProgressMonitor
         {
             public IProgressMonitor ShowWaitDialog(string titleName, bool allowCancel = false, bool topMost = false) => this;
