@@ -299,12 +299,11 @@ namespace FenviDor.HMI
                 string strTemp = name.Substring(i, 1);
                 byte[] mybyte = Encoding.Default.GetBytes(strTemp);
 
-                // Reads mybyte[1], so a character that encodes to a single byte depends on how the
-                // condition short-circuits on the first byte.
-                if (mybyte[0] >= 176 && mybyte[0] <= 247 && mybyte[1] >= 161 && mybyte[1] <= 254
+                // Reads mybyte[1] only when the character encodes to at least two bytes.
+                if (mybyte.Length > 1 && (mybyte[0] >= 176 && mybyte[0] <= 247 && mybyte[1] >= 161 && mybyte[1] <= 254
                     || mybyte[0] >= 129 && mybyte[0] <= 160 && mybyte[1] >= 64 && mybyte[1] <= 254
                     || mybyte[0] >= 170 && mybyte[0] <= 254 && mybyte[1] >= 64 && mybyte[1] <= 160
-                    || mybyte[0] >= 161 && mybyte[0] <= 169 && mybyte[1] <= 161 && mybyte[1] < 254
+                    || mybyte[0] >= 161 && mybyte[0] <= 169 && mybyte[1] >= 161 && mybyte[1] < 254)
                     ) 
                 {
                     len += 2;
