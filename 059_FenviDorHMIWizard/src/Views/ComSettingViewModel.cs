@@ -110,7 +110,7 @@ namespace FenviDor.HMIWizard.Views
         /// </summary>
         public Boolean IsDefaultServiceAddressVisible
         {
-            get { return this.UseServiceAddressStation; }
+            get { return !this.UseServiceAddressStation; }
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace FenviDor.HMIWizard.Views
         /// </summary>
         public Boolean IsDefaultAddressVisible
         {
-            get { return this.UseAddressStation; }
+            get { return !this.UseAddressStation; }
         }
 
         
