@@ -814,6 +814,7 @@ namespace FenviDor.HMIWizard.Views
 
         private void comboBoxProductSeries_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            var configs = HMIBrandTypeDAL.isGlobalMatic ? HMIConfigCollection.Instance2 : HMIConfigCollection.Instance;
             if (!string.IsNullOrEmpty(SelectedProductSeriesKey) && SelectedProductSeriesKey != "${res:FenviDor.HMIWizard.AllSeries}".Parse())
             {
                 // The key is the localized display text, and the value is the series name compared
@@ -821,7 +822,7 @@ namespace FenviDor.HMIWizard.Views
                 var seriesName = _productSeriesDict[SelectedProductSeriesKey];
                 var lcdSizeDictTemp = new Dictionary<string, double>();
                 var displaySizeDictTemp = new Dictionary<string, DisplaySize>();
-                foreach (var config in HMIConfigCollection.Instance)
+                foreach (var config in configs)
                 {
                     if (config.SeriesName.Equals(seriesName, StringComparison.OrdinalIgnoreCase))
                     {
@@ -850,7 +851,7 @@ namespace FenviDor.HMIWizard.Views
                 if (!string.IsNullOrEmpty(SelectedLCDSizeKey) && SelectedLCDSizeKey != "${res:FenviDor.HMIWizard.AllLCDSize}".Parse())
                 {
                     var lcdSize = _lcdSizeDict[SelectedLCDSizeKey];
-                    foreach (var config in HMIConfigCollection.Instance)
+                    foreach (var config in configs)
                     {
                         if (config.SeriesName.Equals(seriesName, StringComparison.OrdinalIgnoreCase))
                         {
@@ -863,7 +864,7 @@ namespace FenviDor.HMIWizard.Views
                 }
                 else
                 {
-                    foreach (var config in HMIConfigCollection.Instance)
+                    foreach (var config in configs)
                     {
                         if (config.SeriesName.Equals(seriesName, StringComparison.OrdinalIgnoreCase))
                         {
@@ -907,7 +908,7 @@ namespace FenviDor.HMIWizard.Views
                         }
                     };
 
-                    foreach (var config in HMIConfigCollection.Instance)
+                    foreach (var config in configs)
                     {
                         if (!lcdSizeDictTemp.ContainsKey(config.LCDSize.ToString()))
                         {
@@ -943,13 +944,14 @@ namespace FenviDor.HMIWizard.Views
             // A new display-size list is built for each LCD size change, scoped to the series when
             // one is chosen.
             var displaySizeDictTemp = new Dictionary<string, DisplaySize>();
+            var configs = HMIBrandTypeDAL.isGlobalMatic ? HMIConfigCollection.Instance2 : HMIConfigCollection.Instance;
             if (!string.IsNullOrEmpty(SelectedProductSeriesKey) && SelectedProductSeriesKey != "${res:FenviDor.HMIWizard.AllSeries}".Parse())
             {
                 var seriesName = _productSeriesDict[SelectedProductSeriesKey];
                 if (!string.IsNullOrEmpty(SelectedLCDSizeKey) && SelectedLCDSizeKey != "${res:FenviDor.HMIWizard.AllLCDSize}".Parse())
                 {
                     var lcdSize = _lcdSizeDict[SelectedLCDSizeKey];
-                    foreach (var config in HMIConfigCollection.Instance)
+                    foreach (var config in configs)
                     {
                         if (config.SeriesName.Equals(seriesName, StringComparison.OrdinalIgnoreCase))
                         {
@@ -975,7 +977,7 @@ namespace FenviDor.HMIWizard.Views
                         // "All" is added before the loop. The later check only guards against the
                         // key missing.
                         displaySizeDictTemp.Add("${res:FenviDor.HMIWizard.AllDislplaySize}".Parse(), new DisplaySize { X = 0, Y = 0 });
-                        foreach (var config in HMIConfigCollection.Instance)
+                        foreach (var config in configs)
                         {
                             if (config.SeriesName.Equals(seriesName, StringComparison.OrdinalIgnoreCase))
                             {
@@ -1004,7 +1006,7 @@ namespace FenviDor.HMIWizard.Views
                 if (!string.IsNullOrEmpty(SelectedLCDSizeKey) && SelectedLCDSizeKey != "${res:FenviDor.HMIWizard.AllLCDSize}".Parse())
                 {
                     var lcdSize = _lcdSizeDict[SelectedLCDSizeKey];
-                    foreach (var config in HMIConfigCollection.Instance)
+                    foreach (var config in configs)
                     {
                         if (config.LCDSize.Equals(lcdSize) && !displaySizeDictTemp.ContainsKey(config.DisplaySize.Name))
                         {
@@ -1025,7 +1027,7 @@ namespace FenviDor.HMIWizard.Views
                     if (SelectedLCDSizeKey == "${res:FenviDor.HMIWizard.AllLCDSize}".Parse())
                     {
                         displaySizeDictTemp.Add("${res:FenviDor.HMIWizard.AllDislplaySize}".Parse(), new DisplaySize { X = 0, Y = 0 });
-                        foreach (var config in HMIConfigCollection.Instance)
+                        foreach (var config in configs)
                         {
                             if (!displaySizeDictTemp.ContainsKey(config.DisplaySize.Name))
                             {
