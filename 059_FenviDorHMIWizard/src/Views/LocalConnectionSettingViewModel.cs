@@ -620,14 +620,23 @@ namespace FenviDor.HMIWizard.Views
             {
                 _isFtp = value;
                 (this.ParentViewModel as HMIWizardViewModel).DataModel.IsFtp = _isFtp;
-                // Turning FTP on with no password fills in a default password, which also goes
+                // Turning FTP on with no password fills in a generated password, which also goes
                 // through the setter below and reaches the parent model.
                 if (IsFtp && string.IsNullOrEmpty(FtpPassword))
                 {
-                    FtpPassword = "123456";
+                    FtpPassword = CreateFtpPassword();
                 }
                 NotifyOfPropertyChange(() => IsFtp);
             }
+        }
+        private static string CreateFtpPassword()
+        {
+            var b = new byte[4];
+            using (var rng = new System.Security.Cryptography.RNGCryptoServiceProvider())
+            {
+                rng.GetBytes(b);
+            }
+            return (BitConverter.ToUInt32(b, 0) % 1000000).ToString("D6");
         }
         private string _ftpPassword;
         public string FtpPassword
