@@ -248,21 +248,24 @@ namespace FenviDor.HMIWizard.Views
                 }
             }
 
-            if (string.IsNullOrEmpty(text.Text))
+            if (string.IsNullOrEmpty(text.Text) && _ethernetPLCConfig != null)
             {
-                // Refills an empty box with the selected controller's default station number; this
-                // needs _ethernetPLCConfig to be set first.
+                // Refills an empty box with the selected controller's default station number once
+                // _ethernetPLCConfig has been set.
                 text.Text = _ethernetPLCConfig.DefaultStation.ToString();
                 text.SelectAll();
             }
         }
         /// <summary>
-        /// Only the top-row and keypad digit keys get through, so editing keys such as Backspace
-        /// are blocked here too.
+        /// Only the top-row and keypad digit keys and the editing and navigation keys such as
+        /// Backspace get through.
         /// </summary>
         private void textBox_KeyDown(object sender, KeyEventArgs e)
         {
-            if ((e.Key < Key.D0 || e.Key > Key.D9) && (e.Key < Key.NumPad0 || e.Key > Key.NumPad9))
+            if ((e.Key < Key.D0 || e.Key > Key.D9) && (e.Key < Key.NumPad0 || e.Key > Key.NumPad9)
+                && e.Key != Key.Back && e.Key != Key.Delete && e.Key != Key.Tab
+                && e.Key != Key.Left && e.Key != Key.Right && e.Key != Key.Up && e.Key != Key.Down
+                && e.Key != Key.Home && e.Key != Key.End)
                 e.Handled = true;
         }
         void _view_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -318,7 +321,7 @@ namespace FenviDor.HMIWizard.Views
             _modelValidMessage = string.Empty;
             // The station range check applies only to a fixed station number. For example, with
             // Min 1 and Max 32, station 40 fails.
-            if (!this.UseVariableAsSlaveDeviceNo && (_ethernetServiceInfo.SlaveDeviceNo < _ethernetPLCConfig.MinStation || _ethernetServiceInfo.SlaveDeviceNo > _ethernetPLCConfig.MaxStation))
+            if (!this.UseVariableAsSlaveDeviceNo && _ethernetPLCConfig != null && (_ethernetServiceInfo.SlaveDeviceNo < _ethernetPLCConfig.MinStation || _ethernetServiceInfo.SlaveDeviceNo > _ethernetPLCConfig.MaxStation))
             {
                 _modelValidMessage = string.Format(StringParser.Parse("${res:FenviDor.HMIWizard.SlaveDeviceNOMustRight}"), _ethernetPLCConfig.MinStation, _ethernetPLCConfig.MaxStation);
                 return false;

@@ -764,7 +764,7 @@ namespace FenviDor.HMIWizard.Views
                     tbox.Select(offset, 0);
                 }
             }
-            if (String.IsNullOrEmpty(tbox.Text))
+            if (String.IsNullOrEmpty(tbox.Text) && this._defaultSerialPLCConfig != null)
             {
                 tbox.Text = this._defaultSerialPLCConfig.DefaultStation.ToString();
                 tbox.SelectAll();
@@ -797,7 +797,7 @@ namespace FenviDor.HMIWizard.Views
                     tbox.Select(offset, 0);
                 }
             }
-            if (String.IsNullOrEmpty(tbox.Text))
+            if (String.IsNullOrEmpty(tbox.Text) && this._defaultSerialPLCConfig != null)
             {
                 tbox.Text = this._defaultSerialPLCConfig.BroadCastNo.ToString();
                 tbox.SelectAll();
@@ -830,7 +830,7 @@ namespace FenviDor.HMIWizard.Views
                     tbox.Select(offset, 0);
                 }
             }
-            if (String.IsNullOrEmpty(tbox.Text))
+            if (String.IsNullOrEmpty(tbox.Text) && this._defaultEthernetPLCConfig != null)
             {
                 tbox.Text = this._defaultEthernetPLCConfig.DefaultStation.ToString();
                 tbox.SelectAll();
@@ -863,7 +863,7 @@ namespace FenviDor.HMIWizard.Views
                     tbox.Select(offset, 0);
                 }
             }
-            if (String.IsNullOrEmpty(tbox.Text))
+            if (String.IsNullOrEmpty(tbox.Text) && this._defaultEthernetPLCConfig != null)
             {
                 tbox.Text = this._defaultEthernetPLCConfig.BroadCastNo.ToString();
                 tbox.SelectAll();
@@ -940,10 +940,13 @@ namespace FenviDor.HMIWizard.Views
         /// </summary>
         void textBoxPort_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
-            // Only the top-row digits and the keypad digits get through. Every other key, editing
-            // keys included, is marked handled and swallowed.
+            // Only the top-row and keypad digits and the editing and navigation keys such as
+            // Backspace get through. Every other key is marked handled and swallowed.
             if ((e.Key < System.Windows.Input.Key.D0 || e.Key > System.Windows.Input.Key.D9)
-                && (e.Key < System.Windows.Input.Key.NumPad0 || e.Key > System.Windows.Input.Key.NumPad9))
+                && (e.Key < System.Windows.Input.Key.NumPad0 || e.Key > System.Windows.Input.Key.NumPad9)
+                && e.Key != System.Windows.Input.Key.Back && e.Key != System.Windows.Input.Key.Delete && e.Key != System.Windows.Input.Key.Tab
+                && e.Key != System.Windows.Input.Key.Left && e.Key != System.Windows.Input.Key.Right && e.Key != System.Windows.Input.Key.Up && e.Key != System.Windows.Input.Key.Down
+                && e.Key != System.Windows.Input.Key.Home && e.Key != System.Windows.Input.Key.End)
             {
                 e.Handled = true;
             }
