@@ -142,7 +142,7 @@ namespace FenviDor.HMI.HMISetting
 				// Written to the field, not the property, so the PLC's default advanced and IP
 				// settings are not reapplied to an existing model. This is null when no config has
 				// the model's PLCID. In that case the block below picks the first config.
-				this.selectedPLC =	this.SerialMasterPLCConfigs.FirstOrDefault(t => t.ID == Model.PLCID);//若配置中有ID为this.Model中的PLCID,则选中,否则选择列表中的第一个
+				this.selectedPLC =	this.SerialMasterPLCConfigs?.FirstOrDefault(t => t.ID == Model.PLCID);//若配置中有ID为this.Model中的PLCID,则选中,否则选择列表中的第一个
 
 				this.NotifyOfPropertyChange(() => this.SelectedPLC);//通知SelectedPLC
 			}
@@ -151,7 +151,7 @@ namespace FenviDor.HMI.HMISetting
 			{
 				// This goes through the setter. The setter copies the defaults of the chosen PLC
 				// into the model whenever its ID differs from Model.PLCID.
-				this.SelectedPLC = this.SerialMasterPLCConfigs.FirstOrDefault();
+				this.SelectedPLC = this.SerialMasterPLCConfigs?.FirstOrDefault();
 			}
 		}
 
@@ -340,7 +340,7 @@ namespace FenviDor.HMI.HMISetting
 				// selection to one with a different Id.
 				if (oldManufacturer != null && oldManufacturer.Id != value.Id)
 				{
-					this.SelectedPLC = this.SerialMasterPLCConfigs.FirstOrDefault();
+					this.SelectedPLC = this.SerialMasterPLCConfigs?.FirstOrDefault();
 				}
 			}
 		}
@@ -366,7 +366,7 @@ namespace FenviDor.HMI.HMISetting
 			get
 			{
                 // Returns null when no manufacturer is selected or none matches by Id. Callers use
-                // FirstOrDefault on the result, which would throw on null.
+                // ?.FirstOrDefault on the result and then get null.
                 Collection<EthernetPLCConfig> validConfigs = null;
                 if (null != this.SelectedManufacturer)
                 {

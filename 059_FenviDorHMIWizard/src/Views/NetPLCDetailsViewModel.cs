@@ -55,14 +55,14 @@ namespace FenviDor.HMIWizard.Views
                 Model.CheckRules();
                 // Also set through the field: going through the setter would overwrite the stored
                 // IP and port with the model defaults when editing an existing entry.
-                selectedPLC = SerialMasterPLCConfigs.FirstOrDefault(t => t.ID == Model.PLCID);
+                selectedPLC = SerialMasterPLCConfigs?.FirstOrDefault(t => t.ID == Model.PLCID);
                 NotifyOfPropertyChange(() => SelectedPLC);
             }
             if (SelectedPLC == null)
             {
                 // Only reached when the stored PLCID is not among this manufacturer's models. Here
                 // the setter runs, and it loads that model's IP, port and advanced defaults.
-                SelectedPLC = SerialMasterPLCConfigs.FirstOrDefault();
+                SelectedPLC = SerialMasterPLCConfigs?.FirstOrDefault();
             }
         }
 
@@ -187,7 +187,7 @@ namespace FenviDor.HMIWizard.Views
                 NotifyOfPropertyChange(() => SelectedManufacturer);
                 NotifyOfPropertyChange(() => SerialMasterPLCConfigs);
 
-                SelectedPLC = SerialMasterPLCConfigs.FirstOrDefault();
+                SelectedPLC = SerialMasterPLCConfigs?.FirstOrDefault();
             }
         }
 

@@ -91,7 +91,7 @@ namespace FenviDor.HMIWizard.Views
             if (SelectedPLC == null)
             {
                 //HMIWizard don't use default PLC
-                SelectedPLC = SerialMasterPLCConfigs.FirstOrDefault();
+                SelectedPLC = SerialMasterPLCConfigs?.FirstOrDefault();
             }
         }
 
