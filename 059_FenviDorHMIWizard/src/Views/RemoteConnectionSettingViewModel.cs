@@ -249,7 +249,10 @@ namespace FenviDor.HMIWizard.Views
                 _internetPLCInfo.AdvanceSetting.ApplyEdit();
                 NotifyOfPropertyChange("InternetPLCInfo");
             }
-            _internetPLCInfo.AdvanceSetting.CancelEdit();
+            else
+            {
+                _internetPLCInfo.AdvanceSetting.CancelEdit();
+            }
         }
 
         /// <summary>
@@ -344,7 +347,7 @@ namespace FenviDor.HMIWizard.Views
             if (e.PropertyName == HMIWizard.InternetPLCInfo.PLCIDProperty.Name)
             {
                 var leftDefaultNetPlcConfig =
-                    EthernetMasterPLCConfigs.FirstOrDefault(
+                    EthernetMasterPLCConfigs?.FirstOrDefault(
                         o => o.ID == InternetPLCInfo.PLCID);
                 if (leftDefaultNetPlcConfig != null)
                 {
@@ -509,7 +512,7 @@ namespace FenviDor.HMIWizard.Views
                 // After the manufacturer changes, an existing PLC choice that the new manufacturer
                 // does not offer is replaced by the first PLC in that list. The replacement goes
                 // through the PLCID change handler, which reloads the defaults.
-                if (EthernetMasterPLCConfigs.Count > 0 && InternetPLCInfo != null)
+                if (EthernetMasterPLCConfigs != null && EthernetMasterPLCConfigs.Count > 0 && InternetPLCInfo != null)
                 {
                     if (InternetPLCInfo.PLCID.HasValue)
                     {
@@ -576,11 +579,13 @@ namespace FenviDor.HMIWizard.Views
 
             // The edited object is a clone made on selection. It replaces the selected original at
             // the same index, which keeps the list order. If the original is no longer in the
-            // list, an exception is thrown.
+            // list, a message is shown and nothing is changed.
             int _ethernetPLCInfoIndex = _dataModel.EthernetPLCInfos.IndexOf(_selectedEthernetPLCInfo);
             if (_ethernetPLCInfoIndex == -1)
             {
-                throw new Exception();
+                MessageService.Show(StringParser.Parse("${res:FenviDor.HMIWizard.NotSelectedSalveDevice}"),
+                                    StringParser.Parse("${res:FenviDor.HMIWizard.SystemInform}"));
+                return;
             }
             //清空选中设备
             _dataModel.EthernetPLCInfos.RemoveAt(_ethernetPLCInfoIndex);
@@ -663,11 +668,13 @@ namespace FenviDor.HMIWizard.Views
             }
 
             // This works the same way as the Ethernet PLC case: the clone replaces the selected
-            // original in place, and the method throws if the original has gone from the list.
+            // original in place, and a message is shown if the original has gone from the list.
             int _internetPLCInfoIndex = _dataModel.InternetPLCInfos.IndexOf(_selectedInternetPLCInfo);
             if (_internetPLCInfoIndex == -1)
             {
-                throw new Exception();
+                MessageService.Show(StringParser.Parse("${res:FenviDor.HMIWizard.NotSelectedSalveDevice}"),
+                                    StringParser.Parse("${res:FenviDor.HMIWizard.SystemInform}"));
+                return;
             }
             //清空选中设备
             _dataModel.InternetPLCInfos.RemoveAt(_internetPLCInfoIndex);
@@ -1609,7 +1616,7 @@ namespace FenviDor.HMIWizard.Views
                         _view.tabControl1.SelectedIndex = 1;
                         // The address fields of a cloned entry are rebound to the local device
                         // before showing, just as for new entries.
-                        PLCConfigManager.GetManufacturerOfSerialPLC(_selectedEthernetPLCInfo.PLCID);
+                        SelectedSerialManufacturer = PLCConfigManager.GetManufacturerOfSerialPLC(_selectedEthernetPLCInfo.PLCID);
 
                         NotifyOfPropertyChange(() => EthernetPLCInfoDeviceAlias);
                     }
