@@ -117,8 +117,9 @@ namespace FenviDor.Project
                 hmiNode.MacroNode.IsExpanded = true;
                 hmiNode.FormulaNode.IsExpanded = true;
 
-                // Each InitProject call subscribes again without unsubscribing first, so repeated
-                // rebuilds add more handlers.
+                // Each InitProject call unsubscribes first, so repeated rebuilds keep a single
+                // handler.
+                currentHmi.PropertyChanged -= HMIInfo_PropertyChanged;
                 currentHmi.PropertyChanged += HMIInfo_PropertyChanged;
             }
         }
