@@ -24,6 +24,12 @@ namespace FenviDor.Update.AddIn
 
         #endregion
 
+        static UpdateService()
+        {
+            Translate();
+            ResourceService.LanguageChanged += ResourceService_LanguageChanged;
+        }
+
         #region Properties
 
         [NotNull]
