@@ -99,7 +99,7 @@ namespace FSPatchUpdateService
             _timerUpdateBackup.Elapsed += new System.Timers.ElapsedEventHandler(OnTimedUpdateBackupEvent);
             _timerUpdateBackup.Enabled = true;
             InitData();
-            CheckVersionFunc();
+            System.Threading.Tasks.Task.Run(() => CheckVersionFunc());
         }
         //检查备份是否需要执行
         private void OnTimedUpdateBackupEvent(object source, System.Timers.ElapsedEventArgs e)
@@ -558,6 +558,7 @@ namespace FSPatchUpdateService
                     //备份 之前的文件
                     if (Directory.Exists(patchTempPath))
                     {
+                        string previousVersion = GetCurrentPatchVersion();
                         string backupInfo = BackupPatch(patchTempPath);
                         if (string.IsNullOrEmpty(backupInfo))
                         {
@@ -569,6 +570,12 @@ namespace FSPatchUpdateService
                             if (!PatchUpdateHelper.ReplacePatchFile(patchTempPath, PatchUpdateHelper.ApplicationRootDirectory, false))
                             {
                                 resultInfo = "Update.Replace.Failed";
+                                List<PatchUpgradeRecord> recodeInfoList = PatchUpdateHelper.DeserializationRecordInfo();
+                                if (recodeInfoList != null)
+                                {
+                                    recodeInfoList.ForEach(p => p.NowPatchVersion = previousVersion);
+                                    PatchUpdateHelper.SerializeRecordInfo(recodeInfoList);
+                                }
                             }
                             WritePatchLogJson(LocalPatchVersion);
                             PatchUpdateHelper.RemoveNoFoundFileAndDir();
@@ -878,6 +885,7 @@ namespace FSPatchUpdateService
                             Directory.CreateDirectory(fileName);
                             continue;
                         }
+                        Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                         using (FileStream streamWriter = File.Create(fileName))
                         {
                             int size = 2048;
