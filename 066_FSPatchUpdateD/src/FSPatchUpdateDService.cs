@@ -87,7 +87,7 @@ namespace FSPatchUpdateD
             _timerUpdateBackup.Elapsed += new ElapsedEventHandler(OnTimedUpdateBackupEvent);
             _timerUpdateBackup.Enabled = true;
             InitData();
-            CheckVersionFunc();
+            System.Threading.Tasks.Task.Run(() => CheckVersionFunc());
         }
 
         /// <summary>
@@ -575,6 +575,7 @@ namespace FSPatchUpdateD
                 {
                     if (Directory.Exists(pathFile))
                     {
+                        var previousVersion = GetCurrentPatchVersion();
                         string backupResult = BackupPatch(pathFile);
                         if (string.IsNullOrEmpty(backupResult))
                         {
@@ -585,6 +586,12 @@ namespace FSPatchUpdateD
                             if (!PatchUpdateHelper.ReplacePatchFile(pathFile,PatchUpdateHelper.ApplicationRootDirectory,false))
                             {
                                 result = "Update.Replace.Failed";
+                                var recordInfo = PatchUpdateHelper.DeserializationRecordInfo();
+                                if (recordInfo != null)
+                                {
+                                    recordInfo.ForEach(p => p.NowPatchVersion = previousVersion);
+                                    PatchUpdateHelper.SerializeRecordInfo(recordInfo);
+                                }
                             }
                                 PatchUpdateHelper.RemoveNoFoundFileAndDir();
                             WritePatchLogJson(LocalPatchVersion);
@@ -917,6 +924,7 @@ namespace FSPatchUpdateD
                 }
                 else
                 {
+                    Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                     using (FileStream fileStream = File.Create(fileName))
                     {
                         byte[] bytes = new byte[2048];

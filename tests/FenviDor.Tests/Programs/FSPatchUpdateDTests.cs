@@ -64,6 +64,23 @@ namespace FenviDor.Tests.Programs
             Assert.True(WaitFor(() => File.ReadAllText(Path.Combine(product2, "FSUpdateBackupInfo.txt")) == "false"));
         }
 
+        /// <summary>066's unpacking of a downloaded patch: zip tools that add only files leave out the folder entries.</summary>
+        [Fact]
+        public void APatchWhoseSubfolderHasNoEntryOfItsOwnIsUnpackedIntoIt()
+        {
+            var patch = Path.Combine(root, "2.8.1.12.patch");
+            var bytes = Encoding.UTF8.GetBytes("patched");
+            using (var zip = new ZipOutputStream(File.Create(patch)))
+            {
+                zip.PutNextEntry(new ZipEntry("bin/App.dll"));
+                zip.Write(bytes, 0, bytes.Length);
+            }
+
+            FSPatchUpdateD.FSPatchUpdateDService.UnZip(patch, Path.Combine(root, "unpacked"));
+
+            Assert.Equal("patched", File.ReadAllText(Path.Combine(root, "unpacked", "bin", "App.dll")));
+        }
+
         private static void MakePatch(string path, string version, string file, string content)
         {
             var bytes = Encoding.UTF8.GetBytes(content);
