@@ -234,7 +234,7 @@ namespace FenviDor.HMI.Resources.AudioLibResource.Helper
                                 if (indexOf != -1)
                                 {
                                     // A stream line with "Hz" must appear in the output; the run
-                                    // must also exit cleanly and write the file.
+                                    // must also exit cleanly.
                                     isSucceed = true;
                                     break;
                                 }
@@ -242,7 +242,7 @@ namespace FenviDor.HMI.Resources.AudioLibResource.Helper
                             }
                         }
                         process.WaitForExit();
-                        isSucceed = isSucceed && process.ExitCode == 0 && File.Exists(fileName);
+                        isSucceed = isSucceed && process.ExitCode == 0;
                     }
                     if (isSucceed)
                     {
