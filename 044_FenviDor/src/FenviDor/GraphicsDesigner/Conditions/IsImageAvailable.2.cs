@@ -37,8 +37,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 // An empty selection leaves result true and count 0, so the command is enabled
                 // with nothing selected.
                 var result = true;
-                // Counts the recognised shapes that passed their checks; it is used below to
-                // decide the final answer.
+                // Counts the recognised shapes that passed their checks; nothing reads it.
                 var count = 0;
                 // A single-item selection and a multi-item selection differ only for pictures:
                 // here a picture not sourced from script returns false at once.
@@ -204,11 +203,6 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     }
                 }
 
-                // A false left by an unrecognised item or by a non-script picture is kept, even
-                // when other items were counted. A non-empty selection with nothing counted never
-                // enables the command.
-                if (count == 0 && items.Length > 0)
-                    result = false;
                 return result;
             }
             catch (Exception)
