@@ -46,24 +46,21 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
 
         public IEnumerable<IGraphic> GetGraphics(IDataObject dataObject, GraphicsClipboardParameters parameters)
         {
-            if (dataObject.GetData(DataFormats.Bitmap) != null)
+            var bitmapSource = dataObject.GetData(DataFormats.Bitmap) as BitmapSource;
+            if (bitmapSource != null)
             {
-                var bitmapSource = dataObject.GetData(DataFormats.Bitmap) as BitmapSource;
-                if (bitmapSource != null)
-                {
-                    // The bitmap is re-encoded as PNG so the picture loads from a stream like a
-                    // file would.
-                    var encoder = new PngBitmapEncoder();
-                    encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
+                // The bitmap is re-encoded as PNG so the picture loads from a stream like a
+                // file would.
+                var encoder = new PngBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
 
-                    using (MemoryStream ms = new MemoryStream())
-                    {
-                        encoder.Save(ms);
-                        ms.Position = 0;
-                        // The stream is disposed on return, so Load must read it fully before this
-                        // returns.
-                        return new[] { this.GetStaticPictureInfo(ms, bitmapSource.PixelWidth, bitmapSource.PixelHeight, parameters) };
-                    }
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    encoder.Save(ms);
+                    ms.Position = 0;
+                    // The stream is disposed on return, so Load must read it fully before this
+                    // returns.
+                    return new[] { this.GetStaticPictureInfo(ms, bitmapSource.PixelWidth, bitmapSource.PixelHeight, parameters) };
                 }
             }
 

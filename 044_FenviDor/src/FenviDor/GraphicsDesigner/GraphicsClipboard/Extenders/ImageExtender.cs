@@ -58,23 +58,20 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
         public IEnumerable<IGraphic> GetGraphics(IDataObject dataObject, GraphicsClipboardParameters parameters)
         {
             // Bitmap data wins. Dropped files are only read when no usable bitmap is found.
-            if (dataObject.GetData(DataFormats.Bitmap) != null)
+            var bitmap = dataObject.GetData(DataFormats.Bitmap) as BitmapSource;
+            if (bitmap != null)
             {
-                var bitmap = dataObject.GetData(DataFormats.Bitmap) as BitmapSource;
-                if (bitmap != null)
+                // Re-encoding as PNG hands the picture loader one known format, whatever
+                // encoding the clipboard bitmap had.
+                var encoder = new PngBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(bitmap));
+                using (MemoryStream stream = new MemoryStream())
                 {
-                    // Re-encoding as PNG hands the picture loader one known format, whatever
-                    // encoding the clipboard bitmap had.
-                    var encoder = new PngBitmapEncoder();
-                    encoder.Frames.Add(BitmapFrame.Create(bitmap));
-                    using (MemoryStream stream = new MemoryStream())
-                    {
-                        encoder.Save(stream);
-                        stream.Position = 0;
-                        // The picture is loaded from the stream inside the using block, before the
-                        // stream is disposed.
-                        return new IGraphic[] { CreateStaticPictureInfo(stream, bitmap.PixelWidth, bitmap.PixelHeight, parameters) };
-                    }
+                    encoder.Save(stream);
+                    stream.Position = 0;
+                    // The picture is loaded from the stream inside the using block, before the
+                    // stream is disposed.
+                    return new IGraphic[] { CreateStaticPictureInfo(stream, bitmap.PixelWidth, bitmap.PixelHeight, parameters) };
                 }
             }
 
