@@ -57,7 +57,6 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
                 using (MemoryStream ms = new MemoryStream())
                 {
                     encoder.Save(ms);
-                    ms.Position = 0;
                     // The stream is disposed on return, so Load must read it fully before this
                     // returns.
                     return new[] { this.GetStaticPictureInfo(ms, bitmapSource.PixelWidth, bitmapSource.PixelHeight, parameters) };
@@ -98,9 +97,8 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
                                     || Equals(bitmap.RawFormat, ImageFormat.Png)
                                     || Equals(bitmap.RawFormat, ImageFormat.Gif))
                                 {
-                                    // The same stream the Bitmap decoded from is passed on, so it
-                                    // is rewound to its start first.
-                                    fs.Position = 0;
+                                    // The same stream the Bitmap decoded from is passed on;
+                                    // GetStaticPictureInfo rewinds it to its start.
                                     graphicList.Add(this.GetStaticPictureInfo(fs, bitmap.Width, bitmap.Height, parameters));
                                 }
                             }
@@ -147,6 +145,7 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
             }
 
             var staticPictureNormalInfo = staticPictureInfo.NormalInfo;
+            fs.Position = 0;
             staticPictureNormalInfo.Load(fs);
             // Clamped to the page, e.g. a 1920x1080 image on an 800x480 page gets 800x480 without
             // keeping its aspect ratio.

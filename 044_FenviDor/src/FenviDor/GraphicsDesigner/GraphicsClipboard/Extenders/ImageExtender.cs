@@ -68,7 +68,6 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
                 using (MemoryStream stream = new MemoryStream())
                 {
                     encoder.Save(stream);
-                    stream.Position = 0;
                     // The picture is loaded from the stream inside the using block, before the
                     // stream is disposed.
                     return new IGraphic[] { CreateStaticPictureInfo(stream, bitmap.PixelWidth, bitmap.PixelHeight, parameters) };
@@ -106,7 +105,6 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
                                     Equals(bitmap.RawFormat, ImageFormat.Png) ||
                                     Equals(bitmap.RawFormat, ImageFormat.Gif))
                                 {
-                                    source.Position = 0;
                                     graphics.Add((IGraphic)CreateStaticPictureInfo(source, bitmap.Width, bitmap.Height, parameters));
                                 }
                             }
@@ -152,6 +150,7 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
                     throw new InvalidOperationException("Not supported designerType:" + parameters.DesignerType);
             }
 
+            stream.Position = 0;
             pictureInfo.NormalInfo.Load(stream);
             pictureInfo.NormalInfo.Position.Width = Math.Min(actualWidth, parameters.DesignerWidth);
             pictureInfo.NormalInfo.Position.Height = Math.Min(actualHeight, parameters.DesignerHeight);
