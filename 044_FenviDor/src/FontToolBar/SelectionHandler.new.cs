@@ -52,18 +52,12 @@ namespace FontToolBar
 
         private void OnStateChanged(object o, StateChangedEventArgs statechangedeventargs)
         {
-            if (_viewContent == WorkbenchSingleton.Workbench.ActiveViewContent)
-            {
-                UpdateProperties();
-            }
+            ActiveViewContentChanged(o, EventArgs.Empty);
         }
 
         private void OnCurrentLanguageChanged(object sender, CurrentLanguageChangedEventArgs e)
         {
-            if (_viewContent == WorkbenchSingleton.Workbench.ActiveViewContent)
-            {
-                UpdateProperties();
-            }
+            ActiveViewContentChanged(sender, EventArgs.Empty);
         }
 
         public void UnsubscribeEvents()

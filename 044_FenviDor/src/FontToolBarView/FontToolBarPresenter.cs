@@ -65,18 +65,12 @@ namespace FontToolBarView {
 
         private void OnCurrentStateChanged(object sender, FenviDor.Project.StateChangedEventArgs e)
         {
-            if (this.viewContent == WorkbenchSingleton.Workbench.ActiveViewContent)
-            {
-                this.UpdateAll();
-            }
+            this.OnActiveViewContentChanged(sender, EventArgs.Empty);
         }
 
         private void OnCurrentLanguageChanged(object sender, FenviDor.Project.CurrentLanguageChangedEventArgs e)
         {
-            if (this.viewContent == WorkbenchSingleton.Workbench.ActiveViewContent)
-            {
-                this.UpdateAll();
-            }
+            this.OnActiveViewContentChanged(sender, EventArgs.Empty);
         }
 
         public void DetachEvents()
