@@ -448,23 +448,22 @@ namespace GraphicsMirroring
             System.Runtime.InteropServices.Marshal.Copy(ptr, rgbValues, 0, numBytes);
 
             int half = bitmap.Width / 2;
-            // Pixels of the 8bpp, 24bpp and 32bpp formats are swapped. The bytes of other formats
-            // are not copied.
-            if (numBytes > 0)
+            // Only 32bpp ARGB pixels are swapped; Bitmap(Image) always gives that format. The bytes
+            // of the other formats are copied out and written back unchanged.
+            if (bitmap.PixelFormat == System.Drawing.Imaging.PixelFormat.Format32bppArgb)
             {
-                int pixelSize = Image.GetPixelFormatSize(bitmap.PixelFormat) / 8;
                 for (int y = 0; y < bitmap.Height; y++)
                 {
                     for (int x = 0; x < half; x++)
                     {
-                        int left = y * data.Stride + x * pixelSize;
+                        int left = y * data.Stride + x * 4;
                         // This is the start of pixel (width - 1 - x) in row y. With a width of 5,
                         // half is 2: pixels 0 and 4 swap, pixels 1 and 3 swap, and the middle
                         // pixel stays.
-                        int right = y * data.Stride + (bitmap.Width - 1 - x) * pixelSize;
-                        // All bytes of a pixel move together, so the channel order inside
+                        int right = y * data.Stride + (bitmap.Width - 1 - x) * 4;
+                        // All four bytes of a pixel move together, so the channel order inside
                         // each pixel is kept.
-                        for (int channel = 0; channel < pixelSize; channel++)
+                        for (int channel = 0; channel < 4; channel++)
                         {
                             byte temp = rgbValues[left + channel];
                             rgbValues[left + channel] = rgbValues[right + channel];

@@ -483,21 +483,21 @@ namespace Mirroring
             byte[] rgbvalues = new byte[bytes];
             Marshal.Copy(ptr, rgbvalues, 0, bytes);
 
-            // Pixels of the 8-, 24- and 32-bit formats are swapped. With an odd width, the middle
-            // column stays where it is.
+            // Only 32-bit ARGB pixels are swapped; Bitmap(Image) always gives that format. For 8-
+            // and 24-bit images the bytes are copied out and back unchanged. With an odd width,
+            // the middle column stays where it is.
             int half = bmp.Width / 2;
-            if (bytes > 0)
+            if (bmp.PixelFormat == System.Drawing.Imaging.PixelFormat.Format32bppArgb)
             {
-                int pixelSize = System.Drawing.Image.GetPixelFormatSize(bmp.PixelFormat) / 8;
                 for (int y = 0; y < bmp.Height; y++)
                 {
                     for (int x = 0; x < half; x++)
                     {
-                        int leftIndex = y * bmpData.Stride + x * pixelSize;
-                        // This is the index of the mirrored pixel in the same row. For a 32-bit
-                        // image of width 4, row 0 and x=0, the indices are 0 and 12.
-                        int rightIndex = y * bmpData.Stride + (bmp.Width - 1 - x) * pixelSize;
-                        for (int channel = 0; channel < pixelSize; channel++)
+                        int leftIndex = y * bmpData.Stride + x * 4;
+                        // This is the index of the mirrored pixel in the same row. For width 4,
+                        // row 0 and x=0, the indices are 0 and 12.
+                        int rightIndex = y * bmpData.Stride + (bmp.Width - 1 - x) * 4;
+                        for (int channel = 0; channel < 4; channel++)
                         {
                             byte temp = rgbvalues[leftIndex + channel];
                             rgbvalues[leftIndex + channel] = rgbvalues[rightIndex + channel];
