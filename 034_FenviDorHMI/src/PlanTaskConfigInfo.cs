@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 using Csla;
@@ -68,11 +69,12 @@ namespace FenviDor.HMI
         #region IPlanTaskConfigModel 成员
 
         /// <summary>
-        /// Exposes the same collection through the model interface without copying it.
+        /// Exposes the same collection through the model interface without copying it; a null
+        /// collection reads as empty.
         /// </summary>
         IEnumerable<IPlanTaskModel> IPlanTaskConfigModel.PlanTaskInfos
         {
-            get { return PlanTaskInfos; }
+            get { return PlanTaskInfos ?? Enumerable.Empty<IPlanTaskModel>(); }
         }
 
 

@@ -41,7 +41,7 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
             // The task addresses are gathered into a list right away, so the result does not
             // follow later changes to PlanTaskInfos.
             List<IWritableAddress> writableAddressList = new List<IWritableAddress>();
-            foreach (IPlanTaskModel planTaskModel in _model.PlanTaskInfos ?? Enumerable.Empty<IPlanTaskModel>())
+            foreach (IPlanTaskModel planTaskModel in _model.PlanTaskInfos)
             {
                 writableAddressList.AddRange(new PlanTaskDetailsAddressProvider(planTaskModel).GetAddresses());
             }
@@ -56,7 +56,7 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
             List<AddressSearchResult> addressSearchResultList = new List<AddressSearchResult>();
             // The snapshot fixes each task's position, and that position becomes the index frame
             // that PlanTaskConfigLocationManager resolves.
-            List<IPlanTaskModel> list = (_model.PlanTaskInfos ?? Enumerable.Empty<IPlanTaskModel>()).ToList();
+            List<IPlanTaskModel> list = _model.PlanTaskInfos.ToList();
             for (int index = 0; index < list.Count; ++index)
             {
                 IPlanTaskModel planTaskModel = list[index];

@@ -43,7 +43,7 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
 
             // The index passed to each task checker is the task's position in this snapshot, the
             // same index the address provider uses.
-            List<IPlanTaskModel> planTaskModelList = (_model.PlanTaskInfos ?? Enumerable.Empty<IPlanTaskModel>()).ToList();
+            List<IPlanTaskModel> planTaskModelList = _model.PlanTaskInfos.ToList();
             for (int index = 0; index < planTaskModelList.Count; ++index)
             {
                 IPlanTaskModel planTaskModel = planTaskModelList[index];

@@ -36,7 +36,7 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
             // PlanTaskInfos.
             int index = locatingContext.Dequeue<IndexLocationFrame>().Index;
             // An index outside PlanTaskInfos, or a missing PlanTaskInfos, is turned into false.
-            var planTask = _model.PlanTaskInfos?.ElementAtOrDefault(index);
+            var planTask = _model.PlanTaskInfos.ElementAtOrDefault(index);
             if (planTask == null)
                 return false;
             return new PlanTaskDetailsLocationManager(planTask).TryGetData(locatingContext, getData);

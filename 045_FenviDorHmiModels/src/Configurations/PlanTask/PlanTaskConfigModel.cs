@@ -35,9 +35,12 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
         #endregion PlanTask
         #region IPlanTaskConfigModel Members
 
+        /// <summary>
+        /// A null task list reads as empty here, so readers through the interface need no check.
+        /// </summary>
         IEnumerable<IPlanTaskModel> IPlanTaskConfigModel.PlanTaskInfos
         {
-            get { return PlanTaskInfos; }
+            get { return PlanTaskInfos ?? Enumerable.Empty<IPlanTaskModel>(); }
         }
 
         #endregion
