@@ -344,18 +344,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData
                 // Requires an open current project; HmiServices.ProjectService.CurrentProject must
                 // not be null here.
                 ReadAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, DataType.Word);
-                if (this.IsReadAndWriteAddressDifferent)
-                {
-                    WriteAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, DataType.Word);
-                }
             }
             else
             {
                 ReadAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, DataType.BitPack);
-                if (this.IsReadAndWriteAddressDifferent)
-                {
-                    WriteAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, DataType.BitPack);
-                }
+            }
+            if (this.IsReadAndWriteAddressDifferent)
+            {
+                // A separate write address gets the read address's data type.
+                WriteAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, ReadAddress.DataType.Value);
             }
             this.DataType = dto.DataType.FromDto();
             IntegerValue = dto.IntegerValue;
