@@ -123,11 +123,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
                     // id.
                     index.BinationTypeId = this.CombinationTypes.LastOrDefault().Id;
                     index.BinationTypeId++;
-                    index.BinationTypeId = defaultNumber;
-
-                } else {
-                    index.BinationTypeId = defaultNumber;
                 }
+                index.BinationTypeId = defaultNumber;
                 if (index.ConfigPublishArrarData.Count > 0) {
                     this.PublishSetBintype(index.ConfigPublishArrarData);
                 }
@@ -198,11 +195,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
                 if (defaultNumber != 0) {
                     index.BinationTypeId = this.CombinationTypes.LastOrDefault().Id;
                     index.BinationTypeId++;
-                    index.BinationTypeId = defaultNumber;
-
-                } else {
-                    index.BinationTypeId = defaultNumber;
                 }
+                index.BinationTypeId = defaultNumber;
                 if (index.ConfigSubscribeArrarData.Count > 0) {
                     this.PublishSetBintype(index.ConfigSubscribeArrarData);
                 }
