@@ -388,32 +388,20 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             _isarrs = _isarr;
                             break;
                         case AttributeDataType.Comb:
-                            // Inside an array, a Comb is written as its own braced object.
-                            if (_isarrs)
+                            // Inside an array, a Comb is written as its own braced object. Outside an
+                            // array, it is written with its quoted name as key.
+                            if (!_isarrs)
                             {
-                                if (item.PublishJsonDatas.Count > 0)
-                                {
-                                    var comstr = ModesToJsons(item.PublishJsonDatas, _isarrs);
-                                    jsonBuilder.Append(comstr);
-                                }
-                                else
-                                {
-                                    jsonBuilder.Append("{\"" + item.MQTTName + "\":-129}");
-                                }
+                                jsonBuilder.Append("\"" + item.MQTTName + "\":");
+                            }
+                            if (item.PublishJsonDatas.Count > 0)
+                            {
+                                var comstr = ModesToJsons(item.PublishJsonDatas, _isarrs);
+                                jsonBuilder.Append(comstr);
                             }
                             else
                             {
-                                // Outside an array, the Comb is written with its quoted name as key.
-                                jsonBuilder.Append("\"" + item.MQTTName + "\":");
-                                if (item.PublishJsonDatas.Count > 0)
-                                {
-                                    var comstr = ModesToJsons(item.PublishJsonDatas, _isarrs);
-                                    jsonBuilder.Append(comstr);
-                                }
-                                else
-                                {
-                                    jsonBuilder.Append("{\"" + item.MQTTName + "\":-129}");
-                                }
+                                jsonBuilder.Append("{\"" + item.MQTTName + "\":-129}");
                             }
                             break;
                         case AttributeDataType.Byte:
