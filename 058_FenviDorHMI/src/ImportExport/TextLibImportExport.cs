@@ -63,8 +63,8 @@ namespace FenviDor.HMI.ImportExport
 
                     var book = new HSSFWorkbook();
                     var sheet = book.CreateSheet("TextLib");
-                    CreateTitle(sheet);
-                    CreateBody(textItemInfos, sheet);
+                    var languageInfos = CreateTitle(sheet);
+                    CreateBody(textItemInfos, sheet, languageInfos);
                     using (var fileStream = new FileStream(saveDialog.FileName, FileMode.Create))
                     {
                         book.Write(fileStream);
@@ -90,7 +90,8 @@ namespace FenviDor.HMI.ImportExport
         /// 创建表头
         /// </summary>
         /// <param name="sheet"></param>
-        private void CreateTitle(ISheet sheet)
+        /// <returns>The languages that got a column, in column order.</returns>
+        private List<LanguageInfo> CreateTitle(ISheet sheet)
         {
             var headerRow = sheet.CreateRow(0);
             // This cell is created again as the first title in the loop below.
@@ -105,8 +106,9 @@ namespace FenviDor.HMI.ImportExport
 
             // Only valid languages with SN above 0 get a column, in SN order. The header text
             // "SN-DisplayName-LCID" is what the import parses back.
-            var languageInfos =  FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos
-                .OrderBy(t=>t.SN).Where(t=>t.SN>0 && t.IsValid).Select(t=>t.SN+"-"+t.CultureInfo.DisplayName+"-"+ t.CultureInfo.LCID).ToList();
+            var languages = FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos
+                .OrderBy(t=>t.SN).Where(t=>t.SN>0 && t.IsValid).ToList();
+            var languageInfos = languages.Select(t=>t.SN+"-"+t.CultureInfo.DisplayName+"-"+ t.CultureInfo.LCID).ToList();
             for (var i = 0; i < languageInfos.Count(); i++)
             {
                 var cell = headerRow.CreateCell(i + Titles.Length);
@@ -114,19 +116,19 @@ namespace FenviDor.HMI.ImportExport
                 cell.CellStyle = SetFontBoldStyle(sheet);
                 sheet.AutoSizeColumn(i + Titles.Length);
             }
+            return languages;
         }
         /// <summary>
         /// 创建内容
         /// </summary>
         /// <param name="textItemInfos"></param>
         /// <param name="sheet"></param>
-        private void CreateBody(IList<TextItemInfo> textItemInfos, ISheet sheet)
+        /// <param name="languageInfos">The header's language columns, as CreateTitle returned them.</param>
+        private void CreateBody(IList<TextItemInfo> textItemInfos, ISheet sheet, List<LanguageInfo> languageInfos)
         {
             var rowIndex = 1;
             // The body writes one text per language column of the header, in the same order,
             // picking each status's text by the language SN.
-            var languageInfos = FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos
-                .OrderBy(t => t.SN).Where(t => t.SN > 0 && t.IsValid).ToList();
             foreach (var textItemInfo in textItemInfos)
             {
                 var itemRow = sheet.CreateRow(rowIndex);
@@ -150,7 +152,7 @@ namespace FenviDor.HMI.ImportExport
                     statusRow.CreateCell(2).SetCellValue(i);
                     for (var j = 0; j < languageInfos.Count; j++)
                     {
-                        statusRow.CreateCell(3 + j).SetCellValue(textItemInfo.TextStatusInfos[i].LanguageTextInfos.FirstOrDefault(t => t.LanguageSN == languageInfos[j].SN)?.LanguageText);
+                        statusRow.CreateCell(3 + j).SetCellValue(textItemInfo.TextStatusInfos[i].LanguageTextInfos.TryGetLanguageTextById(languageInfos[j].SN)?.LanguageText);
                     }
                     rowIndex++;
                 }

@@ -44,8 +44,11 @@ namespace FenviDor.HMI.ImportExport
                 return;
 
             var simpleTextLibFile = new List<SimpleTextLibraryItem>();
-            simpleTextLibFile.AddRange(GetSimpleTextLibFileTitle());
-            simpleTextLibFile.AddRange(GetSimpleTextLibFileBody(textItemInfos));
+            // Only valid languages with SN above 0 become columns, ordered by SN; the header and
+            // the body both write them in this order.
+            var languageInfos = FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos.OrderBy(t => t.SN).Where(t => t.SN > 0 && t.IsValid).ToList();
+            simpleTextLibFile.AddRange(GetSimpleTextLibFileTitle(languageInfos));
+            simpleTextLibFile.AddRange(GetSimpleTextLibFileBody(textItemInfos, languageInfos));
             try
             {
                 using (var sw = new StreamWriter(saveDialog.FileName, false, Encoding.UTF8))
@@ -358,7 +361,7 @@ namespace FenviDor.HMI.ImportExport
             return statusCount;
         }
 
-        private IEnumerable<SimpleTextLibraryItem> GetSimpleTextLibFileBody(IList<TextItemInfo> textItemInfos)
+        private IEnumerable<SimpleTextLibraryItem> GetSimpleTextLibFileBody(IList<TextItemInfo> textItemInfos, List<LanguageInfo> languageInfos)
         {
             SimpleTextLibraryItem simpleTextLibFile;
             using (var progessMonitor = AsynchronousWaitDialog.ShowWaitDialog(StringParser.Parse("${res:Exporting}"), false, false))
@@ -366,7 +369,6 @@ namespace FenviDor.HMI.ImportExport
                 int i = 0;
                 // One text per language column of the header, in the same order, picked by the
                 // language SN.
-                var languageInfos = FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos.OrderBy(t => t.SN).Where(t => t.SN > 0 && t.IsValid).ToList();
                 using (var progress = progessMonitor.CreateSubTask(1))
                 {
                     foreach (var textItemInfo in textItemInfos)
@@ -413,11 +415,10 @@ namespace FenviDor.HMI.ImportExport
             }
         }
 
-        private IEnumerable<SimpleTextLibraryItem> GetSimpleTextLibFileTitle()
+        private IEnumerable<SimpleTextLibraryItem> GetSimpleTextLibFileTitle(List<LanguageInfo> languageInfos)
         {
-            // Only valid languages with SN above 0 become columns, ordered by SN; the header
-            // format is parsed back in ImportCore.
-            var titles = FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos.OrderBy(t => t.SN).Where(t => t.SN > 0 && t.IsValid).Select(t => t.SN + "-" + t.CultureInfo.DisplayName + "-" + t.CultureInfo.LCID);
+            // The header format is parsed back in ImportCore.
+            var titles = languageInfos.Select(t => t.SN + "-" + t.CultureInfo.DisplayName + "-" + t.CultureInfo.LCID);
             SimpleTextLibraryItem simpleTextLibFile = new SimpleTextLibraryItem()
             {
                 Guid = "Guid",
