@@ -63,6 +63,7 @@ namespace FenviDor.HMI.ImportExport
             try
             {
                 ExportAlertAndEventDto exportedDtos;
+                List<IDeviceCoreInfo> projectInfos;
                 using (var progressMonitor = AsynchronousWaitDialog.ShowWaitDialog(StringParser.Parse("${res:HmiConfig_TextLibImporting}"), false))
                 {
                     using (var subTask = progressMonitor.CreateSubTask(1))
@@ -78,7 +79,7 @@ namespace FenviDor.HMI.ImportExport
                             // dialog and the sub task.
                             return null;
                         }
-                        var projectInfos = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceCoreInfos().ToList();
+                        projectInfos = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceCoreInfos().ToList();
 
                         int count = 0;
                         foreach (var alertAndEventItem in currentItems)
@@ -134,7 +135,7 @@ namespace FenviDor.HMI.ImportExport
                 }
 
                 // list distinct
-                var msgList = GetImportReportMessage(successedList.Count, ignoreCounter, failedList, exportedDtos.DeviceCoreInfos).Distinct().ToList();
+                var msgList = GetImportReportMessage(successedList.Count, ignoreCounter, failedList, exportedDtos.DeviceCoreInfos, projectInfos).Distinct().ToList();
                 var windowManager = IoC.Get<IWindowManager>();
                 var msgBox = new ImportExportMessageBoxViewModel(msgList);
                 windowManager.ShowDialog(msgBox, settings: WindowManagerSettings.DefaultShowDialogSettings);
@@ -233,7 +234,7 @@ namespace FenviDor.HMI.ImportExport
             });
         }
 
-        private static IEnumerable<string> GetImportReportMessage(int count, int ignoreCount, List<AlertAndEventItem> failedList, IEnumerable<DeviceCoreInfoDto> dtos)
+        private static IEnumerable<string> GetImportReportMessage(int count, int ignoreCount, List<AlertAndEventItem> failedList, IEnumerable<DeviceCoreInfoDto> dtos, List<IDeviceCoreInfo> projectInfos)
         {
             var msgList = new List<string>();
             var importResult =
@@ -243,7 +244,6 @@ namespace FenviDor.HMI.ImportExport
               + StringParser.Parse("${res:Supportstation_address}").FormatWith();
             msgList.Add(importResult);
             var exportedCoreInfos = dtos.ToList();
-            var projectInfos = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceCoreInfos().ToList();
             foreach (var alertAndEventItem in failedList)
             {
                 foreach (var address in GetItemAddresses(alertAndEventItem))
