@@ -403,11 +403,11 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             // Trims per-state language entries so that no state keeps more entries than there are
             // project languages. Entries whose LanguageSN is no longer a project language are
             // dropped.
+            var languageInfos = LanguageInfos;
             foreach (var stateInfo in Model.SwitchChangeStateInfos)
             {
-                if (stateInfo.LanguageTextInfos.Count > LanguageInfos.Count)
+                if (stateInfo.LanguageTextInfos.Count > languageInfos.Count)
                 {
-                    var languageInfos = LanguageInfos;
                     for (int iCount = stateInfo.LanguageTextInfos.Count - 1; iCount >= 0; iCount--)
                     {
                         var languageSN = stateInfo.LanguageTextInfos[iCount].LanguageSN;

@@ -1048,11 +1048,11 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 
             // Trims surplus language entries when a state has more entries than there are
             // configured languages.
+            var languageInfos = this.LanguageInfos;
             foreach (var state in this.Model.SwitchChangeStateInfos)
             {
-                if (state.LanguageTextInfos.Count > this.LanguageInfos.Count)
+                if (state.LanguageTextInfos.Count > languageInfos.Count)
                 {
-                    var languageInfos = this.LanguageInfos;
                     for (int i = state.LanguageTextInfos.Count - 1; i >= 0; i--)
                     {
                         var languageSN = state.LanguageTextInfos[i].LanguageSN;
