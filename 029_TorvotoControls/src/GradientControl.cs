@@ -63,7 +63,7 @@ namespace Torvoto.Controls
 		}
 
 		public GradientControl(){
-			SetCurrentValue(OpacityMaskImageBrushProperty, new ImageBrush(new BitmapImage(MakePackUri(OpacityMaskImageKeyMap[GradientType]))));
+			OnGradientTypeChanged(this, new DependencyPropertyChangedEventArgs(GradientTypeProperty, GradientType, GradientType));
 		}
 
 		public static readonly DependencyProperty GradientTypeProperty =
