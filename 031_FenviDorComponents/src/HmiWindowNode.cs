@@ -139,24 +139,7 @@ namespace FenviDor.Components
             winDto.UniqueId = Guid.NewGuid();
 		    // Every graphic gets a new Id. Each old Id that has an operation record is mapped to
 		    // its new Id, so the copy keeps the record settings. Groups are walked recursively.
-		    foreach (var graphicsContainct in winDto.Graphicses)
-		    {
-                var  group = graphicsContainct as GroupGraphicsInfoDto;
-		        if (group != null)
-		        {
-		            GetGropuModelDetail(group.Graphicses, keyValuePairs);
-		            var oldGroupId = group.UniqueId;
-		            group.UniqueId = Guid.NewGuid();
-		            AddCopyInfo(oldGroupId.ToString(), group.UniqueId.ToString(), keyValuePairs);
-		        }
-		        else
-		        {
-		            var oldId = graphicsContainct.UniqueId;
-		            graphicsContainct.UniqueId = Guid.NewGuid();
-		            var newId = (graphicsContainct).UniqueId;
-		            AddCopyInfo(oldId.ToString(), newId.ToString(), keyValuePairs);
-		        }
-		    }
+		    GetGropuModelDetail(winDto.Graphicses, keyValuePairs);
             // For this device type the Ids are reassigned but nothing is saved or added.
             if (HMIWindowService.CheckIsGimpedHmiDevice(win.Type))
             {
