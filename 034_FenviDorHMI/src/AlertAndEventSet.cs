@@ -85,7 +85,7 @@ namespace FenviDor.HMI
         /// Whether the local device's HMI config has Limfun set. Both the project and the device
         /// configuration may be absent; then deviceId stays null and the result is false.
         /// </summary>
-        private static bool IsLocalDeviceLimfun(IHmiProject project)
+        internal static bool IsLocalDeviceLimfun(IHmiProject project)
         {
             var deviceId = project?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
             return deviceId != null && HMIConfigCollection.Instance.GetHmiConfig(deviceId.Value)?.Limfun == true;

@@ -186,19 +186,9 @@ namespace FenviDor.HMI
         {
             var hmiProject = Hmi.Services.HmiServices.ProjectService.CurrentProject;
             isSaveAsCsvDisabled = false;
-            if (IsLocalDeviceLimfun(hmiProject)) isSaveAsCsvDisabled = true;
+            if (AlertAndEventSet.IsLocalDeviceLimfun(hmiProject)) isSaveAsCsvDisabled = true;
 
             return DataPortal.CreateChild<DataSamplePropertyInfo>();
-        }
-
-        /// <summary>
-        /// Whether the local device's HMI config has Limfun set. Each step can be null: no open
-        /// project, or a device with no configuration, leaves id empty and the result false.
-        /// </summary>
-        private static bool IsLocalDeviceLimfun(Hmi.Project.IHmiProject hmiProject)
-        {
-            int? id = hmiProject?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
-            return id.HasValue && HMIConfigCollection.Instance.GetHmiConfig(id.Value)?.Limfun == true;
         }
 
         protected override void Child_Create()
@@ -656,7 +646,7 @@ namespace FenviDor.HMI
         public static DataSamplePropertyInfo FetchAsChild(DataSamplePropertyInfoDto dataSamplePropertyInfoDto)
         {
             // Re-evaluated as in CreateAsChild, so a flag left by an earlier project does not carry over.
-            isSaveAsCsvDisabled = IsLocalDeviceLimfun(Hmi.Services.HmiServices.ProjectService.CurrentProject);
+            isSaveAsCsvDisabled = AlertAndEventSet.IsLocalDeviceLimfun(Hmi.Services.HmiServices.ProjectService.CurrentProject);
             return DataPortal.FetchChild<DataSamplePropertyInfo>(dataSamplePropertyInfoDto);
         }
 
