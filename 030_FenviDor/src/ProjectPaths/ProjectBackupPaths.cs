@@ -1,4 +1,4 @@
-namespace rTI5b21pipNicqppkc
+namespace ProjectPaths
 {
 	internal static class ProjectBackupPaths
 	{
