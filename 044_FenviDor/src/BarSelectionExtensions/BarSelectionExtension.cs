@@ -5,7 +5,7 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using DesignerHandlers;
 using FrameworkElementBehaviors;
 
-namespace BarSelectionExtensions2
+namespace BarSelectionExtensions
 {
     /// <summary>
     /// For Bar shapes this replaces the default FrameworkElementSelectionHandler.
