@@ -137,7 +137,7 @@ namespace GroupGraphicsCommands
 			list2.AddRange(list.Select<Rect, Rect>(rect => new Rect(rect.X - totalBound.X, rect.Y - totalBound.Y, rect.Width, rect.Height)));
 			// get all child IGraphicContainers
 			var graphicContainers = AffectedElements2().Select<ICSharpCode.WpfDesign.DesignItem, IGraphic>(graphicsProvider.GetGraphic).ToList<IGraphic>();
-			DesignOperations2.DeleteItemsOperation.DeleteComponentsShallow(AffectedElements2());
+			DesignOperations.DeleteItemsOperation.DeleteComponentsShallow(AffectedElements2());
 			var groupGraphicRegistry = ServiceContainerExtension.GetGroupGraphicRegistry(services);
 			// group each IGraphicContainer
 			int i = 0;

@@ -9,7 +9,7 @@ namespace UngroupCommands
     using App.Placement;
     using DesignLayout;
     using DesignModel;
-    using DesignOperations2;
+    using DesignOperations;
     using Designer.Core;
     using FenviDor.GraphicsDesign;
     using FenviDor.GraphicsDesigner;

@@ -10,7 +10,7 @@ using Caliburn.Micro;
 using Csla.Core;
 using DesignerCommands;
 using DesignLayout;
-using DesignOperations2;
+using DesignOperations;
 using EditCommands;
 using Torvoto.Annotations;
 using FenviDor.Asynchronous;

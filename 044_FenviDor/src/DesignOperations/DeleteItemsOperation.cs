@@ -6,7 +6,7 @@ using FenviDor.GraphicsDesigner;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer;
 
-namespace DesignOperations2
+namespace DesignOperations
 {
     /// <summary>
     /// Deletes a set of design items as one undoable step and unregisters their graphics; by
