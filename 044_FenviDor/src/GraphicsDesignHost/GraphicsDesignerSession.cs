@@ -20,7 +20,6 @@ using ComponentLocking;
 using FontSizeEditing;
 using ComponentIds;
 using DesignerCommands;
-using DesignerCommands2;
 using DesignItemAccess;
 using DesignModel;
 using DesignServices.Layers;

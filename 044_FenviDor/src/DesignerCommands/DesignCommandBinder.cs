@@ -1,7 +1,7 @@
 using System;
 using ICSharpCode.WpfDesign;
 
-namespace DesignerCommands2 {
+namespace DesignerCommands {
     using System.Runtime.CompilerServices;
 
     internal partial class DesignCommandBinder {
