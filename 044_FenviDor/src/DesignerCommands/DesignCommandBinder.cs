@@ -167,8 +167,8 @@ namespace DesignerCommands {
                 Hmi.Designer.TextFormatting.SameFontOperation.QueueOperations,
                 Hmi.Designer.TextFormatting.SameFontOperation.CanApply);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetSetFontColorCommand(),
-                FontCommands2.FontColorCommand.ExecuteSetFontColor,
-                FontCommands2.FontColorCommand.CanExecuteSetFontColor);
+                FontColorCommands.FontColorCommand.ExecuteSetFontColor,
+                FontColorCommands.FontColorCommand.CanExecuteSetFontColor);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetPreviewFontColorCommand(),
                 ColorCommands.ColorCommandHelper.ExecutePreviewFontColor,
                 ColorCommands.ColorCommandHelper.CanExecutePreviewFontColor);

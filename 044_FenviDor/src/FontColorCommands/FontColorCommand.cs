@@ -6,7 +6,7 @@ using ICSharpCode.WpfDesign;
 using System.Windows.Media;
 using Services;
 
-namespace FontCommands2
+namespace FontColorCommands
 {
 	/// <summary>
 	/// Undoable command that applies one colour to every unlocked design item in a single group.
