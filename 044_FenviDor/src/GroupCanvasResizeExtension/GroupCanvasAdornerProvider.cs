@@ -3,7 +3,7 @@ using ICSharpCode.WpfDesign.Adorners;
 using CanvasResizeExtension;
 using Presentation = FenviDor.GraphicsDesigner.Presentation;
 
-namespace GroupCanvasAdorners2
+namespace GroupCanvasResizeExtension
 {
     /// <summary>
     /// Replaces CanvasResizeAdornerProvider for GroupCanvas, so that provider's adorners are not
