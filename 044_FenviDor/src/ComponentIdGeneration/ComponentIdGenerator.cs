@@ -3,7 +3,7 @@ using System;
 using FenviDor.GraphicsDesign;
 using System.Linq;
 
-namespace P9P3eNoS6ftvsMENHR
+namespace ComponentIdGeneration
 {
     internal class ComponentIdGenerator : IComponentIdGenerator
     {
