@@ -31,8 +31,6 @@ namespace FenviDor.GraphicsDesigner.Binders
 
     using PipelineBinders;
 
-    using ProjectViewBinders2;
-
     using RecipeDisplayBinding;
 
     using ScaleBinders;
@@ -40,6 +38,8 @@ namespace FenviDor.GraphicsDesigner.Binders
     using SingleSelectorBinding;
 
     using SlidingBinders;
+
+    using StaticPictureBinding;
 
     using StaticTextBinders;
 

@@ -1,8 +1,7 @@
 using FenviDor.Components.Graphicses;
 using FenviDor.GraphicsDesigner.Binders;
-using StaticPictureBinding;
 
-namespace ProjectViewBinders2
+namespace StaticPictureBinding
 {
     class ProjectViewBinder : ProjectViewBinderBase<StaticPictureInfo, FenviDor.GraphicsDesigner.Presentation.Shapes.StaticPicture>
     {
