@@ -53,7 +53,7 @@ namespace FenviDor.GraphicsDesigner.Binders
 
     using UserRightsBrowserBinders;
 
-    using XYChartBinding2;
+    using XYChartBinding;
 
     // The model types the binders bind (each binder's ProjectViewBinderBase<TModel, TView>), under the names this table uses.
     using SwitchGraphics = FenviDor.Components.Parts.SwitchPart.SwitchInfo;

@@ -1,6 +1,4 @@
 using System.Windows;
-using XYChartBinding;
-using XYChartViewModel = XYChartBinding.XYChartViewModel;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Binders.Components;
 using FenviDor.Project;
@@ -8,7 +6,7 @@ using ICSharpCode.WpfDesign;
 using FenviDor.Components.Parts.XYChartPart;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 
-namespace XYChartBinding2
+namespace XYChartBinding
 {
     /// <summary>
     /// Binds XY chart parts to an XYChartViewModel; the design item and project are unused.
