@@ -10,7 +10,7 @@ using FenviDor.GraphicsDesigner.Operations.Resize;
 using System.Windows;
 using System.Windows.Controls;
 using MultipleSelectionAdorners;
-using ResizeOperations2;
+using ResizeOperations;
 
 namespace CanvasResizeExtension
 {

@@ -10,7 +10,7 @@ using FenviDor.GraphicsDesigner.Controls;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 using System.Windows.Controls;
 using ICSharpCode.WpfDesign.Designer.Controls;
-using ResizeOperations2;
+using ResizeOperations;
 
 namespace FenviDor.GraphicsDesigner.Extensions.Resize
 {

@@ -6,7 +6,7 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Extensions.Zoom;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 
-namespace ResizeOperations2
+namespace ResizeOperations
 {
     internal class ItemResizer : IResizeOperation, IDisposable
     {

@@ -7,7 +7,7 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using ICSharpCode.WpfDesign;
 using FenviDor.GraphicsDesigner.Algorithm;
 
-namespace ResizeOperations2 {
+namespace ResizeOperations {
     /// <summary>
     /// Implements operations for resizing components.
     /// </summary>

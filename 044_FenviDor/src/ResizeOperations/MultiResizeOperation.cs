@@ -8,7 +8,7 @@ using FenviDor.GraphicsDesigner.Extensions.Zoom;
 using DesignLayout;
 using RectangleGestures;
 
-namespace ResizeOperations2
+namespace ResizeOperations
 {
     /// <summary>
     /// Represents an resize operation with multiple controls.

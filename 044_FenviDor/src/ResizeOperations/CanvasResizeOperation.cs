@@ -7,7 +7,7 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using ICSharpCode.WpfDesign;
 using RectangleGestures;
 
-namespace ResizeOperations2
+namespace ResizeOperations
 {
     internal class CanvasResizeOperation: IResizeOperation, IDisposable
     {
