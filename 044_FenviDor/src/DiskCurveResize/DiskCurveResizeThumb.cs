@@ -16,7 +16,7 @@ namespace DiskCurveResize
         protected override IResizeOperation CreateResizeOperation()
         {
             // Each resize gets a new operation bound to the extended item.
-            return new ResizeOperations3.ThumbResizeOperation(this.ExtendedItem);
+            return new ShapeResizeOperations.ThumbResizeOperation(this.ExtendedItem);
         }
     }
 }

@@ -2,7 +2,7 @@ using ICSharpCode.WpfDesign.Extensions;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Extensions.Resize;
-using ResizeOperations3;
+using ShapeResizeOperations;
 
 namespace StaticPictureResizeExtensions
 {

@@ -6,7 +6,7 @@ using FenviDor.GraphicsDesigner.Extensions.Zoom;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 
-namespace ResizeOperations3
+namespace ShapeResizeOperations
 {
     internal partial class ResizeOperation2 : IResizeOperation, IDisposable
     {

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using FenviDor.GraphicsDesigner.Algorithm;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 
-namespace ResizeOperations3
+namespace ShapeResizeOperations
 {
     class ProportionalResizeOperation : ResizeOperation
     {
