@@ -2,7 +2,7 @@ using System;
 
 using FenviDor.GraphicsDesign;
 
-namespace YlIQUpeqxPl6KgS8Fu7
+namespace GraphicContainerHolders
 {
     /// <summary>
     /// 图形容器
