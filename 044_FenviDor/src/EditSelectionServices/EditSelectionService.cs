@@ -4,7 +4,7 @@ using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Services;
 using FenviDor.GraphicsDesigner.Services;
 
-namespace dkZwkgU3lk3pOZkpXU
+namespace EditSelectionServices
 {
 	/// <summary>
 	/// Implements <see cref="IEditSelectionService"/>.
