@@ -13,7 +13,7 @@ using ICSharpCode.WpfDesign.Designer.Services;
 using GroupGraphicsCommands;
 using ItemCollections;
 
-namespace mOCDw5HIp4s5ZKRaeD
+namespace RubberBandSelection
 {
     sealed internal class ClickOrDragMouseGesture : ICSharpCode.WpfDesign.Designer.Services.ClickOrDragMouseGesture
     {
