@@ -5,7 +5,7 @@ using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using System.Windows;
 
-namespace z1Ve4Kq8RkJgLwQFpnZ
+namespace BarBinding
 {
     /// <summary>
     /// 图表图元盘绑定逻辑集合.
