@@ -4,7 +4,7 @@ using AddressCompiler;
 using App.TimeTriggers;
 using BuildContexts;
 using BuildServices;
-using ChannelOffsetTables2;
+using ChannelOffsetTables;
 using ChartStyling;
 using ConditionControls;
 using DataValueConversion;

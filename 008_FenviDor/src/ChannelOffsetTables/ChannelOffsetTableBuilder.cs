@@ -1,6 +1,6 @@
 using ChartChannelBuild;
 
-namespace ChannelOffsetTables2
+namespace ChannelOffsetTables
 {
     /// <summary>
     /// Each table holds one entry per channel setting, in ChannelSettingInfos order. An empty list
