@@ -2,7 +2,7 @@ using FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Channel;
 using FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Channel.ChannelItem;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build.Common;
-using ChartChannelMapping2;
+using ChartChannelMapping;
 
 namespace ChannelOffsetTables
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Reflection;
 using BuildContexts;
 using BuildServices;
-using ChartChannelMapping2;
+using ChartChannelMapping;
 using ChartChannels;
 using CsvExport;
 using Db2CsvExportSettings;
@@ -56,7 +56,7 @@ namespace FenviDor.Tests.Build
     /// turn them into the panel's records: the query CSV export (008 CsvExportBuilder2), the database-operation and
     /// recipe exports (Converts.Db2Csv), a data sample's store (StoreBuilder), a history channel's display format
     /// (HistoryDataHelper), a PLC control's trigger (PlcTriggerConditions) and the chart dot markers (ChartChannels,
-    /// ChartChannelMapping2).
+    /// ChartChannelMapping).
     /// </summary>
     [Collection("IDE host")]
     public class ExportAndSamplingBuildTests

@@ -16,7 +16,7 @@ using VariableValueConversion;
 using PenStyleConversion;
 using Torvoto.Presentation;
 
-namespace ChartChannelMapping2
+namespace ChartChannelMapping
 {
 	/// <summary>
 	/// Builds the device chart records for one data-block channel item. Both entry points cast
