@@ -12,7 +12,7 @@ using FenviDor.Options;
 
 #endregion
 
-namespace Decompilation2 {
+namespace Decompilation {
     internal class DecompileOperation : IDecompileOperation {
         private readonly IMessageService _messageService;
         private readonly IStringParser _stringParser;
