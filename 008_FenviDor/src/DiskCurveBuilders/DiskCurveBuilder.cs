@@ -5,7 +5,6 @@ using Torvoto.Annotations;
 using FenviDor.Build.Common;
 using FenviDor.Hmi.Models.Components.Parts.DiskCurvePart;
 using BuildContexts;
-using DiskCurveBuilders2;
 using LayoutBuild;
 
 namespace DiskCurveBuilders

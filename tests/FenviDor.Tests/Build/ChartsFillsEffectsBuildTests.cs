@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using DiskCurveBuilders2;
+using DiskCurveBuilders;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Components;
 using FenviDor.Components.Common.LocalizedLanguage;

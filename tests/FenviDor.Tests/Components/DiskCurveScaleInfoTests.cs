@@ -79,7 +79,7 @@ namespace FenviDor.Tests.Components
             container.RegisterInstance(Fake.Of<IHmiProjectService>());
             var saved = new DiskCurveScaleInfoDto();
             DiskCurveScaleInfo.CreateAsChild().Save(saved);
-            var timeWidth = typeof(DiskCurveBuilders2.DiskCurveBuildHelpers).GetMethod("ComputeTimeWidth", BindingFlags.NonPublic | BindingFlags.Static);
+            var timeWidth = typeof(DiskCurveBuilders.DiskCurveBuildHelpers).GetMethod("ComputeTimeWidth", BindingFlags.NonPublic | BindingFlags.Static);
 
             // The wider of the time (hh:mm:ss, 8) and the date (yyyy-mm-dd, 10), as the disk curve's builder sizes the label.
             var width = timeWidth.Invoke(null, new object[] { FenviDor.Hmi.Models.Components.Parts.DiskCurvePart.DiskCurveScaleModel.Load(saved) });

@@ -10,7 +10,7 @@ using FenviDor.Hmi.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Device;
 
-namespace DiskCurveBuilders2
+namespace DiskCurveBuilders
 {
     internal static class DiskCurveBuildHelpers
     {
