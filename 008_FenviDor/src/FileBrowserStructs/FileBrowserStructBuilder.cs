@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using LayoutBuild;
 using BuildContexts;
-using FileBrowserBuild2;
+using FileBrowserBuild;
 using Torvoto.Annotations;
 using FenviDor.Build.Common;
 using FenviDor.Hmi.Models.Components.Parts.FileBrowserPart;

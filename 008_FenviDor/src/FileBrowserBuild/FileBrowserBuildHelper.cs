@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using AddressCompiler;
 using BuildContexts;
 using ConditionControls;
-using FileBrowserBuild;
 using Torvoto.Annotations;
 using Torvoto.Presentation;
 using FenviDor.Build;
@@ -18,7 +17,7 @@ using FenviDor.Models.HMI;
 using GraphicsLayout;
 using LocationState;
 
-namespace FileBrowserBuild2 {
+namespace FileBrowserBuild {
     internal static class FileBrowserBuildHelper {
         [MethodImpl(MethodImplOptions.NoInlining)]
         [NotNull]
