@@ -10,7 +10,6 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models;
 using GraphicBuilders;
-using GraphicBuilders2;
 using GraphStates;
 using WindowMetadata;
 

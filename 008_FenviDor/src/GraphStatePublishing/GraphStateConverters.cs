@@ -11,7 +11,7 @@ using FenviDor.HMI;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
-using GraphicBuilders2;
+using GraphicBuilders;
 using GraphicParts;
 using GraphicsLayout;
 using Rect = System.Windows.Rect;

@@ -32,7 +32,7 @@ namespace GraphStates
                 // status is packed alone.
                 var gstate = groupState?.FirstOrDefault(t => t.Index == i); // 拿到对应的状态
                 ((ReferenceList<GStateItm>) packed._states).References.Add(
-                    GraphStatePublishing.GraphStateConverters.ToGraphStateItem(gm.GraphStatuses[i], gm, (BuildContexts.IBuildContext)rm, s, gstate, (GraphicBuilders2.IGraphicElementBuilder)xxx));
+                    GraphStatePublishing.GraphStateConverters.ToGraphStateItem(gm.GraphStatuses[i], gm, (BuildContexts.IBuildContext)rm, s, gstate, (GraphicBuilders.IGraphicElementBuilder)xxx));
             }
 
             return packed;

@@ -21,7 +21,6 @@ using FenviDor.Hmi.Models.Components.Graphicses.StaticPicture;
 using ArcStructures;
 using BuildContexts;
 using EllipseStructures;
-using GraphicBuilders2;
 using GraphicParts;
 using GroupGraphics2;
 using LineGraphics;

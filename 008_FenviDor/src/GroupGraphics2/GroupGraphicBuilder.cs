@@ -8,7 +8,6 @@ using FenviDor.Build.Common;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using GraphicBuilders;
-using GraphicBuilders2;
 using GraphicParts;
 
 namespace GroupGraphics2 {

@@ -9,7 +9,6 @@ using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using GraphicBuilders;
-using GraphicBuilders2;
 using GraphicParts;
 
 namespace StatusGraphics {

@@ -1,7 +1,7 @@
 using FenviDor.Hmi.Components;
 using GraphicParts;
 
-namespace GraphicBuilders2
+namespace GraphicBuilders
 {
     /// <summary>
     /// Gives the layout builder of a graphic by its type (GraphicBuilders.GraphicModelFactory).
