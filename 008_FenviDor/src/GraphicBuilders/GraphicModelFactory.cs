@@ -22,7 +22,7 @@ using ArcStructures;
 using BuildContexts;
 using EllipseStructures;
 using GraphicParts;
-using GroupGraphics2;
+using GroupGraphics;
 using LineGraphics;
 using PolyLineBuilders;
 using PolygonBuilders;

@@ -10,7 +10,7 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using GraphicBuilders;
 using GraphicParts;
 
-namespace GroupGraphics2 {
+namespace GroupGraphics {
     /// <summary>
     /// Builds a group's children with the group's position added, so that child coordinates are
     /// relative to the group.
