@@ -261,7 +261,7 @@ namespace AsyncStateMachines
         // selected bin folder (IHistoryDataService.Export is called nowhere else).
         internal static object GetBuildStatus(object a) { return ((BuildServices.HmiServiceContainer)a).ProjectLoader(); }
         internal static object ResolveSelectedItem(object a) { return PathUtilities.PathProvider.BinDirectory(a); }
-        internal static void AddEntry(object a, object b) { ((HistoryDataExport2.IHistoryDataService)a).Export((string)b); }
+        internal static void AddEntry(object a, object b) { ((HistoryDataExport.IHistoryDataService)a).Export((string)b); }
 
         /// <summary>
         /// PrepareBuildAsync's machine, declared nowhere. DriverPackager's CleanBinPathAsync, the step at the same

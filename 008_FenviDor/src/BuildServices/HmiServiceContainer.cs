@@ -515,14 +515,14 @@ namespace BuildServices
         /// 获取历史数据服务。
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public HistoryDataExport2.IHistoryDataService ProjectLoader()
+        public HistoryDataExport.IHistoryDataService ProjectLoader()
         {
             if (_historyDataExporter == null)
             {
-                _historyDataExporter = IoC.Resolve<HistoryDataExport2.HistoryDataExporter>();
+                _historyDataExporter = IoC.Resolve<HistoryDataExport.HistoryDataExporter>();
             }
 
-            return (HistoryDataExport2.IHistoryDataService)_historyDataExporter;
+            return (HistoryDataExport.IHistoryDataService)_historyDataExporter;
         }
 
         #endregion

@@ -21,7 +21,7 @@ using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery;
 using FenviDor.Locating;
 using GraphicsLayout;
 using HistoryChannels.Mapping;
-using HistoryDataExport2;
+using HistoryDataExport;
 using HistoryDataReports;
 using HistoryQueryHelpers;
 using LocationState;

@@ -19,7 +19,7 @@ using AddressMapping;
 using BuildContexts;
 using BuildServices;
 using GraphicFactories;
-using HistoryDataExport2;
+using HistoryDataExport;
 using WindowBuildHelpers;
 using WindowLookups;
 using WindowMetadata;

@@ -17,7 +17,7 @@ using FenviDor.Hmi.Models.Formula;
 using FenviDor.Hmi.Models.VariableTag;
 using FormulaRegistries;
 using GraphicImages;
-using HistoryDataExport2;
+using HistoryDataExport;
 using HmiResources;
 using PathUtilities;
 using PictureInfos;

@@ -5,7 +5,7 @@ using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart;
 using FenviDor.Build.Common.Structs;
 using BuildContexts;
 
-namespace HistoryDataExport2
+namespace HistoryDataExport
 {
     /// <summary>
     /// The history data of the windows' history-data parts that the build writes.

@@ -21,7 +21,7 @@ using FenviDor.Build.Common.Structs;
 using BuildContexts;
 using WindowMetadata;
 
-namespace HistoryDataExport2
+namespace HistoryDataExport
 {	
 	internal class HistoryDataExporter : IHistoryDataService
 	{
