@@ -23,7 +23,7 @@ using FenviDor.Utility;
 using FormulaBuildRecipes;
 using GraphLibraryBuild;
 using ICSharpCode.Core;
-using MacroBuild2;
+using MacroBuild;
 using RegisterLibraryBuild;
 using TxtLibBuild;
 

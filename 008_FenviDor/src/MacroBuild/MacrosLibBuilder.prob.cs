@@ -6,7 +6,6 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device.Configuration;
-using MacroBuild2;
 
 namespace MacroBuild
 {

@@ -4,11 +4,10 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Locating;
 using BuildContexts;
 using LocationState;
-using MacroBuild;
 using Macros;
 using System;
 
-namespace MacroBuild2
+namespace MacroBuild
 {
     class MacroLibraryBuilder
     {

@@ -7,7 +7,7 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Models.Macro;
 using FenviDor.Macro;
 
-namespace MacroBuild2
+namespace MacroBuild
 {
     /// <summary>
     /// Turns macro models into the runtime's MacInf and MacPrm records. Each helper casts its
