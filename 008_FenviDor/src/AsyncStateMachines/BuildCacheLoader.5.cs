@@ -116,8 +116,8 @@ namespace AsyncStateMachines
 
 			project = GetCurrentProject(GetHmiProjectService());
 			AddressCompiler.RegisterCompiler.CachedServices = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
-			ClearTStrMap(StaticTextRendering2.StaticTextBuilder.TextCache);
-			StaticTextRendering2.StaticTextBuilder.CacheEnabled = true;
+			ClearTStrMap(StaticTextRendering.StaticTextBuilder.TextCache);
+			StaticTextRendering.StaticTextBuilder.CacheEnabled = true;
 
 			ClearDeviceInfoMap(FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.DeviceCoreInfoDic);
 			FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.deviceServiceObj = (IDeviceService)GetDeviceService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));

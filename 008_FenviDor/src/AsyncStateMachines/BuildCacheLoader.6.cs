@@ -64,8 +64,8 @@ namespace AsyncStateMachines
             FenviDor.Hmi.Address.AddressHelper.deviceTagLibraryServiceObj = null;
             FenviDor.Hmi.Address.AddressHelper.variableTagLibraryServiceObj = null;
             AddressCompiler.RegisterCompiler.CachedServices = null;
-            ClearTStrMap(StaticTextRendering2.StaticTextBuilder.TextCache);
-            StaticTextRendering2.StaticTextBuilder.CacheEnabled = false;
+            ClearTStrMap(StaticTextRendering.StaticTextBuilder.TextCache);
+            StaticTextRendering.StaticTextBuilder.CacheEnabled = false;
             ClearDeviceInfoMap(FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.DeviceCoreInfoDic);
             FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.deviceServiceObj = null;
             FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.addressLabelServiceObj = null;

@@ -123,8 +123,8 @@ namespace DriverPackaging
 
             project = GetCurrentProject(GetHmiProjectService());
             AddressCompiler.RegisterCompiler.CachedServices = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
-            ClearTextStructMap(StaticTextRendering2.StaticTextBuilder.TextCache);
-            StaticTextRendering2.StaticTextBuilder.CacheEnabled = true;
+            ClearTextStructMap(StaticTextRendering.StaticTextBuilder.TextCache);
+            StaticTextRendering.StaticTextBuilder.CacheEnabled = true;
 
             ClearDeviceInfoMap(FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.DeviceCoreInfoDic);
             FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.deviceServiceObj = (FenviDor.Hmi.Device.IDeviceService)GetDeviceService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));

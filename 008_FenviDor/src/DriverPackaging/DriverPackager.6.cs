@@ -54,8 +54,8 @@ namespace DriverPackaging
 			FenviDor.Hmi.Address.AddressHelper.deviceTagLibraryServiceObj = null;
 			FenviDor.Hmi.Address.AddressHelper.variableTagLibraryServiceObj = null;
 			AddressCompiler.RegisterCompiler.CachedServices = null;
-			ClearTextStructMap(StaticTextRendering2.StaticTextBuilder.TextCache);
-			StaticTextRendering2.StaticTextBuilder.CacheEnabled = false;
+			ClearTextStructMap(StaticTextRendering.StaticTextBuilder.TextCache);
+			StaticTextRendering.StaticTextBuilder.CacheEnabled = false;
 			ClearDeviceInfoMap(FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.DeviceCoreInfoDic);
 			FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.deviceServiceObj = null;
 			FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.addressLabelServiceObj = null;

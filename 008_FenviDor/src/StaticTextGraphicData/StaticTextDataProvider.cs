@@ -18,7 +18,7 @@ namespace StaticTextGraphicData
         {
             StaticTextModel model = GraphicExtensions.GraphicModelExtensions.CastTo<StaticTextModel>(graphicModel);
             // Only the normal-state info is passed, so glyphs come from that state's text runs.
-            return StaticTextRendering2.StaticTextBuilder.GetTextRuns(model.NormalInfo, model, buildContext);
+            return StaticTextRendering.StaticTextBuilder.GetTextRuns(model.NormalInfo, model, buildContext);
         }
     }
 }

@@ -34,7 +34,7 @@ namespace XAOssD783eac7mFbYa4
     using PictureInfos;
     using RotateConverters;
     using ShadowFactories;
-    using StaticTextRendering2;
+    using StaticTextRendering;
     using System;
     using System.Collections.Generic;
     using System.Windows;

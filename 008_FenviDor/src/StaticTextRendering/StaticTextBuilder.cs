@@ -32,7 +32,7 @@ using TextBuilding;
 using MirrorText;
 using BuildContexts;
 
-namespace StaticTextRendering2
+namespace StaticTextRendering
 {
     internal static class StaticTextBuilder
     {
