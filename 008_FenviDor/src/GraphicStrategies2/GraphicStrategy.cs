@@ -23,7 +23,7 @@ namespace GraphicStrategies2 {
             { typeof(FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.SingleSelectorModel), new SingleSelectorOperations.SingleSelectorOperationProvider()},
             { typeof(FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.SwitchChangeModel), new SwitchChangeOperations.SwitchChangeOperationProvider()},
             { typeof(FenviDor.Hmi.Models.Components.Parts.SlidingPart.SlidingModel), new SlidingOperations.SlidingOperationProvider()},
-            { typeof(FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchModel), new SwitchOperations2.SwitchOperationProvider()},
+            { typeof(FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchModel), new SwitchOperations.SwitchOperationProvider()},
             { typeof(FenviDor.Hmi.Models.Components.Graphicses.Table.TableModel), new TableOperations.TableOperationProvider()},
             { typeof(FenviDor.Hmi.Models.Components.Graphicses.SliderModel), new SliderOperations.SliderOperationProvider()},
             { typeof(FenviDor.Hmi.Models.Window.HmiWindowModel), new ZIndexOrdering2.ZIndexOrderedOperationProvider()},

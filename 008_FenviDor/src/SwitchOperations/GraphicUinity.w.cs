@@ -7,7 +7,7 @@ using BuildContexts;
 using TitleTextBuilding;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 
-namespace SwitchOperations2
+namespace SwitchOperations
 {
     /// <summary>
     /// Plain switch strategy, kept separate from the switch-change one because the two read
