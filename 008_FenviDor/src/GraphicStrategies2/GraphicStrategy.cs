@@ -26,7 +26,7 @@ namespace GraphicStrategies2 {
             { typeof(FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchModel), new SwitchOperations.SwitchOperationProvider()},
             { typeof(FenviDor.Hmi.Models.Components.Graphicses.Table.TableModel), new TableOperations.TableOperationProvider()},
             { typeof(FenviDor.Hmi.Models.Components.Graphicses.SliderModel), new SliderOperations.SliderOperationProvider()},
-            { typeof(FenviDor.Hmi.Models.Window.HmiWindowModel), new ZIndexOrdering2.ZIndexOrderedOperationProvider()},
+            { typeof(FenviDor.Hmi.Models.Window.HmiWindowModel), new ZIndexOrdering.ZIndexOrderedOperationProvider()},
             { typeof(GroupGraphicModel), new GroupOrdering.GroupOrderingStrategy()},
             };
         }

@@ -7,7 +7,7 @@ using System.Linq;
 using GraphicStrategies2;
 using BuildContexts;
 
-namespace ZIndexOrdering2
+namespace ZIndexOrdering
 {
     /// <summary>
     /// Window strategy; it collects log entries from every element on the window instead of from
