@@ -1,4 +1,4 @@
-using System;namespace Accessors2{internal static partial class BindingAccessors{[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+using System;namespace ComponentAccessors{internal static partial class BindingAccessors{[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 internal static object GetSwitchSettings(object owner){switch (0){default:{ return((FenviDor.Components.Parts.SwitchPart.SwitchInfoDto)owner).SwitchSettings;}}}[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 internal static void SetUseSwitch(object owner,bool value){switch (0){default:{ ((FenviDor.Components.Parts.SwitchNew.SwitchSettingsDto)owner).UseSwitch=value;break;}}}[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 internal static bool AreGuidsNotEqual(System.Guid first,System.Guid second){switch (0){default:{ return first!=second;}}}[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

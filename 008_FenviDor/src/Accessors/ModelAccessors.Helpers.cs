@@ -20,7 +20,7 @@ namespace Accessors
     /// <summary>
     /// The helpers the recipe group's builders call and no half of the class declares, written from
     /// their callers. Each reads or calls what the other rendering of the recipe builder
-    /// (Accessors2.BindingAccessors) reads or calls at the same place; the build services are this
+    /// (ComponentAccessors.BindingAccessors) reads or calls at the same place; the build services are this
     /// rendering's HmiServiceContainer, in the order the condition builders take them, and the
     /// display condition is built as the HmiServiceContainer builders beside it build theirs
     /// (ConditionControlExtensions).

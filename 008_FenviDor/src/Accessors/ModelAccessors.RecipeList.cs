@@ -20,7 +20,7 @@ namespace Accessors
     /// <summary>
     /// The recipe table of the recipe group (BuildRecipeGroup's first item) and its list, which
     /// no half of this class declares. Written from the other rendering of the recipe builder
-    /// (Accessors2.BindingAccessors.ToCompiledRecipe/ToCompiledList) step by step, on this
+    /// (ComponentAccessors.BindingAccessors.ToCompiledRecipe/ToCompiledList) step by step, on this
     /// rendering's helpers and the IBuildContext builders the parts beside it call.
     /// </summary>
     internal static partial class ModelAccessors

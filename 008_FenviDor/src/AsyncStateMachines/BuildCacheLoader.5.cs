@@ -79,9 +79,9 @@ namespace AsyncStateMachines
 			project = GetCurrentProject(GetHmiProjectService());
 			// LastSource is assigned before IsInitialized is set, so the flag never reports ready
 			// without a service in place.
-			Accessors2.ComponentConverter.LastSource = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
-			ClearUintMap(Accessors2.ComponentConverter.IdByGuid);
-			Accessors2.ComponentConverter.IsInitialized = true;
+			ComponentAccessors.ComponentConverter.LastSource = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
+			ClearUintMap(ComponentAccessors.ComponentConverter.IdByGuid);
+			ComponentAccessors.ComponentConverter.IsInitialized = true;
 			ClearUintMap(IndicatorBuilder.IndicatorBuildHelpers.GroupIds);
 			IndicatorBuilder.IndicatorBuildHelpers.IsBuildPending = true;
 

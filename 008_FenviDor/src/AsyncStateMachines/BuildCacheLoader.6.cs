@@ -45,9 +45,9 @@ namespace AsyncStateMachines
             TagTextCache.TagTextResolver.IsCacheEnabled = false;
             ClearComponentSizeLimitMap(XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.ComponentSizeCache);
             XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.IsCacheReady = false;
-            Accessors2.ComponentConverter.LastSource = null;
-            ClearUintMap(Accessors2.ComponentConverter.IdByGuid);
-            Accessors2.ComponentConverter.IsInitialized = false;
+            ComponentAccessors.ComponentConverter.LastSource = null;
+            ClearUintMap(ComponentAccessors.ComponentConverter.IdByGuid);
+            ComponentAccessors.ComponentConverter.IsInitialized = false;
             ClearUintMap(IndicatorBuilder.IndicatorBuildHelpers.GroupIds);
             IndicatorBuilder.IndicatorBuildHelpers.IsBuildPending = false;
             FenviDor.GraphicsDesigner.Presentation.Media.TextHelper.fontFileServiceObj = null;

@@ -88,9 +88,9 @@ namespace DriverPackaging
             // reusing the earlier value, so every service comes from whatever project is current
             // at that point.
             project = GetCurrentProject(GetHmiProjectService());
-            Accessors2.ComponentConverter.LastSource = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
-            ClearUintMap(Accessors2.ComponentConverter.IdByGuid);
-            Accessors2.ComponentConverter.IsInitialized = true;
+            ComponentAccessors.ComponentConverter.LastSource = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
+            ClearUintMap(ComponentAccessors.ComponentConverter.IdByGuid);
+            ComponentAccessors.ComponentConverter.IsInitialized = true;
             ClearUintMap(IndicatorBuilder.IndicatorBuildHelpers.GroupIds);
             IndicatorBuilder.IndicatorBuildHelpers.IsBuildPending = true;
             // The font file service here comes from the global provider, while the font checker

@@ -33,9 +33,9 @@ namespace DriverPackaging
 			TagTextCache.TagTextResolver.IsCacheEnabled = false;
 			ClearComponentSizeLimits(XAOssD783eac7mFbYa4.ComponentSizeLimitCache.ComponentSizeCache);
 			XAOssD783eac7mFbYa4.ComponentSizeLimitCache.IsCacheReady = false;
-			Accessors2.ComponentConverter.LastSource = null;
-			ClearUintMap(Accessors2.ComponentConverter.IdByGuid);
-			Accessors2.ComponentConverter.IsInitialized = false;
+			ComponentAccessors.ComponentConverter.LastSource = null;
+			ClearUintMap(ComponentAccessors.ComponentConverter.IdByGuid);
+			ComponentAccessors.ComponentConverter.IsInitialized = false;
 			ClearUintMap(IndicatorBuilder.IndicatorBuildHelpers.GroupIds);
 			IndicatorBuilder.IndicatorBuildHelpers.IsBuildPending = false;
 			// Service and project references are set to null so the next build cannot reuse

@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using Accessors2;
+using ComponentAccessors;
 using BuildContexts;
 using Torvoto.Annotations;
 using FenviDor.Build.Common;

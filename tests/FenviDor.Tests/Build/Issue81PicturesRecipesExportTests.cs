@@ -1,5 +1,5 @@
 using System;
-using Accessors2;
+using ComponentAccessors;
 using AddressCompiler;
 using BuildContexts;
 using BuildServices;

@@ -1,4 +1,4 @@
-namespace Accessors2
+namespace ComponentAccessors
 {
     using FenviDor.Build.Common.Structs;
     using FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty;

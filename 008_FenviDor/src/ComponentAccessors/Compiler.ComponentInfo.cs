@@ -20,7 +20,7 @@ using NumericalComputationType = FenviDor.Hmi.Components.Parts.NumericCharPart.N
 using TextUsingType = FenviDor.Hmi.Components.Text.TextUsingType;
 
 // ReSharper disable once CheckNamespace
-namespace Accessors2 {
+namespace ComponentAccessors {
     internal static partial class ComponentConverter {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static TCmpDatEdit ToDatEdit(this System.Object model, System.Object context, Vector offset = default(Vector)) {

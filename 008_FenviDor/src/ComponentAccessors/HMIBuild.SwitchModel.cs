@@ -17,7 +17,7 @@ using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Models.HMI;
 
-namespace Accessors2
+namespace ComponentAccessors
 {
     internal static partial class BindingAccessors
     {

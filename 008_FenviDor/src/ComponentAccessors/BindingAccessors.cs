@@ -1,4 +1,4 @@
-namespace Accessors2
+namespace ComponentAccessors
 {
     using System;
     using System.Collections.Generic;

@@ -25,7 +25,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
 using TextLayoutExtensions;
 using FenviDor.HMI.Formula;
-namespace Accessors2
+namespace ComponentAccessors
 {
     internal static partial class ComponentConverter
     {

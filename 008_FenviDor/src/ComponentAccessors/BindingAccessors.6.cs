@@ -20,7 +20,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
-namespace Accessors2
+namespace ComponentAccessors
 {
     static partial class BindingAccessors
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 
-namespace Accessors2
+namespace ComponentAccessors
 {
     internal static partial class BindingAccessors
     {

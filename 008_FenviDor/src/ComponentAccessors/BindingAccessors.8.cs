@@ -25,7 +25,7 @@ using FenviDor.Hmi.Models.Formula;
 using FenviDor.HMI.Formula;
 using DataType = FenviDor.Hmi.DataType;
 
-namespace Accessors2
+namespace ComponentAccessors
 {
     internal static partial class BindingAccessors
     {

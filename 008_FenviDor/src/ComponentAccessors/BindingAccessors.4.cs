@@ -18,7 +18,7 @@ using SchedulerModule;
 using VariableFactories;
 using Rect = FenviDor.Build.Common.Structs.Rect;
 
-namespace Accessors2
+namespace ComponentAccessors
 {
     internal static partial class BindingAccessors
     {

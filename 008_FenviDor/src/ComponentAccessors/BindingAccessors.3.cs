@@ -21,7 +21,7 @@ using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Models.HMI;
 using NumericCharModel = FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericCharModel;
 
-namespace Accessors2
+namespace ComponentAccessors
 {
     internal static partial class BindingAccessors
     {

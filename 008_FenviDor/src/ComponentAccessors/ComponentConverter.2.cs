@@ -15,7 +15,7 @@ using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Models.Address;
 using NumericCharPart = FenviDor.Hmi.Components.Parts.NumericCharPart;
 
-namespace Accessors2
+namespace ComponentAccessors
 {
     internal static partial class ComponentConverter
     {

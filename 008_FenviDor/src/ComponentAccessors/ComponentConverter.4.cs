@@ -12,7 +12,7 @@ using FenviDor.HMI.Formula;
 using FenviDor.Models.HMI;
 using NumericCharPart = FenviDor.Hmi.Components.Parts.NumericCharPart;
 
-namespace Accessors2
+namespace ComponentAccessors
 {
     internal static partial class ComponentConverter
     {

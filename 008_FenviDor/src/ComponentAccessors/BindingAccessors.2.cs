@@ -58,7 +58,7 @@ using TriggerModeDto = FenviDor.Components.Parts.TimerPart.TriggerModeDto;
 using VerticalAlignmentDto = FenviDor.Components.Text.VerticalAlignmentDto;
 using WordConditionInfoDto = FenviDor.Models.HMI.WordConditionInfoDto;
 
-namespace Accessors2 {
+namespace ComponentAccessors {
     internal static partial class BindingAccessors {
         /// <summary>
         /// Builds a default switch DTO with one action and loads it into a SwitchModel. The control

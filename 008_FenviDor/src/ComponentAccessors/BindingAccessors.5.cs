@@ -13,7 +13,7 @@ using FenviDor.Hmi.Models.Font;
 using FenviDor.Hmi.Models.Formula;
 using WKFJ66AXZlERFBiB7RS;
 
-namespace Accessors2
+namespace ComponentAccessors
 {
     internal static partial class BindingAccessors
     {

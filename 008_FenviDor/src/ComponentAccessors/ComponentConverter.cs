@@ -7,7 +7,7 @@ using ControlOperations;
 using LocationState;
 using NumericCharPart = FenviDor.Hmi.Components.Parts.NumericCharPart;
 
-namespace Accessors2
+namespace ComponentAccessors
 {
     internal static partial class ComponentConverter
     {

@@ -14,7 +14,7 @@ using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.AddressLabel;
 
-namespace Accessors2
+namespace ComponentAccessors
 {
     internal static partial class ComponentConverter
     {

@@ -14,7 +14,7 @@ using FenviDor.Hmi.Models.Components.Common.LocalizedFont;
 using AlarmRangeBuilding;
 using WKFJ66AXZlERFBiB7RS;
 
-namespace Accessors2
+namespace ComponentAccessors
 {
     static partial class BindingAccessors
     {

@@ -1,5 +1,5 @@
 #pragma warning disable
-namespace Accessors2
+namespace ComponentAccessors
 {
     using System;
 
