@@ -5,7 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Xml.Linq;
-using Accessors3;
+using SystemSegmentBuild;
 using AlertEventBuild;
 using AuthBuild;
 using BuildContexts;

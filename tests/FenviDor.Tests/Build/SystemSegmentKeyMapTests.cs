@@ -1,5 +1,5 @@
 using System.Reflection;
-using Accessors3;
+using SystemSegmentBuild;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Device;
 using FenviDor.Options;
@@ -12,7 +12,7 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// The system segment's key map (008 Accessors3 PropertyAccessors, the WriteKeyboardState step that Build runs when the
+    /// The system segment's key map (008 SystemSegmentBuild PropertyAccessors, the WriteKeyboardState step that Build runs when the
     /// panel uses a keyboard with key mapping): the map counts the panel keys that are mapped, one row each.
     /// </summary>
     [Collection("IDE host")]

@@ -123,7 +123,7 @@ namespace FenviDor.Tests.Image
         public void AChineseMailSenderNameKeepsEveryMailTextField64BytesLong()
         {
             var mail = new SysSeg()._mail;
-            // As the build fills the mail record (008 Accessors3.PropertyAccessors.WriteMailConfig): the sender name's
+            // As the build fills the mail record (008 SystemSegmentBuild.PropertyAccessors.WriteMailConfig): the sender name's
             // UTF-8 bytes one to a char, the other texts char by char.
             var sender = Encoding.UTF8.GetBytes("张三");
             for (var i = 0; i < sender.Length; i++)

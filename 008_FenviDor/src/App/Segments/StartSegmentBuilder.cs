@@ -8,7 +8,7 @@ using FenviDor.Utility;
 using Torvoto.Infrastructure;
 using FenviDor.Hmi.Models.Configurations.AlertAndEvent;
 using ICSharpCode.Core;
-using Accessors3;
+using SystemSegmentBuild;
 using AlertEventBuild;
 using AuthBuild;
 using BuildContexts;

@@ -1,4 +1,4 @@
-// Helpers the Accessors3 rendering of the system-segment builder calls and declares nowhere, matched to the
+// Helpers the SystemSegmentBuild rendering of the system-segment builder calls and declares nowhere, matched to the
 // same-named helpers of its twins (CompiledAccessors.PropertyAccessors and the other renderings named beside each).
 using BuildServices;
 using FenviDor.Build.Common.Structs;
@@ -19,7 +19,7 @@ using System.Runtime.CompilerServices;
 using System;
 using Torvoto;
 
-namespace Accessors3
+namespace SystemSegmentBuild
 {
     internal partial class PropertyAccessors
     {

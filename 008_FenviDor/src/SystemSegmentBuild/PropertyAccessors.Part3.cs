@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
-namespace Accessors3
+namespace SystemSegmentBuild
 {
 	internal partial class PropertyAccessors
 	{

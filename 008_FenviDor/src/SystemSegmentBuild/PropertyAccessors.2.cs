@@ -12,7 +12,7 @@ using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Configurations;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.WatchAddressTable;
-namespace Accessors3
+namespace SystemSegmentBuild
 {
     /// <summary>
     /// 提供系统段编译服务

@@ -20,7 +20,7 @@ using ConfigRules;
 using LocationState;
 using StringTables;
 
-namespace Accessors3
+namespace SystemSegmentBuild
 {
     internal partial class PropertyAccessors
     {

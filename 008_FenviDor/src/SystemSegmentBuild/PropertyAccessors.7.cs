@@ -21,7 +21,7 @@ using FenviDor.Services;
 using TextLibrary;
 using WindowLookups;
 
-namespace Accessors3
+namespace SystemSegmentBuild
 {
     internal partial class PropertyAccessors
     {

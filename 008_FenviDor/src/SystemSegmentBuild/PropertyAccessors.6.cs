@@ -26,7 +26,7 @@ using LocationState;
 using PreUseAccess;
 using WindowLookups;
 
-namespace Accessors3
+namespace SystemSegmentBuild
 {
     internal partial class PropertyAccessors
     {

@@ -12,7 +12,7 @@ using FenviDor.Hmi.Window;
 using FenviDor.HMIWizard;
 using FenviDor.Utility;
 
-namespace Accessors3
+namespace SystemSegmentBuild
 {
     internal partial class PropertyAccessors
     {

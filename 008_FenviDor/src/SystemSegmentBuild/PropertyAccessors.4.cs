@@ -15,7 +15,7 @@ using GraphicImages;
 using PictureInfos;
 using Size = FenviDor.Build.Common.Structs.Size;
 
-namespace Accessors3
+namespace SystemSegmentBuild
 {
     internal partial class PropertyAccessors
     {
