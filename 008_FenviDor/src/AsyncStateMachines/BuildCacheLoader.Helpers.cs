@@ -244,7 +244,7 @@ namespace AsyncStateMachines
         internal static void PrepareForBuild2(object a) { ((FenviDor.Hmi.Rule.RuleServiceContainer)a).PrepareForBuild(); }
         // The static constructor's hook: the resource loader hooked before first use, as the segment builders' static
         // initializers (InitializeStaticState) do.
-        internal static void RunStaticInitializer() { Bootstrap2.EmbeddedResourceLoader.EnsureHooked(); }
+        internal static void RunStaticInitializer() { EmbeddedResources.EmbeddedResourceLoader.EnsureHooked(); }
         // The start-up hook the bin step calls (001's AddressInfoMapper.RunInitialization is its start-up hook too; DriverPackager
         // calls InvokePackageStart there, declared nowhere): the builders' readable one, which does nothing.
         internal static void RunInitialization() { Startup.StartupHelper.Warmup(); }

@@ -70,7 +70,7 @@ namespace AuthBuild
         }
         internal static void InitializeStaticState()
         {
-            Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+            EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
         }
     }
 }

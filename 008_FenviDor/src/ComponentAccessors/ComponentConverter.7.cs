@@ -313,7 +313,7 @@ namespace ComponentAccessors
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void TriggerExternalInit()
         {
-            Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+            EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -426,7 +426,7 @@ namespace ComponentAccessors
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal static void TriggerStaticInit()
             {
-                Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+                EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
             }
         }
 
@@ -519,7 +519,7 @@ namespace ComponentAccessors
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal static void RunConfigurationInit()
             {
-                Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+                EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -110,7 +110,7 @@ namespace DriverPackaging
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal static void RaiseUnreachableFault()
             {
-                Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+                EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
             }
         }
 
@@ -170,7 +170,7 @@ namespace DriverPackaging
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal static void MarkUnreachableBranch()
             {
-                Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+                EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -248,7 +248,7 @@ namespace DriverPackaging
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 internal static void TriggerBuildTrap()
                 {
-                    Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+                    EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
                 }
             }
         }
@@ -306,7 +306,7 @@ namespace DriverPackaging
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal static void TriggerPrinterTrap()
             {
-                Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+                EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
             }
         }
 
@@ -361,7 +361,7 @@ namespace DriverPackaging
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal static void TriggerKeyboardTrap()
             {
-                Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+                EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
             }
         }
 

@@ -69,7 +69,7 @@ namespace GradeBuild
         }
         internal static void InitializeStaticState()
         {
-            Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+            EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
         }
     }
 }

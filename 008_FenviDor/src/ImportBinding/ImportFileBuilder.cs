@@ -11,7 +11,7 @@ using BuildServices;
 using System;
 using System.Runtime.CompilerServices;
 using BuildContexts;
-using Bootstrap2;
+using EmbeddedResources;
 
 namespace ImportBinding
 {

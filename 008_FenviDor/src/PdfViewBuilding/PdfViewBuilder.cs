@@ -242,7 +242,7 @@ namespace PdfViewBuilding {
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void InitializeStartup() {
-            Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+            EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
         }
     }
 }

@@ -4,7 +4,7 @@ using FenviDor.Hmi.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Common.GuiQuery;
 using AddressCompiler;
-using Bootstrap2;
+using EmbeddedResources;
 using BuildServices;
 using System;
 using System.Runtime.CompilerServices;

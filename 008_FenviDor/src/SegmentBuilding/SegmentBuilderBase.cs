@@ -45,7 +45,7 @@ internal abstract partial class SegmentBuilderBase : BuildCommon.IBuildStarter
   [MethodImpl(MethodImplOptions.NoInlining)]
   internal static void InitializeStaticState()
   {
-    Bootstrap2.EmbeddedResourceLoader.EnsureHooked();
+    EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();
   }
 }
 }

@@ -169,5 +169,5 @@ internal static bool IsUseTransportDataType(object model){return ((SwitchDataTra
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 internal static TransferDataType GetTransportDataType(object model){return ((SwitchDataTransferModel)model).TransportDataType;}
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-internal static void InitializeRuntime(){Bootstrap2.EmbeddedResourceLoader.EnsureHooked();}
+internal static void InitializeRuntime(){EmbeddedResources.EmbeddedResourceLoader.EnsureHooked();}
 }}

@@ -1,4 +1,4 @@
-namespace Bootstrap2
+namespace EmbeddedResources
 {
     /// <summary>
     /// The start-up hook that the builders call before they read the program's embedded resources
