@@ -80,7 +80,7 @@ namespace ChartChannels
                 // Without a dynamic colour, the pen colour variable is the constant 0.
                 chartChnPrm._penColor = dynamicLine.UseDynamicLineColor
                     ? (Var)VariableFactories.RegisterAddressBuilder.TQXmrQZSqM(dynamicLine.DynamicLineColorAddress, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.PPgnCCAGGI(), services.GetTagLibraryUpdater(), false)
-                    : (Var)Conversion2.ValueConverter2.ToVarFromInt32(0);
+                    : (Var)VarConversion.ValueConverter2.ToVarFromInt32(0);
             }
             else
             {

@@ -98,7 +98,7 @@ namespace ComponentAccessors
         internal static object ResolveByIndex(int a)
         {
             return 
-                (Conversion2.ValueConverter2.ToVarFromInt32(
+                (VarConversion.ValueConverter2.ToVarFromInt32(
                      a)
                 );
         }

@@ -330,7 +330,7 @@ namespace ComponentLogic
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateVariableByType(global::FenviDor.Hmi.DataType dataType, object value)
         {
-            return global::Conversion2.ValueConverter2.ConvertToVar(dataType, value);
+            return global::VarConversion.ValueConverter2.ConvertToVar(dataType, value);
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static short ToShort(int value)
@@ -340,7 +340,7 @@ namespace ComponentLogic
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateShortVariable(short value)
         {
-            return global::Conversion2.ValueConverter2.ToVarFromInt16(value);
+            return global::VarConversion.ValueConverter2.ToVarFromInt16(value);
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static int ToInt(int value)
@@ -350,7 +350,7 @@ namespace ComponentLogic
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateIntVariable(int value)
         {
-            return global::Conversion2.ValueConverter2.ToVarFromInt32(value);
+            return global::VarConversion.ValueConverter2.ToVarFromInt32(value);
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static ushort ToUShort(int value)
@@ -360,12 +360,12 @@ namespace ComponentLogic
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateUShortVariable(ushort value)
         {
-            return global::Conversion2.ValueConverter2.ToVarFromUInt16(value);
+            return global::VarConversion.ValueConverter2.ToVarFromUInt16(value);
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateUIntVariable(uint value)
         {
-            return global::Conversion2.ValueConverter2.ToVarFromUInt32(value);
+            return global::VarConversion.ValueConverter2.ToVarFromUInt32(value);
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static float ToFloat(int value)
@@ -375,7 +375,7 @@ namespace ComponentLogic
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateFloatVariable(float value)
         {
-            return global::Conversion2.ValueConverter2.ToVarFromSingle(value);
+            return global::VarConversion.ValueConverter2.ToVarFromSingle(value);
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static double ToDouble(int value)
@@ -385,7 +385,7 @@ namespace ComponentLogic
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateDoubleVariable(double value)
         {
-            return global::Conversion2.ValueConverter2.ToVarFromDouble(value);
+            return global::VarConversion.ValueConverter2.ToVarFromDouble(value);
         }
     }
 }

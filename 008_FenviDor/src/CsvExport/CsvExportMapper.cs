@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Conversion2;
+using VarConversion;
 using Torvoto;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts;

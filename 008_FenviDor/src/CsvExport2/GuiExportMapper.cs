@@ -197,7 +197,7 @@ namespace CsvExport2
                 csv._target = data.LocationType == CSVExportLocationType.Custom ? VariableFactories.RegisterAddressBuilder.BuildVarForNewAddress(data.PositionAddress, handleIndexer, tagService, addressLabelService, valueStore, scriptStore) : null;
                 // The literal subfolder is trimmed before conversion, and a null SubDir throws
                 // here.
-                csv._subDir = data.UseRegSubDir ? VariableFactories.RegisterAddressBuilder.BuildVarForNewAddress(data.SubDirAddress, handleIndexer, tagService, addressLabelService, valueStore, scriptStore) : Conversion2.ValueConverter2.ToVarFromText(data.SubDir.Trim(), false, false);
+                csv._subDir = data.UseRegSubDir ? VariableFactories.RegisterAddressBuilder.BuildVarForNewAddress(data.SubDirAddress, handleIndexer, tagService, addressLabelService, valueStore, scriptStore) : VarConversion.ValueConverter2.ToVarFromText(data.SubDir.Trim(), false, false);
                 csv._csvName = data.UseCustomFileName ? VariableFactories.RegisterAddressBuilder.BuildVarForNewAddress(data.CustomFileNameAddress, handleIndexer, tagService, addressLabelService, valueStore, scriptStore) : null;
             }
 
@@ -324,7 +324,7 @@ namespace CsvExport2
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static Object CreateVar(Object text, Boolean first, Boolean second) {
-            return Conversion2.ValueConverter2.ToVarFromText(text, first, second);
+            return VarConversion.ValueConverter2.ToVarFromText(text, first, second);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

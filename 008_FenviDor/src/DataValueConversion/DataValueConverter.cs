@@ -36,36 +36,36 @@ namespace DataValueConversion
                     // below. Parsing uses the current culture, and a Constant that is not a string
                     // throws on the cast.
                     ushort.TryParse((string)cModel.Constant, out ushort constVal6);
-                    var = Conversion2.ValueConverter2.ToVarFromUInt16(constVal6);
+                    var = VarConversion.ValueConverter2.ToVarFromUInt16(constVal6);
                     break;
                 case DataType.INT16:
                     short.TryParse((string)cModel.Constant, out short constVal2);
-                    var = Conversion2.ValueConverter2.ToVarFromInt16(constVal2);
+                    var = VarConversion.ValueConverter2.ToVarFromInt16(constVal2);
                     break;
                 case DataType.UINT32:
                 case DataType.BIN:
                     uint.TryParse((string)cModel.Constant, out uint constVal7);
-                    var = Conversion2.ValueConverter2.ToVarFromUInt32(constVal7);
+                    var = VarConversion.ValueConverter2.ToVarFromUInt32(constVal7);
                     break;
                 case DataType.UINT64:
                     ulong.TryParse((string)cModel.Constant, out ulong constVal10);
-                    var = Conversion2.ValueConverter2.ToVarFromUInt64(constVal10);
+                    var = VarConversion.ValueConverter2.ToVarFromUInt64(constVal10);
                     break;
                 case DataType.INT32:
                     int.TryParse((string)cModel.Constant, out int constVal4);
-                    var = Conversion2.ValueConverter2.ToVarFromInt32(constVal4);
+                    var = VarConversion.ValueConverter2.ToVarFromInt32(constVal4);
                     break;
                 case DataType.FLOAT:
                     float.TryParse((string)cModel.Constant, out float constVal8);
-                    var = Conversion2.ValueConverter2.ToVarFromSingle(constVal8);
+                    var = VarConversion.ValueConverter2.ToVarFromSingle(constVal8);
                     break;
                 case DataType.DOUBLE:
                     double.TryParse((string)cModel.Constant, out double constVal5);
-                    var = Conversion2.ValueConverter2.ToVarFromDouble(constVal5);
+                    var = VarConversion.ValueConverter2.ToVarFromDouble(constVal5);
                     break;
                 case DataType.LONG:
                     long.TryParse((string)cModel.Constant, out long constVal);
-                    var = Conversion2.ValueConverter2.ToVarFromInt64(constVal);
+                    var = VarConversion.ValueConverter2.ToVarFromInt64(constVal);
                     break;
                 // Any data type not listed above is rejected rather than given a default value.
                 default:

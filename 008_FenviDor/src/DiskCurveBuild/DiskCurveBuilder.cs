@@ -5,7 +5,7 @@ using BuildErrors;
 using BuildIdentifiers;
 using ChannelOffsets;
 using ConditionControlBuild;
-using Conversion2;
+using VarConversion;
 using CsvExport;
 using DeviceHosting;
 using Torvoto;

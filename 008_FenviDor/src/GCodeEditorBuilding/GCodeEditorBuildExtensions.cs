@@ -6,7 +6,7 @@ using BuildContexts;
 using BuildErrors;
 using ConditionControlBuild;
 using Contracts;
-using Conversion2;
+using VarConversion;
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Presentation;

@@ -15,7 +15,7 @@ using FileManagement;
 using CsvExport2;
 using Converters2;
 using VariableFactories;
-using Conversion2;
+using VarConversion;
 using DeviceHosting;
 
 

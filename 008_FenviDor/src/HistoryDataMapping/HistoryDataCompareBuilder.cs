@@ -7,7 +7,7 @@ using BrowseModeAccess;
 using BuildContexts;
 using BuildErrors;
 using ConditionControlBuild;
-using Conversion2;
+using VarConversion;
 using CsvExport;
 using HistoryChannelMapping;
 using HistoryDataBuilders;

@@ -29,7 +29,7 @@ using FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty;
 using BuildContexts;
-using Conversion2;
+using VarConversion;
 using DeviceHosting;
 using ShadowBuildHelpers;
 using SwitchShadowBuilding;

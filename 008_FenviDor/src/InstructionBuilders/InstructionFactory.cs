@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using BuildContexts;
-using Conversion2;
+using VarConversion;
 using DataValueConversion;
 using Torvoto;
 using FenviDor.Build.Common.Structs;

@@ -1,4 +1,4 @@
-using Conversion2;
+using VarConversion;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;

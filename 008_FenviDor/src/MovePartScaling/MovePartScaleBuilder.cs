@@ -1,6 +1,6 @@
 using System;
 using BuildContexts;
-using Conversion2;
+using VarConversion;
 using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using AddressCompiler;
 using BuildContexts;
 using BuildServices;
-using Conversion2;
+using VarConversion;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;

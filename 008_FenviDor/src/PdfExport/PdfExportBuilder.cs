@@ -1,5 +1,5 @@
 using Converters3;
-using Conversion2;
+using VarConversion;
 using Torvoto;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts;

@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 
 using BuildContexts;
-using Conversion2;
+using VarConversion;
 using DeviceHosting;
 using Torvoto.Presentation;
 using FenviDor.Build;

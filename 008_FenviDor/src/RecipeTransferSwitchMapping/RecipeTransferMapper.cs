@@ -143,7 +143,7 @@ namespace RecipeTransferSwitchMapping
         }
         internal static FenviDor.Build.Common.Structs.Var ToVariant(uint a)
         {
-            return Conversion2.ValueConverter2.ToVarFromUInt32(a);
+            return VarConversion.ValueConverter2.ToVarFromUInt32(a);
         }
         internal static bool IsNotifyAddressEnabled(object a)
         {

@@ -12,7 +12,7 @@ using DeviceHosting;
 using PenServices;
 using FontConversion2;
 using VariableFactories;
-using Conversion2;
+using VarConversion;
 using Arc = FenviDor.Build.Common.Structs.Arc;
 
 namespace ScaleBuilders

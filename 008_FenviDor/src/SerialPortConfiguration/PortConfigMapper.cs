@@ -323,7 +323,7 @@ namespace SerialPortConfiguration
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object ConvertToAddress(ushort value)
         {
-            return Conversion2.ValueConverter2.ToVarFromUInt16(value);
+            return VarConversion.ValueConverter2.ToVarFromUInt16(value);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

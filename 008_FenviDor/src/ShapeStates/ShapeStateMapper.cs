@@ -17,7 +17,7 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Text;
 using FenviDor.Hmi.TextLibrary;
 using BuildContexts;
-using Conversion2;
+using VarConversion;
 using DeviceHosting;
 using FontConversion2;
 using ShadowBuildHelpers;

@@ -322,7 +322,7 @@ namespace SwitchActions
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateVar(object a, bool b, bool c)
         {
-            return Conversion2.ValueConverter2.ToVarFromText(a, b, c);
+            return VarConversion.ValueConverter2.ToVarFromText(a, b, c);
         }
 
         //打印
@@ -606,7 +606,7 @@ namespace SwitchActions
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object ToVar(uint a)
         {
-            return Conversion2.ValueConverter2.ToVarFromUInt32(a);
+            return VarConversion.ValueConverter2.ToVarFromUInt32(a);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -12,7 +12,7 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty;
 using BuildContexts;
-using Conversion2;
+using VarConversion;
 using FontConversion2;
 using ShadowBuildHelpers;
 using SwitchChangeBuilders2;

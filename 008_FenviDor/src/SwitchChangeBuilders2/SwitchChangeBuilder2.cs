@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using BuildContexts;
-using Conversion2;
+using VarConversion;
 using DeviceHosting;
 using Torvoto.Annotations;
 using FenviDor.Build.Common;

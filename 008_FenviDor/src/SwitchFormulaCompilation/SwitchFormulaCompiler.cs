@@ -25,7 +25,7 @@ namespace SwitchFormulaCompilation
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CreateVariable(uint a)
         {
-            return Conversion2.ValueConverter2.ToVarFromUInt32(a);
+            return VarConversion.ValueConverter2.ToVarFromUInt32(a);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

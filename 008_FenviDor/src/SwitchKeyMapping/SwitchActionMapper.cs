@@ -55,8 +55,8 @@ namespace SwitchKeyMapping
             // This code matches the group display case of the system actions, which builds its
             // operation through this method; begin goes in slot 0 and end in slot 1.
             Oper result = new Oper { _flag = 0x0502u };
-            result._prm[0] = (Var)Conversion2.ValueConverter2.ConvertToVar(DataType.Int, groupBegin);
-            result._prm[1] = (Var)Conversion2.ValueConverter2.ConvertToVar(DataType.Int, groupEnd);
+            result._prm[0] = (Var)VarConversion.ValueConverter2.ConvertToVar(DataType.Int, groupBegin);
+            result._prm[1] = (Var)VarConversion.ValueConverter2.ConvertToVar(DataType.Int, groupEnd);
             return result;
         }
 
@@ -88,7 +88,7 @@ namespace SwitchKeyMapping
                     // Only the first character of Key is encoded; an empty or null Key leaves the
                     // parameter unset.
                     if (!string.IsNullOrEmpty(keyord.Key))
-                        result._prm[0] = (Var)Conversion2.ValueConverter2.ToVarFromText(keyord.Key[0].ToString(), true, false);
+                        result._prm[0] = (Var)VarConversion.ValueConverter2.ToVarFromText(keyord.Key[0].ToString(), true, false);
                     break;
                 case SwitchKeyboardFuncType.MouseClickFunc:
                     // These four actions carry only their code and set no parameters.

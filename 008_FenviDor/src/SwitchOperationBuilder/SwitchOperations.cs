@@ -3,7 +3,7 @@ namespace SwitchOperationBuilder {
     using System.Collections.Generic;
     using System.Linq;
     using BuildContexts;
-    using Conversion2;
+    using VarConversion;
     using Ctsv4hSJmipaQ5L5dp;
     using DeviceHosting;
     using exxqXek8wiVjatJJNHE;

@@ -283,7 +283,7 @@ namespace TextLibraryCache {
             // For Static the id itself becomes a constant value. Otherwise the value is read
             // through the given address.
             if (type == VariableType.Static) {
-                numVariables = Conversion2.ValueConverter2.ToVarFromInt32(id);
+                numVariables = VarConversion.ValueConverter2.ToVarFromInt32(id);
             } else {
                 numVariables = VariableFactories.RegisterAddressBuilder.lYUmE9O2fx(substatm, service.Services.GetTempStore(),
                     service.Services.GetHmiProjectBuilder(),
@@ -299,7 +299,7 @@ namespace TextLibraryCache {
             List<StringTableEntry> strTxtCfg;
             Var nv;
             if (type == VariableType.Static) {
-                nv = Conversion2.ValueConverter2.ToVarFromInt32(id);
+                nv = VarConversion.ValueConverter2.ToVarFromInt32(id);
             } else {
                 nv = VariableFactories.RegisterAddressBuilder.TQXmrQZSqM(
                     substatm,

@@ -4,7 +4,7 @@ using BuildErrors;
 using BuildIdentity;
 using ChannelOffsets;
 using ConditionControlBuild;
-using Conversion2;
+using VarConversion;
 using CsvExport;
 using CursorLayoutBuilder;
 using DeviceHosting;

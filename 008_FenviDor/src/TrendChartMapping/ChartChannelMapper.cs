@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using BuildContexts;
-using Conversion2;
+using VarConversion;
 using DataValueConversion;
 using DeviceHosting;
 using Torvoto;

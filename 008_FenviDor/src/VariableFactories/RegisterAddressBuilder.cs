@@ -3,7 +3,7 @@ using System.Configuration;
 using System.Linq;
 using AddressAccess;
 using BuildContexts;
-using Conversion2;
+using VarConversion;
 using DeviceHosting;
 using Torvoto.Infrastructure;
 using Torvoto.Services;

@@ -11,7 +11,7 @@ namespace WebCameraBuild
     using AppServices;
     using BuildContexts;
     using BuildErrors;
-    using Conversion2;
+    using VarConversion;
     using Converters3;
     using Converters4;
     using DeviceHosting;

@@ -40,29 +40,29 @@ namespace exxqXek8wiVjatJJNHE
                     // BCD16 and BCD32 constants are stored as plain unsigned values here, and no
                     // BCD encoding happens in this method.
                     case DataType.BCD16:
-                        result = (Var)Conversion2.ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(model.Constant));
+                        result = (Var)VarConversion.ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(model.Constant));
                         break;
                     case DataType.Short:
-                        result = (Var)Conversion2.ValueConverter2.ToVarFromInt16(Convert.ToInt16(model.Constant));
+                        result = (Var)VarConversion.ValueConverter2.ToVarFromInt16(Convert.ToInt16(model.Constant));
                         break;
                     case DataType.UInt:
                     case DataType.BCD32:
-                        result = (Var)Conversion2.ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(model.Constant));
+                        result = (Var)VarConversion.ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(model.Constant));
                         break;
                     case DataType.Int:
-                        result = (Var)Conversion2.ValueConverter2.ToVarFromInt32(Convert.ToInt32(model.Constant));
+                        result = (Var)VarConversion.ValueConverter2.ToVarFromInt32(Convert.ToInt32(model.Constant));
                         break;
                     case DataType.Float:
-                        result = (Var)Conversion2.ValueConverter2.ToVarFromSingle(Convert.ToSingle(model.Constant));
+                        result = (Var)VarConversion.ValueConverter2.ToVarFromSingle(Convert.ToSingle(model.Constant));
                         break;
                     case DataType.Double:
-                        result = (Var)Conversion2.ValueConverter2.ToVarFromDouble(Convert.ToDouble(model.Constant));
+                        result = (Var)VarConversion.ValueConverter2.ToVarFromDouble(Convert.ToDouble(model.Constant));
                         break;
                     case DataType.ULong:
-                        result = (Var)Conversion2.ValueConverter2.ToVarFromUInt64(Convert.ToUInt64(model.Constant));
+                        result = (Var)VarConversion.ValueConverter2.ToVarFromUInt64(Convert.ToUInt64(model.Constant));
                         break;
                     case DataType.Long:
-                        result = (Var)Conversion2.ValueConverter2.ToVarFromInt64(Convert.ToInt64(model.Constant));
+                        result = (Var)VarConversion.ValueConverter2.ToVarFromInt64(Convert.ToInt64(model.Constant));
                         break;
                 }
             }
@@ -87,29 +87,29 @@ namespace exxqXek8wiVjatJJNHE
                         // Bit constants become signed 16-bit values here, while
                         // ConvertAddressValue makes them unsigned.
                         case DataType.Bit:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromInt16(Convert.ToInt16(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromInt16(Convert.ToInt16(data.Constant));
                         case DataType.Int:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromInt32(Convert.ToInt32(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromInt32(Convert.ToInt32(data.Constant));
                         case DataType.UShort:
                         case DataType.BCD16:
                         case DataType.Hex16:
                         case DataType.Binary16:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(data.Constant));
                         case DataType.UInt:
                         case DataType.BCD32:
                         case DataType.Hex32:
                         case DataType.Binary32:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(data.Constant));
                         case DataType.Long:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromInt64(Convert.ToInt64(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromInt64(Convert.ToInt64(data.Constant));
                         case DataType.ULong:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromUInt64(Convert.ToUInt64(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt64(Convert.ToUInt64(data.Constant));
                         case DataType.Float:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromSingle(Convert.ToSingle(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromSingle(Convert.ToSingle(data.Constant));
                         case DataType.Double:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromDouble(Convert.ToDouble(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromDouble(Convert.ToDouble(data.Constant));
                         case DataType.String:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromText(Convert.ToString(data.Constant), isInit, isBindNeeded);
+                            return (Var)VarConversion.ValueConverter2.ToVarFromText(Convert.ToString(data.Constant), isInit, isBindNeeded);
                     }
                     // A constant whose data type has no case falls through to the exception below,
                     // the same as an unknown variable type.
@@ -139,24 +139,24 @@ namespace exxqXek8wiVjatJJNHE
                         case DataType.Hex16:
                         case DataType.Binary16:
                         case DataType.Bit:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(data.Constant));
                         case DataType.Short:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromInt16(Convert.ToInt16(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromInt16(Convert.ToInt16(data.Constant));
                         case DataType.UInt:
                         case DataType.BCD32:
                         case DataType.Hex32:
                         case DataType.Binary32:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(data.Constant));
                         case DataType.Int:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromInt32(Convert.ToInt32(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromInt32(Convert.ToInt32(data.Constant));
                         case DataType.Float:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromSingle(Convert.ToSingle(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromSingle(Convert.ToSingle(data.Constant));
                         case DataType.Double:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromDouble(Convert.ToDouble(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromDouble(Convert.ToDouble(data.Constant));
                         case DataType.ULong:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromUInt64(Convert.ToUInt64(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt64(Convert.ToUInt64(data.Constant));
                         case DataType.Long:
-                            return (Var)Conversion2.ValueConverter2.ToVarFromInt64(Convert.ToInt64(data.Constant));
+                            return (Var)VarConversion.ValueConverter2.ToVarFromInt64(Convert.ToInt64(data.Constant));
                         case DataType.String:
                             break;
                     }

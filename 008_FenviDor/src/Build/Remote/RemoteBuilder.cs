@@ -1,6 +1,6 @@
 using System;
 using BuildContexts;
-using Conversion2;
+using VarConversion;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Build.Common;

@@ -8,7 +8,7 @@ using FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph;
 using BuildContexts;
 using DeviceHosting;
 using VariableFactories;
-using Conversion2;
+using VarConversion;
 using BrushFactories;
 
 using DataType = FenviDor.Hmi.DataType;

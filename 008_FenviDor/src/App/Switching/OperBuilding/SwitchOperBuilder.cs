@@ -709,7 +709,7 @@ namespace App.Switching.OperBuilding
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CreateConstantVar(uint a)
         {
-            return Conversion2.ValueConverter2.ToVarFromUInt32(a);
+            return VarConversion.ValueConverter2.ToVarFromUInt32(a);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -787,7 +787,7 @@ namespace App.Switching.OperBuilding
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CreateAsciiVar(object a, bool b, bool c)
         {
-            return Conversion2.ValueConverter2.ToVarFromText(a, b, c);
+            return VarConversion.ValueConverter2.ToVarFromText(a, b, c);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -10,7 +10,7 @@ using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.TimerPart;
 
 using BuildContexts;
-using Conversion2;
+using VarConversion;
 using PlcTriggerConditions;
 using VariableFactories;
 

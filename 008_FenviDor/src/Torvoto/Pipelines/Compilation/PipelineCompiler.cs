@@ -6,7 +6,7 @@ using BuildErrors;
 using BrushFactories;
 using ConditionControlBuild;
 using ConditionConversion;
-using Conversion2;
+using VarConversion;
 using DynamicGraphBuild;
 using Torvoto.Annotations;
 using Torvoto.Presentation;

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Text;
 
-namespace Conversion2 {
+namespace VarConversion {
     /// <summary>
     /// Packs a tag default value into a Var record: the low bits of _flag hold the value word count
     /// plus one, and _val holds the value bytes in 32-bit words.
