@@ -4,7 +4,7 @@ using System.Linq;
 using AddressCompiler;
 using BuildContexts;
 using DataFormatting;
-using DataFormatting2;
+using DataSampleChannels;
 using Torvoto;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;

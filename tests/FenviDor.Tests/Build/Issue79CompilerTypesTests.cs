@@ -4,7 +4,7 @@ using AddressCompiler;
 using BuildContexts;
 using BuildServices;
 using ChartChannelBuild;
-using DataFormatting2;
+using DataSampleChannels;
 using FenviDor.Components.Parts.XYChartPart;
 using FenviDor.GraphicsDesigner.Business.Components.Parts.SamplingChannel;
 using FenviDor.HMI;

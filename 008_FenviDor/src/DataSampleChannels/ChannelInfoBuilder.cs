@@ -1,4 +1,4 @@
-namespace DataFormatting2
+namespace DataSampleChannels
 {
     using BuildContexts;
     using BuildServices;
