@@ -4,7 +4,7 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Device;
-using DeviceTags2;
+using DeviceTagAccess;
 using VariableTags;
 using IAddressInfo = AddressInfos.IAddressInfo;
 using RegisterTables;

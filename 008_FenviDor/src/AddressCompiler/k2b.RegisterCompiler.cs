@@ -23,7 +23,7 @@ using AddressViews;
 using BuildContexts;
 using BuildServices;
 using DeviceHosting;
-using DeviceTags2;
+using DeviceTagAccess;
 using FormulaRegistries;
 using Hmi.AddressBindings;
 using RegisterModels;

@@ -13,7 +13,7 @@ namespace AddressExtensions
             // Only registerLibService is checked here. The two tag services are cast directly, so
             // an argument of the wrong type throws InvalidCastException.
             if (registerLibService == null) throw new ArgumentNullException("registerLibService");
-            return registerLibService.IndexOf(new AddressWrapping.DeviceAddress(address, deviceService, addressLabelService, (DeviceTags2.IDeviceTagService)deviceTagService, (VariableTags.IVariableTagService)variableTagService, null, false, false, 0, FenviDor.Hmi.Device.Configuration.AddressWidthType.Word));
+            return registerLibService.IndexOf(new AddressWrapping.DeviceAddress(address, deviceService, addressLabelService, (DeviceTagAccess.IDeviceTagService)deviceTagService, (VariableTags.IVariableTagService)variableTagService, null, false, false, 0, FenviDor.Hmi.Device.Configuration.AddressWidthType.Word));
         }
     }
 }

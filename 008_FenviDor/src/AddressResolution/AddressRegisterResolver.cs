@@ -21,7 +21,7 @@ namespace AddressResolution
         
         private readonly FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService _addressLabelService;
 
-        private readonly DeviceTags2.IDeviceTagService _deviceTagService;
+        private readonly DeviceTagAccess.IDeviceTagService _deviceTagService;
 
         private readonly VariableTags.IVariableTagService _variableTagService;
         
@@ -352,7 +352,7 @@ namespace AddressResolution
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public AddressRegisterResolver([Torvoto.Annotations.NotNullAttribute] FenviDor.Hmi.Address.INewAddress address, [Torvoto.Annotations.NotNullAttribute] FenviDor.Hmi.Device.IReadonlyDeviceService deviceService, [Torvoto.Annotations.NotNullAttribute] FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService addressLabelService, DeviceTags2.IDeviceTagService deviceTagService, VariableTags.IVariableTagService variableTagService, int? fromCount = null, bool needFlattern = true, bool isLinkStationAddress = false)
+        public AddressRegisterResolver([Torvoto.Annotations.NotNullAttribute] FenviDor.Hmi.Address.INewAddress address, [Torvoto.Annotations.NotNullAttribute] FenviDor.Hmi.Device.IReadonlyDeviceService deviceService, [Torvoto.Annotations.NotNullAttribute] FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService addressLabelService, DeviceTagAccess.IDeviceTagService deviceTagService, VariableTags.IVariableTagService variableTagService, int? fromCount = null, bool needFlattern = true, bool isLinkStationAddress = false)
         {
             _address = address ?? throw new ArgumentNullException("address");
             _isLabelAddress = _address.IsLabelAddress && _address.AddressLabelId.HasValue;

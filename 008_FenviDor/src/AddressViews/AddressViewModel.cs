@@ -13,7 +13,7 @@ namespace AddressViews
     using System.Runtime.CompilerServices;
     using IAddressInfo = AddressInfos.IAddressInfo;
     using AddressSettings;
-    using DeviceTags2;
+    using DeviceTagAccess;
     using VariableTags;
     using HmiDataType = FenviDor.Hmi.DataType;
     using AddressData = FenviDor.Hmi.Models.Address.AddressData;

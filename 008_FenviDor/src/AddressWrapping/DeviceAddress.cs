@@ -11,7 +11,7 @@ namespace AddressWrapping
     using FenviDor.Hmi.DeviceTag;
     using FenviDor.Hmi.FormulaLibrary;
     using IAddressInfo = AddressInfos.IAddressInfo;
-    using DeviceTags2;
+    using DeviceTagAccess;
     using VariableTags;
 
 

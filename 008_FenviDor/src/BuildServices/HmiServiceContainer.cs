@@ -409,7 +409,7 @@ namespace BuildServices
         /// 获取按设备标签库加载的设备标签服务。
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public DeviceTags2.IDeviceTagService DeviceTagLibraryService()
+        public DeviceTagAccess.IDeviceTagService DeviceTagLibraryService()
         {
             if (_deviceTagLibraryService == null)
             {
@@ -417,7 +417,7 @@ namespace BuildServices
                 ((DeviceTags.DeviceTagLibraryService)_deviceTagLibraryService).SetDeviceTagLibrary((FenviDor.Hmi.Models.DeviceTag.DeviceTagLibraryData)ConfigurationCache.ProjectConfigCache.GetInstance().GetDeviceTagLibrary());
             }
 
-            return (DeviceTags2.IDeviceTagService)_deviceTagLibraryService;
+            return (DeviceTagAccess.IDeviceTagService)_deviceTagLibraryService;
         }
 
         /// <summary>

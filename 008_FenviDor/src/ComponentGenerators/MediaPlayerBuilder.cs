@@ -13,13 +13,13 @@ namespace ComponentGenerators {
             RegisterTables.IRegisterTable c = default (RegisterTables.IRegisterTable);
             DeviceHosting.IDeviceModelService f = default (DeviceHosting.IDeviceModelService);
             FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService g = default (FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService);
-            DeviceTags2.IDeviceTagService i = default (DeviceTags2.IDeviceTagService);
+            DeviceTagAccess.IDeviceTagService i = default (DeviceTagAccess.IDeviceTagService);
             VariableTags.IVariableTagService o = default (VariableTags.IVariableTagService);
             FenviDor.Build.Common.Structs.TCmpMPlayer p = default (FenviDor.Build.Common.Structs.TCmpMPlayer);
             // All six services are resolved before building, because each address compile and the
             // display condition use the same set.
             g = ((FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService)(buildContext.Services.AddressLabelService()));
-            i = ((DeviceTags2.IDeviceTagService)(buildContext.Services.DeviceTagLibraryService()));
+            i = ((DeviceTagAccess.IDeviceTagService)(buildContext.Services.DeviceTagLibraryService()));
             o = ((VariableTags.IVariableTagService)(buildContext.Services.SessionCache()));
             b = ((FenviDor.Hmi.Device.ILocalDevice)(((FenviDor.Hmi.Device.IReadonlyDeviceService)(buildContext.Services.HmiProjectService())).GetLocalDevice()));
             c = ((RegisterTables.IRegisterTable)(buildContext.Services.RegisterTableService()));

@@ -9,7 +9,7 @@ using AddressCompiler;
 using AddressInfos;
 using BuildContexts;
 using DeviceHosting;
-using DeviceTags2;
+using DeviceTagAccess;
 using RegisterTables;
 using VariableTags;
 

@@ -16,7 +16,7 @@ using FenviDor.Hmi.Services;
 
 namespace DeviceTags
 {
-	internal class DeviceTagLibraryService : FreezableService, DeviceTags2.IDeviceTagService, IReadonlyDeviceTagService
+	internal class DeviceTagLibraryService : FreezableService, DeviceTagAccess.IDeviceTagService, IReadonlyDeviceTagService
 	{
         /// <summary>
         /// 设备辅助标签文件夹

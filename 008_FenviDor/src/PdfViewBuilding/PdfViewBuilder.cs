@@ -20,7 +20,7 @@ namespace PdfViewBuilding {
                 // GetStyleSheet returns the device tag library service and GetFontSet returns the
                 // session cache. Both are passed, together with f, g and i, to every address and
                 // condition compile below, in the same order each time.
-                DeviceTags2.IDeviceTagService o = (DeviceTags2.IDeviceTagService)GetStyleSheet(GetServices(buildContext));
+                DeviceTagAccess.IDeviceTagService o = (DeviceTagAccess.IDeviceTagService)GetStyleSheet(GetServices(buildContext));
                 VariableTags.IVariableTagService p = (VariableTags.IVariableTagService)GetFontSet(GetServices(buildContext));
                 // Only document type value 1 writes anything to the low bits of _flag. Any other
                 // type leaves them at zero, because b was freshly constructed.

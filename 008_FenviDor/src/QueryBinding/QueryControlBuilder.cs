@@ -149,7 +149,7 @@ namespace QueryBinding
         {
             bool hasSubIndex;
             return RegisterCompiler.BuildVar(new AddressViews.AddressViewModel((FenviDor.Hmi.Address.INewAddress)address, (FenviDor.Hmi.Device.IReadonlyDeviceService)readSource,
-                    (FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService)writeSource, (DeviceTags2.IDeviceTagService)statusSource,
+                    (FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService)writeSource, (DeviceTagAccess.IDeviceTagService)statusSource,
                     (VariableTags.IVariableTagService)alarmSource, out hasSubIndex, true, combineType, length, false),
                 ((RegisterTables.IRegisterTable)dataStore).IndexOf, writeSource, alarmSource, hasSubIndex);
         }

@@ -11,7 +11,7 @@ using AddressCompiler;
 using AddressInfos;
 using BuildContexts;
 using DeviceHosting;
-using DeviceTags2;
+using DeviceTagAccess;
 using FormulaRegistries;
 using LocationState;
 using RegisterModels;

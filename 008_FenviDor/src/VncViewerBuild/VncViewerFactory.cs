@@ -4,7 +4,7 @@ using AddressCompiler;
 using BuildContexts;
 using ConditionControls;
 using DeviceHosting;
-using DeviceTags2;
+using DeviceTagAccess;
 using Torvoto.Annotations;
 using Torvoto.Encoding.Conversion;
 using FenviDor.Build.Common;

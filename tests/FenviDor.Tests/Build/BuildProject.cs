@@ -32,7 +32,7 @@ namespace FenviDor.Tests.Build
             var list = new KeyBasedCollection<Guid, IDevice>(devices, d => d.Id, (k, n) => { }, k => "not found");
             Keep(services, "_deviceRegistry", Fake.Of<DeviceHosting.IDeviceModelService>((name, args) => name == "get_Devices" ? list : null));
             Keep(services, "_addressLabelService", Fake.Of<IReadonlyAddressLabelService>());
-            Keep(services, "_deviceTagLibraryService", Fake.Of<DeviceTags2.IDeviceTagService>());
+            Keep(services, "_deviceTagLibraryService", Fake.Of<DeviceTagAccess.IDeviceTagService>());
             return Fake.Of<IBuildContext>((name, args) => name == "get_Services" ? services : null);
         }
 

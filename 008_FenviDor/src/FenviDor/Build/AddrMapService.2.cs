@@ -14,7 +14,7 @@ namespace FenviDor.Build
     using BuildSegments;
     using BuildServices;
     using DeviceHosting;
-    using DeviceTags2;
+    using DeviceTagAccess;
     using PathUtilities;
     using VariableTags;
 

@@ -2,7 +2,7 @@ using AddressCompiler;
 using AddressViews;
 using App.Devices.Ethernet;
 using BuildPipeline;
-using DeviceTags2;
+using DeviceTagAccess;
 using Torvoto.Infrastructure;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Address;

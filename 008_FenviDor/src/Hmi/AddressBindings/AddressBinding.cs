@@ -43,7 +43,7 @@ namespace Hmi.AddressBindings
           FenviDor.Hmi.Address.IWritableAddress address,
           [Torvoto.Annotations.NotNull] FenviDor.Hmi.Device.IReadonlyDeviceService deviceService,
           [Torvoto.Annotations.NotNull] FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService addressLabelService,
-          DeviceTags2.IDeviceTagService deviceTagService,
+          DeviceTagAccess.IDeviceTagService deviceTagService,
           VariableTags.IVariableTagService variableTagService,
           bool wrapFlag = false,
           bool useRegisterId = false,

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using FenviDor.Hmi.DeviceTag;
 
-namespace DeviceTags2
+namespace DeviceTagAccess
 {
     /// <summary>
     /// The device tag library as the build reads it.
