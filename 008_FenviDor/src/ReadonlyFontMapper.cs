@@ -1,4 +1,4 @@
-using System; using System.Collections; using System.Collections.Generic; using System.ComponentModel; using System.Diagnostics; using System.IO; using System.Linq; using System.Reflection; using System.Text; using System.Threading; namespace FontConversion2 { 
+using System; using System.Collections; using System.Collections.Generic; using System.ComponentModel; using System.Diagnostics; using System.IO; using System.Linq; using System.Reflection; using System.Text; using System.Threading; namespace FontRecords { 
 #nullable disable
 using System.Runtime.CompilerServices;
 using BuildContexts;

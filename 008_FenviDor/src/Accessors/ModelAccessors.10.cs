@@ -552,7 +552,7 @@ namespace Accessors {
         internal static object ResolveBinary(object first, object second)
         {
             // The font is built from the two arguments in the given order.
-            return FontConversion2.FontMapper.BuildTFont(first, second);
+            return FontRecords.FontMapper.BuildTFont(first, second);
         }
 
         internal static object GetLanguageFont(object item)

@@ -259,7 +259,7 @@ namespace AddressResolution
         internal static object ResolveValue(object font, object name)
         {
             // The font and the name are passed to ToBuildFont in that order.
-            return FontConversion2.ReadonlyFontMapper.ToBuildFont(font, name);
+            return FontRecords.ReadonlyFontMapper.ToBuildFont(font, name);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetFontPosition(object fontData)

@@ -430,7 +430,7 @@ namespace AlertAndEventBuild {
         }
 
         internal static object CreateFont(object _, object __) {
-            return FontConversion2.ReadonlyFontMapper.ToBuildFont(_, __);
+            return FontRecords.ReadonlyFontMapper.ToBuildFont(_, __);
         }
 
         internal static bool GetIsUseTextLib(object _) {

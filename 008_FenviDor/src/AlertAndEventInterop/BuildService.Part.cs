@@ -394,8 +394,8 @@ namespace AlertAndEventInterop
                 }
                 ((TCmpList)tableinfo).ColumnFonts.Add(
                     (TFont)(listfont == null ?
-                    FontConversion2.FontMapper.BuildTFont(fallbackfont, buildcontext) :
-                    FontConversion2.FontMapper.BuildTFont(listfont, buildcontext))
+                    FontRecords.FontMapper.BuildTFont(fallbackfont, buildcontext) :
+                    FontRecords.FontMapper.BuildTFont(listfont, buildcontext))
                 );
             }
         }
@@ -406,10 +406,10 @@ namespace AlertAndEventInterop
         /// </summary>
         private static void AddFont(object normalModel, object tableinfo, object buildcontext, object font)
         {
-            ((TCmpList)tableinfo).TitleFonts.Add((TFont)FontConversion2.FontMapper.BuildTFont(font, buildcontext));
+            ((TCmpList)tableinfo).TitleFonts.Add((TFont)FontRecords.FontMapper.BuildTFont(font, buildcontext));
             if (((AlertAndEventNormalModel)normalModel).IsListFontSameAsTitle)
             {
-                ((TCmpList)tableinfo).ColumnFonts.Add((TFont)FontConversion2.FontMapper.BuildTFont(font, buildcontext));
+                ((TCmpList)tableinfo).ColumnFonts.Add((TFont)FontRecords.FontMapper.BuildTFont(font, buildcontext));
             }
         }
         #endregion

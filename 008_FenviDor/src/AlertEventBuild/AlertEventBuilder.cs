@@ -171,7 +171,7 @@ namespace AlertEventBuild
 
             // The print font is always the default font model, not one taken from the print
             // settings.
-            evtPrtPrm._ft = FontConversion2.FontMapper.BuildTFont(FontModel.Default(), context);
+            evtPrtPrm._ft = FontRecords.FontMapper.BuildTFont(FontModel.Default(), context);
             evtPrtPrm._str = GenerateStrArry(alertAndEventPrintSetModel, context);
             return evtPrtPrm;
         }

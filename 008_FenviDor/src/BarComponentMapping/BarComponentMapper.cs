@@ -10,7 +10,7 @@ using BarPartPresentation;
 using BuildContexts;
 using ConditionControls;
 using DynaGraphs;
-using FontConversion2;
+using FontRecords;
 using GraphicsFillBrushes;
 using GraphicsLayout;
 using LocationState;

@@ -23,7 +23,7 @@ using BuildErrors;
 using ConditionControlBuild;
 using DeviceHosting;
 using DynamicGraphBuild;
-using FontConversion2;
+using FontRecords;
 using RectHelpers;
 using ScaleInfoBuilding;
 using VariableConversion;

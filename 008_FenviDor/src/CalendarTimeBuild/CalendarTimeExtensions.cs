@@ -12,7 +12,7 @@ using BuildContexts;
 using BuildErrors;
 using ConditionControlBuild;
 using DynamicGraphBuild;
-using FontConversion2;
+using FontRecords;
 using RectHelpers;
 using SwitchShadowBuilding;
 using VariableFactories;

@@ -14,7 +14,7 @@ using FenviDor.Hmi.Models.Components.Parts.HelpToolsPart;
 using FenviDor.Hmi.Models.Components.Parts.HelpToolsPart.CalendarAndTime;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
-using FontConversion2;
+using FontRecords;
 using GraphicsLayout;
 using LocationState;
 using SwitchGraphShadow;

@@ -10,7 +10,7 @@ using FenviDor.Hmi.Models.Number;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build;
 using BuildContexts;
-using FontConversion2;
+using FontRecords;
 
 namespace ChartScaleBuilding
 {

@@ -2,7 +2,7 @@ using System;
 using FenviDor.Build.Common.Structs;
 using Torvoto.Presentation;
 using BuildContexts;
-using FontConversion2;
+using FontRecords;
 using F = FenviDor.Build;
 
 namespace ChartScaling {

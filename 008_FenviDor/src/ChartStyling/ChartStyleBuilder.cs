@@ -9,7 +9,7 @@ using FenviDor.Hmi.Components.Parts.XYChartPart;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.XYChartPart.Scale;
 using FenviDor.Hmi.Models.Components.Parts.XYChartPart.Scale.Setting;
-using FontConversion2;
+using FontRecords;
 using VariableValueConversion;
 
 namespace ChartStyling

@@ -830,7 +830,7 @@ namespace ComponentAccessors
         )
         {
             return 
-                (FontConversion2.ReadonlyFontMapper.ToBuildFont(
+                (FontRecords.ReadonlyFontMapper.ToBuildFont(
                      a, 
                      b
                 )

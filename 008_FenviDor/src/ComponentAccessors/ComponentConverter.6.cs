@@ -284,7 +284,7 @@ namespace ComponentAccessors
         {
             // Combines the two font arguments into the target font through FontMapper; argument
             // order matters because both are untyped.
-            return FontConversion2.FontMapper.BuildTFont(a, b);
+            return FontRecords.FontMapper.BuildTFont(a, b);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetFontPosition(Object a)

@@ -476,7 +476,7 @@ namespace CursorLayoutBuilder
 
 		internal static object ResolveFont(object a, object b)
 		{
-			return FontConversion2.ReadonlyFontMapper.ToBuildFont(a, b);
+			return FontRecords.ReadonlyFontMapper.ToBuildFont(a, b);
 		}
 
 		internal static object GetItemFont(object a)

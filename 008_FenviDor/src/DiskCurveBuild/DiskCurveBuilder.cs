@@ -27,7 +27,7 @@ using FenviDor.Hmi.Models.Components.Parts.ExportCSV;
 using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery;
 using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
 using FenviDor.Locating;
-using FontConversion2;
+using FontRecords;
 using OutputBuilding;
 using RectHelpers;
 using TimeFormatting;

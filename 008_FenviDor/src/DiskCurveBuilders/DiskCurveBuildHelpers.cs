@@ -689,7 +689,7 @@ return ((FenviDor.Hmi.Models.Components.Parts.DiskCurvePart.DiskCurveScaleModel)
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal static object GetFont(object a, object b)
 {
-return FontConversion2.FontMapper.BuildTFont(a, b);
+return FontRecords.FontMapper.BuildTFont(a, b);
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal static bool IsLiveShowTime(object a)

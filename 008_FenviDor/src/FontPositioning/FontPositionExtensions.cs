@@ -108,7 +108,7 @@ namespace FontPositioning
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object ConvertFont(object a, object b)
         {
-            return FontConversion2.ReadonlyFontMapper.ToBuildFont(a, b);
+            return FontRecords.ReadonlyFontMapper.ToBuildFont(a, b);
         }
     }
 }

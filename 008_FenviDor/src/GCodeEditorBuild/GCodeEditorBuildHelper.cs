@@ -25,7 +25,7 @@ using FenviDor.Hmi.Models.Font;
 using FenviDor.Hmi.Services;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Models.HMI;
-using FontConversion2;
+using FontRecords;
 using GraphicsLayout;
 using KeyboardInterop;
 using LocationState;

@@ -26,7 +26,7 @@ using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Models.HMI;
-using FontConversion2;
+using FontRecords;
 using ItemSources;
 using KeyboardControls;
 using PenServices;

@@ -8,7 +8,7 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models.Configurations.DataSample;
 using BuildContexts;
-using FontConversion2;
+using FontRecords;
 using FontExtensions;
 using HistoryTableExport;
 

@@ -7,7 +7,7 @@ using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Models.Configurations.DataSample;
-using FontConversion2;
+using FontRecords;
 using FontExtensions;
 using HistoryDataBuilding;
 using System;

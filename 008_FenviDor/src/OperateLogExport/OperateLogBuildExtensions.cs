@@ -10,7 +10,7 @@ namespace OperateLogExport {
     using FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal.OperateLogTable;
     using BuildContexts;
     using BuildServices;
-    using FontConversion2;
+    using FontRecords;
     using FontExtensions;
     using OperateLogText;
     using UserActionTexts;

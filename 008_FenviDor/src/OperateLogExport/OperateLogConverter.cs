@@ -15,7 +15,7 @@ namespace OperateLogExport
   using FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal;
   using FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal.OperateLogTable;
   
-  using FontConversion2;
+  using FontRecords;
   
   using FontExtensions;
   

@@ -34,7 +34,7 @@ using FenviDor.Hmi.TextLibrary;
 using FenviDor.Hmi.Window;
 using FenviDor.Models.HMI;
 using FenviDor.Utility;
-using FontConversion2;
+using FontRecords;
 using FontItems;
 using GraphicImages;
 using GraphicsLayout;

@@ -32,7 +32,7 @@ using BuildIds;
 using BuildResolvers;
 using ConditionControlBuild;
 using DynamicGraphBuild;
-using FontConversion2;
+using FontRecords;
 using GraphicImages;
 using RectHelpers;
 using TextBuild;

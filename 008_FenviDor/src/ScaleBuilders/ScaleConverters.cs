@@ -10,7 +10,7 @@ using FenviDor.Build;
 using BuildContexts;
 using DeviceHosting;
 using PenServices;
-using FontConversion2;
+using FontRecords;
 using VariableFactories;
 using VarConversion;
 using Arc = FenviDor.Build.Common.Structs.Arc;

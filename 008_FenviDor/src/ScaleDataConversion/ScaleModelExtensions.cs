@@ -8,7 +8,7 @@ using FenviDor.Hmi.Models.Components.Graphicses.Scale.Normal;
 using System;
 using BuildContexts;
 using BuildServices;
-using FontConversion2;
+using FontRecords;
 using PenStyleConversion;
 using Arc = FenviDor.Build.Common.Structs.Arc;
 namespace ScaleDataConversion

@@ -227,7 +227,7 @@ namespace ScaleDrawing
 
         internal static object CombineFont(object a, object b)
         {
-            return FontConversion2.FontMapper.BuildTFont(a, b);
+            return FontRecords.FontMapper.BuildTFont(a, b);
         }
 
         internal static bool ReadLineUsed(object a)

@@ -6,7 +6,7 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Components.Parts;
 using BuildContexts;
 using PenServices;
-using FontConversion2;
+using FontRecords;
 
 namespace ScaleInfoBuilding
 {

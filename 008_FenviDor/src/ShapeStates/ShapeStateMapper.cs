@@ -19,7 +19,7 @@ using FenviDor.Hmi.TextLibrary;
 using BuildContexts;
 using VarConversion;
 using DeviceHosting;
-using FontConversion2;
+using FontRecords;
 using ShadowBuildHelpers;
 using TextBuild;
 using Text = FenviDor.Build.Common.Structs.Text;

@@ -42,7 +42,7 @@ using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
 using FenviDor.Hmi.Models.Formula;
 using FenviDor.Hmi.TextLibrary;
 using FenviDor.Locating;
-using FontConversion2;
+using FontRecords;
 using FormulaCatalog;
 using FormulaRegistries;
 using GraphicsLayout;

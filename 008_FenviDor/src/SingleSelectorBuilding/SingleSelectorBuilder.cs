@@ -33,7 +33,7 @@ using FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Normal;
 using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
 using FenviDor.Hmi.Models.Formula;
 using FenviDor.Hmi.TextLibrary;
-using FontConversion2;
+using FontRecords;
 using FormulaResolution;
 using ModelHosting;
 using RecipeRuntime;

@@ -21,7 +21,7 @@ using FenviDor.Hmi.TextLibrary;
 using Torvoto.Encoding.Conversion;
 using BuildContexts;
 using BuildServices;
-using FontConversion2;
+using FontRecords;
 using ShadowBuildHelpers;
 using TextBuilding;
 using TextLibrary;

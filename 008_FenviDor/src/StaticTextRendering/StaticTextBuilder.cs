@@ -22,7 +22,7 @@ using FenviDor.Hmi.Models.Font;
 using FenviDor.Hmi.TextLibrary;
 using FenviDor.Models.HMI;
 using FenviDor.DAL;
-using FontConversion2;
+using FontRecords;
 using FontConversion;
 using TextLibrary;
 using BuildServices;

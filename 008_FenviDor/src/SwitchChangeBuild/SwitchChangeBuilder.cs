@@ -9,7 +9,7 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty;
-using FontConversion2;
+using FontRecords;
 using ShadowBuildHelpers;
 using SwitchChangeRendering;
 using SwitchTextParams;

@@ -13,7 +13,7 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty;
 using BuildContexts;
 using VarConversion;
-using FontConversion2;
+using FontRecords;
 using ShadowBuildHelpers;
 using SwitchChangeBuilders2;
 using TagPositionTextConversion;

@@ -14,7 +14,7 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty;
 using FenviDor.Hmi.Models.Components.Text;
 using FenviDor.Hmi.TextLibrary;
-using FontConversion2;
+using FontRecords;
 using ShadowBuildHelpers;
 using SwitchTextParams;
 using TextBuilding;

@@ -15,7 +15,7 @@ using FenviDor.Hmi.TextLibrary;
 using AnimationScrollMapping;
 using BuildContexts;
 using DeviceHosting;
-using FontConversion2;
+using FontRecords;
 using FontItems;
 using TextBuild;
 using Alignment;

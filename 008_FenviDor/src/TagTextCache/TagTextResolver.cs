@@ -15,7 +15,7 @@ using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Text;
 using FenviDor.Hmi.TextLibrary;
-using FontConversion2;
+using FontRecords;
 using FontItems;
 using GraphicsAnimationHelpers;
 using TextBuilding;

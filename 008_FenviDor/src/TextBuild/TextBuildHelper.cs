@@ -10,7 +10,7 @@ namespace TextBuild
     using FenviDor.Hmi.Configurations.Language;
     using BuildContexts;
     using DeviceHosting;
-    using FontConversion2;
+    using FontRecords;
 
     internal static class TextBuildHelper
     {

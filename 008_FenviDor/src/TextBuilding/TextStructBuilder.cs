@@ -191,7 +191,7 @@ namespace TextBuilding
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object ResolveFont(object font, object buildContext)
         {
-            return FontConversion2.FontMapper.BuildTFont(font, buildContext);
+            return FontRecords.FontMapper.BuildTFont(font, buildContext);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

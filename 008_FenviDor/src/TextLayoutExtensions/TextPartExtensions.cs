@@ -3,7 +3,7 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.Font;
 using FenviDor.Hmi.Models.Font;
-using FontConversion2;
+using FontRecords;
 
 namespace TextLayoutExtensions
 {

@@ -193,9 +193,9 @@ namespace TitleSettingsBuilder
                     s.LanguageSN == languageInfo.Id);
 
                 if (t == null)
-                    c.Fonts.Add((TFont)FontConversion2.ReadonlyFontMapper.ToBuildFont(languageInfo.Font, context));
+                    c.Fonts.Add((TFont)FontRecords.ReadonlyFontMapper.ToBuildFont(languageInfo.Font, context));
                 else
-                    c.Fonts.Add((TFont)FontConversion2.ReadonlyFontMapper.ToBuildFont(t.FontInfo, context));
+                    c.Fonts.Add((TFont)FontRecords.ReadonlyFontMapper.ToBuildFont(t.FontInfo, context));
 
                 // Each language gets one TxtPrm next to its font, so Fonts and TxtPrms stay the
                 // same length as the language list and in its order.

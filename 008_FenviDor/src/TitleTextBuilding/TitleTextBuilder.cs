@@ -76,11 +76,11 @@ namespace TitleTextBuilding
                 var settingTitleContentModel = title.TitleSettingContentInfos.SingleOrDefault(t => t.LanguageSN == languageInfo.Id);
                 if (settingTitleContentModel == null)
                 {
-                    text.Fonts.Add(FontConversion2.FontMapper.BuildTFont(languageInfo.Font, buildContext));
+                    text.Fonts.Add(FontRecords.FontMapper.BuildTFont(languageInfo.Font, buildContext));
                 }
                 else
                 {
-                    text.Fonts.Add(FontConversion2.FontMapper.BuildTFont(settingTitleContentModel.FontInfo, buildContext));
+                    text.Fonts.Add(FontRecords.FontMapper.BuildTFont(settingTitleContentModel.FontInfo, buildContext));
                 }
 
             }

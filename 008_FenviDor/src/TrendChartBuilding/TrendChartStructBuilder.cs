@@ -25,7 +25,7 @@ using FenviDor.Hmi.Models.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale;
 using FenviDor.Locating;
-using FontConversion2;
+using FontRecords;
 using HistoryQueryConversion;
 using iUGIbvGRWByUHNeglHY;
 using OutputBuilding;

@@ -14,7 +14,7 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal;
-using FontConversion2;
+using FontRecords;
 using ICSharpCode.Core;
 using LocalizationTables;
 using TableRendering;

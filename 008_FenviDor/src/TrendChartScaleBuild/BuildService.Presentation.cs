@@ -12,7 +12,7 @@ using FenviDor.Hmi.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale;
-using FontConversion2;
+using FontRecords;
 using VariableValueConversion;
 
 #endregion

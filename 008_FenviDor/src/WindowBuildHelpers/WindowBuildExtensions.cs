@@ -833,7 +833,7 @@ namespace WindowBuildHelpers
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object FormatFont(object a, object b)
         {
-            return FontConversion2.FontMapper.BuildTFont(a, b);
+            return FontRecords.FontMapper.BuildTFont(a, b);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -31,7 +31,7 @@ using FenviDor.Hmi.Models.Window.Background;
 using FenviDor.Hmi.TextLibrary;
 using FenviDor.Hmi.Window;
 using FenviDor.Project;
-using FontConversion2;
+using FontRecords;
 using TextLibraries;
 using TextRendering;
 using TimerCommands;

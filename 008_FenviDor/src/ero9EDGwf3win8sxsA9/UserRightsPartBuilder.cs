@@ -9,7 +9,7 @@ using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal;
 
-using FontConversion2;
+using FontRecords;
 
 using FontExtensions;
 

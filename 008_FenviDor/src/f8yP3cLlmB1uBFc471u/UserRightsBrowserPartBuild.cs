@@ -10,7 +10,7 @@ using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal.Item;
 
-using FontConversion2;
+using FontRecords;
 
 using FontExtensions;
 

@@ -22,7 +22,7 @@ namespace App.TrendChart
   using BuildContexts;
   using HistoryQueryHelpers;
   using TrendChartScaleBuild;
-  using FontConversion2;
+  using FontRecords;
   using Torvoto.Encoding.Conversion;
   using CsvExport;
   using ConditionControls;

@@ -10,7 +10,7 @@ using BuildServices;
 using DeviceHosting;
 using HmiResources;
 
-namespace FontConversion2
+namespace FontRecords
 {
     static class FontMapper
     {
