@@ -4,7 +4,7 @@ using System.Linq;
 
 using FenviDor.Hmi.Components;
 
-using GraphicStrategies2;
+using OperationRecordStrategies;
 
 namespace EmptyOutput {
     /// <summary>

@@ -5,7 +5,7 @@ using System.Linq;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models.Components;
 
-using GraphicStrategies2;
+using OperationRecordStrategies;
 
 namespace GroupOrdering {
     class GroupOrderingStrategy : GraphicStrategy {

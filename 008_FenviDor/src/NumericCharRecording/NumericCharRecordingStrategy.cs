@@ -5,7 +5,7 @@ using System.Linq;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart;
 
-using GraphicStrategies2;
+using OperationRecordStrategies;
 
 using LocalizedTextExtensions = LocalizedTextLibrary.LocalizedTextExtensions;
 

@@ -2,7 +2,7 @@ using FenviDor.Hmi.Components;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GraphicStrategies2;
+using OperationRecordStrategies;
 using BuildContexts;
 using TitleTextBuilding;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;

@@ -5,7 +5,7 @@ using System.Linq;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models.Components.Parts.VideoMediaPart;
 
-using GraphicStrategies2;
+using OperationRecordStrategies;
 
 using TitleTextBuilder = TitleTextBuilding.TitleTextBuilder;
 

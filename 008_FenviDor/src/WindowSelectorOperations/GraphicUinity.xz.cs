@@ -3,7 +3,7 @@ using FenviDor.Hmi.Models.Components.Parts.WindowSelectorPart;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GraphicStrategies2;
+using OperationRecordStrategies;
 using BuildContexts;
 using TitleTextBuilding;
 

@@ -4,7 +4,7 @@ using FenviDor.Hmi.Models.Window;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GraphicStrategies2;
+using OperationRecordStrategies;
 using BuildContexts;
 
 namespace ZIndexOrdering

@@ -6,12 +6,12 @@ using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses;
 using FenviDor.Hmi.Models.Components.Parts.ControlSetting;
-using GraphicStrategies2;
+using OperationRecordStrategies;
 using Xunit;
 
 namespace FenviDor.Tests.Compiler
 {
-    /// <summary>The compiler's operation-record texts (008 GraphicStrategies2): each graphic's strategy, picked by its
+    /// <summary>The compiler's operation-record texts (008 OperationRecordStrategies): each graphic's strategy, picked by its
     /// model type, gives the (text, language) pairs of the operation messages its controls record; a group gives its
     /// children's in z order.</summary>
     public class OperationRecordTests

@@ -7,7 +7,7 @@ using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Models.Components.Parts.VideoMediaPart;
 
-namespace GraphicStrategies2 {
+namespace OperationRecordStrategies {
     abstract class GraphicStrategy {
         private static readonly Dictionary<Type, GraphicStrategy> strategies;
         private static readonly Object emptyStrategy = new EmptyOutput.EmptyStrategy();
