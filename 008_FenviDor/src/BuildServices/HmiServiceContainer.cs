@@ -310,8 +310,8 @@ namespace BuildServices
         {
             if (_languageConfigService == null)
             {
-                _languageConfigService = IoC.Resolve<LanguageConfiguration2.LanguageConfigService>();
-                ((LanguageConfiguration2.LanguageConfigService)_languageConfigService).Initialize((FenviDor.Hmi.Models.LanguageConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetLanguageConfig());
+                _languageConfigService = IoC.Resolve<HmiLanguageConfiguration.LanguageConfigService>();
+                ((HmiLanguageConfiguration.LanguageConfigService)_languageConfigService).Initialize((FenviDor.Hmi.Models.LanguageConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetLanguageConfig());
             }
 
             return (LanguageConfiguration.ILanguageDefaults)_languageConfigService;

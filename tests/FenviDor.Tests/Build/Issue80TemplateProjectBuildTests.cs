@@ -121,7 +121,7 @@ namespace FenviDor.Tests.Build
             BuildProject.Keep(services, "_fontCacheBuilder", Fake.Of<HmiResources.IHmiResourceService>((name, args) =>
                 name == "ClearCaches" ? null : typeof(HmiResources.IHmiResourceService).GetMethod(name).Invoke(fonts, args)));
             ConfigurationCache.ProjectConfigCache.GetInstance().ChangeDirectory(new global::Torvoto.DirectoryName(folder));
-            var languages = (LanguageConfiguration2.LanguageConfigService)FormatterServices.GetUninitializedObject(typeof(LanguageConfiguration2.LanguageConfigService));
+            var languages = (HmiLanguageConfiguration.LanguageConfigService)FormatterServices.GetUninitializedObject(typeof(HmiLanguageConfiguration.LanguageConfigService));
             BuildProject.Keep(languages, "defaultFontName", "Alibaba PuHuiTi");
             languages.Initialize(ConfigurationCache.ProjectConfigCache.GetInstance().GetLanguageConfig());
             BuildProject.Keep(services, "_languageConfigService", languages);

@@ -1,4 +1,4 @@
-namespace LanguageConfiguration2
+namespace HmiLanguageConfiguration
 {
   using System;
   using System.Collections.Generic;
