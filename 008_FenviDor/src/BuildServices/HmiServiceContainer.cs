@@ -504,8 +504,8 @@ namespace BuildServices
             {
                 // Reset runs only on first creation. Later calls return the table with whatever
                 // content it has gathered.
-                _stringTableBuilder = IoC.Resolve<StringTables2.StringTableBuilder>();
-                ((StringTables2.StringTableBuilder)_stringTableBuilder).Reset();
+                _stringTableBuilder = IoC.Resolve<HmiStringTables.StringTableBuilder>();
+                ((HmiStringTables.StringTableBuilder)_stringTableBuilder).Reset();
             }
 
             return (StringTables.IStringTable)_stringTableBuilder;

@@ -6,7 +6,7 @@ using System.Text;
 using FenviDor.Build.Common.Structs;
 using WindowMetadata;
 
-namespace StringTables2
+namespace HmiStringTables
 {
     /// <summary>
     /// Assigns each distinct text a stable index and packs all texts into one null-terminated
