@@ -7,7 +7,7 @@ using BrushFactories;
 using ChannelModels;
 using ChannelSourceModels;
 using EmptyAddresses;
-using enaFaX0EYLNN0aWoIst;
+using DataSamples;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Address;

@@ -4,7 +4,7 @@ using Torvoto.Annotations;
 using FenviDor.Hmi.Configurations.DataSample;
 using FenviDor.Hmi.Models.Configurations.DataSample;
 
-namespace enaFaX0EYLNN0aWoIst
+namespace DataSamples
 {
 	internal interface IDataSampleProvider : IReadonlyDataSampleService
 	{
