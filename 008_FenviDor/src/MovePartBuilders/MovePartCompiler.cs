@@ -16,7 +16,7 @@ using FenviDor.Hmi.TextLibrary;
 using GraphicsLayout;
 using IndicatorBuilder;
 using LocationState;
-using qjPr2rGtKSPAS3hQ1Wv;
+using MovePartScaling;
 using GraphicsPositionModel = FenviDor.Hmi.Models.Components.GraphicsPositionModel;
 
 namespace MovePartBuilders
@@ -37,12 +37,12 @@ namespace MovePartBuilders
 
                 var normalInfo = ((MoveModel) movePart).MovePartNormalInfo;
 
-                m._posVals[0] = (Var) qjPr2rGtKSPAS3hQ1Wv.MovePartScaleExtensions.ToXAxisVar(normalInfo, buildContext);
-                m._posVals[1] = (Var) qjPr2rGtKSPAS3hQ1Wv.MovePartScaleExtensions.ToYAxisVar(normalInfo, buildContext);
+                m._posVals[0] = (Var) MovePartScaling.MovePartScaleExtensions.ToXAxisVar(normalInfo, buildContext);
+                m._posVals[1] = (Var) MovePartScaling.MovePartScaleExtensions.ToYAxisVar(normalInfo, buildContext);
 
-                m._lmts[0] = (ScaleLmt) qjPr2rGtKSPAS3hQ1Wv.MovePartScaleExtensions.BuildScaleLimits(normalInfo, buildContext);
+                m._lmts[0] = (ScaleLmt) MovePartScaling.MovePartScaleExtensions.BuildScaleLimits(normalInfo, buildContext);
                 // Index 0 holds the X axis and index 1 the Y axis, the same order as _posVals.
-                m._lmts[1] = (ScaleLmt) qjPr2rGtKSPAS3hQ1Wv.MovePartScaleExtensions.BuildScaleLimitsYFirst(normalInfo, buildContext);
+                m._lmts[1] = (ScaleLmt) MovePartScaling.MovePartScaleExtensions.BuildScaleLimitsYFirst(normalInfo, buildContext);
 
                 return m;
             }

@@ -8,7 +8,7 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Parts.MovePart.Normal;
 
-namespace qjPr2rGtKSPAS3hQ1Wv {
+namespace MovePartScaling {
     internal static class MovePartScaleExtensions {
         /// <summary>
         /// Returns null when the X axis is off, matching the limits builder.
