@@ -9,7 +9,7 @@ using Torvoto;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.XYChartPart;
-using iEDJnwonWCxLIxlKVc4;
+using LocationState;
 using jtGTnWyFQfyWs2iyr1t;
 using OutputHelpers;
 using PositionHelpers;

@@ -74,7 +74,7 @@ namespace DiskCurveBuilding
             }
             catch (System.Exception)
             {
-                iEDJnwonWCxLIxlKVc4.PMmsCmoGLZeGIPdf4G8 error = new iEDJnwonWCxLIxlKVc4.PMmsCmoGLZeGIPdf4G8();
+                LocationState.PMmsCmoGLZeGIPdf4G8 error = new LocationState.PMmsCmoGLZeGIPdf4G8();
                 error.SetComponentFrame(obj.GetLocationFrame());
                 error.SetTabItemFrame(FenviDor.Hmi.Models.Components.Parts.DiskCurvePart.DiskCurveLocationTable.NormalInfo);
                 throw error;

@@ -63,7 +63,7 @@ namespace ElbowPartBuilders
 			}
 			catch(System.Exception )
 			{
-				var exception = new iEDJnwonWCxLIxlKVc4.ComponentLocationException();
+				var exception = new LocationState.ComponentLocationException();
 				// The location frame and tab let the error point to the elbow component and its
 				// graphics tab.
 				SetLocationFrame(exception, GetComponentFrame(obj));
@@ -203,13 +203,13 @@ namespace ElbowPartBuilders
 		
 		internal static void SetLocationFrame(  object  exception, object frame)
 		{
-			((iEDJnwonWCxLIxlKVc4.ComponentLocationException)exception).SetComponentFrame((FenviDor.Hmi.Models.Components.ComponentLocationFrame)frame);
+			((LocationState.ComponentLocationException)exception).SetComponentFrame((FenviDor.Hmi.Models.Components.ComponentLocationFrame)frame);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		
 		internal static void SetTabLocation(  object  exception, object frame)
 		{
-			((iEDJnwonWCxLIxlKVc4.ComponentLocationException)exception).SetTabItemFrame((FenviDor.Locating.TabItemLocationFrame)frame);
+			((LocationState.ComponentLocationException)exception).SetTabItemFrame((FenviDor.Locating.TabItemLocationFrame)frame);
 		}
 	}
 }

@@ -7,7 +7,7 @@ using dLBdOAqHdYKbs3BVPO;
 using FenviDor.Hmi.Models.Window;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Font;
-using iEDJnwonWCxLIxlKVc4;
+using LocationState;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.TextLibrary;

@@ -4,7 +4,7 @@ using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Window;
 using FenviDor.Locating;
 
-namespace iEDJnwonWCxLIxlKVc4
+namespace LocationState
 {
 	/// <summary>
 	/// Carries up to four locating frames so an error report can name the identity, tab item,
