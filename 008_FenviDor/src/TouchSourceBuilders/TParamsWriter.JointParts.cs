@@ -13,7 +13,7 @@ using ConditionControls;
 using DynaGraphs;
 using GraphicsLayout;
 using LocationState;
-using syIZl96FrPx60FrCHrS;
+using PopupWindowBuilding;
 using TriggerConditionMapping;
 using Rect = FenviDor.Build.Common.Structs.Rect;
 
@@ -110,9 +110,9 @@ namespace PopupWindowBuilders
                 return new TCmpPopWin
                 {
                     _rt = (Rect)PositionExtensions.GetBoundsOffset(model.DisplaySettings.Position, offset),
-                    _winId = (Var)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildPopupVariable(model.CommonInfo, (IBuildContext)context),
-                    _ctrBar = (WinCtrBar)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildTitleBar(model.CommonInfo, (IBuildContext)context),
-                    _trig = (CondTrig)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildTriggerCondition(model.CommonInfo, (IBuildContext)context),
+                    _winId = (Var)PopupWindowBuilding.PopupWindowBuildExtensions.BuildPopupVariable(model.CommonInfo, (IBuildContext)context),
+                    _ctrBar = (WinCtrBar)PopupWindowBuilding.PopupWindowBuildExtensions.BuildTitleBar(model.CommonInfo, (IBuildContext)context),
+                    _trig = (CondTrig)PopupWindowBuilding.PopupWindowBuildExtensions.BuildTriggerCondition(model.CommonInfo, (IBuildContext)context),
                     _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()),
                     _pos = model.CommonInfo.IsCanChangePosition ? (Var)RegisterCompiler.BuildAddressValue(model.CommonInfo.PositionAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
                     _sz = model.CommonInfo.IsCanChangeSize ? (Var)RegisterCompiler.BuildAddressValue(model.CommonInfo.SizeAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,

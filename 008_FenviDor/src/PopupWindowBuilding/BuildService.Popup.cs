@@ -10,7 +10,7 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common;
 using TitleTextBuilding;
 
-namespace syIZl96FrPx60FrCHrS
+namespace PopupWindowBuilding
 {
     /// <summary>
     /// Extension methods that turn a popup window's common model into runtime records: title bar,
