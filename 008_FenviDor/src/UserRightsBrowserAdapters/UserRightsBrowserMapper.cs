@@ -14,7 +14,7 @@ namespace UserRightsBrowserAdapters
     using BrowseModeSync;
     using BuildContexts;
     using TableRendering;
-    using f8yP3cLlmB1uBFc471u;
+    using UserRightsBrowserBuild;
     using BuildServices;
     using FenviDor.Build.Common.Structs;
     using UserRightsQuerying;
@@ -115,7 +115,7 @@ namespace UserRightsBrowserAdapters
             ApplyBrowseMode(GetBrowseMode(GetNormalProperty(a)), f, b);
             f._rowSpace = ToUnsignedInt(GetRowSpacing(GetNormalProperty(a)));
             f._colSpace = ToUnsignedInt(GetColumnSpacing(GetNormalProperty(a)));
-            f8yP3cLlmB1uBFc471u.UserRightsBrowserPartBuild.AppendFonts((UserRightsNormalPropertyModel)GetNormalProperty(a), f, (IBuildContext)b);
+            UserRightsBrowserBuild.UserRightsBrowserPartBuild.AppendFonts((UserRightsNormalPropertyModel)GetNormalProperty(a), f, (IBuildContext)b);
             f._inf = (global::FenviDor.Build.Common.Structs.ScrollInf)GetScrollInfo(GetNormalProperty(a));
             f._title = (global::FenviDor.Build.Common.Structs.ListItmInfOffsTab)CreateTitleInfo(GetNormalProperty(a), b);
             f._tab = (global::FenviDor.Build.Common.Structs.ListTableInf)GetTableInfo(GetTableDrawing(a), b);
@@ -297,13 +297,13 @@ namespace UserRightsBrowserAdapters
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetScrollInfo(object a)
         {
-            return f8yP3cLlmB1uBFc471u.UserRightsBrowserPartBuild.CreateScrollInfo((UserRightsNormalPropertyModel)a);
+            return UserRightsBrowserBuild.UserRightsBrowserPartBuild.CreateScrollInfo((UserRightsNormalPropertyModel)a);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CreateTitleInfo(object a, object b)
         {
-            return f8yP3cLlmB1uBFc471u.UserRightsBrowserPartBuild.CreateListItems((UserRightsNormalPropertyModel)a, (IBuildContext)b);
+            return UserRightsBrowserBuild.UserRightsBrowserPartBuild.CreateListItems((UserRightsNormalPropertyModel)a, (IBuildContext)b);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -16,7 +16,7 @@ using FontExtensions;
 
 using UserRightsBrowser.Builders;
 
-namespace f8yP3cLlmB1uBFc471u
+namespace UserRightsBrowserBuild
 {
     /// <summary>
     /// 用户权限浏览器Build
