@@ -164,7 +164,7 @@ namespace GraphicFactories
 			this.creators.Add(GraphicTypes.StaticPicture, (IGraphicModel model) => new App.StaticPictures.StaticPictureBuilder((StaticPictureModel)model));
 			this.creators.Add(GraphicTypes.StaticText, (IGraphicModel model) => new StaticTextRendering.StaticTextRenderer((StaticTextModel)model));
 			this.creators.Add(GraphicTypes.Switch, (IGraphicModel model) => new App.Switch.Build.SwitchBuilder((SwitchModel)model));
-			this.creators.Add(GraphicTypes.NumericChar, (IGraphicModel model) => new FHnHBDc4K11jhUP14pn.NumericCharPartBuilder((NumericCharModel)model));
+			this.creators.Add(GraphicTypes.NumericChar, (IGraphicModel model) => new NumericCharPartLayout.NumericCharPartBuilder((NumericCharModel)model));
 			this.creators.Add(GraphicTypes.Bar, (IGraphicModel model) => new BarPartViews.BarPartBuilder((BarModel)model));
 			this.creators.Add(GraphicTypes.HistoryData, (IGraphicModel model) => new HistoryDataBuilders.HistoryDataBuilder((HistoryDataModel)model));
 			this.creators.Add(GraphicTypes.Meter, (IGraphicModel model) => new App.Meters.MeterPartBuilder((MeterModel)model));

@@ -13,7 +13,7 @@ using LayoutBuild;
 
 #endregion
 
-namespace FHnHBDc4K11jhUP14pn
+namespace NumericCharPartLayout
 {
     /// <summary>
     /// Builds the one record for a numeric display/entry element; which kind depends on the
