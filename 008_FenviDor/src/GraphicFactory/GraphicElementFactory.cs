@@ -173,7 +173,7 @@ namespace GraphicFactories
 			this.creators.Add(GraphicTypes.Locus, (IGraphicModel model) => new LocusPartBuild.LocusPartBuilder((LocusModel)model));
 			this.creators.Add(GraphicTypes.PopupWindow, (IGraphicModel model) => new PopupWindowBuilding.PopupWindowPartBuilder((PopupWindowModel)model));
 			this.creators.Add(GraphicTypes.AlertAndEvent, (IGraphicModel model) => new AlertEventBuilders.AlertAndEventPartBuilder((AlertAndEventModel)model));
-			this.creators.Add(GraphicTypes.OperateLog, (IGraphicModel model) => new jfTVfMcQ6Zcxl00gYUf.OperateLogPartBuilder((OperateLogModel)model));
+			this.creators.Add(GraphicTypes.OperateLog, (IGraphicModel model) => new OperateLogPartLayout.OperateLogPartBuilder((OperateLogModel)model));
 			this.creators.Add(GraphicTypes.UserRightsBrowser, (IGraphicModel model) => new App.UserRights.UserRightsBrowserPresenter((UserRightsBrowserModel)model));
 			this.creators.Add(GraphicTypes.Table, (IGraphicModel model) => new TableComponents.TableStructBuilder((TableModel)model));
 			this.creators.Add(GraphicTypes.SwitchChange, (IGraphicModel model) => new App.SwitchChange.Build.SwitchChangeBuilder((SwitchChangeModel)model));

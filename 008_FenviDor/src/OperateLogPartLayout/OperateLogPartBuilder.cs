@@ -11,7 +11,7 @@ using LayoutBuild;
 
 #endregion
 
-namespace jfTVfMcQ6Zcxl00gYUf
+namespace OperateLogPartLayout
 {
     /// <summary>
     /// Builds the single record, tagged 0x603, for an operation-history element.
