@@ -169,7 +169,7 @@ namespace GraphicFactories
 			this.creators.Add(GraphicTypes.HistoryData, (IGraphicModel model) => new HistoryDataBuilders.HistoryDataBuilder((HistoryDataModel)model));
 			this.creators.Add(GraphicTypes.Meter, (IGraphicModel model) => new App.Meters.MeterPartBuilder((MeterModel)model));
 			this.creators.Add(GraphicTypes.Move, (IGraphicModel model) => new App.Moves.MovePartBuilder((MoveModel)model));
-			this.creators.Add(GraphicTypes.Scale, (IGraphicModel model) => new UwM76gcuf1UtdFs0dNU.ScaleElement((ScaleModel)model));
+			this.creators.Add(GraphicTypes.Scale, (IGraphicModel model) => new ScaleElements.ScaleElement((ScaleModel)model));
 			this.creators.Add(GraphicTypes.Locus, (IGraphicModel model) => new LocusPartBuild.LocusPartBuilder((LocusModel)model));
 			this.creators.Add(GraphicTypes.PopupWindow, (IGraphicModel model) => new PopupWindowBuilding.PopupWindowPartBuilder((PopupWindowModel)model));
 			this.creators.Add(GraphicTypes.AlertAndEvent, (IGraphicModel model) => new AlertEventBuilders.AlertAndEventPartBuilder((AlertAndEventModel)model));

@@ -7,7 +7,7 @@ using FenviDor.Build.Common;
 using FenviDor.Hmi.Models.Components.Graphicses.Scale;
 using LayoutBuild;
 
-namespace UwM76gcuf1UtdFs0dNU
+namespace ScaleElements
 {
 	/// <summary>
 	/// Wraps one scale model so the layout build can emit it as a single keyed record.
