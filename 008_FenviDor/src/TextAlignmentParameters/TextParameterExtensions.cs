@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Font;
 
-namespace TXIAgk7n9yrDjv9tsnQ {
+namespace TextAlignmentParameters {
   internal static class TextParameterExtensions {
     [MethodImpl(MethodImplOptions.NoInlining)] public static TxtPrm BuildTextParams(this object a, FontAlignment b) {
       TxtPrm c = new TxtPrm();
