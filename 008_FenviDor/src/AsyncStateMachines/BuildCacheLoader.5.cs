@@ -71,8 +71,8 @@ namespace AsyncStateMachines
 			ClearTStrMap(TagTextCache.TagTextResolver.TStrCache);
 			ClearItemSequenceMap(TagTextCache.TagTextResolver.ResultCache);
 			TagTextCache.TagTextResolver.IsCacheEnabled = true;
-			ClearComponentSizeLimitMap(XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.ComponentSizeCache);
-			XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.IsCacheReady = true;
+			ClearComponentSizeLimitMap(GraphicsBuildDispatch.BuildGraphicsDispatcher.ComponentSizeCache);
+			GraphicsBuildDispatch.BuildGraphicsDispatcher.IsCacheReady = true;
 
 			// The current project is read again before each service lookup. When no project is
 			// open, the guarded assignments store null instead of a service.

@@ -43,8 +43,8 @@ namespace AsyncStateMachines
             ClearTStrMap(TagTextCache.TagTextResolver.TStrCache);
             ClearItemSequenceMap(TagTextCache.TagTextResolver.ResultCache);
             TagTextCache.TagTextResolver.IsCacheEnabled = false;
-            ClearComponentSizeLimitMap(XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.ComponentSizeCache);
-            XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.IsCacheReady = false;
+            ClearComponentSizeLimitMap(GraphicsBuildDispatch.BuildGraphicsDispatcher.ComponentSizeCache);
+            GraphicsBuildDispatch.BuildGraphicsDispatcher.IsCacheReady = false;
             ComponentAccessors.ComponentConverter.LastSource = null;
             ClearUintMap(ComponentAccessors.ComponentConverter.IdByGuid);
             ComponentAccessors.ComponentConverter.IsInitialized = false;

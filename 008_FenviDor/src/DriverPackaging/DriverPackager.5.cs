@@ -81,8 +81,8 @@ namespace DriverPackaging
             ClearTextStructMap(TagTextCache.TagTextResolver.TStrCache);
             ClearEnumerableLookup(TagTextCache.TagTextResolver.ResultCache);
             TagTextCache.TagTextResolver.IsCacheEnabled = true;
-            ClearComponentSizeLimits(XAOssD783eac7mFbYa4.bwVdde7PtqNM0aNarAf.ComponentSizeCache);
-            XAOssD783eac7mFbYa4.bwVdde7PtqNM0aNarAf.IsCacheReady = true;
+            ClearComponentSizeLimits(GraphicsBuildDispatch.bwVdde7PtqNM0aNarAf.ComponentSizeCache);
+            GraphicsBuildDispatch.bwVdde7PtqNM0aNarAf.IsCacheReady = true;
 
             // The current project is fetched again before each group of assignments instead of
             // reusing the earlier value, so every service comes from whatever project is current

@@ -31,8 +31,8 @@ namespace DriverPackaging
 			// Each cache is emptied before its enable or ready flag is switched off, so the next
 			// build refills it from scratch.
 			TagTextCache.TagTextResolver.IsCacheEnabled = false;
-			ClearComponentSizeLimits(XAOssD783eac7mFbYa4.ComponentSizeLimitCache.ComponentSizeCache);
-			XAOssD783eac7mFbYa4.ComponentSizeLimitCache.IsCacheReady = false;
+			ClearComponentSizeLimits(GraphicsBuildDispatch.ComponentSizeLimitCache.ComponentSizeCache);
+			GraphicsBuildDispatch.ComponentSizeLimitCache.IsCacheReady = false;
 			ComponentAccessors.ComponentConverter.LastSource = null;
 			ClearUintMap(ComponentAccessors.ComponentConverter.IdByGuid);
 			ComponentAccessors.ComponentConverter.IsInitialized = false;

@@ -9,7 +9,7 @@ using FenviDor.Hmi.Models.Components.Graphicses.StaticText;
 using LayoutBuild;
 using BuildContexts;
 using GraphicsLayout;
-using XAOssD783eac7mFbYa4;
+using GraphicsBuildDispatch;
 
 namespace StaticTextRendering
 {
@@ -72,7 +72,7 @@ namespace StaticTextRendering
             if (_model.StaticTextAppearanceInfo != null && _model.StaticTextAppearanceInfo.IsEnableAppearance)
             {
                 yield return new Tuple<uint, StructBase>(RectTag,
-                    XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.BuildRect(_model, buildContext, offset, null));
+                    GraphicsBuildDispatch.BuildGraphicsDispatcher.BuildRect(_model, buildContext, offset, null));
 
                 // The image is only considered after the rectangle has been yielded, so the output
                 // order stays rectangle, then image, then text.
@@ -85,13 +85,13 @@ namespace StaticTextRendering
                         // The picture is sized from the constrained size of the element position,
                         // while the gallery builder below takes no explicit size.
                         yield return new Tuple<uint, StructBase>(PictureTag,
-                            XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.BuildPicture(_model, buildContext,
+                            GraphicsBuildDispatch.BuildGraphicsDispatcher.BuildPicture(_model, buildContext,
                                 PositionExtensions.GetConstrainedSize(_model.NormalInfo.Position), offset));
                     }
                     else if (_model.StaticTextAppearanceInfo.PictureOrigin == PictureOriginType.GraphicsLibrary)
                     {
                         yield return new Tuple<uint, StructBase>(GalleryTag,
-                            XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.BuildGallery(_model, buildContext, offset));
+                            GraphicsBuildDispatch.BuildGraphicsDispatcher.BuildGallery(_model, buildContext, offset));
                     }
                 }
             }
@@ -99,7 +99,7 @@ namespace StaticTextRendering
             // Always emitted last, whatever the appearance settings, so the text record follows
             // any rectangle or image and every element yields at least this one record.
             yield return new Tuple<uint, StructBase>(TextTag,
-                XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.BuildTextComponent(_model, buildContext, offset));
+                GraphicsBuildDispatch.BuildGraphicsDispatcher.BuildTextComponent(_model, buildContext, offset));
         }
     }
 }

@@ -1,4 +1,4 @@
-namespace XAOssD783eac7mFbYa4
+namespace GraphicsBuildDispatch
 {
     using App.GraphLibrary.Contracts;
     using BuildContexts;
