@@ -32,7 +32,7 @@ namespace FenviDor.Tests.Build
         [Fact]
         public void ANewFormWordAddressOnTheTemplatesPanelPassesTheCheckAndNamesItsRegister()
         {
-            // LW picked in the address dialog (017 AddressRawView.2.xaml.cs): its id combined with its width.
+            // LW picked in the address dialog (017 AddressRawViewModel.cs): its id combined with its width.
             string abbreviation;
             var errors = CheckOnLw(AddressWidthType.Word, out abbreviation);
 
