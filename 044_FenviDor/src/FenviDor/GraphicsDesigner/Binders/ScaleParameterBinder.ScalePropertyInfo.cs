@@ -19,7 +19,7 @@ namespace FenviDor.GraphicsDesigner.Binders
         /// Live-links a scale preview to the scale settings and to the bar, meter or sliding part
         /// that owns them. Every binding is OneWay, so the preview follows the settings but never
         /// writes back. The paths are the ones the static constructor builds from the registered
-        /// property names (ScaleParameterBinder.7.cs).
+        /// property names (ScaleParameterBinder.PathSetup.cs).
         /// </summary>
         public static void Bind(ScaleParameter scaleParameter, ScalePropertyInfo scalePropertyInfo)
         {
