@@ -604,28 +604,28 @@ namespace FenviDor.Model
         void ICheckRulesEx.CheckRulesRecursively()
         {
             //先收集子元素，然后再遍历。这样防止遍历的时候集合发生改变。
-            var list1 = new List<ICheckRulesEx>();
-            var list2 = new List<ICheckRules>();
+            var recursiveItems = new List<ICheckRulesEx>();
+            var checkItems = new List<ICheckRules>();
             foreach (TC model in this)
             {
                 var ie = model as ICheckRulesEx;
                 if (ie != null)
                 {
-                    list1.Add(ie);
+                    recursiveItems.Add(ie);
                     continue;
                 }
                 var i = model as ICheckRules;
                 if (i != null)
                 {
-                    list2.Add(i);
+                    checkItems.Add(i);
                     continue;
                 }
             }
-            foreach (var ee in list1)
+            foreach (var ee in recursiveItems)
             {
                 ee.CheckRulesRecursively();
             }
-            foreach (var e in list2)
+            foreach (var e in checkItems)
             {
                 e.CheckRules();
             }

@@ -69,15 +69,15 @@ namespace FenviDor.Services.EventLog
 						StreamReader streamReader = new StreamReader(((HttpWebResponse)ex.Response).GetResponseStream(), Encoding.UTF8);
 						Fs.LoggingService.Error("Failed to upload event log to server:" + streamReader.ReadToEnd());
 					}
-					catch (Exception ex2)
+					catch (Exception ex)
 					{
-						Fs.LoggingService.Error("Failed to upload event log to server:", ex2);
+						Fs.LoggingService.Error("Failed to upload event log to server:", ex);
 					}
 				}
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				Fs.LoggingService.Error("Failed to send crash info to server:", ex3);
+				Fs.LoggingService.Error("Failed to send crash info to server:", ex);
 			}
 			return flag;
 		}
