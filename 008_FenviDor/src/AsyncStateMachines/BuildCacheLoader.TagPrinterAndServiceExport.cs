@@ -45,25 +45,25 @@ namespace AsyncStateMachines
 
                 // Output files are named by port id rather than device id, e.g. port 3 gives
                 // drv_3.csv and drv_3.ag.
-                int num2 = GetPortIdFor(GetAdapterTarget(GetServices(context)), GetDeviceId2(item));
-                string text = (string)CombinePaths(ToPathString(driverDirectory), FormatText("drv_{0}.csv", num2));
+                int portId = GetPortIdFor(GetAdapterTarget(GetServices(context)), GetDeviceId2(item));
+                string text = (string)CombinePaths(ToPathString(driverDirectory), FormatText("drv_{0}.csv", portId));
                 num += InvokeGenerateVariableTagCsv(GetSecondaryItem(GetServices(context)), GetDeviceId2(item), text, GetAddressType(GetAddressOfStationNo(item)), GetIndexPosition(GetAddressOfStationNo(item)));
 
                 // The target folder is optional and is never created here. Copies happen only when
                 // a path is set and the folder already exists.
                 if (!IsNullOrEmptyString(ToPathString(targetDirectory)) && InvokeDirectoryExists(fileService, targetDirectory))
                 {
-                    InvokeCopyFile(fileService, new FileName(text), new FileName((string)CombinePaths(ToPathString(targetDirectory), FormatText("drv_{0}.csv", num2))), false);
+                    InvokeCopyFile(fileService, new FileName(text), new FileName((string)CombinePaths(ToPathString(targetDirectory), FormatText("drv_{0}.csv", portId))), false);
                 }
 
                 // The .ag file is optional. When it is missing, only the CSV is produced.
                 FileName sourceFile2 = new FileName((string)CombinePathsThree(ToPathString(buildDirectory), agFileDirectory, FormatText("{0}.ag", GetDeviceId2(item))));
                 if (InvokeFileExists(fileService, sourceFile2))
                 {
-                    CopyFileWithParser(fileService, sourceFile2, new FileName((string)CombinePaths(ToPathString(driverDirectory), FormatText("drv_{0}.ag", num2))), configTemplate, false);
+                    CopyFileWithParser(fileService, sourceFile2, new FileName((string)CombinePaths(ToPathString(driverDirectory), FormatText("drv_{0}.ag", portId))), configTemplate, false);
                     if (!IsNullOrEmptyString(ToPathString(targetDirectory)) && InvokeDirectoryExists(fileService, targetDirectory))
                     {
-                        InvokeCopyFile(fileService, sourceFile2, new FileName((string)CombinePaths(ToPathString(targetDirectory), FormatText("drv_{0}.ag", num2))), false);
+                        InvokeCopyFile(fileService, sourceFile2, new FileName((string)CombinePaths(ToPathString(targetDirectory), FormatText("drv_{0}.ag", portId))), false);
                     }
                 }
 
@@ -74,10 +74,10 @@ namespace AsyncStateMachines
 
             // A limit of zero or less disables the check. Example: 120 + 90 tags against a limit
             // of 200 gives 210, which adds a warning but does not fail the build.
-            int num3 = GetMaxStructTag(GetHmiConfig(GetProjectHmiInfo(GetCurrentProject())));
-            if (num3 > 0 && num > num3)
+            int maxStructTag = GetMaxStructTag(GetHmiConfig(GetProjectHmiInfo(GetCurrentProject())));
+            if (maxStructTag > 0 && num > maxStructTag)
             {
-                AddWarningResult3(GetBuildServiceContext(GetBuildServiceInstance()), FormatWithParser(GetStringParserService(), "${res:VariableTagImportWarning}", new object[] { GetHmiConfigName(GetHmiConfig(GetProjectHmiInfo(GetCurrentProject()))), num3 }), new FenviDor.Locating.Location());
+                AddWarningResult3(GetBuildServiceContext(GetBuildServiceInstance()), FormatWithParser(GetStringParserService(), "${res:VariableTagImportWarning}", new object[] { GetHmiConfigName(GetHmiConfig(GetProjectHmiInfo(GetCurrentProject()))), maxStructTag }), new FenviDor.Locating.Location());
                 RefreshErrors(GetBuildServiceContext(GetBuildServiceInstance()));
             }
         }

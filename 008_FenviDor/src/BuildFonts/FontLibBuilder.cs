@@ -59,18 +59,18 @@ namespace BuildFonts
 			List<FontDescriptor> list = _fontService.GetDeviceEntries().ToList<FontDescriptor>();
 			int num = list.Count<FontDescriptor>();
 			PicFontPrmLibFrmEx picFontPrmLibFrmEx = new PicFontPrmLibFrmEx();
-			List<Tuple<PicFtId, PicFontPrm>> list2 = new List<Tuple<PicFtId, PicFontPrm>>(num);
+			List<Tuple<PicFtId, PicFontPrm>> glyphs = new List<Tuple<PicFtId, PicFontPrm>>(num);
 			// Only entries with a stored image, or whose character is not a carriage return or
 			// line feed, become glyphs; entries whose built parameters come back null are dropped
 			// before sorting.
-			list2.AddRange(from a in (from FontDescriptor imageFontKey in list
+			glyphs.AddRange(from a in (from FontDescriptor imageFontKey in list
 				where imageFontKey.Image != null || imageFontKey.Character != '\r' && imageFontKey.Character != '\n'
 				select new { imageFontKey, picFtId = FontLibBuilder.CreatePicFtId(imageFontKey, FontLibBuilder.GetImageFontId(imageFontKey, imageFontNameAndIds)) }).Select(k => new { rs = k, picFontPrm = FontLibBuilder.CreatePicFontPrm(k.imageFontKey) })
 				where a.picFontPrm != null
 				select new Tuple<PicFtId, PicFontPrm>(a.rs.picFtId, a.picFontPrm));
 			// Glyphs are added in PicFtId order, so the library's item order follows the id
 			// ordering rather than the order the device entries were returned in.
-			using (IEnumerator<Tuple<PicFtId, PicFontPrm>> enumerator = list2.OrderBy(t => t.Item1).GetEnumerator())
+			using (IEnumerator<Tuple<PicFtId, PicFontPrm>> enumerator = glyphs.OrderBy(t => t.Item1).GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{

@@ -156,26 +156,26 @@ namespace BuildMetadataChanges
                 {
                     if (item.TriggerConditionCollection != null && item.TriggerConditionCollection.Count > 0)
                     {
-                        foreach (var item1 in item.TriggerConditionCollection)
+                        foreach (var condition in item.TriggerConditionCollection)
                         {
-                            if (item1.ConditionModel == AddressType.Bit)
+                            if (condition.ConditionModel == AddressType.Bit)
                             {
-                                if (CheckAddress(item1.BitAddressInfo)) return true;
+                                if (CheckAddress(condition.BitAddressInfo)) return true;
                             }
-                            if (item1.ConditionModel == AddressType.Word)
+                            if (condition.ConditionModel == AddressType.Word)
                             {
-                                if (CheckAddress(item1.WordAddressInfo)) return true;
+                                if (CheckAddress(condition.WordAddressInfo)) return true;
                                 // A word condition may compare against a variable. The B operand
                                 // is only used when a relationship between A and B is set.
-                                if (item1.ConditionValue.AValue.Type == NumberType.Variable)
+                                if (condition.ConditionValue.AValue.Type == NumberType.Variable)
                                 {
-                                    if (CheckAddress(item1.ConditionValue.AValue.Variable)) return true;
+                                    if (CheckAddress(condition.ConditionValue.AValue.Variable)) return true;
                                 }
-                                if (item1.ConditionValue.RelationshipAB != RelationshipType.None)
+                                if (condition.ConditionValue.RelationshipAB != RelationshipType.None)
                                 {
-                                    if (item1.ConditionValue.BValue.Type == NumberType.Variable)
+                                    if (condition.ConditionValue.BValue.Type == NumberType.Variable)
                                     {
-                                        if (CheckAddress(item1.ConditionValue.BValue.Variable)) return true;
+                                        if (CheckAddress(condition.ConditionValue.BValue.Variable)) return true;
                                     }
                                 }
                             }

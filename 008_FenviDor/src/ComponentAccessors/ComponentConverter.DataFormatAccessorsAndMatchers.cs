@@ -3,12 +3,12 @@ namespace ComponentAccessors
     internal static partial class ComponentConverter
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object DispatchCall(object obj, object obj1, object obj2, object obj3, object obj4, object obj5)
+        internal static object DispatchCall(object first, object second, object third, object fourth, object fifth, object sixth)
         {
             // Forwards all six arguments unchanged and in the same order, and returns whatever
             // that call returns.
             return AddressCompiler.RegisterCompiler.BuildAddressValue(
-            obj, obj1, obj2, obj3, obj4, obj5);
+            first, second, third, fourth, fifth, sixth);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -26,11 +26,11 @@ namespace ComponentAccessors
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object ConcatStrings(object obj, object obj1, object obj2)
+        internal static object ConcatStrings(object first, object second, object third)
         {
             // The three strings are joined in argument order. A null part counts as empty, so "A",
             // null, "B" gives "AB". A non-string argument throws InvalidCastException.
-            return ((string)obj + (string)obj1 + (string)obj2);
+            return ((string)first + (string)second + (string)third);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -88,17 +88,17 @@ namespace ComponentAccessors
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void SetDataFormat(object obj, object obj1)
+        internal static void SetDataFormat(object obj, object fmt)
         {
-            ((FenviDor.Build.Common.Structs.DataFmt)obj).Fmt = (string)obj1;
+            ((FenviDor.Build.Common.Structs.DataFmt)obj).Fmt = (string)fmt;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static uint GetFlagsValue(object obj, bool bool1)
+        internal static uint GetFlagsValue(object obj, bool scientific)
         {
-            // Passes bool1 through unchanged to GetOperationFlags and returns its result as it
+            // Passes scientific through unchanged to GetOperationFlags and returns its result as it
             // comes back.
-            return (GetOperationFlags((obj), bool1));
+            return (GetOperationFlags((obj), scientific));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -108,28 +108,28 @@ namespace ComponentAccessors
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object CombineObjects(object obj, object obj1)
+        internal static object CombineObjects(object obj, object context)
         {
-            // The argument order is passed through as given, so obj and obj1 must not be swapped.
-            return ConversionHost.NumericCharBuilder.BuildNormalDataCalc(obj, obj1);
+            // The argument order is passed through as given, so obj and context must not be swapped.
+            return ConversionHost.NumericCharBuilder.BuildNormalDataCalc(obj, context);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object CreateDefaultVariable(bool bool1)
+        internal static object CreateDefaultVariable(bool isConstant)
         {
-            // Produces a fresh default VariableDto, shaped by bool1, for example for use as a min
+            // Produces a fresh default VariableDto, shaped by isConstant, for example for use as a min
             // or max limit.
-            return FenviDor.Components.Common.VariableDto.Default(bool1);
+            return FenviDor.Components.Common.VariableDto.Default(isConstant);
         }
 
         /// <summary>
-        /// Replaces MinLimit outright. The cast means that a non-VariableDto value for obj1 throws,
+        /// Replaces MinLimit outright. The cast means that a non-VariableDto value for minLimit throws,
         /// while null is stored as it is.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void SetMinLimit(object obj, object obj1)
+        internal static void SetMinLimit(object obj, object minLimit)
         {
-            ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)obj).MinLimit = (FenviDor.Components.Common.VariableDto)obj1;
+            ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)obj).MinLimit = (FenviDor.Components.Common.VariableDto)minLimit;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -154,9 +154,9 @@ namespace ComponentAccessors
         /// Replaces MaxLimit outright, under the same cast rule as SetMinLimit.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void SetMaxLimit(object obj, object obj1)
+        internal static void SetMaxLimit(object obj, object maxLimit)
         {
-            ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)obj).MaxLimit = (FenviDor.Components.Common.VariableDto)obj1;
+            ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)obj).MaxLimit = (FenviDor.Components.Common.VariableDto)maxLimit;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -166,15 +166,15 @@ namespace ComponentAccessors
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void SetConstantValue(object obj, object obj1)
+        internal static void SetConstantValue(object obj, object constant)
         {
-            ((FenviDor.Components.Common.VariableDto)obj).Constant = obj1;
+            ((FenviDor.Components.Common.VariableDto)obj).Constant = constant;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void SetUseLimit(object obj, bool bool1)
+        internal static void SetUseLimit(object obj, bool useLimit)
         {
-            ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)obj).UseLimit = bool1;
+            ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)obj).UseLimit = useLimit;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -226,15 +226,15 @@ namespace ComponentAccessors
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void SetLocalizedLanguageList(object obj, object obj1)
+        internal static void SetLocalizedLanguageList(object obj, object localizedLanguageList)
         {
-            ((FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedTextsData)obj).LocalizedLanguageList = (FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedLanguageDataList)obj1;
+            ((FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedTextsData)obj).LocalizedLanguageList = (FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedLanguageDataList)localizedLanguageList;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void SetLocalizedTexts(object obj, object obj1)
+        internal static void SetLocalizedTexts(object obj, object localizedTexts)
         {
-            ((FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew.SafetySettingsData)obj).LocalizedTexts = (FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedTextsData)obj1;
+            ((FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew.SafetySettingsData)obj).LocalizedTexts = (FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedTextsData)localizedTexts;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -250,11 +250,11 @@ namespace ComponentAccessors
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static bool StringEquals(object obj, object obj1)
+        internal static bool StringEquals(object obj, object other)
         {
             // Compares ordinally and is case-sensitive. It throws NullReferenceException when obj
-            // is null, but a null obj1 simply returns false.
-            return ((string)obj).Equals((System.String)obj1);
+            // is null, but a null other simply returns false.
+            return ((string)obj).Equals((System.String)other);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -299,15 +299,15 @@ namespace ComponentAccessors
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void SetLanguageId(object obj, int int1)
+        internal static void SetLanguageId(object obj, int languageId)
         {
-            ((FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedLanguageData)obj).LanguageId = int1;
+            ((FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedLanguageData)obj).LanguageId = languageId;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void SetText(object obj, object obj1)
+        internal static void SetText(object obj, object text)
         {
-            ((FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedLanguageData)obj).Text = (string)obj1;
+            ((FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedLanguageData)obj).Text = (string)text;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

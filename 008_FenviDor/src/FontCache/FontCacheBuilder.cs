@@ -218,11 +218,11 @@ namespace FontCache
                     // no image.
                     if (!TextHelper.ContainsMirrorTexts(item))
                     {
-                        foreach (char item2 in item)
+                        foreach (char character in item)
                         {
-                            if (!list.Contains(item2))
+                            if (!list.Contains(character))
                             {
-                                list.Add(item2);
+                                list.Add(character);
                             }
                         }
                     }
@@ -246,10 +246,10 @@ namespace FontCache
                     list.Add('0');
                 }
 
-                foreach (char text4 in list)
+                foreach (char character in list)
                 {
                     FontDescriptor iTextImageData = new FontDescriptor(
-                        text4,
+                        character,
                         key.FontName, (ushort)key.FontSize,
                         key.IsItalic, key.IsBold, key.IsUnderline,
                         key.HorizontalScalingIsEnabled, key.HorizontalScaling,
@@ -407,13 +407,13 @@ namespace FontCache
                         // below.
                         if (!string.IsNullOrEmpty(item.Value))
                         {
-                            string value2 = item.Value;
+                            string text = item.Value;
                             // Characters for one source path build up across windows, and the
                             // trimmed file is only written in GetFontEntries.
                             if (m_fontFileTexts.ContainsKey(item.Key))
                             {
                                 if (!IsSameString(m_fontFileTexts[item.Key].ToString(), AllTextMarker))
-                                    m_fontFileTexts[item.Key].Append(value2);
+                                    m_fontFileTexts[item.Key].Append(text);
                             }
                             else
                             {
@@ -463,9 +463,9 @@ namespace FontCache
                 result[value] = MergeText(result[value], item.Text);
             }
 
-            foreach (string item2 in result.Keys.ToList())
+            foreach (string fontFile in result.Keys.ToList())
             {
-                result[item2] = UniqueString(result[item2]);
+                result[fontFile] = UniqueString(result[fontFile]);
             }
 
             return result;
@@ -475,31 +475,31 @@ namespace FontCache
         /// <summary>
         /// 合并字符串，返回”ALLText“或两个字符串
         /// </summary>
-        /// <param name="str1">字符串1</param>
-        /// <param name="str2">字符串2</param>
+        /// <param name="existing">字符串1</param>
+        /// <param name="addition">字符串2</param>
         /// <returns>合并后的字符串</returns>
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private static string MergeText(object str1, object str2)
+		private static string MergeText(object existing, object addition)
         {
             // The marker always wins: if either side is the marker, the result is the marker. An
-            // empty str2 leaves str1 unchanged. For example, "ab" and "bc" give "abbc", and
+            // empty addition leaves existing unchanged. For example, "ab" and "bc" give "abbc", and
             // UniqueString later turns it into "abc".
-            if (IsSameString(str2, AllTextMarker))
+            if (IsSameString(addition, AllTextMarker))
             {
                 return (string)AllTextMarker;
             }
 
-            if (IsEmptyString(str2))
+            if (IsEmptyString(addition))
             {
-                return (string)str1;
+                return (string)existing;
             }
 
-            if (IsSameString(str1, AllTextMarker))
+            if (IsSameString(existing, AllTextMarker))
             {
                 return (string)AllTextMarker;
             }
 
-            return (string)ConcatStrings(str1, str2);
+            return (string)ConcatStrings(existing, addition);
         }
 
         /// <summary>

@@ -160,10 +160,10 @@ namespace PackageInitialization
 						}
 					}
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					_loggingService.Error(ex2.Message, ex2);
-					onError(new Error(ex2.Message, ex2));
+					_loggingService.Error(ex.Message, ex);
+					onError(new Error(ex.Message, ex));
 					return false;
 				}
 				finally
@@ -172,21 +172,21 @@ namespace PackageInitialization
 					// path. A sub-CPU folder still sitting in Bin goes back to its own place first.
 					// It acts only when Bin is absent, so it never overwrites a folder that is
 					// already there.
-					int num2 = int.Parse(ConfigurationManager.AppSettings["MoveRetryCount"]);
+					int retryCount = int.Parse(ConfigurationManager.AppSettings["MoveRetryCount"]);
 					if (occupyingSubCpuFolder != null && Directory.Exists((string)directoryName) && !Directory.Exists(occupyingSubCpuFolder))
 					{
 						try
 						{
 							Directory.Move((string)directoryName, occupyingSubCpuFolder);
 						}
-						catch (Exception ex3)
+						catch (Exception ex)
 						{
-							_loggingService.Error(ex3.Message, ex3);
+							_loggingService.Error(ex.Message, ex);
 						}
 					}
 					if (Directory.Exists(path) && !Directory.Exists((string)directoryName))
 					{
-						for (int m = 0; m < num2; m++)
+						for (int m = 0; m < retryCount; m++)
 						{
 							try
 							{

@@ -102,8 +102,8 @@ namespace PlaceholderBinding
 
                 foreach (var item in watchAddressItem)
                 {
-                    string item1 = item;
-                    if (wa3.FirstOrDefault(x => x.Name == item1) != null)
+                    string watchName = item;
+                    if (wa3.FirstOrDefault(x => x.Name == watchName) != null)
                     {
                         // IndexOf finds the first remaining occurrence, so a name that appears
                         // twice is matched once per listing in the match list, each time at the
@@ -114,7 +114,7 @@ namespace PlaceholderBinding
                         {
                             OprarComloftInfo oi = new OprarComloftInfo();
                             oi.Index = index;
-                            oi.Name = item1;
+                            oi.Name = watchName;
                             OprarComloftinfo.Add(oi);
                             // Removing the placeholder shifts every later character left, so each
                             // later Index is an offset into the already-stripped text, not the
@@ -127,7 +127,7 @@ namespace PlaceholderBinding
                     else
                     {
                         var elem = FenviDor.DAL.OperationRecordDAL.GetComponentSetDataInfo((string)windowsId,
-                            (string)moduleId, screenId, item1);
+                            (string)moduleId, screenId, watchName);
 
                         if (elem.Rows.Count > 0)
                         {
@@ -147,7 +147,7 @@ namespace PlaceholderBinding
                                 {
                                     OprarComloftInfo oi = new OprarComloftInfo();
                                     oi.Index = index;
-                                    oi.Name = item1;
+                                    oi.Name = watchName;
                                     OprarComloftinfo.Add(oi);
                                     instruments = ((string)instruments).Remove(index, ("{" + item + "}").Length);
                                     i++;

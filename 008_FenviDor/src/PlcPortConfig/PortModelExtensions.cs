@@ -176,22 +176,22 @@ namespace PlcPortConfig
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static ushort CreateComWorkMode(object port)
         {
-            byte num4 = 0;
+            byte workMode = 0;
             switch (((PortModel) port).WorkMode)
             {
                 case CommunicationType.RS232:
-                    num4 = 0;
+                    workMode = 0;
                     break;
 
                 case CommunicationType.RS485_2:
-                    num4 = 1;
+                    workMode = 1;
                     break;
 
                 case CommunicationType.RS485_4:
-                    num4 = 2;
+                    workMode = 2;
                     break;
             }
-            return num4;
+            return workMode;
         }
     }
 }

@@ -973,37 +973,37 @@ namespace RecipeExport
                 {
                     if (item.IsDataGroup)
                     {
-                        foreach (var item1 in item.GroupFormulaData)
+                        foreach (var member in item.GroupFormulaData)
                         {
                             // Each group member becomes its own JSON entry with the member's digit
                             // and limit settings and the group's type and string length.
-                            var name = item1.Name.TrimEnd(new char[] { }) ?? "";
+                            var name = member.Name.TrimEnd(new char[] { }) ?? "";
                             var info1 = new RecipeDataTypeInfo()
                             {
                                 Index = y.ToString(),
-                                DataId = item1.Id.ToString(),
+                                DataId = member.Id.ToString(),
                                 Name = name,
                                 DataType = item.DataType,
                                 IsSetRecipeName = (isSetRecipeName == 1),
                                 StringLength = item.StringLength,
                                 IsDataGroup = true,
-                                IntergerPlace = item1.IntergerPlace,
-                                DecimalPlace = item1.DecimalPlace,
-                                IsNumericalLimit = item1.IsNumericalLimit,
+                                IntergerPlace = member.IntergerPlace,
+                                DecimalPlace = member.DecimalPlace,
+                                IsNumericalLimit = member.IsNumericalLimit,
                             };
                             if (info1.IsNumericalLimit)
                             {
                                 // Only constant limits are exported. Address-bound limits leave
                                 // MinLimit and MaxLimit unset.
-                                if (item1.MaxLimit.VariableType == VariableTypeExtension.ToDto(VariableType.Constant))
+                                if (member.MaxLimit.VariableType == VariableTypeExtension.ToDto(VariableType.Constant))
                                 {
                                     info1.MaxIsConstant = true;
-                                    info1.MaxLimit = item1.MaxLimit.Constant.ToString();
+                                    info1.MaxLimit = member.MaxLimit.Constant.ToString();
                                 }
-                                if (item1.MinLimit.VariableType == VariableTypeExtension.ToDto(VariableType.Constant))
+                                if (member.MinLimit.VariableType == VariableTypeExtension.ToDto(VariableType.Constant))
                                 {
                                     info1.MinIsConstant = true;
-                                    info1.MinLimit = item1.MinLimit.Constant.ToString();
+                                    info1.MinLimit = member.MinLimit.Constant.ToString();
                                 }
                             }
                             formulaDataInfos.Add(info1);
@@ -1145,75 +1145,75 @@ namespace RecipeExport
             {
                 if (item.IsDataGroup)
                 {
-                    foreach (var item1 in item.GroupFormulaData)
+                    foreach (var member in item.GroupFormulaData)
                     {
-                        System.Type type = null, type2 = null;
-                        string name = item1.Name.TrimEnd(new char[] { }) ?? "";
-                        switch (item1.DataType.FromDto())
+                        System.Type type = null, useColType = null;
+                        string name = member.Name.TrimEnd(new char[] { }) ?? "";
+                        switch (member.DataType.FromDto())
                         {
                             case DataType.Bit:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.Int16:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.Int32:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.Int64:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.USINT:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.UInt16:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.UDINT:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.String:
                                 type = typeof(Object);
-                                type2 = typeof(Object);
+                                useColType = typeof(Object);
                                 break;
                             case DataType.LWord:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.SByte:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.Real:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.LReal:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.UInt32:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.DWord:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.Byte:
                                 type = typeof(string);
-                                type2 = typeof(string);
+                                useColType = typeof(string);
                                 break;
                             case DataType.Bool:
                                 type = typeof(int);
-                                type2 = typeof(bool);
+                                useColType = typeof(bool);
                                 break;
                         }
                         // DataTable rejects duplicate column names, so two group members with the
@@ -1222,8 +1222,8 @@ namespace RecipeExport
                         dt.Columns.Add(name, type);
 
                         col = new FenviDor.DBModel.RecipeDataItemModel();
-                        col.Id = item1.Id.ToString();
-                        col.Name = item1.Name;
+                        col.Id = member.Id.ToString();
+                        col.Name = member.Name;
                         col.IsDataGroup = true;
                         col.FID = item.Id.ToString();
                         cols.Add(col);
@@ -1231,7 +1231,7 @@ namespace RecipeExport
                         // the same name does not override it.
                         if (useCols.ContainsKey(name) == false)
                         {
-                            useCols.Add(name, type2);
+                            useCols.Add(name, useColType);
                         }
                     }
                     continue;

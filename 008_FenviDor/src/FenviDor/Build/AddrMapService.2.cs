@@ -238,10 +238,10 @@ namespace FenviDor.Build
         /// </summary>
         private void ExportAddrMapFile(AddrMapType addrMapType, ProjectBuildContext buildContext, string fileName)
         {
-            var str2 = fileName.Split(new[] { '\\' });
+            var pathParts = fileName.Split(new[] { '\\' });
             Guid result;
             if (!Guid.TryParse(
-                    str2[str2.Length - 1].Replace(addrMapType.ToString(), string.Empty).Replace(".cfg", string.Empty),
+                    pathParts[pathParts.Length - 1].Replace(addrMapType.ToString(), string.Empty).Replace(".cfg", string.Empty),
                     out result))
             {
                 return;

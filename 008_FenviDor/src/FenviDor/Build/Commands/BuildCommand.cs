@@ -18,14 +18,14 @@ namespace FenviDor.Build.Commands
     {
         public void Execute(object parameter)
         {
-            string text1;
+            string message;
             // If the refusal comes with a null message, the command returns without showing
             // anything.
-            if (!ProjectPacker.CanOpenGui(out text1))
+            if (!ProjectPacker.CanOpenGui(out message))
             {
-                if (text1 != null)
+                if (message != null)
                 {
-                    MessageService.Show(text1);
+                    MessageService.Show(message);
                 }
                 return;
             }

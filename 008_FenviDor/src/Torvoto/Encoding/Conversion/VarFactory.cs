@@ -15,9 +15,9 @@ namespace Torvoto.Encoding.Conversion
             FenviDor.Build.Common.Structs.Var result = default(FenviDor.Build.Common.Structs.Var);
             uint num = default(uint);
             byte[] array = default(byte[]);
-            byte[] array2 = default(byte[]);
-            uint num2 = default(uint);
-            int num3 = default(int);
+            byte[] paddedBytes = default(byte[]);
+            uint size = default(uint);
+            int i = default(int);
             byte b = default(byte);
             byte b2 = default(byte);
             result = new Var();
@@ -39,45 +39,45 @@ namespace Torvoto.Encoding.Conversion
             // The non-Unicode path uses the system default code page, so the byte count depends on
             // the machine the build runs on.
             array = System.Text.Encoding.Default.GetBytes((string)data);
-            array2 = array;
+            paddedBytes = array;
             // Pads to an even length so the pairwise swap below never reads past the end; the
             // extra byte stays zero.
             if((array.Length % 2) > 0)
             {
-                array2 = new byte[array.Length + 1];
-                Array.Copy(array , array2 , array.Length);
+                paddedBytes = new byte[array.Length + 1];
+                Array.Copy(array , paddedBytes , array.Length);
             }
             if(swapBytes == true)
             {
-                // Swaps each byte pair in place. When no padding was needed, array2 is the same
+                // Swaps each byte pair in place. When no padding was needed, paddedBytes is the same
                 // array as the encoded bytes.
-                for(num3 = 0 ; num3 < array2.Length ; num3 += 2)
+                for(i = 0 ; i < paddedBytes.Length ; i += 2)
                 {
-                    b = array2[num3];
-                    b2 = array2[num3 + 1];
-                    array2[num3] = b2;
-                    array2[num3 + 1] = b;
+                    b = paddedBytes[i];
+                    b2 = paddedBytes[i + 1];
+                    paddedBytes[i] = b2;
+                    paddedBytes[i + 1] = b;
                 }
             }
             // One uint per four bytes, rounded up, plus one. Example: 5 bytes padded to 6 gives
             // 6/4=1, remainder adds 1, plus 1, so 3, and _val gets 2 words.
-            num2 = (uint)(((Convert.ToUInt32(array2.Length) / 4u) + (((Convert.ToUInt32(array2.Length) % 4u) > 0u) ? 1u : 0u)) + 1u);
-            result._flag |= num2;
-            result._val = new uint[num2 - 1u];
-            Buffer.BlockCopy(array2 , 0 , result._val , 0 , array2.Length);
+            size = (uint)(((Convert.ToUInt32(paddedBytes.Length) / 4u) + (((Convert.ToUInt32(paddedBytes.Length) % 4u) > 0u) ? 1u : 0u)) + 1u);
+            result._flag |= size;
+            result._val = new uint[size - 1u];
+            Buffer.BlockCopy(paddedBytes , 0 , result._val , 0 , paddedBytes.Length);
             return result;
         }
         public static Var ShortToVar(short num)
         {
             Var result = default(Var);
-            uint num2 = default(uint);
+            uint size = default(uint);
             result = new Var();
             result._flag |= 256u;
-            num2 = 2u;
-            result._flag |= num2;
+            size = 2u;
+            result._flag |= size;
             result._flag |= 1048576u;
             result._flag |= 4096u;
-            result._val = new uint[num2 - 1u];
+            result._val = new uint[size - 1u];
             // The short is widened to int, so negative values are sign-extended across all 4 bytes
             // of the word.
             Buffer.BlockCopy(new int[]{num} , 0 , result._val , 0 , 4);
@@ -86,28 +86,28 @@ namespace Torvoto.Encoding.Conversion
         public static Var IntToVar(int num)
         {
             Var result = default(Var);
-            uint num2 = default(uint);
+            uint size = default(uint);
             result = new Var();
             result._flag |= 256u;
-            num2 = 2u;
-            result._flag |= num2;
+            size = 2u;
+            result._flag |= size;
             result._flag |= 2097152u;
             result._flag |= 4096u;
-            result._val = new uint[num2 - 1u];
+            result._val = new uint[size - 1u];
             Buffer.BlockCopy(new int[]{num} , 0 , result._val , 0 , 4);
             return result;
         }
         public static Var UShortToVar(ushort num)
         {
             Var result = default(Var);
-            uint num2 = default(uint);
+            uint size = default(uint);
             result = new Var();
             result._flag |= 256u;
-            num2 = 2u;
-            result._flag |= num2;
+            size = 2u;
+            result._flag |= size;
             result._flag |= 1048576u;
             result._flag |= 8192u;
-            result._val = new uint[num2 - 1u];
+            result._val = new uint[size - 1u];
             // The ushort is widened to uint, so the upper two bytes are always zero.
             Buffer.BlockCopy(new uint[]{num} , 0 , result._val , 0 , 4);
             return result;
@@ -115,72 +115,72 @@ namespace Torvoto.Encoding.Conversion
         public static Var UIntToVar(uint num)
         {
             Var result = default(Var);
-            uint num2 = default(uint);
+            uint size = default(uint);
             result = new Var();
             result._flag |= 256u;
-            num2 = 2u;
-            result._flag |= num2;
+            size = 2u;
+            result._flag |= size;
             result._flag |= 2097152u;
             result._flag |= 8192u;
-            result._val = new uint[num2 - 1u];
+            result._val = new uint[size - 1u];
             Buffer.BlockCopy(new uint[]{num} , 0 , result._val , 0 , 4);
             return result;
         }
         public static Var FloatToVar(float num)
         {
             Var result = default(Var);
-            uint num2 = default(uint);
+            uint size = default(uint);
             result = new Var();
             result._flag |= 256u;
-            num2 = 2u;
-            result._flag |= num2;
+            size = 2u;
+            result._flag |= size;
             result._flag |= 2097152u;
             result._flag |= 12288u;
-            result._val = new uint[num2 - 1u];
+            result._val = new uint[size - 1u];
             Buffer.BlockCopy(new float[]{num} , 0 , result._val , 0 , 4);
             return result;
         }
         public static Var DoubleToVar(double num)
         {
             Var result = default(Var);
-            uint num2 = default(uint);
+            uint size = default(uint);
             result = new Var();
             // Unlike the other 8-byte types, this sets 16384 and neither 4096 nor 8192.
             result._flag |= 16384u;
             // A size of 3 means 2 data words, enough for the 8-byte value.
-            num2 = 3u;
+            size = 3u;
             result._flag |= 256u;
-            result._flag |= num2;
+            result._flag |= size;
             result._flag |= 536870912u;
-            result._val = new uint[num2 - 1u];
+            result._val = new uint[size - 1u];
             Buffer.BlockCopy(new double[]{num} , 0 , result._val , 0 , 8);
             return result;
         }
         public static Var LongToVar(long num)
         {
             Var result = default(Var);
-            uint num2 = default(uint);
+            uint size = default(uint);
             result = new Var();
             result._flag |= 256u;
-            num2 = 3u;
-            result._flag |= num2;
+            size = 3u;
+            result._flag |= size;
             result._flag |= 536870912u;
             result._flag |= 4096u;
-            result._val = new uint[num2 - 1u];
+            result._val = new uint[size - 1u];
             Buffer.BlockCopy(new long[]{num} , 0 , result._val , 0 , 8);
             return result;
         }
         public static Var ULongToVar(ulong num)
         {
             Var result = default(Var);
-            uint num2 = default(uint);
+            uint size = default(uint);
             result = new Var();
             result._flag |= 256u;
-            num2 = 3u;
-            result._flag |= num2;
+            size = 3u;
+            result._flag |= size;
             result._flag |= 536870912u;
             result._flag |= 8192u;
-            result._val = new uint[num2 - 1u];
+            result._val = new uint[size - 1u];
             Buffer.BlockCopy(new ulong[]{num} , 0 , result._val , 0 , 8);
             return result;
         }
