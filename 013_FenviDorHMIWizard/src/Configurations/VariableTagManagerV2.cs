@@ -1659,9 +1659,9 @@ namespace FenviDor.HMIWizard.Configurations
                 var structVariable2s = new List<VariableTagListItemV2>();
                 if (structVariableTagDic.ContainsKey(itemId))
                 {
-                    foreach (var item2 in structVariableTagDic[itemId])
+                    foreach (var child in structVariableTagDic[itemId])
                     {
-                        VariableTagListItemV2 copyItem = item2.DeepCopy();
+                        VariableTagListItemV2 copyItem = child.DeepCopy();
                         structVariable2s.Add(copyItem);
                     }
                     this.UpdateStructTagIdPartId(Guid.Parse(item.Id), parentFullName2, ref structVariable2s, structVariableTagDic, additionalStorageModifiedTags);
@@ -1669,9 +1669,9 @@ namespace FenviDor.HMIWizard.Configurations
                 }
                 else if (additionalStorageModifiedTags.ContainsKey(itemId))
                 {
-                    foreach (var item2 in additionalStorageModifiedTags[itemId])
+                    foreach (var child in additionalStorageModifiedTags[itemId])
                     {
-                        VariableTagListItemV2 copyItem = item2.DeepCopy();
+                        VariableTagListItemV2 copyItem = child.DeepCopy();
                         structVariable2s.Add(copyItem);
                     }
                     this.UpdateStructTagIdPartId(Guid.Parse(item.Id), parentFullName2, ref structVariable2s, structVariableTagDic, additionalStorageModifiedTags);
