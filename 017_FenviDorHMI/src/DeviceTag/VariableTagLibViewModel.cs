@@ -1306,11 +1306,11 @@ namespace FenviDor.Hmi.DeviceTag
                             if (name.EndsWith("]"))
                             {
                                 int leftSquareBraclePos = name.IndexOf("[");
-                                string text1 = name.Substring(0, leftSquareBraclePos);
-                                string text2 = name.Substring(leftSquareBraclePos);
+                                string baseName = name.Substring(0, leftSquareBraclePos);
+                                string indexPart = name.Substring(leftSquareBraclePos);
 
-                                treeTagNames.Add(text1);
-                                treeTagNames.Add(text2);
+                                treeTagNames.Add(baseName);
+                                treeTagNames.Add(indexPart);
                             }
                             else
                             {

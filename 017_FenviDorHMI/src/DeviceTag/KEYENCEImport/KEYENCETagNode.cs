@@ -386,24 +386,24 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         {
                             // Tokens after the type name are read as start/end pairs;
                             // "WORD[0..3,1..5]" gives dims 0..3 and 1..5. An odd count of numbers
-                            // makes str2[i + 1] throw.
+                            // makes bounds[i + 1] throw.
                             MatchCollection _C = Regex.Matches(dataType, "([a-zA-Z]+)|(\\d+)");
-                            string str1 = "";
+                            string boundsText = "";
                             for (var i = 0; i < _C.Count; i++)
                             {
                                 if (i == 0)
                                 {
                                     omronTagInfo.DataType = _C[i].Value;
                                 }
-                                else str1 += string.Format("{0},", _C[i]);
+                                else boundsText += string.Format("{0},", _C[i]);
                             }
-                            str1 = str1.TrimEnd(',');
-                            var str2 = str1.Split(',');
-                            for (var i = 0; i < str2.Length; i += 2)
+                            boundsText = boundsText.TrimEnd(',');
+                            var bounds = boundsText.Split(',');
+                            for (var i = 0; i < bounds.Length; i += 2)
                             {
                                 var arrayDimInf = new ArrayDimInfo();
-                                arrayDimInf.ArrStart = int.Parse(str2[i]);
-                                arrayDimInf.ArrEnd = int.Parse(str2[i + 1]);
+                                arrayDimInf.ArrStart = int.Parse(bounds[i]);
+                                arrayDimInf.ArrEnd = int.Parse(bounds[i + 1]);
                                 arrayDims.Add(arrayDimInf);
                             }
                             IsStringArray = true;
@@ -574,22 +574,22 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                                 if (Regex.IsMatch(dataTypes, @"\.{2}") && Regex.IsMatch(dataTypes, @"\.{2}"))
                                 {
                                     MatchCollection _C = Regex.Matches(dataTypes, "([a-zA-Z]+)|(\\d+)");
-                                    string str1 = "";
+                                    string boundsText = "";
                                     for (var i = 0; i < _C.Count; i++)
                                     {
                                         if (i == 0)
                                         {
                                             variableTag.DataType = _C[i].Value;
                                         }
-                                        else str1 += string.Format("{0},", _C[i]);
+                                        else boundsText += string.Format("{0},", _C[i]);
                                     }
-                                    str1 = str1.TrimEnd(',');
-                                    var str2 = str1.Split(',');
-                                    for (var i = 0; i < str2.Length; i += 2)
+                                    boundsText = boundsText.TrimEnd(',');
+                                    var bounds = boundsText.Split(',');
+                                    for (var i = 0; i < bounds.Length; i += 2)
                                     {
                                         var arrayDimInf = new ArrayDimInfo();
-                                        arrayDimInf.ArrStart = int.Parse(str2[i]);
-                                        arrayDimInf.ArrEnd = int.Parse(str2[i + 1]);
+                                        arrayDimInf.ArrStart = int.Parse(bounds[i]);
+                                        arrayDimInf.ArrEnd = int.Parse(bounds[i + 1]);
                                         arrayDims.Add(arrayDimInf);
                                     }
                                     IsStringArray = true;
@@ -911,22 +911,22 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                                 if (Regex.IsMatch(dataType2, @"\.{2}") && Regex.IsMatch(dataType2, @"\.{2}"))
                                 {
                                     MatchCollection _C = Regex.Matches(dataType2, "([a-zA-Z]+)|(\\d+)");
-                                    string str1 = "";
+                                    string boundsText = "";
                                     for (var i = 0; i < _C.Count; i++)
                                     {
                                         if (i == 0)
                                         {
                                             variableTag.DataType = _C[i].Value;
                                         }
-                                        else str1 += string.Format("{0},", _C[i]);
+                                        else boundsText += string.Format("{0},", _C[i]);
                                     }
-                                    str1 = str1.TrimEnd(',');
-                                    var str2 = str1.Split(',');
-                                    for (var i = 0; i < str2.Length; i += 2)
+                                    boundsText = boundsText.TrimEnd(',');
+                                    var bounds = boundsText.Split(',');
+                                    for (var i = 0; i < bounds.Length; i += 2)
                                     {
                                         var arrayDimInf = new ArrayDimInfo();
-                                        arrayDimInf.ArrStart = int.Parse(str2[i]);
-                                        arrayDimInf.ArrEnd = int.Parse(str2[i + 1]);
+                                        arrayDimInf.ArrStart = int.Parse(bounds[i]);
+                                        arrayDimInf.ArrEnd = int.Parse(bounds[i + 1]);
                                         arrayDims.Add(arrayDimInf);
                                     }
                                     IsStringArray = true;
@@ -1107,8 +1107,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         foreach (var item in SubVariableTags)
                         {
                             var subVariableTag = GetDataVarData(name, item.OnlyName, item.DataType, item.Description, new List<VariableTagNode>(), lastLevel, txtData);
-                            int index2 = variableTagNodes[index].SubVariableTags.FindIndex(x => x.Name == subVariableTag.Name);
-                            if (index2 == -1)
+                            int subIndex = variableTagNodes[index].SubVariableTags.FindIndex(x => x.Name == subVariableTag.Name);
+                            if (subIndex == -1)
                             {
                                 variableTagNodes[index].SubVariableTags.Add(subVariableTag);
                             }
@@ -1116,8 +1116,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                             {
                                 // A member met twice has its comment cleared and the second set of
                                 // children appended to the first.
-                                variableTagNodes[index].SubVariableTags[index2].Comment = "";
-                                variableTagNodes[index].SubVariableTags[index2].SubVariableTags.AddRange(subVariableTag.SubVariableTags);
+                                variableTagNodes[index].SubVariableTags[subIndex].Comment = "";
+                                variableTagNodes[index].SubVariableTags[subIndex].SubVariableTags.AddRange(subVariableTag.SubVariableTags);
                             }
                         }
                         CacheModuleNameValuePairs.Add(dataType, variableTagNodes[index].SubVariableTags);
@@ -1242,22 +1242,22 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                             if (Regex.IsMatch(dataType, @"\.{2}") && Regex.IsMatch(dataType, @"\.{2}"))
                             {
                                 MatchCollection _C = Regex.Matches(dataType, "([a-zA-Z]+)|(\\d+)");
-                                string str1 = "";
+                                string boundsText = "";
                                 for (var i = 0; i < _C.Count; i++)
                                 {
                                     if (i == 0)
                                     {
                                         variableTag.DataType = _C[i].Value;
                                     }
-                                    else str1 += string.Format("{0},", _C[i]);
+                                    else boundsText += string.Format("{0},", _C[i]);
                                 }
-                                str1 = str1.TrimEnd(',');
-                                var str2 = str1.Split(',');
-                                for (var i = 0; i < str2.Length; i += 2)
+                                boundsText = boundsText.TrimEnd(',');
+                                var bounds = boundsText.Split(',');
+                                for (var i = 0; i < bounds.Length; i += 2)
                                 {
                                     var arrayDimInf = new ArrayDimInfo();
-                                    arrayDimInf.ArrStart = int.Parse(str2[i]);
-                                    arrayDimInf.ArrEnd = int.Parse(str2[i + 1]);
+                                    arrayDimInf.ArrStart = int.Parse(bounds[i]);
+                                    arrayDimInf.ArrEnd = int.Parse(bounds[i + 1]);
                                     arrayDims.Add(arrayDimInf);
                                 }
                                 IsStringArray = true;
@@ -1647,22 +1647,22 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                             if (Regex.IsMatch(dataType2, @"\.{2}") && Regex.IsMatch(dataType2, @"\.{2}"))
                             {
                                 MatchCollection _C = Regex.Matches(dataType2, "([a-zA-Z]+)|(\\d+)");
-                                string str1 = "";
+                                string boundsText = "";
                                 for (var i = 0; i < _C.Count; i++)
                                 {
                                     if (i == 0)
                                     {
                                         variableTag.DataType = _C[i].Value;
                                     }
-                                    else str1 += string.Format("{0},", _C[i]);
+                                    else boundsText += string.Format("{0},", _C[i]);
                                 }
-                                str1 = str1.TrimEnd(',');
-                                var str2 = str1.Split(',');
-                                for (var i = 0; i < str2.Length; i += 2)
+                                boundsText = boundsText.TrimEnd(',');
+                                var bounds = boundsText.Split(',');
+                                for (var i = 0; i < bounds.Length; i += 2)
                                 {
                                     var arrayDimInf = new ArrayDimInfo();
-                                    arrayDimInf.ArrStart = int.Parse(str2[i]);
-                                    arrayDimInf.ArrEnd = int.Parse(str2[i + 1]);
+                                    arrayDimInf.ArrStart = int.Parse(bounds[i]);
+                                    arrayDimInf.ArrEnd = int.Parse(bounds[i + 1]);
                                     arrayDims.Add(arrayDimInf);
                                 }
                                 IsStringArray = true;
@@ -1720,20 +1720,20 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             var datas= txtData.Where(x => x.ModuleName == dataType);
             if (datas != null )
             {
-                var index3 = variableTagNodes.FindIndex(x => x.Name == variableTag.Name);
+                var nodeIndex = variableTagNodes.FindIndex(x => x.Name == variableTag.Name);
 
                 foreach (var item in datas)
                 {
                     // Recursing into the same type without any stopping test never returns if a
                     // type contains itself.
                     var subVariableTag = GetDataVarData(name, item.OnlyName, item.DataType, item.Description, variableTagNodes, lastLevel, txtData);
-                    if (index3 == -1)
+                    if (nodeIndex == -1)
                     {
                         variableTag.SubVariableTags.Add(subVariableTag);
                     }
                     else
                     {
-                        variableTagNodes[index3].SubVariableTags.Add(subVariableTag);
+                        variableTagNodes[nodeIndex].SubVariableTags.Add(subVariableTag);
                     }
                 }
             }

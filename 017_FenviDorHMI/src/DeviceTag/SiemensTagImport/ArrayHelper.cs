@@ -22,15 +22,15 @@ namespace FenviDor.Hmi.DeviceTag.SiemensTagImport
             // With a count of 0, the result is "[]" and index is left unchanged.
             for (int i = 0; (long)i < (long)num; ++i)
             {
-                int num2 = 0;
-                errorCode = AGL4.Symbolic_GetIndex(p_node, i, ref num2);
+                int indexValue = 0;
+                errorCode = AGL4.Symbolic_GetIndex(p_node, i, ref indexValue);
                 if (errorCode != 0)
                     ErrorHelper.ShowError(errorCode, "Symbolic_GetIndex");
-                SubIndex2 += num2;
+                SubIndex2 += indexValue;
                 if ((long)i < (long)num - 1)
                     SubIndex2 += ":";
                 else
-                    index = num2;
+                    index = indexValue;
             }
             isMultiDimArray = num > 1U;
             SubIndex2 += "]";

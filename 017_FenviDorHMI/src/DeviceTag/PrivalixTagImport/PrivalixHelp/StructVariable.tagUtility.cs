@@ -91,26 +91,26 @@ namespace FenviDor.Hmi.DeviceTag.PrivalixTagImport.PrivalixHelp
                         if (j == count - 1)
                         {
                             // The last dimension contributes only the closing bracket.
-                            string item2 = string.Format("{0}]", k);
-                            list.Add(item2);
+                            string entry = string.Format("{0}]", k);
+                            list.Add(entry);
                         }
                         else if (j > 0)
                         {
-                            string[] array2 = array;
-                            foreach (string text in array2)
+                            string[] previousSuffixes = array;
+                            foreach (string text in previousSuffixes)
                             {
-                                string item3 = string.Format("{0}:{1}", k, text);
-                                list.Add(item3);
+                                string entry = string.Format("{0}:{1}", k, text);
+                                list.Add(entry);
                             }
                         }
                         else
                         {
-                            string[] array2 = array;
-                            foreach (string text2 in array2)
+                            string[] previousSuffixes = array;
+                            foreach (string text in previousSuffixes)
                             {
                                 // Only the first dimension adds the opening bracket.
-                                string item4 = string.Format("[{0}:{1}", k, text2);
-                                list.Add(item4);
+                                string entry = string.Format("[{0}:{1}", k, text);
+                                list.Add(entry);
                             }
                         }
                     }

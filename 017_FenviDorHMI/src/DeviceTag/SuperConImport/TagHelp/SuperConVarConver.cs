@@ -103,7 +103,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                     {
                         int num = System.Convert.ToInt32(match.Groups[2].Value);
 
-                        int num2 = System.Convert.ToInt32(match.Groups[3].Value);
+                        int columnCount = System.Convert.ToInt32(match.Groups[3].Value);
 
 
                         // x counts bits within the current byte and y counts bytes advanced by bit
@@ -118,11 +118,11 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                         string startBitOffset = modChnlSubVarTable.BitOffset;
                         for (int iindex = 0; iindex < num; iindex++)
                         {
-                            for (int j = 0; j < num2; j++)
+                            for (int j = 0; j < columnCount; j++)
                             {
                                 // Element names use full-width brackets, e.g. "Tag【1 2】", so they
                                 // differ from the "[n]" names ArrayMethod produces.
-                                string text15 = modChnlSubVarTable.Name + "【" + iindex.ToString() + " " + j.ToString() + "】";
+                                string elementName = modChnlSubVarTable.Name + "【" + iindex.ToString() + " " + j.ToString() + "】";
 
                                 // The lookup uses the whole type text (e.g. "X[3][4]") as the
                                 // array name and expects a match. If none exists, the dereference
@@ -177,7 +177,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
 
                                 
-                                 variableTagNode2 = VariableTagNodepattern2DArray(text15, findArrayModel.ElementDataType, findArrayModel.ElementNum, privalixTagModel.ProInfo, modChnlSubVarTable.Index, bitoffset, offset, findArrayModel.Size, findArrayModel.Name, false, arrZ, modChnlSubVarTable.AccessRight, modChnlSubVarTable.Name, x,y);
+                                 variableTagNode2 = VariableTagNodepattern2DArray(elementName, findArrayModel.ElementDataType, findArrayModel.ElementNum, privalixTagModel.ProInfo, modChnlSubVarTable.Index, bitoffset, offset, findArrayModel.Size, findArrayModel.Name, false, arrZ, modChnlSubVarTable.AccessRight, modChnlSubVarTable.Name, x,y);
                                 modChnlSubVarTable.SubVariableTags.Add(variableTagNode2);
 
                                 arrZ++;
@@ -433,7 +433,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
                         int num = System.Convert.ToInt32(match.Groups[2].Value);
 
-                        int num2 = System.Convert.ToInt32(match.Groups[3].Value);
+                        int columnCount = System.Convert.ToInt32(match.Groups[3].Value);
 
 
                         int arrZ = 0;
@@ -445,9 +445,9 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                         string startBitOffset = variableTagNode.BitOffset;
                         for (int iindex = 0; iindex < num; iindex++)
                         {
-                            for (int j = 0; j < num2; j++)
+                            for (int j = 0; j < columnCount; j++)
                             {
-                                string text15 = variableTagNode.Name + "【" + iindex.ToString() + " " + j.ToString() + "】";
+                                string elementName = variableTagNode.Name + "【" + iindex.ToString() + " " + j.ToString() + "】";
 
                                 var findArrayModel = (from x1 in _privalixTagModel.DataTypeList.Arrays
                                                       where x1.Name == element.DataType
@@ -485,7 +485,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
                                
 
-                                variableTagNode2 = VariableTagNodepattern2DArray(text15, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variableTagNode.Index, bitoffset, offset, findArrayModel.Size, findArrayModel.Name, isSafe, arrZ, AccessRight, titleNmae,x,y);
+                                variableTagNode2 = VariableTagNodepattern2DArray(elementName, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variableTagNode.Index, bitoffset, offset, findArrayModel.Size, findArrayModel.Name, isSafe, arrZ, AccessRight, titleNmae,x,y);
                                 variableTagNode.SubVariableTags.Add(variableTagNode2);
 
                                 arrZ++;
@@ -587,9 +587,9 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
             int num = 0;
             try
             {
-                int num2 = Convert.ToInt32(size);
-                int num3 = Convert.ToInt32(elementNum);
-                num = num2 / num3;
+                int sizeValue = Convert.ToInt32(size);
+                int elementCount = Convert.ToInt32(elementNum);
+                num = sizeValue / elementCount;
             }
             catch
             {
@@ -643,7 +643,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
                 int num = System.Convert.ToInt32(match.Groups[2].Value);
 
-                int num2 = System.Convert.ToInt32(match.Groups[3].Value);
+                int columnCount = System.Convert.ToInt32(match.Groups[3].Value);
 
 
                 int arrZ2 = 0;
@@ -655,9 +655,9 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                 string startBitOffset = variable.BitOffset;
                 for (int iindex = 0; iindex < num; iindex++)
                 {
-                    for (int j = 0; j < num2; j++)
+                    for (int j = 0; j < columnCount; j++)
                     {
-                        string text15 = variable.Name + "【" + iindex.ToString() + " " + j.ToString() + "】";
+                        string elementName = variable.Name + "【" + iindex.ToString() + " " + j.ToString() + "】";
 
                         var findArrayModel = (from x1 in _privalixTagModel.DataTypeList.Arrays
                                               where x1.Name == variable.DataType
@@ -699,7 +699,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
                         // The recursion passes x and y as yy and ii, but this method never reads
                         // them.
-                        variableTagNode2 = VariableTagNodepattern2DArray(text15, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variable.Index, bitoffset, offset2, findArrayModel.Size, findArrayModel.Name, isSafe, arrZ2, accessRight, titleNmae, x, y);
+                        variableTagNode2 = VariableTagNodepattern2DArray(elementName, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variable.Index, bitoffset, offset2, findArrayModel.Size, findArrayModel.Name, isSafe, arrZ2, accessRight, titleNmae, x, y);
                         variable.SubVariableTags.Add(variableTagNode2);
 
                         arrZ2++;
