@@ -899,43 +899,43 @@ namespace FenviDor.Components.Parts.SwitchPart
                             strValue += " " + data.KeyboardFunc.Key;
                             break;
                         case SwitchKeyboardFuncType.MoveCursor:
-                            string str1 =
+                            string cursorDirection =
                                 SwitchCursorDirectionCollection.Fetch()
                                                                .FirstOrDefault(
                                                                    p =>
                                                                    p.Key ==
                                                                    data.KeyboardFunc.CursorDirection)?.Value;
-                            strValue += " " + str1;
+                            strValue += " " + cursorDirection;
                             break;
                         case SwitchKeyboardFuncType.SelectText:
-                            string str2 =
+                            string textSelection =
                                 SwitchTextSelectionTypeCollection.Fetch()
                                                                  .FirstOrDefault(
                                                                      p =>
                                                                      p.Key ==
                                                                      data.KeyboardFunc.TextSelectionType)
                                                                  ?.Value;
-                            strValue += " " + str2;
+                            strValue += " " + textSelection;
                             break;
                         case SwitchKeyboardFuncType.ManipulateText:
-                            string str3 =
+                            string textManipulation =
                                 SwitchTextManipulationTypeCollection.Fetch()
                                                                     .FirstOrDefault(
                                                                         p =>
                                                                         p.Key ==
                                                                         data.KeyboardFunc.TextManipulationType)
                                                                     ?.Value;
-                            strValue += " " + str3;
+                            strValue += " " + textManipulation;
                             break;
                         case SwitchKeyboardFuncType.MapKeyboard:
-                            string str4 =
+                            string mapKeyboardFunction =
                                 SwitchMapKeyboardFunctionCollection.Fetch()
                                                                    .FirstOrDefault(
                                                                        p =>
                                                                        p.Key ==
                                                                        data.KeyboardFunc.MapKeyboardFunction)
                                                                    ?.Value;
-                            strValue += " " + str4;
+                            strValue += " " + mapKeyboardFunction;
                             break;
 
                     }
@@ -953,53 +953,53 @@ namespace FenviDor.Components.Parts.SwitchPart
                     switch (data.SystemFunc.SwitchFKeySystemType)
                     {
                         case SwitchFKeySystemType.ExtendedMemoryIsEnabled:
-                            string str35 = string.Empty;
+                            string memoryPath = string.Empty;
                             switch (data.SystemFunc.ExtendedMemoryPath)
                             {
                                 case SwitchExtendedMemoryType.USB1:
-                                    str35 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB1}");
+                                    memoryPath = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB1}");
                                     break;
                                 case SwitchExtendedMemoryType.USB2:
-                                    str35 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB2}");
+                                    memoryPath = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB2}");
                                     break;
                                 case SwitchExtendedMemoryType.SD:
-                                    str35 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.SD}");
+                                    memoryPath = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.SD}");
                                     break;
                                 default:
                                     break;
                             }
-                            strValue += " " + str35;
+                            strValue += " " + memoryPath;
                             break;
                         case SwitchFKeySystemType.ImportExportIsEnabled:
 
-                            string res49 =
+                            string importExportType =
                                 SwitchImportExportTypeCollection.Fetch()
                                                                 .FirstOrDefault(
                                                                     p =>
                                                                     p.Key ==
                                                                     data.SystemFunc.ImportExportType)?.Value;
-                            strValue += " " + res49;
+                            strValue += " " + importExportType;
                             break;
                         case SwitchFKeySystemType.SpecifiedFileIsEnabled:
-                            string str8 = string.Empty;
+                            string filePath = string.Empty;
                             switch (data.SystemFunc.SpecifiedFilePath)
                             {
                                 case SwitchSpecifiedFileType.USB1:
-                                    str8 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB1}");
+                                    filePath = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB1}");
                                     break;
                                 case SwitchSpecifiedFileType.USB2:
-                                    str8 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB2}");
+                                    filePath = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB2}");
                                     break;
                                 case SwitchSpecifiedFileType.SD:
-                                    str8 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.SD}");
+                                    filePath = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.SD}");
                                     break;
                                 case SwitchSpecifiedFileType.HMI:
-                                    str8 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.VedioMediaPart.MediaFileSources.HMI}");
+                                    filePath = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.VedioMediaPart.MediaFileSources.HMI}");
                                     break;
                                 default:
                                     break;
                             }
-                            strValue += " " + str8;
+                            strValue += " " + filePath;
                             break;
                         default:
                             break;
