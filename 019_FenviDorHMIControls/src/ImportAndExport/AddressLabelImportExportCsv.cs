@@ -332,8 +332,8 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             if (deviceId != null && deviceId != Guid.Empty)
             {
                 var hmi = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId.Value) as IObservableDevice;
-                var result1 = VariableTagManager.Instance.IsInovanceVariableTag(deviceId);
-                if (result1)
+                var isInovance = VariableTagManager.Instance.IsInovanceVariableTag(deviceId);
+                if (isInovance)
                 {
                     try
                     {
@@ -396,7 +396,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                         }
                         // The true flag makes the loader delete the temporary file after a
                         // successful report.
-                        return LoadFromFile(newName, source, IsMqttLabel, result1);
+                        return LoadFromFile(newName, source, IsMqttLabel, isInovance);
                     }
                     catch (Exception)
                     {
@@ -958,8 +958,8 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             {
                 var mqtt = "8270";
                 var hmi = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId.Value) as IObservableDevice;
-                var result1 = VariableTagManager.Instance.IsInovanceVariableTag(deviceId);
-                if (result1)
+                var isInovance = VariableTagManager.Instance.IsInovanceVariableTag(deviceId);
+                if (isInovance)
                 {
                     try
                     {
@@ -1014,7 +1014,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                                 areaList.WriteLine();
                             }
                         }
-                        return LoadFromFile(newName, source, IsMqttLabel, result1);
+                        return LoadFromFile(newName, source, IsMqttLabel, isInovance);
                     }
                     catch (Exception)
                     {
@@ -1025,12 +1025,12 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                 }
                 // mqtt is passed by reference and may be changed by the check. The converter
                 // receives the resulting value.
-                var result2 = VariableTagManager.Instance.IsVEICHIVC5VariableTag(deviceId,ref mqtt); //VEICHI C5 
-                if (result2)
+                var isVeichiC5 = VariableTagManager.Instance.IsVEICHIVC5VariableTag(deviceId,ref mqtt); //VEICHI C5 
+                if (isVeichiC5)
                 {
                     Encoding encode = System.Text.Encoding.UTF8;
-                    using (FileStream stream2 = new FileStream(fileName, FileMode.Open, FileAccess.Read))
-                        encode = GetTypeByCode(stream2);
+                    using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+                        encode = GetTypeByCode(stream);
                     using (StreamReader gmz = new StreamReader(fileName, encode))
                     {
                         // Only the first line is compared. A file without this marker is rejected
@@ -1098,7 +1098,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                                 areaList.WriteLine();
                             }
                         }
-                        return LoadFromFile(newName, source, IsMqttLabel, result2);
+                        return LoadFromFile(newName, source, IsMqttLabel, isVeichiC5);
                     }
                     catch (Exception)
                     {
@@ -1113,8 +1113,8 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             if (!string.IsNullOrEmpty(extension) && extension.ToLower() == ".csv")
             {
                 Encoding encode = System.Text.Encoding.UTF8;
-                using (FileStream stream2 = new FileStream(fileName, FileMode.Open, FileAccess.Read))
-                    encode = GetTypeByCode(stream2);
+                using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+                    encode = GetTypeByCode(stream);
                 using (StreamReader sr = new StreamReader(fileName, encode))
                 {
                     // Only the first line is checked. The loop always breaks after it.

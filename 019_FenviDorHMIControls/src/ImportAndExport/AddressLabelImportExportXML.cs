@@ -198,24 +198,24 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                         }
                     }
                 }
-                int result2;
+                int importedCount;
                 // With no replacements the count is the number of labels added; otherwise it is
                 // the number of entries that did not fail. For example, 10 entries with 2 failures
                 // give 8.
                 if (successedCount <= 0)
                 {
-                    result2 = result.Count - srcLabels.Length;
+                    importedCount = result.Count - srcLabels.Length;
                 }
                 else
                 {
-                    result2 = data.Count - failedList.Count;
+                    importedCount = data.Count - failedList.Count;
                 }
-                var uniqueResultStringList = ImportExportHelper.GetImportReportMessage(result2, overriedCount, failedList).Distinct().ToList();
+                var uniqueResultStringList = ImportExportHelper.GetImportReportMessage(importedCount, overriedCount, failedList).Distinct().ToList();
                 var windowManager = IoC.Get<IWindowManager>();
                 var view = new ImportExportMessageBoxViewModel(uniqueResultStringList);
                 windowManager.ShowDialog(view, null, WindowManagerSettings.DefaultShowDialogSettings);
                 // A count of zero returns null, so the caller keeps its labels unchanged.
-                if (result2 != 0)
+                if (importedCount != 0)
                 {
                     return result;
                 }
