@@ -180,18 +180,18 @@ namespace FenviDor.Hmi.Components.Common
 			// Convert throws if constant is not convertible or lies outside the type, for example
 			// 70000 into UInt16, so an out-of-type value throws instead of returning false. A null
 			// constant converts to 0.
-			var value1 = Convert.ToUInt16 (constant);
+			var value = Convert.ToUInt16 (constant);
 
 			// A null limit falls back to the full range of the type, so a missing bound never
 			// fails the check. The limits actually used are handed back through the out
 			// parameters.
-			var value2 = minimum != null ? Convert.ToUInt16 (minimum) : ushort.MinValue;
-			var value3 = maximum != null ? Convert.ToUInt16 (maximum) : ushort.MaxValue;
+			var lowerLimit = minimum != null ? Convert.ToUInt16 (minimum) : ushort.MinValue;
+			var upperLimit = maximum != null ? Convert.ToUInt16 (maximum) : ushort.MaxValue;
 
-			outMinimum = value2;
-			outMaximum = value3;
+			outMinimum = lowerLimit;
+			outMaximum = upperLimit;
 			// Both bounds are inclusive. If minimum is greater than maximum, no value passes.
-			return (value1 >= value2) && (value1 <= value3);
+			return (value >= lowerLimit) && (value <= upperLimit);
 		}
 
 		/// <summary>
@@ -205,14 +205,14 @@ namespace FenviDor.Hmi.Components.Common
 		/// <returns>如果为真，说明数值在范围内，否则不在范围内</returns>
 		private static bool IsInRangeInt16 (object constant, object minimum, object maximum, out object outMinimum, out object outMaximum)
 		{
-			var value1 = Convert.ToInt16 (constant);
+			var value = Convert.ToInt16 (constant);
 
-			var value2 = minimum != null ? Convert.ToInt16 (minimum) : short.MinValue;
-			var value3 = maximum != null ? Convert.ToInt16 (maximum) : short.MaxValue;
+			var lowerLimit = minimum != null ? Convert.ToInt16 (minimum) : short.MinValue;
+			var upperLimit = maximum != null ? Convert.ToInt16 (maximum) : short.MaxValue;
 
-			outMinimum = value2;
-			outMaximum = value3;
-			return (value1 >= value2) && (value1 <= value3);
+			outMinimum = lowerLimit;
+			outMaximum = upperLimit;
+			return (value >= lowerLimit) && (value <= upperLimit);
 		}
 
 		/// <summary>
@@ -226,14 +226,14 @@ namespace FenviDor.Hmi.Components.Common
 		/// <returns>如果为真，说明数值在范围内，否则不在范围内</returns>
 		private static bool IsInRangeUInt32 (object constant, object minimum, object maximum, out object outMinimum, out object outMaximum)
 		{
-			var value1 = Convert.ToUInt32 (constant);
+			var value = Convert.ToUInt32 (constant);
 
-			var value2 = minimum != null ? Convert.ToUInt32 (minimum) : uint.MinValue;
-			var value3 = maximum != null ? Convert.ToUInt32 (maximum) : uint.MaxValue;
+			var lowerLimit = minimum != null ? Convert.ToUInt32 (minimum) : uint.MinValue;
+			var upperLimit = maximum != null ? Convert.ToUInt32 (maximum) : uint.MaxValue;
 
-			outMinimum = value2;
-			outMaximum = value3;
-			return (value1 >= value2) && (value1 <= value3);
+			outMinimum = lowerLimit;
+			outMaximum = upperLimit;
+			return (value >= lowerLimit) && (value <= upperLimit);
 		}
 
 		/// <summary>
@@ -247,14 +247,14 @@ namespace FenviDor.Hmi.Components.Common
 		/// <returns>如果为真，说明数值在范围内，否则不在范围内</returns>
 		private static bool IsInRangeInt32 (object constant, object minimum, object maximum, out object outMinimum, out object outMaximum)
 		{
-			var value1 = Convert.ToInt32 (constant);
+			var value = Convert.ToInt32 (constant);
 
-			var value2 = minimum != null ? Convert.ToInt32 (minimum) : int.MinValue;
-			var value3 = maximum != null ? Convert.ToInt32 (maximum) : int.MaxValue;
+			var lowerLimit = minimum != null ? Convert.ToInt32 (minimum) : int.MinValue;
+			var upperLimit = maximum != null ? Convert.ToInt32 (maximum) : int.MaxValue;
 
-			outMinimum = value2;
-			outMaximum = value3;
-			return (value1 >= value2) && (value1 <= value3);
+			outMinimum = lowerLimit;
+			outMaximum = upperLimit;
+			return (value >= lowerLimit) && (value <= upperLimit);
 		}
 
 		/// <summary>
@@ -268,16 +268,16 @@ namespace FenviDor.Hmi.Components.Common
 		/// <returns>如果为真，说明数值在范围内，否则不在范围内</returns>
 		private static bool IsInRangeBCD16 (object constant, object minimum, object maximum, out object outMinimum, out object outMaximum)
 		{
-			var value1 = Convert.ToUInt16 (constant);
+			var value = Convert.ToUInt16 (constant);
 
-			var value2 = minimum != null ? Convert.ToUInt16 (minimum) : ushort.MinValue;
+			var lowerLimit = minimum != null ? Convert.ToUInt16 (minimum) : ushort.MinValue;
 			// With no maximum the limit is 9999, the largest value of four decimal digits, not
 			// ushort.MaxValue. Digits in the value itself are not checked, so 0x1A passes as 26.
-			var value3 = maximum != null ? Convert.ToUInt16 (maximum) : MaximumBCD16;
+			var upperLimit = maximum != null ? Convert.ToUInt16 (maximum) : MaximumBCD16;
 
-			outMinimum = value2;
-			outMaximum = value3;
-			return (value1 >= value2) && (value1 <= value3);
+			outMinimum = lowerLimit;
+			outMaximum = upperLimit;
+			return (value >= lowerLimit) && (value <= upperLimit);
 		}
 
 		/// <summary>
@@ -291,15 +291,15 @@ namespace FenviDor.Hmi.Components.Common
 		/// <returns>如果为真，说明数值在范围内，否则不在范围内</returns>
 		private static bool IsInRangeBCD32 (object constant, object minimum, object maximum, out object outMinimum, out object outMaximum)
 		{
-			var value1 = Convert.ToUInt32 (constant);
+			var value = Convert.ToUInt32 (constant);
 
-			var value2 = minimum != null ? Convert.ToUInt32 (minimum) : uint.MinValue;
+			var lowerLimit = minimum != null ? Convert.ToUInt32 (minimum) : uint.MinValue;
 			// With no maximum the limit is 99999999, the largest value of eight decimal digits.
-			var value3 = maximum != null ? Convert.ToUInt32 (maximum) : MaximumBCD32;
+			var upperLimit = maximum != null ? Convert.ToUInt32 (maximum) : MaximumBCD32;
 
-			outMinimum = value2;
-			outMaximum = value3;
-			return (value1 >= value2) && (value1 <= value3);
+			outMinimum = lowerLimit;
+			outMaximum = upperLimit;
+			return (value >= lowerLimit) && (value <= upperLimit);
 		}
 
 		/// <summary>
@@ -314,14 +314,14 @@ namespace FenviDor.Hmi.Components.Common
 		private static bool IsInRangeSingle (object constant, object minimum, object maximum, out object outMinimum, out object outMaximum)
 		{
 			// A NaN constant fails both comparisons and is never in range.
-			var value1 = Convert.ToSingle (constant);
+			var value = Convert.ToSingle (constant);
 
-			var value2 = minimum != null ? Convert.ToSingle (minimum) : float.MinValue;
-			var value3 = maximum != null ? Convert.ToSingle (maximum) : float.MaxValue;
+			var lowerLimit = minimum != null ? Convert.ToSingle (minimum) : float.MinValue;
+			var upperLimit = maximum != null ? Convert.ToSingle (maximum) : float.MaxValue;
 
-			outMinimum = value2;
-			outMaximum = value3;
-			return (value1 >= value2) && (value1 <= value3);
+			outMinimum = lowerLimit;
+			outMaximum = upperLimit;
+			return (value >= lowerLimit) && (value <= upperLimit);
 		}
 
 		/// <summary>
@@ -349,14 +349,14 @@ namespace FenviDor.Hmi.Components.Common
 		/// <returns>如果为真，说明数值在范围内，否则不在范围内</returns>
 		private static bool IsInRangeDouble (object constant, object minimum, object maximum, out object outMinimum, out object outMaximum)
 		{
-			var value1 = Convert.ToDouble (constant);
+			var value = Convert.ToDouble (constant);
 
-			var value2 = minimum != null ? Convert.ToDouble (minimum) : double.MinValue;
-			var value3 = maximum != null ? Convert.ToDouble (maximum) : double.MaxValue;
+			var lowerLimit = minimum != null ? Convert.ToDouble (minimum) : double.MinValue;
+			var upperLimit = maximum != null ? Convert.ToDouble (maximum) : double.MaxValue;
 
-			outMinimum = value2;
-			outMaximum = value3;
-			return (value1 >= value2) && (value1 <= value3);
+			outMinimum = lowerLimit;
+			outMaximum = upperLimit;
+			return (value >= lowerLimit) && (value <= upperLimit);
 		}
 
 		/// <summary>
@@ -370,14 +370,14 @@ namespace FenviDor.Hmi.Components.Common
 		/// <returns>如果为真，说明数值在范围内，否则不在范围内</returns>
 		private static bool IsInRangeUInt64 (object constant, object minimum, object maximum, out object outMinimum, out object outMaximum)
 		{
-			var value1 = Convert.ToUInt64 (constant);
+			var value = Convert.ToUInt64 (constant);
 
-			var value2 = minimum != null ? Convert.ToUInt64 (minimum) : ulong.MinValue;
-			var value3 = maximum != null ? Convert.ToUInt64 (maximum) : ulong.MaxValue;
+			var lowerLimit = minimum != null ? Convert.ToUInt64 (minimum) : ulong.MinValue;
+			var upperLimit = maximum != null ? Convert.ToUInt64 (maximum) : ulong.MaxValue;
 
-			outMinimum = value2;
-			outMaximum = value3;
-			return (value1 >= value2) && (value1 <= value3);
+			outMinimum = lowerLimit;
+			outMaximum = upperLimit;
+			return (value >= lowerLimit) && (value <= upperLimit);
 		}
 
 		/// <summary>
@@ -391,14 +391,14 @@ namespace FenviDor.Hmi.Components.Common
 		/// <returns>如果为真，说明数值在范围内，否则不在范围内</returns>
 		private static bool IsInRangeInt64 (object constant, object minimum, object maximum, out object outMinimum, out object outMaximum)
 		{
-			var value1 = Convert.ToInt64 (constant);
+			var value = Convert.ToInt64 (constant);
 
-			var value2 = minimum != null ? Convert.ToInt64 (minimum) : long.MinValue;
-			var value3 = maximum != null ? Convert.ToInt64 (maximum) : long.MaxValue;
+			var lowerLimit = minimum != null ? Convert.ToInt64 (minimum) : long.MinValue;
+			var upperLimit = maximum != null ? Convert.ToInt64 (maximum) : long.MaxValue;
 
-			outMinimum = value2;
-			outMaximum = value3;
-			return (value1 >= value2) && (value1 <= value3);
+			outMinimum = lowerLimit;
+			outMaximum = upperLimit;
+			return (value >= lowerLimit) && (value <= upperLimit);
 		}
 		#endregion
 
