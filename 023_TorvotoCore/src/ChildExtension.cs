@@ -251,12 +251,12 @@ namespace Torvoto.Core
             IParent parent = (IParent)a_child.Parent;
             if (parent != null)
             {
-                int index1 = parent.ChildIndex(a_child);
-                int index2 = index1 - 1;
+                int currentIndex = parent.ChildIndex(a_child);
+                int targetIndex = currentIndex - 1;
 
-                if (index2 >= 0)
+                if (targetIndex >= 0)
                 {
-                    parent.ExchangeChild(index1, index2);
+                    parent.ExchangeChild(currentIndex, targetIndex);
                 }
             }
         }
@@ -271,12 +271,12 @@ namespace Torvoto.Core
             IParent parent = (IParent)a_child.Parent;
             if (parent != null)
             {
-                int index1 = parent.ChildIndex(a_child);
-                int index2 = index1 + 1;
+                int currentIndex = parent.ChildIndex(a_child);
+                int targetIndex = currentIndex + 1;
 
-                if (index2 < parent.ChildCount)
+                if (targetIndex < parent.ChildCount)
                 {
-                    parent.ExchangeChild(index1, index2);
+                    parent.ExchangeChild(currentIndex, targetIndex);
                 }
             }
         }
