@@ -18,10 +18,10 @@ namespace FenviDor.Components.Converter
             if (values == null)
                 return "";
             var value = values[0];
-            var value1 = values[1];
-            if (value == null || value1 == null)
+            var addressValue = values[1];
+            if (value == null || addressValue == null)
                 return "";
-            var addressInfo = value1 as AddressInfo;
+            var addressInfo = addressValue as AddressInfo;
             // Parses the text of values[0], so an enum or its name both work; an unknown name
             // throws.
             var tag = (TableSelectedType)Enum.Parse(typeof(TableSelectedType), value.ToString());

@@ -22,55 +22,55 @@ namespace FenviDor.Components.Converter
             // The parameter is required, and value must be an AddressInfo whose Parent is a
             // HistoryDataQueryInfo for label1 and label2, or these lines throw.
             var s = parameter.ToString();
-            var value1 = value as AddressInfo;
+            var addressInfo = value as AddressInfo;
             if (s == "label1")
             {
                 //查询类型为区间时显示格式不同
-                var searchType = ((value1.Parent) as HistoryDataQueryInfo).SearchType;
+                var searchType = ((addressInfo.Parent) as HistoryDataQueryInfo).SearchType;
                 if (searchType == SearchType.AreaSearch)
                 {
-                    if (value1.IsLabelAddress)
+                    if (addressInfo.IsLabelAddress)
                     {
-                        return value1.Abbreviation + " ~ " + "LW5";
+                        return addressInfo.Abbreviation + " ~ " + "LW5";
                     }
-                    var lwAddress = value1.MainAddress;
+                    var lwAddress = addressInfo.MainAddress;
                     // For an area search, label1 covers six words from the main address, e.g. 100
                     // gives "LW100 ~ LW105".
                     return "LW" + lwAddress + " ~ " + "LW" + (lwAddress + 5);
                 }
-                return value1.Abbreviation;
+                return addressInfo.Abbreviation;
             }
             if (s == "label2")
             {
                 //查询类型为区间时显示格式不同
-                var searchType = ((value1.Parent) as HistoryDataQueryInfo).SearchType;
+                var searchType = ((addressInfo.Parent) as HistoryDataQueryInfo).SearchType;
                 if (searchType == SearchType.AreaSearch)
                 {
-                    if (value1.IsLabelAddress)
+                    if (addressInfo.IsLabelAddress)
                     {
                         return "LW6" + " ~ " + "LW10";
                     }
-                    var lwAddress = value1.MainAddress;
+                    var lwAddress = addressInfo.MainAddress;
                     // The upper bound adds 11, e.g. 100 gives "LW106 ~ LW111", while the
                     // label-address text ends at LW10.
                     return "LW" + (lwAddress + 6) + " ~ " + "LW" + (lwAddress + 10 + 1);
                 }
-                if (value1.IsLabelAddress)
+                if (addressInfo.IsLabelAddress)
                 {
                     return "LW1";
                 }
                 // Outside an area search, label2 is the word after the main address, e.g. 100
                 // gives "LW101".
-                return "LW" + (value1.MainAddress + 1);
+                return "LW" + (addressInfo.MainAddress + 1);
             }
             if (s == "label3")
             {
-                if (value1.IsLabelAddress)
+                if (addressInfo.IsLabelAddress)
                 {
                     return "LW2";
                 }
                 // label3 is two words after the main address in every search type.
-                return "LW" + (value1.MainAddress + 2);
+                return "LW" + (addressInfo.MainAddress + 2);
             }
             return string.Empty;
         }

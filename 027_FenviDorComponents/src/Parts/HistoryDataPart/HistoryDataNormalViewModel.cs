@@ -456,18 +456,18 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             item.DefaultColor = item.FontColor = "#0000FF";//Blue
             Model.HistoryDataTableCollection.Add(item);
             //系列
-            var item1 = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.Series);
-            item1.DefaultColor = item1.FontColor = "#0000FF";//Blue
-            Model.HistoryDataTableCollection.Add(item1);
+            var seriesItem = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.Series);
+            seriesItem.DefaultColor = seriesItem.FontColor = "#0000FF";//Blue
+            Model.HistoryDataTableCollection.Add(seriesItem);
             //日期
-            var item2 = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.Date);
-            Model.HistoryDataTableCollection.Add(item2);
-            item2.DefaultColor = item2.FontColor = "#0000FF";//Blue
+            var dateItem = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.Date);
+            Model.HistoryDataTableCollection.Add(dateItem);
+            dateItem.DefaultColor = dateItem.FontColor = "#0000FF";//Blue
 
             //时间
-            var item3 = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.Time);
-            Model.HistoryDataTableCollection.Add(item3);
-            item3.DefaultColor = item3.FontColor = "#0000FF";//Blue
+            var timeItem = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.Time);
+            Model.HistoryDataTableCollection.Add(timeItem);
+            timeItem.DefaultColor = timeItem.FontColor = "#0000FF";//Blue
             var dataSampleInfo = FsProjectService.CurrentProject.HMIConfigInfo.DataSampleConfigInfo.DataSampleInfos.FirstOrDefault(c => c.Id == Model.DataSourceId);
             if (dataSampleInfo != null)
             {

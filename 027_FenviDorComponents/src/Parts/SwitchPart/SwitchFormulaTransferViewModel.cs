@@ -134,19 +134,19 @@ namespace FenviDor.Components.Parts.SwitchPart
         private void UpdateSelectedIndex()
         {
             // If the address is not in the list, the old index is left as it was.
-            for (int index2 = 0; index2 < FormulaCollection.Count; index2++)
+            for (int i = 0; i < FormulaCollection.Count; i++)
             {
-                if (FormulaCollection[index2].Key == Model.FormulaAddress)
+                if (FormulaCollection[i].Key == Model.FormulaAddress)
                 {
-                    FormulaAddressSelectedIndex = index2;
+                    FormulaAddressSelectedIndex = i;
                     break;
                 }
             }
-            for (int index2 = 0; index2 < FormulaCollection.Count; index2++)
+            for (int i = 0; i < FormulaCollection.Count; i++)
             {
-                if (FormulaCollection[index2].Key == Model.FormulaSourceAddress)
+                if (FormulaCollection[i].Key == Model.FormulaSourceAddress)
                 {
-                    FormulaSourceAddressSelectedIndex = index2;
+                    FormulaSourceAddressSelectedIndex = i;
                     break;
                 }
             }

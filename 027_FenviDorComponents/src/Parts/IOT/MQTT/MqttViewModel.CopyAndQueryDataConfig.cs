@@ -289,13 +289,13 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         }
                         #endregion
 
-                        string str2 = JsonConvert.SerializeObject(IotMqttData);
+                        string dataJson = JsonConvert.SerializeObject(IotMqttData);
                         
                         #endregion
 
                         // The configuration row is inserted first. Publish and subscribe rows
                         // below depend on the id it receives.
-                        isSuccess = IotMqttDAL.AddDataConfiguration(IotMqtt.ConfigId.ToString(), IotMqtt.ConnId.ToString(), str2, null, null, null, null);
+                        isSuccess = IotMqttDAL.AddDataConfiguration(IotMqtt.ConfigId.ToString(), IotMqtt.ConnId.ToString(), dataJson, null, null, null, null);
 
                         #region 发布数据
                         if (IotMqttData.FunctionDto == FunctionTypeDto.Publishmonitorin)

@@ -178,16 +178,16 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     {
                         _configPublishVariableInfo.MQTTName = mqttAddressMonitorPointViewModel.SelectedMqttTagInfo.Name;
                     }
-                    var result1 = GteAttbuitData(_configPublishVariableInfo.MoniInterType, _configPublishVariableInfo.VariableId);
+                    var attributeData = GteAttbuitData(_configPublishVariableInfo.MoniInterType, _configPublishVariableInfo.VariableId);
                     // The type taken from the tag may not be allowed for the tag's address type.
                     // In that case the row falls back to the first allowed type, so it never keeps
                     // a type the type list cannot show.
-                    if (!result1.ContainsKey(_configPublishVariableInfo.AttributeData.ToString()))
+                    if (!attributeData.ContainsKey(_configPublishVariableInfo.AttributeData.ToString()))
                     {
                         AttributeDataType t = 0;
                         // Keys of the allowed-type dictionary are AttributeDataType names. If the
                         // dictionary is empty, the key is null, TryParse fails and t stays 0.
-                        Enum.TryParse<AttributeDataType>(result1.FirstOrDefault().Key, out t);
+                        Enum.TryParse<AttributeDataType>(attributeData.FirstOrDefault().Key, out t);
                         _configPublishVariableInfo.AttributeData = t;
                     }
                     // The selected publish row changes only after a confirmed dialog.
@@ -401,11 +401,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     {
                         _configSubscribeVariableInfo.MQTTName = mqttAddressMonitorPointViewModel.SelectedMqttTagInfo.Name;
                     }
-                    var result1 = GteAttbuitData(_configSubscribeVariableInfo.MoniInterType, _configSubscribeVariableInfo.VariableId);
-                    if (!result1.ContainsKey(_configSubscribeVariableInfo.AttributeData.ToString()))
+                    var attributeData = GteAttbuitData(_configSubscribeVariableInfo.MoniInterType, _configSubscribeVariableInfo.VariableId);
+                    if (!attributeData.ContainsKey(_configSubscribeVariableInfo.AttributeData.ToString()))
                     {
                         AttributeDataType t = 0;
-                        Enum.TryParse<AttributeDataType>(result1.FirstOrDefault().Key, out t);
+                        Enum.TryParse<AttributeDataType>(attributeData.FirstOrDefault().Key, out t);
                         _configSubscribeVariableInfo.AttributeData = t;
                     }
                 }
