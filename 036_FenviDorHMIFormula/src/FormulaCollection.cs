@@ -66,7 +66,7 @@ namespace FenviDor.HMI.Formula
 
                         // After a rename two files can end up as the same path; that file is added
                         // only once.
-                        if (!this.Any(item1 => item1.FileName == fileName))
+                        if (!this.Any(formula => formula.FileName == fileName))
                         {
                             this.Add(FormulaInfo.FetchAsChild(fileName));
                         }

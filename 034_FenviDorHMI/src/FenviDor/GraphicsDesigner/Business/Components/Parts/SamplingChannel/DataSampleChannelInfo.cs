@@ -160,8 +160,8 @@ namespace FenviDor.GraphicsDesigner.Business.Components.Parts.SamplingChannel
                         : null;
                 // Sum of OccupiedWordCount across all channels in the collection may be at most
                 // 0xffff (65535); a channel outside a collection is never flagged.
-                int num2 = 0xffff;
-                if (num.GetValueOrDefault() > num2 && (num != null))
+                int maxWordCount = 0xffff;
+                if (num.GetValueOrDefault() > maxWordCount && (num != null))
                 {
                     t.AddErrorResult(StringParser.Parse("${res:HMI_DataSample_OccupiedWordCount}"));
                 }
