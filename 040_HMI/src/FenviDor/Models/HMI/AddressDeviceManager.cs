@@ -382,9 +382,9 @@ namespace FenviDor.Models.HMI {
                 {
                     dev.MinStation = plc.MinStation;
                     dev.MaxStation = plc.MaxStation;
-                    foreach (var item1 in plc.Registers)
+                    foreach (var register in plc.Registers)
                     {
-                        dev.Registers.Add(item1);
+                        dev.Registers.Add(register);
                     }
                 }
 
@@ -449,9 +449,9 @@ namespace FenviDor.Models.HMI {
                 {
                     dev.MinStation = plc.MinStation;
                     dev.MaxStation = plc.MaxStation;
-                    foreach (var item1 in plc.Registers)
+                    foreach (var register in plc.Registers)
                     {
-                        dev.Registers.Add(item1);
+                        dev.Registers.Add(register);
                     }
                 }
 
@@ -487,9 +487,9 @@ namespace FenviDor.Models.HMI {
                 {
                     dev.MinStation = plc.MinStation;
                     dev.MaxStation = plc.MaxStation;
-                    foreach (var item1 in plc.Registers)
+                    foreach (var register in plc.Registers)
                     {
-                        dev.Registers.Add(item1);
+                        dev.Registers.Add(register);
                     }
                 }
 
@@ -761,8 +761,8 @@ namespace FenviDor.Models.HMI {
                 if (plc != null) {
                     dev.MinStation = plc.MinStation;
                     dev.MaxStation = plc.MaxStation;
-                    foreach (var item1 in plc.Registers) {
-                        dev.Registers.Add(item1);
+                    foreach (var register in plc.Registers) {
+                        dev.Registers.Add(register);
                     }
                 }
 
@@ -807,8 +807,8 @@ namespace FenviDor.Models.HMI {
                 if (plc != null) {
                     dev.MinStation = plc.MinStation;
                     dev.MaxStation = plc.MaxStation;
-                    foreach (var item1 in plc.Registers) {
-                        dev.Registers.Add(item1);
+                    foreach (var register in plc.Registers) {
+                        dev.Registers.Add(register);
                     }
                 }
 
@@ -831,8 +831,8 @@ namespace FenviDor.Models.HMI {
                 if (plc != null) {
                     dev.MinStation = plc.MinStation;
                     dev.MaxStation = plc.MaxStation;
-                    foreach (var item1 in plc.Registers) {
-                        dev.Registers.Add(item1);
+                    foreach (var register in plc.Registers) {
+                        dev.Registers.Add(register);
                     }
                 }
 
