@@ -681,7 +681,7 @@ namespace FenviDor.HMI.Formula
             {
                 // The index is read again after the confirmation prompt and used to shift the
                 // later items and to pick the next selection.
-                var index1 = Model.FormulaDataInfos.IndexOf(formulaDataInfo);
+                var removedIndex = Model.FormulaDataInfos.IndexOf(formulaDataInfo);
                 try
                 {
                     // With pending edits, the model's edit level is applied and then cancelled
@@ -706,12 +706,12 @@ namespace FenviDor.HMI.Formula
                 {
                     return;
                 }
-                if (index1 != -1)
+                if (removedIndex != -1)
                 {
                     // Each following item moves back by the size of the removed block. Example:
                     // removing a scalar with StringLength 2 at offset 4 turns the next offsets 6
                     // and 8 into 4 and 6.
-                    for (int i = index1; i < Model.FormulaDataInfos.Count; i++)
+                    for (int i = removedIndex; i < Model.FormulaDataInfos.Count; i++)
                     {
                         if (formulaDataInfo.IsDataGroup)
                         {
@@ -728,17 +728,17 @@ namespace FenviDor.HMI.Formula
                 {
                     // The next selection is the item that took the removed slot. If the last item
                     // was removed, it is the new last item.
-                    if (index1 == -1)
+                    if (removedIndex == -1)
                     {
                         SelectedItem = Model.FormulaDataInfos.FirstOrDefault();
                     }
-                    else if (index1 == Model.FormulaDataInfos.Count)
+                    else if (removedIndex == Model.FormulaDataInfos.Count)
                     {
-                        SelectedItem = Model.FormulaDataInfos[(int)index1 - 1];
+                        SelectedItem = Model.FormulaDataInfos[(int)removedIndex - 1];
                     }
                     else
                     {
-                        SelectedItem = Model.FormulaDataInfos[(int)index1];
+                        SelectedItem = Model.FormulaDataInfos[(int)removedIndex];
                     }
                 }
                 UpdateFormulaData();
@@ -1264,7 +1264,7 @@ namespace FenviDor.HMI.Formula
             }
             else
             {
-                int index1 = Model.FormulaDataInfos.IndexOf(formulaDataInfo);
+                int insertIndex = Model.FormulaDataInfos.IndexOf(formulaDataInfo);
 
                 var Id = Model.FormulaDataInfos[Model.FormulaDataInfos.Count - 1].AdressNum;
                 formulaDataInfo2.AdressNum = formulaDataInfo.AdressNum;
@@ -1275,13 +1275,13 @@ namespace FenviDor.HMI.Formula
                 var viewmodel = new ReciptFunctionDataSetViewModel(formulaDataInfo2, Model.IsRecipe, Model.DisContinNumber, true);
                 // The new item is inserted before the dialog opens and stays there even on Cancel.
                 // The later items shift by its block size only after OK.
-                Model.FormulaDataInfos.Insert(index1, formulaDataInfo2);
+                Model.FormulaDataInfos.Insert(insertIndex, formulaDataInfo2);
                 if (windowManager.ShowDialog(viewmodel) == true)
                 {
-                    // The shift starts at index1 + 1, the old selected item, and goes to the end.
+                    // The shift starts at insertIndex + 1, the old selected item, and goes to the end.
                     // Example: inserting a 2-word scalar at offset 4 moves offsets 4 and 6 to 6
                     // and 8.
-                    for (int i = index1 + 1; i < Model.FormulaDataInfos.Count; i++)
+                    for (int i = insertIndex + 1; i < Model.FormulaDataInfos.Count; i++)
                     {
                         if (formulaDataInfo2.IsDataGroup)
                         {
