@@ -131,10 +131,10 @@ namespace GroupGraphicsCommands
 			DesignModel.SelectionHelper.InsertComponent(Context().RootItem, designItem2, totalBound);
 			List<Rect> list = DesignLayout.LayoutExtensions.SelectItemBounds(AffectedElements2()).ToList<Rect>();
 			// get each IGraphicContainer's new base point
-			var list2 = new List<Rect>(list.Count);
+			var relativeBounds = new List<Rect>(list.Count);
 			// Member offsets are made relative to the group's top-left corner. Example: group at
 			// (100,50), member at (130,80,40,20) becomes (30,30,40,20).
-			list2.AddRange(list.Select<Rect, Rect>(rect => new Rect(rect.X - totalBound.X, rect.Y - totalBound.Y, rect.Width, rect.Height)));
+			relativeBounds.AddRange(list.Select<Rect, Rect>(rect => new Rect(rect.X - totalBound.X, rect.Y - totalBound.Y, rect.Width, rect.Height)));
 			// get all child IGraphicContainers
 			var graphicContainers = AffectedElements2().Select<ICSharpCode.WpfDesign.DesignItem, IGraphic>(graphicsProvider.GetGraphic).ToList<IGraphic>();
 			DesignOperations.DeleteItemsOperation.DeleteComponentsShallow(AffectedElements2());
@@ -150,9 +150,9 @@ namespace GroupGraphicsCommands
 				groupGraphicRegistry.RegisterGroupGraphic(groupGraphicInfo, graphicChildren, child);
 				i++;
 			}
-			// list2 is in the same order as the elements, so each member gets its own relative
+			// relativeBounds is in the same order as the elements, so each member gets its own relative
 			// rectangle inside the new group.
-			DesignModel.SelectionHelper.InsertComponents(designItem2, AffectedElements2().ToList<ICSharpCode.WpfDesign.DesignItem>(), list2);
+			DesignModel.SelectionHelper.InsertComponents(designItem2, AffectedElements2().ToList<ICSharpCode.WpfDesign.DesignItem>(), relativeBounds);
 			// Undo & Redo
 			RegisterUndo(designItem2);
 		}

@@ -494,10 +494,10 @@ namespace MultiCopyOperations
                                 // the rest becomes the tag name.
                                 if (strsVar.LastIndexOf("]") == strsVar.Length - 1)
                                 {
-                                    int index1 = strsVar.LastIndexOf("[");
-                                    int num = Convert.ToInt32(strsVar.Substring(index1 + 1).Replace("]", ""));
+                                    int bracketIndex = strsVar.LastIndexOf("[");
+                                    int num = Convert.ToInt32(strsVar.Substring(bracketIndex + 1).Replace("]", ""));
                                     newAddresss.Raw.MainAddress = (uint)num;
-                                    newAddresss.Raw.TagName = strsVar.Remove(index1);
+                                    newAddresss.Raw.TagName = strsVar.Remove(bracketIndex);
                                 }
                                 else
                                     newAddresss.Raw.TagName = strsVar;
@@ -921,16 +921,16 @@ namespace MultiCopyOperations
                             foreach (var status in moveingInfo.NewTag.Statuses)
                             {
                                 var st = status as TagStatusData;
-                                foreach (var item1 in st.Items)
+                                foreach (var statusText in st.Items)
                                 {
-                                    if (item1 != null)
+                                    if (statusText != null)
                                     {
-                                        if (item.LanguageNo == item1.LanguageId)
+                                        if (item.LanguageNo == statusText.LanguageId)
                                         {
                                             var result = item.TextContentList.FirstOrDefault(p => p.StateId == st.Id);
                                             if (result != null && !string.IsNullOrEmpty(result.TextShow as string))
                                             {
-                                                item1.Text = ReplaceTextToR(result.TextShow, item.TextOffset * multiple);
+                                                statusText.Text = ReplaceTextToR(result.TextShow, item.TextOffset * multiple);
                                             }
                                         }                                        
                                     }
@@ -945,16 +945,16 @@ namespace MultiCopyOperations
                             foreach (var status in switchInfo.NewTag.Statuses)
                             {
                                 var st = status as TagStatusData;
-                                foreach (var item1 in st.Items)
+                                foreach (var statusText in st.Items)
                                 {
-                                    if (item1 != null)
+                                    if (statusText != null)
                                     {
-                                        if(item.LanguageNo == item1.LanguageId)
+                                        if(item.LanguageNo == statusText.LanguageId)
                                         {
                                             var result = item.TextContentList.FirstOrDefault(p => p.StateId == st.Id);
                                             if (result != null && !string.IsNullOrEmpty(result.TextShow as string))
                                             {
-                                                item1.Text = ReplaceTextToR(result.TextShow, item.TextOffset * multiple);
+                                                statusText.Text = ReplaceTextToR(result.TextShow, item.TextOffset * multiple);
                                             }
                                         }
                                     }

@@ -111,10 +111,10 @@ namespace Forwarding
                         {
                             int val = DesignItemExtension.GetZIndex(item);
                             // Without an item above, this item keeps its ZIndex.
-                            var item1 = iglservice.GetItemAbove(item);
-                            if (null != item1)
+                            var itemAbove = iglservice.GetItemAbove(item);
+                            if (null != itemAbove)
                             {
-                                int aboveVal = DesignItemExtension.GetZIndex(item1);
+                                int aboveVal = DesignItemExtension.GetZIndex(itemAbove);
                                 // On equal values a plain swap would change nothing, so the item
                                 // gets one more, e.g. both 4 gives above 4, item 5.
                                 if (aboveVal == val)
@@ -122,7 +122,7 @@ namespace Forwarding
                                     aboveVal++;
                                 }
 
-                                DesignItemExtension.SetZIndex(item1, val);
+                                DesignItemExtension.SetZIndex(itemAbove, val);
                                 DesignItemExtension.SetZIndex(item, aboveVal);
                             }
                         }

@@ -94,8 +94,8 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 #pragma warning disable 168
                 foreach (var item in Model.AddressShifts)
 #pragma warning restore 168
-                    foreach (var item2 in item)
-                        item2.IsEnabled = value;
+                    foreach (var shift in item)
+                        shift.IsEnabled = value;
             }
         }
         #endregion
@@ -119,8 +119,8 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 #pragma warning disable 168
                 foreach (var item in Model.TextShifts)
 #pragma warning restore 168
-                    foreach (var item2 in item)
-                        item2.IsChecked = value;
+                    foreach (var shift in item)
+                        shift.IsChecked = value;
             }
         }
         #endregion
