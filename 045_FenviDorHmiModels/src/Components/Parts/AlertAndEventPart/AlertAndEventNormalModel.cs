@@ -495,31 +495,31 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
       var historyConfirmMethod = alertAndEventNormalInfoDto.HistoryEventItems.FirstOrDefault(t => t.AlertAndEventType == AlertAndEventTypesDto.ConfirmMethod);
       if (historyConfirmMethod != null)
         historyConfirmMethod.AlertAndEventType = AlertAndEventTypesDto.ConfirmationType;
-      var item1 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmStatus };
-      if (item1.TitleDescription == null)
-        item1.TitleDescription = new Dictionary<int, string>();
-      item1.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.ConfirmStatus}"));
-      alertAndEventNormalInfoDto.HistoryEventItems.Add(item1);
-      var item2 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.RestoreDate };
-      if (item2.TitleDescription == null)
-        item2.TitleDescription = new Dictionary<int, string>();
-      item2.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.RestoreDate}"));
-      alertAndEventNormalInfoDto.HistoryEventItems.Add(item2);
-      var item3 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.RestoreTime };
-      if (item3.TitleDescription == null)
-        item3.TitleDescription = new Dictionary<int, string>();
-      item3.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.RestoreTime}"));
-      alertAndEventNormalInfoDto.HistoryEventItems.Add(item3);
-      var item4 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmDate };
-      if (item4.TitleDescription == null)
-        item4.TitleDescription = new Dictionary<int, string>();
-      item4.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.ConfirmDate}"));
-      alertAndEventNormalInfoDto.HistoryEventItems.Add(item4);
-      var item5 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmTime };
-      if (item5.TitleDescription == null)
-        item5.TitleDescription = new Dictionary<int, string>();
-      item5.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.ConfirmTime}"));
-      alertAndEventNormalInfoDto.HistoryEventItems.Add(item5);
+      var confirmStatusItem = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmStatus };
+      if (confirmStatusItem.TitleDescription == null)
+        confirmStatusItem.TitleDescription = new Dictionary<int, string>();
+      confirmStatusItem.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.ConfirmStatus}"));
+      alertAndEventNormalInfoDto.HistoryEventItems.Add(confirmStatusItem);
+      var restoreDateItem = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.RestoreDate };
+      if (restoreDateItem.TitleDescription == null)
+        restoreDateItem.TitleDescription = new Dictionary<int, string>();
+      restoreDateItem.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.RestoreDate}"));
+      alertAndEventNormalInfoDto.HistoryEventItems.Add(restoreDateItem);
+      var restoreTimeItem = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.RestoreTime };
+      if (restoreTimeItem.TitleDescription == null)
+        restoreTimeItem.TitleDescription = new Dictionary<int, string>();
+      restoreTimeItem.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.RestoreTime}"));
+      alertAndEventNormalInfoDto.HistoryEventItems.Add(restoreTimeItem);
+      var confirmDateItem = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmDate };
+      if (confirmDateItem.TitleDescription == null)
+        confirmDateItem.TitleDescription = new Dictionary<int, string>();
+      confirmDateItem.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.ConfirmDate}"));
+      alertAndEventNormalInfoDto.HistoryEventItems.Add(confirmDateItem);
+      var confirmTimeItem = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmTime };
+      if (confirmTimeItem.TitleDescription == null)
+        confirmTimeItem.TitleDescription = new Dictionary<int, string>();
+      confirmTimeItem.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.ConfirmTime}"));
+      alertAndEventNormalInfoDto.HistoryEventItems.Add(confirmTimeItem);
     }
 
 
