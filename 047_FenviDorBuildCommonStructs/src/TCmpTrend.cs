@@ -64,16 +64,16 @@ namespace FenviDor.Build.Common.Structs
             var sb = new StringBuilder();
             sb.Append("flag:");
             sb.AppendLine(num.GetHexStr());
-            // num2 is bits 0-1, the time-axis direction. num3 is bits 2-3, the data-axis
-            // direction. For example, 0x3 gives num2=3 and num3=0, which shows as left to right;
-            // 0xD gives num2=1 and num3=3, which shows as top to bottom.
-            var num2 = num & 3u;
-            var num3 = (num >> 2) & 3u;
-            if (num2 == 3 && num3 == 0)
+            // timeAxisDirection is bits 0-1 and dataAxisDirection is bits 2-3. For example, 0x3
+            // gives timeAxisDirection=3 and dataAxisDirection=0, which shows as left to right;
+            // 0xD gives timeAxisDirection=1 and dataAxisDirection=3, which shows as top to bottom.
+            var timeAxisDirection = num & 3u;
+            var dataAxisDirection = (num >> 2) & 3u;
+            if (timeAxisDirection == 3 && dataAxisDirection == 0)
             {
                 sb.AppendLine("方向:从左到右");
             }
-            else if (num2 == 1 && num3 == 3)
+            else if (timeAxisDirection == 1 && dataAxisDirection == 3)
             {
                 sb.AppendLine("方向:从上到下");
             }
