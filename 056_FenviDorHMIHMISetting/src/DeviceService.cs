@@ -400,8 +400,8 @@ namespace FenviDor.HMI.HMISetting
 			// picks whichever one holds it.
 			bool flag = this._hmiProjectInfo.LocalConnectionInfo.Ports.FirstOrDefault((PortInfo t) => t.DeviceId == id)?.HasShiftStartAddress ?? false;
 			bool hasService = this._hmiProjectInfo.EthernetConnectionInfo.InternetPLCInfos.FirstOrDefault((HMIWizard.InternetPLCInfo t) => t.DeviceId == id)?.AdvanceSetting.HasShiftStartAddress ?? false;
-			bool flag2 = this._hmiProjectInfo.EthernetConnectionInfo.EthernetPLCInfos.FirstOrDefault((HMIWizard.EthernetPLCInfo t) => t.DeviceId == id)?.AdvanceSetting.HasShiftStartAddress ?? false;
-			return flag || hasService || flag2;
+			bool ethernetPlcHasShift = this._hmiProjectInfo.EthernetConnectionInfo.EthernetPLCInfos.FirstOrDefault((HMIWizard.EthernetPLCInfo t) => t.DeviceId == id)?.AdvanceSetting.HasShiftStartAddress ?? false;
+			return flag || hasService || ethernetPlcHasShift;
 		}
 
 		public int GetBaseAddressByDeviceId(Guid id)

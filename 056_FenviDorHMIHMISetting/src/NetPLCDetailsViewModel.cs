@@ -637,10 +637,10 @@ namespace FenviDor.HMI.HMISetting
                     if (VariableTagManager.Instance.IsPrivalixVariableTag(Model.DeviceId))
                     {
                         var createData = new PrivalixImportViewModel(Model.DeviceId,false);
-                        bool? result11 = IoC.Get<IWindowManager>().ShowDialog(createData);
-                        // result11.Value throws if the dialog returns null. The same applies to
+                        bool? dialogResult = IoC.Get<IWindowManager>().ShowDialog(createData);
+                        // dialogResult.Value throws if the dialog returns null. The same applies to
                         // every other ".Value" on a dialog result below.
-                        if (result11.Value)
+                        if (dialogResult.Value)
                         {
                             VariableTagManagerV2.Instance.PrivalixVariableTagInit(Model.DeviceId, Model.PLCID, createData.BackhoffVariableTagTreeNode, createData.CustomTypes);
                         }
@@ -652,8 +652,8 @@ namespace FenviDor.HMI.HMISetting
                     else if (VariableTagManager.Instance.IsABCompactVariableTag(Model.DeviceId))
                     {
                         ABCompactImportViewModel aBCompactImport = new ABCompactImportViewModel(Model.DeviceId); ;
-                        bool? result13 = IoC.Get<IWindowManager>().ShowDialog(aBCompactImport);
-                        if (result13.Value)
+                        bool? dialogResult = IoC.Get<IWindowManager>().ShowDialog(aBCompactImport);
+                        if (dialogResult.Value)
                         {
                             List<VariableTagNode> abCompactNodes = new List<VariableTagNode>();
                             foreach (var item in aBCompactImport.ABCompactVariableTagTreeNode)
@@ -678,8 +678,8 @@ namespace FenviDor.HMI.HMISetting
                     {
                         //超川需要自己作处理
                         SuperConImportViewModel superconImportViewModel = new SuperConImportViewModel(Model.DeviceId);
-                        bool? result21 = IoC.Get<IWindowManager>().ShowDialog(superconImportViewModel);
-                        if (result21.Value)
+                        bool? dialogResult = IoC.Get<IWindowManager>().ShowDialog(superconImportViewModel);
+                        if (dialogResult.Value)
                         {
                             List<VariableTagNode> superconNodes = new List<VariableTagNode>();
                             foreach (var item in superconImportViewModel.SuperConVariableTagTreeNode)
@@ -720,8 +720,8 @@ namespace FenviDor.HMI.HMISetting
                         if (importMethodResult.ImportMethod == ImportMethodType.File)
                         {
                             OmronTagImportViewModel omronTagImport = new OmronTagImportViewModel(Model.DeviceId);//本地文件导入变量标签
-                            bool? result31 = IoC.Get<IWindowManager>().ShowDialog(omronTagImport);
-                            if (result31.Value)
+                            bool? dialogResult = IoC.Get<IWindowManager>().ShowDialog(omronTagImport);
+                            if (dialogResult.Value)
                             {
                                 List<VariableTagNode> omronTagNodes = new List<VariableTagNode>();
                                 foreach (var item in omronTagImport.OmronTagInfoVariableTagTreeNode)
@@ -743,15 +743,15 @@ namespace FenviDor.HMI.HMISetting
                         {
                             //变量标签内容导入
                             OmronContentImportViewModel omronContentImport = new OmronContentImportViewModel(Model.DeviceId);
-                            bool? result33 = IoC.Get<IWindowManager>().ShowDialog(omronContentImport);
-                            // result33 from the content dialog is replaced. Only the ImportResType
+                            bool? dialogResult = IoC.Get<IWindowManager>().ShowDialog(omronContentImport);
+                            // dialogResult from the content dialog is replaced. Only the ImportResType
                             // of that dialog decides which path runs.
                             if (omronContentImport.ImportResType == ContentImportResType.FileOpen)
                             {
                                 //本地文件导入变量标签
                                 var omronTagImport = new OmronTagImportViewModel(Model.DeviceId);
-                                result33 = IoC.Get<IWindowManager>().ShowDialog(omronTagImport);
-                                if (result33.Value)
+                                dialogResult = IoC.Get<IWindowManager>().ShowDialog(omronTagImport);
+                                if (dialogResult.Value)
                                 {
                                     List<VariableTagNode> omronTagNodes = new List<VariableTagNode>();
                                     foreach (var item in omronTagImport.OmronTagInfoVariableTagTreeNode)
@@ -775,8 +775,8 @@ namespace FenviDor.HMI.HMISetting
                                 {
                                     //本地文件导入变量标签
                                     var omronTagImport = new OmronTagImportViewModel(Model.DeviceId);
-                                    result33 = IoC.Get<IWindowManager>().ShowDialog(omronTagImport);
-                                    if (result33.Value)
+                                    dialogResult = IoC.Get<IWindowManager>().ShowDialog(omronTagImport);
+                                    if (dialogResult.Value)
                                     {
                                         List<VariableTagNode> omronTagNodes = new List<VariableTagNode>();
                                         foreach (var item in omronTagImport.OmronTagInfoVariableTagTreeNode)
@@ -818,8 +818,8 @@ namespace FenviDor.HMI.HMISetting
                     {
                         //KEYENCE导入
                         KEYENCEImportViewModel omronTagImport = new KEYENCEImportViewModel(Model.DeviceId);
-                        bool? promptOpen1 = IoC.Get<IWindowManager>().ShowDialog(omronTagImport);
-                        if (promptOpen1 == true)
+                        bool? dialogResult = IoC.Get<IWindowManager>().ShowDialog(omronTagImport);
+                        if (dialogResult == true)
                         {
                             List<VariableTagNode> omronTagNodes = new List<VariableTagNode>();
                             foreach (var item in omronTagImport.OmronTagInfoVariableTagTreeNode)
@@ -840,8 +840,8 @@ namespace FenviDor.HMI.HMISetting
                     else if (VariableTagManager.Instance.IsCodeSysVariableTag(Model.DeviceId))
                     {
                         CodeSysTagImportViewModel CodeSysTagImportView = new CodeSysTagImportViewModel(Model.DeviceId);
-                        bool? promptOpen1 = IoC.Get<IWindowManager>().ShowDialog(CodeSysTagImportView);
-                        if (promptOpen1 == true)
+                        bool? dialogResult = IoC.Get<IWindowManager>().ShowDialog(CodeSysTagImportView);
+                        if (dialogResult == true)
                         {
                             List<VariableTagNode> omronTagNodes = new List<VariableTagNode>();
                             // CodeSys imports a single application node. The compact tags chosen
@@ -875,8 +875,8 @@ namespace FenviDor.HMI.HMISetting
                     {
                         //KEYENCEX导入
                         KEYENCEImportViewKvX520Model omronTagImport = new KEYENCEImportViewKvX520Model(Model.DeviceId);
-                        bool? promptOpen1 = IoC.Get<IWindowManager>().ShowDialog(omronTagImport);
-                        if (promptOpen1 == true)
+                        bool? dialogResult = IoC.Get<IWindowManager>().ShowDialog(omronTagImport);
+                        if (dialogResult == true)
                         {
                             List<VariableTagNode> omronTagNodes = new List<VariableTagNode>();
                             foreach (var item in omronTagImport.OmronTagInfoVariableTagTreeNode)
@@ -897,8 +897,8 @@ namespace FenviDor.HMI.HMISetting
                     else if (VariableTagManager.Instance.IsIconCipTag(Model.DeviceId))
                     {
                         IconCipImportViewModel importData = new IconCipImportViewModel(Model.DeviceId);
-                        bool? result14 = IoC.Get<IWindowManager>().ShowDialog(importData, settings: FenviDor.View.WindowManagerSettings.DefaultShowDialogSettings);
-                        if (result14 == true)
+                        bool? dialogResult = IoC.Get<IWindowManager>().ShowDialog(importData, settings: FenviDor.View.WindowManagerSettings.DefaultShowDialogSettings);
+                        if (dialogResult == true)
                         {
                             List<VariableTagNode> omronTagNodes = new List<VariableTagNode>();
                             foreach (var item in importData.IconCipCompactInfos)

@@ -2108,11 +2108,11 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                 {
                     foreach (var item in switchModel.NewTag.Statuses)
                     {
-                        foreach (var item1 in item.Items)
+                        foreach (var statusItem in item.Items)
                         {
                             // For switches, a style-based font is first turned into font data built
                             // from the style library.
-                            var font = item1.FontStyleInfo.UseFontStyle ? Hmi.Models.Font.INewFontInfoToNewFontData.ToNewFontData(Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.FontStyleLibraryService.GetNewFontByFontStyleName(item1.FontStyleInfo.FontStyleName)) : item1.FontStyleInfo.Font;
+                            var font = statusItem.FontStyleInfo.UseFontStyle ? Hmi.Models.Font.INewFontInfoToNewFontData.ToNewFontData(Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.FontStyleLibraryService.GetNewFontByFontStyleName(statusItem.FontStyleInfo.FontStyleName)) : statusItem.FontStyleInfo.Font;
 
                             var tempFontSize = font.FontSize * 0.5 * (xratio + yratio);
                             font.FontSize = SetSize(tempFontSize);
@@ -2151,22 +2151,22 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                         var items = hasTextStatus.GetWritableTextModels();
                         foreach (var item in items)
                         {
-                            foreach (var item1 in item.Items)
+                            foreach (var textItem in item.Items)
                             {
-                                if (item1 is IFontStyleText)
+                                if (textItem is IFontStyleText)
                                 {
-                                    if (((IFontStyleText)item1).UseFontStyle)
+                                    if (((IFontStyleText)textItem).UseFontStyle)
                                     {
                                         continue;
                                     }
                                 }
 
-                                var tempFontSize = item1.Font.FontSize * 0.5 * (xratio + yratio);
-                                item1.Font.FontSize = SetSize(tempFontSize);
+                                var tempFontSize = textItem.Font.FontSize * 0.5 * (xratio + yratio);
+                                textItem.Font.FontSize = SetSize(tempFontSize);
                                 // Line and word spacing are scaled by the same mean and rounded to
                                 // whole units. Convert.ToInt32 rounds halves to even.
-                                item1.Font.LineSpace = Convert.ToInt32(item1.Font.LineSpace * 0.5 * (xratio + yratio));
-                                item1.Font.WordSpace = Convert.ToInt32(item1.Font.WordSpace * 0.5 * (xratio + yratio));
+                                textItem.Font.LineSpace = Convert.ToInt32(textItem.Font.LineSpace * 0.5 * (xratio + yratio));
+                                textItem.Font.WordSpace = Convert.ToInt32(textItem.Font.WordSpace * 0.5 * (xratio + yratio));
 
                             }
                         }
