@@ -518,7 +518,7 @@ namespace FenviDor.HMI
                     };
                     programm.StandardOutputEncoding = Encoding.UTF8;
                     programm.StandardErrorEncoding = Encoding.UTF8;
-                    bool flag2 = false;
+                    bool hasSampleRate = false;
                     using (System.Diagnostics.Process process = new System.Diagnostics.Process())
                     {
                         process.StartInfo = programm;
@@ -533,19 +533,19 @@ namespace FenviDor.HMI
                                 int hzIndex = s.IndexOf("Hz");
                                 if (hzIndex != -1)
                                 {
-                                    flag2 = true;
+                                    hasSampleRate = true;
                                     break;
                                 }
                             }
                         }
                         process.WaitForExit();
                         if (process.ExitCode != 0)
-                            flag2 = false;
+                            hasSampleRate = false;
                     }
 
                     // The temp copy is removed only when ffmpeg succeeds and a stream with a rate
                     // line was shown; otherwise the original is moved back.
-                    if(flag2)
+                    if(hasSampleRate)
                         Directory.Delete(tempDir, true);
                     else
                     {

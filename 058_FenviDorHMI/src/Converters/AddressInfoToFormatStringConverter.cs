@@ -43,13 +43,13 @@ namespace FenviDor.HMI.Converters
             }
             else if (arr.Length == 2)
             {
-                uint index1 = 0;
-                uint index2 = 0;
-                uint.TryParse(arr[0], out index1);
-                uint.TryParse(arr[1], out index2);
+                uint startIndex = 0;
+                uint endIndex = 0;
+                uint.TryParse(arr[0], out startIndex);
+                uint.TryParse(arr[1], out endIndex);
 
                 // Shows a range as "start~end". The second lookup passes true.
-                return string.Format("{0}~{1}", address.GetRegAbbreviation(index1), address.GetRegAbbreviation(index2, true));
+                return string.Format("{0}~{1}", address.GetRegAbbreviation(startIndex), address.GetRegAbbreviation(endIndex, true));
             }
             else
             {

@@ -50,41 +50,41 @@ namespace FenviDor.HMI.Converters
         private string GetWeekString(byte StartDays, byte EndDays, string splitstring)
         {
             // A day is listed when its flag is set in either byte.
-            bool flag1 = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Monday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Monday);
-            bool flag2 = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Tuesday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Tuesday);
-            bool flag3 = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Wednesday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Wednesday);
-            bool flag4 = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Thursday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Thursday);
-            bool flag5 = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Friday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Friday);
-            bool flag6 = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Saturday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Saturday);
-            bool flag7 = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Sunday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Sunday);
+            bool hasMonday = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Monday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Monday);
+            bool hasTuesday = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Tuesday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Tuesday);
+            bool hasWednesday = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Wednesday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Wednesday);
+            bool hasThursday = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Thursday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Thursday);
+            bool hasFriday = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Friday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Friday);
+            bool hasSaturday = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Saturday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Saturday);
+            bool hasSunday = PlanTaskByteToWeekConvert.ContainSelectedDay(StartDays, DayOfWeek.Sunday) || PlanTaskByteToWeekConvert.ContainSelectedDay(EndDays, DayOfWeek.Sunday);
             string ColumValue = "";
             // Sunday is appended first on purpose, so the list reads Sunday through Saturday
             // whatever the enum order.
-            if (flag7)
+            if (hasSunday)
             {
                 ColumValue = ColumValue + ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskConfigView_WeekDay7}") + splitstring;
             }
-            if (flag1)
+            if (hasMonday)
             {
                 ColumValue = ColumValue + ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskConfigView_WeekDay1}") + splitstring;
             }
-            if (flag2)
+            if (hasTuesday)
             {
                 ColumValue = ColumValue + ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskConfigView_WeekDay2}") + splitstring;
             }
-            if (flag3)
+            if (hasWednesday)
             {
                 ColumValue = ColumValue + ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskConfigView_WeekDay3}") + splitstring;
             }
-            if (flag4)
+            if (hasThursday)
             {
                 ColumValue = ColumValue + ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskConfigView_WeekDay4}") + splitstring;
             }
-            if (flag5)
+            if (hasFriday)
             {
                 ColumValue = ColumValue + ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskConfigView_WeekDay5}") + splitstring;
             }
-            if (flag6)
+            if (hasSaturday)
             {
                 ColumValue = ColumValue + ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskConfigView_WeekDay6}") + splitstring;
             }

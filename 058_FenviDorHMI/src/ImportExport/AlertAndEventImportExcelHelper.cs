@@ -365,8 +365,8 @@ namespace FenviDor.HMI.ImportExport {
         /// </summary>
         private List<ISheet> GetSheetList() {
             var list = new List<ISheet>();
-            var num1 = _workbook.NumberOfSheets;
-            for (var index = 0; index < num1; ++index) {
+            var sheetCount = _workbook.NumberOfSheets;
+            for (var index = 0; index < sheetCount; ++index) {
                 var sheetAt = _workbook.GetSheetAt(index);
                 if (sheetAt.LastRowNum > 0) {
                     list.Add(sheetAt);
