@@ -1,16 +1,14 @@
-using System;
-using FenviDor.Build.Common.Structs;
+using FenviDor.Build;
 
 namespace FenviDor.Build.ModelExtensions
 {
     /// <summary>
-    /// Pairs a text library id with a state id.
+    /// A plain holder with no checks. TextLibId starts as Guid.Empty and stateID as 0 until they
+    /// are set.
     /// </summary>
     public class TagPropertyInfoCache
     {
-        public Guid TextLibId { get; set; }
-
-        public Int32 stateID { get; set; }
-
+        public System.Guid TextLibId { get; set; }
+        public int stateID { get; set; }
     }
 }

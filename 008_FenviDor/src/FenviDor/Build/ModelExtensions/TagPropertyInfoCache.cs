@@ -1,14 +1,16 @@
-using FenviDor.Build;
+using System;
+using FenviDor.Build.Common.Structs;
 
 namespace FenviDor.Build.ModelExtensions
 {
     /// <summary>
-    /// A plain holder with no checks. TextLibId starts as Guid.Empty and stateID as 0 until they
-    /// are set.
+    /// Pairs a text library id with a state id.
     /// </summary>
     public class TagPropertyInfoCache
     {
-        public System.Guid TextLibId { get; set; }
-        public int stateID { get; set; }
+        public Guid TextLibId { get; set; }
+
+        public Int32 stateID { get; set; }
+
     }
 }
