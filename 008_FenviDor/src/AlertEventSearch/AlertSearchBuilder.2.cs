@@ -1,62 +1,70 @@
-using FenviDor.Build.Common.Structs;
-using FenviDor.Hmi.Components.Parts.AlertAndEventPart;
-using FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart;
-using System;
-using AddressCompiler;
-
 namespace AlertEventSearch
 {
-    /// <summary>
-    /// Builds the search control record for an alarm and event list from its query model.
-    /// </summary>
-    static class AlertSearchBuilder
+    using System;
+    using FenviDor.Build.Common.Structs;
+    using FenviDor.Hmi.Models;
+    using FenviDor.Hmi.Models.Components.Graphicses;
+    using FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart;
+    using FenviDor.Hmi.Components.Parts.AlertAndEventPart;
+    using VariableFactories;
+    
+    internal static class AlertSearchBuilder
     {
-        public static SerchCtrl BuildSearchControl(this object buildContext, object view, object window, object pic, object task, object group)
+        public static SerchCtrl BuildSearchControl(this AlertAndEventQueryModel model,
+            object tempStore,
+            object projectBuilder,
+            object addressLabelService,
+            object addressConversionService,
+            object tagLibraryUpdater)
         {
-            SerchCtrl _serch = null;
-            var queryModel = (AlertAndEventQueryModel)buildContext;
-
-            // With the search function off, no control is built and null is returned.
-            if (queryModel.UseSearchFunction)
+            // A disabled search produces no record: callers get null, not an empty SerchCtrl.
+            if (!(model.UseSearchFunction))
             {
-                _serch = new SerchCtrl();
-                var _s = queryModel.SearchTagType;
-
-                switch (_s)
-                {
-                    case SearchAlertAndEventQueryType.SearchByDate:
-                        // AllAlert leaves the flag at 0, so the flag carries no type bits for this
-                        // case.
-                        _serch._flag |= 0; break;
-                    case SearchAlertAndEventQueryType.SearchByTimePeriod:
-                        _serch._flag |= 1; break;
-                    case SearchAlertAndEventQueryType.SearchByOrder:
-                        _serch._flag |= 2; break;
-                    case SearchAlertAndEventQueryType.SearchByNumber:
-                        _serch._flag |= 3; break;
-                    case SearchAlertAndEventQueryType.SearchByLevel:
-                        // The event-only case uses flag 4, and this combined case adds 1 to it,
-                        // giving 5.
-                        _serch._flag |= 5; break;
-                    case SearchAlertAndEventQueryType.SearchByControlRegister:
-                        // The Control case sets no flag bits and takes its search type from the
-                        // compiled register instead.
-                        _serch._mode = (Var)RegisterCompiler.BuildAddressValue(queryModel.SearchControlRegisterAddress, view, window, pic, task, group);
-                        break;
-                    case SearchAlertAndEventQueryType.SearchByGroup:
-                        _serch._flag |= 4; break;
-                    default:
-                        // An unmapped search type stops the build rather than writing a control
-                        // with no flag.
-                        throw new InvalidOperationException("查询功能数据异常:" + queryModel.SearchTagType.ToString());
-                }
-                // The trigger and search registers are compiled for every search type, the Control
-                // case included.
-                _serch._trig = (Var)RegisterCompiler.BuildAddressValue(queryModel.RegisterBitAddress, view, window, pic, task, group);
-                _serch._serch = (Var)RegisterCompiler.BuildAddressValue(queryModel.SearchRegisterAddress, view, window, pic, task, group);
+                return null;
             }
+            SerchCtrl serchCtrl = new SerchCtrl();
+            // The numbers ORed into _flag are the type codes stored in the record, not case order:
+            // PIItemChange is 5 and AlwaysTrue is 4. BitChange ORs 0, so _flag stays as
+            // constructed.
+            switch (model.SearchTagType)
+            {
+                case (SearchAlertAndEventQueryType.BitChange):
+                    serchCtrl._flag |= 0;
+                    break;
 
-            return _serch;
+                case (SearchAlertAndEventQueryType.RegisterChange):
+                    serchCtrl._flag |= 1;
+                    break;
+
+                case (SearchAlertAndEventQueryType.OpcItemChange):
+                    serchCtrl._flag |= 2;
+                    break;
+
+                case (SearchAlertAndEventQueryType.CalcItemChange):
+                    serchCtrl._flag |= 3;
+                    break;
+
+                case (SearchAlertAndEventQueryType.PIItemChange):
+                    serchCtrl._flag |= 5;
+                    break;
+                case (SearchAlertAndEventQueryType.AlwaysTrue):
+                    serchCtrl._flag |= 4;
+                    break;
+
+                // This type sets _mode from the control register instead of touching _flag.
+                case (SearchAlertAndEventQueryType.ControlRegisterChange):
+                    serchCtrl._mode = (Var)(RegisterAddressBuilder.ToVar(model.SearchControlRegisterAddress, tempStore, projectBuilder, addressLabelService, addressConversionService, tagLibraryUpdater));
+                    break;
+
+                // Any type not listed stops the build instead of writing a record with no type.
+                default:
+                    throw new InvalidOperationException("查询功能数据异常:" + model.SearchTagType.ToString());
+            }
+            // The trigger and search registers are resolved for every search type, including
+            // ControlRegisterChange.
+            serchCtrl._trig = (Var)(RegisterAddressBuilder.ToVar(model.RegisterBitAddress, tempStore, projectBuilder, addressLabelService, addressConversionService, tagLibraryUpdater));
+            serchCtrl._serch = (Var)(RegisterAddressBuilder.ToVar(model.SearchRegisterAddress, tempStore, projectBuilder, addressLabelService, addressConversionService, tagLibraryUpdater));
+            return serchCtrl;
         }
     }
 }
