@@ -1,93 +1,120 @@
 using System;
+using System.Windows;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Models.Components.Parts.Tag;
-using FenviDor.Hmi.Components.Parts.SwitchPart;
 
 namespace FenviDor.Build.Adapter
 {
-    public class TagVerticalPositionBuildAdapter : ITagVerticalPositionModel
-    {
-        public TagVerticalAlignmentType TagVerticalAlignmentType
-        {
-            get
-            {
-                // Center, Stretch and any other value that is not Top or Bottom are reported as
-                // Middle.
-                if (TagStatusLanguage.VerticalAlignment == System.Windows.VerticalAlignment.Top)
-                    return TagVerticalAlignmentType.Top;
-                return TagStatusLanguage.VerticalAlignment == System.Windows.VerticalAlignment.Bottom
-                    ? TagVerticalAlignmentType.Bottom
-                    : TagVerticalAlignmentType.Center;
-            }
+    /// <summary>
+    /// Class TagVerticalPositionBuildAdapter.
+    /// </summary>
+    public class TagVerticalPositionBuildAdapter : Hmi.Components.Parts.SwitchPart.ITagVerticalPositionModel
+	{
+		/// <summary>
+		/// The tag status language
+		/// </summary>
+		private readonly TagStatusLanguageData _tagStatusLanguageData;
+		/// <summary>
+		/// Gets the type of the tag vertical alignment.
+		/// </summary>
+		/// <value>The type of the tag vertical alignment.</value>
+		/// <inheritdoc />
+		public Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType TagVerticalAlignmentType
+		{
+			get
+			{
+				// Any alignment other than Top or Bottom, such as Stretch, reads as Center.
+				switch (TagStatusLanguage.VerticalAlignment)
+				{
+					case VerticalAlignment.Top:
+						return Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.Top;
+					case VerticalAlignment.Bottom:
+						return Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.Bottom;
+					default:
+						return Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.Center;
+				}
+			}
+			set
+			{
+				switch (value)
+				{
+					case Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.Top:
+						TagStatusLanguage.VerticalAlignment = VerticalAlignment.Top;
+						break;
+					// Case order does not affect matching; every value except Top and Bottom is
+					// stored as Center.
+					default:
+						TagStatusLanguage.VerticalAlignment = VerticalAlignment.Center;
+						break;
+					case Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.Bottom:
+						TagStatusLanguage.VerticalAlignment = VerticalAlignment.Bottom;
+						break;
+				}
+			}
+		}
 
-            set
-            {
-                switch (value)
-                {
-                    case TagVerticalAlignmentType.Top:
-                        TagStatusLanguage.VerticalAlignment = System.Windows.VerticalAlignment.Top;
-                        break;
-                    case TagVerticalAlignmentType.Bottom:
-                        TagStatusLanguage.VerticalAlignment = System.Windows.VerticalAlignment.Bottom;
-                        break;
-                    // Middle and any unrecognized value both map to Center.
-                    default:
-                        TagStatusLanguage.VerticalAlignment = System.Windows.VerticalAlignment.Center;
-                        break;
-                }
-            }
-        }
-
-        public double Margin
-        {
-            get
-            {
-                if (TagStatusLanguage.VerticalAlignment == System.Windows.VerticalAlignment.Top)
-                    return TagStatusLanguage.Margin.Top;
-                if (TagStatusLanguage.VerticalAlignment == System.Windows.VerticalAlignment.Bottom)
-                    return TagStatusLanguage.Margin.Bottom;
-                // Middle alignment has no offset, so any stored margin is reported as 0.
-                return 0;
-            }
-
-            set
-            {
-                // Margin applies only to the edge the text is aligned to, so set
-                // TagVerticalAlignmentType before Margin. Setting the margin while aligned Center
-                // or Stretch discards the value.
-                switch (TagStatusLanguage.VerticalAlignment)
-                {
-                    case System.Windows.VerticalAlignment.Top:
-                        TagStatusLanguage.Margin.Top = value;
-                        // Clear the opposite edge so that only one of Top and Bottom is ever
-                        // non-zero after a write. For example, aligned Top with value 4 gives Top
-                        // 4 and Bottom 0.
-                        TagStatusLanguage.Margin.Bottom = 0;
-                        break;
-                    case System.Windows.VerticalAlignment.Bottom:
-                        TagStatusLanguage.Margin.Top = 0;
-                        TagStatusLanguage.Margin.Bottom = value;
-                        break;
-                    default:
-                        TagStatusLanguage.Margin.Top = 0;
-                        TagStatusLanguage.Margin.Bottom = 0;
-                        break;
-                }
-            }
-        }
-
-        readonly TagStatusLanguageData tagStatusLanguageData;
-        public TagStatusLanguageData TagStatusLanguage => tagStatusLanguageData;
-
-        /// <summary>
-        /// Reads and writes go straight through to the given data, with no copy held.
-        /// </summary>
-        public TagVerticalPositionBuildAdapter([NotNull]TagStatusLanguageData tagStatusLanguageData)
-        {
-            if (tagStatusLanguageData == null)
-                throw new ArgumentNullException(nameof(tagStatusLanguageData));
-
-            this.tagStatusLanguageData = tagStatusLanguageData;
-        }
-    }
+		/// <summary>
+		/// Gets the margin.
+		/// </summary>
+		/// <value>The margin.</value>
+		/// <inheritdoc />
+		public double Margin
+		{
+			get
+			{
+				// A centred text reports 0 even if Top or Bottom still hold a stored value.
+				switch (TagStatusLanguage.VerticalAlignment)
+				{
+					case VerticalAlignment.Top:
+						return TagStatusLanguage.Margin.Top;
+					case VerticalAlignment.Bottom:
+						return TagStatusLanguage.Margin.Bottom;
+					default:
+						return 0;
+				}
+			}
+			set
+			{
+				// Which edge takes the offset depends on the alignment already stored, so set
+				// TagVerticalAlignmentType before Margin. Setting 5 while Top gives Top 5 and
+				// Bottom 0; the unused edge is always cleared.
+				switch (TagStatusLanguage.VerticalAlignment)
+				{
+					case VerticalAlignment.Top:
+						TagStatusLanguage.Margin.Top = value;
+						TagStatusLanguage.Margin.Bottom = 0;
+						break;
+					case VerticalAlignment.Bottom:
+						TagStatusLanguage.Margin.Top = 0;
+						TagStatusLanguage.Margin.Bottom = value;
+						break;
+					default:
+						TagStatusLanguage.Margin.Top = 0;
+						TagStatusLanguage.Margin.Bottom = 0;
+						break;
+				}
+			}
+		}
+		/// <summary>
+		/// <see cref="FenviDor.Hmi.Models.Components.Parts.Tag.TagStatusLanguageData"/>
+		/// </summary>
+		public TagStatusLanguageData TagStatusLanguage
+		{
+			get { return _tagStatusLanguageData; }
+		}
+		/// <summary>
+		/// Initializes a new instance of the <see cref="TagVerticalPositionBuildAdapter" /> class.
+		/// </summary>
+		/// <param name="tagStatusLanguageData">The tag status language data.</param>
+		/// <exception cref="System.ArgumentNullException">tagStatusLanguageData</exception>
+		public TagVerticalPositionBuildAdapter([NotNull] TagStatusLanguageData tagStatusLanguageData)
+		{
+			// Every member reads or writes this data, so it cannot be null.
+			if (tagStatusLanguageData == null)
+			{
+				throw new ArgumentNullException(nameof(tagStatusLanguageData));
+			}
+			_tagStatusLanguageData = tagStatusLanguageData;
+		}
+	}
 }
