@@ -1,461 +1,513 @@
+using BuildContexts;
+using Converters4;
+using FenviDor.AddrMap;
+using FenviDor.Build.AddrMap;
+using FenviDor.Build.Common;
+using FenviDor.Build.Common.Structs;
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Device.Configuration;
+using FenviDor.Hmi.Models.AddrMap;
+using FenviDor.Hmi.Models.Device.EthernetService;
+using FenviDor.Hmi.Rule;
+using FenviDor.Hmi.Services;
+using FenviDor.HMI.HMISetting.AddrMap;
+using FenviDor.HMIWizard.Configurations;
+using FenviDor.Locating;
+using FenviDor.Models.HMI;
+using FenviDor.OPCUA;
+using FenviDor.Project;
+using FenviDor.Utility;
+using Newtonsoft.Json;
+using ProjectBuildSupport;
+using VariableFactories;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
 namespace FenviDor.Build
 {
-    using System;
-    using System.Collections.Generic;
-    using System.IO;
-    using System.Linq;
-    using System.Text;
-
-    using AddressCompiler;
-    using AddressViews;
-    using AddressWrapping;
-    using BuildContexts;
-    using BuildPipeline;
-    using BuildSegments;
-    using BuildServices;
-    using DeviceHosting;
-    using DeviceTagAccess;
-    using PathUtilities;
-    using VariableTags;
-
-    using FenviDor.AddrMap;
-    using FenviDor.Build.Common;
-    using FenviDor.Build.Common.Structs;
-    using FenviDor.HMI.HMISetting.AddrMap;
-    using FenviDor.HMIWizard.Configurations;
-    using FenviDor.Hmi;
-    using FenviDor.Hmi.Address;
-    using FenviDor.Hmi.AddressLabel;
-    using FenviDor.Hmi.Device;
-    using FenviDor.Hmi.Device.Configuration;
-    using FenviDor.Hmi.Models.AddrMap;
-    using FenviDor.Hmi.Models.Address;
-    using FenviDor.Hmi.Models.Device;
-    using FenviDor.Hmi.Models.Device.EthernetService;
-    using FenviDor.Hmi.Services;
-    using FenviDor.Models.HMI;
-    using FenviDor.OPCUA;
-    using FenviDor.Project;
-    using FenviDor.Utility;
-
-    using Newtonsoft.Json;
-    using AddressViewModel = AddressViews.AddressViewModel;
-
+    /// <summary>
+    /// 地址表服务。
+    /// </summary>
     public class AddrMapService
     {
+        /// <summary>
+        /// 线路头文件名。
+        /// </summary>
         public static string SerialHeaderFileName = "Device\\Service\\Serial\\drv{0}_map_head";
+
+        /// <summary>
+        /// 以太网头文件名。
+        /// </summary>
         public static string EthernetHeaderFileName = "Device\\Service\\Ethernet\\drv{0}_map_head";
+
+        /// <summary>
+        /// 系列地图文件名。
+        /// </summary>
         public static string SerialMapFileName = "Device\\Service\\Serial\\drv{0}_map_list";
+
+        /// <summary>
+        /// 以太网地图文件名。
+        /// </summary>
         public static string EthernetMapFileName = "Device\\Service\\Ethernet\\drv{0}_map_list";
 
-        public const string FileName = @"HMI\System\AddrMap";
+        /// <summary>
+        /// 文件名。
+        /// </summary>
+        public const string FileName = "HMI\\System\\AddrMap";
 
+        /// <summary>
+        /// OPCUAHeader文件名。
+        /// </summary>
         public static string OPCUAHeaderFileName = "Device\\Service\\Ethernet\\opcua_server_map_head";
+        /// <summary>
+        /// OPCUA网卡地址文件名。
+        /// </summary>
         public static string OPCUAMapFileName = "Device\\Service\\Ethernet\\opcua_server_map_list";
+        /// <summary>
+        /// OPCUAServer配置文件名。
+        /// </summary>
         public static string OPCUServerConfigFileName = "Device\\Service\\Ethernet\\opcua_server.json";
+        /// <summary>
+        /// OPCUA点位表文件名
+        /// </summary>
         public static string OPCUAItemName = "Device\\Service\\Ethernet\\opcua_item.json";
 
-        internal void Export(ProjectBuildContext buildContext)
+        /// <summary>
+        /// 根据本地连接信息配置中的端口、以太网服务信息中的配置以及OPCUA信息中的配置，
+        /// 生成工程的所有设备的地址表，生成头文件、设备配置文件。
+        /// </summary>
+        internal void Export(BuildProjectController buildContext)
         {
-            var addrMapDirectory = this.GetProjectPath(AddrMapService.FileName);
+            string addrMapDirectory = GetFullPath(FileName);
+            // The folder is created first so that Directory.GetFiles does not throw on a new
+            // project.
             if (!Directory.Exists(addrMapDirectory))
             {
                 Directory.CreateDirectory(addrMapDirectory);
             }
 
-            var arrays = Directory.GetFiles(this.GetProjectPath(AddrMapService.FileName));
-            var projectModel = (HMIProjectModel)((IDeviceModelService)((HmiServiceContainer)buildContext.Services).HmiProjectService()).Model;
-            var services = projectModel.ServiceInfo != null ? projectModel.ServiceInfo.EthernetServiceInfos : null;
-            var usedPorts = projectModel.LocalConnectionInfo != null ? projectModel.LocalConnectionInfo.UsedPorts : null;
+            var existingAddrTableFiles = Directory.GetFiles(addrMapDirectory);
+            var projectModel = buildContext.Services.GetHmiProjectBuilder().Model;
+            // Either the service list or the port list may be missing.
+            var ethernetServices = projectModel.ServiceInfo?.EthernetServiceInfos;
 
-            // The file list is always completed from the project model, so a device with mapping
-            // but no .cfg file yet still gets map files.
-            if (services != null || usedPorts != null)
+            var connectPorts = projectModel.LocalConnectionInfo?.UsedPorts;
+
+            // The missing-file pass runs whenever there are Ethernet services or used serial
+            // ports, and adds only the files not already in the folder.
+            if (ethernetServices != null || connectPorts != null)
             {
-                var list = arrays.ToList();
-                var projectDirectory = HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
+                List<string> list = existingAddrTableFiles.ToList();
+                // Paths are built from the same project directory as GetFullPath, so Contains can
+                // match the strings returned by Directory.GetFiles. The comparison is ordinal and
+                // case-sensitive.
+                DirectoryName projectDirectory = HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
 
-                if (services != null)
+                if (ethernetServices != null)
                 {
-                    foreach (var service in services)
+                    foreach (var service in ethernetServices)
                     {
-                        // OPC UA services are exported on their own. They never take part in the
-                        // .cfg file list.
+                        // OPCUA模式直接生成OPCUA要求的点位表及网卡下发的地址表
                         if (service.IsOPCUAService)
                         {
-                            this.ExportOpcUaService(buildContext, service);
+                            // OPC UA services write their own files here and never get a .cfg
+                            // entry in the folder list.
+                            ExportOPCUAModeFile(buildContext, service);
                             continue;
                         }
 
-                        // A PLC id with no matching slave config falls back to the first config in
-                        // the list, so First() throws if the list is empty.
-                        var plcConfig = PLCConfigManager.EthernetSlavePLCConfigs.FirstOrDefault(x => x.ID == service.PLCID)
-                                        ?? PLCConfigManager.EthernetSlavePLCConfigs.First();
-
-                        var str = "Ethernet" + service.DeviceId.ToString() + ".cfg";
-                        str = Path.Combine((string)(Torvoto.PathName)projectDirectory, AddrMapService.FileName, str);
-                        // Only devices whose slave PLC config has AddrMap equal to 1 are added.
-                        // Others are left out here, and if a file for them already exists,
-                        // ExportAddrMapFile deletes it.
-                        if (plcConfig.AddrMap != 1)
+                        // An unknown PLCID falls back to the first Ethernet slave config, and
+                        // First throws if that list is empty. IsAddrMapEnabled uses the same
+                        // fallback, so both agree on whether the map is enabled.
+                        var config = PLCConfigManager.EthernetSlavePLCConfigs.FirstOrDefault(x => x.ID == service.PLCID)
+                            ?? PLCConfigManager.EthernetSlavePLCConfigs.First();
+                        // The name pattern "Ethernet{DeviceId}.cfg" must stay in step with
+                        // ExportAddrMap, which recovers the Guid by removing the type name and
+                        // ".cfg" from the file name.
+                        string name = $"Ethernet{service.DeviceId}.cfg";
+                        string item = Path.Combine((string)projectDirectory, AddrMapService.FileName, name);
+                        // Only devices whose config has AddrMap == 1 and whose file is not already
+                        // listed are added.
+                        if (config.AddrMap == 1 && !existingAddrTableFiles.Contains(item))
                         {
-                            continue;
-                        }
-
-                        // The path is added even when no file exists. ExportAddrMapFile then
-                        // writes map files with zero entries for a mapping-enabled device that has
-                        // no settings yet.
-                        if (!arrays.Contains(str))
-                        {
-                            list.Add(str);
+                            list.Add(item);
                         }
                     }
                 }
 
-                if (usedPorts != null)
+                if (connectPorts != null)
                 {
-                    foreach (var usedPort in usedPorts)
+                    foreach (var usedPort in connectPorts)
                     {
-                        var plcConfig = PLCConfigManager.SerialSlavePLCConfigs.FirstOrDefault(x => x.ID == usedPort.PLCID)
-                                        ?? PLCConfigManager.SerialSlavePLCConfigs.First();
-
-                        var str = "Serial" + usedPort.DeviceId.ToString() + ".cfg";
-                        str = Path.Combine((string)(Torvoto.PathName)projectDirectory, AddrMapService.FileName, str);
-                        if (plcConfig.AddrMap != 1)
+                        // Same fallback as the Ethernet branch, using the serial slave configs.
+                        var config = PLCConfigManager.SerialSlavePLCConfigs.FirstOrDefault(x => x.ID == usedPort.PLCID)
+                            ?? PLCConfigManager.SerialSlavePLCConfigs.First();
+                        // The pattern "Serial{DeviceId}.cfg" must match the parsing in
+                        // ExportAddrMap, and the word "Serial" in it is what routes the file to
+                        // the serial export below.
+                        string name = $"Serial{usedPort.DeviceId}.cfg";
+                        string item = Path.Combine((string)projectDirectory, AddrMapService.FileName, name);
+                        if (config.AddrMap == 1 && !existingAddrTableFiles.Contains(item))
                         {
-                            continue;
-                        }
-
-                        if (!arrays.Contains(str))
-                        {
-                            list.Add(str);
+                            list.Add(item);
                         }
                     }
                 }
 
-                // The list keeps every file already in the folder, including files of removed
-                // devices, so the export pass below can delete them.
-                arrays = list.ToArray();
+                existingAddrTableFiles = list.ToArray();
             }
 
-            foreach (var file in arrays)
+            foreach (string file in existingAddrTableFiles)
             {
-                // The type is chosen by the word "Serial" anywhere in the full path. A project
-                // directory whose path contains "Serial" would send Ethernet files down the serial
-                // branch, where the Guid parse then fails and the file is skipped.
+                // Any path containing "Serial" anywhere goes to the serial export. Every other
+                // file takes the Ethernet path, where a name that does not parse as a Guid is
+                // skipped.
                 if (file.Contains("Serial"))
                 {
-                    this.ExportAddrMapFile(AddrMapType.Serial, buildContext, file);
+                    ExportAddrMap(AddrMapType.Serial, buildContext, file);
                 }
                 else
                 {
-                    this.ExportAddrMapFile(AddrMapType.Ethernet, buildContext, file);
+                    ExportAddrMap(AddrMapType.Ethernet, buildContext, file);
                 }
             }
         }
 
-        private void ExportOpcUaService(ProjectBuildContext buildContext, EthernetServiceModel service)
+        /// <summary>
+        /// 导出OPCUA配置
+        /// </summary>
+        /// <param name="buildContext"></param>
+        /// <param name="svcModel"></param>
+        private void ExportOPCUAModeFile(BuildProjectController buildContext, EthernetServiceModel svcModel)
         {
-            this.WriteOpcUaServerConfig(buildContext, service);
-            var deviceId = service.DeviceId;
-            var nodeModel = new OPCUANodeModel(deviceId.ToString());
-            this.WriteOpcUaMapHead(nodeModel, buildContext, service.DeviceId);
-            this.WriteOpcUaItems(nodeModel, buildContext, service.DeviceId);
-            this.WriteOpcUaMapList(nodeModel, buildContext, service.DeviceId);
+            // The server settings and the node header are written before the PLC lookup in
+            // BuildOPCUANodesMapFiles. A device without a PLC still gets those files but no map
+            // list.
+            BuildOPCUAConfigJsonFile(buildContext, svcModel);
+            // One node model is shared by the header, node table and map list so that all three
+            // see the same node order.
+            OPCUANodeModel opcuaNode = new OPCUANodeModel(svcModel.DeviceId.ToString());
+            BuildOPCUAMapHeaderFile(opcuaNode, buildContext, svcModel.DeviceId);
+            BuildOPCUANodesJsonFile(opcuaNode, buildContext, svcModel.DeviceId);
+            BuildOPCUANodesMapFiles(opcuaNode, buildContext, svcModel.DeviceId);
         }
 
-        private void WriteOpcUaItems(OPCUANodeModel nodeModel, ProjectBuildContext buildContext, Guid deviceId)
+        /// <summary>
+        /// 生成OPCUA运行点位表
+        /// </summary>
+        /// <param name="opcuaNode"></param>
+        /// <param name="buildContext"></param>
+        /// <param name="deviceId"></param>
+        private void BuildOPCUANodesJsonFile(
+            OPCUANodeModel opcuaNode,
+            BuildProjectController buildContext,
+            Guid deviceId)
         {
-            var list = nodeModel.OPCUANodes;
-            var useNodeList = new OPCUAItemList();
-            var index = 0;
-            foreach (var current in list)
+            var opcuaModel = new OPCUAItemList();
+            int i = 0;
+            foreach (var model in opcuaNode.OPCUANodes)
             {
-                var item = new OPCUAItem
+                OPCUAItem item = new OPCUAItem()
                 {
-                    BrowseName = current.BrowseName,
-                    NodeClass = current.NodeClass,
-                    NodeId = current.NodeId,
-                    Organizes = current.Organizes
+                    BrowseName = model.BrowseName,
+                    NodeClass = model.NodeClass,
+                    NodeId = model.NodeId,
+                    Organizes = model.Organizes,
                 };
 
-                // Only Variable nodes get a PlcRegIndex, numbered 0, 1, 2… in node order. This
-                // matches the position of their entry in the OPC UA map list, as long as no entry
-                // there fails to build.
-                if (string.Equals(current.NodeClass, OPCUANodeType.Variable.ToString()))
+                if (model.NodeClass == OPCUANodeType.Variable.ToString())
                 {
-                    item.DataType = current.DataType;
-                    item.PlcRegIndex = index.ToString();
-                    index++;
+                    item.DataType = model.DataType;
+                    // PlcRegIndex counts only Variable nodes, in node order. For Object, Variable,
+                    // Variable it gives none, "0", "1". Other node classes get no DataType or
+                    // index.
+                    item.PlcRegIndex = (i++).ToString();
                 }
 
-                useNodeList.Items.Add(item);
+                opcuaModel.Items.Add(item);
             }
 
-            var str = JsonConvert.SerializeObject(useNodeList);
-            var fileName = this.GetBinFilePath(AddrMapService.OPCUAItemName, buildContext, deviceId);
-            this.WriteTextFile(fileName, str);
+            string content = JsonConvert.SerializeObject(opcuaModel);
+            string savePath = BuildFullFileName(OPCUAItemName, buildContext, deviceId);
+            WriteBuffTextToFile(savePath, content);
         }
 
-        private void WriteOpcUaServerConfig(ProjectBuildContext buildContext, EthernetServiceModel service)
+
+        /// <summary>
+        /// 生成OPCUA的server.json文件
+        /// </summary>
+        /// <param name="buildContext"></param>
+        /// <param name="svcModel"></param>
+        private void BuildOPCUAConfigJsonFile(BuildProjectController buildContext, EthernetServiceModel svcModel)
         {
-            var jsonString = JsonConvert.SerializeObject(service.OPCUAConfigInfo);
-            var path = this.GetBinFilePath(AddrMapService.OPCUServerConfigFileName, buildContext, service.DeviceId);
-            this.WriteTextFile(path, jsonString);
+            string content = JsonConvert.SerializeObject(svcModel.OPCUAConfigInfo);
+            string savePath = BuildFullFileName(OPCUServerConfigFileName, buildContext, svcModel.DeviceId);
+            WriteBuffTextToFile(savePath, content);
         }
 
         /// <summary>
-        /// FileMode.Create truncates any existing file. StreamWriter with Encoding.UTF8 writes a
-        /// byte order mark, and WriteLine adds a trailing newline after the JSON.
+        /// 生成OPCUA运行时点位与写网卡寄存器地址对应关系表
         /// </summary>
-        private void WriteTextFile(string path, string text)
+        /// <param name="opcuaNode"></param>
+        /// <param name="buildContext"></param>
+        /// <param name="deviceId"></param>
+        private void BuildOPCUANodesMapFiles(OPCUANodeModel opcuaNode, BuildProjectController buildContext, Guid deviceId)
         {
-            using (var stream = new FileStream(path, FileMode.Create))
-            {
-                using (var writer = new StreamWriter(stream, Encoding.UTF8))
-                {
-                    writer.WriteLine(text);
-                }
-            }
-        }
-
-        /// <summary>
-        /// The check runs only when the mapping folder exists. An absent folder gives no findings.
-        /// </summary>
-        public void Check(FenviDor.Hmi.Rule.IRuleContext ruleContext, FenviDor.Locating.Location parentLocation)
-        {
-            var path = this.GetProjectPath(AddrMapService.FileName);
-            if (Directory.Exists(path))
-            {
-                new AddrMapFileChecker(Directory.GetFiles(path)).Check(ruleContext, parentLocation);
-            }
-        }
-
-        /// <summary>
-        /// The file name must be "&lt;type&gt;&lt;Guid&gt;.cfg", for example "Ethernet" followed by
-        /// the Guid and ".cfg". Names that do not parse as a Guid after removing the type and
-        /// extension are skipped without any change.
-        /// </summary>
-        private void ExportAddrMapFile(AddrMapType addrMapType, ProjectBuildContext buildContext, string fileName)
-        {
-            var pathParts = fileName.Split(new[] { '\\' });
-            Guid result;
-            if (!Guid.TryParse(
-                    pathParts[pathParts.Length - 1].Replace(addrMapType.ToString(), string.Empty).Replace(".cfg", string.Empty),
-                    out result))
+            var services = buildContext.Services;
+            var deviceService = services.GetHmiProjectBuilder();
+            var id = deviceService.GetPLCIdByDeviceId(deviceId);
+            if (!id.HasValue)
             {
                 return;
             }
 
-            // Configurations of devices that no longer exist or have mapping disabled are removed
-            // from the project folder. No bin files are written for them.
-            if (!this.IsAddrMapEnabled(result, buildContext, addrMapType))
-            {
-                File.Delete(fileName);
-                return;
-            }
+            var opcuaMap = new MapList();
+            // The map is built from the same Variable nodes in the same order that
+            // BuildOPCUANodesJsonFile numbers with PlcRegIndex.
+            var opcuaNodeMaps = opcuaNode.OPCUANodes.Where(p => p.NodeClass == OPCUANodeType.Variable.ToString()).ToList();
+            // The array has one slot per Variable node.
+            opcuaMap.Maps = new AddrMap.AddrMap[opcuaNodeMaps.Count];
 
-            AddressMapSettingDataList addressMapSettingDataList;
-            if (File.Exists(fileName))
+            int i = 0;
+            foreach (var model in opcuaNodeMaps)
             {
-                addressMapSettingDataList = new AddressMapSettingDataList(DataContractSerializerHelper.LoadDto<IEnumerable<AddressMapSettingDto>>(fileName));
-            }
-            else
-            {
-                addressMapSettingDataList = new AddressMapSettingDataList((IEnumerable<AddressMapSettingDto>)new List<AddressMapSettingDto>());
-            }
-
-            // The head comes first and records the entry count as MapPcs. It must match the number
-            // of entries the list is sized for.
-            this.WriteAddrMapHead(addressMapSettingDataList, addrMapType, buildContext, result);
-            this.WriteAddrMapList(addressMapSettingDataList, addrMapType, buildContext, result);
-        }
-
-        /// <summary>
-        /// This overload builds its own context for the current project. It is for use outside a
-        /// full build pipeline.
-        /// </summary>
-        internal void Export()
-        {
-            var build = Torvoto.Infrastructure.IoC.Resolve<ProjectBuildContext>();
-            build.AttachProject((Torvoto.FileName)FsProjectService.CurrentProject.FileName);
-            this.Export(build);
-        }
-
-        private void WriteOpcUaMapList(OPCUANodeModel nodeModel, ProjectBuildContext buildContext, Guid deviceId)
-        {
-            var services = (HmiServiceContainer)buildContext.Services;
-            var plcId = ((IReadonlyDeviceService)services.HmiProjectService()).GetPLCIdByDeviceId(deviceId);
-            // With no PLC bound to the device, no map list is written, but the head and item files
-            // are still written.
-            if (!plcId.HasValue)
-            {
-                return;
-            }
-
-            var mapList = new FenviDor.Build.AddrMap.MapList();
-            // The array is sized for Variable nodes only, so the Object check inside the loop
-            // never matches.
-            var nodes = nodeModel.OPCUANodes.Where(x => x.NodeClass == OPCUANodeType.Variable.ToString()).ToList();
-            mapList.Maps = new FenviDor.Build.AddrMap.AddrMap[nodes.Count];
-            var index = 0;
-            foreach (var node in nodes)
-            {
-                // A node whose address cannot be deserialized or compiled raises its error, so no
-                // map list with shifted entries against PlcRegIndex is written.
                 try
                 {
-                    if (node.NodeClass == OPCUANodeType.Object.ToString())
-                    {
-                        continue;
-                    }
+                    var address = JsonConvert.DeserializeObject<OPCUAAddressInfoDto>(model.AddressInfo);
+                    OPCUAAddressSelectorInfo addressInfo = OPCUAAddressSelectorInfo.CreateAsChild();
+                    addressInfo.LoadFromDto(address);
 
-                    var dto = JsonConvert.DeserializeObject<OPCUAAddressInfoDto>((string)node.AddressInfo);
-                    var selectorInfo = (OPCUAAddressSelectorInfo)OPCUAAddressSelectorInfo.CreateAsChild();
-                    selectorInfo.LoadFromDto(dto);
-
-                    object address;
-                    if (selectorInfo.ConditionModel == FenviDor.Hmi.Address.AddressType.Bit)
+                    IAddress selectedAddress;
+                    // Only AddressType.Bit uses the bit address; every other condition uses the
+                    // word address.
+                    if (addressInfo.ConditionModel == AddressType.Bit)
                     {
-                        address = selectorInfo.BitAddressInfo;
+                        selectedAddress = addressInfo.BitAddressInfo;
                     }
                     else
                     {
-                        address = selectorInfo.WordAddressInfo;
+                        selectedAddress = addressInfo.WordAddressInfo;
                     }
 
-                    var deviceAddress = new DeviceAddress(
-                        (IAddress)address,
-                        (IReadonlyDeviceService)services.HmiProjectService(),
-                        (IReadonlyAddressLabelService)services.AddressLabelService(),
-                        (IDeviceTagService)services.DeviceTagLibraryService(),
-                        (IVariableTagService)services.SessionCache(),
-                        default(int?),
+                    var addressContext = new AddressContext(
+                        selectedAddress,
+                        deviceService,
+                        services.GetAddressLabelService(),
+                        services.GetAddressService(),
+                        services.GetTagLibraryUpdater(),
+                        null,
                         false,
                         false,
                         0u,
                         AddressWidthType.Word);
 
-                    var regPrm = RegisterCompiler.BuildRegPrm(
-                        deviceAddress,
-                        services.HmiProjectService(),
-                        services.ProjectSettingsService(),
-                        services.AddressLabelService(),
-                        services.DeviceTagLibraryService(),
-                        services.SessionCache(),
-                        deviceAddress.IsReadOnly());
+                    RegPrm structs = RegisterAddressBuilder.BuildRegPrm(
+                        addressContext,
+                        deviceService,
+                        services.GetDeviceTagService(),
+                        services.GetAddressLabelService(),
+                        services.GetAddressService(),
+                        services.GetTagLibraryUpdater(),
+                        addressContext.IsFlagEnabled());
 
-                    var addrMap = new FenviDor.Build.AddrMap.AddrMap();
-                    var reg = new FenviDor.Build.AddrMap.Reg
+                    AddrMap.AddrMap map = new AddrMap.AddrMap();
+                    AddrMap.Reg reg = new AddrMap.Reg()
                     {
-                        Flag = regPrm._flag,
-                        Flag2 = regPrm.Flag2,
-                        ServerId = regPrm._serverId,
-                        PortNo = regPrm._portNo,
-                        PLCNo = regPrm._plcNo,
-                        RegType = regPrm._regType,
-                        RegId = regPrm._regId,
-                        Width = regPrm._width,
-                        Addr = regPrm._addr,
-                        SubRegId = regPrm._subRegId,
-                        SubAddr = regPrm._subAddr
+                        Flag = structs._flag,
+                        Flag2 = structs.Flag2,
+                        ServerId = structs._serverId,
+                        PortNo = structs._portNo,
+                        PLCNo = structs._plcNo,
+                        RegType = structs._regType,
+                        RegId = structs._regId,
+                        Width = structs._width,
+                        Addr = structs._addr,
+                        SubRegId = structs._subRegId,
+                        SubAddr = structs._subAddr
                     };
-                    addrMap.PlcReg = reg;
-                    mapList.Maps[index] = addrMap;
-                    index++;
+
+                    map.PlcReg = reg;
+                    opcuaMap.Maps[i] = map;
+                    i++;
                 }
                 catch (Exception)
                 {
+                    // A node whose address cannot be deserialized or built raises its error, so no
+                    // map list with entries shifted against PlcRegIndex is written.
                     throw;
                 }
             }
 
-            mapList.Write(this.GetBinFilePath(AddrMapService.OPCUAMapFileName, buildContext, deviceId));
+            opcuaMap.Write(BuildFullFileName(OPCUAMapFileName, buildContext, deviceId));
         }
 
-        private void WriteOpcUaMapHead(OPCUANodeModel nodeModel, ProjectBuildContext buildContext, Guid deviceId)
+        /// <summary>
+        /// 生成OPCUA的点位表对应的地址表头文件
+        /// </summary>
+        /// <param name="opcuaNode"></param>
+        /// <param name="buildContext"></param>
+        /// <param name="deviceId"></param>
+        private void BuildOPCUAMapHeaderFile(OPCUANodeModel opcuaNode, BuildProjectController buildContext, Guid deviceId)
         {
-            var mapHead = new FenviDor.Build.AddrMap.MapHead();
-            var comParams = this.BuildComParams(buildContext);
-            // PortAmout and ComParams come from two separate segment builds. Both builds must
-            // return the same port set, or the count will not match the array.
-            mapHead.PortAmout = Convert.ToUInt16(comParams.Length);
-            // MapPcs counts only Variable nodes, matching the entries of the map list.
-            mapHead.MapPcs = Convert.ToUInt16(nodeModel.OPCUANodes.Count(x => x.NodeClass == OPCUANodeType.Variable.ToString()));
-            mapHead.ComParams = this.BuildComParams(buildContext);
-            mapHead.Write(this.GetBinFilePath(AddrMapService.OPCUAHeaderFileName, buildContext, deviceId));
+            var head = new MapHead();
+            ComPrm[] comPrms = GetComPrms(buildContext);
+            // PortAmout is the number of communication parameters listed in ComParams.
+            head.PortAmout = Convert.ToUInt16(comPrms.Length);
+            // MapPcs counts only Variable nodes, matching the map list. Convert.ToUInt16 throws for
+            // more than 65535.
+            head.MapPcs = Convert.ToUInt16(opcuaNode.OPCUANodes.Count(p => p.NodeClass == OPCUANodeType.Variable.ToString()));
+            head.ComParams = GetComPrms(buildContext);
+
+            head.Write(BuildFullFileName(OPCUAHeaderFileName, buildContext, deviceId));
         }
 
-        private void WriteAddrMapHead(AddressMapSettingDataList settings, AddrMapType addrMapType, ProjectBuildContext buildContext, Guid deviceId)
+        /// <summary>
+        /// 导出完整的地址表到HMI\System\AddrMap目录。
+        /// </summary>
+        internal void Export()
         {
-            var mapHead = new FenviDor.Build.AddrMap.MapHead();
-            var comParams = this.BuildComParams(buildContext);
-            mapHead.PortAmout = Convert.ToUInt16(comParams.Length);
-            mapHead.MapPcs = Convert.ToUInt16(settings.Count);
-            mapHead.ComParams = this.BuildComParams(buildContext);
+            // This overload resolves its own build context and initializes it from the current
+            // project file before exporting.
+            BuildProjectController context = Infrastructure.IoC.Resolve<BuildProjectController>();
+            context.Initialize(FsProjectService.CurrentProject.FileName);
+            Export(context);
+        }
+
+        /// <summary>
+        /// 根据地址表文件导出设备的头文件和地址表。
+        /// </summary>
+        /// <param name="addrMapType"></param>
+        /// <param name="buildContext"></param>
+        /// <param name="filePath"></param>
+        private void ExportAddrMap(AddrMapType addrMapType, BuildProjectController buildContext, string filePath)
+        {
+            string[] parts = filePath.Split(new char[] { '\\' });
+            Guid deviceId;
+            // For example, "Serial<guid>.cfg" becomes "<guid>" once the type name and extension
+            // are removed. Files whose remaining name is not a Guid are left untouched.
+            if (!Guid.TryParse(parts[parts.Length - 1].Replace(addrMapType.ToString(), "").Replace(".cfg", ""), out deviceId))
+            {
+                return;
+            }
+
+            // A device that is no longer in the project, or whose PLC config does not have AddrMap
+            // == 1, has its .cfg file deleted instead of exported.
+            if (!IsAddrMapEnabled(deviceId, buildContext, addrMapType))
+            {
+                File.Delete(filePath);
+                return;
+            }
+
+            AddressMapSettingDataList settingDataList;
+            // Paths added by the missing-file pass may not exist yet. They are exported with an
+            // empty setting list, giving a header with MapPcs 0 and a map list with no entries.
+            if (File.Exists(filePath))
+            {
+                settingDataList = new AddressMapSettingDataList(DataContractSerializerHelper.LoadDto<IEnumerable<AddressMapSettingDto>>(filePath));
+            }
+            else
+            {
+                settingDataList = new AddressMapSettingDataList(new List<AddressMapSettingDto>());
+            }
+
+            // The header is written before the map list, so it exists even when the map list
+            // export fails.
+            ExportMapHead(settingDataList, addrMapType, buildContext, deviceId);
+            ExportMapList(settingDataList, addrMapType, buildContext, deviceId);
+        }
+
+        /// <summary>
+        /// 生成地址表头文件
+        /// </summary>
+        /// <param name="settingDataList"></param>
+        /// <param name="addrMapType"></param>
+        /// <param name="buildContext"></param>
+        /// <param name="deviceId"></param>
+        private void ExportMapHead(AddressMapSettingDataList settingDataList, AddrMapType addrMapType, BuildProjectController buildContext, Guid deviceId)
+        {
+            MapHead head = new MapHead();
+            ComPrm[] comPrms = GetComPrms(buildContext);
+            head.PortAmout = Convert.ToUInt16(comPrms.Length);
+            // MapPcs equals the number of settings, which is also the number of entries
+            // ExportMapList writes. More than 65535 settings throws.
+            head.MapPcs = Convert.ToUInt16(settingDataList.Count);
+            head.ComParams = GetComPrms(buildContext);
 
             if (addrMapType == AddrMapType.Serial)
             {
-                mapHead.Write(this.GetBinFilePath(AddrMapService.SerialHeaderFileName, buildContext, deviceId));
+                head.Write(BuildFullFileName(SerialHeaderFileName, buildContext, deviceId));
             }
             else if (addrMapType == AddrMapType.Ethernet)
             {
-                mapHead.Write(this.GetBinFilePath(AddrMapService.EthernetHeaderFileName, buildContext, deviceId));
+                head.Write(BuildFullFileName(EthernetHeaderFileName, buildContext, deviceId));
             }
         }
 
-        private ComPrm[] BuildComParams(IBuildContext buildContext)
+        /// <summary>
+        /// 获取工程的通讯参数。
+        /// </summary>
+        /// <param name="context"></param>
+        /// <returns></returns>
+        private ComPrm[] GetComPrms(BuildContext context)
         {
-            return ((ComAndPlcSeg<ComPrm>)new SegmentBuilder().Build(buildContext)).References.ToArray();
+            // The cast requires ProjectSegmentBuilder to return a ComAndPlcSeg<ComPrm>; any other
+            // segment type throws InvalidCastException.
+            return ((ComAndPlcSeg<ComPrm>)new ProjectSegmentBuilder().Build(context)).References.ToArray();
         }
 
-        private void WriteAddrMapList(AddressMapSettingDataList settings, AddrMapType addrMapType, ProjectBuildContext buildContext, Guid deviceId)
+        /// <summary>
+        /// 生成Map文件
+        /// </summary>
+        /// <param name="settingDataList"></param>
+        /// <param name="addrMapType"></param>
+        /// <param name="buildContext"></param>
+        /// <param name="deviceId"></param>
+        private void ExportMapList(AddressMapSettingDataList settingDataList, AddrMapType addrMapType, BuildProjectController buildContext, Guid deviceId)
         {
-            // Any failure is raised to the caller, while the head file has already been written.
+            // Any exception in the loop, such as a value too large for Convert.ToUInt16 or
+            // Convert.ToByte, or a RegId not found among the PLC's slave registers, is raised to
+            // the caller without writing the map list. The header written before it stays.
             try
             {
-                var plcId = ((IReadonlyDeviceService)((HmiServiceContainer)buildContext.Services).HmiProjectService()).GetPLCIdByDeviceId(deviceId);
+                var plcId = buildContext.Services.GetHmiProjectBuilder().GetPLCIdByDeviceId(deviceId);
+                // Without a PLC for the device, no map list is written, although ExportMapHead has
+                // already written the header.
                 if (!plcId.HasValue)
                 {
                     return;
                 }
 
-                var mapList = new FenviDor.Build.AddrMap.MapList();
-                // The array has one slot per setting. The index advances only after an entry is
-                // fully built, so an exception leaves the rest of the array unwritten.
-                mapList.Maps = new FenviDor.Build.AddrMap.AddrMap[settings.Count];
-                var index = 0;
-                foreach (var info in settings)
+                MapList list = new MapList();
+                list.Maps = new AddrMap.AddrMap[settingDataList.Count];
+                int i = 0;
+                foreach (var info in settingDataList)
                 {
-                    var addrMap = new FenviDor.Build.AddrMap.AddrMap();
-                    // Width, Addr and RegId must fit in UInt16. Larger values throw
-                    // OverflowException, which also ends up in the catch.
+                    var addrMap = new AddrMap.AddrMap();
                     addrMap.Width = Convert.ToUInt16(info.Length);
                     addrMap.Addr = Convert.ToUInt16(info.MainAddress);
-
-                    var deviceService = (IDeviceService)((FsServiceContainer)HmiServices.ProjectService.CurrentProject.Services).DeviceService;
-                    // The register is looked up by RegId among the slave registers of the device's
-                    // PLC. If no register matches, regInfo is null and the cast and access below
-                    // throw, which the catch passes on.
-                    var regInfo = deviceService.GetSlaveRegInfosByDeviceId(plcId.Value).FirstOrDefault(p => p.Id == info.RegId);
-
-                    addrMap.RegType = GetRegType((IRegister)regInfo);
-                    addrMap.RegId = Convert.ToUInt16(((IRegister)regInfo).RegisterId);
+                    IRegisterInfo registerInfo = HmiServices.ProjectService.CurrentProject.Services.DeviceService
+                        .GetSlaveRegInfosByDeviceId(plcId.Value)
+                        .FirstOrDefault(p => p.Id == info.RegId);
+                    addrMap.RegType = GetRegType(registerInfo);
+                    addrMap.RegId = Convert.ToUInt16(registerInfo.RegisterId);
                     addrMap.DataTypeW = Convert.ToByte(info.WordByteOrder);
                     addrMap.DataTypeDw = Convert.ToByte(info.DWordByteOrder);
-                    addrMap.ReadWrite = Convert.ToByte((object)info.ReadWriteType);
-                    addrMap.PlcReg = BuildPlcReg(buildContext, info.MapAddress);
-                    mapList.Maps[index] = addrMap;
-                    index++;
+                    addrMap.ReadWrite = Convert.ToByte(info.ReadWriteType);
+                    addrMap.PlcReg = CreateRegister(buildContext, info.MapAddress);
+                    list.Maps[i] = addrMap;
+                    i++;
                 }
 
                 switch (addrMapType)
                 {
                     case AddrMapType.Serial:
-                        mapList.Write(this.GetBinFilePath(AddrMapService.SerialMapFileName, buildContext, deviceId));
+                        list.Write(BuildFullFileName(SerialMapFileName, buildContext, deviceId));
                         break;
                     case AddrMapType.Ethernet:
-                        mapList.Write(this.GetBinFilePath(AddrMapService.EthernetMapFileName, buildContext, deviceId));
+                        list.Write(BuildFullFileName(EthernetMapFileName, buildContext, deviceId));
                         break;
                 }
             }
@@ -466,11 +518,11 @@ namespace FenviDor.Build
         }
 
         /// <summary>
-        /// This packs the width into the low bits and the addressing mode into the high bits. For
-        /// example, a DWord register (4) using hexadecimal addressing (32) gives 36. An unknown
-        /// width or mode throws.
+        /// 根据寄存器的位宽和编址方式计算寄存器类型。
         /// </summary>
-        private static byte GetRegType(IRegister register)
+        /// <param name="register"></param>
+        /// <returns></returns>
+        private static byte GetRegType(IRegisterInfo register)
         {
             int width;
             switch (register.AddressWidth)
@@ -485,25 +537,30 @@ namespace FenviDor.Build
                     width = 4;
                     break;
                 default:
+                    // Width values outside Bit, Word and DWord throw, and ExportMapList swallows
+                    // the exception, so that device gets no map list.
                     throw new InvalidOperationException("未知的位宽：" + register.AddressWidth.ToString());
             }
 
-            var regType = Convert.ToByte(width);
+            // The low bits hold the width in bytes and the high bits the addressing mode. For
+            // example, DWord with Hexadecimal gives 4 | 32 = 36, and Bit with Octal gives 0 | 16 =
+            // 16.
+            byte regType = Convert.ToByte(width);
             switch (register.MainAddressingMode)
             {
-                case AddressingModeType.Bit:
+                case AddressingModeType.Decimal:
                     regType |= 0;
                     break;
-                case AddressingModeType.Byte:
+                case AddressingModeType.Octal:
                     regType |= 16;
                     break;
-                case AddressingModeType.Word:
+                case AddressingModeType.Hexadecimal:
                     regType |= 32;
                     break;
-                case AddressingModeType.DWord:
+                case AddressingModeType.DecimalOctal:
                     regType |= 64;
                     break;
-                case AddressingModeType.QWord:
+                case AddressingModeType.DecimalHexadecimal:
                     regType |= 128;
                     break;
                 default:
@@ -514,122 +571,144 @@ namespace FenviDor.Build
         }
 
         /// <summary>
-        /// The map address is compiled through the same register compiler as the other build
-        /// addresses, so the PLC register fields copy RegPrm one to one.
+        /// 根据映射地址生成PLC寄存器。
         /// </summary>
-        private static FenviDor.Build.AddrMap.Reg BuildPlcReg(ProjectBuildContext buildContext, object mapAddress)
+        /// <param name="buildContext"></param>
+        /// <param name="mapAddress"></param>
+        /// <returns></returns>
+        private static AddrMap.Reg CreateRegister(BuildProjectController buildContext, INewAddress mapAddress)
         {
-            var services = (HmiServiceContainer)buildContext.Services;
-            bool flag;
-            var viewModel = new AddressViewModel(
-                (INewAddress)mapAddress,
-                (IReadonlyDeviceService)services.HmiProjectService(),
-                (IReadonlyAddressLabelService)services.AddressLabelService(),
-                (IDeviceTagService)services.DeviceTagLibraryService(),
-                (IVariableTagService)services.SessionCache(),
-                out flag,
+            var services = buildContext.Services;
+            bool isValid;
+            var addressContext = new NewAddressContext(
+                mapAddress,
+                services.GetHmiProjectBuilder(),
+                services.GetAddressLabelService(),
+                services.GetAddressService(),
+                services.GetTagLibraryUpdater(),
+                out isValid,
                 false,
-                default(MultiBitCombineDataType?),
-                default(int?),
+                null,
+                null,
                 false);
 
-            var regPrm = RegisterCompiler.BuildRegPrm(
-                viewModel.MainView(),
-                services.HmiProjectService(),
-                services.ProjectSettingsService(),
-                services.AddressLabelService(),
-                services.DeviceTagLibraryService(),
-                services.SessionCache(),
-                ((AddressInfos.IAddressInfo)viewModel.MainView()).IsReadOnly());
+            RegPrm structs = RegisterAddressBuilder.BuildRegPrm(
+                addressContext.GetNewAddressInfo(),
+                services.GetHmiProjectBuilder(),
+                services.GetDeviceTagService(),
+                services.GetAddressLabelService(),
+                services.GetAddressService(),
+                services.GetTagLibraryUpdater(),
+                addressContext.GetNewAddressInfo().IsFlagEnabled());
 
-            return new FenviDor.Build.AddrMap.Reg
+            return new AddrMap.Reg()
             {
-                Flag = regPrm._flag,
-                Flag2 = regPrm.Flag2,
-                ServerId = regPrm._serverId,
-                PortNo = regPrm._portNo,
-                PLCNo = regPrm._plcNo,
-                RegType = regPrm._regType,
-                RegId = regPrm._regId,
-                Width = regPrm._width,
-                Addr = regPrm._addr,
-                SubRegId = regPrm._subRegId,
-                SubAddr = regPrm._subAddr
+                Flag = structs._flag,
+                Flag2 = structs.Flag2,
+                ServerId = structs._serverId,
+                PortNo = structs._portNo,
+                PLCNo = structs._plcNo,
+                RegType = structs._regType,
+                RegId = structs._regId,
+                Width = structs._width,
+                Addr = structs._addr,
+                SubRegId = structs._subRegId,
+                SubAddr = structs._subAddr
             };
         }
 
         /// <summary>
-        /// This mirrors the filter in Export. A device missing from the model counts as disabled,
-        /// which makes the caller delete its file.
+        /// 设备是否启用了地址表。
         /// </summary>
-        private bool IsAddrMapEnabled(Guid deviceId, ProjectBuildContext buildContext, AddrMapType addrMapType)
+        /// <param name="deviceId"></param>
+        /// <param name="buildContext"></param>
+        /// <param name="addrMapType"></param>
+        /// <returns></returns>
+        private bool IsAddrMapEnabled(Guid deviceId, BuildProjectController buildContext, AddrMapType addrMapType)
         {
-            var projectModel = (HMIProjectModel)((IDeviceModelService)((HmiServiceContainer)buildContext.Services).HmiProjectService()).Model;
-
+            var projectModel = buildContext.Services.GetHmiProjectBuilder().Model;
             if (addrMapType == AddrMapType.Ethernet)
             {
-                var ethernetServices = projectModel.ServiceInfo?.EthernetServiceInfos;
-                var device = ethernetServices?.FirstOrDefault(p => p.DeviceId == deviceId);
+                // A device removed from the project returns false, which makes ExportAddrMap
+                // delete its file.
+                var device = projectModel.ServiceInfo?.EthernetServiceInfos?.FirstOrDefault(p => p.DeviceId == deviceId);
                 if (device == null)
                 {
                     return false;
                 }
 
-                var ethernetConfig = PLCConfigManager.EthernetSlavePLCConfigs.FirstOrDefault(x => x.ID == device.PLCID)
-                                     ?? PLCConfigManager.EthernetSlavePLCConfigs.First();
-                return ethernetConfig.AddrMap == 1;
-            }
-
-            var ports = projectModel.LocalConnectionInfo?.UsedPorts;
-            var port = ports?.FirstOrDefault(p => p.DeviceId == deviceId);
-            if (port == null)
-            {
-                return false;
-            }
-
-            var serialConfig = PLCConfigManager.SerialSlavePLCConfigs.FirstOrDefault(x => x.ID == port.PLCID)
-                               ?? PLCConfigManager.SerialSlavePLCConfigs.First();
-            return serialConfig.AddrMap == 1;
-        }
-
-        private Guid GetAddressDeviceId(AddressData address)
-        {
-            var serviceContainer = (FsServiceContainer)HmiServices.ProjectService.CurrentProject.Services;
-            var deviceId = Guid.Empty;
-
-            if (address.IsLabelAddress)
-            {
-                var labelId = address.AddressLabelId;
-                if (labelId.HasValue
-                    && ((IReadonlyAddressLabelService)serviceContainer.AddressLabelService).Labels.Contains(labelId.Value))
-                {
-                    var labelAddress = ((IAddressLabelService)serviceContainer.AddressLabelService).GetAddressLabelIdByLableId(labelId.Value);
-                    deviceId = ((IAddress)labelAddress).DeviceId;
-                }
+                var config = PLCConfigManager.EthernetSlavePLCConfigs.FirstOrDefault(x => x.ID == device.PLCID)
+                    ?? PLCConfigManager.EthernetSlavePLCConfigs.First();
+                return config.AddrMap == 1;
             }
             else
             {
-                var rawDeviceId = ((AddressRawData)address.Raw).DeviceId;
-                if (rawDeviceId.HasValue)
+                var device = projectModel.LocalConnectionInfo?.UsedPorts?.FirstOrDefault(p => p.DeviceId == deviceId);
+                if (device == null)
                 {
-                    deviceId = rawDeviceId.Value;
+                    return false;
                 }
+
+                var config = PLCConfigManager.SerialSlavePLCConfigs.FirstOrDefault(x => x.ID == device.PLCID)
+                    ?? PLCConfigManager.SerialSlavePLCConfigs.First();
+                return config.AddrMap == 1;
             }
-
-            return deviceId;
         }
 
-        private string GetProjectPath(string relativePath)
+        /// <summary>
+        /// 获取工程目录下的完整路径。
+        /// </summary>
+        /// <param name="path"></param>
+        /// <returns></returns>
+        private string GetFullPath(string path)
         {
-            var projectDirectory = HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
-            return Path.Combine((string)(Torvoto.PathName)projectDirectory, relativePath);
+            return Path.Combine((string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory, path);
         }
 
-        private string GetBinFilePath(string fileNameFormat, ProjectBuildContext buildContext, Guid deviceId)
+        private void WriteBuffTextToFile(string saveFilePath, string date)
         {
-            var binDirectory = PathProvider.BinDirectory((string)(Torvoto.PathName)buildContext.GetProjectDirectory());
-            var portId = ((IDeviceModelService)((HmiServiceContainer)buildContext.Services).HmiProjectService()).GetPortId(deviceId);
-            return Path.Combine((string)(Torvoto.PathName)binDirectory, string.Format(fileNameFormat, portId));
+            // FileMode.Create truncates an existing file. StreamWriter with Encoding.UTF8 writes a
+            // byte order mark and WriteLine adds a trailing newline.
+            using (FileStream fs = new FileStream(saveFilePath, FileMode.Create))
+            using (StreamWriter sw = new StreamWriter(fs, Encoding.UTF8))
+            {
+                //开始写入
+                sw.WriteLine(date);
+            }
+        }
+
+        /// <summary>
+        /// 检查地址表目录中的文件。
+        /// </summary>
+        /// <param name="ruleContext"></param>
+        /// <param name="parentLocation"></param>
+        public void Check(IRuleContext ruleContext, Location parentLocation)
+        {
+            string path = GetFullPath(AddrMapService.FileName);
+            // No check runs when the folder does not exist, so a project without address maps
+            // reports nothing.
+            if (Directory.Exists(path))
+            {
+                AddrMapFileChecker addrMapFileChecker = new AddrMapFileChecker(Directory.GetFiles(path));
+                addrMapFileChecker.Check(ruleContext, parentLocation);
+            }
+        }
+
+        /// <summary>
+        /// 地图文件名
+        /// </summary>
+        /// <param name="fileName"></param>
+        /// <param name="context"></param>
+        /// <param name="deviceId"></param>
+        /// <returns></returns>
+        private string BuildFullFileName(string fileName, BuildProjectController context, Guid deviceId)
+        {
+            var projectDirectory = PathResolver.Resolve((string)context.ProjectDirectory());
+            ushort portId = context.Services.GetHmiProjectBuilder().GetPortId(deviceId);
+            // "{0}" in the name is replaced with the device's port id, not its Guid. For example,
+            // port 2 gives "Device\Service\Serial\drv2_map_head". The OPC UA names have no
+            // placeholder, so the port id does not appear in them.
+            return Path.Combine((string)projectDirectory, string.Format(fileName, portId));
         }
     }
 }
