@@ -1,289 +1,280 @@
-using BuildPipeline;
-using BuildServices;
-using ConfigRules;
-using ConfigurationCache;
+using System;
+using System.IO;
+using BufferPools;
+using ConfigurationLoading;
+using Converters4;
 using DeviceHosting;
-using ErrorReporting;
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Core;
 using Torvoto.Infrastructure;
 using Torvoto.Services;
 using FenviDor.Build.Common;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Services;
 using FenviDor.HMIWizard;
-using FenviDor.HMIWizard.Configurations;
 using FenviDor.Project;
-using PathUtilities;
-using System;
-using System.IO;
-using WindowLookups;
-using WindowMetadata;
+using ProjectBuildSupport;
+using RuleErrors;
 
 namespace FenviDor.Build
 {
-    /// <summary>
-    /// Holds the build contexts for the main HMI and the optional sub-CPU and sends each kind of
-    /// change to the matching module check.
-    /// </summary>
     public class BuildService
     {
+        #region Fields
+
         private IDependencyResolver _dependencyResolver;
         private ILoggingService _loggingService;
-        private FileName _projectFileName;
-        private bool? _useColor16Bgr;
+        private FileName _projectFileName = null;
+        private bool? _isBW16bits = null;
 
-        internal bool IsSeriesV0Compatible()
+        private static BuildService _instance;
+
+        private BuildProjectController _mainBuild;
+        private BuildProjectController _subCPUBuild;
+        private RuleErrorContext _ruleErrorContext;
+
+        #endregion Fields
+
+        /// <summary>
+        /// The result is cached until Reset clears it. If there is no current HMI info, the result
+        /// is false. If the color depth is 16 bits, the result is true only for series "V0"
+        /// (case-insensitive). Any other color depth gives true.
+        /// </summary>
+        internal bool CheckCompatibility()
         {
-            // The answer is cached after the first call; Reset clears it to null so the next call
-            // reads the project info again.
-            if (_useColor16Bgr.HasValue)
+            if (_isBW16bits.HasValue)
             {
-                return _useColor16Bgr.Value;
+                return _isBW16bits.Value;
             }
 
-            var info = AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo", new object[0]);
-            // Set to false first so that a null project info leaves the cache at false rather than
-            // unset.
-            _useColor16Bgr = false;
-            if (info is not null)
+            var current = AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo", new object[0]);
+            // Set before the null check so that a missing HMI info is also cached, as false.
+            _isBW16bits = false;
+            if (current != null)
             {
-                int colorBits = info.ColorBits;
-                string seriesName = null;
-                if (info.HMIConfig is HMIConfig config)
+                var colorBits = current.ColorBits;
+                var config = current.HMIConfig;
+                var model = config != null ? (string)config.SeriesName : null;
+                if (colorBits == 16)
                 {
-                    seriesName = config.SeriesName;
-                }
-
-                // At 16 color bits only a series named "V0", in any letter case, gives true; a
-                // null series name gives false. Every other color depth gives true.
-                if (colorBits is 16)
-                {
-                    _useColor16Bgr = string.Equals(seriesName, "V0", StringComparison.OrdinalIgnoreCase);
+                    _isBW16bits = string.Equals(model, "V0", StringComparison.OrdinalIgnoreCase);
                 }
                 else
                 {
-                    _useColor16Bgr = true;
+                    _isBW16bits = true;
                 }
             }
-            return _useColor16Bgr.Value;
+            return _isBW16bits.Value;
         }
 
-        private static BuildService _current;
+        #region Properties
+
         /// <summary>
-        /// Lazy instance with no locking, so first access from two threads at once can create two
-        /// instances.
+        /// Gets singleton instance
         /// </summary>
         public static BuildService Instance
         {
-            get
-            {
-                if (_current == null)
-                    _current = new BuildService();
-                return _current;
-            }
+            // Created lazily on first access and kept for the process lifetime. Callers still need
+            // to call Init.
+            get { return _instance ?? (_instance = new BuildService()); }
         }
 
-        public bool IsBuildingForSubCPU { get; set; }
+        public bool IsBuildingForSubCPU { get; set; } = false;
 
-        private ProjectBuildContext _hmiContext;
-        private ProjectBuildContext _subCpuContext;
-        private RuleContext _moduleErrors;
-
-        internal ProjectBuildContext GetHmiContext()
+        /// <summary>
+        /// Gets main build
+        /// </summary>
+        internal BuildProjectController GetPrimaryContainer()
         {
-            return _hmiContext;
+            return _mainBuild;
         }
 
-        private void SetHmiContext(ProjectBuildContext value)
+        /// <summary>
+        /// Gets subcpu build
+        /// </summary>
+        internal BuildProjectController GetSecondaryContainer()
         {
-            _hmiContext = value;
+            return _subCPUBuild;
         }
 
-        internal ProjectBuildContext GetSubCpuContext()
+        internal RuleErrorContext GetHmiServices()
         {
-            return _subCpuContext;
+            return _ruleErrorContext;
         }
 
-        private void SetSubCpuContext(ProjectBuildContext value)
-        {
-            _subCpuContext = value;
-        }
-
-        internal RuleContext GetModuleErrors()
-        {
-            return _moduleErrors;
-        }
-
-        private void SetModuleErrors(RuleContext value)
-        {
-            _moduleErrors = value;
-        }
+        #endregion Properties
 
         internal bool UseBgrForCurrentModel()
         {
-            // Sub-CPU settings apply when the build mode id is 2 on a compatible model, or when a
-            // sub-CPU build is flagged; the sub context must then exist, as Init creates it only
-            // when the HMI config lists sub-CPUs.
-            bool useSubCpuConfiguration = FsProjectService.ProjectBuildModeId is 2 && FsProjectService.IsProjectCompatibleModel;
+            if (FsProjectService.ProjectBuildModeId == 2 && FsProjectService.IsProjectCompatibleModel)
+            {
+                // A BGR order is only reported for 16-bit adjusted color; every other depth
+                // returns false before any device configuration is read.
+                if (ProjectConfigStore.Instance().GetHmiProject().AdjustedColor != 16)
+                {
+                    return false;
+                }
+                // When build mode 2 runs on a compatible model, the flag always comes from the
+                // first sub-CPU entry of the sub-CPU controller, whatever IsBuildingForSubCPU
+                // says.
+                return ((IHmiConfiguration)_subCPUBuild.Services.GetHmiProjectBuilder().GetLocalDevice().TryGetConfiguration()).SubCPUs[0].UseBgrFor16;
+            }
 
-            // Any adjusted color depth other than 16 returns false before a context is read, so no
-            // context is needed here for those projects.
-            if (ProjectConfigCache.GetInstance().GetHmiProject().AdjustedColor != 16)
+            if (ProjectConfigStore.Instance().GetHmiProject().AdjustedColor != 16)
             {
                 return false;
             }
-
-            if (useSubCpuConfiguration || IsBuildingForSubCPU)
+            if (IsBuildingForSubCPU)
             {
-                var subConfig = (IHmiConfiguration)((IReadonlyDeviceService)GetSubCpuContext().Services.HmiProjectService()).GetLocalDevice().TryGetConfiguration();
-                // Only the first sub-CPU entry decides the BGR setting; an empty SubCPUs list
-                // throws here.
-                return ((ISubCPUConfiguration)subConfig.SubCPUs[0]).UseBgrFor16;
+                return ((IHmiConfiguration)_subCPUBuild.Services.GetHmiProjectBuilder().GetLocalDevice().TryGetConfiguration()).SubCPUs[0].UseBgrFor16;
             }
-
-            var config = (IHmiConfiguration)((IReadonlyDeviceService)GetHmiContext().Services.HmiProjectService()).GetLocalDevice().TryGetConfiguration();
-            return config.UseBgrFor16;
+            return ((IHmiConfiguration)_mainBuild.Services.GetHmiProjectBuilder().GetLocalDevice().TryGetConfiguration()).UseBgrFor16;
         }
 
+        #region Public Methods
+
         /// <summary>
-        /// Must run before any build handler, since every handler reads the contexts and the error
-        /// context set here. The config cache directory is switched to the project folder before
-        /// any context attaches the project.
+        /// Initialize services
         /// </summary>
+        /// <param name="projectFileName"></param>
         public void Init([NotNull] FileName projectFileName)
         {
             _projectFileName = projectFileName;
-            ProjectConfigCache.GetInstance().ChangeDirectory(projectFileName.GetParentDirectory());
+            ProjectConfigStore.Instance().ChangeProjectDirectory(projectFileName.GetParentDirectory());
             _dependencyResolver = IoC.Resolve<IDependencyResolver>();
             _loggingService = IoC.Resolve<ILoggingService>();
-
-            SetHmiContext(IoC.Resolve<ProjectBuildContext>());
-            GetHmiContext().AttachProject(projectFileName);
-            WindowMetadataManager.GetInstance().ApplyMetadata(GetHmiContext());
-
-            // The error context is initialized from the HMI context, so the HMI context has to be
-            // resolved and attached first.
-            SetModuleErrors(IoC.Resolve<RuleContext>());
-            GetModuleErrors().Initialize(GetHmiContext());
-
+            _mainBuild = IoC.Resolve<BuildProjectController>();
+            _mainBuild.Initialize(projectFileName);
+            // Needs the initialized main controller, so it must follow Initialize.
+            AudioRegistry.GetInstance().LockRemainedWindows(_mainBuild);
+            _ruleErrorContext = IoC.Resolve<RuleErrorContext>();
+            _ruleErrorContext.SetBuildContext(_mainBuild);
             var info = FsProjectService.GetCurrentHMIInfo();
-            var config = info != null ? (HMIConfig)info.HMIConfig : null;
-
-            //SubCPU
-            if (config is not null && config.SubCPUs is not null && config.SubCPUs.Count > 0)
+            var config = info != null ? info.HMIConfig : null;
+            // A sub-CPU controller exists only when the HMI config lists at least one sub-CPU.
+            // Otherwise every sub-CPU branch below is skipped because the field is null.
+            if (config == null || config.SubCPUs == null || config.SubCPUs.Count <= 0)
             {
-                // The sub-CPU context attaches the same project file and starts at sub-CPU index
-                // 0; with no sub-CPUs it stays null, and every handler checks for that.
-                SetSubCpuContext(IoC.Resolve<ProjectBuildContext>());
-                GetSubCpuContext().AttachProject(projectFileName);
-                GetSubCpuContext().CurrentSubCPUIndex = 0;
+                _subCPUBuild = null;
+                return;
             }
-            else
-            {
-                SetSubCpuContext(null);
-            }
+            _subCPUBuild = IoC.Resolve<BuildProjectController>();
+            _subCPUBuild.Initialize(projectFileName);
+            // Only the first sub-CPU is built.
+            _subCPUBuild.CurrentSubCPUIndex = 0;
         }
 
         /// <summary>
-        /// Always returns true, including for a null item, which returns before any cache reset.
+        /// Build
         /// </summary>
+        /// <param name="buildItem"></param>
+        /// <returns></returns>
         public bool BuildItemHandler(BuildItem buildItem)
         {
-            bool showMessageBox = true;
+            var result = true;
 
+            // A null item is a no-op that reports success. It skips the config-store resets and
+            // the error refresh.
             if (buildItem == null)
             {
-                return showMessageBox;
+                return result;
             }
 
-            // The config cache is reset both before and after the handler so that neither the
-            // handler nor later callers see values cached from before this change.
-            ProjectConfigCache.GetInstance().Reset();
+            // The config store is reset before and after every item, so no step sees values cached
+            // by the previous step.
+            ProjectConfigStore.Instance().Reset();
 
-            BuildItemType buildItemType = buildItem.BuildItemType;
+            #region BuildItems
+
+            var buildItemType = buildItem.BuildItemType;
+
             switch (buildItemType)
             {
-                case BuildItemType.Reset:
+                case BuildItemType.BuildReset:
                     Reset();
                     break;
-                case BuildItemType.ConnectInfo:
-                    // For a full project build the cached metadata and images are deleted before
-                    // the check, so nothing from the previous build is left behind.
-                    DeleteMetadatasDirectory();
-                    DeleteImageDirectories();
-                    ProjectCheckBuildHandler();
+                case BuildItemType.Project:
+                    // The two deletions behave differently: output-directory failures are logged
+                    // and swallowed, but an IO error while deleting images propagates to the
+                    // caller.
+                    ClearOutputDirectory();
+                    DeleteImages();
+                    // PrepareProject calls Reset, which runs Init again. The folder deletions
+                    // above therefore use the sub-CPU controller from the earlier Init, so Subbin
+                    // images are removed only if that earlier Init found a sub-CPU.
+                    PrepareProject();
                     break;
-                case BuildItemType.Global:
-                    LayoutBuildHandler();
+                case BuildItemType.ErrorCheck:
+                    PerformErrorCheck();
                     break;
-                case BuildItemType.ExtendedProperty:
-                    AlarmBuildHandler();
+                case BuildItemType.FontRules:
+                    PerformFontRules();
                     break;
-                case BuildItemType.PlcControl:
-                    CommunicationBuildHandler();
+                case BuildItemType.StyleRules:
+                    PerformStyleRules();
                     break;
-                case BuildItemType.AlertAndEvent:
-                    DeviceBuildHandler();
+                case BuildItemType.BuildRules:
+                    PerformBuildRules();
                     break;
-                case BuildItemType.PlanTask:
-                    ScriptBuildHandler();
+                case BuildItemType.AddressRules:
+                    PerformAddressRules();
                     break;
-                case BuildItemType.DataSample:
-                    FormulaBuildHandler();
+                case BuildItemType.ExtraRules:
+                    PerformExtraRules();
                     break;
-                case BuildItemType.EmailConfigModel:
-                    MacroBuildHandler();
+                case BuildItemType.DefaultRules:
+                    PerformDefaultRules();
                     break;
-                case BuildItemType.Windows:
-                    WindowUpdateBuildHandler(buildItem.UniqueId);
+                case BuildItemType.Window:
+                    BuildWindow(buildItem.UniqueId);
                     break;
-                case BuildItemType.TextLibConfig:
-                    TextLibraryBuildHandler();
+                case BuildItemType.TextLibrary:
+                    PerformTextLibrary();
                     break;
-                case BuildItemType.AddressLabelConfig:
-                    AddressLabelBuildHandler();
+                case BuildItemType.AddressLabel:
+                    PerformAddressLabel();
                     break;
-                case BuildItemType.AudioConfig:
-                    AudioBuildHandler();
+                case BuildItemType.AudioLibrary:
+                    PerformAudioLibrary();
                     break;
-                case BuildItemType.Formula:
-                    ProjectSettingsBuildHandler();
+                case BuildItemType.DeviceTags:
+                    PerformDeviceTags();
                     break;
-                case BuildItemType.StringTableConfigChange:
-                    // A string table change only clears the used-string cache; no module check
-                    // runs.
+                case BuildItemType.UsedStringTable:
                     UsefulExtension.UsedStringTableDic.Clear();
                     break;
-                case BuildItemType.UserPermissionsChange:
-                    HmiServiceContainer.Instance().ResetUserPermissionService();
-                    // Permission, font style and address table title changes set
-                    // IsModifyPublicBuild so the shared build output is marked as modified.
-                    ResetRulePermissions();
+                case BuildItemType.UserPermission:
+                    // The shared service is cleared first, then the rule error context is reset,
+                    // and the public build is marked as modified so it is rebuilt.
+                    StudioServiceContainer.GetInstance().ClearUserPermissionService();
+                    ResetPermissions();
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
-                case BuildItemType.FontStyleChange:
-                    HmiServiceContainer.Instance().ResetFontStyleLibrary();
-                    ResetRuleFontStyle();
+                case BuildItemType.FontStyle:
+                    StudioServiceContainer.GetInstance().ClearFontStyleService();
+                    ResetFontStyles();
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
-                case BuildItemType.AddVariableTagName:
+                case BuildItemType.PublicBuild:
                     FsProjectService.IsModifyPublicBuild = true;
-                    break;
-                default:
                     break;
             }
 
-            // Errors are refreshed after every item kind, including ones the switch ignores.
-            GetModuleErrors().RefreshError();
-            ProjectConfigCache.GetInstance().Reset();
-            return showMessageBox;
+            #endregion BuildItems
+
+            // Runs after every item type, including those that only clear caches, so the error
+            // list always reflects the last step.
+            _ruleErrorContext.RefreshError();
+            ProjectConfigStore.Instance().Reset();
+
+            // Always true. Step failures are reported through the rule error context, not through
+            // this value.
+            return result;
         }
 
         /// <summary>
-        /// 异常处理
+        /// Handle exception
         /// </summary>
         /// <param name="exception"></param>
         public void HandleException(Exception exception)
@@ -291,282 +282,306 @@ namespace FenviDor.Build
             _loggingService.Error(exception.Message, exception);
         }
 
+        /// <summary>
+        /// Check and builds all windows
+        /// </summary>
         public void CheckAndBuildWindow()
         {
-            GetHmiContext().CurrentItemKind = BuildItemType.Windows;
-            if (GetSubCpuContext() != null)
+            _mainBuild.SetBuildItemKind(BuildItemType.Window);
+            if (_subCPUBuild != null)
             {
-                GetSubCpuContext().CurrentItemKind = BuildItemType.Windows;
+                _subCPUBuild.SetBuildItemKind(BuildItemType.Window);
             }
-            // Module errors are cleared before all windows are checked again; the false argument
-            // is passed the same way in every call in this class.
-            GetModuleErrors().ClearModuleError(false);
-            // The font builder's output folder is set before any window is loaded.
-            ((FontCache.FontCacheBuilder)GetHmiContext().Services.DataLibraryService()).BuildResources(GetHmiContext());
-            GetWindowLookup().CheckAndBuildAllWindows(IsSeriesV0Compatible(), GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
+            _ruleErrorContext.ClearModuleError(false);
+
+            // Checks and builds all windows for both units at once. The compatibility flag is
+            // computed once and passed to the window manager.
+            _mainBuild.Services.GetWindowManager().CheckAndBuildAllWindows(CheckCompatibility(), _mainBuild, _subCPUBuild, _ruleErrorContext);
         }
 
-        /// <summary>
-        /// Returns the window guid during a window update, otherwise the name of the item kind, and
-        /// null before Init.
-        /// </summary>
-        internal string GetBuildItemLabel()
-        {
-            string description = null;
-            Guid guid = default;
-            BuildItemType buildItemType = default;
+        #endregion Public Methods
 
-            if (GetHmiContext() is null)
+        /// <summary>
+        /// Returns null before Init. During a window build it returns the window id; otherwise it
+        /// returns the step name.
+        /// </summary>
+        internal string GetBuildTargetName()
+        {
+            string result = null;
+
+            if (_mainBuild == null)
             {
-                description = null;
+                return result;
             }
-            else if (GetHmiContext().CurrentItemKind is BuildItemType.Windows)
+
+            if (_mainBuild.BuildItemKind() == BuildItemType.Window)
             {
-                guid = GetHmiContext().CurrentWindow;
-                description = guid.ToString();
+                result = _mainBuild.CurrentWindow.ToString();
             }
             else
             {
-                buildItemType = GetHmiContext().CurrentItemKind;
-                description = buildItemType.ToString();
+                result = _mainBuild.BuildItemKind().ToString();
             }
-            return description;
+            return result;
         }
 
         /// <summary>
-        /// Clears the cached color flag and the sub-CPU flag, then runs Init again with the stored
-        /// file name, which builds new contexts and a new error context. Calling it before Init
-        /// passes a null file name.
+        /// Clears the compatibility cache and the sub-CPU flag, then rebuilds every controller and
+        /// the rule error context from the stored project file.
         /// </summary>
         internal void Reset()
         {
-            _useColor16Bgr = default;
+            _isBW16bits = null;
             IsBuildingForSubCPU = false;
-            HmiServiceContainer.Instance().Reset();
+            StudioServiceContainer.GetInstance().Reset();
+
             Init(_projectFileName);
         }
 
         /// <summary>
-        /// Unlike Reset this keeps the current contexts and only clears cached services.
+        /// Unlike Reset, this keeps the existing controllers and project file and only drops cached
+        /// service state.
         /// </summary>
-        internal void RefreshBuildContext()
+        internal void RefreshRuleServices()
         {
-            ProjectConfigCache.GetInstance().Reset();
-            HmiServiceContainer.Instance().Reset();
-            GetModuleErrors().Services.Reset();
+            ProjectConfigStore.Instance().Reset();
+            StudioServiceContainer.GetInstance().Reset();
+            _ruleErrorContext.Services.Reset();
         }
 
-        internal void ResetRulePermissions()
+        internal void ResetPermissions()
         {
-            GetModuleErrors().Services.ResetPermission();
+            _ruleErrorContext.Services.ResetPermission();
         }
 
-        internal void ResetRuleFontStyle()
+        internal void ResetFontStyles()
         {
-            GetModuleErrors().Services.ResetFontStyle();
+            _ruleErrorContext.Services.ResetFontStyle();
         }
 
-        #region Build Method
-        private WindowServices.WindowService GetWindowLookup()
+        private void ClearOutputDirectory()
         {
-            return (WindowServices.WindowService)GetHmiContext().Services.WindowManager();
-        }
-
-        private HmiConfigurationChecks.ConfigurationRuleChecker GetConfigRules()
-        {
-            return (HmiConfigurationChecks.ConfigurationRuleChecker)GetHmiContext().Services.ConfigurationStore();
-        }
-
-        /// <summary>
-        /// Handlers mark the context before a check runs so that GetBuildItemLabel and the checks
-        /// can tell which item and window are being processed.
-        /// </summary>
-        private static void MarkContext(ProjectBuildContext context, BuildItemType itemKind, Guid windowId)
-        {
-            context.CurrentItemKind = itemKind;
-            context.CurrentWindow = windowId;
-        }
-
-        private void MarkContexts(BuildItemType itemKind, Guid windowId)
-        {
-            MarkContext(GetHmiContext(), itemKind, windowId);
-            if (GetSubCpuContext() != null)
+            // The output path is resolved from the project's parent directory. The delete is
+            // recursive, so everything under it is removed.
+            var outputDirectory = (DirectoryName)PathResolver.Resolve((string)_projectFileName.GetParentDirectory());
+            if (Directory.Exists((string)outputDirectory))
             {
-                MarkContext(GetSubCpuContext(), itemKind, windowId);
+                try
+                {
+                    Directory.Delete((string)outputDirectory, true);
+                }
+                catch (Exception exception)
+                {
+                    _loggingService.Error(exception.Message, exception);
+                }
             }
         }
 
-        /// <summary>
-        /// Marks both contexts and clears earlier module errors, so a module check reports only its
-        /// own results.
-        /// </summary>
-        private void PrepareModuleCheck(BuildItemType itemKind)
+        private void DeleteImages()
         {
-            MarkContexts(itemKind, Guid.Empty);
-            GetModuleErrors().ClearModuleError(false);
-        }
+            var result1 = Path.Combine((string)_projectFileName.GetParentDirectory(), "Bin\\Images");
+            if (Directory.Exists(result1))
+            {
+                Directory.Delete(result1, true);
+            }
 
-        private void DeleteMetadatasDirectory()
-        {
-            // The metadata folder sits next to the project file; a failed delete is logged and the
-            // build carries on.
-            var metadatasDirectory = (DirectoryName)PathProvider.MetadatasDirectory((string)_projectFileName.GetParentDirectory());
-            if (!Directory.Exists((string)metadatasDirectory))
+            if (_subCPUBuild == null)
             {
                 return;
             }
 
-            try
+            var result2 = Path.Combine((string)_projectFileName.GetParentDirectory(), "Subbin\\Images");
+            if (Directory.Exists(result2))
             {
-                Directory.Delete((string)metadatasDirectory, true);
-            }
-            catch (Exception e)
-            {
-                _loggingService.Error(e.Message, e);
+                Directory.Delete(result2, true);
             }
         }
 
-        private void DeleteImageDirectories()
+        /// <summary>
+        /// Both controllers get the same window id so that errors and the target name point at the
+        /// window being built.
+        /// </summary>
+        private void BuildWindow(Guid windowId)
         {
-            // Unlike the metadata delete, a failed delete here is not caught and reaches the
-            // caller of BuildItemHandler.
-            string imagesDirectory = Path.Combine((string)_projectFileName.GetParentDirectory(), "Bin\\Images");
-            if (Directory.Exists(imagesDirectory))
+            _mainBuild.SetBuildItemKind(BuildItemType.Window);
+            _mainBuild.CurrentWindow = windowId;
+            if (_subCPUBuild != null)
             {
-                Directory.Delete(imagesDirectory, true);
+                _subCPUBuild.SetBuildItemKind(BuildItemType.Window);
+                _subCPUBuild.CurrentWindow = windowId;
             }
+            _ruleErrorContext.ClearModuleError(false);
 
-            // The sub-CPU image folder is removed only when a sub-CPU context exists.
-            if (GetSubCpuContext() == null)
-            {
-                return;
-            }
-
-            string subImagesDirectory = Path.Combine((string)_projectFileName.GetParentDirectory(), "Subbin\\Images");
-            if (Directory.Exists(subImagesDirectory))
-            {
-                Directory.Delete(subImagesDirectory, true);
-            }
+            _mainBuild.Services.GetWindowManager().CheckAndBuildWindow(windowId, CheckCompatibility(), _mainBuild, _subCPUBuild, _ruleErrorContext);
         }
 
-        private void ProjectCheckBuildHandler()
+        private void PrepareProject()
         {
-            // Reset runs Init again, so the contexts marked on the next line are the newly created
-            // ones.
             Reset();
-            MarkContexts(BuildItemType.ConnectInfo, Guid.Empty);
-            ((IDeviceModelService)GetHmiContext().Services.HmiProjectService()).Check(GetModuleErrors());
-        }
-
-        private void WindowUpdateBuildHandler(Guid windowId)
-        {
-            // The window id is stored in both contexts, where GetBuildItemLabel reads it back.
-            MarkContexts(BuildItemType.Windows, windowId);
-            GetModuleErrors().ClearModuleError(false);
-            GetWindowLookup().CheckAndBuildWindow(windowId, IsSeriesV0Compatible(), GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
-        }
-
-        private void LayoutBuildHandler()
-        {
-            PrepareModuleCheck(BuildItemType.Global);
-            GetConfigRules().CheckLayout(GetModuleErrors());
-        }
-
-        private void AlarmBuildHandler()
-        {
-            PrepareModuleCheck(BuildItemType.ExtendedProperty);
-            GetConfigRules().CheckAlarm(GetModuleErrors());
-        }
-
-        private void CommunicationBuildHandler()
-        {
-            PrepareModuleCheck(BuildItemType.PlcControl);
-            GetConfigRules().CheckCommunication(GetModuleErrors());
-        }
-
-        /// <summary>
-        /// The device check gets both contexts; the sub-CPU one may be null.
-        /// </summary>
-        private void DeviceBuildHandler()
-        {
-            PrepareModuleCheck(BuildItemType.AlertAndEvent);
-            GetConfigRules().CheckContexts(GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
-        }
-
-        private void ScriptBuildHandler()
-        {
-            PrepareModuleCheck(BuildItemType.PlanTask);
-            GetConfigRules().CheckScript(GetModuleErrors());
-        }
-
-        private void FormulaBuildHandler()
-        {
-            PrepareModuleCheck(BuildItemType.DataSample);
-            GetConfigRules().CheckFormula(GetModuleErrors());
-        }
-
-        private void MacroBuildHandler()
-        {
-            PrepareModuleCheck(BuildItemType.EmailConfigModel);
-            GetConfigRules().CheckMacros(GetModuleErrors());
-        }
-
-        /// <summary>
-        /// The text library, address label, audio and settings handlers do not clear module errors;
-        /// they only refresh services on each context.
-        /// </summary>
-        private void TextLibraryBuildHandler()
-        {
-            MarkContext(GetHmiContext(), BuildItemType.TextLibConfig, Guid.Empty);
-            GetHmiContext().Services.RefreshTextLibrary();
-
-            if (GetSubCpuContext() != null)
+            _mainBuild.SetBuildItemKind(BuildItemType.Project);
+            // Guid.Empty marks a project-level step. GetBuildTargetName then reports the step kind
+            // instead of a window.
+            _mainBuild.CurrentWindow = Guid.Empty;
+            if (_subCPUBuild != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.TextLibConfig, Guid.Empty);
-                GetSubCpuContext().Services.RefreshTextLibrary();
+                _subCPUBuild.SetBuildItemKind(BuildItemType.Project);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+            }
+            _mainBuild.Services.GetHmiProjectBuilder().Check(_ruleErrorContext);
+        }
+
+        private void PerformErrorCheck()
+        {
+            _mainBuild.SetBuildItemKind(BuildItemType.ErrorCheck);
+            _mainBuild.CurrentWindow = Guid.Empty;
+            if (_subCPUBuild != null)
+            {
+                _subCPUBuild.SetBuildItemKind(BuildItemType.ErrorCheck);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+            }
+            // Module errors from the previous step are cleared before the rules run, so only this
+            // step's errors remain. The library and device-tag steps below do not clear them.
+            _ruleErrorContext.ClearModuleError(false);
+            _mainBuild.Services.GetProjectSettings().ValidateRules(_ruleErrorContext);
+        }
+
+        private void PerformFontRules()
+        {
+            _mainBuild.SetBuildItemKind(BuildItemType.FontRules);
+            _mainBuild.CurrentWindow = Guid.Empty;
+            if (_subCPUBuild != null)
+            {
+                _subCPUBuild.SetBuildItemKind(BuildItemType.FontRules);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+            }
+            _ruleErrorContext.ClearModuleError(false);
+            _mainBuild.Services.GetProjectSettings().ApplyFontRules(_ruleErrorContext);
+        }
+
+        private void PerformAddressRules()
+        {
+            _mainBuild.SetBuildItemKind(BuildItemType.AddressRules);
+            _mainBuild.CurrentWindow = Guid.Empty;
+            if (_subCPUBuild != null)
+            {
+                _subCPUBuild.SetBuildItemKind(BuildItemType.AddressRules);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+            }
+            _ruleErrorContext.ClearModuleError(false);
+            _mainBuild.Services.GetProjectSettings().ApplyAddressRules(_ruleErrorContext);
+        }
+
+        private void PerformExtraRules()
+        {
+            _mainBuild.SetBuildItemKind(BuildItemType.ExtraRules);
+            _mainBuild.CurrentWindow = Guid.Empty;
+            if (_subCPUBuild != null)
+            {
+                _subCPUBuild.SetBuildItemKind(BuildItemType.ExtraRules);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+            }
+            _ruleErrorContext.ClearModuleError(false);
+            _mainBuild.Services.GetProjectSettings().ApplyExtraRules(_ruleErrorContext);
+        }
+
+        private void PerformStyleRules()
+        {
+            _mainBuild.SetBuildItemKind(BuildItemType.StyleRules);
+            _mainBuild.CurrentWindow = Guid.Empty;
+            if (_subCPUBuild != null)
+            {
+                _subCPUBuild.SetBuildItemKind(BuildItemType.StyleRules);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+            }
+            _ruleErrorContext.ClearModuleError(false);
+            _mainBuild.Services.GetProjectSettings().ApplyStyleRules(_ruleErrorContext);
+        }
+
+        private void PerformBuildRules()
+        {
+            _mainBuild.SetBuildItemKind(BuildItemType.BuildRules);
+            _mainBuild.CurrentWindow = Guid.Empty;
+            if (_subCPUBuild != null)
+            {
+                _subCPUBuild.SetBuildItemKind(BuildItemType.BuildRules);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+            }
+            _ruleErrorContext.ClearModuleError(false);
+            // This is the only rule step that receives both controllers. The others work from the
+            // main controller's project settings alone.
+            _mainBuild.Services.GetProjectSettings().ApplyBuildRules(_mainBuild, _subCPUBuild, _ruleErrorContext);
+        }
+
+        private void PerformDefaultRules()
+        {
+            _mainBuild.SetBuildItemKind(BuildItemType.DefaultRules);
+            _mainBuild.CurrentWindow = Guid.Empty;
+            if (_subCPUBuild != null)
+            {
+                _subCPUBuild.SetBuildItemKind(BuildItemType.DefaultRules);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+            }
+            _ruleErrorContext.ClearModuleError(false);
+            _mainBuild.Services.GetProjectSettings().ApplyDefaultRules(_ruleErrorContext);
+        }
+
+        private void PerformTextLibrary()
+        {
+            _mainBuild.SetBuildItemKind(BuildItemType.TextLibrary);
+            _mainBuild.CurrentWindow = Guid.Empty;
+            // Each controller applies its own text library config. This is the only library step
+            // without a refresh on the rule error context.
+            _mainBuild.Services.ApplyTextLibConfig();
+            if (_subCPUBuild != null)
+            {
+                _subCPUBuild.SetBuildItemKind(BuildItemType.TextLibrary);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+                _subCPUBuild.Services.ApplyTextLibConfig();
             }
         }
 
-        private void AddressLabelBuildHandler()
+        private void PerformAddressLabel()
         {
-            MarkContext(GetHmiContext(), BuildItemType.AddressLabelConfig, Guid.Empty);
-            GetHmiContext().Services.ResetAddressLabelService();
-            // The address label, audio and settings handlers refresh the error context's services
-            // once, for the main HMI context only.
-            GetModuleErrors().Services.RefreshAddressLabelService();
-
-            if (GetSubCpuContext() != null)
+            _mainBuild.SetBuildItemKind(BuildItemType.AddressLabel);
+            _mainBuild.CurrentWindow = Guid.Empty;
+            _mainBuild.Services.ClearAddressLabelService();
+            // The rule error context's service is refreshed once, on the main side only. The
+            // sub-CPU side just clears its own service.
+            _ruleErrorContext.Services.RefreshAddressLabelService();
+            if (_subCPUBuild != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.AddressLabelConfig, Guid.Empty);
-                GetSubCpuContext().Services.ResetAddressLabelService();
+                _subCPUBuild.SetBuildItemKind(BuildItemType.AddressLabel);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+                _subCPUBuild.Services.ClearAddressLabelService();
             }
         }
 
-        private void AudioBuildHandler()
+        private void PerformAudioLibrary()
         {
-            MarkContext(GetHmiContext(), BuildItemType.AudioConfig, Guid.Empty);
-            GetHmiContext().Services.ResetAudioLibraryService();
-            GetModuleErrors().Services.RefreshAudioService();
-
-            if (GetSubCpuContext() != null)
+            _mainBuild.SetBuildItemKind(BuildItemType.AudioLibrary);
+            _mainBuild.CurrentWindow = Guid.Empty;
+            _mainBuild.Services.ClearAudioLibService();
+            _ruleErrorContext.Services.RefreshAudioService();
+            if (_subCPUBuild != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.AudioConfig, Guid.Empty);
-                GetSubCpuContext().Services.ResetAudioLibraryService();
+                _subCPUBuild.SetBuildItemKind(BuildItemType.AudioLibrary);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+                _subCPUBuild.Services.ClearAudioLibService();
             }
         }
 
-        private void ProjectSettingsBuildHandler()
+        private void PerformDeviceTags()
         {
-            MarkContext(GetHmiContext(), BuildItemType.Formula, Guid.Empty);
-            GetHmiContext().Services.RefreshProjectSettings();
-            GetModuleErrors().Services.RefreshFormulaService();
-
-            if (GetSubCpuContext() != null)
+            _mainBuild.SetBuildItemKind(BuildItemType.DeviceTags);
+            _mainBuild.CurrentWindow = Guid.Empty;
+            _mainBuild.Services.RefreshDeviceTags();
+            _ruleErrorContext.Services.RefreshFormulaService();
+            if (_subCPUBuild != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.Formula, Guid.Empty);
-                GetSubCpuContext().Services.RefreshProjectSettings();
+                _subCPUBuild.SetBuildItemKind(BuildItemType.DeviceTags);
+                _subCPUBuild.CurrentWindow = Guid.Empty;
+                _subCPUBuild.Services.RefreshDeviceTags();
             }
         }
-        #endregion
     }
 }

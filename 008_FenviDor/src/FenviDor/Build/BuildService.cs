@@ -1,280 +1,289 @@
-using System;
-using System.IO;
-using BufferPools;
-using ConfigurationLoading;
-using Converters4;
+using BuildPipeline;
+using BuildServices;
+using ConfigRules;
+using ConfigurationCache;
 using DeviceHosting;
+using ErrorReporting;
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Core;
 using Torvoto.Infrastructure;
 using Torvoto.Services;
 using FenviDor.Build.Common;
+using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Services;
 using FenviDor.HMIWizard;
+using FenviDor.HMIWizard.Configurations;
 using FenviDor.Project;
-using ProjectBuildSupport;
-using RuleErrors;
+using PathUtilities;
+using System;
+using System.IO;
+using WindowLookups;
+using WindowMetadata;
 
 namespace FenviDor.Build
 {
+    /// <summary>
+    /// Holds the build contexts for the main HMI and the optional sub-CPU and sends each kind of
+    /// change to the matching module check.
+    /// </summary>
     public class BuildService
     {
-        #region Fields
-
         private IDependencyResolver _dependencyResolver;
         private ILoggingService _loggingService;
-        private FileName _projectFileName = null;
-        private bool? _isBW16bits = null;
+        private FileName _projectFileName;
+        private bool? _useColor16Bgr;
 
-        private static BuildService _instance;
-
-        private BuildProjectController _mainBuild;
-        private BuildProjectController _subCPUBuild;
-        private RuleErrorContext _ruleErrorContext;
-
-        #endregion Fields
-
-        /// <summary>
-        /// The result is cached until Reset clears it. If there is no current HMI info, the result
-        /// is false. If the color depth is 16 bits, the result is true only for series "V0"
-        /// (case-insensitive). Any other color depth gives true.
-        /// </summary>
-        internal bool CheckCompatibility()
+        internal bool IsSeriesV0Compatible()
         {
-            if (_isBW16bits.HasValue)
+            // The answer is cached after the first call; Reset clears it to null so the next call
+            // reads the project info again.
+            if (_useColor16Bgr.HasValue)
             {
-                return _isBW16bits.Value;
+                return _useColor16Bgr.Value;
             }
 
-            var current = AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo", new object[0]);
-            // Set before the null check so that a missing HMI info is also cached, as false.
-            _isBW16bits = false;
-            if (current != null)
+            var info = AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo", new object[0]);
+            // Set to false first so that a null project info leaves the cache at false rather than
+            // unset.
+            _useColor16Bgr = false;
+            if (info is not null)
             {
-                var colorBits = current.ColorBits;
-                var config = current.HMIConfig;
-                var model = config != null ? (string)config.SeriesName : null;
-                if (colorBits == 16)
+                int colorBits = info.ColorBits;
+                string seriesName = null;
+                if (info.HMIConfig is HMIConfig config)
                 {
-                    _isBW16bits = string.Equals(model, "V0", StringComparison.OrdinalIgnoreCase);
+                    seriesName = config.SeriesName;
+                }
+
+                // At 16 color bits only a series named "V0", in any letter case, gives true; a
+                // null series name gives false. Every other color depth gives true.
+                if (colorBits is 16)
+                {
+                    _useColor16Bgr = string.Equals(seriesName, "V0", StringComparison.OrdinalIgnoreCase);
                 }
                 else
                 {
-                    _isBW16bits = true;
+                    _useColor16Bgr = true;
                 }
             }
-            return _isBW16bits.Value;
+            return _useColor16Bgr.Value;
         }
 
-        #region Properties
-
+        private static BuildService _current;
         /// <summary>
-        /// Gets singleton instance
+        /// Lazy instance with no locking, so first access from two threads at once can create two
+        /// instances.
         /// </summary>
         public static BuildService Instance
         {
-            // Created lazily on first access and kept for the process lifetime. Callers still need
-            // to call Init.
-            get { return _instance ?? (_instance = new BuildService()); }
+            get
+            {
+                if (_current == null)
+                    _current = new BuildService();
+                return _current;
+            }
         }
 
-        public bool IsBuildingForSubCPU { get; set; } = false;
+        public bool IsBuildingForSubCPU { get; set; }
 
-        /// <summary>
-        /// Gets main build
-        /// </summary>
-        internal BuildProjectController GetPrimaryContainer()
+        private ProjectBuildContext _hmiContext;
+        private ProjectBuildContext _subCpuContext;
+        private RuleContext _moduleErrors;
+
+        internal ProjectBuildContext GetHmiContext()
         {
-            return _mainBuild;
+            return _hmiContext;
         }
 
-        /// <summary>
-        /// Gets subcpu build
-        /// </summary>
-        internal BuildProjectController GetSecondaryContainer()
+        private void SetHmiContext(ProjectBuildContext value)
         {
-            return _subCPUBuild;
+            _hmiContext = value;
         }
 
-        internal RuleErrorContext GetHmiServices()
+        internal ProjectBuildContext GetSubCpuContext()
         {
-            return _ruleErrorContext;
+            return _subCpuContext;
         }
 
-        #endregion Properties
+        private void SetSubCpuContext(ProjectBuildContext value)
+        {
+            _subCpuContext = value;
+        }
+
+        internal RuleContext GetModuleErrors()
+        {
+            return _moduleErrors;
+        }
+
+        private void SetModuleErrors(RuleContext value)
+        {
+            _moduleErrors = value;
+        }
 
         internal bool UseBgrForCurrentModel()
         {
-            if (FsProjectService.ProjectBuildModeId == 2 && FsProjectService.IsProjectCompatibleModel)
-            {
-                // A BGR order is only reported for 16-bit adjusted color; every other depth
-                // returns false before any device configuration is read.
-                if (ProjectConfigStore.Instance().GetHmiProject().AdjustedColor != 16)
-                {
-                    return false;
-                }
-                // When build mode 2 runs on a compatible model, the flag always comes from the
-                // first sub-CPU entry of the sub-CPU controller, whatever IsBuildingForSubCPU
-                // says.
-                return ((IHmiConfiguration)_subCPUBuild.Services.GetHmiProjectBuilder().GetLocalDevice().TryGetConfiguration()).SubCPUs[0].UseBgrFor16;
-            }
+            // Sub-CPU settings apply when the build mode id is 2 on a compatible model, or when a
+            // sub-CPU build is flagged; the sub context must then exist, as Init creates it only
+            // when the HMI config lists sub-CPUs.
+            bool useSubCpuConfiguration = FsProjectService.ProjectBuildModeId is 2 && FsProjectService.IsProjectCompatibleModel;
 
-            if (ProjectConfigStore.Instance().GetHmiProject().AdjustedColor != 16)
+            // Any adjusted color depth other than 16 returns false before a context is read, so no
+            // context is needed here for those projects.
+            if (ProjectConfigCache.GetInstance().GetHmiProject().AdjustedColor != 16)
             {
                 return false;
             }
-            if (IsBuildingForSubCPU)
+
+            if (useSubCpuConfiguration || IsBuildingForSubCPU)
             {
-                return ((IHmiConfiguration)_subCPUBuild.Services.GetHmiProjectBuilder().GetLocalDevice().TryGetConfiguration()).SubCPUs[0].UseBgrFor16;
+                var subConfig = (IHmiConfiguration)((IReadonlyDeviceService)GetSubCpuContext().Services.HmiProjectService()).GetLocalDevice().TryGetConfiguration();
+                // Only the first sub-CPU entry decides the BGR setting; an empty SubCPUs list
+                // throws here.
+                return ((ISubCPUConfiguration)subConfig.SubCPUs[0]).UseBgrFor16;
             }
-            return ((IHmiConfiguration)_mainBuild.Services.GetHmiProjectBuilder().GetLocalDevice().TryGetConfiguration()).UseBgrFor16;
+
+            var config = (IHmiConfiguration)((IReadonlyDeviceService)GetHmiContext().Services.HmiProjectService()).GetLocalDevice().TryGetConfiguration();
+            return config.UseBgrFor16;
         }
 
-        #region Public Methods
-
         /// <summary>
-        /// Initialize services
+        /// Must run before any build handler, since every handler reads the contexts and the error
+        /// context set here. The config cache directory is switched to the project folder before
+        /// any context attaches the project.
         /// </summary>
-        /// <param name="projectFileName"></param>
         public void Init([NotNull] FileName projectFileName)
         {
             _projectFileName = projectFileName;
-            ProjectConfigStore.Instance().ChangeProjectDirectory(projectFileName.GetParentDirectory());
+            ProjectConfigCache.GetInstance().ChangeDirectory(projectFileName.GetParentDirectory());
             _dependencyResolver = IoC.Resolve<IDependencyResolver>();
             _loggingService = IoC.Resolve<ILoggingService>();
-            _mainBuild = IoC.Resolve<BuildProjectController>();
-            _mainBuild.Initialize(projectFileName);
-            // Needs the initialized main controller, so it must follow Initialize.
-            AudioRegistry.GetInstance().LockRemainedWindows(_mainBuild);
-            _ruleErrorContext = IoC.Resolve<RuleErrorContext>();
-            _ruleErrorContext.SetBuildContext(_mainBuild);
+
+            SetHmiContext(IoC.Resolve<ProjectBuildContext>());
+            GetHmiContext().AttachProject(projectFileName);
+            WindowMetadataManager.GetInstance().ApplyMetadata(GetHmiContext());
+
+            // The error context is initialized from the HMI context, so the HMI context has to be
+            // resolved and attached first.
+            SetModuleErrors(IoC.Resolve<RuleContext>());
+            GetModuleErrors().Initialize(GetHmiContext());
+
             var info = FsProjectService.GetCurrentHMIInfo();
-            var config = info != null ? info.HMIConfig : null;
-            // A sub-CPU controller exists only when the HMI config lists at least one sub-CPU.
-            // Otherwise every sub-CPU branch below is skipped because the field is null.
-            if (config == null || config.SubCPUs == null || config.SubCPUs.Count <= 0)
+            var config = info != null ? (HMIConfig)info.HMIConfig : null;
+
+            //SubCPU
+            if (config is not null && config.SubCPUs is not null && config.SubCPUs.Count > 0)
             {
-                _subCPUBuild = null;
-                return;
+                // The sub-CPU context attaches the same project file and starts at sub-CPU index
+                // 0; with no sub-CPUs it stays null, and every handler checks for that.
+                SetSubCpuContext(IoC.Resolve<ProjectBuildContext>());
+                GetSubCpuContext().AttachProject(projectFileName);
+                GetSubCpuContext().CurrentSubCPUIndex = 0;
             }
-            _subCPUBuild = IoC.Resolve<BuildProjectController>();
-            _subCPUBuild.Initialize(projectFileName);
-            // Only the first sub-CPU is built.
-            _subCPUBuild.CurrentSubCPUIndex = 0;
+            else
+            {
+                SetSubCpuContext(null);
+            }
         }
 
         /// <summary>
-        /// Build
+        /// Always returns true, including for a null item, which returns before any cache reset.
         /// </summary>
-        /// <param name="buildItem"></param>
-        /// <returns></returns>
         public bool BuildItemHandler(BuildItem buildItem)
         {
-            var result = true;
+            bool showMessageBox = true;
 
-            // A null item is a no-op that reports success. It skips the config-store resets and
-            // the error refresh.
             if (buildItem == null)
             {
-                return result;
+                return showMessageBox;
             }
 
-            // The config store is reset before and after every item, so no step sees values cached
-            // by the previous step.
-            ProjectConfigStore.Instance().Reset();
+            // The config cache is reset both before and after the handler so that neither the
+            // handler nor later callers see values cached from before this change.
+            ProjectConfigCache.GetInstance().Reset();
 
-            #region BuildItems
-
-            var buildItemType = buildItem.BuildItemType;
-
+            BuildItemType buildItemType = buildItem.BuildItemType;
             switch (buildItemType)
             {
-                case BuildItemType.BuildReset:
+                case BuildItemType.Reset:
                     Reset();
                     break;
-                case BuildItemType.Project:
-                    // The two deletions behave differently: output-directory failures are logged
-                    // and swallowed, but an IO error while deleting images propagates to the
-                    // caller.
-                    ClearOutputDirectory();
-                    DeleteImages();
-                    // PrepareProject calls Reset, which runs Init again. The folder deletions
-                    // above therefore use the sub-CPU controller from the earlier Init, so Subbin
-                    // images are removed only if that earlier Init found a sub-CPU.
-                    PrepareProject();
+                case BuildItemType.ConnectInfo:
+                    // For a full project build the cached metadata and images are deleted before
+                    // the check, so nothing from the previous build is left behind.
+                    DeleteMetadatasDirectory();
+                    DeleteImageDirectories();
+                    ProjectCheckBuildHandler();
                     break;
-                case BuildItemType.ErrorCheck:
-                    PerformErrorCheck();
+                case BuildItemType.Global:
+                    LayoutBuildHandler();
                     break;
-                case BuildItemType.FontRules:
-                    PerformFontRules();
+                case BuildItemType.ExtendedProperty:
+                    AlarmBuildHandler();
                     break;
-                case BuildItemType.StyleRules:
-                    PerformStyleRules();
+                case BuildItemType.PlcControl:
+                    CommunicationBuildHandler();
                     break;
-                case BuildItemType.BuildRules:
-                    PerformBuildRules();
+                case BuildItemType.AlertAndEvent:
+                    DeviceBuildHandler();
                     break;
-                case BuildItemType.AddressRules:
-                    PerformAddressRules();
+                case BuildItemType.PlanTask:
+                    ScriptBuildHandler();
                     break;
-                case BuildItemType.ExtraRules:
-                    PerformExtraRules();
+                case BuildItemType.DataSample:
+                    FormulaBuildHandler();
                     break;
-                case BuildItemType.DefaultRules:
-                    PerformDefaultRules();
+                case BuildItemType.EmailConfigModel:
+                    MacroBuildHandler();
                     break;
-                case BuildItemType.Window:
-                    BuildWindow(buildItem.UniqueId);
+                case BuildItemType.Windows:
+                    WindowUpdateBuildHandler(buildItem.UniqueId);
                     break;
-                case BuildItemType.TextLibrary:
-                    PerformTextLibrary();
+                case BuildItemType.TextLibConfig:
+                    TextLibraryBuildHandler();
                     break;
-                case BuildItemType.AddressLabel:
-                    PerformAddressLabel();
+                case BuildItemType.AddressLabelConfig:
+                    AddressLabelBuildHandler();
                     break;
-                case BuildItemType.AudioLibrary:
-                    PerformAudioLibrary();
+                case BuildItemType.AudioConfig:
+                    AudioBuildHandler();
                     break;
-                case BuildItemType.DeviceTags:
-                    PerformDeviceTags();
+                case BuildItemType.Formula:
+                    ProjectSettingsBuildHandler();
                     break;
-                case BuildItemType.UsedStringTable:
+                case BuildItemType.StringTableConfigChange:
+                    // A string table change only clears the used-string cache; no module check
+                    // runs.
                     UsefulExtension.UsedStringTableDic.Clear();
                     break;
-                case BuildItemType.UserPermission:
-                    // The shared service is cleared first, then the rule error context is reset,
-                    // and the public build is marked as modified so it is rebuilt.
-                    StudioServiceContainer.GetInstance().ClearUserPermissionService();
-                    ResetPermissions();
+                case BuildItemType.UserPermissionsChange:
+                    HmiServiceContainer.Instance().ResetUserPermissionService();
+                    // Permission, font style and address table title changes set
+                    // IsModifyPublicBuild so the shared build output is marked as modified.
+                    ResetRulePermissions();
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
-                case BuildItemType.FontStyle:
-                    StudioServiceContainer.GetInstance().ClearFontStyleService();
-                    ResetFontStyles();
+                case BuildItemType.FontStyleChange:
+                    HmiServiceContainer.Instance().ResetFontStyleLibrary();
+                    ResetRuleFontStyle();
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
-                case BuildItemType.PublicBuild:
+                case BuildItemType.AddVariableTagName:
                     FsProjectService.IsModifyPublicBuild = true;
+                    break;
+                default:
                     break;
             }
 
-            #endregion BuildItems
-
-            // Runs after every item type, including those that only clear caches, so the error
-            // list always reflects the last step.
-            _ruleErrorContext.RefreshError();
-            ProjectConfigStore.Instance().Reset();
-
-            // Always true. Step failures are reported through the rule error context, not through
-            // this value.
-            return result;
+            // Errors are refreshed after every item kind, including ones the switch ignores.
+            GetModuleErrors().RefreshError();
+            ProjectConfigCache.GetInstance().Reset();
+            return showMessageBox;
         }
 
         /// <summary>
-        /// Handle exception
+        /// 异常处理
         /// </summary>
         /// <param name="exception"></param>
         public void HandleException(Exception exception)
@@ -282,306 +291,282 @@ namespace FenviDor.Build
             _loggingService.Error(exception.Message, exception);
         }
 
-        /// <summary>
-        /// Check and builds all windows
-        /// </summary>
         public void CheckAndBuildWindow()
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.Window);
-            if (_subCPUBuild != null)
+            GetHmiContext().CurrentItemKind = BuildItemType.Windows;
+            if (GetSubCpuContext() != null)
             {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.Window);
+                GetSubCpuContext().CurrentItemKind = BuildItemType.Windows;
             }
-            _ruleErrorContext.ClearModuleError(false);
-
-            // Checks and builds all windows for both units at once. The compatibility flag is
-            // computed once and passed to the window manager.
-            _mainBuild.Services.GetWindowManager().CheckAndBuildAllWindows(CheckCompatibility(), _mainBuild, _subCPUBuild, _ruleErrorContext);
+            // Module errors are cleared before all windows are checked again; the false argument
+            // is passed the same way in every call in this class.
+            GetModuleErrors().ClearModuleError(false);
+            // The font builder's output folder is set before any window is loaded.
+            ((FontCache.FontCacheBuilder)GetHmiContext().Services.DataLibraryService()).BuildResources(GetHmiContext());
+            GetWindowLookup().CheckAndBuildAllWindows(IsSeriesV0Compatible(), GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
         }
 
-        #endregion Public Methods
-
         /// <summary>
-        /// Returns null before Init. During a window build it returns the window id; otherwise it
-        /// returns the step name.
+        /// Returns the window guid during a window update, otherwise the name of the item kind, and
+        /// null before Init.
         /// </summary>
-        internal string GetBuildTargetName()
+        internal string GetBuildItemLabel()
         {
-            string result = null;
+            string description = null;
+            Guid guid = default;
+            BuildItemType buildItemType = default;
 
-            if (_mainBuild == null)
+            if (GetHmiContext() is null)
             {
-                return result;
+                description = null;
             }
-
-            if (_mainBuild.BuildItemKind() == BuildItemType.Window)
+            else if (GetHmiContext().CurrentItemKind is BuildItemType.Windows)
             {
-                result = _mainBuild.CurrentWindow.ToString();
+                guid = GetHmiContext().CurrentWindow;
+                description = guid.ToString();
             }
             else
             {
-                result = _mainBuild.BuildItemKind().ToString();
+                buildItemType = GetHmiContext().CurrentItemKind;
+                description = buildItemType.ToString();
             }
-            return result;
+            return description;
         }
 
         /// <summary>
-        /// Clears the compatibility cache and the sub-CPU flag, then rebuilds every controller and
-        /// the rule error context from the stored project file.
+        /// Clears the cached color flag and the sub-CPU flag, then runs Init again with the stored
+        /// file name, which builds new contexts and a new error context. Calling it before Init
+        /// passes a null file name.
         /// </summary>
         internal void Reset()
         {
-            _isBW16bits = null;
+            _useColor16Bgr = default;
             IsBuildingForSubCPU = false;
-            StudioServiceContainer.GetInstance().Reset();
-
+            HmiServiceContainer.Instance().Reset();
             Init(_projectFileName);
         }
 
         /// <summary>
-        /// Unlike Reset, this keeps the existing controllers and project file and only drops cached
-        /// service state.
+        /// Unlike Reset this keeps the current contexts and only clears cached services.
         /// </summary>
-        internal void RefreshRuleServices()
+        internal void RefreshBuildContext()
         {
-            ProjectConfigStore.Instance().Reset();
-            StudioServiceContainer.GetInstance().Reset();
-            _ruleErrorContext.Services.Reset();
+            ProjectConfigCache.GetInstance().Reset();
+            HmiServiceContainer.Instance().Reset();
+            GetModuleErrors().Services.Reset();
         }
 
-        internal void ResetPermissions()
+        internal void ResetRulePermissions()
         {
-            _ruleErrorContext.Services.ResetPermission();
+            GetModuleErrors().Services.ResetPermission();
         }
 
-        internal void ResetFontStyles()
+        internal void ResetRuleFontStyle()
         {
-            _ruleErrorContext.Services.ResetFontStyle();
+            GetModuleErrors().Services.ResetFontStyle();
         }
 
-        private void ClearOutputDirectory()
+        #region Build Method
+        private WindowServices.WindowService GetWindowLookup()
         {
-            // The output path is resolved from the project's parent directory. The delete is
-            // recursive, so everything under it is removed.
-            var outputDirectory = (DirectoryName)PathResolver.Resolve((string)_projectFileName.GetParentDirectory());
-            if (Directory.Exists((string)outputDirectory))
-            {
-                try
-                {
-                    Directory.Delete((string)outputDirectory, true);
-                }
-                catch (Exception exception)
-                {
-                    _loggingService.Error(exception.Message, exception);
-                }
-            }
+            return (WindowServices.WindowService)GetHmiContext().Services.WindowManager();
         }
 
-        private void DeleteImages()
+        private HmiConfigurationChecks.ConfigurationRuleChecker GetConfigRules()
         {
-            var result1 = Path.Combine((string)_projectFileName.GetParentDirectory(), "Bin\\Images");
-            if (Directory.Exists(result1))
-            {
-                Directory.Delete(result1, true);
-            }
+            return (HmiConfigurationChecks.ConfigurationRuleChecker)GetHmiContext().Services.ConfigurationStore();
+        }
 
-            if (_subCPUBuild == null)
-            {
-                return;
-            }
+        /// <summary>
+        /// Handlers mark the context before a check runs so that GetBuildItemLabel and the checks
+        /// can tell which item and window are being processed.
+        /// </summary>
+        private static void MarkContext(ProjectBuildContext context, BuildItemType itemKind, Guid windowId)
+        {
+            context.CurrentItemKind = itemKind;
+            context.CurrentWindow = windowId;
+        }
 
-            var result2 = Path.Combine((string)_projectFileName.GetParentDirectory(), "Subbin\\Images");
-            if (Directory.Exists(result2))
+        private void MarkContexts(BuildItemType itemKind, Guid windowId)
+        {
+            MarkContext(GetHmiContext(), itemKind, windowId);
+            if (GetSubCpuContext() != null)
             {
-                Directory.Delete(result2, true);
+                MarkContext(GetSubCpuContext(), itemKind, windowId);
             }
         }
 
         /// <summary>
-        /// Both controllers get the same window id so that errors and the target name point at the
-        /// window being built.
+        /// Marks both contexts and clears earlier module errors, so a module check reports only its
+        /// own results.
         /// </summary>
-        private void BuildWindow(Guid windowId)
+        private void PrepareModuleCheck(BuildItemType itemKind)
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.Window);
-            _mainBuild.CurrentWindow = windowId;
-            if (_subCPUBuild != null)
-            {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.Window);
-                _subCPUBuild.CurrentWindow = windowId;
-            }
-            _ruleErrorContext.ClearModuleError(false);
-
-            _mainBuild.Services.GetWindowManager().CheckAndBuildWindow(windowId, CheckCompatibility(), _mainBuild, _subCPUBuild, _ruleErrorContext);
+            MarkContexts(itemKind, Guid.Empty);
+            GetModuleErrors().ClearModuleError(false);
         }
 
-        private void PrepareProject()
+        private void DeleteMetadatasDirectory()
         {
+            // The metadata folder sits next to the project file; a failed delete is logged and the
+            // build carries on.
+            var metadatasDirectory = (DirectoryName)PathProvider.MetadatasDirectory((string)_projectFileName.GetParentDirectory());
+            if (!Directory.Exists((string)metadatasDirectory))
+            {
+                return;
+            }
+
+            try
+            {
+                Directory.Delete((string)metadatasDirectory, true);
+            }
+            catch (Exception e)
+            {
+                _loggingService.Error(e.Message, e);
+            }
+        }
+
+        private void DeleteImageDirectories()
+        {
+            // Unlike the metadata delete, a failed delete here is not caught and reaches the
+            // caller of BuildItemHandler.
+            string imagesDirectory = Path.Combine((string)_projectFileName.GetParentDirectory(), "Bin\\Images");
+            if (Directory.Exists(imagesDirectory))
+            {
+                Directory.Delete(imagesDirectory, true);
+            }
+
+            // The sub-CPU image folder is removed only when a sub-CPU context exists.
+            if (GetSubCpuContext() == null)
+            {
+                return;
+            }
+
+            string subImagesDirectory = Path.Combine((string)_projectFileName.GetParentDirectory(), "Subbin\\Images");
+            if (Directory.Exists(subImagesDirectory))
+            {
+                Directory.Delete(subImagesDirectory, true);
+            }
+        }
+
+        private void ProjectCheckBuildHandler()
+        {
+            // Reset runs Init again, so the contexts marked on the next line are the newly created
+            // ones.
             Reset();
-            _mainBuild.SetBuildItemKind(BuildItemType.Project);
-            // Guid.Empty marks a project-level step. GetBuildTargetName then reports the step kind
-            // instead of a window.
-            _mainBuild.CurrentWindow = Guid.Empty;
-            if (_subCPUBuild != null)
-            {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.Project);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-            }
-            _mainBuild.Services.GetHmiProjectBuilder().Check(_ruleErrorContext);
+            MarkContexts(BuildItemType.ConnectInfo, Guid.Empty);
+            ((IDeviceModelService)GetHmiContext().Services.HmiProjectService()).Check(GetModuleErrors());
         }
 
-        private void PerformErrorCheck()
+        private void WindowUpdateBuildHandler(Guid windowId)
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.ErrorCheck);
-            _mainBuild.CurrentWindow = Guid.Empty;
-            if (_subCPUBuild != null)
-            {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.ErrorCheck);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-            }
-            // Module errors from the previous step are cleared before the rules run, so only this
-            // step's errors remain. The library and device-tag steps below do not clear them.
-            _ruleErrorContext.ClearModuleError(false);
-            _mainBuild.Services.GetProjectSettings().ValidateRules(_ruleErrorContext);
+            // The window id is stored in both contexts, where GetBuildItemLabel reads it back.
+            MarkContexts(BuildItemType.Windows, windowId);
+            GetModuleErrors().ClearModuleError(false);
+            GetWindowLookup().CheckAndBuildWindow(windowId, IsSeriesV0Compatible(), GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
         }
 
-        private void PerformFontRules()
+        private void LayoutBuildHandler()
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.FontRules);
-            _mainBuild.CurrentWindow = Guid.Empty;
-            if (_subCPUBuild != null)
-            {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.FontRules);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-            }
-            _ruleErrorContext.ClearModuleError(false);
-            _mainBuild.Services.GetProjectSettings().ApplyFontRules(_ruleErrorContext);
+            PrepareModuleCheck(BuildItemType.Global);
+            GetConfigRules().CheckLayout(GetModuleErrors());
         }
 
-        private void PerformAddressRules()
+        private void AlarmBuildHandler()
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.AddressRules);
-            _mainBuild.CurrentWindow = Guid.Empty;
-            if (_subCPUBuild != null)
-            {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.AddressRules);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-            }
-            _ruleErrorContext.ClearModuleError(false);
-            _mainBuild.Services.GetProjectSettings().ApplyAddressRules(_ruleErrorContext);
+            PrepareModuleCheck(BuildItemType.ExtendedProperty);
+            GetConfigRules().CheckAlarm(GetModuleErrors());
         }
 
-        private void PerformExtraRules()
+        private void CommunicationBuildHandler()
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.ExtraRules);
-            _mainBuild.CurrentWindow = Guid.Empty;
-            if (_subCPUBuild != null)
-            {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.ExtraRules);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-            }
-            _ruleErrorContext.ClearModuleError(false);
-            _mainBuild.Services.GetProjectSettings().ApplyExtraRules(_ruleErrorContext);
+            PrepareModuleCheck(BuildItemType.PlcControl);
+            GetConfigRules().CheckCommunication(GetModuleErrors());
         }
 
-        private void PerformStyleRules()
+        /// <summary>
+        /// The device check gets both contexts; the sub-CPU one may be null.
+        /// </summary>
+        private void DeviceBuildHandler()
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.StyleRules);
-            _mainBuild.CurrentWindow = Guid.Empty;
-            if (_subCPUBuild != null)
-            {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.StyleRules);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-            }
-            _ruleErrorContext.ClearModuleError(false);
-            _mainBuild.Services.GetProjectSettings().ApplyStyleRules(_ruleErrorContext);
+            PrepareModuleCheck(BuildItemType.AlertAndEvent);
+            GetConfigRules().CheckContexts(GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
         }
 
-        private void PerformBuildRules()
+        private void ScriptBuildHandler()
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.BuildRules);
-            _mainBuild.CurrentWindow = Guid.Empty;
-            if (_subCPUBuild != null)
-            {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.BuildRules);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-            }
-            _ruleErrorContext.ClearModuleError(false);
-            // This is the only rule step that receives both controllers. The others work from the
-            // main controller's project settings alone.
-            _mainBuild.Services.GetProjectSettings().ApplyBuildRules(_mainBuild, _subCPUBuild, _ruleErrorContext);
+            PrepareModuleCheck(BuildItemType.PlanTask);
+            GetConfigRules().CheckScript(GetModuleErrors());
         }
 
-        private void PerformDefaultRules()
+        private void FormulaBuildHandler()
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.DefaultRules);
-            _mainBuild.CurrentWindow = Guid.Empty;
-            if (_subCPUBuild != null)
-            {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.DefaultRules);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-            }
-            _ruleErrorContext.ClearModuleError(false);
-            _mainBuild.Services.GetProjectSettings().ApplyDefaultRules(_ruleErrorContext);
+            PrepareModuleCheck(BuildItemType.DataSample);
+            GetConfigRules().CheckFormula(GetModuleErrors());
         }
 
-        private void PerformTextLibrary()
+        private void MacroBuildHandler()
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.TextLibrary);
-            _mainBuild.CurrentWindow = Guid.Empty;
-            // Each controller applies its own text library config. This is the only library step
-            // without a refresh on the rule error context.
-            _mainBuild.Services.ApplyTextLibConfig();
-            if (_subCPUBuild != null)
+            PrepareModuleCheck(BuildItemType.EmailConfigModel);
+            GetConfigRules().CheckMacros(GetModuleErrors());
+        }
+
+        /// <summary>
+        /// The text library, address label, audio and settings handlers do not clear module errors;
+        /// they only refresh services on each context.
+        /// </summary>
+        private void TextLibraryBuildHandler()
+        {
+            MarkContext(GetHmiContext(), BuildItemType.TextLibConfig, Guid.Empty);
+            GetHmiContext().Services.RefreshTextLibrary();
+
+            if (GetSubCpuContext() != null)
             {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.TextLibrary);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-                _subCPUBuild.Services.ApplyTextLibConfig();
+                MarkContext(GetSubCpuContext(), BuildItemType.TextLibConfig, Guid.Empty);
+                GetSubCpuContext().Services.RefreshTextLibrary();
             }
         }
 
-        private void PerformAddressLabel()
+        private void AddressLabelBuildHandler()
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.AddressLabel);
-            _mainBuild.CurrentWindow = Guid.Empty;
-            _mainBuild.Services.ClearAddressLabelService();
-            // The rule error context's service is refreshed once, on the main side only. The
-            // sub-CPU side just clears its own service.
-            _ruleErrorContext.Services.RefreshAddressLabelService();
-            if (_subCPUBuild != null)
+            MarkContext(GetHmiContext(), BuildItemType.AddressLabelConfig, Guid.Empty);
+            GetHmiContext().Services.ResetAddressLabelService();
+            // The address label, audio and settings handlers refresh the error context's services
+            // once, for the main HMI context only.
+            GetModuleErrors().Services.RefreshAddressLabelService();
+
+            if (GetSubCpuContext() != null)
             {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.AddressLabel);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-                _subCPUBuild.Services.ClearAddressLabelService();
+                MarkContext(GetSubCpuContext(), BuildItemType.AddressLabelConfig, Guid.Empty);
+                GetSubCpuContext().Services.ResetAddressLabelService();
             }
         }
 
-        private void PerformAudioLibrary()
+        private void AudioBuildHandler()
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.AudioLibrary);
-            _mainBuild.CurrentWindow = Guid.Empty;
-            _mainBuild.Services.ClearAudioLibService();
-            _ruleErrorContext.Services.RefreshAudioService();
-            if (_subCPUBuild != null)
+            MarkContext(GetHmiContext(), BuildItemType.AudioConfig, Guid.Empty);
+            GetHmiContext().Services.ResetAudioLibraryService();
+            GetModuleErrors().Services.RefreshAudioService();
+
+            if (GetSubCpuContext() != null)
             {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.AudioLibrary);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-                _subCPUBuild.Services.ClearAudioLibService();
+                MarkContext(GetSubCpuContext(), BuildItemType.AudioConfig, Guid.Empty);
+                GetSubCpuContext().Services.ResetAudioLibraryService();
             }
         }
 
-        private void PerformDeviceTags()
+        private void ProjectSettingsBuildHandler()
         {
-            _mainBuild.SetBuildItemKind(BuildItemType.DeviceTags);
-            _mainBuild.CurrentWindow = Guid.Empty;
-            _mainBuild.Services.RefreshDeviceTags();
-            _ruleErrorContext.Services.RefreshFormulaService();
-            if (_subCPUBuild != null)
+            MarkContext(GetHmiContext(), BuildItemType.Formula, Guid.Empty);
+            GetHmiContext().Services.RefreshProjectSettings();
+            GetModuleErrors().Services.RefreshFormulaService();
+
+            if (GetSubCpuContext() != null)
             {
-                _subCPUBuild.SetBuildItemKind(BuildItemType.DeviceTags);
-                _subCPUBuild.CurrentWindow = Guid.Empty;
-                _subCPUBuild.Services.RefreshDeviceTags();
+                MarkContext(GetSubCpuContext(), BuildItemType.Formula, Guid.Empty);
+                GetSubCpuContext().Services.RefreshProjectSettings();
             }
         }
+        #endregion
     }
 }
