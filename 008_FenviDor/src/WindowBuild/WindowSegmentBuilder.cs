@@ -1,54 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+using Torvoto;
+using Torvoto.Annotations;
+using Torvoto.Infrastructure;
+using Torvoto.Services;
+using FenviDor.Asynchronous;
+using FenviDor.Build.Common;
+using FenviDor.Build.Common.Structs;
+using FenviDor.DAL;
+using FenviDor.DBModel;
+using FenviDor.Hmi.Models.Window;
+using FenviDor.Utility;
+
+using AddressMapping;
+using BuildContexts;
+using BuildServices;
+using GraphicFactories;
+using HistoryDataExport;
+using WindowBuildHelpers;
+using WindowLookups;
+using WindowMetadata;
+
+using ICSharpCode.Core;
+
 namespace WindowBuild
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Windows;
-    using Torvoto;
-    using Torvoto.Annotations;
-    using FenviDor.DAL;
-    using FenviDor.Hmi.Models.Window;
-    using FenviDor.Asynchronous;
-    using FenviDor.Build.Common;
-    using Torvoto.Services;
-    using Torvoto.Infrastructure;
-    using FenviDor.Build.Common.Structs;
-    using ICSharpCode.Core;
-    using FenviDor.Utility;
-    using BuildCache;
-    using DeviceHosting;
-    using FJH8jClbEd8oDJuhnLq;
-    using kclB9erxn46GupLt6F9;
-    using mL69E7MEsMeATMYAXv;
-    using o24pM4iURMOFpWcCJW;
-    using op7n7KWeyDVfm6278CH;
-    using UsVn6QZlsHx0GNyXWq;
-
-    internal class WindowSegmentBuilder 
+    /// <summary>
+    ///   窗口编译
+    /// </summary>
+    internal class WindowSegmentBuilder
     {
-        public static Dictionary<string, WndPrm> MainCpuParameters;
+        #region 成员变量
 
-        public static Dictionary<string, WndPrm> SubCpuParameters;
+        // ILString 接口
+        private readonly IStringParser _StringParser;
 
-        private readonly IStringParser stringParser;
+        /// <summary>
+        /// Cache for builds without a sub-CPU index, keyed by window id; shared by all instances
+        /// and never cleared here.
+        /// </summary>
+        public static Dictionary<string, WndPrm> CachedPrograms;
 
-        private readonly IDependencyResolver dependencyResolver;
+        /// <summary>
+        /// Cache for builds with a sub-CPU index, keyed the same way; which one is used follows
+        /// CurrentSubCPUIndex.HasValue.
+        /// </summary>
+        public static Dictionary<string, WndPrm> CachedWindows;
 
-        public WindowSegmentBuilder(
-            [NotNull] IStringParser stringParser, 
-            [NotNull] IDependencyResolver dependencyResolver)
+        private readonly IDependencyResolver m_DependencyResolver;
+
+        #endregion
+
+        #region 构造函数/析构函数
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public WindowSegmentBuilder([NotNull] IStringParser stringParser, [NotNull] IDependencyResolver dependencyResolver)
         {
             if (stringParser == null)
             {
                 throw new ArgumentNullException("stringParser");
             }
 
-            this.stringParser = stringParser;
-            this.dependencyResolver = dependencyResolver;
+            m_DependencyResolver = dependencyResolver;
+            _StringParser = stringParser;
         }
 
+        #endregion
+
+        #region 成员方法
+
+        /// <summary>
+        ///   创建窗口段
+        /// </summary>
+        /// <param name="buildContext"> buildContext </param>
+        /// <param name="progressMonitor"> 监控器 </param>
+        /// <returns> 返回 <see cref="WndSeg" /> </returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         [NotNull]
-        public WndSeg Build([NotNull] BuildContext buildContext, [NotNull] IProgressMonitor progressMonitor)
+        public WndSeg Build([NotNull] IBuildContext buildContext, [NotNull] IProgressMonitor progressMonitor)
         {
             if (buildContext == null)
             {
@@ -60,185 +92,188 @@ namespace WindowBuild
                 throw new ArgumentNullException("progressMonitor");
             }
 
-            return this.BuildSegment(buildContext, progressMonitor);
+            return create_WindowSeg(buildContext, progressMonitor);
         }
 
+        /// <summary>
+        ///   窗口段
+        /// </summary>
+        /// <param name="buildContext"> buildContext </param>
+        /// <param name="progressMonitor"> 监控器 </param>
+        /// <returns> 返回 <see cref="WndSeg" /> </returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         [NotNull]
-        private WndSeg BuildSegment([NotNull] BuildContext buildContext, [NotNull] IProgressMonitor progressMonitor)
+        private WndSeg create_WindowSeg([NotNull] IBuildContext buildContext, [NotNull] IProgressMonitor progressMonitor)
         {
-            // The window manager from the services is cast to WindowBuildRegistry, so any other
-            // implementation throws InvalidCastException here.
-            var windowModelStorage = (WindowBuildRegistry)buildContext.Services.GetWindowManager();
+            // 生成窗体段
             var wndSeg = new WndSeg();
-       
-            // Windows are built in kind order Basic, Keyboard, System, Public, then any other
-            // kind, and by OrderId within each kind. The segment's References list keeps this
-            // order.
-            var windowInfoList = OperationRecordDAL.GetAllWindowInfo()
-                .OrderBy(t =>
-                {
-                    if (t.WindowType == "Basic")
-                    {
-                        return 1;
-                    }
-                    else if (t.WindowType == "System")
-                    {
-                        return 3;
-                    }
-                    else if (t.WindowType == "Keyboard")
-                    {
-                        return 2;
-                    }
-                    else if (t.WindowType == "Public")
-                    {
-                        return 4;
-                    }
-                    else
-                    {
-                        return 5;
-                    }
-                })
-                .ThenBy(t => t.OrderId)
-                .ToList();
-           
-            // When there are no windows the loop never runs, so the division below is never
-            // reached with a zero count.
-            int countSum = windowInfoList.Count();
-            double num = 0;
-            foreach (var item in windowInfoList)
-            {
-                BuildLog.znQhaSPJ57();
-                buildContext.PG35tanVnQ(this.stringParser.Format("${res:Build_BuildingMessage}", item.Name));
-                // WindowId must be a parseable Guid string, or a FormatException stops the whole
-                // build.
-                buildContext.CurrentWindow = new Guid(item.WindowId);
 
-                WndPrm wndPrm;
-                // Whether a sub CPU index is set picks which static cache is read, so main and
-                // secondary results never mix.
+            // 取得当前窗体
+            var ws = (IWindowLookup)((HmiServiceContainer)buildContext.Services).WindowManager();
+
+            // 建立全部的窗口段
+            var lstWnd = OperationRecordDAL.GetAllWindowInfo().OrderBy(o =>
+                {
+                    // Window types sort Basic, Keyboard, System, Public, then any other type; ties
+                    // are broken by OrderId.
+                    switch (o.WindowType)
+                    {
+                        case "Basic":
+                            return 1;
+                        case "Keyboard":
+                            return 2;
+                        case "System":
+                            return 3;
+                        case "Public":
+                            return 4;
+                        default:
+                            return 5;
+                    }
+                }).ThenBy(o => o.OrderId).ToList();
+
+            int nTotalCount = lstWnd.Count;
+            // Kept as double so the progress ratio below is not truncated by integer division.
+            double nIndex = 0;
+            foreach (var windowsInfo in lstWnd)
+            {
+                AddressMapper.EnsureProjectOpen();
+
+                buildContext.ReportMessage(_StringParser.Format(@"${res:Build_BuildingMessage}", new object[] { windowsInfo.Name }));
+
+                // 窗体构建时需要更改当前的窗体,否则按钮等构建命令将构建在当前Active窗口上.
+                buildContext.CurrentWindow = new Guid(windowsInfo.WindowId);
+
+                WndPrm wndPrm = null;
                 var subCpuIndex = buildContext.CurrentSubCPUIndex;
                 if (subCpuIndex.HasValue)
                 {
-                    if (WindowSegmentBuilder.SubCpuParameters.ContainsKey(item.WindowId))
+                    // A cached entry is reused as is, with no check for changes since it was
+                    // stored.
+                    if (CachedWindows.ContainsKey(windowsInfo.WindowId))
                     {
-                        wndPrm = WindowSegmentBuilder.SubCpuParameters[item.WindowId];
+                        wndPrm = CachedWindows[windowsInfo.WindowId];
                     }
                     else
                     {
-                        wndPrm = AudioRegistry.F7rp3hpatN().hMCX4rksfB(item.WindowId, subCpuIndex.HasValue);
+                        // The second argument is always false here, since this branch runs only
+                        // when subCpuIndex has a value is false... wait, this branch runs only
+                        // when it has a value, so it is always true.
+                        wndPrm = WindowMetadataManager.GetInstance().LoadWndPrm(windowsInfo.WindowId, subCpuIndex.HasValue);
                     }
                 }
                 else
                 {
-                    if (WindowSegmentBuilder.MainCpuParameters.ContainsKey(item.WindowId))
+                    if (CachedPrograms.ContainsKey(windowsInfo.WindowId))
                     {
-                        wndPrm = WindowSegmentBuilder.MainCpuParameters[item.WindowId];
+                        wndPrm = CachedPrograms[windowsInfo.WindowId];
                     }
                     else
                     {
-                        wndPrm = AudioRegistry.F7rp3hpatN().hMCX4rksfB(item.WindowId, subCpuIndex.HasValue);
+                        // In this branch subCpuIndex has no value, so the flag passed here is
+                        // always false.
+                        wndPrm = WindowMetadataManager.GetInstance().LoadWndPrm(windowsInfo.WindowId, subCpuIndex.HasValue);
                     }
                 }
 
-                // When neither the cache nor the stored parameters have an entry, the parameters
-                // are built from the window model.
+                // Neither cache nor saved metadata had the window, so it is built from the live
+                // window model.
                 if (wndPrm == null)
                 {
-                    var window = (HmiWindowModel)windowModelStorage.GetWindow(buildContext.CurrentWindow);
-                    if (window == null)
+                    var windowModel = (HmiWindowModel)ws.GetWindow(buildContext.CurrentWindow);
+                    if (windowModel != null)
                     {
-                        LoggingService.Error("CurrentWindow get windowItem is Null==>" + buildContext.CurrentWindow.ToString());
-                        // A skipped window adds no reference and does not advance progress. For
-                        // example, with 4 windows and one skipped, progress ends at 0.75.
+                        // useMetadata is false, so saved metadata is skipped and the window is
+                        // always rebuilt here.
+                        wndPrm = ResolveWndPrm(windowModel, buildContext, false);
+                    }
+                    else
+                    {
+                        LoggingService.Error(@"CurrentWindow get windowItem is Null==>" + buildContext.CurrentWindow);
+                        // A window with no model is logged and skipped; it is not added to
+                        // References and progress is not advanced, so the final value can stay
+                        // below 1.
                         continue;
                     }
-
-                    wndPrm = WindowSegmentBuilder.GetOrCreateParameters(window, buildContext, false);
                 }
 
                 wndSeg.References.Add(wndPrm);
-                num = num + 1;
-                progressMonitor.Progress = num / countSum;
+                nIndex++;
+                // Example: with 4 windows, the third one sets Progress to 3 / 4 = 0.75.
+                progressMonitor.Progress = nIndex / nTotalCount;
             }
 
-            // This reset is skipped if any step above throws.
+            // Reset so later commands do not target the last built window.
             buildContext.CurrentWindow = Guid.Empty;
             return wndSeg;
         }
 
-        /// <summary>
-        /// Both caches are static, so they are shared by every builder and outlive a single build.
-        /// </summary>
-        static WindowSegmentBuilder()
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static WndPrm ResolveWndPrm(object window, object context, bool useMetadata)
         {
-            MainCpuParameters = new Dictionary<string, WndPrm>();
-            SubCpuParameters = new Dictionary<string, WndPrm>();
-        }
-
-        public static WndPrm GetOrCreateParameters(object window, object context, bool useCache)
-        {
+            var buildContext = (IBuildContext)context;
             var windowModel = (HmiWindowModel)window;
-            var buildContext = (BuildContext)context;
+
             WndPrm wndPrm = null;
-
             var key = windowModel.UniqueId.ToString();
-            var str = "WndSegBuilder_5_10_" + windowModel.UniqueId.ToString();
+            var str = @"WndSegBuilder_5_10_" + key;
 
-            // The cached path is used only when the caller asks for it and both file checks pass.
-            // A miss rebuilds without the cache, so there is at most one recursion.
-            if (useCache
-                && !BuildCacheChecker.HasValidWindowFile(windowModel.FileName)
-                && !BuildCacheChecker.IsWindowCacheStale(windowModel.UniqueId, true))
+            // Saved metadata is used only when asked for and neither the file's metadata nor the
+            // window has changed.
+            if (useMetadata
+                && !BuildMetadataChanges.ProjectChangeDetector.IsMetadataChanged(windowModel.FileName)
+                && !BuildMetadataChanges.ProjectChangeDetector.ShouldRebuildWindow(windowModel.UniqueId, true))
             {
-                wndPrm = AudioRegistry.F7rp3hpatN().hMCX4rksfB(
-                    windowModel.FileName.GetFileNameWithoutExtension(),
-                    buildContext.CurrentSubCPUIndex.HasValue);
-                if (wndPrm != null)
-                {
-                    PerfLog.AddPerfLog(str + " use cache", default(LogType));
-                }
-                else
-                {
-                    wndPrm = GetOrCreateParameters(windowModel, buildContext, false);
-                }
+                wndPrm = WindowMetadataManager.GetInstance().LoadWndPrm(windowModel.FileName.GetFileNameWithoutExtension(), buildContext.CurrentSubCPUIndex.HasValue);
+            }
 
-                var cachedParameters = buildContext.CurrentSubCPUIndex.HasValue ? SubCpuParameters : MainCpuParameters;
-                // The first value stored under a key stays. A later rebuild is still returned but
-                // does not replace the cached entry.
-                if (!cachedParameters.ContainsKey(key))
+            if (wndPrm != null)
+            {
+                PerfLog.AddPerfLog(str + " use cache", LogType.PerfLog);
+                // Existing entries are kept; only missing keys are added.
+                var cache = buildContext.CurrentSubCPUIndex.HasValue ? CachedWindows : CachedPrograms;
+                if (!cache.ContainsKey(key))
                 {
-                    cachedParameters.Add(key, wndPrm);
+                    cache.Add(key, wndPrm);
                 }
 
                 return wndPrm;
             }
 
-            // The timing entry started here is closed under the same name before returning.
             PerfLog.StartPerfLog(str, 2);
-            buildContext.Services.o2InvR90k6().SRt5D7Olad(windowModel.UniqueId);
-            wndPrm = (WndPrm)WindowBuildExtensions.CreateWindowParams(windowModel, buildContext, OptionsProvider.DtGi7tGTH5());
+            ((IHistoryDataService)((HmiServiceContainer)buildContext.Services).ProjectLoader()).RemoveHistory(windowModel.UniqueId);
+            wndPrm = WindowBuildExtensions.BuildWindowParams(windowModel, buildContext, GraphicElementFactory.GetInstance());
 
-            var parameters = buildContext.CurrentSubCPUIndex.HasValue ? SubCpuParameters : MainCpuParameters;
-            if (!parameters.ContainsKey(key))
+            var buildCache = buildContext.CurrentSubCPUIndex.HasValue ? CachedWindows : CachedPrograms;
+            if (!buildCache.ContainsKey(key))
             {
-                parameters.Add(key, wndPrm);
+                buildCache.Add(key, wndPrm);
             }
 
-            // Saving is queued on the WPF dispatcher without waiting, so the result returns before
-            // it is stored. Application.Current must exist.
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-            {
-                AudioRegistry.F7rp3hpatN().cCnXrLZDY5(
-                    buildContext.CurrentSubCPUIndex.HasValue
-                        ? windowModel.UniqueId.ToString() + "_SubBin"
-                        : windowModel.UniqueId.ToString(),
-                    wndPrm);
-            }), new object[0]);
+            // Saving runs later on the UI thread, so the saved data may not yet exist when this
+            // method returns. Sub-CPU builds are saved under the id with "_SubBin" appended.
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(
+                new Action(() => WindowMetadataManager.GetInstance().SaveWndPrm(
+                    buildContext.CurrentSubCPUIndex.HasValue ? windowModel.UniqueId.ToString() + "_SubBin" : windowModel.UniqueId.ToString(),
+                    wndPrm)),
+                new object[0]);
 
-            buildContext.Services.o2InvR90k6().XjW5enymOv();
+            ((IHistoryDataService)((HmiServiceContainer)buildContext.Services).ProjectLoader()).ClearAll();
+            // Pairs with the StartPerfLog above; the cached path returns before either call.
             PerfLog.EndPerfLog(str);
 
             return wndPrm;
         }
+
+        /// <summary>
+        ///   预编译初始化
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static WindowSegmentBuilder()
+        {
+            CachedPrograms = new Dictionary<string, WndPrm>();
+            CachedWindows = new Dictionary<string, WndPrm>();
+        }
+
+        #endregion
     }
 }
