@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization;
+using AddressMapping;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.DAL;
@@ -11,145 +11,159 @@ using Torvoto;
 
 namespace FenviDor.Build.Metadata
 {
-    /// <summary>
-    /// Compares a snapshot of item timestamps taken now against the one saved by the last
-    /// SaveMetadatas call. Subclasses choose which items go in and where the file lives.
-    /// </summary>
     public abstract class MetadataManager
     {
         private readonly ILoggingService _loggingService;
-        private IList<FileMetadata> _oldMetadatas;
-        private FileName _fileName;
-        public DirectoryName ProjectDirectory { get; private set; }
+        private IList<FileMetadata> _savedMetadatas;
+
+        private FileName _metadataFileName;
+
+        /// <summary>
+        ///     文件是否发生变化。
+        /// </summary>
         public bool AnyFileChanged { get; private set; }
+
         public IList<FileMetadata> ChangedFileMetadatas { get; private set; }
+
+        /// <summary>
+        ///     工作目录。
+        /// </summary>
+        public DirectoryName ProjectDirectory { get; private set; }
+
         public bool IsConnectInfoMetadatChanged { get; private set; }
 
         protected MetadataManager([NotNull] ILoggingService loggingService)
         {
-            if (loggingService == null)
-            {
-                throw new ArgumentNullException("loggingService");
-            }
-
-            _loggingService = loggingService;
+            _loggingService = loggingService ?? throw new ArgumentNullException(nameof(loggingService));
         }
 
         /// <summary>
-        /// Must run before SaveMetadatas, which writes the snapshot and uses the path set here.
+        ///     加载项目目录下文件的元数据信息。
         /// </summary>
         public void Initialize([NotNull] DirectoryName projectDirectory)
         {
+            // ReSharper disable once JoinNullCheckWithUsage
             if (projectDirectory == null)
             {
-                throw new ArgumentNullException("projectDirectory");
+                throw new ArgumentNullException(nameof(projectDirectory));
             }
 
             ProjectDirectory = projectDirectory;
 
-            // This is the current snapshot. It is what SaveMetadatas later writes.
-            _oldMetadatas = GetFileMetadatas();
-            _fileName = GetMetadataFileName();
-            ChangedFileMetadatas = new List<FileMetadata>(); //全新生成
+            _savedMetadatas = GetFileMetadatas();
+            _metadataFileName = GetMetadataFileName();
 
-            var oldFilesMetadata = DeserializeMetadata(_fileName);
+            ChangedFileMetadatas = new List<FileMetadata>();
 
-            // A missing saved file, or one that could not be read, counts as everything changed.
-            if (oldFilesMetadata == null)
+            // A missing, unreadable or undeserializable record yields null, so every current item
+            // counts as changed.
+            var savedMetadata = FormMetadataFile(_metadataFileName);
+            if (savedMetadata == null)
             {
+                // Shares the current list rather than copying it, so a full rebuild reports every
+                // collected item.
+                ChangedFileMetadatas = _savedMetadatas;
                 AnyFileChanged = true;
-                ChangedFileMetadatas = _oldMetadatas;
-                return;
             }
-
-            var oldFilesHashSet = new HashSet<FileMetadata>(FileMetadata.FileMetadataComparer);
-
-            foreach (FileMetadata oldMetadata in oldFilesMetadata.Metadatas)
+            else
             {
-                oldFilesHashSet.Add(oldMetadata);
-            }
-
-            var anyFileChanged = false;
-
-            // An item counts as changed when no saved entry matches it under FileMetadataComparer,
-            // so new items and items with a new timestamp both end up here.
-            foreach (var newMetadata in _oldMetadatas)
-            {
-                if (oldFilesHashSet.Contains(newMetadata))
-                    continue;
-                
-                anyFileChanged = true;
-                
-                ChangedFileMetadatas.Add(newMetadata);
-
-                if (newMetadata.FileName.Equals(@"HMI\System\ConnectInfo.cfg"))
+                // Membership uses FileMetadata.FileMetadataComparer, so an item matches only when
+                // that comparer deems name and timestamp equal; a touched file appears as not
+                // contained.
+                var savedMetadataSet = new HashSet<FileMetadata>(FileMetadata.FileMetadataComparer);
+                foreach (var metadata in savedMetadata.Metadatas)
                 {
-                    IsConnectInfoMetadatChanged = true;
+                    savedMetadataSet.Add(metadata);
                 }
-            }
 
-            // The loop cannot see removed items, so a count difference also flags a change. For
-            // example, 5 saved entries and 4 current ones that all match give true, with nothing
-            // in ChangedFileMetadatas.
-            AnyFileChanged = _oldMetadatas.Count != oldFilesHashSet.Count || anyFileChanged; //有新增
-        }
-
-        protected void AddIfExists(ICollection<FileMetadata> metadatas, FileName fileName)
-        {
-            if (!File.Exists(fileName))
-                return;
-
-            metadatas.Add(GetFileMetadata(fileName));
-        }
-
-        protected void AddDBFile(ICollection<FileMetadata> metadatas, string tableName)
-        {
-            var dataTable = FSTablesInfoDAL.GetFSTableInfo(tableName);
-
-            // A table with no info row is left out, so if it was saved before, it shows up as
-            // removed.
-            if (dataTable == null || dataTable.Rows.Count <= 0)
-                return;
-
-            // Only the first row's UpdatedTime is used.
-            metadatas.Add(new FileMetadata
-            {
-                FileName = tableName,
-                LastWriteDateTime = (DateTime) dataTable.Rows[0]["UpdatedTime"]
-            });
-        }
-
-        protected void AddDBFiles(ICollection<FileMetadata> metadatas, string tableName)
-        {
-            // The trailing % turns the name into a prefix pattern, so every matching table is
-            // recorded under its own name.
-            var dataTable = FSTablesInfoDAL.GetFSTableInfos(tableName + "%");
-
-            if (dataTable == null || dataTable.Rows.Count <= 0)
-                return;
-
-            foreach (DataRow row in dataTable.Rows)
-            {
-                metadatas.Add(new FileMetadata
+                var isOriginalMetadataChanged = false;
+                // Only current items are checked against the record; an item that was recorded but
+                // no longer exists is caught by the count comparison below instead.
+                foreach (var currentMetadata in _savedMetadatas)
                 {
-                    FileName = row["TableName"].ToString(),
-                    LastWriteDateTime = (DateTime) row["UpdatedTime"]
-                });
-            }
-        }
+                    if (savedMetadataSet.Contains(currentMetadata))
+                    {
+                        continue;
+                    }
 
-        protected FileMetadata GetFileMetadata(FileName fileName)
-        {
-            return (FileMetadata) Converters3.BuildLog.BaohUR1T7v(ProjectDirectory, fileName);
+                    isOriginalMetadataChanged = true;
+
+                    ChangedFileMetadatas.Add(currentMetadata);
+
+                    // The path is compared exactly as stored, relative to the project directory,
+                    // so a differently cased or separated name will not set this flag.
+                    if (currentMetadata.FileName.Equals(@"HMI\System\ConnectInfo.cfg"))
+                    {
+                        IsConnectInfoMetadatChanged = true;
+                    }
+                }
+
+                // Counts differ when items were added or removed, e.g. 5 current against 6
+                // recorded means one item disappeared even if none of the 5 changed.
+                AnyFileChanged = _savedMetadatas.Count != savedMetadataSet.Count || isOriginalMetadataChanged;
+            }
         }
 
         protected abstract IList<FileMetadata> GetFileMetadatas();
 
         /// <summary>
-        /// Every failure returns null, which Initialize treats as a full rebuild. Only unexpected
-        /// exceptions are logged as errors.
+        ///     如果文件存在，则将文件名添加到集合中。
         /// </summary>
-        private FilesMetadata DeserializeMetadata(FileName fileName)
+        protected void AddIfExists(ICollection<FileMetadata> metadatas, FileName fileName)
+        {
+            if (File.Exists(fileName))
+            {
+                metadatas.Add(GetFileMetadata(fileName));
+            }
+        }
+
+        /// <summary>
+        /// The first row's UpdatedTime stands in as the table's write time; no row means the table
+        /// is left out of the comparison.
+        /// </summary>
+        protected void AddDBFile(ICollection<FileMetadata> metadatas, string tableName)
+        {
+            var dbFile = FSTablesInfoDAL.GetFSTableInfo(tableName);
+
+            if (dbFile != null && dbFile.Rows.Count > 0)
+            {
+                metadatas.Add(new FileMetadata
+                {
+                    FileName = tableName,
+                    LastWriteDateTime = (DateTime)dbFile.Rows[0]["UpdatedTime"]
+                });
+            }
+        }
+
+        /// <summary>
+        /// Appends "%" to the name, so the query matches every table whose name begins with
+        /// tableName, e.g. "Alarm" also matches "AlarmHistory".
+        /// </summary>
+        protected void AddDBFiles(ICollection<FileMetadata> metadatas, string tableName)
+        {
+            var dbFiles = FSTablesInfoDAL.GetFSTableInfos(tableName + "%");
+
+            if (dbFiles != null && dbFiles.Rows.Count > 0)
+            {
+                foreach (DataRow row in dbFiles.Rows)
+                {
+                    metadatas.Add(new FileMetadata
+                    {
+                        FileName = row["TableName"].ToString(),
+                        LastWriteDateTime = (DateTime)row["UpdatedTime"]
+                    });
+                }
+
+            }
+        }
+
+        protected FileMetadata GetFileMetadata(FileName fileName) => (FileMetadata)AddressMapper.CreateFileMetadata(ProjectDirectory, fileName);
+
+        /// <summary>
+        /// Every failure returns null, which Initialize treats as a first build rather than an
+        /// error; only unexpected exceptions are logged as errors.
+        /// </summary>
+        private FilesMetadata FormMetadataFile(FileName fileName)
         {
             if (!File.Exists(fileName))
             {
@@ -158,71 +172,76 @@ namespace FenviDor.Build.Metadata
 
             try
             {
-                using (
-                    var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read, 4096,
-                        FileOptions.SequentialScan))
+                using (var stream = new FileStream(fileName,
+                    FileMode.Open,
+                    FileAccess.Read,
+                    FileShare.Read,
+                    4096,
+                    FileOptions.SequentialScan))
                 using (var reader = new BinaryReaderWith7BitEncodedInts(stream))
                 {
-                    return (FilesMetadata) new FastSerializer().Deserialize(reader);
+                    return (FilesMetadata)new FastSerializer().Deserialize(reader);
                 }
             }
-            catch (IOException exception)
+            catch (IOException iex)
             {
-                _loggingService.Warn(exception);
+                _loggingService.Warn(iex);
                 return null;
             }
-            catch (UnauthorizedAccessException exception)
+            catch (UnauthorizedAccessException uaex)
             {
-                _loggingService.Warn(exception);
+                _loggingService.Warn(uaex);
                 return null;
             }
-            catch (SerializationException exception)
+            catch (System.Runtime.Serialization.SerializationException see)
             {
-                _loggingService.Warn(exception);
+                _loggingService.Warn(see);
                 return null;
             }
-            catch (InvalidCastException exception)
+            catch (InvalidCastException ice)
             {
-                _loggingService.Warn(exception);
+                _loggingService.Warn(ice);
                 return null;
             }
-            catch (FormatException exception)
+            catch (FormatException fe)
             {
-                _loggingService.Warn(exception);
+                _loggingService.Warn(fe);
                 return null;
             }
-            catch (Exception exception)
+            catch (Exception ex)
             {
-                _loggingService.Error(exception);
+                _loggingService.Error(ex);
                 return null;
             }
         }
 
+        /// <summary>
+        /// Initialize must run first, since both the file name and the list it writes are set
+        /// there. The list written is the current one, so the next build compares against this
+        /// build.
+        /// </summary>
         public void SaveMetadatas()
         {
             try
             {
-                // File.Create needs the folder to exist. This call does nothing when it already
-                // does.
-                Directory.CreateDirectory(_fileName.GetParentDirectory());
-
-                // File.Create overwrites the previous snapshot.
-                using (var stream = File.Create(_fileName))
+                // Creates the metadata folder on the first save so File.Create does not fail on a
+                // missing directory.
+                Directory.CreateDirectory(_metadataFileName.GetParentDirectory());
+                using (var stream = File.Create(_metadataFileName))
                 using (var writer = new BinaryWriterWith7BitEncodedInts(stream))
                 {
-                    new FastSerializer().Serialize(writer, new FilesMetadata
-                    {
-                        Metadatas = _oldMetadatas.ToList()
-                    });
+                    // Passes a copy of the list, so the saved record does not share the list that
+                    // ChangedFileMetadatas may also reference.
+                    new FastSerializer().Serialize(writer, new FilesMetadata { Metadatas = _savedMetadatas.ToList() });
                 }
             }
-            catch (IOException exception)
+            catch (IOException iex)
             {
-                _loggingService.Warn(exception);
+                _loggingService.Warn(iex);
             }
-            catch (UnauthorizedAccessException exception)
+            catch (UnauthorizedAccessException uex)
             {
-                _loggingService.Warn(exception);
+                _loggingService.Warn(uex);
             }
         }
 
