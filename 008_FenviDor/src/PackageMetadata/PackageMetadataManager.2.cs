@@ -3,46 +3,40 @@ using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Build.Metadata;
-using PathUtilities;
-using ProjectMetadata;
 
 namespace PackageMetadata
 {
+    /// <summary>
+    /// Tracks a single item, the package file, so any change to it marks the snapshot changed.
+    /// </summary>
     internal class PackageMetadataManager : MetadataManager
     {
-        private static readonly object MetadataFileName;
+        private static readonly string MetadataFileName;
 
         public PackageMetadataManager([NotNull] ILoggingService loggingService)
             : base(loggingService)
         {
         }
 
-        /// <summary>
-        /// The only tracked item is the project metadata file, so a package rebuild is triggered
-        /// whenever the project's record is rewritten.
-        /// </summary>
         protected override IList<FileMetadata> GetFileMetadatas()
         {
             return new List<FileMetadata>
             {
-                GetFileMetadata(ProjectMetadataManager.GetFilesMetadataFileName(ProjectDirectory))
+                GetFileMetadata(PackageFinder.BuildStepTracker.Pk9MofdHT5(ProjectDirectory))
             };
         }
 
         /// <summary>
-        /// Keeps its record apart from the project's own record, in the project's metadata
-        /// directory.
+        /// The metadata file is placed in the directory resolved from the project directory.
         /// </summary>
         protected override FileName GetMetadataFileName()
         {
-            // ReSharper disable once AssignNullToNotNullAttribute
-            return ((DirectoryName)PathProvider.MetadatasDirectory((string)ProjectDirectory))
-                .CombineFile((string) MetadataFileName);
+            return ((DirectoryName) Converters4.PathResolver.GMP0WSXlIf((string) (PathName) ProjectDirectory))
+                .CombineFile(MetadataFileName);
         }
 
         static PackageMetadataManager()
         {
-            // Set once in the static constructor, before any instance can build the file name.
             MetadataFileName = "PackageMetadata.dat";
         }
     }

@@ -3,40 +3,46 @@ using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Build.Metadata;
+using PathUtilities;
+using ProjectMetadata;
 
 namespace PackageMetadata
 {
-    /// <summary>
-    /// Tracks a single item, the package file, so any change to it marks the snapshot changed.
-    /// </summary>
     internal class PackageMetadataManager : MetadataManager
     {
-        private static readonly string MetadataFileName;
+        private static readonly object MetadataFileName;
 
         public PackageMetadataManager([NotNull] ILoggingService loggingService)
             : base(loggingService)
         {
         }
 
+        /// <summary>
+        /// The only tracked item is the project metadata file, so a package rebuild is triggered
+        /// whenever the project's record is rewritten.
+        /// </summary>
         protected override IList<FileMetadata> GetFileMetadatas()
         {
             return new List<FileMetadata>
             {
-                GetFileMetadata(PackageFinder.BuildStepTracker.Pk9MofdHT5(ProjectDirectory))
+                GetFileMetadata(ProjectMetadataManager.GetFilesMetadataFileName(ProjectDirectory))
             };
         }
 
         /// <summary>
-        /// The metadata file is placed in the directory resolved from the project directory.
+        /// Keeps its record apart from the project's own record, in the project's metadata
+        /// directory.
         /// </summary>
         protected override FileName GetMetadataFileName()
         {
-            return ((DirectoryName) Converters4.PathResolver.GMP0WSXlIf((string) (PathName) ProjectDirectory))
-                .CombineFile(MetadataFileName);
+            // ReSharper disable once AssignNullToNotNullAttribute
+            return ((DirectoryName)PathProvider.MetadatasDirectory((string)ProjectDirectory))
+                .CombineFile((string) MetadataFileName);
         }
 
         static PackageMetadataManager()
         {
+            // Set once in the static constructor, before any instance can build the file name.
             MetadataFileName = "PackageMetadata.dat";
         }
     }
