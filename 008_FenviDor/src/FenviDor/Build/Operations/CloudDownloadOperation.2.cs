@@ -3,262 +3,271 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Caliburn.Micro;
 using AsyncStateMachines;
-using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
-using IoC = Torvoto.Infrastructure.IoC;
 using Torvoto.Services;
 using FenviDor.Account;
 using FenviDor.Asynchronous;
+using FenviDor.Build.Common.Operations;
 using FenviDor.Build.Views.CloudDownLoad;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Account;
 using FenviDor.Hmi.HttpClientManager;
 using FenviDor.Hmi.Models.Account;
+using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Options;
 using FenviDor.Project;
+using FenviDor.Services;
 using FenviDor.Utility;
 using FenviDor.View;
 using FenviDor.Workbench;
-using PackageInitialization;
-using ProjectDecompiling;
-using ProjectPacking;
 
 namespace FenviDor.Build.Operations
 {
-    public class CloudDownloadOperation : ICloudDownloadOperation
-    {
-        public bool IsCloudDownloading { get; private set; } = false;
+	/// <summary>
+	/// Builds the current project and, once it has been built, shows the
+	/// cloud download dialog after the user has logged in.
+	/// </summary>
+	public class CloudDownloadOperation : ICloudDownloadOperation
+	{
+		#region Variable || Property
 
-        private readonly IBuildMessageService buildMessageService;
-        private readonly IDependencyResolver dependencyResolver;
-        private readonly IAsynchronousWaitDialog asynchronousWaitDialog;
-        private readonly IStringParser stringParser;
-        private readonly IMessageService messageService;
-        private readonly IHmiProductInformation hmiProductInformation;
-        private readonly ICultureOptions cultureOptions;
-        private readonly XElement hwindexXml;
-        private readonly string hmibinPath;
+		private readonly IBuildMessageService _buildMessageService;
+		private readonly IDependencyResolver _dependencyResolver;
+		private readonly IAsynchronousWaitDialog _asynchronousWaitDialog;
+		private readonly IStringParser _stringParser;
+		private readonly IMessageService _messageService;
+		private readonly IHmiProductInformation _hmiProductInformation;
+		private readonly ICultureOptions _cultureOptions;
 
-        private HwIndexConfig GetProjectHwIndexConfig { get; set; }
+		private readonly XElement _hwIndexConfigs;
+		private readonly string _binDirectory = @"..\Device\HMI\bin";
 
-        public CloudDownloadOperation([NotNull]IBuildMessageService buildMessageService,
-            [NotNull]IDependencyResolver dependencyResolver,
-            [NotNull]IAsynchronousWaitDialog asynchronousWaitDialog,
-            [NotNull]IStringParser stringParser,
-            [NotNull]IMessageService messageService,
-            [NotNull]IHmiProductInformation hmiProductInformation,
-            [NotNull]ICultureOptions cultureOptions
-            )
-        {
-            this.buildMessageService = buildMessageService ?? throw new ArgumentNullException("buildMessageService");
-            this.dependencyResolver = dependencyResolver ?? throw new ArgumentNullException("dependencyResolver");
-            this.asynchronousWaitDialog = asynchronousWaitDialog ?? throw new ArgumentNullException("asynchronousWaitDialog");
-            this.stringParser = stringParser ?? throw new ArgumentNullException("stringParser");
-            this.messageService = messageService ?? throw new ArgumentNullException("messageService");
-            this.hmiProductInformation = hmiProductInformation ?? throw new ArgumentNullException("hmiProductInformation");
-            this.cultureOptions = cultureOptions ?? throw new ArgumentNullException("cultureOptions");
+		/// <summary>
+		/// Gets a Boolean value indicating whether a cloud download is in progress.
+		/// </summary>
+		public bool IsCloudDownloading { get; private set; }
 
-            // The config path is resolved from the application base directory, so the constructor
-            // throws if hwindex.cfg is missing or not valid XML.
-            hwindexXml = XElement.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..\\Device\\HMI\\bin\\hwindex.cfg"));
-            hmibinPath = "..\\Device\\HMI\\bin";
-            ParseHwIndexCfg();
-        }
+		private HwIndexConfig _cfg = null;
 
-        /// <summary>
-        /// 云下载执行函数
-        /// </summary>
-        public void CloudDownload(FileName projectFileName)
-        {
-            if (projectFileName == null)
-            {
-                throw new ArgumentNullException("projectFileName");
-            }
+		#endregion
 
-            // For OEM "307" the build-mode settings are applied directly; for others the user must
-            // pick a build mode, and declining cancels the download before any state changes.
-            if (FenviDor.Services.Fs.ProductInformation.OemName == "307")
-            {
-                dependencyResolver.Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
-            }
-            else
-            {
-                if (!dependencyResolver.Resolve<BuildCacheLoader>().ResolveBuildMode())
-                {
-                    return;
-                }
-            }
+		#region Public Function
 
-            // The bin folder is cleared before the downloading flag is set, so an early return
-            // above leaves IsCloudDownloading false.
-            dependencyResolver.Resolve<BuildCacheLoader>().ClearBinOnModelChange();
-            IsCloudDownloading = true;
-            buildMessageService.Clear();
+		/// <summary>
+		/// Initializes a new instance of the <see cref="CloudDownloadOperation"/>
+		/// class.
+		/// </summary>
+		/// <param name="buildMessageService">
+		/// A <see cref="IBuildMessageService"/> instance.
+		/// </param>
+		/// <param name="dependencyResolver">
+		/// A <see cref="IDependencyResolver"/> instance.
+		/// </param>
+		/// <param name="asynchronousWaitDialog">
+		/// A <see cref="IAsynchronousWaitDialog"/> instance.
+		/// </param>
+		/// <param name="stringParser">
+		/// A <see cref="IStringParser"/> instance.
+		/// </param>
+		public CloudDownloadOperation(
+			[NotNull] IBuildMessageService buildMessageService,
+			[NotNull] IDependencyResolver dependencyResolver,
+			[NotNull] IAsynchronousWaitDialog asynchronousWaitDialog,
+			[NotNull] IStringParser stringParser,
+			[NotNull] IMessageService messageService,
+			[NotNull] IHmiProductInformation hmiProductInformation,
+			[NotNull] ICultureOptions cultureOptions)
+		{
+			_buildMessageService = buildMessageService ??
+								throw new ArgumentNullException("buildMessageService");
+			_dependencyResolver = dependencyResolver ??
+								throw new ArgumentNullException("dependencyResolver");
+			_asynchronousWaitDialog = asynchronousWaitDialog ??
+									throw new ArgumentNullException("asynchronousWaitDialog");
+			_stringParser = stringParser ??
+							throw new ArgumentNullException("stringParser");
+			_messageService = messageService ??
+							throw new ArgumentNullException("messageService");
+			_hmiProductInformation = hmiProductInformation ??
+									throw new ArgumentNullException("hmiProductInformation");
+			_cultureOptions = cultureOptions ??
+							throw new ArgumentNullException("cultureOptions");
 
-            // If the output pad cannot be shown, the download is abandoned and IsCloudDownloading
-            // is reset there, because the completion callback never runs.
-            try
-            {
-                ProjectPacker.ActivateOutputPad(buildMessageService);
-            }
-            catch (Exception)
-            {
-                messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
-                IsCloudDownloading = false;
-                return;
-            }
+			var binPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"..\Device\HMI\bin\hwindex.cfg");
+			// Loaded once per instance; the constructor throws if hwindex.cfg is missing or not
+			// valid XML.
+			_hwIndexConfigs = XElement.Load(binPath);
 
-            bool result = false;
+			GetIndexCfg();
+		}
 
-            // Bridges the async pipeline to the observable; the captured result stays false unless
-            // CloudDownlodAsync completes and reports success.
-            Func<IProgressMonitor, Action<Error>, Task> func = async (t, action) =>
-                 {
-                     result = await CloudDownlodAsync(projectFileName, t, action);
-                 };
+		private void GetIndexCfg()
+		{
+			var indexConfigs = _hwIndexConfigs.Elements("HWID");
+			// Reads the HMI that is current when the operation is constructed, not when
+			// CloudDownload is called.
+			var hmiConfig = FenviDor.Project.FsProjectService.GetCurrentHMIInfo().HMIConfig;
+			foreach (var indexCfg in indexConfigs)
+			{
+				if (HwIndexConfig.GetId(indexCfg) != hmiConfig.ID)
+					continue;
 
-            // Runs when the observable finishes; the flag is reset first so a failed or cancelled
-            // run still allows another download. The login step runs only if every stage returned
-            // true.
-            Action completed = async () =>
-            {
-                IsCloudDownloading = false;
-                if (result)
-                {
-                    await EnsureLoogedIn();
-                }
-            };
+				// The loop never breaks, so the last HWID element whose id matches the current HMI
+				// config wins; if none matches, _cfg stays null.
+				_cfg = (HwIndexConfig)HwIndexConfig.Load(indexCfg);
+			}
+		}
 
-            asynchronousWaitDialog.ShowWaitDialogForAsyncOperation(stringParser.Parse("${res:Build_BuildDialogTitle}"),
-                t => ReactiveExtensions.Subscribe(ReactiveExtensions.ObserveOnUiThread(ReactiveExtensions.CreateObservable<Error>(func, t)), messageService, completed),
-                true);
-        }
+		/// <summary>
+		/// Compiles the project file for the cloud download.
+		/// </summary>
+		/// <param name="projectFileName">
+		/// A <see cref="FileName"/> instance.
+		/// </param>
+		public void CloudDownload(FileName projectFileName)
+		{
+			// Captured by the lambdas below: the compile callback writes it and the completion
+			// callback reads it, so the cloud dialog only follows a fully successful compile.
+			bool result = false;
 
-        private async Task<bool> CloudDownlodAsync(FileName sourceFileName, [NotNull]IProgressMonitor progressMonitor, [NotNull]Action<Error> errorCallback)
-        {
-            if (!ProjectPacker.TryStartGui(errorCallback))
-            {
-                return false;
-            }
+			if (projectFileName == null)
+				throw new ArgumentNullException("projectFileName");
 
-            bool built = await dependencyResolver.Resolve<BuildCacheLoader>().BuildProjectAsync(sourceFileName, progressMonitor.CreateSubTask(0.8), errorCallback);
-            if (!built)
-            {
-                return false;
-            }
+			// For this OEM name build mode is switched off rather than resolved; for any other OEM
+			// the download stops silently when ResolveBuildMode returns false.
+			if (Fs.ProductInformation.OemName == "307")
+			{
+				_dependencyResolver.Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
+			}
+			else if (!_dependencyResolver.Resolve<BuildCacheLoader>().ResolveBuildMode())
+			{
+				return;
+			}
 
-            DirectoryName directoryName = sourceFileName.GetParentDirectory();
+			_dependencyResolver.Resolve<BuildCacheLoader>().ClearBinOnModelChange();
 
-            Task<bool> decompileTask = dependencyResolver.Resolve<DecompileService>().DecompileAsync(directoryName, errorCallback, progressMonitor);
-            await decompileTask;
-            if (!decompileTask.Result)
-            {
-                return false;
-            }
+			IsCloudDownloading = true;
+			_buildMessageService.Clear();
 
-            if (!dependencyResolver.Resolve<PackageService>().CreatePackage(directoryName, errorCallback))
-            {
-                return false;
-            }
+			// Ensure the output pad is visible before building so the error message could be shown.
+			try
+			{
+				ProjectPacking.ProjectPacker.ActivateOutputPad(_buildMessageService);
+			}
+			catch (Exception)
+			{
+				// If the output pad cannot be shown, build errors would have nowhere to appear, so
+				// the download is abandoned.
+				_messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+				IsCloudDownloading = false;
 
-            progressMonitor.Progress = 100;
-            return true;
-        }
+				return;
+			}
 
-        /// <summary>
-        /// Picks the hwindex.cfg entry whose ID matches the current HMI; if several match, the last
-        /// one wins, and if none match the property stays null.
-        /// </summary>
-        private void ParseHwIndexCfg()
-        {
-            var hwIdElements = hwindexXml.Elements("HWID");
-            HMIConfig hmiConfig = FsProjectService.GetCurrentHMIInfo().HMIConfig;
-            foreach (var element in hwIdElements)
-            {
-                if (HwIndexConfig.GetId(element) == hmiConfig.ID)
-                {
-                    GetProjectHwIndexConfig = HwIndexConfig.Load(element);
-                }
-            }
-        }
+			_asynchronousWaitDialog.ShowWaitDialogForAsyncOperation(
+					_stringParser.Parse("${res:Build_BuildDialogTitle}"),
+					progressMonitor =>
+					{
+						ReactiveExtensions.CreateObservable<Error>(
+								async (monitor, errorCallback) =>
+								{
+									result = await CompileProject(projectFileName, monitor, errorCallback);
+								},
+								progressMonitor)
+							.ObserveOnUiThread()
+							.Subscribe(_messageService, async () =>
+							{
+								IsCloudDownloading = false;
 
-        #region 云下载登陆
-        /// <summary>
-        /// 确保已经登陆
-        /// </summary>
-        /// <returns></returns>
-        private async Task EnsureLoogedIn()
-        {
-            var wm = IoC.Resolve<IWindowManager>();
+								if (result)
+									await ShowCloudDownloadDialogAsync();
+							});
+					}, true);
+		}
 
-            LoginDto loginDto;
-            // A missing settings file falls back to an empty LoginDto, so its RefreshToken may be
-            // null.
-            if (File.Exists(LoginData.LoginSettings))
-            {
-                loginDto = DataContractSerializerHelper.LoadDto<LoginDto>(LoginData.LoginSettings);
-            }
-            else
-            {
-                loginDto = new LoginDto();
-            }
+		#endregion
 
-            var vm = new LoginPopupViewModel { Model = IoC.Resolve<LoginInfo>().Load(new LoginData(loginDto)) };
-            var cloudDownloadViewModel = new CloudDownloadViewModel();
+		private async Task<bool> CompileProject(FileName projectFileName, [NotNull] IProgressMonitor progressMonitor,
+												 [NotNull] Action<Error> errorCallback)
+		{
+			if (!ProjectPacking.ProjectPacker.TryStartGui(errorCallback))
+				return false;
 
-            // With a session already open, the stored refresh token is tried first; otherwise the
-            // login dialog is shown. The cloud download dialog opens only after a confirmed login.
-            if (FenviDor.Services.Fs.AccountInformation.HasLoggedIn)
-            {
-                if (await ReLoginAsync(loginDto.RefreshToken, wm, vm))
-                {
-                    wm.ShowDialog(cloudDownloadViewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
-                }
-            }
-            else
-            {
-                var rlt = wm.ShowDialog(vm, null, WindowManagerSettings.DefaultShowDialogSettings);
-                if (rlt == true)
-                {
-                    wm.ShowDialog(cloudDownloadViewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
-                }
-            }
-        }
+			// The build is reported as 80% of the overall progress through a subtask.
+			if (!await _dependencyResolver.Resolve<BuildCacheLoader>().BuildProjectAsync(projectFileName, progressMonitor.CreateSubTask(0.8), errorCallback))
+				return false;
 
-        /// <summary>
-        /// 云下载再次登陆
-        /// </summary>
-        /// <returns></returns>
-        private static async Task<bool> ReLoginAsync(string refreshToken, IWindowManager windowManager, LoginPopupViewModel loginViewModel)
-        {
-            // Any failure in the refresh or user lookup, including a null result from either call,
-            // falls through to the manual login dialog.
-            try
-            {
-                var dic = new Dictionary<string, string>()
-                {
-                    {"refreshtoken", refreshToken}
-                };
-                var tokenRefresher = await HttpClientHelper.TryGetAsync<TokenRefresher>("/api/firmware/account/refreshtoken", dic);
-                // The user lookup uses the fresh access token, so it must follow the refresh.
-                var user = await HttpClientHelper.TryGetAsyncByToken<UserDto>("/api/firmware/account/getuser", tokenRefresher.Access_Token);
+			var projectDirectory = projectFileName.GetParentDirectory();
 
-                FenviDor.Services.Fs.AccountInformation.SetLoginState(true, tokenRefresher.Access_Token, user.Name);
-                return true;
-            }
-            catch
-            {
-                // ShowDialog returns a nullable bool; only an explicit true counts as logged in,
-                // while false or null (closed) does not.
-                var rlt = windowManager.ShowDialog(loginViewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
-                return rlt == true;
-            }
-        }
+			if (!await _dependencyResolver.Resolve<Decompilation.DecompileService>().DecompileAsync(projectDirectory, errorCallback, progressMonitor))
+				return false;
 
-        #endregion
-    }
+			// Every step stops the chain on false; failures are reported through errorCallback
+			// rather than thrown.
+			if (!_dependencyResolver.Resolve<PackageInitialization.PackageService>().CreatePackage(projectDirectory, errorCallback))
+				return false;
+
+			// Set explicitly so the wait dialog ends at 100 even if the steps above leave it
+			// lower.
+			progressMonitor.Progress = 100;
+			return true;
+		}
+
+		private async Task ShowCloudDownloadDialogAsync()
+		{
+			var windowManager = Torvoto.Infrastructure.IoC.Resolve<Caliburn.Micro.IWindowManager>();
+
+			// With no saved login settings an empty LoginDto is used, so the refresh token passed
+			// on may be empty or null.
+			var loginDto = File.Exists(LoginData.LoginSettings)
+				? DataContractSerializerHelper.LoadDto<LoginDto>(LoginData.LoginSettings)
+				: new LoginDto();
+
+			var loginViewModel = new LoginPopupViewModel();
+			((ConductorWithModelBase<object, LoginInfo>)loginViewModel).Model =
+				Torvoto.Infrastructure.IoC.Resolve<LoginInfo>().Load(new LoginData(loginDto));
+
+			var cloudDownloadViewModel = new CloudDownloadViewModel();
+
+			// A user marked as logged in still needs a working refresh token; the cloud dialog
+			// opens only after a successful refresh or a fresh login.
+			if (Fs.AccountInformation.HasLoggedIn)
+			{
+				if (await TryRefreshLoginAsync(loginDto.RefreshToken, windowManager, loginViewModel))
+					windowManager.ShowDialog(cloudDownloadViewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
+			}
+			else if (windowManager.ShowDialog(loginViewModel, null, WindowManagerSettings.DefaultShowDialogSettings) == true)
+			{
+				windowManager.ShowDialog(cloudDownloadViewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
+			}
+		}
+
+		private static async Task<bool> TryRefreshLoginAsync(string refreshToken,
+															 Caliburn.Micro.IWindowManager windowManager,
+															 LoginPopupViewModel loginViewModel)
+		{
+			try
+			{
+				var parameters = new Dictionary<string, string> { { "refreshtoken", refreshToken } };
+				// Any exception from either request or from setting the login state falls back to
+				// the login dialog instead of propagating.
+				var tokenRefresher = await HttpClientHelper.TryGetAsync<TokenRefresher>("/api/firmware/account/refreshtoken", parameters);
+				var user = await HttpClientHelper.TryGetAsyncByToken<UserDto>("/api/firmware/account/getuser", tokenRefresher.Access_Token);
+
+				// Stores the access token from the refresh response together with the name
+				// returned by the user request.
+				Fs.AccountInformation.SetLoginState(true, tokenRefresher.Access_Token, user.Name);
+				return true;
+			}
+			catch
+			{
+				// Only an explicit true from the login dialog counts as success; false or null
+				// both block the cloud download dialog.
+				return windowManager.ShowDialog(loginViewModel, null, WindowManagerSettings.DefaultShowDialogSettings) == true;
+			}
+		}
+	}
 }
