@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Caliburn.Micro;
+using ProjectPacking;
+using AsyncStateMachines;
+using Converters4;
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
@@ -17,219 +20,215 @@ using FenviDor.Build.Operations;
 using FenviDor.Build.Views;
 using FenviDor.Hmi.Common;
 using FenviDor.Hmi.Controls.OpenFileFoder;
+using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;
+using FenviDor.Models.HMI;
 using FenviDor.Options;
 using FenviDor.Project;
 using FenviDor.Utility;
 using FenviDor.View;
 using FenviDor.Workbench;
 using Microsoft.Win32;
-using AsyncStateMachines;
-using PackageInitialization;
-using PathUtilities;
-using ProjectDecompiling;
-using ProjectPacking;
-
-using Fs = FenviDor.Services.Fs;
 
 namespace Packaging
 {
-    internal class PackageOperation : IPackageOperation
-    {
-		private readonly IBuildMessageService _buildMessageService;
-		private readonly IDependencyResolver _dependencyResolver;
-		private readonly IAsynchronousWaitDialog _asynchronousWaitDialog;
-		private readonly IStringParser _stringParser;
-		private readonly IMessageService _messageService;
-		private readonly IWindowManager _windowManager;
-		private readonly IFileSystem _fileSystem;
-		private readonly ICultureOptions _cultureOptions;
+	class PackageOperation : IPackageOperation
+	{
+		public bool IsPackaging { get; private set; }
 
-		private bool _buildSucceeded;
+		readonly IBuildMessageService buildMessageService;
+		readonly IDependencyResolver dependencyResolver;
+		readonly IAsynchronousWaitDialog asynchronousWaitDialog;
+		readonly IStringParser stringParser;
+		readonly IMessageService messageService;
+		readonly Caliburn.Micro.IWindowManager windowManager;
+		readonly IFileSystem fileSystem;
+		readonly ICultureOptions cultureOptions;
+
+		bool allowBuild = true;
 		/// <summary>
-		/// Shared by all instances and rebuilt on each CreateFpgInfo call; two packages built at
-		/// the same time would mix their entries.
+		/// Shared by every instance. GenerateInfoFile clears it, GetTotalSize refills it, and the
+		/// same list object becomes OtherFileInfos, so it must be saved before the next Clear.
 		/// </summary>
-		private static readonly List<ModuleInfo> _otherFiles = new List<ModuleInfo>();
-		private string _runtimeDirectory;
-		private string _rootPrefix;
-		
-		bool _isPackaging;
-		public bool IsPackaging
-		{
-			get { return _isPackaging; }
-			private set { _isPackaging = value; }
-		}
-		
-        public PackageOperation([NotNull] IBuildMessageService buildMessageService, [NotNull] IDependencyResolver dependencyResolver,
-            [NotNull] IAsynchronousWaitDialog asynchronousWaitDialog,
-            [NotNull] IStringParser stringParser, [NotNull] IMessageService messageService, [NotNull] IWindowManager windowManager,
-			[NotNull] IFileSystem fileSystem, [NotNull] ICultureOptions cultureOptions)
-        {
-            if (buildMessageService == null) {throw new ArgumentNullException("buildMessageService");}
-            if (dependencyResolver == null) {throw new ArgumentNullException("dependencyResolver");}
-            if (asynchronousWaitDialog == null) {throw new ArgumentNullException("asynchronousWaitDialog");}
-            if (stringParser == null) {throw new ArgumentNullException("stringParser");}
-            if (messageService == null) {throw new ArgumentNullException("messageService");}
-            if (windowManager == null) {throw new ArgumentNullException("windowManager");}
-			if (fileSystem == null) { throw new ArgumentNullException("fileSystem"); }
-			if (cultureOptions == null) { throw new ArgumentNullException("cultureOptions"); }
-            
-            _buildMessageService = buildMessageService;
-            _dependencyResolver = dependencyResolver;
-            _asynchronousWaitDialog = asynchronousWaitDialog;
-            _stringParser = stringParser;
-            _messageService = messageService;
-            _windowManager = windowManager;
-			_fileSystem = fileSystem;
-			_cultureOptions = cultureOptions;
+		static List<ModuleInfo> allModuleInfoList = new List<ModuleInfo>();
+		string runtimePath = String.Empty;
+		string rootPath = String.Empty;
 
-			_buildSucceeded = true;
-			_runtimeDirectory = string.Empty;
-			_rootPrefix = string.Empty;
-        }
-		
+		public PackageOperation([NotNull] IBuildMessageService buildMessageService, [NotNull] IDependencyResolver dependencyResolver, [NotNull] IAsynchronousWaitDialog asynchronousWaitDialog, [NotNull] IStringParser stringParser, [NotNull] IMessageService messageService, [NotNull] Caliburn.Micro.IWindowManager windowManager, [NotNull] IFileSystem fileSystem, [NotNull] ICultureOptions cultureOptions)
+		{
+			if (buildMessageService == null)
+				throw new ArgumentNullException("buildMessageService");
+
+			if (dependencyResolver == null)
+				throw new ArgumentNullException("dependencyResolver");
+
+			if (asynchronousWaitDialog == null)
+				throw new ArgumentNullException("asynchronousWaitDialog");
+			if (stringParser == null)
+				throw new ArgumentNullException("stringParser");
+			if (messageService == null)
+				throw new ArgumentNullException("messageService");
+			if (windowManager == null)
+				throw new ArgumentNullException("windowManager");
+			if (fileSystem == null)
+				throw new ArgumentNullException("fileSystem");
+			if (cultureOptions == null)
+				throw new ArgumentNullException("cultureOptions");
+
+			this.buildMessageService = buildMessageService;
+			this.dependencyResolver = dependencyResolver;
+			this.asynchronousWaitDialog = asynchronousWaitDialog;
+			this.stringParser = stringParser;
+			this.messageService = messageService;
+			this.windowManager = windowManager;
+			this.fileSystem = fileSystem;
+			this.cultureOptions = cultureOptions;
+		}
+
 		public void Package(FileName projectFileName)
 		{
-			if(projectFileName == null) {throw new ArgumentNullException("projectFileName");}
+			if (projectFileName == null)
+				throw new ArgumentNullException("projectFileName");
 
-			var productInformation = Fs.ProductInformation.Current;
-			// For this OEM the build mode is applied directly; any other OEM must first resolve it
-			// and aborts packaging if that fails.
-			if (productInformation.OemName == "307")
+			// For this OemName the build mode is set directly and not resolved. Elsewhere, an
+			// unresolved mode cancels packaging.
+			if (FenviDor.Services.Fs.ProductInformation.OemName == "307")
 			{
-				_dependencyResolver.Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
+				dependencyResolver.Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
 			}
-			else if (!_dependencyResolver.Resolve<BuildCacheLoader>().ResolveBuildMode())
+			else if (!dependencyResolver.Resolve<BuildCacheLoader>().ResolveBuildMode())
 			{
 				return;
 			}
-			_dependencyResolver.Resolve<BuildCacheLoader>().ClearBinOnModelChange();
+			dependencyResolver.Resolve<BuildCacheLoader>().ClearBinOnModelChange();
 
+			// Set before the dialog. Cancelling or a failed output pad resets it, and otherwise the
+			// completion callback does.
 			IsPackaging = true;
 
-			PackageToDiskViewModel viewModel = new PackageToDiskViewModel(PackageFileInfo.Create());
-			_windowManager.ShowDialog(viewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
-			// DialogResult is a nullable bool, so a dialog closed without a choice counts as
-			// cancelled.
-			if (viewModel.DialogResult != true)
+			PackageToDiskViewModel packageToDiskViewModel = new PackageToDiskViewModel(PackageFileInfo.Create());
+			this.windowManager.ShowDialog(packageToDiskViewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
+			if (packageToDiskViewModel.DialogResult != true)
 			{
 				IsPackaging = false;
 				return;
 			}
 
-			_buildMessageService.Clear();
+			buildMessageService.Clear();
 			try
 			{
-				ProjectPacker.ActivateOutputPad(_buildMessageService);
-			} catch (Exception)
+				ProjectPacker.ActivateOutputPad(buildMessageService);
+			}
+			catch (Exception)
 			{
-				_messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+				messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
 				IsPackaging = false;
 				return;
 			}
 
 			bool hasErrors = false;
-			// Reset on each run because the field survives from any earlier Package call on this
-			// instance.
-			_buildSucceeded = true;
+			allowBuild = true;
 
-			_asynchronousWaitDialog.ShowWaitDialogForAsyncOperation(_stringParser.Parse("${res:Build_PackageDialogTitle}"),
-				(monitor) => ReactiveExtensions.Subscribe(
-					ReactiveExtensions.ObserveOnUiThread(
-						ReactiveExtensions.CreateObservable<Error>(
-							(subMonitor, action) => PackageAsync(projectFileName, viewModel, subMonitor, action), monitor)),
-					(error) => {
-						hasErrors = true;
-						if (error.Exception != null)
-						{
-							_messageService.ShowHandledException(error.Exception, error.Message);
-						}
-						else
-						{
-							_messageService.ShowError(error.Message);
-						}
-					},
-					(ex) => { IsPackaging = false; _messageService.ShowException(ex, null); },
-					() => {
-						// The finish dialog is shown only when no error was reported and the build
-						// step did not fail; IsPackaging is cleared either way.
-						if (!hasErrors && _buildSucceeded)
-						{
-							var viewModel2 = new OpenFileFoderViewModel(viewModel.Model.FolderPath, _stringParser.Parse("${res:Build.PackageToDisk.Finish}"));
-							_windowManager.ShowDialog(viewModel2, null, WindowManagerSettings.DefaultShowDialogSettings);
-						}
-						IsPackaging = false;
-					}), true);
+			asynchronousWaitDialog.ShowWaitDialogForAsyncOperation(stringParser.Parse("${res:Build_PackageDialogTitle}"), monitor =>
+			{
+				// Errors are routed through ObserveOnUiThread before the handlers below show
+				// message boxes.
+				IObservable<Error> errors = ReactiveExtensions.ObserveOnUiThread(ReactiveExtensions.CreateObservable<Error>((subMonitor, errorCallback) =>
+				{
+					return PackageAsync(projectFileName, packageToDiskViewModel, subMonitor, errorCallback);
+
+				}, monitor));
+
+				ReactiveExtensions.Subscribe(errors, error =>
+				{
+					hasErrors = true;
+
+					if (error.Exception != null)
+						messageService.ShowHandledException(error.Exception, error.Message);
+					else
+						messageService.ShowError(error.Message);
+
+				}, ex =>
+				{
+					IsPackaging = false;
+					messageService.ShowException(ex, null);
+				}, () =>
+				{
+					// The finish dialog appears only if no error was reported and the build
+					// succeeded. IsPackaging is reset here either way.
+					if (!hasErrors && allowBuild)
+					{
+						OpenFileFoderViewModel openFile = new OpenFileFoderViewModel(packageToDiskViewModel.Model.FolderPath, stringParser.Parse("${res:Build.PackageToDisk.Finish}"));
+						windowManager.ShowDialog(openFile, null, WindowManagerSettings.DefaultShowDialogSettings);
+					}
+					IsPackaging = false;
+				});
+			}, true);
 		}
 
-		private async Task PackageAsync(FileName projectFileName, PackageToDiskViewModel viewModel,
-			[NotNull] IProgressMonitor progressMonitor, [NotNull] Action<Error> errorCallback)
+		async Task PackageAsync(FileName projectFileName, PackageToDiskViewModel packageToDiskViewModel, [NotNull] IProgressMonitor progressMonitor, [NotNull] Action<Error> errorCallback)
 		{
 			if (!ProjectPacker.TryStartGui(errorCallback))
 			{
 				return;
 			}
 
-			// A failed build clears _buildSucceeded, so the completion handler in Package shows no
-			// finish dialog even though no error was reported here.
-			if (!await _dependencyResolver.Resolve<BuildCacheLoader>().BuildProjectAsync(projectFileName, progressMonitor.CreateSubTask(0.8), errorCallback))
+			// The build takes 0.8 of the progress and packaging the remaining 0.2. A failed build
+			// clears allowBuild, which suppresses the finish dialog.
+			if (!await dependencyResolver.Resolve<BuildCacheLoader>().BuildProjectAsync(projectFileName, progressMonitor.CreateSubTask(0.8), errorCallback))
 			{
-				_buildSucceeded = false;
+				allowBuild = false;
 				return;
 			}
 
 			PerfLog.AddPerfLog("Package Start", LogType.Critical);
-
-			_buildMessageService.AppendLine(_stringParser.Parse("${res:Build_PackageProject}"));
-
-			var projectPath = projectFileName.GetParentDirectory();
-
-			var currentDate = DateTime.Now;
-
-			var displayName = currentDate.ToLongDateString().ToString();
-
-			// The work folder is named after the long date, so two runs on the same day reuse,
-			// clear and delete the same folder.
-			var all_Folder = projectPath.CombineDirectory(displayName);
+			buildMessageService.AppendLine(stringParser.Parse("${res:Build_PackageProject}"));
+			DirectoryName projectDirectory = projectFileName.GetParentDirectory();
+			
+			DateTime	dateTime	 = DateTime.Now;		
+			// The staging folder is named after today's long date, inside the project folder. Two
+			// runs on the same day share it, so CopyFiles empties it first.
+			string		VersionInfo	 = dateTime.ToLongDateString().ToString();
+			
+			DirectoryName exportDirectory = projectDirectory.CombineDirectory(VersionInfo);
 
 			try
 			{
 				using (var subMonitor = progressMonitor.CreateSubTask(0.2))
 				{
-					PerfLog.StartPerfLog("PackageAsync().Decompile", 0);
-					await _dependencyResolver.Resolve<DecompileService>().DecompileAsync(projectPath, errorCallback, subMonitor);
+					PerfLog.StartPerfLog("PackageAsync().Decompile");
+					await dependencyResolver.Resolve<Decompilation.DecompileService>().DecompileAsync(projectDirectory, errorCallback, subMonitor);
 					PerfLog.EndPerfLog("PackageAsync().Decompile");
 
-					PerfLog.StartPerfLog("PackageAsync().Package", 0);
-					if (!_dependencyResolver.Resolve<PackageService>().CreatePackage(projectPath, errorCallback))
+					PerfLog.StartPerfLog("PackageAsync().Package");
+					if (dependencyResolver.Resolve<PackageInitialization.PackageService>().CreatePackage(projectDirectory, errorCallback) == false)
 					{
 						PerfLog.EndPerfLog("PackageAsync().Package");
 						return;
 					}
 					PerfLog.EndPerfLog("PackageAsync().Package");
 
-					PerfLog.StartPerfLog("PackageAsync().CopyFiles", 0);
-					CopyFiles(projectPath, all_Folder, viewModel);
+					PerfLog.StartPerfLog("PackageAsync().CopyFiles");
+					CopyFiles(projectDirectory, exportDirectory, packageToDiskViewModel);
 					PerfLog.EndPerfLog("PackageAsync().CopyFiles");
 
-					PerfLog.StartPerfLog("PackageAsync().GenerateInfoFile", 0);
-					// fpginfo must be written after CopyFiles and before TarPackage so it
-					// describes exactly the copied set and ends up inside the package.
-					CreateFpgInfo(all_Folder);
+					//生成信息文件
+					PerfLog.StartPerfLog("PackageAsync().GenerateInfoFile");
+					GenerateInfoFile(exportDirectory);
 					PerfLog.EndPerfLog("PackageAsync().GenerateInfoFile");
 
-					PerfLog.StartPerfLog("PackageAsync().Tar", 0);
-					// displayName is passed as the name of the work folder under the project
-					// folder that holds the copied files and fpginfo.
-					if (!TarPackage(projectPath, viewModel, errorCallback, displayName))
+					//打包
+					PerfLog.StartPerfLog("PackageAsync().Tar");
+					// Runs after GenerateInfoFile, so the info file already exists when the
+					// package is written.
+					if (CreateFpgFile(projectDirectory, packageToDiskViewModel, errorCallback, VersionInfo) == false)
 					{
 						PerfLog.EndPerfLog("PackageAsync().Tar");
 						return;
 					}
 					PerfLog.EndPerfLog("PackageAsync().Tar");
 
-					subMonitor.Progress = 1;
+					subMonitor.Progress = 1.0;
 				}
 			}
 			catch (IOException ex)
@@ -239,594 +238,528 @@ namespace Packaging
 			}
 			finally
 			{
-				// The dated work folder is removed on success, on every early return and on an
-				// IOException, so it never outlives one packaging run.
-				if (_fileSystem.DirectoryExists(all_Folder))
-				{
-					_fileSystem.DeleteDirectory(all_Folder, true, _stringParser);
-				}
+				// The staging folder is removed on every exit, including failures and early
+				// returns.
+				if (fileSystem.DirectoryExists(exportDirectory))
+					fileSystem.DeleteDirectory(exportDirectory,true, stringParser);
 			}
-			_buildMessageService.AppendLine(string.Format(_stringParser.Parse("${res:Build_FinishPackage}"), viewModel.Model.FolderPath));
 
+			buildMessageService.AppendLine(String.Format(stringParser.Parse("${res:Build_FinishPackage}"),packageToDiskViewModel.Model.FolderPath));
 			PerfLog.AddPerfLog("Package Finish", LogType.Critical);
-        }
+		}
 
-		private void DeleteDllFileInMacroModelHmi(string macroModelHmiDirectory)
+		void DeleteDllFiles(string path)
 		{
-			if (Directory.Exists(macroModelHmiDirectory))
+			if (!Directory.Exists(path))
+				return;
+
+			foreach (string file in Directory.GetFiles(path, "*.dll", SearchOption.AllDirectories))
 			{
-				var fileArr = Directory.GetFiles(macroModelHmiDirectory, "*.dll", SearchOption.AllDirectories);
-				for (int i = 0; i < fileArr.Length; i++)
-				{
-					File.Delete(fileArr[i]);
-				}
+				File.Delete(file);
 			}
 		}
-		
-		/// <summary>
-		/// Fills targetPath with hwindex.cfg, the setup folders chosen by the package rule, and,
-		/// for each sub CPU and then the main unit, its runtime files and project bin folder.
-		/// </summary>
-		private void CopyFiles([NotNull]DirectoryName projectPath, [NotNull]DirectoryName targetPath, [NotNull]PackageToDiskViewModel packageToDiskView)
+
+		void CopyFiles(DirectoryName projectDirectory, DirectoryName exportDirectory, PackageToDiskViewModel packageToDiskViewModel)
 		{
-			var hmiInfo = FsProjectService.GetCurrentHMIInfo();
+			HMIProjectInfo hmiInfo = FsProjectService.GetCurrentHMIInfo();
 			HMIConfig hmiConfig = hmiInfo.HMIConfig;
-			// For a 800 by 480 display this gives "Setup800_480"; the _24 and _BGR variants append
-			// to it.
+			// For a 800 x 480 display this gives "Setup800_480".
 			string setupName = "Setup" + hmiConfig.DisplaySize.X.ToString() + "_" + hmiConfig.DisplaySize.Y.ToString();
-			int adjustedColor = hmiInfo.AdjustedColor;
-			PackageRule packageRule = packageToDiskView.Model.PackageRule;
+			int trueColor = hmiInfo.AdjustedColor;
+			PackageRule packageRule = packageToDiskViewModel.Model.PackageRule;
 
-			DirectoryName binFolder = PathManager.DeviceDirectory.CombineDirectory("HMI\\Bin");
-			FileName hwIndexFile = binFolder.CombineFile("hwindex.cfg");
-			XElement hwIndexRoot = XElement.Load(hwIndexFile);
+			DirectoryName binDirectory = PathManager.DeviceDirectory.CombineDirectory("HMI\\Bin");
+			FileName hwindexFile = binDirectory.CombineFile("hwindex.cfg");
+			XElement hwindex = XElement.Load((string)hwindexFile);
 
-			// The work folder is emptied first so files from an earlier run on the same day cannot
-			// leak into the package.
-			FileSystemExtensionMethods.ClearOrCreateDirectory(_fileSystem, targetPath, _stringParser);
-			FileSystemExtensionMethods.CopyFile(_fileSystem, hwIndexFile, targetPath.CombineFile("hwindex.cfg"), _stringParser, false);
+			//清除或创建文件夹
+			fileSystem.ClearOrCreateDirectory(exportDirectory, stringParser);
+			fileSystem.CopyFile(hwindexFile, exportDirectory.CombineFile("hwindex.cfg"), stringParser, false);
 
-			DirectoryName setupSource = binFolder.CombineDirectory("Setup");
-			DirectoryName languageSetupSource = setupSource.CombineDirectory(_cultureOptions.CurrentLanguage.Code);
-			DirectoryName setupTarget = targetPath.CombineDirectory("Setup");
-			_fileSystem.CreateDirectory(setupTarget);
+			DirectoryName setupDirectory = binDirectory.CombineDirectory("Setup");
+			DirectoryName languageSetupDirectory = setupDirectory.CombineDirectory(cultureOptions.CurrentLanguage.Code);
+			DirectoryName exportSetupDirectory = exportDirectory.CombineDirectory("Setup");
+			fileSystem.CreateDirectory(exportSetupDirectory);
 			string setupPrefix = "Setup/";
 
+			// OnlySameModel copies only this model's setup. A language subfolder, if present,
+			// becomes the source prefix for the per-CPU copies below.
 			if (packageRule == PackageRule.OnlySameModel)
 			{
-				if (_fileSystem.DirectoryExists(languageSetupSource))
-				{
-					// With a language-specific setup folder the per-size variants are read from
-					// below it, e.g. "Setup/en/Setup800_480".
-					setupPrefix = "Setup/" + _cultureOptions.CurrentLanguage.Code + "/";
-				}
+				if (fileSystem.DirectoryExists(languageSetupDirectory))
+					setupPrefix = "Setup/" + cultureOptions.CurrentLanguage.Code + "/";
 
-				if (adjustedColor == 24)
+				// 24-bit color adds the "_24" variant. 16-bit adds nothing here, and any other
+				// value copies the whole Setup folder.
+				if (trueColor == 24)
 				{
-					setupSource = binFolder.CombineDirectory(setupPrefix + setupName + "_24");
-					setupTarget = targetPath.CombineDirectory("Setup/" + setupName + "_24");
-					_fileSystem.CreateDirectory(setupTarget);
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupSource, setupTarget, _stringParser, (string)null);
+					setupDirectory = binDirectory.CombineDirectory(setupPrefix + setupName + "_24");
+					exportSetupDirectory = exportDirectory.CombineDirectory("Setup/" + setupName + "_24");
+					fileSystem.CreateDirectory(exportSetupDirectory);
+					fileSystem.CopyDirectory(setupDirectory, exportSetupDirectory, stringParser);
 				}
-				else if (adjustedColor != 16)
+				else if (trueColor != 16)
 				{
-					_fileSystem.CreateDirectory(setupTarget);
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupSource, setupTarget, _stringParser, (string)null);
+					fileSystem.CreateDirectory(exportSetupDirectory);
+					fileSystem.CopyDirectory(setupDirectory, exportSetupDirectory, stringParser);
 				}
 			}
-			else if (_fileSystem.DirectoryExists(languageSetupSource))
+			else if (fileSystem.DirectoryExists(languageSetupDirectory))
 			{
-				FileSystemExtensionMethods.CopyDirectory(_fileSystem, languageSetupSource, setupTarget, _stringParser, (string)null);
+				fileSystem.CopyDirectory(languageSetupDirectory, exportSetupDirectory, stringParser);
 			}
 			else
 			{
-				foreach (DirectoryName setupFolder in _fileSystem.GetDirectories(setupSource, "Setup*", DirectorySearchOptions.None))
+				// With no language folder, every "Setup*" subfolder is copied under its own name.
+				foreach (var item in this.fileSystem.GetDirectories(setupDirectory, "Setup*", DirectorySearchOptions.None))
 				{
-					DirectoryName setupFolderTarget = setupTarget.CombineDirectory(setupFolder.GetDirectoryEntryName());
-					_fileSystem.CreateDirectory(setupFolderTarget);
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupFolder, setupFolderTarget, _stringParser, (string)null);
+					DirectoryName targetDirectory = exportSetupDirectory.CombineDirectory(item.GetDirectoryEntryName());
+					fileSystem.CreateDirectory(targetDirectory);
+					fileSystem.CopyDirectory(item, targetDirectory, stringParser);
 				}
 			}
 
-			DirectoryName runtimeSource = binFolder.CombineDirectory("runtime");
-			DirectoryName runtimeTarget = targetPath.CombineDirectory("runtime");
+			DirectoryName runtimeDirectory = binDirectory.CombineDirectory("runtime");
+			DirectoryName exportRuntimeDirectory = exportDirectory.CombineDirectory("runtime");
 
-			// The loop runs SubCPUs.Count + 1 times; the last pass uses the main unit's ID,
-			// runtime and the plain "bin" folder.
-			for (var index = 0; index < hmiConfig.SubCPUs.Count + 1; index++)
+			// Runs SubCPUs.Count + 1 times. Indices below Count are sub CPUs and the last pass is
+			// the main unit, which uses the "bin" folder. With no sub CPUs only the main unit is
+			// packaged.
+			for (int i = 0; i < hmiConfig.SubCPUs.Count + 1; i++)
 			{
-				int hwId;
+				int pid;
 				string runtimeName;
 				bool useBgrFor16;
-				string binSubdirectory;
-
-				if (index < hmiConfig.SubCPUs.Count)
+				string binName;
+				if (i < hmiConfig.SubCPUs.Count)
 				{
-					var item = hmiConfig.SubCPUs[index];
-					hwId = item.SubID;
-
-					// An empty RuntimeName falls back to Runtime.
-					if (string.IsNullOrEmpty(item.RuntimeName))
-					{
-						runtimeName = item.Runtime;
-					}
-					else
-					{
-						runtimeName = item.RuntimeName;
-					}
-
-					useBgrFor16 = item.UseBgrFor16;
-					binSubdirectory = PathProvider.GetBinSubdirectory(index);
+					SubCPU subCPU = hmiConfig.SubCPUs[i];
+					pid = subCPU.SubID;
+					// RuntimeName takes precedence, and Runtime is used when it is null or empty.
+					runtimeName = string.IsNullOrEmpty(subCPU.RuntimeName) ? subCPU.Runtime : subCPU.RuntimeName;
+					useBgrFor16 = subCPU.UseBgrFor16;
+					binName = PathResolver.GetBinFolderName(i);
 				}
 				else
 				{
-					hwId = hmiConfig.ID;
+					pid = hmiConfig.ID;
 					runtimeName = hmiConfig.Runtime;
 					useBgrFor16 = hmiConfig.UseBgrFor16;
-					binSubdirectory = "bin";
+					binName = "bin";
 				}
 
-				// All-series packaging, or a unit without a runtime name, copies the whole runtime
-				// tree, once per pass.
+				// The whole runtime folder is copied on every pass where this holds, not once.
 				if (packageRule == PackageRule.AllSeries || string.IsNullOrEmpty(runtimeName))
 				{
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, runtimeSource, runtimeTarget, _stringParser, (string)null);
+					fileSystem.CopyDirectory(runtimeDirectory, exportRuntimeDirectory, stringParser);
 				}
 				else
 				{
-					DirectoryName rtFolder = runtimeTarget.CombineDirectory(runtimeName);
-					_fileSystem.CreateDirectory(rtFolder);
+					DirectoryName moduleDirectory = exportRuntimeDirectory.CombineDirectory(runtimeName);
+					fileSystem.CreateDirectory(moduleDirectory);
 
-					// HWIndex.cfg
-					XElement hwIdElement = hwIndexRoot.Elements("HWID").Where(e => int.Parse(e.Attribute("ID").Value) == hwId).FirstOrDefault();
-					if (hwIdElement != null)
+					// FirstOrDefault stops at the first match, so only HWID entries up to the
+					// match are parsed. int.Parse throws if one of those has an ID that is not an
+					// integer.
+					XElement hwid = hwindex.Elements("HWID").Where(xe => int.Parse(xe.Attribute("ID").Value) == pid).FirstOrDefault();
+					if (hwid != null)
 					{
-						HwIndexConfig hwIndex = HwIndexConfig.Load(hwIdElement);
+						HwIndexConfig hwindexcfg = HwIndexConfig.Load(hwid);
 
-						if (hwIndex.Fcs != null)
+						// Each module is copied under a fixed name into runtime/<runtimeName>,
+						// overwriting any earlier copy. Entries that are null or whose source file
+						// is absent are skipped without notice.
+						if (hwindexcfg.Fcs != null)
 						{
-							// Each listed image is copied under a fixed name, so the runtime
-							// folder layout stays the same whatever file hwindex.cfg points to;
-							// files listed but absent are skipped silently.
-							string path0 = Path.Combine(binFolder, hwIndex.Fcs);
-							if (File.Exists(path0))
-							{
-								File.Copy(path0, Path.Combine(rtFolder, "fcs"), true);
-							}
+							string fcspath = Path.Combine((string)binDirectory, hwindexcfg.Fcs);
+							if (File.Exists(fcspath))
+								File.Copy(fcspath, Path.Combine((string)moduleDirectory, "fcs"), true);
 						}
 
-						if (hwIndex.Fds != null)
+						if (hwindexcfg.Fds != null)
 						{
-							string path1 = Path.Combine(binFolder, hwIndex.Fds);
-							if (File.Exists(path1))
-							{
-								File.Copy(path1, Path.Combine(rtFolder, "fds"), true);
-							}
+							string fdspath = Path.Combine((string)binDirectory, hwindexcfg.Fds);
+							if (File.Exists(fdspath))
+								File.Copy(fdspath, Path.Combine((string)moduleDirectory, "fds"), true);
 						}
 
-						if (hwIndex.Fgui != null)
+						if (hwindexcfg.Fgui != null)
 						{
-							string path2 = Path.Combine(binFolder, hwIndex.Fgui);
-							if (File.Exists(path2))
-							{
-								File.Copy(path2, Path.Combine(rtFolder, "fgui"), true);
-							}
+							string fguipath = Path.Combine((string)binDirectory, hwindexcfg.Fgui);
+							if (File.Exists(fguipath))
+								File.Copy(fguipath, Path.Combine((string)moduleDirectory, "fgui"), true);
 						}
 
-						if (hwIndex.Floader != null)
+						if (hwindexcfg.Floader != null)
 						{
-							string path3 = Path.Combine(binFolder, hwIndex.Floader);
-							if (File.Exists(path3))
-							{
-								File.Copy(path3, Path.Combine(rtFolder, "floader"), true);
-							}
+							string floaderpath = Path.Combine((string)binDirectory, hwindexcfg.Floader);
+							if (File.Exists(floaderpath))
+								File.Copy(floaderpath, Path.Combine((string)moduleDirectory, "floader"), true);
 						}
 
-						if (hwIndex.Fupg != null)
+						if (hwindexcfg.Fupg != null)
 						{
-							string path4 = Path.Combine(binFolder, hwIndex.Fupg);
-							if (File.Exists(path4))
-							{
-								File.Copy(path4, Path.Combine(rtFolder, "fupg"), true);
-							}
+							string fupgpath = Path.Combine((string)binDirectory, hwindexcfg.Fupg);
+							if (File.Exists(fupgpath))
+								File.Copy(fupgpath, Path.Combine((string)moduleDirectory, "fupg"), true);
 						}
 
-						if (hwIndex.Fble != null)
+						if (hwindexcfg.Fble != null)
 						{
-							string path5 = Path.Combine(binFolder, hwIndex.Fble);
-							if (File.Exists(path5))
-							{
-								File.Copy(path5, Path.Combine(rtFolder, "fble"), true);
-							}
+							string fblepath = Path.Combine((string)binDirectory, hwindexcfg.Fble);
+							if (File.Exists(fblepath))
+								File.Copy(fblepath, Path.Combine((string)moduleDirectory, "fble"), true);
 						}
 
-						if (hwIndex.Realfplayerdemo != null)
+						if (hwindexcfg.Realfplayerdemo != null)
 						{
-							string path6 = Path.Combine(binFolder, hwIndex.Realfplayerdemo);
-							if (File.Exists(path6))
-							{
-								File.Copy(path6, Path.Combine(rtFolder, "realfplayerdemo"), true);
-							}
+							string realfplayerdemopath = Path.Combine((string)binDirectory, hwindexcfg.Realfplayerdemo);
+							if (File.Exists(realfplayerdemopath))
+								File.Copy(realfplayerdemopath, Path.Combine((string)moduleDirectory, "realfplayerdemo"), true);
 						}
 					}
 					else
 					{
-						// With no matching HWID entry, the runtime folder with the same name is
-						// copied whole.
-						FileSystemExtensionMethods.CopyDirectory(_fileSystem, runtimeSource.CombineDirectory(runtimeName), rtFolder, _stringParser, (string)null);
+						fileSystem.CopyDirectory(runtimeDirectory.CombineDirectory(runtimeName), moduleDirectory, stringParser);
 					}
 				}
 
-				// Under the same-model rule each unit gets the plain or BGR setup for its display
-				// size, so the set can hold both variants.
 				if (packageRule == PackageRule.OnlySameModel)
 				{
-					if (useBgrFor16)
-					{
-						setupSource = binFolder.CombineDirectory(setupPrefix + setupName + "_BGR");
-						setupTarget = targetPath.CombineDirectory("Setup/" + setupName + "_BGR");
-					}
-					else
-					{
-						setupSource = binFolder.CombineDirectory(setupPrefix + setupName);
-						setupTarget = targetPath.CombineDirectory("Setup/" + setupName);
-					}
-					_fileSystem.CreateDirectory(setupTarget);
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupSource, setupTarget, _stringParser, (string)null);
+					// BGR units take the "_BGR" variant, e.g. "Setup800_480_BGR".
+					string setupFolder = useBgrFor16 ? setupName + "_BGR" : setupName;
+					DirectoryName sourceSetupDirectory = binDirectory.CombineDirectory(setupPrefix + setupFolder);
+					DirectoryName targetSetupDirectory = exportDirectory.CombineDirectory("Setup/" + setupFolder);
+					fileSystem.CreateDirectory(targetSetupDirectory);
+					fileSystem.CopyDirectory(sourceSetupDirectory, targetSetupDirectory, stringParser);
 				}
 
-				DirectoryName binSource = projectPath.CombineDirectory(binSubdirectory);
-				DirectoryName binTarget = targetPath.CombineDirectory(binSubdirectory);
-				if (Directory.Exists(binSource))
+				DirectoryName projectBinDirectory = projectDirectory.CombineDirectory(binName);
+				DirectoryName exportBinDirectory = exportDirectory.CombineDirectory(binName);
+				if (Directory.Exists((string)projectBinDirectory))
 				{
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, binSource, binTarget, _stringParser, (string)null);
+					fileSystem.CopyDirectory(projectBinDirectory, exportBinDirectory, stringParser);
 				}
-				// DLLs under Device and Macro in the copied bin folder are deleted so they are
-				// left out of the package.
-				if (Directory.Exists(Path.Combine(binTarget, "Device")))
+
+				// .dll files are removed from the Device and Macro folders of each exported bin
+				// folder after the copy.
+				string exportDevicePath = Path.Combine((string)exportBinDirectory, "Device");
+				if (Directory.Exists(exportDevicePath))
 				{
-					DeleteDllFileInMacroModelHmi(Path.Combine(binTarget, "Device"));
+					DeleteDllFiles(exportDevicePath);
 				}
-				if (Directory.Exists(Path.Combine(binTarget, "Macro")))
+
+				string exportMacroPath = Path.Combine((string)exportBinDirectory, "Macro");
+				if (Directory.Exists(exportMacroPath))
 				{
-					DeleteDllFileInMacroModelHmi(Path.Combine(binTarget, "Macro"));
+					DeleteDllFiles(exportMacroPath);
 				}
 			}
 		}
 
-		private bool TarPackage(DirectoryName projectPath, PackageToDiskViewModel viewModel, Action<Error> errorCallback, string standbyFolderPath)
+		private bool CreateFpgFile(DirectoryName projectDirectory, PackageToDiskViewModel packageToDiskViewModel, Action<Error> errorCallback, string versionInfo)
 		{
 			try
 			{
-				string packagePath = Path.Combine(viewModel.Model.FolderPath, viewModel.Model.FileName);
-				// A name that does not end in ".fpg" gets the extension added; the test is case
-				// sensitive, so ".FPG" becomes ".FPG.fpg".
-				ProjectPacker.PackDirectoryTreeIncremental(projectPath,
-					packagePath.EndsWith(".fpg") ? new FileName(packagePath) : new FileName(packagePath + ".fpg"),
-					_fileSystem, _stringParser, standbyFolderPath);
+				var destFile = Path.Combine(packageToDiskViewModel.Model.FolderPath, packageToDiskViewModel.Model.FileName);
+				// ".fpg" is appended unless the name already ends with it.
+				var destFName = destFile.EndsWith(".fpg") ? new FileName(destFile) : new FileName(destFile + ".fpg");
+				ProjectPacker.PackDirectoryTreeIncremental(projectDirectory, destFName, fileSystem, stringParser, versionInfo);
+
 				return true;
 			}
 			catch (Exception ex)
 			{
-				// Only IO and invalid-operation failures are reported through the callback and
-				// stop packaging; any other exception propagates.
+				// Only IO and invalid-operation failures become a reported error. Anything else
+				// propagates.
 				if (ex is IOException || ex is InvalidOperationException)
 				{
-					errorCallback(new Error(_stringParser.Parse("${res:Build_TarFailed}"), ex));
+					errorCallback(new Error(stringParser.Parse("${res:Build_TarFailed}"), ex));
 					return false;
 				}
-				throw;
+				else
+					throw;
 			}
 		}
-		
-		private void CreateFpgInfo([NotNull] DirectoryName path)
+
+		void GenerateInfoFile(DirectoryName filePath)
 		{
-			if (Directory.Exists(path))
+			// With no staging folder, no info file is written.
+			if (!Directory.Exists((string)filePath))
+				return;
+
+			allModuleInfoList.Clear();
+			runtimePath = (string)filePath.CombineDirectory("runtime");
+			// The trailing backslash keeps relative names from starting with a separator.
+			rootPath = (string)filePath + @"\";
+
+			long totalSize = 0, totalCount = 0;
+			GetTotalSize((string)filePath, ref totalSize, ref totalCount);
+
+			FpgInfo2 fpgInfo = new FpgInfo2()
 			{
-				// _otherFiles is static and shared by every instance; it must be cleared before
-				// the walk or entries from an earlier package would be written into this fpginfo.
-				_otherFiles.Clear();
-				// _runtimeDirectory must be set before the walk, because files whose full path
-				// contains it are counted in the totals but left out of OtherFileInfos; they are
-				// listed per runtime below instead.
-				_runtimeDirectory = path.CombineDirectory("runtime");
-				// _rootPrefix ends with a backslash so the Replace in
-				// GetFileTotalSizeAndCountForDir turns a full path into a path relative to the
-				// work folder, e.g. "C:\P\Day\" stripped from "C:\P\Day\Setup\a.bin" leaves
-				// "Setup\a.bin".
-				_rootPrefix = (string)path + "\\";
+				TotalSize = totalSize,
+				FileCount = totalCount,
+			};
 
-				long beginSize = 0, beginCount = 0;
-				// The walk runs before fpginfo is written, so the totals never include fpginfo
-				// itself.
-				GetFileTotalSizeAndCountForDir(path, ref beginSize, ref beginCount);
-				PackageInfo fpgInfo = new PackageInfo { TotalSize = beginSize, FileCount = beginCount };
-
-				string runtimePath = path.CombineDirectory("runtime");
-				if (Directory.Exists(runtimePath))
+			// Each runtime subfolder gets an entry even when it has no files, with Modules left
+			// null. Runtimes stays null when there are no subfolders. Only top-level files of each
+			// runtime folder are hashed.
+			string runtimeDirectory = (string)filePath.CombineDirectory("runtime");
+			if (Directory.Exists(runtimeDirectory))
+			{
+				DirectoryInfo[] runtimeDirectories = new DirectoryInfo(runtimeDirectory).GetDirectories();
+				if (runtimeDirectories.Length != 0)
 				{
-					DirectoryInfo[] fpgList = new DirectoryInfo(runtimePath).GetDirectories();
-					if (fpgList.Length != 0)
+					fpgInfo.Runtimes = new List<RuntimeInfo>();
+					foreach (var runtimeDir in runtimeDirectories)
 					{
-						fpgInfo.Runtimes = new List<RuntimeInfo>();
-						foreach (DirectoryInfo fileInfo in fpgList)
+						RuntimeInfo runtime = new RuntimeInfo()
 						{
-							var iRun = new RuntimeInfo();
-							iRun.Name = fileInfo.Name;
+							Name = runtimeDir.Name,
+						};
 
-							FileInfo[] files = fileInfo.GetFiles();
-							if (files.Length != 0)
+						FileInfo[] modules = runtimeDir.GetFiles();
+						if (modules.Length != 0)
+						{
+							runtime.Modules = new List<ModuleInfo>();
+							foreach (var module in modules)
 							{
-								iRun.ModuleList = new List<ModuleInfo>();
-								foreach (FileInfo fileEntry in files)
+								ModuleInfo moduleInfo = new ModuleInfo()
 								{
-									iRun.ModuleList.Add(new ModuleInfo
-									{
-										Name = fileEntry.Name,
-										MD5 = GetMd5DTHash(fileEntry.FullName)
-									});
-								}
+									ModuleName = module.Name,
+									Md5 = GetMD5HashFromFile(module.FullName),
+								};
+
+								runtime.Modules.Add(moduleInfo);
 							}
-							fpgInfo.Runtimes.Add(iRun);
 						}
+						fpgInfo.Runtimes.Add(runtime);
 					}
 				}
-
-				fpgInfo.OtherFileInfos = _otherFiles;
-				DataContractSerializerHelper.SaveDto(fpgInfo, path.CombineFile("fpginfo"));
 			}
+
+			fpgInfo.OtherFileInfos = allModuleInfoList;
+			DataContractSerializerHelper.SaveDto(fpgInfo, (string)filePath.CombineFile("fpginfo"));
 		}
 
-		private void GetFileTotalSizeAndCountForDir(string path, ref long totalSize, ref long fileCount)
+		/// <summary>
+		/// Recurses through all subfolders, adding every file's length and count.
+		/// </summary>
+		void GetTotalSize(string path, ref long totalSize, ref long totalCount)
 		{
 			if (!Directory.Exists(path))
-			{
 				return;
-			}
 
-			DirectoryInfo directory = new DirectoryInfo(path);
-			foreach (FileInfo file in directory.GetFiles())
+			DirectoryInfo dir = new DirectoryInfo(path);
+
+			FileInfo[] files = dir.GetFiles();
+			foreach (var item in files)
 			{
-				totalSize = totalSize + file.Length;
-				fileCount = fileCount + 1;
-				// Runtime files still count towards TotalSize and FileCount; only their checksums
-				// are kept out of the other-file list. The match is a substring test on the full
-				// path.
-				if (file.FullName.Contains(_runtimeDirectory))
+				totalSize += item.Length;
+				totalCount++;
+
+				// Files under runtime are hashed per runtime in GenerateInfoFile, so they are left
+				// out here. They still count toward totalSize and totalCount.
+				if (item.FullName.Contains(runtimePath) == false)
 				{
-					continue;
+					// Stores the path relative to the staging folder. With rootPath "C:\P\Day\",
+					// "C:\P\Day\Setup\a.bin" becomes "Setup\a.bin".
+					string tempItem = item.FullName.Replace(rootPath, String.Empty);
+					ModuleInfo moduleInfo = new ModuleInfo()
+					{
+						ModuleName = tempItem,
+						Md5 = GetMD5HashFromFile(item.FullName),
+					};
+					allModuleInfoList.Add(moduleInfo);
 				}
-				string relativeName = file.FullName.Replace(_rootPrefix, string.Empty);
-				_otherFiles.Add(new ModuleInfo
-				{
-					Name = relativeName,
-					MD5 = GetMd5DTHash(file.FullName)
-				});
 			}
 
-			DirectoryInfo[] subDirectories = directory.GetDirectories();
-			if (subDirectories.Length == 0)
+			foreach (var item in dir.GetDirectories())
 			{
-				return;
-			}
-			foreach (DirectoryInfo subDirectory in subDirectories)
-			{
-				GetFileTotalSizeAndCountForDir(subDirectory.FullName, ref totalSize, ref fileCount);
+				GetTotalSize(item.FullName, ref totalSize, ref totalCount);
 			}
 		}
-		
-        /// <summary>
-        /// 计算MD5值
-        /// </summary>
-        /// <param name="file"></param>
-        /// <returns></returns>
-        /// <exception cref="System.Exception">GetMD5HashFromFile() fail,error:" + ex.Message)</exception>
-        private string GetMd5DTHash(string file)
-        {
-            try
-            {
-                // The file is read through a 100000-byte buffer; the hash is returned as
-                // upper-case hex without separators.
-                using (BufferedStream stream = new BufferedStream(File.OpenRead(file), 100000))
-                {
-                    System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-                    byte[] tagHash = md5.ComputeHash(stream);
-                    return BitConverter.ToString(tagHash).Replace("-", string.Empty);
-                }
-            }
-            catch (Exception ex)
-            {
-                // The original exception is not kept as the inner exception, only its message.
-                throw new System.Exception("GetMD5HashFromFile() fail,error:" + ex.Message);
-            }
-        }
 
-        /// <summary>
-        /// With bOverwritePrompt false the dialog does not ask about existing files; FilingPackage
-        /// asks itself instead.
-        /// </summary>
-        public SaveFileDialog InitSaveFileDialog(string fileName, string strDefaultType, string strFilter,
-            bool bOverwritePrompt = true)
-        {
-            var dlg = new SaveFileDialog();
-            dlg.FileName = fileName;
-            dlg.DefaultExt = strDefaultType; // 默认保存拓展名
-            dlg.AddExtension = true;
-            // 设置文件类型
-            dlg.Filter = strFilter;
-            dlg.OverwritePrompt = bOverwritePrompt;
-            dlg.CheckPathExists = true;
-            return dlg;
-        }
+		string GetMD5HashFromFile(string fileName)
+		{
+			try
+			{
+				using (BufferedStream buffData = new BufferedStream(File.OpenRead(fileName), 100000))
+				{
+					// An MD5 hash is 16 bytes. With the hyphens removed it becomes 32 uppercase
+					// hex characters.
+					return BitConverter.ToString(new MD5CryptoServiceProvider().ComputeHash(buffData)).Replace("-", String.Empty);
+				}
+			}
+			catch (Exception ex)
+			{
+				throw new Exception("GetMD5HashFromFile() fail,error:" + ex.Message);
 
-        /// <summary>
-        /// 归档工程文件并生成压缩文件到所选路径
-        /// </summary>
-        /// <param name="projectFileName">工程文件路径</param>
-        public void FilingPackage(FileName projectFileName)
-        {
-            if (projectFileName == null) { throw new ArgumentNullException("projectFileName"); }
-            string zipName = FilePathHelper.GetDefaultExportPath("_Files_", ".zip");
-            SaveFileDialog saveDialog = InitSaveFileDialog(zipName, "*.zip", "zip files|*.zip", false);
-            saveDialog.InitialDirectory = FilePathHelper.GetProjectDirectory();
-            if (saveDialog.ShowDialog() != true)
-            {
-                return;
-            }
-            if (string.IsNullOrEmpty(saveDialog.FileName))
-            {
-                return;
-            }
+			}
+		}
 
-            DirectoryInfo directoryInfo = new FileInfo(saveDialog.FileName).Directory;
-            FileInfo[] fileInfos = null;
-            if (directoryInfo != null)
-            {
-                fileInfos = directoryInfo.GetFiles("*.zip", SearchOption.TopDirectoryOnly);
-            }
-            if (fileInfos != null)
-            {
-                // The comparison ignores letter case, so a name differing only in case is also
-                // treated as an existing file.
-                if (fileInfos.Any(t => t.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
-                {
-                    if (!Fs.MessageService.AskQuestion(
-                            Fs.StringParser.Parse("${res:FileFolder_FileExsit}"),
-                            Fs.StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}"))) return;
-                }
-            }
-            try
-            {
-                using (var asyncOperationHandle = Fs.AsynchronousWaitDialog.ShowWaitDialog(Fs.StringParser.Parse("归档打包...")))
-                {
-                    // NaN progress makes the wait dialog show an indeterminate state.
-                    asyncOperationHandle.Progress = Double.NaN;
+		public SaveFileDialog CreateSaveFileDialog(string fileName,string ext,string filterInfo,bool overPrompt = true)
+		{
+			SaveFileDialog saveDialog = new SaveFileDialog();
+			saveDialog.FileName = fileName;
+			saveDialog.DefaultExt = ext;
+			saveDialog.AddExtension = true;
+			saveDialog.Filter = filterInfo;
+			saveDialog.OverwritePrompt = overPrompt;
+			saveDialog.CheckPathExists = true;
+			return saveDialog;
+		}
 
-                    var archivePath = projectFileName.GetParentDirectory();
-                    var archiveName = DateTime.Now.ToLongDateString().ToString();
-                    var archiveFolder = archivePath.CombineDirectory(archiveName);
+		public void FilingPackage(FileName projectFileName)
+		{
+			if (projectFileName == null)
+				throw new ArgumentNullException("projectFileName");
 
-                    try
-                    {
-                        FileFilingPackage(archivePath, archiveFolder);
-                        // A failed or IO-failed archive shows its error and returns without the
-                        // finish dialog.
-                        if (!TransArchiveFile(archivePath, saveDialog, archiveName)) return;
-                    }
-                    catch (IOException ex) { _messageService.ShowError(ex.Message); return; }
-                    finally
-                    {
-                        if (_fileSystem.DirectoryExists(archiveFolder))
-                        {
-                            FileSystemExtensionMethods.DeleteDirectory(_fileSystem, archiveFolder, true, _stringParser);
-                        }
-                    }
-                    asyncOperationHandle.Progress = 1.0;
-                }
-            }
-            catch (Exception ex) { _messageService.ShowError(ex.Message); return; }
-            // directoryInfo is not null here, because the dialog returned a non-empty file name
-            // and its folder is used.
-            var viewModel = new OpenFileFoderViewModel(directoryInfo.ToString(), _stringParser.Parse("${res:Build.PackageToDisk.Finish}"));
-            _windowManager.ShowDialog(viewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
-        }
+			string defaultFileName = FilePathHelper.GetDefaultExportPath("_Files_", ".zip");
+			// OverwritePrompt is off because the existing-file check is done by the question
+			// below.
+			SaveFileDialog saveDialog = CreateSaveFileDialog(defaultFileName, "*.zip", "zip files|*.zip", false);
+			saveDialog.InitialDirectory = FilePathHelper.GetProjectDirectory();
+			if (saveDialog.ShowDialog() != true)
+				return;
+			if (string.IsNullOrEmpty(saveDialog.FileName))
+				return;
 
-        /// <summary>
-        /// Copies the project file plus the Global, HMI and Settings folders into a fresh archive
-        /// folder; the project file name comes from the project info name.
-        /// </summary>
-        private void FileFilingPackage(DirectoryName archivePath, DirectoryName archiveFolder)
-        {
-            // 全局路径
-            DirectoryName archiveGlobalFolder = archivePath.CombineDirectory("Global");
-            // HMI路径
-            DirectoryName archiveHMIFolder = archivePath.CombineDirectory("HMI");
-            // 配置文件路径
-            DirectoryName confRobotFolder = archivePath.CombineDirectory("Settings");
-            string dirname = FilePathHelper.GetProjectInfoName();
-            FileName configDirectory = archivePath.CombineFile(dirname + ".fsprj");
+			DirectoryInfo saveDirectory = new FileInfo(saveDialog.FileName).Directory;
+			FileInfo[] zipFiles = saveDirectory == null ? null : saveDirectory.GetFiles("*.zip", SearchOption.TopDirectoryOnly);
+			// The full paths are compared ignoring letter case.
+			if (zipFiles != null && zipFiles.Any(file => file.FullName.Equals(saveDialog.FileName, StringComparison.OrdinalIgnoreCase)))
+			{
+				if (!FenviDor.Services.Fs.MessageService.AskQuestion(FenviDor.Services.Fs.StringParser.Parse("${res:FileFolder_FileExsit}"), FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
+					return;
+			}
 
-            FileSystemExtensionMethods.ClearOrCreateDirectory(_fileSystem, archiveFolder, _stringParser);
-            // 拷贝工程文件到归档（压缩）文件路径
-            FileSystemExtensionMethods.CopyFile(_fileSystem, configDirectory, archiveFolder.CombineFile(dirname + ".fsprj"), _stringParser, false);
+			try
+			{
+				using (var t=FenviDor.Services.Fs.AsynchronousWaitDialog.ShowWaitDialog(FenviDor.Services.Fs.StringParser.Parse("归档打包...")))
+				{
+					t.Progress=Double.NaN;
+					DirectoryName projectDirectory = projectFileName.GetParentDirectory();
 
-            // 拷贝全局文件路径到归档（压缩）文件路径
-            DirectoryName fileGlobalFolder = archiveFolder.CombineDirectory("Global");
-            _fileSystem.CreateDirectory(fileGlobalFolder);
-            FileSystemExtensionMethods.CopyDirectory(_fileSystem, archiveGlobalFolder, fileGlobalFolder, _stringParser, (string)null);
+					string VersionInfo = DateTime.Now.ToLongDateString().ToString();
+					var exportDirectory = projectDirectory.CombineDirectory(VersionInfo);
 
-            // 拷贝整个HMI文件夹到归档（压缩）文件路径
-            DirectoryName fileArchiveFolder = archiveFolder.CombineDirectory("HMI");
-            _fileSystem.CreateDirectory(fileArchiveFolder);
-            FileSystemExtensionMethods.CopyDirectory(_fileSystem, archiveHMIFolder, fileArchiveFolder, _stringParser, (string)null);
+					try
+					{
+						// Only the project file and the Global, HMI and Settings folders go into
+						// the archive.
+						CopyFilingFiles(projectDirectory, exportDirectory);
+						// A false result returns before the finish dialog. The staging folder is
+						// still removed in finally.
+						if (CreateArchive(projectDirectory, saveDialog, VersionInfo) == false)
+							return;
+					}
+					catch (IOException ex)
+					{
+						messageService.ShowError(ex.Message);
+						return;
+					}
+					finally
+					{
+						if (fileSystem.DirectoryExists(exportDirectory))
+							fileSystem.DeleteDirectory(exportDirectory, true, stringParser);
+					}
+					t.Progress=1.0;
+				}
+			}
+			catch(Exception ex)
+			{
+				messageService.ShowError(ex.Message);
+				return;
+			}
+			OpenFileFoderViewModel openFile = new OpenFileFoderViewModel(saveDirectory.ToString(), stringParser.Parse("${res:Build.PackageToDisk.Finish}"));
+			windowManager.ShowDialog(openFile, null, WindowManagerSettings.DefaultShowDialogSettings);
+		}
+	
+		private void CopyFilingFiles(DirectoryName projectDirectory, DirectoryName exportDirectory)
+		{
+			var lcdDirectory = projectDirectory.CombineDirectory("Global");
+			var hmiDirectory = projectDirectory.CombineDirectory("HMI");
+			var settingsDirectory = projectDirectory.CombineDirectory("Settings");
+			string projectInfoName = FilePathHelper.GetProjectInfoName();
+			var projectFileName = projectDirectory.CombineFile(projectInfoName + ".fsprj");
 
-            // 拷贝配置文件路径到归档（压缩）文件路径
-            DirectoryName fileConfRobotFolder = archiveFolder.CombineDirectory("Settings");
-            _fileSystem.CreateDirectory(fileConfRobotFolder);
-            FileSystemExtensionMethods.CopyDirectory(_fileSystem, confRobotFolder, fileConfRobotFolder, _stringParser, (string)null);
-        }
+			fileSystem.ClearOrCreateDirectory(exportDirectory, stringParser);
+			fileSystem.CopyFile(projectFileName, exportDirectory.CombineFile(projectInfoName + ".fsprj"), stringParser, false);
 
-        private bool TransArchiveFile(DirectoryName projectPath, SaveFileDialog saveDialog, string standbyFolderPath)
-        {
-            try
-            {
-                var inputPath = saveDialog.FileName; // 设置的路径 + 选择的名字
-                ProjectPacker.PackDirectoryTree(projectPath,
-                    inputPath.EndsWith(".zip") ? new FileName(inputPath) : new FileName(inputPath + ".zip"),
-                    _fileSystem, _stringParser, standbyFolderPath);
-            }
-            catch (Exception ex)
-            {
-                // IO and invalid-operation failures are shown here and return false; other
-                // exceptions reach the catch in FilingPackage, which shows them.
-                if (ex is IOException || ex is InvalidOperationException)
-                {
-                    _messageService.ShowError(ex.Message);
-                    return false;
-                }
-                throw;
-            }
-            return true;
-        }
+			var rlcdDirectory = exportDirectory.CombineDirectory("Global");
+			fileSystem.CreateDirectory(rlcdDirectory);
+			fileSystem.CopyDirectory(lcdDirectory, rlcdDirectory, stringParser);
 
-        /// <summary>
-        /// These contract names are what is written into fpginfo; renaming one changes the file
-        /// format that readers of it expect.
-        /// </summary>
-        [DataContract(Name = "FpgInfo")]
-        internal class PackageInfo
-        {
-            [DataMember(Name = "TotalSize")]
-            public long TotalSize { get; set; }
+			var rhmiDirectory = exportDirectory.CombineDirectory("HMI");
+			fileSystem.CreateDirectory(rhmiDirectory);
+			fileSystem.CopyDirectory(hmiDirectory, rhmiDirectory, stringParser);
 
-            [DataMember(Name = "FileCount")]
-            public long FileCount { get; set; }
+			var rsettingsDirectory = exportDirectory.CombineDirectory("Settings");
+			fileSystem.CreateDirectory(rsettingsDirectory);
+			fileSystem.CopyDirectory(settingsDirectory, rsettingsDirectory, stringParser);
+		}
 
-            [DataMember(Name = "Runtimes")]
-            public List<RuntimeInfo> Runtimes { get; set; }
+		private bool CreateArchive(DirectoryName projectDirectory, SaveFileDialog saveDialog, string versionInfo)
+		{
+			try
+			{
+				string destFile = saveDialog.FileName;
+				// ".zip" is appended unless the chosen name already ends with it.
+				ProjectPacker.PackDirectoryTree(projectDirectory, destFile.EndsWith(".zip") ? new FileName(destFile) : new FileName(destFile + ".zip"), fileSystem, stringParser, versionInfo);
+				return true;
+			}
+			catch (Exception ex)
+			{
+				if (ex is IOException || ex is InvalidOperationException)
+				{
+					messageService.ShowError(ex.Message);
+					return false;
+				}
+				else
+					throw;
+			}
+		}
 
-            [DataMember(Name = "OtherFileInfos")]
-            public List<ModuleInfo> OtherFileInfos { get; set; }
-        }
+		/// <summary>
+		/// The Name values fix the element names in fpginfo. Renaming the C# types or properties
+		/// does not change the file, and FpgInfo2 is written as "FpgInfo".
+		/// </summary>
+		[DataContract(Name = "FpgInfo")]
+		internal class FpgInfo2
+		{
+			[DataMember(Name = "TotalSize")]
+			public long TotalSize { get; set; }
 
-        [DataContract(Name = "Runtime")]
-        internal class RuntimeInfo
-        {
-            [DataMember(Name = "Name")]
-            public string Name { get; set; }
+			[DataMember(Name = "FileCount")]
+			public long FileCount { get; set; }
 
-            [DataMember(Name = "ModuleList")]
-            public List<ModuleInfo> ModuleList { get; set; }
-        }
+			[DataMember(Name = "Runtimes")]
+			public List<RuntimeInfo> Runtimes { get; set; }
 
-        [DataContract(Name = "Module")]
-        internal class ModuleInfo
-        {
-            [DataMember(Name = "Name")]
-            public string Name { get; set; }
+			[DataMember(Name = "OtherFileInfos")]
+			public List<ModuleInfo> OtherFileInfos { get; set; }
+		}
 
-            [DataMember(Name = "MD5")]
-            public string MD5 { get; set; }
-        }
-    }
+		[DataContract(Name = "Runtime")]
+		internal class RuntimeInfo
+		{
+			[DataMember(Name = "Name")]
+			public String Name { get; set; }
+
+			[DataMember(Name = "ModuleList")]
+			public List<ModuleInfo> Modules { get; set; }
+		}
+
+		[DataContract(Name = "Module")]
+		internal class ModuleInfo
+		{
+			[DataMember(Name = "Name")]
+			public String ModuleName { get; set; }
+
+			[DataMember(Name = "MD5")]
+			public String Md5 { get; set; }
+		}
+	}
 }
