@@ -1,28 +1,37 @@
 using System;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Security.Cryptography;
 using FenviDor.Services;
+using FenviDor.View;
 
 namespace FenviDor.Build.Views.CloudDownLoad
 {
-    using Caliburn.Micro;
-    using FenviDor.View;
 
     public class VerifyPasswordViewModel : ScreenBase<object>
     {
         private byte[] _devPassword;
-        private string _pwdErrorVisibility;
-        private VerifyPasswordView view;
+
+        private VerifyPasswordView _view;
+
+        /// <summary>
+        /// 下载端密匙
+        /// </summary>
         public byte[] DevPassword
         {
             get { return _devPassword; }
             set { _devPassword = value; }
         }
 
+        /// <summary>
+        /// 密码错误是否可见
+        /// </summary>
+        private string _pwdErrorVisibility;
+
+        /// <summary>
+        /// 密码错误是否可见
+        /// </summary>
         public string PwdErrorVisibility
         {
             get { return _pwdErrorVisibility; }
@@ -34,47 +43,65 @@ namespace FenviDor.Build.Views.CloudDownLoad
             }
         }
 
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        /// <param name="devPassword"></param>
         public VerifyPasswordViewModel(byte[] devPassword)
         {
-            this.DisplayName = Fs.StringParser.Parse("${res:CloudDownload_InputDevPassword}");
+            DisplayName = Fs.StringParser.Parse("${res:CloudDownload_InputDevPassword}");
             DevPassword = devPassword;
-            PwdErrorVisibility = "Collapsed";
-            view = new VerifyPasswordView();
-            view.PwdTxb.PasswordChanged += (a, b) => PwdErrorVisibility = "Collapsed";
+            PwdErrorVisibility = Visibility.Collapsed.ToString();
+            _view = new VerifyPasswordView();
+            _view.PwdTxb.PasswordChanged += OnPasswordChanged;
         }
 
+        void OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            PwdErrorVisibility = Visibility.Collapsed.ToString();
+        }
+
+        /// <summary>
+        /// Creates a concrete view associated with this view model.
+        /// </summary>
+        /// <returns>The view.</returns>
         protected override object CreateView()
         {
-            return view;
+            return _view;
         }
 
+        /// <summary>
+        /// 检查密码
+        /// </summary>
         public void Ok()
         {
-            string pwd = CalculateMD5Hash(view.PwdTxb.Password);
-            if (!Encoding.UTF8.GetString(this.DevPassword).Equals(pwd))
+            var inputpwd = HashPassword(_view.PwdTxb.Password);
+            if (Encoding.UTF8.GetString(DevPassword).Equals(inputpwd))
             {
-                PwdErrorVisibility = "Visible";
+                TryClose(true);
+                return;
             }
-            else
-            {
-                this.TryClose(true);
-            }
+            PwdErrorVisibility = Visibility.Visible.ToString();
         }
 
+        /// <summary>
+        /// 取消关闭
+        /// </summary>
         public void Cancel()
         {
-            this.TryClose(false);
+            TryClose(false);
         }
-        private string CalculateMD5Hash(string input)
+
+        /// <summary>
+        /// 加密
+        /// </summary>
+        /// <param name="pwd"></param>
+        /// <returns></returns>
+        private string HashPassword(string pwd)
         {
-            if (string.IsNullOrEmpty(input))
-            {
-                return string.Empty;
-            }
-            string str = string.Empty;
-
-            return MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(input)).Aggregate(str, (current, t) => current + t.ToString("X").PadLeft(2, '0'));
-
+            if (string.IsNullOrEmpty(pwd)) return string.Empty;
+            var current = string.Empty;
+            return MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(pwd)).Aggregate(current, (current1, t) => current1 + t.ToString("X").PadLeft(2,'0'));
         }
     }
 }
