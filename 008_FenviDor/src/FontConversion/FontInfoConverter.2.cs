@@ -1,117 +1,154 @@
-using System;
+using BuildContexts;
+using DeviceHosting;
 using Torvoto.Presentation;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;
+using FenviDor.Font;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using FenviDor.Hmi.Font;
 using FenviDor.Hmi.FontStyleLibrary;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty;
 using FenviDor.Hmi.Models.Device;
 using FenviDor.Hmi.Models.Font;
-using BuildContexts;
-using BuildServices;
-using DeviceHosting;
-using HmiResources;
+using System;
 
 namespace FontConversion
 {
-	internal static class FontInfoConverter
-	{
-		/// <summary>
-		/// 新フォント情報を元に　シリアライズに使用できるフォントテキスト情報に変換する
-		/// </summary>
-		public static TFont ConvertToTFont(this object fontData, object buildContext)
-		{
-			TFont c = new TFont();
-			NewFontWithFontStyleData styleData = (NewFontWithFontStyleData)fontData;
-			HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
+    static class FontInfoConverter
+    {
+        private const uint PLC_BRUSH_VALID = 1u;
 
-			object source;
-			// A named style overrides the element's own font, and its settings come from the style
-			// library.
-			if (styleData.UseFontStyle)
-			{
-				IReadonlyFontStyleLibraryService fontStyleService = (IReadonlyFontStyleLibraryService)services.FontStyleLibraryService();
-				source = new NewFontData(((FenviDor.Hmi.Font.INewFontInfo)fontStyleService.GetNewFontDataByFontStyleName(styleData.FontStyleName)).ToNewFontDto());
-			}
-			else
-			{
-				source = styleData.Font;
-				// An element with no font of its own falls back to the default font.
-				if (source == null)
-				{
-					source = new NewFontData(FenviDor.Font.NewFontDto.Default());
-				}
-			}
+        private const uint PLC_ITALIC = 1u;
+        private const uint PLC_BOLD = 2u;
+        private const uint PLC_UNDERLINE = 4u;
 
-			NewFontInfoToEditableFontInfoAdapter f = new NewFontInfoToEditableFontInfoAdapter((FenviDor.Hmi.Font.INewFontInfo)source);
+        private const uint PLC_LEFT_ALIGN = 0u;
+        private const uint PLC_MID_ALIGN = 16u;
+        private const uint PLC_RIGHT_ALIGN = 32u;
 
-			// The style bits are independent, so an italic bold underlined font gives 1 | 2 | 4 =
-			// 7.
-			if (f.IsItalic)
-			{
-				c._flag |= 1u;
-			}
-			if (f.IsBold)
-			{
-				c._flag |= 2u;
-			}
-			if (f.IsUnderline)
-			{
-				c._flag |= 4u;
-			}
+        private const uint PLC_WINDOWSFONT = 0u;
+        private const uint PLC_STROKEFONT = 256u;
 
-			// Left alignment sets no bit; only Center (16) and Right (32) are marked.
-			switch (f.Alignment)
-			{
-				case FenviDor.Hmi.Font.FontAlignment.Center:
-					c._flag |= 16u;
-					break;
-				case FenviDor.Hmi.Font.FontAlignment.Right:
-					c._flag |= 32u;
-					break;
-			}
+        private const uint PLC_HORZ_SCALING = 4096u;
+        private const uint PLC_FONT_USE_SHADOW = 8192u;
+        private const uint PLC_SCL_VERT = 16384u;
 
-			FenviDor.Hmi.Font.FontType p = f.FontType;
-			if (p == FenviDor.Hmi.Font.FontType.Vector)
-			{
-				c._flag |= 256u;
-			}
-			if (f.HorizontalScalingIsEnabled)
-			{
-				c._flag |= 4096u;
-			}
-			if (f.ShadowEffectIsEnabled)
-			{
-				c._flag |= 8192u;
-			}
-			if (f.Orientation == FontOrientation.TopToBottom)
-			{
-				c._flag |= 16384u;
-			}
+        /// <summary>
+        /// 글꼴 정보를 TFont 구조체로 변환합니다.
+        /// </summary>
+        public static TFont ToBuildFont(this object fontInfo, object context)
+        {
+            var result = new TFont();
+            var fontInfoAdapter = default(NewFontInfoToEditableFontInfoAdapter);
+            var wordFontInfo = default(INewFontInfo);
+            var services = (StudioServiceContainer)((BuildContext)context).Services;
 
-			c._id = ((IHmiResourceService)services.DataLibraryService()).GetFontId(f.FontName, p);
-			// Convert.ToUInt16 rounds a fractional size to the nearest whole number, with halves
-			// going to even, and throws OverflowException outside 0..65535.
-			c._size = Convert.ToUInt16(f.FontSize);
+            // fontInfo must be a NewFontWithFontStyleData and context a BuildContext, or the casts
+            // throw. With UseFontStyle set, the named style's font is used and the element's own
+            // Font is ignored.
+            if (((NewFontWithFontStyleData)fontInfo).UseFontStyle == true)
+                wordFontInfo = new NewFontData(((IReadonlyFontStyleLibraryService)services.GetFontStyleService()).GetNewFontDataByFontStyleName(((NewFontWithFontStyleData)fontInfo).FontStyleName).ToNewFontDto());
+            else
+            {
+                wordFontInfo = ((NewFontWithFontStyleData)fontInfo).Font;
+                if (wordFontInfo == null)
+                    wordFontInfo = new NewFontData(NewFontDto.Default());
+            }
 
-			int g = ((HMIProjectModel)((IDeviceModelService)services.HmiProjectService()).Model).AdjustedColor;
-			c._brh._flag = 1u;
-			bool i = ((BuildService)BuildService.Instance).UseBgrForCurrentModel();
-			c._brh._pat = ColorHelper.ToColor(f.FontColor, g, i);
-			// The pattern and background both take the font colour.
-			c._brh._bk = ColorHelper.ToColor(f.FontColor, g, i);
+            fontInfoAdapter = new NewFontInfoToEditableFontInfoAdapter(wordFontInfo);
 
-			c._sclVal = Convert.ToUInt16(f.HorizontalScaling);
-			c._rowSpace = Convert.ToUInt16(f.LineSpace);
-			c._colSpace = Convert.ToUInt16(f.WordSpace);
 
-			// Shadow offsets may be negative, so they are signed, and values outside -32768..32767
-			// throw.
-			c._shd.Offset._x = Convert.ToInt16(f.ShadowOffsetX);
-			c._shd.Offset._y = Convert.ToInt16(f.ShadowOffsetY);
-			c._shd._c = ColorHelper.ToColor(f.ShadowColor, g, i);
+            result._id = ((FontIdResolver)services.GetHmiLibraryService()).qWM5CfiZWq(fontInfoAdapter.FontName, fontInfoAdapter.FontType);
+            result._brh._flag = PLC_BRUSH_VALID;
 
-			return c;
-		}
-	}
+            var adjustedColor = ((HMIProjectModel)((IModelHolder)services.GetHmiProjectBuilder()).Model).AdjustedColor;
+            var useBgr = BuildService.Instance.UseBgrForCurrentModel();
+            var fontColor = ColorHelper.ToColor(fontInfoAdapter.FontColor,
+                adjustedColor,
+                useBgr);
+
+            // Background and pattern get the same colour, and the brush is marked valid.
+            result._brh._bk = fontColor;
+            result._brh._pat = fontColor;
+
+
+            // Convert.ToUInt16 throws OverflowException for negative values or values above 65535.
+            // The same holds for the spacing and scaling fields.
+            result._size = System.Convert.ToUInt16(fontInfoAdapter.FontSize);
+
+            result._rowSpace = System.Convert.ToUInt16(fontInfoAdapter.LineSpace);
+            result._colSpace = System.Convert.ToUInt16(fontInfoAdapter.WordSpace);
+
+            result._sclVal = System.Convert.ToUInt16(fontInfoAdapter.HorizontalScaling);
+
+            // Flag bits: 0-2 style, 4-5 alignment, 8 stroke, 12-14 scaling/shadow/vertical.
+            // Bold+italic, mid, stroke and shadow give 2|1|16|256|8192 = 8467.
+            result._flag |= fontInfoAdapter.HorizontalScalingIsEnabled ? PLC_HORZ_SCALING : 0u;
+
+            if (fontInfoAdapter.ShadowEffectIsEnabled == true)
+                result._flag |= PLC_FONT_USE_SHADOW;
+
+            // Shadow colour and offset are written even when the shadow is off; only the
+            // PLC_FONT_USE_SHADOW bit turns it on.
+            result._shd._c = ColorHelper.ToColor(fontInfoAdapter.ShadowColor, adjustedColor, useBgr);
+            // Offsets must fit in Int16 (-32768..32767), or the conversion throws.
+            result._shd.Offset._x = System.Convert.ToInt16(fontInfoAdapter.ShadowOffsetX);
+            result._shd.Offset._y = System.Convert.ToInt16(fontInfoAdapter.ShadowOffsetY);
+
+
+            var orientation = (FontOrientation)fontInfoAdapter.Orientation;
+            switch (orientation)
+            {
+                case FontOrientation.Vertical:
+                    result._flag |= PLC_SCL_VERT;
+                    break;
+                case FontOrientation.Horizontal:
+                default:
+                    break;
+            }
+
+            var alignment = fontInfoAdapter.Alignment;
+            switch (alignment)
+            {
+                case FontAlignment.Right:
+                    result._flag |= PLC_RIGHT_ALIGN;
+                    break;
+                case FontAlignment.Mid:
+                    result._flag |= PLC_MID_ALIGN;
+                    break;
+                case FontAlignment.Left:
+                default:
+                    // Left alignment is 0, so it just leaves both alignment bits clear.
+                    result._flag |= PLC_LEFT_ALIGN;
+                    break;
+            }
+
+            var fontType = fontInfoAdapter.FontType;
+            switch (fontType)
+            {
+                case FontType.Stroke:
+                    result._flag |= PLC_STROKEFONT;
+                    break;
+                // Window and BitMap both leave the type bit clear, so only the font id lookup
+                // tells them apart.
+                case FontType.Window:
+                    result._flag |= PLC_WINDOWSFONT;
+                    break;
+                case FontType.BitMap:
+                default:
+                    break;
+            }
+
+            if (fontInfoAdapter.IsBold == true)
+                result._flag |= PLC_BOLD;
+
+            if (fontInfoAdapter.IsItalic == true)
+                result._flag |= PLC_ITALIC;
+
+            if (fontInfoAdapter.IsUnderline == true)
+                result._flag |= PLC_UNDERLINE;
+
+            return result;
+        }
+    }
 }
