@@ -1,85 +1,98 @@
-using System;
-using Caliburn.Micro;
-
-namespace FenviDor.Hmi.AutoRecover
-{
-    public class RecoveringInformationViewModel : Screen
-    {
+namespace FenviDor.Hmi.AutoRecover {
+    using System;
+    using Caliburn.Micro;
+    
+    
+    /// <summary>
+    /// Buttons named Recover and DoNotRecover bind to the same-named methods by Caliburn.Micro
+    /// convention.
+    /// </summary>
+    public class RecoveringInformationViewModel : Caliburn.Micro.Screen {
+        
         /// <summary>
-        /// Stays null until Recover or DoNotRecover runs, so closing the dialog any other way reads
-        /// as neither choice.
+        /// Null means no button was pressed, for example when the window is closed directly;
+        /// callers must handle all three states.
         /// </summary>
-        private bool? _doRecover;
+        private System.Nullable<bool> _doRecover;
+        
         private string _projectName;
+        
         private string _projectLocation;
-        private DateTime _savedTime;
-
-        public bool? DoRecover
-        {
-            get { return _doRecover; }
-            private set { _doRecover = value; }
-        }
-
-        public string ProjectName
-        {
-            get { return _projectName; }
-            private set
-            {
-                if (value == _projectName) return;
-                _projectName = value;
-                NotifyOfPropertyChange(() => ProjectName);
+        
+        private System.DateTime _savedTime;
+        
+        public System.Nullable<bool> DoRecover {
+            get {
+                return this._doRecover;
+            }
+            private set {
+                this._doRecover = value;
             }
         }
-
-        public string ProjectLocation
-        {
-            get { return _projectLocation; }
-            private set
-            {
-                if (value == _projectLocation) return;
-                _projectLocation = value;
-                NotifyOfPropertyChange(() => ProjectLocation);
+        
+        public string ProjectName {
+            get {
+                return this._projectName;
+            }
+            private set {
+                // Skips the change notification when the value is unchanged.
+                if ((value == this._projectName)) {
+                    return;
+                }
+                this._projectName = value;
+                this.NotifyOfPropertyChange(() => this.ProjectName);
             }
         }
-
-        public DateTime SavedTime
-        {
-            get { return _savedTime; }
-            private set
-            {
-                if (value == _savedTime) return;
-                _savedTime = value;
-                NotifyOfPropertyChange(() => SavedTime);
+        
+        public string ProjectLocation {
+            get {
+                return this._projectLocation;
+            }
+            private set {
+                if ((value == this._projectLocation)) {
+                    return;
+                }
+                this._projectLocation = value;
+                this.NotifyOfPropertyChange(() => this.ProjectLocation);
             }
         }
-
-        public RecoveringInformationViewModel(string projectName, string projectLocation, DateTime savedTime)
-        {
-            ProjectName = projectName;
-            ProjectLocation = projectLocation;
-            SavedTime = savedTime;
+        
+        public System.DateTime SavedTime {
+            get {
+                return this._savedTime;
+            }
+            private set {
+                if ((value == this._savedTime)) {
+                    return;
+                }
+                this._savedTime = value;
+                this.NotifyOfPropertyChange(() => this.SavedTime);
+            }
         }
-
-        /// <summary>
-        /// Caliburn.Micro wires the buttons named Recover and DoNotRecover to these methods by
-        /// name, so renaming either side breaks them. DoRecover is set before TryClose so its value
-        /// is already there when the dialog closes.
-        /// </summary>
-        public void Recover()
-        {
-            DoRecover = true;
-            TryClose(true);
+        
+        public RecoveringInformationViewModel(string projectName, string projectLocation, System.DateTime savedTime) {
+            this.ProjectName = projectName;
+            this.ProjectLocation = projectLocation;
+            this.SavedTime = savedTime;
         }
-
-        public void DoNotRecover()
-        {
-            DoRecover = false;
-            TryClose(false);
+        
+        public void Recover() {
+            // DoRecover is set before TryClose so the result is already stored when closing
+            // handlers run.
+            this.DoRecover = true;
+            this.TryClose(true);
         }
-
-        public string HelpContextKey
-        {
-            get { return "CrashRecoveryDialog"; }
+        
+        public void DoNotRecover() {
+            this.DoRecover = false;
+            this.TryClose(false);
+        }
+        
+        public string HelpContextKey {
+            get {
+                // Fixed key; renaming it breaks the link to the help topic.
+                return "CrashRecoveryDialog";
+            }
         }
     }
 }
