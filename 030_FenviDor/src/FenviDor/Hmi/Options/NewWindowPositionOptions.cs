@@ -1,21 +1,23 @@
+using FenviDor.Basic;
 using ICSharpCode.Core;
 
 namespace FenviDor.Hmi.Options
 {
-    public class NewWindowPositionOptions : INewWindowPositionOptions
-    {
-        private readonly Properties properties;
+	public class NewWindowPositionOptions : INewWindowPositionOptions
+	{
+		private readonly ICSharpCode.Core.Properties settingsProperty = ICSharpCode.Core.PropertyService.Get<ICSharpCode.Core.Properties>("NewWindowPositionOptions", new ICSharpCode.Core.Properties());
 
-        public int NewWindowPosition
-        {
-            // Returns 0 when nothing has been saved under this key.
-            get { return properties.Get("NewWindowPosition", 0); }
-            set { properties.Set("NewWindowPosition", value); }
-        }
-
-        public NewWindowPositionOptions() {
-            // The new Properties instance is the fallback when no stored set exists.
-            properties = PropertyService.Get<Properties>("NewWindowPositionOptions", new Properties());
-        }
-    }
+		public int NewWindowPosition
+		{
+			get
+			{
+				// 0 means left, 1 means right; with nothing stored, left is the default.
+				return settingsProperty.Get<int>("NewWindowPosition", 0);
+			}
+			set
+			{
+				settingsProperty.Set<int>("NewWindowPosition", value);
+			}
+		}
+	}
 }
