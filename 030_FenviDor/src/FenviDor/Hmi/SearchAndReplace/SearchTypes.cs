@@ -1,4 +1,5 @@
 using Torvoto.Annotations;
+using FenviDor.Hmi.Models;
 
 namespace FenviDor.Hmi.SearchAndReplace
 {
@@ -6,12 +7,11 @@ namespace FenviDor.Hmi.SearchAndReplace
     {
         [NotNull]
         public static readonly SearchType Address;
-
         [NotNull]
         public static readonly SearchType Text;
-
         /// <summary>
-        /// Runs once per app domain, so each category is one shared instance.
+        /// Both kinds are created once in the static constructor, so comparing by reference
+        /// identifies each kind.
         /// </summary>
         static SearchTypes()
         {

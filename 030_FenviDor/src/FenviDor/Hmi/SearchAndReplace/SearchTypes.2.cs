@@ -1,5 +1,4 @@
 using Torvoto.Annotations;
-using FenviDor.Hmi.Models;
 
 namespace FenviDor.Hmi.SearchAndReplace
 {
@@ -7,11 +6,12 @@ namespace FenviDor.Hmi.SearchAndReplace
     {
         [NotNull]
         public static readonly SearchType Address;
+
         [NotNull]
         public static readonly SearchType Text;
+
         /// <summary>
-        /// Both kinds are created once in the static constructor, so comparing by reference
-        /// identifies each kind.
+        /// Runs once per app domain, so each category is one shared instance.
         /// </summary>
         static SearchTypes()
         {
