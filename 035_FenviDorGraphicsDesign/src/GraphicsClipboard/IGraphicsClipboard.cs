@@ -1,57 +1,64 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Torvoto.Annotations;
-using Torvoto.Obdetor.Commons;
 
 namespace FenviDor.GraphicsDesign.GraphicsClipboard
 {
-	public sealed class AdditionalData
-	{
-		public AdditionalData(Type additionalDataType, object additionalData)
-		{
-			if (additionalDataType == null) throw new ArgumentNullException("additionalDataType");
-			if (additionalData == null) throw new ArgumentNullException("additionalData");
-			DataType = additionalDataType;
-			Data = additionalData;
-		}
+    /// <summary>
+    /// 画图剪贴板的基本功能接口.
+    /// </summary>
+    public interface IGraphicsClipboard
+    {
+        /// <summary>
+        /// 获取当前剪贴板中是否有图形数据.
+        /// </summary>
+        bool HasGraphics
+        {
+            // Check this before GetGraphics, which never returns null but may yield no graphics.
+            get;
+        }
 
-		public Type DataType { get; private set; }
-		public object Data { get; private set; }
-	}
+        /// <summary>
+        /// 设置图形数据到剪贴板,不包含附加数据.
+        /// </summary>
+        /// <param name="graphs">
+        /// The graphs.
+        /// </param>
+        void SetGraphics([NotNull] IEnumerable<IGraphic> graphs);
 
-	public static class GraphicsClipboardExtension
-	{
-		public static void SetGraphics([NotNull] this IGraphicsClipboard graphicsClipboard, [NotNull] IGraphic graphic)
-		{
-			graphicsClipboard.SetGraphics(new IGraphic[] { graphic });
-		}
+        /// <summary>
+        /// 设置图形数据到剪贴板,包含附加数据.
+        /// </summary>
+        /// <param name="graphs">
+        /// The graphs.
+        /// </param>
+        /// <param name="additionalDatas">
+        /// The additional datas.
+        /// </param>
+        void SetGraphics([NotNull] IEnumerable<IGraphic> graphs, [NotNull] IEnumerable<AdditionalData> additionalDatas);
 
-		public static void SetGraphics<T>([NotNull] this IGraphicsClipboard graphicsClipboard, [NotNull] IEnumerable<IGraphic> graphs, [NotNull] T additionalData)
-		{
-			// Keyed by the compile-time type T, not the runtime type; read it back with the same
-			// T. Null data throws ArgumentNullException.
-			graphicsClipboard.SetGraphics(graphs, new[] { new AdditionalData(typeof(T), additionalData) });
-		}
+        /// <summary>
+        /// 按参数从剪贴板中获取图形数据.
+        /// </summary>
+        /// <param name="parameters">
+        /// The parameters.
+        /// </param>
+        /// <returns>
+        /// 返回按参数获取的图形数据.
+        /// </returns>
+		[NotNull]
+	    IEnumerable<IGraphic> GetGraphics([NotNull] GraphicsClipboardParameters parameters);
 
-		public static void SetGraphics<T>([NotNull] this IGraphicsClipboard graphicsClipboard, [NotNull] IGraphic graphic, [NotNull] T additionalData)
-		{
-			graphicsClipboard.SetGraphics(new[] { graphic }, new[] { new AdditionalData(typeof(T), additionalData) });
-		}
-
-		[CanBeNull]
-		public static IGraphic GetGraphics([NotNull] this IGraphicsClipboard graphicsClipboard, [NotNull] GraphicsClipboardParameters parameters)
-		{
-			// Only the first graphic is returned; null when the clipboard yields none.
-			return graphicsClipboard.GetGraphics(parameters).FirstOrDefault();
-		}
-
-		[CanBeNull]
-		public static T GetAdditionlData<T>([NotNull] this IGraphicsClipboard graphicsClipboard)
-		{
-			// Throws InvalidCastException if the stored data isn't a T, or NullReferenceException
-			// for a value-type T when null comes back.
-			return (T)graphicsClipboard.GetAdditionlData(typeof(T));
-		}
-	}
+        /// <summary>
+        /// 获取剪贴板中保存的附加数据.
+        /// </summary>
+        /// <param name="dataType">
+        /// The type of additionl data.
+        /// </param>
+        /// <returns>
+        /// 返回附加数据,如果没有指定类型的附加数据,则返回null.
+        /// </returns>
+        [CanBeNull]
+        object GetAdditionlData([NotNull] Type dataType);
+    }
 }
