@@ -1,52 +1,70 @@
-using System.Runtime.CompilerServices;
+using System.Windows;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesigner.Binders.Gallery;
+using Torvoto.Infrastructure;
+using Caliburn.Micro;
+using ICSharpCode.WpfDesign;
+using Reversible;
+using FenviDor.GraphicsDesigner.Binders.Text;
+using FenviDor.Components.Text;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {
     /// <summary>
-    /// Represents the base <see cref="ViewModelBase{TView,TComponent} "/> of <see cref="GalleryViewModelBase{TView,TModel}" /> shape.
+    /// Owns the gallery it holds: replacing or disposing the view model disposes the current
+    /// gallery.
     /// </summary>
     public abstract class GalleryViewModelBase<TView, TModel> : ViewModelBase<TView, TModel>
-        where TView : System.Windows.FrameworkElement
         where TModel : class
+        where TView : System.Windows.FrameworkElement
     {
+        /// <summary>
+        /// gallery
+        /// </summary>
         private GalleryBase _gallery;
 
         /// <summary>
-        /// Gets or sets the <see cref="GalleryBase"/> that provides LINQ functions for creating new collections.
+        /// gallery
         /// </summary>
         [CanBeNull]
         public GalleryBase Gallery
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get => _gallery;
-            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this._gallery;
+            }
+
             protected set
             {
-                // Assigning a gallery transfers ownership to this view model: the current gallery
-                // is disposed before the new one is stored, and a notification is always raised.
-                if (_gallery != null)
-                    _gallery.Dispose();
+                // The previous gallery is disposed before being replaced, even when the same
+                // instance is assigned again, so never reassign the current gallery.
+                if (this._gallery != null)
+                {
+                    this._gallery.Dispose();
+                }
 
+                this._gallery = value;
 
-                _gallery = value;
                 NotifyOfPropertyChange(() => Gallery);
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        protected GalleryViewModelBase([NotNull] TView view, [NotNull] TModel model) : base(view, model)
+        protected GalleryViewModelBase([NotNull] TView view, [NotNull] TModel model)
+            : base(view, model)
         {
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
+        /// <summary>
+        /// The gallery is disposed before the base so it is released while the view and model still
+        /// exist.
+        /// </summary>
         public override void Dispose()
         {
-            // The current gallery is disposed before the base view model; the property itself is
-            // left set.
-            if(Gallery!= null)
-            Gallery.Dispose();
+            if (Gallery != null)
+            {
+                Gallery.Dispose();
+            }
+
             base.Dispose();
         }
     }
