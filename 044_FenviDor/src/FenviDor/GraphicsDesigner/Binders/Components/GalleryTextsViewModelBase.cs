@@ -1,43 +1,52 @@
 using ContinuousLinq;
 using Torvoto.Annotations;
 using FenviDor.Components.Text;
-using System.Runtime.CompilerServices;
+using FenviDor.GraphicsDesigner.Binders.Gallery;
+using Torvoto.Infrastructure;
+using Caliburn.Micro;
+using Reversible;
+
 
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {
     /// <summary>
-    /// Represents the base <see cref="GalleryViewModelBase{TView,TModel}"/>, but containing the <see cref="Texts"/> property.
+    /// Gallery base for controls that carry several texts instead of one.
     /// </summary>
     public abstract class GalleryTextsViewModelBase<TView, TModel> : GalleryViewModelBase<TView, TModel>
-        where TView : System.Windows.FrameworkElement
         where TModel : class
+        where TView : System.Windows.FrameworkElement
     {
         /// <summary>
-        /// The collection is exposed read-only; subclasses replace it through the protected setter.
+        /// 文本 有部分控件包含多个文本。
         /// </summary>
         private ReadOnlyContinuousCollection<IText> _texts;
+
         /// <summary>
-        /// Gets the collection of <see cref="IText"/> for further use.
+        /// 文本 有部分控件包含多个文本。
         /// </summary>
         [CanBeNull]
         public ReadOnlyContinuousCollection<IText> Texts
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get => _texts;
-            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this._texts;
+            }
+
             protected set
             {
-                // Only a different instance raises a change notification. Unlike Gallery,
-                // replacing the collection does nothing to the previous one.
-                if (ReferenceEquals(value, _texts))
+                // Same-instance assignment raises no change notification.
+                if (ReferenceEquals(value, this._texts))
+                {
                     return;
-                _texts = value;
+                }
+
+                this._texts = value;
                 NotifyOfPropertyChange(() => Texts);
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        protected GalleryTextsViewModelBase([NotNull] TView view, [NotNull] TModel model) : base(view, model)
+        protected GalleryTextsViewModelBase([NotNull] TView view, [NotNull] TModel model)
+            : base(view, model)
         {
         }
     }
