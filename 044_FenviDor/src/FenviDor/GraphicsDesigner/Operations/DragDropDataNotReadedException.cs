@@ -1,26 +1,45 @@
-using FenviDor.GraphicsDesigner;
-using ICSharpCode.WpfDesign;
-using ICSharpCode.WpfDesign.Designer;
-using ICSharpCode.WpfDesign.Designer.Services;
 using System;
-using System.Windows;
-using System.Windows.Controls;
+using System.Runtime.Serialization;
 
 namespace FenviDor.GraphicsDesigner.Operations
 {
-    /// <summary>
-    /// Marked serializable so the exception can be carried across serialization boundaries.
-    /// </summary>
     [Serializable]
     public class DragDropDataNotReadedException : Exception
     {
-        public DragDropDataType DataType { get; private set; }
+        public DragDropDataNotReadedException()
+        { }
 
-        public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+        /// <summary>
+        /// The message is left at the base exception's default.
+        /// </summary>
+        public DragDropDataNotReadedException(DragDropDataType dataType)
+        {
+            this.DataType = dataType;
+        }
+
+        public DragDropDataNotReadedException(DragDropDataType dataType, String message) : base(message)
+        {
+            this.DataType = dataType;
+        }
+
+        /// <summary>
+        /// The data of the type could not be read; the reader's exception is the inner one.
+        /// </summary>
+        public DragDropDataNotReadedException(DragDropDataType dataType, Exception innerException)
+            : base(null, innerException)
+        {
+            this.DataType = dataType;
+        }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             base.GetObjectData(info, context);
-            // Stores DataType under the key "DataType" next to the base exception state.
+            // The data type is stored under the key "DataType" beside the base exception's
+            // serialized state, so it is kept when the exception is serialized.
             info.AddValue("DataType", this.DataType);
         }
+
+        public DragDropDataType DataType { get; private set; }
+
     }
 }
