@@ -1,19 +1,42 @@
-using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.MeterPart;
+using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.GraphicsDesignPresentation.Presentation;
 
 namespace FenviDor.GraphicsDesigner.Tools
 {
     /// <summary>
-    /// Creates meter elements. The settings dialog runs only the base before and after steps.
+    /// 仪表创建工具
     /// </summary>
     public class MeterTool : SettingFirstCreateComponentTool<Meter>
     {
-        static MeterTool _instance;
+        /// <summary>
+        /// Created lazily by Instance on first read; the getter has no locking, so it relies on
+        /// being read from one thread.
+        /// </summary>
+        private static MeterTool _instance;
 
         /// <summary>
-        /// Built on first read, then shared by every caller.
+        /// 创建仪表
+        /// </summary>
+        /// <returns>IGraphic</returns>
+        protected override IGraphic CreateModel()
+        {
+            // The id generator counts the screen's components of the type it is given: the MeterInfo.
+            return MeterInfo.CreateAsChild(GenerateComponentId(typeof(MeterInfo)));
+        }
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public MeterTool()
+        {
+            Initialize();
+        }
+
+        #region 单例模式创建类
+
+        /// <summary>
+        ///     单例
         /// </summary>
         public static MeterTool Instance
         {
@@ -27,11 +50,6 @@ namespace FenviDor.GraphicsDesigner.Tools
             }
         }
 
-        protected override GraphicsDesign.IGraphic CreateModel()
-        {
-            MeterInfo result = MeterInfo.CreateAsChild(this.GenerateComponentId(typeof(ComponentType.Meter)));
- 
-            return result;
-        }
+        #endregion
     }
 }
