@@ -1,16 +1,81 @@
-using System;
 using FenviDor.Components.Parts.MovePart;
+using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.GraphicsDesignPresentation.Presentation;
+using System;
 
 namespace FenviDor.GraphicsDesigner.Tools
 {
+    /// <summary>
+    /// 移动工具
+    /// </summary>
     public class MoveTool : SettingFirstCreateComponentTool<Move>
     {
-        static MoveTool _instance;
+        private static MoveTool _instance;
 
         /// <summary>
-        /// Built on first read, then shared.
+        /// 创建移动构件
+        /// </summary>
+        /// <returns>IGraphic</returns>
+        protected override IGraphic CreateModel()
+        {
+            MoveInfo switchInfo = MoveInfo.CreateAsChild(GenerateComponentId(typeof(MoveInfo)));
+            return switchInfo;
+        }
+
+        /// <summary>
+        /// 显示设置界面之前
+        /// </summary>
+        /// <param name="viewModel">viewModel</param>
+        protected override void BeforeShowSetting(object viewModel)
+        {
+            base.BeforeShowSetting(viewModel);
+            // The as-cast yields null for any other view model type, so the next line would throw
+            // NullReferenceException before any check runs.
+            MoveViewModel moveViewModel = viewModel as MoveViewModel;
+            // Loads the "Move" default graphic into the dialog before it is shown.
+            moveViewModel.GraphPropertyViewModel.InitDefaultGraph("Move");
+            // Turned on only for the first dialog of a newly created component; AfterShowSetting
+            // turns it off again so later opens of the same view model do not repeat it.
+            moveViewModel.AutoShowFirstSwitchActionSetting = true;
+        }
+
+        /// <summary>
+        ///显示设置界面之后
+        /// </summary>
+        /// <param name="viewModel">viewModel</param>
+        protected override void AfterShowSetting(object viewModel)
+        {
+            base.AfterShowSetting(viewModel);
+            MoveViewModel moveViewModel = viewModel as MoveViewModel;
+            // Checked after the cast, so a view model of another type fails here with
+            // ArgumentNullException rather than at the assignment below.
+            if (viewModel is MoveViewModel == false)
+            {
+                throw new ArgumentNullException("switchViewModel");
+            }
+            // Must run after the dialog closes, otherwise every later open would auto-show the
+            // first action setting again.
+            moveViewModel.AutoShowFirstSwitchActionSetting = false;
+        }
+
+        #region 构造函数
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public MoveTool()
+        {
+            Initialize();
+        }
+
+        #endregion
+
+        #region 成员函数
+
+        #region  单例模式创建类
+
+        /// <summary>
+        /// 单例
         /// </summary>
         public static MoveTool Instance
         {
@@ -23,37 +88,7 @@ namespace FenviDor.GraphicsDesigner.Tools
                 return _instance;
             }
         }
-
-
-        protected override GraphicsDesign.IGraphic CreateModel()
-        {
-            MoveInfo result = MoveInfo.CreateAsChild(this.GenerateComponentId(typeof(ComponentType.MoodScene)));
-            return result;
-        }
-
-        /// <summary>
-        /// Before the first dialog, sets the default graphic Move and turns
-        /// AutoShowFirstSwitchActionSetting on so the dialog opens that setting itself.
-        /// </summary>
-        protected override void BeforeShowSetting(object viewModel)
-        {
-            base.BeforeShowSetting(viewModel);
-            MoveViewModel moveViewModel = viewModel as MoveViewModel;
-            moveViewModel.GraphPropertyViewModel.InitDefaultGraph("Move");
-            moveViewModel.AutoShowFirstSwitchActionSetting = true;
-        }
-
-
-        /// <summary>
-        /// Resets the flag after the dialog so later openings do not repeat it. A view model of any
-        /// other type throws.
-        /// </summary>
-        protected override void AfterShowSetting(object viewModel)
-        {
-            base.AfterShowSetting(viewModel);
-            MoveViewModel switchViewModel = viewModel as MoveViewModel;
-            if (!(viewModel is MoveViewModel)) throw new ArgumentNullException("switchViewModel");
-            switchViewModel.AutoShowFirstSwitchActionSetting = false;
-        }
+        #endregion
+        #endregion
     }
 }
