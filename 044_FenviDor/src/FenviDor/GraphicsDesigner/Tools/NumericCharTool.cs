@@ -1,33 +1,24 @@
-using System;
-using System.Windows;
 using FenviDor.Components.Parts.NumericCharPart;
+using FenviDor.Components.Parts.SwitchPart;
+using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.GraphicsDesignPresentation.Models.Shape;
-using FenviDor.GraphicsDesignPresentation.Presentation;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
+using System;
 
 namespace FenviDor.GraphicsDesigner.Tools
 {
+    /// <summary>
+    /// 数值文本工具
+    /// </summary>
     public class NumericCharTool : SettingFirstCreateComponentTool<NumericChar>
     {
-        static NumericCharTool _instance;
-        OperationAttrib _operationAttrib;
-        public static NumericCharTool Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = new NumericCharTool();
-                }
-                return _instance;
-            }
-        }
-
+        private static NumericCharTool _instance;
         /// <summary>
-        /// Set by the caller before placing an element. CreateModel and both settings steps read
-        /// it, so it must not change between creation and the dialog.
+        /// Chosen before a component is drawn; CreateModel, InitKeyBoard and InitdefaultGraph all
+        /// branch on it, so it must be set before the tool creates a component.
         /// </summary>
+        private OperationAttrib _operationAttrib;
+
         public OperationAttrib OperationAttrib
         {
             get
@@ -40,87 +31,153 @@ namespace FenviDor.GraphicsDesigner.Tools
             }
         }
 
-        protected override GraphicsDesign.IGraphic CreateModel()
+        /// <summary>
+        /// 创建数值文本模型
+        /// </summary>
+        /// <returns>IGraphic</returns>
+        protected override IGraphic CreateModel()
         {
-            NumericCharInfo result;
-            result = (NumericCharInfo)NumericCharInfo.CreateAsChild(this.GenerateComponentId(typeof(ComponentType.NumericChar)));
-            result.NormalData.OperationAttrib = OperationAttrib;
-            // The two AnalogEx modes use the Rectangle font type. Every mode gets a monospaced
-            // font, so digits keep a fixed width as the value changes.
-            if (OperationAttrib == OperationAttrib.DisplayWithAnalogEx || OperationAttrib == OperationAttrib.SettingWithAnalogEx)
+            NumericCharInfo numericChar = NumericCharInfo.CreateAsChild(GenerateComponentId(typeof(NumericCharInfo)));
+            // Copied into the new component so the component keeps its mode even if this tool's
+            // property later changes.
+            numericChar.NormalData.OperationAttrib = OperationAttrib;
+            // Only the two numeric modes get the vector font type; the text modes keep whatever
+            // font type CreateModel gives them.
+            switch (OperationAttrib)
             {
-                result.FontData.FontWithStyleData.Font.FontType = Hmi.Font.FontType.Rectangle;
+                // 数值显示
+                case OperationAttrib.NumericDisplay:
+                case OperationAttrib.NumericInput:
+                    {
+                        numericChar.FontData.FontWithStyleData.Font.FontType = Hmi.Font.FontType.Vector;
+                        break;
+                    }
             }
-            result.FontData.FontWithStyle.Font.IsMonospaced = true;
-            return result;
+            // Runs for every mode, so text components are monospaced as well.
+            numericChar.FontData.FontWithStyle.Font.IsMonospaced = true;
+            return numericChar;
         }
 
         /// <summary>
-        /// Marks FirstShow for the dialog. A missing or wrong-type view model throws.
+        /// 在显示设置窗口之前
         /// </summary>
+        /// <param name="viewModel">viewModel</param>
         protected override void BeforeShowSetting(object viewModel)
         {
             base.BeforeShowSetting(viewModel);
-            NumericCharViewModel numericCharViewModel = viewModel as NumericCharViewModel;
-            if (numericCharViewModel != null)
+            var numericCharViewModel = viewModel as NumericCharViewModel;
+            if (numericCharViewModel == null)
             {
-                numericCharViewModel.FirstShow = true;
-                SetNumericCharKeyBoardViewModelAutoFloat(numericCharViewModel);
-                SetNumericCharKeyBoardViewModel(numericCharViewModel);
-                return;
+                throw new ArgumentNullException("numericCharViewModel");
             }
-            throw new ArgumentNullException("numericCharViewModel");
+            // Marks the dialog as the first one for a new component; AfterShowSetting clears it.
+            numericCharViewModel.FirstShow = true;
+            // Both initialisers read the tool's OperationAttrib, not the view model, so they match
+            // the mode the component was created with.
+            InitKeyBoard(numericCharViewModel);
+            InitdefaultGraph(numericCharViewModel);
         }
 
-        /// <summary>
-        /// Display modes get the NumberOrTextDisplay graphic and Setting modes get
-        /// NumberOrTextEdit. Any other value leaves the graphic as it is.
-        /// </summary>
-        void SetNumericCharKeyBoardViewModel(NumericCharViewModel numericCharViewModel)
+        private void InitKeyBoard(NumericCharViewModel numericCharViewModel)
         {
-            OperationAttrib operationAttrib = OperationAttrib;
-            if (operationAttrib != OperationAttrib.Display && operationAttrib != OperationAttrib.DisplayWithAnalogEx)
+            OperationAttrib numericCharType = OperationAttrib;
+            // Only the two entry modes set a keyboard; InitKeyboard(true) for numeric entry (the
+            // number edit's default keyboard), InitKeyboard(false) for text entry. Display modes
+            // need no keyboard and get none.
+            switch (numericCharType)
             {
-                if (operationAttrib == OperationAttrib.Setting || operationAttrib == OperationAttrib.SettingWithAnalogEx)
-                {
-                    numericCharViewModel.GraphPropertyViewModel.InitDefaultGraph("NumberOrTextEdit");
-                    return;
-                }
-            }
-            else
-            {
-                numericCharViewModel.GraphPropertyViewModel.InitDefaultGraph("NumberOrTextDisplay");
-                return;
+                case OperationAttrib.NumericInput:
+                    {
+                        numericCharViewModel.KeyBoardSetting.InitKeyboard(true);
+                        break;
+                    }
+                case OperationAttrib.CharInput:
+                    {
+                        numericCharViewModel.KeyBoardSetting.InitKeyboard(false);
+                        break;
+                    }
             }
         }
-        /// <summary>
-        /// Only the two Setting modes get a keyboard: Setting with InitKeyboard(true),
-        /// SettingWithAnalogEx with false. Display modes get none.
-        /// </summary>
-        void SetNumericCharKeyBoardViewModelAutoFloat(NumericCharViewModel numericCharViewModel)
+
+        private void InitdefaultGraph(NumericCharViewModel numericCharViewModel)
         {
-            OperationAttrib operationAttrib = OperationAttrib;
-
-            if (operationAttrib == OperationAttrib.Setting)
+            OperationAttrib numericCharType = OperationAttrib;
+            // Entry modes share "NumberOrTextEdit" and display modes share "NumberOrTextDisplay";
+            // any other mode leaves the default graphic unset.
+            switch (numericCharType)
             {
-                numericCharViewModel.KeyBoardSetting.InitKeyboard(true);
-                return;
-            }
-            if (operationAttrib != OperationAttrib.DisplayWithAnalogEx && operationAttrib == OperationAttrib.SettingWithAnalogEx)
-            {
-                numericCharViewModel.KeyBoardSetting.InitKeyboard(false);
+                case OperationAttrib.NumericInput:
+                    {
+                        numericCharViewModel.GraphPropertyViewModel.InitDefaultGraph("NumberOrTextEdit");
+                        break;
+                    }
+                case OperationAttrib.CharInput:
+                    {
+                        numericCharViewModel.GraphPropertyViewModel.InitDefaultGraph("NumberOrTextEdit");
+                        break;
+                    }
+                case OperationAttrib.NumericDisplay:
+                    {
+                        numericCharViewModel.GraphPropertyViewModel.InitDefaultGraph("NumberOrTextDisplay");
+                        break;
+                    }
+                case OperationAttrib.CharDisplay:
+                    {
+                        numericCharViewModel.GraphPropertyViewModel.InitDefaultGraph("NumberOrTextDisplay");
+                        break;
+                    }
             }
         }
 
         /// <summary>
-        /// Clears FirstShow after the dialog. A view model of another type throws.
+        /// 在显示设置窗口之后
         /// </summary>
+        /// <param name="viewModel">viewModel</param>
         protected override void AfterShowSetting(object viewModel)
         {
             base.AfterShowSetting(viewModel);
-            NumericCharViewModel numericCharViewModel = viewModel as NumericCharViewModel;
-            if (!(viewModel is NumericCharViewModel)) throw new ArgumentNullException("numericCharViewModel");
-            numericCharViewModel.FirstShow = false;
+            var component = viewModel as NumericCharViewModel;
+            if (component == null)
+            {
+                throw new ArgumentNullException("numericCharViewModel");
+            }
+            // 已经显示了设置窗口
+            component.FirstShow = false;
         }
+
+        #region  构造函数
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public NumericCharTool()
+        {
+            Initialize();
+        }
+
+        #endregion
+
+        #region 成员函数
+
+        #region 单例模式创建类
+
+        /// <summary>
+        /// 单例
+        /// </summary>
+        public static NumericCharTool Instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = new NumericCharTool();
+                }
+                return _instance;
+            }
+        }
+
+        #endregion
+
+        #endregion
     }
 }
