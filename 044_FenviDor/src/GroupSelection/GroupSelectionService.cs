@@ -1,77 +1,88 @@
 using System;
-using ICSharpCode.WpfDesign;
-using App.Grouping;
-using Studio.Designer.Layout;
 
-namespace GroupSelection {
-    using FenviDor.GraphicsDesigner.Services;
-    
-    
-    internal class GroupSelectionService : IGroupSelectionService {
-        
-        private readonly ISelectionService selectionService;
-        
-        private DesignItem selectedItem;
-        
+using FenviDor.GraphicsDesign;
+using FenviDor.GraphicsDesigner.Services;
+
+using GroupGraphicsCommands;
+
+using ICSharpCode.WpfDesign;
+
+namespace GroupSelection
+{
+    /// <summary>
+    /// Holds at most one element as the group-level selection, kept separately from the designer's
+    /// own selection and cleared once its group stops being selected there.
+    /// </summary>
+    internal class GroupSelectionService : IGroupSelectionService
+    {
+        private readonly ISelectionService _selectionService;
+
+        public GroupSelectionService(ISelectionService selectionService)
+        {
+            if (selectionService == null) throw new ArgumentNullException("selectionService");
+            _selectionService = selectionService;
+            // The subscription keeps this instance alive as long as the designer selection service
+            // and is never removed.
+            _selectionService.SelectionChanged += OnSelectionChanged;
+        }
+
+        #region <IGroupSelectionService Members> 
+
         public event EventHandler<GroupSelectionChangedEventArgs> SelectionChanged;
-        
+
         public DesignItem SelectedItem {
-            get {
-                return selectedItem;
-            }
+            get { return _activeDesignItem; }
             private set {
-                DesignItem old = selectedItem;
-                selectedItem = value;
-                // Assigning the current item again raises no event.
-                if ((old != value)) {
-                    OnSelectionChanged(new GroupSelectionChangedEventArgs(old, value));
+                var originSelectedItem = _activeDesignItem;
+                _activeDesignItem = value;
+                // Raises only on a real change of reference, so setting the same item again, or
+                // null over null, fires nothing.
+                if (!ReferenceEquals(originSelectedItem, value)) {
+                    OnSelectionChanged(new GroupSelectionChangedEventArgs(originSelectedItem, value));
                 }
             }
         }
-        
-        public GroupSelectionService(ISelectionService selectionService) {
-            if ((selectionService == null)) {
-                throw new ArgumentNullException("selectionService");
-            }
-            this.selectionService = selectionService;
-            this.selectionService.SelectionChanged += new EventHandler<DesignItemCollectionEventArgs>(OnComponentSelectionChanged);
-        }
-        
-        private void OnComponentSelectionChanged(object sender, DesignItemCollectionEventArgs e) {
-            if ((SelectedItem == null)) {
+
+        private DesignItem _activeDesignItem;
+
+        private void OnSelectionChanged(object sender, DesignItemCollectionEventArgs e)
+        {
+            if (SelectedItem == null) {
                 return;
             }
-            // The group choice stays only while the group holding the chosen element is itself in
-            // the ordinary selection; an element with no group ancestor is always cleared.
-            DesignItem groupItem = ((DesignItem)(GroupElementsCommand.FindGroupAncestor(SelectedItem)));
-            if ((groupItem != null) && selectionService.IsComponentSelected(groupItem)) {
-                return;
+            // Each time the designer selection changes, the tracked item is checked against its
+            // group.
+            var groupItem = (DesignItem)GroupElementsCommand.FindGroupAncestor(SelectedItem);
+            // An item with no group ancestor, or whose group was deselected, is dropped, which
+            // raises SelectionChanged with the new item as null.
+            if (groupItem == null || !_selectionService.IsComponentSelected(groupItem)) {
+                //清除
+                SelectedItem = null;
             }
-            SelectedItem = null;
         }
-        
+
         public bool IsComponentSelected(DesignItem component) {
-            // Without this check a null component would match an empty group choice and report
-            // true.
-            if ((component == null)) {
-                return false;
-            }
-            return (SelectedItem == component);
+            // A null argument is never reported as selected, even when nothing is tracked.
+            return (component != null) && (SelectedItem == component);
         }
-        
-        public void SetSelectedComponent(DesignItem component, bool select = false) {
+
+        public void SetSelectedComponent(DesignItem component, bool forceWithoutFocus = false)
+        {
             SelectedItem = component;
-            if (select && (component != null)) {
-                ScrollCenterAction.ApplyMargin(component, FenviDor.GraphicsDesign.Constants.BringIntoViewMargin);
+            // Only with forceWithoutFocus is a margin applied to bring the element into view; a
+            // null component is just a deselection.
+            if (forceWithoutFocus && component != null) {
+                MarginOperation.ApplyMargin(component, Constants.BringIntoViewMargin);
             }
         }
-        
-        private void OnSelectionChanged(GroupSelectionChangedEventArgs e) {
-            // The local copy keeps a listener that unsubscribes between the null test and the call
-            // from causing a null invocation.
-            EventHandler<GroupSelectionChangedEventArgs> callbacks = SelectionChanged;
-            if ((callbacks != null)) {
-                callbacks(this, e);
+
+        #endregion 
+
+        private void OnSelectionChanged(GroupSelectionChangedEventArgs e)
+        {
+            var handler = SelectionChanged;
+            if (handler != null) {
+                handler(this, e); 
             }
         }
     }
