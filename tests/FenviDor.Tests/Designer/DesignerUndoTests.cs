@@ -9,7 +9,7 @@ using Xunit;
 namespace FenviDor.Tests.Designer
 {
     /// <summary>
-    /// The screen editor's undo history (044's DesignerUndoRedoSession, which GraphicsViewContent.DesignerSession.cs starts on its design
+    /// The screen editor's undo history (044's DesignerUndoRedoSession, which GraphicsViewContent.cs starts on its design
     /// context's UndoService): each change group the design surface commits is one step of it; undoing and redoing the
     /// step undoes and redoes the designer's change with the graphics bindings off meanwhile, and an aborted group
     /// leaves no step.

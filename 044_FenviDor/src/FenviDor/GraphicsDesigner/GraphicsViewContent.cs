@@ -3,34 +3,17 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows;
 using System.Windows.Data;
 using Caliburn.Micro;
-using ClipboardCommands;
 using Csla.Core;
-using DoubleClickNotifications;
+using DesignerCommands;
+using DesignLayout;
+using DesignOperations;
+using EditCommands;
 using Torvoto.Annotations;
 using FenviDor.Asynchronous;
-using FenviDor.DAL;
-using FenviDor.DBModel;
-using FenviDor.GraphicsDesign;
-using FenviDor.GraphicsDesign.GraphicsClipboard;
-using FenviDor.GraphicsDesign.GraphicsClipboard.Addition;
-using FenviDor.GraphicsDesigner.ControlSetting;
-using FenviDor.GraphicsDesigner.GraphicsClipboard.Addition;
-using FenviDor.GraphicsDesigner.MultiCopy;
-using FenviDor.GraphicsDesigner.OutlineView;
-using GraphicsClipboardCopy;
-using GraphicsDesignerHost;
-using GraphicsPaste;
-using ICSharpCode.SharpDevelop;
-using ICSharpCode.SharpDevelop.Commands;
-using ICSharpCode.SharpDevelop.Gui;
-using ICSharpCode.WpfDesign;
-using ICSharpCode.WpfDesign.AddIn;
-using ICSharpCode.WpfDesign.Designer;
-using ICSharpCode.WpfDesign.Designer.Xaml;
-using ICSharpCode.WpfDesign.Designer.Services;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.GCodeEditor;
 using FenviDor.Components.Parts.NumericCharPart;
@@ -42,195 +25,340 @@ using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Components.Parts.VideoMediaPart;
 using FenviDor.Components.Parts.WebCameraPart;
 using FenviDor.Components.Parts.WindowSelectorPart;
+using FenviDor.DAL;
+using FenviDor.DBModel;
+using FenviDor.GraphicsDesign;
+using FenviDor.GraphicsDesign.GraphicsClipboard;
+using FenviDor.GraphicsDesign.GraphicsClipboard.Addition;
+using FenviDor.GraphicsDesigner.ControlSetting;
 using FenviDor.GraphicsDesigner.Extensions.Zoom;
-using FenviDor.Hmi;
-using FenviDor.Hmi.Components.Parts.NumericCharPart;
-using FenviDor.Hmi.Services;
-using FenviDor.Models.HMI;
+using FenviDor.GraphicsDesigner.GraphicsClipboard.Addition;
+using FenviDor.GraphicsDesigner.MultiCopy;
+using FenviDor.GraphicsDesigner.OutlineView;
 using FenviDor.Services;
 using FenviDor.UndoRedo;
 using FenviDor.Utility;
+using GraphicsCopy;
+using GraphicsDesignHost;
+using GraphicsPaste;
+using ICSharpCode.SharpDevelop;
+using ICSharpCode.SharpDevelop.Commands;
+using ICSharpCode.SharpDevelop.Gui;
+using ICSharpCode.WpfDesign;
+using ICSharpCode.WpfDesign.AddIn;
+using ICSharpCode.WpfDesign.Designer;
+using ICSharpCode.WpfDesign.Designer.Services;
+using ICSharpCode.WpfDesign.Designer.Xaml;
+using MultiCopyOperations;
 using Reversible;
+using GraphicTypes = FenviDor.Hmi.GraphicTypes;
+using HMIConstants = FenviDor.Models.HMI.HMIConstants;
+using HmiServices = FenviDor.Hmi.Services.HmiServices;
+using IGraphicModel = FenviDor.Hmi.Components.IGraphicModel;
+using OperationAttrib = FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib;
 
-namespace FenviDor.GraphicsDesigner {
+namespace FenviDor.GraphicsDesigner
+{
     /// <summary>
-    /// Base view content for one screen model. It loads the model into the WpfDesign surface and
-    /// provides the clipboard, multi-copy, control-setting, selection, deletion, outline and undo
-    /// commands. TModel must save to a stream and report both property and child changes.
+    /// Abstract base for screen editors over a model that is a graphic container, saves to a stream
+    /// and reports property and child changes. It loads the model into the WPF designer and
+    /// provides clipboard, multi-copy, control-setting, delete, selection, zoom, outline and undo
+    /// features.
     /// </summary>
-    public abstract class GraphicsViewContent<TModel>: WpfViewContent, IGraphicsViewContent, IToolServiceHost, IUndoRedo, IOutlineContentHost, ObraFenerDoubleClickCommands, IClipboardCommands
-        where TModel : IGraphicContainer, INotifyPropertyChanged, IStreamSavable, INotifyChildChanged {
-        protected abstract void SetTitleName();
-        [NotNull]
-        protected abstract GraphicsClipboardParameters GetGraphicsClipboardParameters();
-
-        private Outline _outline;
-        private GraphicsDesignerExtension _designerExtension;
-        /// <summary>
-        /// Scratch counters, valid only within Paste.
-        /// </summary>
-        private int _gCodeEditorCount;
-        private int _webCameraCount;
-        private readonly DesignerUndoRedoSession _sessionUndoRedo = new DesignerUndoRedoSession();
-
-        public TModel Model { get; }
-        public bool IsLoaded { get; private set; }
+    public abstract class GraphicsViewContent<TModel>
+        : WpfViewContent
+        , IGraphicsViewContent
+        , IToolServiceHost
+        , IUndoRedo
+        , IOutlineContentHost
+        , ObraFenerCommands
+        , IEditCommands
+        where TModel : IGraphicContainer, INotifyPropertyChanged
+        , IStreamSavable
+        , INotifyChildChanged
+    {
+        private Outline outline;
+        private readonly TModel _model;
+        private GraphicsDesignerSession _session;
+        private readonly IList<Action<DesignContext>> _actionWhenDesignerLoaded = new List<Action<DesignContext>>();
+        private int m_GCodeEditorCountForCopy;
+        private int g_CountForWebCameraCopyed;
+        private readonly DesignerUndoRedoSession _undoRedoSession;
 
         /// <summary>
         /// A view of the model, shown for the opened file of the name; the model's property changes
         /// reach ModelPropertyChanged until Dispose.
         /// </summary>
         protected GraphicsViewContent([NotNull] TModel model, [NotNull] string fileName)
-            : base(FileService.GetOrCreateOpenedFile(fileName, false)) {
-            if (model == null) throw new ArgumentNullException(nameof(model));
-            Model = model;
-            Model.PropertyChanged += ModelPropertyChanged;
+            : base(FileService.GetOrCreateOpenedFile(fileName, false))
+        {
+            if (model == null) throw new ArgumentNullException("model");
+            _model = model;
+            _model.PropertyChanged += new PropertyChangedEventHandler(ModelPropertyChanged);
+            _undoRedoSession = new DesignerUndoRedoSession();
         }
 
-        public event EventHandler Loaded;
+        protected abstract void SetTitleName();
 
-        [CanBeNull]
-        #pragma warning disable CS0436 // 类型与导入的类型冲突
-        public IGraphicsDesignContext GraphicsDesignContext { get; private set; }
-        #pragma warning restore CS0436 // 类型与导入的类型冲突
+        [NotNull]
+        protected abstract GraphicsClipboardParameters GetGraphicsClipboardParameters();
 
+        public TModel Model
+        {
+            get { return _model; }
+        }
+
+        public bool IsLoaded
+        {
+            get { return isLoaded; }
+            private set { isLoaded = value; }
+        }
+
+
+        private bool isLoaded;
         /// <summary>
-        /// Null until a design context exists.
+        /// 表示设计器是否已经加载且IGraphicsViewContext已经初始化
         /// </summary>
-        public override object InitiallyFocusedControl => DesignContext?.Services.DesignPanel;
+        private EventHandler _loadedHandler;
+        /// <summary>
+        /// Lock-free add and remove: read the current delegate, build the combined one, and swap it
+        /// in only if no other thread changed the field in between. Otherwise retry with the value
+        /// that was found.
+        /// </summary>
+        public new event EventHandler Loaded
+        {
+            add
+            {
+                var oldHandler = _loadedHandler;
+                EventHandler currentHandler;
+                do
+                {
+                    currentHandler = oldHandler;
+                    var newHandler = (EventHandler)Delegate.Combine(currentHandler,
+                                                                    value);
+                    oldHandler = Interlocked.CompareExchange(ref _loadedHandler,
+                                      newHandler,
+                                      currentHandler);
+                }
+                while (!ReferenceEquals(oldHandler, currentHandler));
+            }
+            remove
+            {
+                var oldHandler = _loadedHandler;
+                EventHandler currentHandler;
+                do
+                {
+                    currentHandler = oldHandler;
+                    var newHandler = (EventHandler)Delegate.Remove(currentHandler,
+                                                                   value);
+                    oldHandler = Interlocked.CompareExchange(ref _loadedHandler,
+                                       newHandler,
+                                       currentHandler);
+                }
+                while (!ReferenceEquals(oldHandler, currentHandler));
+            }
+        }
 
-        protected virtual void ModelPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs) { }
 
-        private void HistoryChanged(object sender, EventArgs e) {
-            // Any change to the undo history marks the file dirty.
+        private IGraphicsDesignContext graphicsDesignContext;
+        [CanBeNull]
+        public IGraphicsDesignContext GraphicsDesignContext
+        {
+            get { return graphicsDesignContext; }
+            private set { graphicsDesignContext = value; }
+        }
+
+        public override object InitiallyFocusedControl
+        {
+            get { return base.DesignContext == null ? null : base.DesignContext.Services.DesignPanel; }
+        }
+
+        protected virtual void ModelPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
+        {
+
+        }
+
+        private void OnHistoryChanged(object sender, EventArgs e)
+        {
+
             PrimaryFile.MakeDirty();
         }
 
-        protected override void LoadInternal(OpenedFile file, Stream stream) {
-            // This must exist before the base load. _RegisterDesignerContextAsService, which
-            // CustomSettings hands to the XAML loader, calls RegisterServices on this extension.
-            _designerExtension = new GraphicsDesignerExtension(Model, this, this, HmiServices.ProjectService.CurrentProject,
-                Fs.DependencyResolver);
-            // The old tree is dropped before reload, and SetupOutline below rebuilds it from the
-            // new root item.
-            if (_outline != null)
+        protected override void LoadInternal(OpenedFile file, Stream stream)
+        {
+            // The session must exist before base.LoadInternal, because AddServices runs during
+            // that load and calls _session.RegisterServices.
+            _session = new GraphicsDesignerSession(Model, this, this, HmiServices.ProjectService.CurrentProject, Fs.DependencyResolver);
+
+            // Clear the old tree first so the outline never points at design items from a previous
+            // load.
+            if (outline != null)
             {
-                _outline.Root = null;
+                outline.Root = null;
             }
-            // The designer is built from XAML produced by GetXaml, not from the stream passed in.
-            // The memory stream is disposed once the base load returns.
-            using (Stream aaa = CreateStreamForLoading()) 
-                base.LoadInternal(file, aaa);
+
+            // The base loader reads the XAML produced from the model, not the incoming file
+            // stream.
+            using (var xamlStream = GetMemoryStream())
+            {
+                base.LoadInternal(file, xamlStream);
+            }
 
             PerfLog.StartPerfLog("override.LoadInternal33===>", 0);
-            _designerExtension.InitializeDesigner(DesignContext, DesignSurface);
+            _session.InitUIPresentation(DesignContext, DesignSurface);
             PerfLog.EndPerfLog("override.LoadInternal33===>");
 
-            // Actions run after every load, in registration order. They are never removed, so a
-            // reload runs them again.
-            foreach (var action in _actions)
+            // Registered actions run only after the session is attached, so they see a fully built
+            // DesignContext. They run again on every load.
+            foreach (var action in _actionWhenDesignerLoaded)
             {
                 action(DesignContext);
             }
             DesignerLoaded(GraphicsDesignContext);
+
             InitContextMenu();
-            SetupZoom();
-            SetupUndoRedoSession();
-            if (_outline != null)
+            InitZoom();
+            Update();
+
+            if (outline != null)
             {
-                SetupOutline();
+                UpdateOutline();
             }
-            // Loaded handlers still see IsLoaded as false.
-            RaiseLoaded();
+
+            // Handlers run while IsLoaded is still false. It turns true only after they return.
+            OnLoaded();
             IsLoaded = true;
         }
 
-        private void RaiseLoaded() {
-            Loaded?.Invoke(this, EventArgs.Empty);
+        private void OnLoaded()
+        {
+            var eh = _loadedHandler;
+            if (eh != null)
+                eh(this, EventArgs.Empty);
         }
 
-        protected override void SaveInternal(OpenedFile file, Stream stream) {
+        protected override void SaveInternal(OpenedFile file, Stream stream)
+        {
             Model.Save(stream);
             PrimaryFile.MakeDirty();
         }
 
-        protected override void CustomSettings(XamlLoadSettings settings) {
+        protected override void CustomSettings(XamlLoadSettings settings)
+        {
             base.CustomSettings(settings);
-            settings.TypeFinder.RegisterAssembly(typeof(GraphicsViewContent<TModel>).Assembly);
             settings.DesignerAssemblies.Add(typeof(GraphicsViewContent<TModel>).Assembly);
-            settings.TypeFinder.RegisterAssembly(typeof(GraphicsDesignSurface).Assembly);
-            settings.CustomServiceRegisterFunctions.Add(_RegisterDesignerContextAsService);
+            // The window and variables-label view contents build into this one library.
+            settings.TypeFinder.RegisterAssembly(typeof(GraphicsViewContent<TModel>).Assembly);
+            settings.CustomServiceRegisterFunctions.Add(AddServices);
         }
 
-        private readonly IList<Action<DesignContext>> _actions = new List<Action<DesignContext>>();
-
         /// <summary>
-        /// Runs as a custom service register function. It sets GraphicsDesignContext, registers it
-        /// under its concrete type, and calls DesignerLoading before the extension adds its
-        /// services.
+        /// Registered through CustomSettings and called by the designer while it loads.
+        /// GraphicsDesignContext is set here, before DesignerLoading and before the host services
+        /// are registered.
         /// </summary>
-        private void _RegisterDesignerContextAsService(DesignContext a)
+        private void AddServices(DesignContext designContext)
         {
-            GraphicsDesignContext = new GraphicsDesignHost.GraphicsDesignContext(a, DesignSurface);
-            a.Services.AddService(typeof(GraphicsDesignHost.GraphicsDesignContext), GraphicsDesignContext);
+            GraphicsDesignContext = new DesignContextAdapters.GraphicsDesignContext(designContext, DesignSurface);
+
+            designContext.Services.AddService(typeof(IGraphicsDesignContext),
+                                    GraphicsDesignContext);
 
             DesignerLoading(GraphicsDesignContext);
 
-            _designerExtension.RegisterServices(a);
+            // 注册设计器的宿主服务
+            _session.RegisterServices(designContext);
         }
 
-        protected virtual void DesignerLoading(IGraphicsDesignContext designContext) { }
-        protected virtual void DesignerLoaded(IGraphicsDesignContext designContext) { }
+        protected virtual void DesignerLoading(IGraphicsDesignContext designContext)
+        {
+        }
+
+        protected virtual void DesignerLoaded(IGraphicsDesignContext designContext)
+        {
+        }
 
         public void RegisterWhenDesignerLoaded(Action<DesignContext> action)
         {
-            _actions.Add(action);
+            _actionWhenDesignerLoaded.Add(action);
         }
 
+        /// <summary>
+        /// The writer is flushed but not disposed, because disposing it would also close the
+        /// returned MemoryStream. The stream is rewound, so the loader reads the text from its start.
+        /// </summary>
+        private System.Xml.Linq.XElement GetXaml()
+        {
+            return Model.GetViewXaml();
+        }
 
-        private Stream CreateStreamForLoading() {
-            var xElem = GetXaml();
+        private Stream GetMemoryStream()
+        {
+            var xaml = GetXaml();
             var stream = new MemoryStream();
-            var streamWriter = new StreamWriter(stream);
-            streamWriter.Write(xElem.ToString());
-            streamWriter.Flush();
+            var sw = new StreamWriter(stream);
+            sw.Write(xaml.ToString());
+            sw.Flush();
+            stream.Position = 0;
+
             return stream;
         }
 
-        public override void Dispose() {
-            var designContext = Model ;
-            if (designContext != null) designContext.PropertyChanged -= ModelPropertyChanged;
-            _designerExtension.ReleaseDesigner();
+
+        #region Dispose
+
+        /// <summary>
+        /// Undoes the subscriptions made for the model and the undo history, and detaches the
+        /// session before the base teardown.
+        /// </summary>
+        public override void Dispose()
+        {
+            _model.PropertyChanged -= new PropertyChangedEventHandler(ModelPropertyChanged);
+
+            _undoRedoSession.HistoryChanged -= OnHistoryChanged;
+
+            _session.Dispose();
+
             base.Dispose();
-            _sessionUndoRedo.HistoryChanged -= HistoryChanged;
         }
+        #endregion
+
 
         protected virtual void InitContextMenu()
         {
-            
         }
 
-        private void SetupUndoRedoSession()
-        {
-            _sessionUndoRedo.HistoryChanged += HistoryChanged;
-            _sessionUndoRedo.Init(DesignContext.Services.GetService<UndoService>(),
-                DesignContext.Services.ChangeGroupRecorder());
-        }
 
-        private void SetupZoom()
+        #region Persisent
+
+        /// <summary>
+        /// Binds the undo session to this designer's UndoService and graphic binder. Every history
+        /// change marks the primary file dirty.
+        /// </summary>
+        private void Update()
         {
-            // Current zoom is bound two-way to the shared ZoomSettingInfo instance.
-            var current = new Binding(ZoomSettingInfo.CurrentZoomProperty.Name)
+            _undoRedoSession.HistoryChanged += OnHistoryChanged;
+            _undoRedoSession.Init(DesignContext.Services.GetService<UndoService>(),
+                           ServiceContainerExtension.GetGraphicBinder(DesignContext.Services));
+        }
+        #endregion
+
+        /// <summary>
+        /// Zoom is shared through ZoomSettingInfo.Instance in both directions, so every designer
+        /// follows the same level. With steps of 0.25 between 0.5 and 2, there are seven levels:
+        /// 0.5, 0.75, 1, 1.25, 1.5, 1.75 and 2.
+        /// </summary>
+        private void InitZoom()
+        {
+            var zoomBinding = new Binding(ZoomSettingInfo.CurrentZoomProperty.Name)
             {
                 Source = ZoomSettingInfo.Instance,
-                Mode = BindingMode.TwoWay,
+                Mode = BindingMode.TwoWay
             };
             var zoomControl = (ZoomScrollViewer)DesignSurface.ZoomControl;
-            zoomControl.SetBinding(ZoomScrollViewer.CurrentZoomProperty, current);
-            // Zoom runs from 0.5 to 2 in steps of 0.25, giving seven levels: 50%, 75%, 100%, 125%,
-            // 150%, 175% and 200%.
+            zoomControl.SetBinding(ZoomScrollViewer.CurrentZoomProperty, zoomBinding);
             zoomControl.MinimumZoom = 0.5;
-            zoomControl.MaximumZoom = 2;
+            zoomControl.MaximumZoom = 2d;
             zoomControl.AlwaysShowZoomButtons = false;
             zoomControl.ZoomByStep = true;
             zoomControl.ZoomStep = 0.25;
@@ -238,534 +366,609 @@ namespace FenviDor.GraphicsDesigner {
 
         protected virtual void OnDesignerDoubleClicked()
         {
-            
-        }
-        #region IGraphicsViewContent member
-
-        IGraphicContainer IGraphicsViewContent.Model => Model;
-
-        DesignContext IGraphicsViewContent.DesignContext => DesignContext;
-
-        DesignSurface IGraphicsViewContent.DesignSurface => DesignSurface;
-
-        #endregion
-
-        #region IClipboardCommands member
-
-        public bool CanCut() {
-            return DesignContext.Services.Designer().CanCut();
         }
 
-        public void Cut() {
-            // Locked items are copied but stay in place, because Delete removes only unlocked
-            // ones.
-            Copy();
-            Delete();
+        #region IGraphicsViewContent Members
+
+        IGraphicContainer IGraphicsViewContent.Model
+        {
+            get
+            {
+                return Model;
+            }
+        }
+        public bool CanCut()
+        {
+            return ServiceContainerExtension.GetCoreService(DesignContext.Services).CanCut();
         }
 
-        public bool CanCopy() {
-            return DesignContext.Services.Designer().CanCopy();
+        /// <summary>
+        /// Cut is a copy followed by a normal delete, so only unlocked items are removed.
+        /// </summary>
+        public void Cut()
+        {
+            this.Copy();
+
+            this.Delete();
         }
 
-        public void Copy() {
-            GraphicsCopyCommand.Copy(GetCurOrCopyAdditionalDatas());
+        public bool CanCopy()
+        {
+            return ServiceContainerExtension.GetCoreService(DesignContext.Services).CanCopy();
         }
 
+        public void Copy()
+        {
+            CopyGraphicsCommand.CopyGraphics(GetCurOrCopyAdditionalDatas());
+        }
+
+        /// <summary>
+        /// 如果是设计器中右键打开的复制功能，需要Override此方法，返回当时右键的设计器附加数据（承载当时设计器的相关信息）.
+        /// </summary>
         protected virtual IEnumerable<AdditionalData> GetCurOrCopyAdditionalDatas()
         {
-            // Records the source file, so IsPasteToSameDesigner can detect a paste back into the
-            // same screen. Overrides can add further data.
-            yield return new AdditionalData(typeof (DesignerAddition), new DesignerAddition()
+            yield return new AdditionalData(typeof(DesignerAddition), new DesignerAddition
             {
-                FileName = (string)PrimaryFileName,
-            }); 
+                FileName = PrimaryFileName
+            });
         }
 
-        public void MultiCopy() {
-            var gp = DesignContext.Services.GetGraphicsProvider();
-            var selectedItems = DesignContext.Services.Selection.SelectedItems.ExceptRootItem().ToArray();
-            // Graphics are put in ascending ZIndex order. Design items without a graphic are
-            // dropped here but are still passed to CopyGraphics.
-            IGraphic[] selectedGs = selectedItems.Select(gp.GetGraphic).OfType<IGraphic>().OrderBy(x => x.ZIndex).ToArray();
-            Rect boundingBox;
-            try {
-                // If the bounds cannot be computed, the error is logged and shown, and nothing is
-                // copied.
-                boundingBox = BoundsHelpers.BoundsCalculator.GetBoundingBox(selectedItems);
+        /// <summary>
+        /// Shows the multi-copy dialog for the unlocked, non-root selection, sorted by ZIndex so
+        /// copies keep their stacking order. The dialog is limited by the root size and the maximum
+        /// screen size.
+        /// </summary>
+        public void MultiCopy()
+        {
+            //从服务中获取当前选中的项之后转换成可用的格式
+            var provider = ServiceContainerExtension.GetGraphicsProvider(DesignContext.Services);
+
+            var designItems = DesignContext.Services.Selection.SelectedItems.ExceptRootItem().ToArray();
+
+            //获取已经选中的Graphic
+            var selectedGraphics = designItems
+                .Select(provider.GetGraphic).OfType<IGraphic>().OrderBy(x => x.ZIndex).ToArray();
+
+            // If the union bounds cannot be computed, an error is logged and shown, and nothing is
+            // copied.
+            Rect bounds;
+            try
+            {
+                bounds = LayoutExtensions.GetUnionBounds(designItems);
             }
-            catch (Exception exception) {
-                Fs.LoggingService.Error(exception);
+            catch (Exception ex)
+            {
+                Fs.LoggingService.Error(ex);
                 Fs.MessageService.ShowError(Fs.StringParser.Parse("${res:Designer_MultiCopyError}"));
                 return;
             }
 
-            MultiCopyViewModel vm = new MultiCopyViewModel(selectedGs,
-                new Size(DesignItemExtension.GetEffectiveWidth(DesignContext.RootItem),
-                    DesignItemExtension.GetEffectiveHeight(DesignContext.RootItem)),
-                new Size(HMIConstants.MaxScreenWidthInPixel,
-                    HMIConstants.MaxScreenHeightInPixel),
-                boundingBox);
-            // A null model ends the command without a message.
-            if (vm.Model == null) {
-                return;
-            }
-            bool? res = IoC.Get<IWindowManager>().ShowDialog(vm);
-            if (res == true) {
-                // The component map snapshot and the cleared copy list are set before recording,
-                // so the list holds only this run's entries.
-                PasteGraphicsCommand.RecordComponentMap = OperationRecordDAL.GetAllOperationRecordComponentData();
+            //弹出对话框 取得X个数和Y个数
+            var multiData = new MultiCopyViewModel(selectedGraphics,
+                new Size(DesignItemExtension.GetEffectiveWidth(DesignContext.RootItem), DesignItemExtension.GetEffectiveHeight(DesignContext.RootItem)),
+                new Size(HMIConstants.MaxScreenWidthInPixel, HMIConstants.MaxScreenHeightInPixel),
+                bounds);
+
+            // A null model means the dialog has nothing to work with, so it is not shown.
+            if (multiData.Model == null) return;
+
+            if (IoC.Get<IWindowManager>().ShowDialog(multiData) == true)
+            {
+                //增加操作记录的复制功能
+                GraphicsPasteCommand.ComponentRecords = OperationRecordDAL.GetAllOperationRecordComponentData();
+                //清除操作记录中页面中存储的复制的存储id
                 OperationRecordDAL.OperationRecordCopyIds.Clear();
-                // The number of grid cells is XCopyNum times YCopyNum, including the cell held by
-                // the originals.
-                RecordOperationCopies(selectedGs, vm.Model.XCopyNum * vm.Model.YCopyNum);
-                MultiCopyHelper.CopyGraphics(selectedItems, vm.Model, selectedGs);
+                // XCopyNum by YCopyNum counts the original cell, so the IDs are recorded for the
+                // new copies only. For example, 3 × 2 gives 6 cells and 5 copies.
+                AddOperationRecordCopyIds(selectedGraphics, multiData.Model.XCopyNum * multiData.Model.YCopyNum);
+                MultiCopyOperation.Paste(designItems, multiData.Model, selectedGraphics);
             }
         }
 
-        public bool CanMultiCopy() {
-            return DesignContext.Services.Designer().CanMultiCopy();
+        public bool CanMultiCopy()
+        {
+            return ServiceContainerExtension.GetCoreService(DesignContext.Services).HasUnlockedSelection();
         }
 
-        public void ControlSetting() {
+        /// <summary>
+        /// Opens the bulk control-settings dialog. Every selected item must be a supported control
+        /// type, and one unsupported item cancels the whole operation. After OK, all files of this
+        /// content are saved.
+        /// </summary>
+        public void ControlSetting()
+        {
+            var provider = ServiceContainerExtension.GetGraphicsProvider(DesignContext.Services);
+            var designItems = DesignContext.Services.Selection.SelectedItems.ExceptRootItem().ToArray();
 
-            var gp = DesignContext.Services.GetGraphicsProvider();
-            var selectedItems = DesignContext.Services.Selection.SelectedItems.ExceptRootItem().ToArray();
-            var infs = selectedItems.Select(gp.GetGraphic).OfType<IGraphic>().OrderBy(x => x.ZIndex).ToArray();
-
-            try {
-                // This only checks that bounds can be computed, and the rectangle is not used. A
-                // failure shows the multi-copy error text and ends the command.
-                BoundsHelpers.BoundsCalculator.GetBoundingBox(selectedItems);
-            } catch (Exception exception) {
-                Fs.LoggingService.Error(exception);
+            //获取已经选中的Graphic
+            var selectedGraphics = designItems.Select(provider.GetGraphic).OfType<IGraphic>().OrderBy(x => x.ZIndex).ToArray();
+            try
+            {
+                // Called only to validate the selection. The same error is shown as in multi-copy,
+                // and the result is discarded.
+                LayoutExtensions.GetUnionBounds(designItems);
+            }
+            catch (Exception ex)
+            {
+                Fs.LoggingService.Error(ex);
                 Fs.MessageService.ShowError(Fs.StringParser.Parse("${res:Designer_MultiCopyError}"));
                 return;
             }
-
-            List<IGraphic> ControlSettingItems = new List<IGraphic>();
+            var selectedControlList = new List<IGraphic>();
             var displayModel = new ControlDisplayModel();
-            for (int i = 0; i < infs.Length; i++)
+            foreach (var item in selectedGraphics)
             {
-                var graphic = infs[i];
-                var numericChar = graphic as NumericCharInfo;
-                if (numericChar != null)
+                var numeric = item as NumericCharInfo;
+                if (numeric != null)
                 {
-                    if (numericChar.NormalData.OperationAttrib == OperationAttrib.OperationRecord
-                        || numericChar.NormalData.OperationAttrib == OperationAttrib.RecordPresetValues)
+                    // Numeric displays qualify only when they accept input.
+                    if (numeric.NormalData.OperationAttrib == OperationAttrib.NumericInput
+                        || numeric.NormalData.OperationAttrib == OperationAttrib.CharInput)
                     {
-                        bool useKeyboard = numericChar.ControlSettingsData.UseKeyboard;
-                        // The net value is unchanged, but the property is written twice, so its
-                        // setter runs both times.
-                        numericChar.ControlSettingsData.UseKeyboard = !numericChar.ControlSettingsData.UseKeyboard;
-                        numericChar.ControlSettingsData.UseKeyboard = useKeyboard;
-                        ControlSettingItems.Add(graphic);
+                        var useKeyboard = numeric.ControlSettingsData.UseKeyboard;
+                        numeric.ControlSettingsData.UseKeyboard = !numeric.ControlSettingsData.UseKeyboard;
+                        numeric.ControlSettingsData.UseKeyboard = useKeyboard;
+                        selectedControlList.Add(item);
                     }
-                    // A numeric display without a recording attribute is skipped instead of
-                    // aborting. Any other unlisted type aborts the whole command with a message.
-                    continue;
                 }
-                if (graphic is SliderInfo)
+                else if (item is SliderInfo || item is SlidingInfo
+                    || item is SingleSelectorInfo || item is SwitchChangeInfo
+                    || item is SwitchInfo || item is WindowSelectorInfo
+                    || item is TableInfo || item is MediaPlayerInfo)
                 {
-                    ControlSettingItems.Add(graphic);
-                    continue;
+                    selectedControlList.Add(item);
                 }
-                if (graphic is SlidingInfo)
+                else if (item is RecipeDisplayInfo)
                 {
-                    ControlSettingItems.Add(graphic);
-                    continue;
-                }
-                if (graphic is SingleSelectorInfo)
-                {
-                    ControlSettingItems.Add(graphic);
-                    continue;
-
-                }
-                if (graphic is SwitchChangeInfo)
-                {
-                    ControlSettingItems.Add(graphic);
-                    continue;
-
-                }
-                if (graphic is SwitchInfo)
-                {
-                    ControlSettingItems.Add(graphic);
-                    continue;
-
-                }
-                if (graphic is WindowSelectorInfo)
-                {
-                    ControlSettingItems.Add(graphic);
-                    continue;
-
-                }
-                if (graphic is TableInfo)
-                {
-                    ControlSettingItems.Add(graphic);
-                    continue;
-
-                }
-                if (graphic is MediaPlayerInfo)
-                {
-                    ControlSettingItems.Add(graphic);
-                    continue;
-                }
-                if (graphic is RecipeDisplayInfo)
-                {
-                    ControlSettingItems.Add(graphic);
-                    // displayModel is shared by the whole selection, so a single recipe display
-                    // hides these six option rows for every item in the dialog.
+                    selectedControlList.Add(item);
+                    // A recipe display in the selection hides these option groups for the whole
+                    // dialog.
                     displayModel.CondEnable = Visibility.Collapsed.ToString();
                     displayModel.Sound = Visibility.Collapsed.ToString();
                     displayModel.KeyBoard = Visibility.Collapsed.ToString();
                     displayModel.SecurityPress = Visibility.Collapsed.ToString();
                     displayModel.Notific = Visibility.Collapsed.ToString();
                     displayModel.KeyboardFocus = Visibility.Collapsed.ToString();
-                    continue;
                 }
-                Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:FenviDor.Please.Select.Component.Information.With.Control.Settings}"));
-                return;
+                else
+                {
+                    Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:FenviDor.Please.Select.Component.Information.With.Control.Settings}"));
+                    return;
+                }
             }
-            // Reached when every selected graphic was a numeric display without a recording
-            // attribute, or when nothing was selected.
-            if (ControlSettingItems.Count == 0)
+            // Reached when nothing is selected, since any unsupported item has already returned.
+            if (selectedControlList.Count == 0)
             {
                 Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:FenviDor.Please.Select.Component.Information.With.Control.Settings}"));
                 return;
             }
+            ControlSettingViewModel model = new ControlSettingViewModel(selectedControlList, displayModel);
 
-            // A null model means there is nothing to edit, and a message is shown instead of the
-            // dialog.
-            var tt = new ControlSettingViewModel(ControlSettingItems, displayModel);
-            if (tt.Model == null)
+            if (model.Model == null)
             {
                 Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:FenviDor.Please.Select.No.Data.Yet}"));
                 return;
             }
-            bool? res = IoC.Get<IWindowManager>().ShowDialog(tt);
-            if (res == true)
+
+            //如果控件设置对话框的结果为true，进行设置
+            if (IoC.Get<IWindowManager>().ShowDialog(model) == true)
             {
-                // On OK, every file of this view is saved.
-                foreach (var openedFile in Files)
+                foreach (var file in Files)
                 {
-                    SaveFile.Save(openedFile);
+                    SaveFile.Save(file);
                 }
             }
         }
 
-        public bool CanControlSetting() {
-            // Enabled under the same condition as multi-copy.
-            return DesignContext.Services.Designer().CanMultiCopy();
+        public bool CanControlSetting()
+        {
+            return ServiceContainerExtension.GetCoreService(DesignContext.Services).HasUnlockedSelection();
         }
 
-        public virtual bool CanPaste() {
-            return DesignContext.Services.Designer().CanPaste();
+        public virtual bool CanPaste()
+        {
+            return ServiceContainerExtension.GetCoreService(DesignContext.Services).CanPaste();
         }
 
-        public void Paste() {
-           
-                IGraphicsClipboard clipboard = DesignContext.Services.GetGraphicsClipboard();
-                var project = clipboard.GetAdditionlData<IProjectAddition>();
-                // Clipboard data from another software version is refused. Data without a project
-                // addition passes this check.
-                if (project != null && project.SoftwareVersion != Fs.ProductInformation.FullVersion) {
-                    Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:MismatchProjectVersionMessage}"));
-                    return;
-                }
+        /// <summary>
+        /// Pasting is rejected for clipboard data from another software version. Data without a
+        /// project addition is allowed. The counts for G-code editors and cameras include graphics
+        /// nested in groups.
+        /// </summary>
+        public void Paste()
+        {
+            var graphicsClipboard = DesignContext.Services.GetGraphicsClipboard();
+            //在此处获取版本，做版本限制
+            var projectAddition = graphicsClipboard.GetAdditionlData<IProjectAddition>();
 
-                IList<IGraphic> graphics;
-                try {
-                    graphics = clipboard.GetGraphics(GetGraphicsClipboardParameters()).ToList();
-                }
-                catch (GraphicsClipboardException) {
-                    Fs.MessageService.ShowError(Fs.StringParser.Parse("${res:Designer_PasteFailed}"));
-                    return;
-                }
+            if (projectAddition != null && projectAddition.SoftwareVersion != Fs.ProductInformation.FullVersion)
+            {
+                Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:MismatchProjectVersionMessage}"));
+                return;
+            }
 
-                // Existing counts come from the active view's graphics provider.
-                var gp = ActiveGraphicsViewHelper.GetActiveDesignContext().Services.GetGraphicsProvider();
+            IEnumerable<IGraphic> graphics;
+            try
+            {
+                graphics = graphicsClipboard.GetGraphics(GetGraphicsClipboardParameters()).ToList();
+            }
+            catch (GraphicsClipboardException)
+            {
+                Fs.MessageService.ShowError(Fs.StringParser.Parse("${res:Designer_PasteFailed}"));
+                return;
+            }
 
-                int gCodeEditorNum = 0;
-                foreach (var graphic in gp.Graphics) {
-                    if (graphic is GCodeEditorInfo) {
-                        gCodeEditorNum++;
-                    }
-                }
-                // The counting helpers add to the fields, so each field is reset before its count.
-                _gCodeEditorCount = 0;
-                CountGCodeEditors(graphics);
-                // Pasted editors are counted through nested groups. With 3 editors on the screen,
-                // pasting 2 gives 5, which is above the limit of 4, so the whole paste is refused.
-                // A paste with no editors is never blocked by this check.
-                if (_gCodeEditorCount != 0 && gCodeEditorNum + _gCodeEditorCount > 4) {
-                    Fs.MessageService.ShowWarning(ICSharpCode.Core.StringParser.Parse("${res:FenviDor.GCodeEditor.Count.Limit}"));
-                    return;
-                }
+            #region 检测是否用GCodeEditor控件数量超过限制
+            // Existing components are counted in the active design context. At most 4 G-code
+            // editors are allowed. The check applies only when the clipboard contains at least
+            // one.
+            var graphicsProvider = ServiceContainerExtension.GetGraphicsProvider(ActiveGraphicsViewHelper.GetActiveDesignContext().Services);
+            var gCodeEditorCount = 0;
+            foreach (var item in graphicsProvider.Graphics)
+            {
+                if (item is GCodeEditorInfo)
+                { gCodeEditorCount++; }
+            }
 
-                int cameraNum = 0;
-                var it = gp.Graphics.GetEnumerator();
-                while (it.MoveNext()) {
-                    if (it.Current is WebCameraInfo) {
-                        cameraNum++;
-                    }
-                }
-                it.Dispose();
-                _webCameraCount = 0;
-                CountWebCameras(graphics);
-                // Only one camera is allowed per screen, so with one already present any pasted
-                // camera is refused. A paste without cameras skips the check.
-                if (_webCameraCount != 0 && cameraNum + _webCameraCount > 1) {
-                    Fs.MessageService.ShowWarning(ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Camera.Attention.The.maximum.number.of.camera.components.used.in.the.current.window.is}"));
-                    return;
-                }
+            m_GCodeEditorCountForCopy = 0;
+            checkGCodeEditorConunt(graphics);
+            if (m_GCodeEditorCountForCopy != 0 && gCodeEditorCount + m_GCodeEditorCountForCopy > 4)
+            {
+                Fs.MessageService.ShowWarning(ICSharpCode.Core.StringParser.Parse("${res:FenviDor.GCodeEditor.Count.Limit}"));
+                return;
+            }
+            #endregion 检测是否用GCodeEditor控件数量超过限制
 
-                bool inCanel = false;
-                IProgressMonitor monitor = Fs.AsynchronousWaitDialog.ShowWaitDialog(Fs.StringParser.Parse("${res:Designer_PasteDialogCaption}"), false, false);
+            #region 检测是否用Webcamera控件数量超过限制
+
+            var graphicsProvider1 = ServiceContainerExtension.GetGraphicsProvider(ActiveGraphicsViewHelper.GetActiveDesignContext().Services);
+            var webCameraCount = 0;
+            foreach (var item in graphicsProvider1.Graphics)
+            {
+                if (item is WebCameraInfo)
+                {
+                    webCameraCount++;
+                }
+            }
+
+            // At most one camera component is allowed in total, so pasting a camera fails if one
+            // already exists.
+            g_CountForWebCameraCopyed = 0;
+            checkWebCamera(graphics);
+            if (g_CountForWebCameraCopyed != 0 && webCameraCount + g_CountForWebCameraCopyed > 1)
+            {
+                Fs.MessageService.ShowWarning(ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Camera.Attention.The.maximum.number.of.camera.components.used.in.the.current.window.is}"));
+                return;
+            }
+            #endregion 检测是否用Webcamera控件数量超过限制
+
+            var pasteFailed = false;
+            using (var monitor = Fs.AsynchronousWaitDialog.ShowWaitDialog(Fs.StringParser.Parse("${res:Designer_PasteDialogCaption}"), false, false))
+            {
                 try
                 {
                     monitor.Progress = double.NaN;
-                    // Pasting into the same file shifts the graphics by 5,5, so the copies do not
-                    // sit exactly over the originals.
-                    if (IsPasteToSameDesigner(clipboard))
+                    // When pasting into the file it was copied from, the graphics are shifted by
+                    // 5,5 so they do not cover the originals exactly.
+                    if (IsPasteToSameDesigner(graphicsClipboard))
                     {
-                        BoundsHelpers.BoundsCalculator.MoveBy(graphics, new Vector(5, 5));
+                        LayoutExtensions.OffsetGraphics(graphics, new Vector(5d, 5d));
                     }
-                    PasteGraphicsCommand.Paste2(DesignContext, graphics, false, monitor);
-
+                    GraphicsPasteCommand.Paste2(DesignContext, graphics, false, monitor);
                 }
                 catch (GraphicsClipboardException)
                 {
-                    // The error is shown after the finally block, so the wait dialog is already
-                    // closed.
-                    inCanel = true;
-                }finally
+                    pasteFailed = true;
+                }
+            }
+
+            // The error is shown after the wait dialog is disposed, so it is not hidden behind the
+            // dialog.
+            if (pasteFailed)
+            {
+                Fs.MessageService.ShowError(Fs.StringParser.Parse("${res:Designer_PasteFailed}"));
+            }
+        }
+
+        /// <summary>
+        /// Counts recursively into groups. A G-code editor is counted once and never descended
+        /// into. The counter must be reset by the caller.
+        /// </summary>
+        private void checkGCodeEditorConunt(IEnumerable<IGraphic> graphiccList)
+        {
+            foreach (var item in graphiccList)
+            {
+                if (item is GCodeEditorInfo)
                 {
-                    monitor?.Dispose();
+                    m_GCodeEditorCountForCopy++;
+                    continue;
                 }
 
-                if (inCanel)
+                var graph = item as GroupGraphicInfo;
+                if (graph == null) continue;
+                checkGCodeEditorConunt(graph.Graphicses);
+            }
+        }
+
+        private void checkWebCamera(IEnumerable<IGraphic> graphiccList)
+        {
+            foreach (var item in graphiccList)
+            {
+                if (item is WebCameraInfo)
                 {
-                    Fs.MessageService.ShowError(Fs.StringParser.Parse("${res:Designer_PasteFailed}"));
+                    g_CountForWebCameraCopyed++;
+                    continue;
+                }
+
+                var graph = item as GroupGraphicInfo;
+                if (graph == null) continue;
+                checkWebCamera(graph.Graphicses);
+            }
+        }
+
+        /// <summary>
+        /// True only when the clipboard names a file that matches this content's primary file after
+        /// FileName normalization. A missing or empty name counts as a different designer.
+        /// </summary>
+        protected virtual bool IsPasteToSameDesigner(IGraphicsClipboard clipboard)
+        {
+            var designerAdditionlData = clipboard.GetAdditionlData<DesignerAddition>();
+            if (designerAdditionlData == null)
+            {
+                return false;
+            }
+            if (designerAdditionlData.FileName.IsNullOrEmpty())
+            {
+                return false;
+            }
+            return (string)new Torvoto.FileName(designerAdditionlData.FileName) == PrimaryFile.FileName;
+        }
+
+        public bool CanDelete()
+        {
+            return ServiceContainerExtension.GetCoreService(DesignContext.Services).CanDelete();
+        }
+
+        /// <summary>
+        /// If any unlocked selected item has no parent, or is null, nothing is deleted. Exceptions
+        /// from the deletion are swallowed.
+        /// </summary>
+        public void Delete()
+        {
+            try
+            {
+                foreach (var item in DesignContext.Services.Selection.SelectedItems.OnlyUnLockedItems().ToList())
+                {
+                    if (item == null || item.Parent != null)
+                    {
+                        continue;
+                    }
                     return;
                 }
-        }
-
-        private void CountGCodeEditors(IEnumerable<IGraphic> graphics) {
-            foreach (var graphic in graphics) {
-                if (graphic is GCodeEditorInfo) {
-                    _gCodeEditorCount++;
-                    continue;
-                }
-                // Groups are searched recursively, but an editor itself is not.
-                var group = graphic as GroupGraphicInfo;
-                if (group != null) {
-                    CountGCodeEditors(group.Graphicses);
-                }
+                DeleteItemsOperation.DeleteComponents(DesignContext.Services.Selection.SelectedItems.OnlyUnLockedItems().ToList());
+            }
+            catch
+            {
             }
         }
 
-        private void CountWebCameras(IEnumerable<IGraphic> graphics) {
-            foreach (var graphic in graphics) {
-                if (graphic is WebCameraInfo) {
-                    _webCameraCount++;
-                    continue;
-                }
-                var group = graphic as GroupGraphicInfo;
-                if (group != null) {
-                    CountWebCameras(group.Graphicses);
-                }
-            }
+        /// <summary>
+        /// Deletes every top-level graphic of the model, regardless of selection or lock state.
+        /// </summary>
+        public void DeleteAll()
+        {
+            DeleteItemsOperation.DeleteComponents(Model.Graphicses.Select(x => GetDesignItem(x)).ToList());
         }
 
-        public bool CanDelete() {
-            return DesignContext.Services.Designer().CanDelete();
-        }
-
-        public void Delete() {
-            try {
-                // If any unlocked selected item has no parent, nothing is deleted. Locked items
-                // are never removed, and any exception is swallowed without a message.
-                foreach (var item in DesignContext.Services.Selection.SelectedItems.OnlyUnLockedItems().ToList()) {
-                    if (item != null && item.Parent == null) {
-                        return;
-                    }
-                }
-                ElementOperations.DesignItemDeleter.RemoveGraphics(DesignContext.Services.Selection.SelectedItems.OnlyUnLockedItems().ToList());
-            }
-            catch {
-            }
-        }
-
-        public void DeleteAll() {
-            // Only the model's top-level graphics are passed.
-            ElementOperations.DesignItemDeleter.RemoveGraphics(
-                Model.Graphicses.Select(GetDesignItem).ToList());
-        }
-
-        private DesignItem GetDesignItem(IGraphic graphic) {
+        private DesignItem GetDesignItem(IGraphic graphic)
+        {
             return DesignContext.Services.GetGraphicsProvider().GetDesignItem(graphic);
         }
 
-        public bool CanSelectAll() {
+        public bool CanSelectAll()
+        {
             return true;
         }
 
-        public void SelectAll() {
-            // Only visible descendants are selected, and hidden ones are left out.
-            var selectedComponents = ICSharpCode.WpfDesign.Designer.DesignSurface.Descendants(DesignContext.RootItem).Where(t=>t.View.Visibility == Visibility.Visible).ToList();  //只选择显示的内容
-            // The tracker sees the items before the selection is set.
-            DesignContext.Services.SelectionTracker().Track(selectedComponents);
-            DesignContext.Services.Selection.SetSelectedComponents(selectedComponents);
+        /// <summary>
+        /// Only descendants whose view is visible are selected. Both the document service and the
+        /// selection service get the same list.
+        /// </summary>
+        public void SelectAll()
+        {
+            var allComponent = ICSharpCode.WpfDesign.Designer.DesignSurface.Descendants(DesignContext.RootItem).Where(t => t.View.Visibility == Visibility.Visible).ToList();
+            ServiceContainerExtension.GetDocumentService(DesignContext.Services).ApplyToItems(allComponent);
+            DesignContext.Services.Selection.SetSelectedComponents(allComponent);
         }
 
-        public bool CanUnSelectAll() {
+        public bool CanUnSelectAll()
+        {
             return true;
         }
 
-        public void UnSelectAll() {
-            // Passing null clears the selection.
+        public void UnSelectAll()
+        {
             DesignContext.Services.Selection.SetSelectedComponents(null);
         }
-        #endregion
 
-        #region IUndoRedo member
+        public IToolService ToolService
+        {
+            get
+            {
+                return DesignContext.Services.Tool;
+            }
+        }
 
-        public IToolService ToolService => DesignContext.Services.Tool;
+        public UndoRedoSession UndoRedoSession
+        {
+            get { return _undoRedoSession; }
+        }
 
-        public UndoRedoSession UndoRedoSession => _sessionUndoRedo;
-
-        #endregion
-
-        #region ObraFenerDoubleClickCommands
-
-        void ObraFenerDoubleClickCommands.NotifyDesignerDoubleClicked()
+        void ObraFenerCommands.NotifyDesignerDoubleClicked()
         {
             OnDesignerDoubleClicked();
         }
-
         #endregion
 
-        #region IOutlineContentHost interface
+        #region IOutlineContentHost Members
 
-        public object OutlineContent {
-            get {
-                // The outline is created lazily. If it is requested before load, there is no root
-                // item, and the tree stays empty until LoadInternal fills it.
-                if (_outline == null) {
-                    _outline = new Outline();
-                    SetupOutline();
+        /// <summary>
+        /// The outline is built lazily on first request. After that, each load refreshes it.
+        /// </summary>
+        public object OutlineContent
+        {
+            get
+            {
+                if (outline == null)
+                {
+                    outline = new Outline();
+                    UpdateOutline();
                 }
-                return _outline;
+                return outline;
             }
         }
 
-        private void SetupOutline() {
-
-            if (DesignSurface != null && DesignSurface.DesignContext != null && DesignSurface.DesignContext.RootItem != null)
+        /// <summary>
+        /// Does nothing until the surface has a context with a root item.
+        /// </summary>
+        private void UpdateOutline()
+        {
+            if (DesignSurface != null && DesignSurface.DesignContext != null &&
+                DesignSurface.DesignContext.RootItem != null)
             {
-                _outline.Root = OutlineNode.Create(DesignSurface.DesignContext.RootItem);
-                _outline.Root.IsExpanded = true;
+                outline.Root = OutlineNode.Create(DesignSurface.DesignContext.RootItem);
+                outline.Root.IsExpanded = true;
             }
         }
-
         #endregion
-        
-        #region paste and copy
 
-        private void RecordOperationCopies(IGraphic[] graphics, int copyNum) {
-            // The selected originals already fill one cell of the grid, so each qualifying graphic
-            // gets only copyNum - 1 records. A 3 by 2 grid gives 6 cells and 5 records each.
-            for (int i = 0; i < copyNum - 1; i++)
+        /// <summary>
+        /// Records operation-record IDs for each extra copy, so a pass runs copyCount - 1 times.
+        /// Graphics with an empty UniqueId are skipped. Switches count only when UseSwitch is on,
+        /// and numeric displays only when they accept input.
+        /// </summary>
+        private void AddOperationRecordCopyIds(IGraphic[] graphics, int copyCount)
+        {
+            for (int copyIndex = 0; copyIndex < copyCount - 1; copyIndex++)
             {
-                IGraphic[] selectedGs = graphics;
-                for (var cIdx = 0; cIdx < selectedGs.Length; cIdx++) {
-                    var item = selectedGs[cIdx];
-                    // Graphics without a unique id are never recorded, since ComponentId is built
-                    // from it.
-                    if (item.UniqueId == Guid.Empty) {
+                foreach (var graphic in graphics)
+                {
+                    var graphicModel = (IGraphicModel)graphic;
+                    if (graphicModel.UniqueId == Guid.Empty)
+                    {
                         continue;
                     }
-                    if (GraphicTypes.SwitchChange.Equals(item.GraphicType) && item is SwitchChangeInfo i22) {
-                        OperationRecordCopyInfo switchChangeCopyInfo =
-                            new OperationRecordCopyInfo();
-                        switchChangeCopyInfo.Name = i22.ComponentNameWithId;
-                        switchChangeCopyInfo.FullName = i22.DisplayName;
-                        switchChangeCopyInfo.GraphicType = i22.GraphicType.ToString();
-                        switchChangeCopyInfo.WindowId = i22.WindowId;
-                        switchChangeCopyInfo.ComponentId = i22.UniqueId.ToString();
-                        OperationRecordDAL.OperationRecordCopyIds.Add(switchChangeCopyInfo);
 
-                    }
-                    else if (GraphicTypes.SingleSelector.Equals(item.GraphicType) && item is SingleSelectorInfo i2) {
-                        OperationRecordCopyInfo singleSelectorCopyInfo =
-                            new OperationRecordCopyInfo();
-                        singleSelectorCopyInfo.Name = i2.ComponentNameWithId;
-                        singleSelectorCopyInfo.FullName = i2.DisplayName;
-                        singleSelectorCopyInfo.GraphicType = i2.GraphicType.ToString();
-                        singleSelectorCopyInfo.WindowId = i2.WindowId;
-                        singleSelectorCopyInfo.ComponentId = i2.UniqueId.ToString();
-                        OperationRecordDAL.OperationRecordCopyIds.Add(singleSelectorCopyInfo);
-                    }
-                    else if (GraphicTypes.Sliding.Equals(item.GraphicType) && item is SlidingInfo i3) {
-                        OperationRecordCopyInfo slidingCopyInfo =
-                            new OperationRecordCopyInfo();
-                        slidingCopyInfo.Name = i3.ComponentNameWithId;
-                        slidingCopyInfo.FullName = i3.DisplayName;
-                        slidingCopyInfo.GraphicType = i3.GraphicType.ToString();
-                        slidingCopyInfo.WindowId = i3.WindowId;
-                        slidingCopyInfo.ComponentId = i3.UniqueId.ToString();
-                        OperationRecordDAL.OperationRecordCopyIds.Add(slidingCopyInfo);
-                    }
-                    else if (GraphicTypes.RecipeDisplay.Equals(item.GraphicType) && item is RecipeDisplayInfo i4) {
-                        OperationRecordCopyInfo recipeCopyInfo = new OperationRecordCopyInfo();
-                        recipeCopyInfo.Name = i4.ComponentNameWithId;
-                        recipeCopyInfo.FullName = i4.DisplayName;
-                        recipeCopyInfo.GraphicType = i4.GraphicType.ToString();
-                        recipeCopyInfo.WindowId = i4.WindowId;
-                        recipeCopyInfo.ComponentId = i4.UniqueId.ToString();
-                        OperationRecordDAL.OperationRecordCopyIds.Add(recipeCopyInfo);
-                    }
-                    else if (GraphicTypes.Switch.Equals(item.GraphicType) && item is SwitchInfo i5) {
-                        // A switch is recorded only when its settings exist and UseSwitch is set.
-                        // A numeric display is recorded only with one of the two recording
-                        // attributes. Types not listed here are never recorded.
-                        if (i5.SwitchSettings != null && i5.SwitchSettings.UseSwitch) {
-                            OperationRecordCopyInfo switchCopyInfo = new OperationRecordCopyInfo();
-                            switchCopyInfo.Name = i5.ComponentNameWithId;
-                            switchCopyInfo.FullName = i5.DisplayName;
-                            switchCopyInfo.GraphicType = i5.GraphicType.ToString();
-                            switchCopyInfo.WindowId = i5.WindowId;
-                            switchCopyInfo.ComponentId = i5.UniqueId.ToString();
-                            OperationRecordDAL.OperationRecordCopyIds.Add(switchCopyInfo);
+                    if (GraphicTypes.SwitchChange.Equals(graphicModel.GraphicType))
+                    {
+                        var switchChange = graphic as SwitchChangeInfo;
+                        if (switchChange != null)
+                        {
+                            OperationRecordDAL.OperationRecordCopyIds.Add(new OperationRecordCopyInfo
+                            {
+                                ComponentId = switchChange.UniqueId.ToString(),
+                                GraphicType = switchChange.GraphicType.ToString(),
+                                Name = switchChange.ComponentNameWithId,
+                                FullName = switchChange.DisplayName,
+                                WindowId = switchChange.WindowId
+                            });
                         }
                     }
-                    else if (GraphicTypes.NumericChar.Equals(item.GraphicType) && item is NumericCharInfo i6) {
-
-                        if (i6.NormalData.OperationAttrib == OperationAttrib.OperationRecord
-                            || i6.NormalData.OperationAttrib == OperationAttrib.RecordPresetValues) {
-
-                            OperationRecordCopyInfo numericCharCopyInfo = new OperationRecordCopyInfo();
-                            numericCharCopyInfo.Name = i6.ComponentNameWithId;
-                            numericCharCopyInfo.FullName = i6.DisplayName;
-                            numericCharCopyInfo.GraphicType = i6.GraphicType.ToString();
-                            numericCharCopyInfo.WindowId = i6.WindowId;
-                            numericCharCopyInfo.ComponentId = i6.UniqueId.ToString();
-                            OperationRecordDAL.OperationRecordCopyIds.Add(numericCharCopyInfo);
-
+                    else if (GraphicTypes.SingleSelector.Equals(graphicModel.GraphicType))
+                    {
+                        var singleSelector = graphic as SingleSelectorInfo;
+                        if (singleSelector != null)
+                        {
+                            OperationRecordDAL.OperationRecordCopyIds.Add(new OperationRecordCopyInfo
+                            {
+                                ComponentId = singleSelector.UniqueId.ToString(),
+                                GraphicType = singleSelector.GraphicType.ToString(),
+                                Name = singleSelector.ComponentNameWithId,
+                                FullName = singleSelector.DisplayName,
+                                WindowId = singleSelector.WindowId
+                            });
+                        }
+                    }
+                    else if (GraphicTypes.Sliding.Equals(graphicModel.GraphicType))
+                    {
+                        var sliding = graphic as SlidingInfo;
+                        if (sliding != null)
+                        {
+                            OperationRecordDAL.OperationRecordCopyIds.Add(new OperationRecordCopyInfo
+                            {
+                                ComponentId = sliding.UniqueId.ToString(),
+                                GraphicType = sliding.GraphicType.ToString(),
+                                Name = sliding.ComponentNameWithId,
+                                FullName = sliding.DisplayName,
+                                WindowId = sliding.WindowId
+                            });
+                        }
+                    }
+                    else if (GraphicTypes.RecipeDisplay.Equals(graphicModel.GraphicType))
+                    {
+                        var recipe = graphic as RecipeDisplayInfo;
+                        if (recipe != null)
+                        {
+                            OperationRecordDAL.OperationRecordCopyIds.Add(new OperationRecordCopyInfo
+                            {
+                                ComponentId = recipe.UniqueId.ToString(),
+                                GraphicType = recipe.GraphicType.ToString(),
+                                Name = recipe.ComponentNameWithId,
+                                FullName = recipe.DisplayName,
+                                WindowId = recipe.WindowId
+                            });
+                        }
+                    }
+                    else if (GraphicTypes.Switch.Equals(graphicModel.GraphicType))
+                    {
+                        var switchInfo = graphic as SwitchInfo;
+                        if (switchInfo != null && switchInfo.SwitchSettings != null && switchInfo.SwitchSettings.UseSwitch)
+                        {
+                            OperationRecordDAL.OperationRecordCopyIds.Add(new OperationRecordCopyInfo
+                            {
+                                ComponentId = switchInfo.UniqueId.ToString(),
+                                GraphicType = switchInfo.GraphicType.ToString(),
+                                Name = switchInfo.ComponentNameWithId,
+                                FullName = switchInfo.DisplayName,
+                                WindowId = switchInfo.WindowId
+                            });
+                        }
+                    }
+                    else if (GraphicTypes.NumericChar.Equals(graphicModel.GraphicType))
+                    {
+                        var numeric = graphic as NumericCharInfo;
+                        if (numeric != null
+                            && (numeric.NormalData.OperationAttrib == OperationAttrib.CharInput
+                                || numeric.NormalData.OperationAttrib == OperationAttrib.NumericInput))
+                        {
+                            OperationRecordDAL.OperationRecordCopyIds.Add(new OperationRecordCopyInfo
+                            {
+                                ComponentId = numeric.UniqueId.ToString(),
+                                GraphicType = numeric.GraphicType.ToString(),
+                                Name = numeric.ComponentNameWithId,
+                                FullName = numeric.DisplayName,
+                                WindowId = numeric.WindowId
+                            });
                         }
                     }
                 }
             }
         }
-        protected virtual bool IsPasteToSameDesigner(IGraphicsClipboard clipboard) {
-            var designer = clipboard.GetAdditionlData<DesignerAddition>();
-            if (designer == null) return false;
-            // A missing addition or an empty file name counts as a different designer, so no
-            // offset is applied.
-            if (designer.FileName.IsNullOrEmpty()) return false;
-            // Compares the normalized clipboard path with this view's file name.
-            return (string)(PathName)new FileName(designer.FileName) == this.PrimaryFile.FileName;
+
+        DesignContext IGraphicsViewContent.DesignContext
+        {
+            get
+            {
+                return base.DesignContext;
+            }
         }
 
-        #endregion
+        DesignSurface IGraphicsViewContent.DesignSurface
+        {
+            get
+            {
+                return base.DesignSurface;
+            }
+        }
     }
 }
