@@ -1,8 +1,0 @@
-using Caliburn.Micro;
-
-namespace FenviDor.Build.Views
-{
-    public partial class DataConverEditViewModel : Screen
-    {
-    }
-}
