@@ -22,12 +22,12 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// Issue 85: a new-form word address on the template's own panel (its HMI_index.cfg read by 013's HMIConfig, which
+    /// A new-form word address on the template's own panel (its HMI_index.cfg read by 013's HMIConfig, which
     /// finds a register by its real id only), stored as the address dialog stores it, through the build's address check
     /// (045 AddressChecker) and its abbreviation (020 AddressHelper.GetAbbreviation).
     /// </summary>
     [Collection("IDE host")]
-    public class Issue85RealPanelAddressTests : IDisposable
+    public class RealPanelAddressTests : IDisposable
     {
         [Fact]
         public void ANewFormWordAddressOnTheTemplatesPanelPassesTheCheckAndNamesItsRegister()

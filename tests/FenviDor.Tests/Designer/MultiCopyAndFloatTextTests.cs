@@ -14,11 +14,11 @@ using Xunit;
 namespace FenviDor.Tests.Designer
 {
     /// <summary>
-    /// Issue 78: multi-copy's address search (MultiCopyOperation → 044 SpecialService) over a picture loaded from a file,
+    /// Multi-copy's address search (MultiCopyOperation → 044 SpecialService) over a picture loaded from a file,
     /// whose image is a byte array, and the canvas text (044 NumericCharTextInfo) of a numeric display set to Float.
     /// </summary>
     [Collection("IDE host")]
-    public class Issue78MultiCopyAndFloatTextTests
+    public class MultiCopyAndFloatTextTests
     {
         private const string OnePixelPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==";
 

@@ -38,11 +38,11 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// Issue 81, points 5-7: a default MQTT function's publish way, an older data sample's limit and the
+    /// A default MQTT function's publish way, an older data sample's limit and the
     /// operation-record fix of typed operation texts, each through the code that builds or stores them.
     /// </summary>
     [Collection("IDE host")]
-    public class Issue81MqttSamplesFixTests : IDisposable
+    public class MqttSamplesAndProjectFixTests : IDisposable
     {
         [Fact]
         public void ADefaultMqttFunctionBuildsANullPublishWay()

@@ -15,9 +15,9 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// Issue 89: a project's devices loaded a second time into the same registry (008 DeviceRegistry).
+    /// A project's devices loaded a second time into the same registry (008 DeviceRegistry).
     /// </summary>
-    public class Issue89DeviceReloadTests
+    public class DeviceReloadTests
     {
         [Fact]
         public void AProjectsDevicesLoadAgainIntoTheSameRegistry()

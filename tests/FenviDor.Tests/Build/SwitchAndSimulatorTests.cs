@@ -27,12 +27,12 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// Issue 82: a word switch's Add and Subtract reloaded and built (045 ManualCaculateOperationData → 008
+    /// A word switch's Add and Subtract reloaded and built (045 ManualCaculateOperationData → 008
     /// SwitchOperationBuilder), a function key's clear events built (008 FunctionKeyOperMapper), and the simulator's
     /// process host (008 GuiProcessHost) when one device tool exits after the other (the stand-ins exit at once).
     /// </summary>
     [Collection("IDE host")]
-    public class Issue82SwitchAndSimulatorTests
+    public class SwitchAndSimulatorTests
     {
         private static void StartIoc()
         {

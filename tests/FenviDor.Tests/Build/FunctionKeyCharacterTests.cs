@@ -12,10 +12,10 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// Issue 89: a function key that types a character, with no character given (008 FunctionKeyOperMapper).
+    /// A function key that types a character, with no character given (008 FunctionKeyOperMapper).
     /// </summary>
     [Collection("IDE host")]
-    public class Issue89FunctionKeyCharacterTests
+    public class FunctionKeyCharacterTests
     {
         [Fact]
         public void AFunctionKeyTypingACharacterBuildsWithNoCharacterGiven()

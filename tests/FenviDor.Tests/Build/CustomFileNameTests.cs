@@ -17,11 +17,11 @@ using CustomFileBuilder = CustomFileBuilding.CustomFileBuilder;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// Issue 86, point 3: a data sample's custom file manager with "variable file name" ticked, made as its page
+    /// A data sample's custom file manager with "variable file name" ticked, made as its page
     /// (017 FileManagerInfo and FileManagerSettingInfo) makes it, saved and built (008 CustomFileBuilder).
     /// </summary>
     [Collection("IDE host")]
-    public class Issue86CustomFileNameTests
+    public class CustomFileNameTests
     {
         [Fact]
         public void AVariableFileNameBuildsAsATextAddress()

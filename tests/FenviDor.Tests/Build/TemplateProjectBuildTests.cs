@@ -59,7 +59,7 @@ namespace FenviDor.Tests.Build
     /// check passes on the template's screens.
     /// </summary>
     [Collection("IDE host")]
-    public class Issue80TemplateProjectBuildTests : IDisposable
+    public class TemplateProjectBuildTests : IDisposable
     {
         private readonly FenviDor.Models.ProjectState _state = FsProjectService.GetProjectState();
 

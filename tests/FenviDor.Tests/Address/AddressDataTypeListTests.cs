@@ -8,7 +8,7 @@ namespace FenviDor.Tests.Address
     /// The address dialog's data-type box (017 AddressViewModel) offers the list 004's DataTypeCollection
     /// fetches for the address's case: the designer's default case, and LocalString for folder and file names.
     /// </summary>
-    public class Issue79DataTypeListTests
+    public class AddressDataTypeListTests
     {
         [Fact]
         public void TheStandardCaseOffersTheBuildsTypesAndTheDesignersWordAndLocalStringOffersString()

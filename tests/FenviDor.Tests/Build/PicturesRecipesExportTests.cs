@@ -21,12 +21,12 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// Issue 81, points 1-4: a part whose picture is off (008 GraphShadowExtensions, as ComponentConverter calls it for a
+    /// A part whose picture is off (008 GraphShadowExtensions, as ComponentConverter calls it for a
     /// numeric display), a new recipe's index and clear addresses (RegisterCompiler), a database-operation CSV export's
     /// custom file name (045 GuiExportData into Converts.Db2Csv) and the PDF export's custom-name check (018 ExportPDFInfo).
     /// </summary>
     [Collection("IDE host")]
-    public class Issue81PicturesRecipesExportTests
+    public class PicturesRecipesExportTests
     {
         [Fact]
         public void ADisplayWhosePictureIsOffBuildsNoPicture()

@@ -17,7 +17,7 @@ namespace FenviDor.Tests.Build
     /// Past the flags the scale's pen is a WPF colour, which Mono can't load: the build is followed up to its flags.
     /// </summary>
     [Collection("IDE host")]
-    public class Issue86SectorBarScaleTests
+    public class SectorBarScaleTests
     {
         [Fact]
         public void ASectorBarWithItsScaleShownBuildsItsScale()

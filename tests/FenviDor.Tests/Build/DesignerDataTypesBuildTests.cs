@@ -19,11 +19,11 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// Issue 79: the data types the designer gives word addresses and channels (Word, Single, ...) through the build:
+    /// The data types the designer gives word addresses and channels (Word, Single, ...) through the build:
     /// 008's RegisterCompiler, the data sample's ChannelInfoBuilder and the XY chart's ChartChannelMapper.
     /// </summary>
     [Collection("IDE host")]
-    public class Issue79CompilerTypesTests : IDisposable
+    public class DesignerDataTypesBuildTests : IDisposable
     {
         [Fact]
         public void WordAddressesOfTheDesignersTypesCompileAsTheTypesVarUserControlPairsThemWith()

@@ -9,11 +9,11 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// Issue 89: the cloud download's settings (008 DownloadProjectSettingsInfo) are saved in the folder of the project
+    /// The cloud download's settings (008 DownloadProjectSettingsInfo) are saved in the folder of the project
     /// open when they are saved, also after another project was opened in the same session.
     /// </summary>
     [Collection("IDE host")]
-    public class Issue89CloudDownloadSettingsTests
+    public class CloudDownloadSettingsTests
     {
         [Fact]
         public void SettingsSavedAfterOpeningASecondProjectGoToThatProjectsFolder()
@@ -30,7 +30,7 @@ namespace FenviDor.Tests.Build
 
         private static string NewFolder()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "issue89-snap-" + Guid.NewGuid().ToString("N"));
+            var folder = Path.Combine(Path.GetTempPath(), "cloud-download-snap-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
         }

@@ -10,11 +10,11 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// Issue 89: a picture's dynamic graph widens its control address for the register lookup (008
+    /// A picture's dynamic graph widens its control address for the register lookup (008
     /// DynaGraphControlMapper); when the lookup throws, the model keeps its own address length.
     /// </summary>
     [Collection("IDE host")]
-    public class Issue89DynaGraphAddressLengthTests
+    public class DynaGraphAddressLengthTests
     {
         [Fact]
         public void AControlAddressOnADeviceTheProjectDoesNotHoldKeepsItsLengthWhenItsBuildFails()

@@ -6,11 +6,11 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// Issue 89: an external keyboard on a port numbered ten or more (008 KeyboardComMapper) gets that port's
+    /// An external keyboard on a port numbered ten or more (008 KeyboardComMapper) gets that port's
     /// zero-based number, as the ports are named ("COM" + (number + 1)).
     /// </summary>
     [Collection("IDE host")]
-    public class Issue89KeyboardPortTests
+    public class KeyboardPortTests
     {
         [Fact]
         public void AKeyboardOnATwoDigitPortGetsThatPortsZeroBasedNumber()
