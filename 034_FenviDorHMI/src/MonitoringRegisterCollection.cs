@@ -29,8 +29,7 @@ namespace FenviDor.HMI
         /// <returns>A reference to the created <see cref="MonitoringRegisterCollection" /> collection.</returns>
         public static MonitoringRegisterCollection CreateAsChild()
         {
-            var item = DataPortal.CreateChild<MonitoringRegisterCollection>();
-            return item;
+            return DataPortal.CreateChild<MonitoringRegisterCollection>();
         }
 
         /// <summary>
@@ -40,8 +39,7 @@ namespace FenviDor.HMI
         public static MonitoringRegisterCollection FetchAsChild(
             IEnumerable<MonitoringRegisterDto> monitoringRegisterDtoList)
         {
-            var item = DataPortal.FetchChild<MonitoringRegisterCollection>(monitoringRegisterDtoList);
-            return item;
+            return DataPortal.FetchChild<MonitoringRegisterCollection>(monitoringRegisterDtoList);
         }
 
         #endregion

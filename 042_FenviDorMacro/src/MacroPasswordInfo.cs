@@ -68,8 +68,7 @@ namespace FenviDor.Macro
         {
             get
             {
-                var macroPasswordInfo = FetchAsChild(MacroType.CommonMacro);
-                return macroPasswordInfo;
+                return FetchAsChild(MacroType.CommonMacro);
             }
         }
 
@@ -77,8 +76,7 @@ namespace FenviDor.Macro
         {
             get
             {
-                var macroPasswordInfo = FetchAsChild(MacroType.SubMacro);
-                return macroPasswordInfo;
+                return FetchAsChild(MacroType.SubMacro);
             }
         }
 

@@ -347,8 +347,7 @@ namespace FenviDor.HMI
         /// </summary>
         public bool CanDeleteStatus(GraphStatusInfo statusInfo)
         {
-            bool canDelete = !(Model.GraphStatuses.Count <= 1);
-            return canDelete;
+            return !(Model.GraphStatuses.Count <= 1);
         }
 
         /// <summary>
@@ -362,16 +361,14 @@ namespace FenviDor.HMI
             int newIndex = index + 1;
             if (newIndex < count)
             {
-                var result = Model.GraphStatuses[newIndex];
-                return result;
+                return Model.GraphStatuses[newIndex];
             }
             newIndex = index - 1;
             // Since index - 1 is always below count, this branch is taken whenever the first test
             // fails.
             if (newIndex < count)
             {
-                var result = Model.GraphStatuses[newIndex];
-                return result;
+                return Model.GraphStatuses[newIndex];
             }
             return null;
         }

@@ -711,8 +711,7 @@ namespace FenviDor.HMI.HMISetting {
             var projectPath = (string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
             // The device id is appended directly to the relative path, giving for example
             // Serial<guid>.cfg under HMI\System\AddrMap in the project directory.
-            var fileName = Path.Combine(projectPath, relativeFileName + deviceId + ".cfg");
-            return fileName;
+            return Path.Combine(projectPath, relativeFileName + deviceId + ".cfg");
         }
 
         public void IsNotUsed()

@@ -59,8 +59,7 @@ namespace FenviDor.HMI
 
             // The child view model type must have a public constructor taking the model as its
             // only argument, or Activator throws.
-            object vm = Activator.CreateInstance(t, Model);
-            return vm;
+            return Activator.CreateInstance(t, Model);
         }
 
         private void Init()

@@ -280,8 +280,7 @@ namespace FSPatchUpdateD
               }
               if (patchInfoByServer.Count > 0)
               {
-                  var patchInfo = patchInfoByServer.OrderByDescending(p => new Version(p.versionNo)).ToList()[0];
-                  return patchInfo;
+                  return patchInfoByServer.OrderByDescending(p => new Version(p.versionNo)).ToList()[0];
               }
               return null;
             }

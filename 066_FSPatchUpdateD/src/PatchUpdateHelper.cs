@@ -488,8 +488,7 @@ namespace FSPatchUpdateD
                 var filePath = Path.Combine(PatchUpdateHelper.GetRomingPath(), "FSUpdateInfo.txt");
                 if (File.Exists(filePath))
                 {
-                    var msg = File.ReadAllText(filePath);
-                    return msg;
+                    return File.ReadAllText(filePath);
                 }
                 // Missing file and read error both return an empty string, so callers cannot tell
                 // them apart.
@@ -509,8 +508,7 @@ namespace FSPatchUpdateD
                 var filePath = Path.Combine(PatchUpdateHelper.GetRomingPath(), "FSUpdateBackupInfo.txt");
                 if (File.Exists(filePath))
                 {
-                    var msg = File.ReadAllText(filePath);
-                    return msg;
+                    return File.ReadAllText(filePath);
                 }
                 return string.Empty;
             }

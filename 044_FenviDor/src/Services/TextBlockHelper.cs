@@ -868,8 +868,7 @@ namespace Services
             }
             // The result is a new list the caller owns, so changing it does not affect the root's
             // items.
-            var result = new List<DesignItem>(ServiceContainerExtension.GetRootService(context.Services).GetUnlockedItems().Where(IsTextItem));
-            return result;
+            return new List<DesignItem>(ServiceContainerExtension.GetRootService(context.Services).GetUnlockedItems().Where(IsTextItem));
         }
 
         /// <summary>

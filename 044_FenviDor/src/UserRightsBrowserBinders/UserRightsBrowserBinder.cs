@@ -18,8 +18,7 @@ namespace UserRightsBrowserBinders
         {
             // A direct construction, unlike MoveBinder, because this view model needs only the
             // view and model.
-            var viewModel = new UserRightsBrowserViewModel(view, model);
-            return viewModel;
+            return new UserRightsBrowserViewModel(view, model);
         }
     }
 }

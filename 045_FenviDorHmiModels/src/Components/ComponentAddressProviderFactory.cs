@@ -106,8 +106,7 @@ namespace FenviDor.Hmi.Models.Components
             if (_creators.ContainsKey(graphic.GraphicType))
                 return _creators[graphic.GraphicType](graphic);
 
-            IComponentAddressProvider result = _dummyChecker;
-            return result;
+            return _dummyChecker;
         }
 
         /// <summary>

@@ -41,8 +41,7 @@ namespace FenviDor.Hmi.Models.Device
         {
             // May return null when no configuration is known for this HMIID; GetConfiguration
             // turns that into an exception.
-            var config = this._deviceConfigurationService.HmiProvider.TryGetConfig(this._ethernetHmiModel.HMIID);
-            return config;            
+            return this._deviceConfigurationService.HmiProvider.TryGetConfig(this._ethernetHmiModel.HMIID);
         }
 
         /// <summary>

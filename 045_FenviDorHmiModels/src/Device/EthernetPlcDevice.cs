@@ -44,8 +44,7 @@ namespace FenviDor.Hmi.Models.Device
         {
             // A remote PLC, reached through another panel's serial port, is a PLC of the serial catalogue (the
             // remote PLC dialogs pick it there, as the address device list reads it).
-            var config = this._deviceConfigurationService.GetSerialPlcConfiguration(this._ethernetPLCModel.PLCID);
-            return config;
+            return this._deviceConfigurationService.GetSerialPlcConfiguration(this._ethernetPLCModel.PLCID);
         }
 
         public IDeviceConfiguration GetConfiguration()

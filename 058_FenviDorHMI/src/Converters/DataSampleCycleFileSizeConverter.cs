@@ -40,8 +40,7 @@ namespace FenviDor.HMI.Converters
                 // Example: a 100 ms cycle with date = 10 gives 86400/100 = 864 samples, 864 × (26
                 // + 20) = 39744 bytes, plus 4500 bytes, for 44244 / 1048576 ≈ "0.04MByte".
                 var dataByteLength = ((dateFileLength + (24 * 60 * 60 / cycleTime) * (26 + date * 2)) / MByte);
-                var result = dataByteLength.ToString("0.00") + "MByte";
-                return result;
+                return dataByteLength.ToString("0.00") + "MByte";
             }
             else
             {
@@ -49,8 +48,7 @@ namespace FenviDor.HMI.Converters
                 // Uses the same formula, but the word count is the sum of each channel's
                 // OccupiedWordCount, at 2 bytes per word.
                 var dataCount = channelItems.AsReadOnly().Sum(t => t.OccupiedWordCount);
-                var result = ((4500 + (24 * 60 * 60 / cycleTime) * (26 + dataCount * 2)) / MByte).ToString("0.00") + "MByte";
-                return result;
+                return ((4500 + (24 * 60 * 60 / cycleTime) * (26 + dataCount * 2)) / MByte).ToString("0.00") + "MByte";
             }
         }
 

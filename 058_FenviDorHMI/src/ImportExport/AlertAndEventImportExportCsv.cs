@@ -515,8 +515,7 @@ namespace FenviDor.HMI.ImportExport
             var registerId = AddressHelper.GetRealRegisterId(rawAddress.RegisterId);
             var device = services.DeviceService.GetDeviceByDeviceId(rawAddress.DeviceId);
             var local = services.DeviceService.GetLocalDevice();
-            var itemCsvTemp = Tuple.Create(plcId, registerId, device, local, rawAddress.RegisterId.GetAddressWidthType());
-            return itemCsvTemp;
+            return Tuple.Create(plcId, registerId, device, local, rawAddress.RegisterId.GetAddressWidthType());
         }
 
         /// <summary>

@@ -796,8 +796,7 @@ namespace FenviDor.HMIWizard.Views
             // the cast gives null and the next step fails.
             PortCollection pc = ((BusinessBase)this.DataModel).Parent as PortCollection;
             LocalConnectionInfo li = ((BusinessListBase<PortCollection, PortInfo>)pc).Parent as LocalConnectionInfo;
-            HMIProjectInfo hmiProjectInfo = ((BusinessBase)li).Parent as HMIProjectInfo;
-            return hmiProjectInfo;
+            return ((BusinessBase)li).Parent as HMIProjectInfo;
         }
 
         private void _view_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)

@@ -17,8 +17,7 @@ namespace FenviDor.Wizard
         public static IProjectCreateResult CreateProjectWizard()
         {
             var wizardManager = Torvoto.Infrastructure.IoC.Resolve<WizardManager>();
-            var result = wizardManager.CreateProject();
-            return result;
+            return wizardManager.CreateProject();
         }
     }
 }

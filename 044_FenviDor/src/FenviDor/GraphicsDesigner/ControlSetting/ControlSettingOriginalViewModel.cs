@@ -138,8 +138,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
         #region 메소드
         private ControlSettingsPropertyInfoDto CreateFakeTest()
         {
-            ControlSettingsPropertyInfoDto t = new ControlSettingsPropertyInfoDto();
-            return t;
+            return new ControlSettingsPropertyInfoDto();
         }
 
         /// <summary>

@@ -18,8 +18,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// <returns>IGraphic</returns>
         protected override IGraphic CreateModel()
         {
-            MoveInfo switchInfo = MoveInfo.CreateAsChild(GenerateComponentId(typeof(MoveInfo)));
-            return switchInfo;
+            return MoveInfo.CreateAsChild(GenerateComponentId(typeof(MoveInfo)));
         }
 
         /// <summary>

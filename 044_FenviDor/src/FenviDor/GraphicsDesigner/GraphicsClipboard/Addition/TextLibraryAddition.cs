@@ -108,9 +108,7 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Addition
                         {
                             // Invariant culture keeps the message digits independent of the user's
                             // locale, e.g. language 7 gives "Can not find the text of language:7".
-                            var info = CultureInfo.InvariantCulture;
-                            string text = "Can not find the text of language:" + i.ToString(info);
-                            return text;
+                            return "Can not find the text of language:" + i.ToString(CultureInfo.InvariantCulture);
                         });
             }
 
@@ -240,9 +238,7 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Addition
                     {
                         // Uses invariant formatting as for languages, e.g. status 3 gives "Can not
                         // find the text of status:3".
-                        var info = CultureInfo.InvariantCulture;
-                        string text = "Can not find the text of status:" + i.ToString(info);
-                        return text;
+                        return "Can not find the text of status:" + i.ToString(CultureInfo.InvariantCulture);
                     });
                 (this as IAdditionTextLibraryItem).Id = id;
                 (this as IAdditionTextLibraryItem).Name = name;

@@ -93,8 +93,7 @@ namespace FenviDor.GraphicsDesigner.Operations.Resize
             var newWidth = originalBounds.Width + changeInWorldCoordinates.X;
             var newHeight = originalBounds.Height + changeInWorldCoordinates.Y;
          
-            Rect newPosition = new Rect(point, new Size(newWidth, newHeight));
-            return newPosition;
+            return new Rect(point, new Size(newWidth, newHeight));
         }
 
         /// <summary>

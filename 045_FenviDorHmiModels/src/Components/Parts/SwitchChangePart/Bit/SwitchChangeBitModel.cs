@@ -94,8 +94,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Bit
         {
             StatusIdConstraint.CheckStatusIdArgument(statusId, "statusId");
 
-            var result = SwitchChangeStateInfos.Single(t => t.Id == statusId);
-            return result;
+            return SwitchChangeStateInfos.Single(t => t.Id == statusId);
         }
 
         #endregion
