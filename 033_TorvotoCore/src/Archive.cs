@@ -982,7 +982,7 @@ namespace Torvoto.Core
 			switch (typeFlag)
 			{
 				case ObjectTypeFlags.NewObject:
-					typeName = (string)this.ReadString();
+					typeName = this.ReadString();
 					this.GetObjectTypeNames().Add(typeName);
 					break;
 
@@ -1008,10 +1008,10 @@ namespace Torvoto.Core
 			switch (referenceFlag)
 			{
 				case ObjectFlags.Reference1:
-					return this.GetObjects()[(int)this.ReadByte()];
+					return this.GetObjects()[this.ReadByte()];
 
 				case ObjectFlags.Reference2:
-					return this.GetObjects()[(int)this.ReadUInt16()];
+					return this.GetObjects()[this.ReadUInt16()];
 
 				case ObjectFlags.Reference4:
 					return this.GetObjects()[(int)this.ReadUInt32()];
@@ -1044,7 +1044,7 @@ namespace Torvoto.Core
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string ReadNewString()
 		{
-			string str = (string)this.ReadString();
+			string str = this.ReadString();
 			this.GetStrings().Add(str);
 			return str;
 		}
@@ -1055,10 +1055,10 @@ namespace Torvoto.Core
 			switch (referenceFlag)
 			{
 				case StringFlags.Reference1:
-					return this.GetStrings()[(int)this.ReadByte()];
+					return this.GetStrings()[this.ReadByte()];
 
 				case StringFlags.Reference2:
-					return this.GetStrings()[(int)this.ReadUInt16()];
+					return this.GetStrings()[this.ReadUInt16()];
 
 				case StringFlags.Reference4:
 					return this.GetStrings()[(int)this.ReadUInt32()];

@@ -291,7 +291,7 @@ namespace FenviDor.HMI
                                 addressIndex++;
                                 // Progress is divided by all parent rows but advances only for
                                 // windows that have child rows.
-                                pcm.Progress = (double)addressIndex / (double)OperationParentNode.Rows.Count;
+                                pcm.Progress = addressIndex / (double)OperationParentNode.Rows.Count;
                             }
                         }
 
@@ -435,7 +435,7 @@ namespace FenviDor.HMI
                             }
 
                             addressIndex++;
-                            pcm.Progress = (double)addressIndex / (double)recordTable.Rows.Count;
+                            pcm.Progress = addressIndex / (double)recordTable.Rows.Count;
                         }
 
                         result = dicWindow.Values.ToList<OperationRecordWindow>();
@@ -541,7 +541,7 @@ namespace FenviDor.HMI
                 // Example: 10 windows give 30/40 = 0.75 after the reload and 40/40 after the last
                 // window.
                 addressIndex = 30;
-                pcm.Progress = (double)addressIndex / (double)(viewData.Count + 30);
+                pcm.Progress = addressIndex / (double)(viewData.Count + 30);
                 // Reads the database state again with useCache false. The cached lists (the user's
                 // edits) are therefore not replaced, and each edited window is compared with what
                 // is stored. The waiting dialog text is the same as for the save.
@@ -556,7 +556,7 @@ namespace FenviDor.HMI
                     }
 
                     addressIndex++;
-                    pcm.Progress = (double)addressIndex / (double)(viewData.Count + 30);
+                    pcm.Progress = addressIndex / (double)(viewData.Count + 30);
                     var originalWindow = recordData.Where(window => window.WindowId == operationRecordWindow.WindowId).FirstOrDefault();
                     // Fills IGraphicList with this window's graphics. The selection rows built
                     // below are kept only for components found in that list.
@@ -850,7 +850,7 @@ namespace FenviDor.HMI
                             }
 
                             dataIndex++;
-                            pcm.Progress = (double)dataIndex / (double)operationTable.Rows.Count;
+                            pcm.Progress = dataIndex / (double)operationTable.Rows.Count;
                         }
 
                         if (strings.Count > 0)

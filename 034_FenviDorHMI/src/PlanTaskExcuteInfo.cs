@@ -328,7 +328,7 @@ namespace FenviDor.HMI
                         return;
                     }
                     // An empty id and an id missing from the project give different messages.
-                    if (!((IReadonlyAudioService)info.ProjectContext.Services.AudioService).Exists(info.AudioID))
+                    if (!info.ProjectContext.Services.AudioService.Exists(info.AudioID))
                     {
                         t.AddErrorResult(AudioIDProperty, PlanTaskDetailsChecker.AudioNotExsit);
                     }
@@ -395,7 +395,7 @@ namespace FenviDor.HMI
                         t.AddErrorResult(PlanTaskDetailsChecker.MacroCannotBeNull);
                         return;
                     }
-                    if (!((IReadonlyMacroService)info.ProjectContext.Services.MacroService).Exists(info.MacroID))
+                    if (!info.ProjectContext.Services.MacroService.Exists(info.MacroID))
                     {
                         t.AddErrorResult(PlanTaskDetailsChecker.MacroNotExsit);
                     }

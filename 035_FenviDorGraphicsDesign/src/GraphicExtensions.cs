@@ -52,9 +52,7 @@ namespace FenviDor.GraphicsDesign
                 // Without IHasPosition the stored width is returned unconstrained.
                 return graphic.Position.Width;
             }
-            // Explicit cast throws InvalidCastException if GetPosition returns another position
-            // type.
-            var pos2 = (IReadonlyGraphicPosition)pos.GetPosition();
+            var pos2 = pos.GetPosition();
             // Width is kept within MinWidth..MaxWidth, e.g. 250 with limits 20..200 gives 200.
             return pos2.Width.ConstrainToRange(pos2.MinWidth, pos2.MaxWidth);
         }
@@ -69,7 +67,7 @@ namespace FenviDor.GraphicsDesign
             {
                 return graphic.Position.Height;
             }
-            var pos2 = (IReadonlyGraphicPosition)pos.GetPosition();
+            var pos2 = pos.GetPosition();
             return pos2.Height.ConstrainToRange(pos2.MinHeight, pos2.MaxHeight);
         }
     }

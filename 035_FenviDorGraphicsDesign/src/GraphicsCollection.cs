@@ -157,7 +157,7 @@ namespace FenviDor.GraphicsDesign
             DataTable dt = null;
 
             oldList = new List<string>();
-            dt = (DataTable) OperationRecordDAL.GetOperationRecordComponent(windowUniqueId);
+            dt = OperationRecordDAL.GetOperationRecordComponent(windowUniqueId);
             if (dt != null)
             {
                 foreach (DataRow row in dt.Rows)

@@ -84,8 +84,8 @@ namespace FenviDor.HMI.Formula
                     };
                     // DecimalPlace was just set to 0, so these come back as plain numbers, for
                     // example "-9999" and "9999".
-                    item.InputMinValue = InputValueChanged(item.MinLimit.Constant as object, item.DecimalPlace, item.DataType);
-                    item.InputMaxValue = InputValueChanged(item.MaxLimit.Constant as object, item.DecimalPlace, item.DataType);
+                    item.InputMinValue = InputValueChanged(item.MinLimit.Constant, item.DecimalPlace, item.DataType);
+                    item.InputMaxValue = InputValueChanged(item.MaxLimit.Constant, item.DecimalPlace, item.DataType);
                 }
                 #region 旧版本升级需要添加data的默认值
                 // Files saved before version 1 may hold empty or repeated names; a suffix is added

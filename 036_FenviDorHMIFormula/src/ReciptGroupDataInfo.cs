@@ -168,18 +168,18 @@ namespace FenviDor.HMI.Formula
                     max = (UInt16) 65535;
                     return;
                 case DataType.Int16:
-                    min = (Int16)(Int16.MinValue);
-                    max = (Int16)(Int16.MaxValue);
+                    min = Int16.MinValue;
+                    max = Int16.MaxValue;
                     return;
                 case DataType.UInt32:
                 case DataType.Hex32:
                 case DataType.Binary32:
                     min = (UInt32)0;
-                    max = (UInt32)(UInt32.MaxValue);
+                    max = UInt32.MaxValue;
                     return;
                 case DataType.Int32:
-                    min = (Int32)(Int32.MinValue);
-                    max = (Int32)(Int32.MaxValue);
+                    min = Int32.MinValue;
+                    max = Int32.MaxValue;
                     return;
                 // The BCD integer types keep four or eight decimal digits, so their ranges end at
                 // 9999 and 99999999 rather than at the full width of the type.
@@ -210,11 +210,11 @@ namespace FenviDor.HMI.Formula
                     return;
                 case DataType.UInt64:
                     min = (UInt64) 0;
-                    max = (UInt64) UInt64.MaxValue;
+                    max = UInt64.MaxValue;
                     return;
                 case DataType.Int64:
-                    min = (Int64) Int64.MinValue;
-                    max = (Int64) Int64.MaxValue;
+                    min = Int64.MinValue;
+                    max = Int64.MaxValue;
                     return;
                 case DataType.Bool:
                     min = string.Empty;

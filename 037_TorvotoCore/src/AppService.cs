@@ -194,7 +194,7 @@ namespace Torvoto.Core
                 throw new ServiceNotFoundException( aKey, ex );
             }
 
-            return GetCallBack( (object)sc );
+            return GetCallBack( sc );
         }
 
         /// <summary>
@@ -215,7 +215,7 @@ namespace Torvoto.Core
 
             try
             {
-                result = (AppServiceCallBack)GetCallBack( aKey );
+                result = GetCallBack( aKey );
 
                 return true;
             }
@@ -240,7 +240,7 @@ namespace Torvoto.Core
             // throw.
             return from aSrv in _serviceConfigs
                    where predicate( aSrv.Key )
-                   select GetCallBack( (object)aSrv.Value );
+                   select GetCallBack( aSrv.Value );
         }
 
         /// <summary>

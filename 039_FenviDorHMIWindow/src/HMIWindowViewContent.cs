@@ -59,7 +59,7 @@ namespace FenviDor.HMI.Window
 		#region ctors
 		
 		public HMIWindowViewContent(HMIWindowInfo window, [NotNull] IHmiProject project)
-			:base(window,(string)(PathName)window.ConfigFileName)
+			:base(window,(string)window.ConfigFileName)
 		{
 			if (project == null) throw new ArgumentNullException("project");
 			_project = project;

@@ -133,7 +133,7 @@ namespace FenviDor.HMI.Window
         /// </summary>
         public IHmiWindowManager WindowManager
         {
-            get { return _windowInfoManager as IHmiWindowManager; }
+            get { return _windowInfoManager; }
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace FenviDor.HMI.Window
         /// </summary>
         public IHmiWindowManagerEditor WindowManagerEditor
         {
-            get { return _windowInfoManager as IHmiWindowManagerEditor; }
+            get { return _windowInfoManager; }
         }
 
         /// <summary>

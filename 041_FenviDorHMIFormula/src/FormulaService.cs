@@ -148,13 +148,13 @@ namespace FenviDor.HMI.Formula
             var info = FormulaInfo.CreateAsChild(service.NextIndex);
             var formulas = FsProjectService.CurrentProject.FormulaLib.Formulas;
             //寻找Id范围可用的起始位置
-            var wordStartId = (uint)(formulas.Count > 0 ? formulas.Max(t => t.NormalInfo.WordAddressRangeId) : 0);
+            var wordStartId = formulas.Count > 0 ? formulas.Max(t => t.NormalInfo.WordAddressRangeId) : 0;
             wordStartId = wordStartId == 0 ? 10000 : wordStartId + 2;
-            var bitStartId = (uint)(formulas.Count > 0 ? formulas.Max(t => t.NormalInfo.BitAddressRangeId) : 0);
+            var bitStartId = formulas.Count > 0 ? formulas.Max(t => t.NormalInfo.BitAddressRangeId) : 0;
             bitStartId = bitStartId == 0 ? 10000 : bitStartId + 2;
             // The register Id starts at 10001, one above the range start, and then also steps by 2
             // from the highest in use.
-            var formulaRegisterId = (uint)(formulas.Count > 0 ? formulas.Max(t => t.NormalInfo.CurrentFormulaRegId) : 0);
+            var formulaRegisterId = formulas.Count > 0 ? formulas.Max(t => t.NormalInfo.CurrentFormulaRegId) : 0;
             formulaRegisterId = formulaRegisterId == 0 ? 10001 : formulaRegisterId + 2;
 
             // The formula is added inside the transaction so the dialog can edit it as a member of

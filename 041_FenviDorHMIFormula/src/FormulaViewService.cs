@@ -37,7 +37,7 @@ namespace FenviDor.HMI.Formula
         public static FormulaInfo CreateFormula()
         {
             var formulaService = FsProjectService.CurrentProject.ProjectContext.Services.FormulaService;
-            var formula = FormulaInfo.CreateAsChild((int) formulaService.NextIndex);
+            var formula = FormulaInfo.CreateAsChild(formulaService.NextIndex);
             //修改方剂的标识属性
             formula.IsRecipe = true;
             var formulaLibInfo = FsProjectService.CurrentProject.FormulaLib;
@@ -52,20 +52,20 @@ namespace FenviDor.HMI.Formula
                 return null;
             }
             //找到数据地址最大起始地址，保证不会重叠
-            var wordmaxAddress = (uint) (formulaLibInfo.Formulas.Count > 0
+            var wordmaxAddress = formulaLibInfo.Formulas.Count > 0
                 ? formulaCollection.Max(t => t.NormalInfo.WordAddressRangeId)
-                : 0);
+                : 0;
             // Each new recipe starts two above the largest range id in use, or at 10000 when none
             // exist. For example, with maximum word range 10006 the new recipe gets 10008, so
             // ranges never overlap.
             wordmaxAddress = wordmaxAddress == 0 ? 10000u : wordmaxAddress + 2;
-            var bitmaxAddress = (uint) (formulaLibInfo.Formulas.Count > 0
+            var bitmaxAddress = formulaLibInfo.Formulas.Count > 0
                 ? formulaCollection.Max(t => t.NormalInfo.BitAddressRangeId)
-                : 0);
+                : 0;
             bitmaxAddress = bitmaxAddress == 0 ? 10000u : bitmaxAddress + 2;
-            var finalmaxAddress = (uint) (formulaLibInfo.Formulas.Count > 0
+            var finalmaxAddress = formulaLibInfo.Formulas.Count > 0
                 ? formulaCollection.Max(t => t.NormalInfo.CurrentFormulaRegId)
-                : 0);
+                : 0;
             // The register id starts at 10001 rather than 10000, so on an empty library it sits
             // beside the first word and bit ranges.
             finalmaxAddress = finalmaxAddress == 0 ? 10001u : finalmaxAddress + 2;

@@ -734,11 +734,11 @@ namespace FenviDor.HMI.Formula
                     }
                     else if (removedIndex == Model.FormulaDataInfos.Count)
                     {
-                        SelectedItem = Model.FormulaDataInfos[(int)removedIndex - 1];
+                        SelectedItem = Model.FormulaDataInfos[removedIndex - 1];
                     }
                     else
                     {
-                        SelectedItem = Model.FormulaDataInfos[(int)removedIndex];
+                        SelectedItem = Model.FormulaDataInfos[removedIndex];
                     }
                 }
                 UpdateFormulaData();

@@ -470,13 +470,13 @@ namespace FenviDor.HMI.Formula
                 case DataType.Binary32:
                     {
                         min = (UInt32)0;
-                        max = (UInt32)4294967295;
+                        max = 4294967295;
                         break;
                     }
                 case DataType.Int32:
                     {
-                        min = (Int32)(-2147483648);
-                        max = (Int32)2147483647;
+                        min = -2147483648;
+                        max = 2147483647;
                         break;
                     }
                 case DataType.BCD16:
@@ -502,11 +502,11 @@ namespace FenviDor.HMI.Formula
                     break;
                 case DataType.UInt64:
                     min = (UInt64)0;
-                    max = (UInt64)18446744073709551615;
+                    max = 18446744073709551615;
                     break;
                 case DataType.Int64:
-                    min = (Int64)(-9223372036854775808);
-                    max = (Int64)9223372036854775807;
+                    min = -9223372036854775808;
+                    max = 9223372036854775807;
                     break;
                 case DataType.Bool:
                     min = string.Empty;

@@ -346,8 +346,8 @@ internal static class RotateLayoutHelper
       throw new ArgumentNullException("item");
     }
     object graphicsProvider =
-      ServiceContainerExtension.GetGraphicsProvider((ServiceContainer)((DesignItem) item).Services);
-    IGraphic graphic = (IGraphic)((IGraphicsProvider) graphicsProvider).GetGraphic((DesignItem) item);
+      ServiceContainerExtension.GetGraphicsProvider(((DesignItem) item).Services);
+    IGraphic graphic = ((IGraphicsProvider) graphicsProvider).GetGraphic((DesignItem) item);
     // Components show their DisplayName, and any other graphic falls back to ToString.
     IComponent component = graphic as IComponent;
     if (component != null)

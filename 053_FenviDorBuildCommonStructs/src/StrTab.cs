@@ -33,7 +33,7 @@ namespace FenviDor.Build.Common.Structs
             }
             else
             {
-                writer.Write((int)0);
+                writer.Write(0);
             }
 
             if (_offset != null)
@@ -45,7 +45,7 @@ namespace FenviDor.Build.Common.Structs
             }
             else
             {
-                writer.Write((int)0);
+                writer.Write(0);
             }
         }
     }

@@ -54,7 +54,7 @@ namespace FenviDor.HMI.HMISetting
         {
             // The list always starts from the local device's registers, so the "LW" and "LB"
             // fallbacks are available even when the target has none of its own.
-            TargetRegisters =((IHasRegisters)_deviceService.GetLocalDevice().GetConfiguration()).Registers.ToObservableCollection();
+            TargetRegisters =_deviceService.GetLocalDevice().GetConfiguration().Registers.ToObservableCollection();
             // A target of type None contributes no registers beyond the local ones.
             if (TargetDevice == null || TargetDevice.DeviceType == DeviceType.Undefined) return;
             var configuration = TargetDevice.GetConfiguration();
@@ -94,7 +94,7 @@ namespace FenviDor.HMI.HMISetting
             if (configuration == null) return;
             RegisterMappingItem DefaultRegister(IRegisterInfo x)
             {
-                var mappingItem = new RegisterMappingItem {Source = (IRegister) x};
+                var mappingItem = new RegisterMappingItem {Source = x};
                 var item = mappingItem;
                 var register = _targetRegisters.FirstOrDefault(s => s.AddressWidth == ((IRegister) x).AddressWidth && s.Name == ((IRegister) x).Name);
                 if (register == null)
@@ -102,7 +102,7 @@ namespace FenviDor.HMI.HMISetting
                     // With no register of the same width and name on the target, bit-wide sources
                     // fall back to "LB" and all others to "LW"; First throws if the target list
                     // has no register with that name.
-                    register = ((IRegister) x).AddressWidth != AddressWidthType.Bit ? _targetRegisters.First(t => t.Name == "LW") : _targetRegisters.First(t => t.Name == "LB");
+                    register = x.AddressWidth != AddressWidthType.Bit ? _targetRegisters.First(t => t.Name == "LW") : _targetRegisters.First(t => t.Name == "LB");
                 }
                 item.Target = register;
                 return mappingItem;

@@ -506,7 +506,7 @@ namespace FenviDor.HMI.HMISetting
 					return -9999;
 				}
 				// Orders by the numeric value of the device type.
-				return (int)(this.DeviceType - innerDeviceItem.DeviceType);
+				return this.DeviceType - innerDeviceItem.DeviceType;
 			}
 		}
 

@@ -322,7 +322,7 @@ namespace FenviDor.HMI
                 // The channel is selected before descending into its address selector, so the
                 // located row is the visible one.
                 Index = index;
-                return ((ScreenBase<AddressInfo>)new AddressSelectorViewModel(Model.ChannelInfos[index].Address)).Locate(locatingContext, token, errorCallback);
+                return (new AddressSelectorViewModel(Model.ChannelInfos[index].Address)).Locate(locatingContext, token, errorCallback);
             }
 
             return base.Locate(locatingContext, token, errorCallback);

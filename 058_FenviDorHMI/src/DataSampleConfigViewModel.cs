@@ -95,8 +95,8 @@ namespace FenviDor.HMI
             DataSampleInfo newdataSampleInfo = DataSampleInfo.CreateAsChild();
             var dataSampleConfigDetailViewModel = new DataSampleConfigDetailViewModel(newdataSampleInfo);
 
-            ((BusinessBase)Model).ApplyEdit();
-            ((BusinessBase)Model).BeginEdit();
+            Model.ApplyEdit();
+            Model.BeginEdit();
 
             Model.DataSampleInfos.Add(newdataSampleInfo);
 
@@ -105,7 +105,7 @@ namespace FenviDor.HMI
             bool? result = windowManage.ShowDialog(dataSampleConfigDetailViewModel, settings: ViewSettingsProvider.GetWindowSettings("DataSampleSettingsView"));
             if (result == true)
             {
-                ((BusinessBase)Model).ApplyEdit();
+                Model.ApplyEdit();
 
                 (sender as DataGrid).SelectedIndex = Model.DataSampleInfos.Count() - 1;
 
@@ -116,7 +116,7 @@ namespace FenviDor.HMI
             }
             else
             {
-                ((BusinessBase)Model).CancelEdit();
+                Model.CancelEdit();
             }
         }
 
@@ -181,8 +181,8 @@ namespace FenviDor.HMI
             string sInfo = StringParser.Parse("${res:FenviDor.HMIConfiguration.DataSampleViewModel_ClearWarning}");
             string sTitle = StringParser.Parse("${res:FenviDor.HMIConfiguration.NewDataSampleViewModel_MessageCaption}");
 
-            ((BusinessBase)Model).ApplyEdit();
-            ((BusinessBase)Model).BeginEdit();
+            Model.ApplyEdit();
+            Model.BeginEdit();
             if (MessageService.Show(sInfo, sTitle, MessageBoxButton.OKCancel, MessageBoxImage.Exclamation, MessageBoxResult.Cancel, false) == MessageBoxResult.OK)
             {
                 Model.DataSampleInfos.Clear();
@@ -192,11 +192,11 @@ namespace FenviDor.HMI
                 NotifyOfPropertyChange(() => CanEditAndDelete);
                 NotifyOfPropertyChange(() => CanClear);
 
-                ((BusinessBase)Model).ApplyEdit();
+                Model.ApplyEdit();
             }
             else
             {
-                ((BusinessBase)Model).CancelEdit();
+                Model.CancelEdit();
             }
 
             // Always returns false, whether or not the list was cleared.

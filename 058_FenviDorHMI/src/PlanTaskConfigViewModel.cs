@@ -167,7 +167,7 @@ namespace FenviDor.HMI
         {
             if (SelectedItem != null)
             {
-                var info = SelectedItem as PlanTaskInfo;
+                var info = SelectedItem;
 
                 //设置编辑状态
                 try

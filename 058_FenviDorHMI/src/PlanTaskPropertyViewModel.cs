@@ -38,19 +38,19 @@ namespace FenviDor.HMI
         protected override void OnViewOpened()
         {
             base.OnViewOpened();
-            ((BindableBase)Model.EnableAddress).PropertyChanged += EnableAddress_PropertyChanged;
-            ((BindableBase)Model.StartAddress).PropertyChanged += StartAddress_PropertyChanged;
-            ((BindableBase)Model).PropertyChanged += Model_PropertyChanged;
-            ((BusinessBase)Model).ChildChanged += Model_ChildChanged;
+            Model.EnableAddress.PropertyChanged += EnableAddress_PropertyChanged;
+            Model.StartAddress.PropertyChanged += StartAddress_PropertyChanged;
+            Model.PropertyChanged += Model_PropertyChanged;
+            Model.ChildChanged += Model_ChildChanged;
         }
 
         protected override void OnViewClosed()
         {
             base.OnViewClosed();
-            ((BindableBase)Model.EnableAddress).PropertyChanged -= EnableAddress_PropertyChanged;
-            ((BindableBase)Model.StartAddress).PropertyChanged -= StartAddress_PropertyChanged;
-            ((BindableBase)Model).PropertyChanged -= Model_PropertyChanged;
-            ((BusinessBase)Model).ChildChanged -= Model_ChildChanged;
+            Model.EnableAddress.PropertyChanged -= EnableAddress_PropertyChanged;
+            Model.StartAddress.PropertyChanged -= StartAddress_PropertyChanged;
+            Model.PropertyChanged -= Model_PropertyChanged;
+            Model.ChildChanged -= Model_ChildChanged;
         }
 
         void Model_ChildChanged(object sender, ChildChangedEventArgs e)

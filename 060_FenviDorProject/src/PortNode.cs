@@ -48,7 +48,7 @@ namespace FenviDor.Project
         {
             base.OnAttached(parent);
 
-            ((Csla.Core.BindableBase) PortInfo).PropertyChanged += PortInfo_PropertyChanged;
+            PortInfo.PropertyChanged += PortInfo_PropertyChanged;
         }
 
         private void PortInfo_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -92,7 +92,7 @@ namespace FenviDor.Project
         {
             base.OnDetached(parent);
 
-            ((Csla.Core.BindableBase) PortInfo).PropertyChanged -= PortInfo_PropertyChanged;
+            PortInfo.PropertyChanged -= PortInfo_PropertyChanged;
         }
 
         private void UpdateName()

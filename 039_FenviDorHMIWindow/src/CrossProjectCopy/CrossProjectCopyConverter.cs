@@ -1465,8 +1465,8 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
             {
                 result.WordCount = address.OccupiedWord == 0 ? 1 : address.OccupiedWord;
             }
-            result.Speed = address.Speed == null ? Models.HMI.SpeedTypeDto.Normal : (Models.HMI.SpeedTypeDto)(address.Speed.Value);
-            result.DataType = address.DataType == null ? Models.HMI.DataTypeDto.Hex : (Models.HMI.DataTypeDto)(address.DataType.Value);
+            result.Speed = address.Speed == null ? Models.HMI.SpeedTypeDto.Normal : address.Speed.Value;
+            result.DataType = address.DataType == null ? Models.HMI.DataTypeDto.Hex : address.DataType.Value;
             result.UseAddressReferenceIsVisible = true;
             result.AddressLabelIsVisible = true;
             result.UseStationReferenceIsVisible = true;
@@ -1477,7 +1477,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
             result.AddressReference = address.IndexAddress == null ? AddressInfo.CreateAsChild().Save(new AddressInfoDto()) : AddressToAddressInfoDto(address.IndexAddress);
             result.UseAddressReference = address.UseIndex;
             result.FomulaId = (address.Raw == null || address.Raw.FomulaId == null) ? Guid.Empty : address.Raw.FomulaId.Value;
-            result.FormulaRegisterType = (address.Raw == null || address.Raw.FormulaRegisterType == null) ? FormulaRegisterTypeDto.FormulaData : (FenviDor.Models.HMI.FormulaRegisterTypeDto)(address.Raw.FormulaRegisterType.Value);
+            result.FormulaRegisterType = (address.Raw == null || address.Raw.FormulaRegisterType == null) ? FormulaRegisterTypeDto.FormulaData : address.Raw.FormulaRegisterType.Value;
             result.Version = 4;
             result.TagName = address.Raw == null ? "" : address.Raw.TagName; ;
             result.UseOffset = address.UseOffset;

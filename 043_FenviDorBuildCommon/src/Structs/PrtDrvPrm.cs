@@ -40,7 +40,7 @@ namespace FenviDor.Build.Common.Structs
 			// fields and the name.
 			reader.ReadByte(node, "_res1", "_res1", null, parentId);
 			reader.ReadUInt16(node, "_res2", "_res2", null, parentId);
-			BinaryReaderExtension.ReadString(reader, node, 64, "_name", "_name", (string)null, parentId);
+			BinaryReaderExtension.ReadString(reader, node, 64, "_name", "_name", null, parentId);
         }
     }
 }

@@ -84,7 +84,7 @@ namespace FenviDor.Build.Common.Structs
         {
             // Takes a 3-bit field from bits 11 to 13, for example 0x0800 >> 11 & 7 = 1. Values 3
             // to 7 are reported as abnormal data.
-            uint ret = (uint)(flag >> 11 & 0x0007);
+            uint ret = flag >> 11 & 0x0007;
 
             switch (ret)
             {
@@ -107,7 +107,7 @@ namespace FenviDor.Build.Common.Structs
         {
             // Takes a 3-bit field from bits 8 to 10, for example 0x0300 >> 8 & 7 = 3 (arc). Value
             // 2 and values 4 to 7 are reported as abnormal data.
-            uint ret = (uint)(flag >> 8 & 0x0007);
+            uint ret = flag >> 8 & 0x0007;
 
             switch (ret)
             {

@@ -82,7 +82,7 @@ namespace FenviDor.Build.Common.Structs
         private static void ExplanPrtType(StringBuilder sb, uint flag)
         {
             // Print target is the low three bits. Values 3 to 7 are reported as abnormal data.
-            uint ret = (uint)(flag & 0x0007);
+            uint ret = flag & 0x0007;
 
             switch (ret)
             {

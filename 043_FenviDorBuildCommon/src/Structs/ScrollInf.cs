@@ -53,7 +53,7 @@ namespace FenviDor.Build.Common.Structs
         {
             // Scroll direction is the low three bits, for example 0x0006 & 7 = 6. Values 4 to 7
             // are reported as abnormal data.
-            uint ret = (uint)(flag & 0x0007);
+            uint ret = flag & 0x0007;
 
             switch (ret)
             {

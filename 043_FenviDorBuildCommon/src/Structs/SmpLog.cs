@@ -80,10 +80,10 @@ namespace FenviDor.Build.Common.Structs
             var msg = new System.Text.StringBuilder();
             msg.Append("flag:");
             msg.AppendLine(flag.GetHexStr());
-            msg.AppendLine((flag & (uint) 0x1) == 1 ? "bit0(采满自动停止):ON" : "bit0(采满自动停止):OFF");
-            msg.AppendLine(((flag >> 6) & (uint) 0x1) == 1 ? "bit6(仅在指定窗口有效):ON" : "bit6(仅在指定窗口有效):OFF");
+            msg.AppendLine((flag & 0x1) == 1 ? "bit0(采满自动停止):ON" : "bit0(采满自动停止):OFF");
+            msg.AppendLine(((flag >> 6) & 0x1) == 1 ? "bit6(仅在指定窗口有效):ON" : "bit6(仅在指定窗口有效):OFF");
             // Append rather than AppendLine, so the text does not end with a line break.
-            msg.Append("bit8~15(通道单次采集点数)为:" + ((flag >> 8) & (uint) 0xff));
+            msg.Append("bit8~15(通道单次采集点数)为:" + ((flag >> 8) & 0xff));
             flagItem.Explanation = msg.ToString();
         }
     }

@@ -55,8 +55,8 @@ namespace FenviDor.Build.Common.Structs
             var msg = new System.Text.StringBuilder();
             msg.Append("flag:");
             msg.AppendLine(flag.GetHexStr());
-            msg.AppendLine((flag & (ushort) 0x1) == 1 ? "bit0(使用蜂鸣):ON" : "bit0(使用蜂鸣):OFF");
-            msg.Append(((flag >> 1) & (ushort) 0x1) == 1 ? "bit1(持续蜂鸣直到恢复):ON" : "bit1(持续蜂鸣直到恢复):OFF");
+            msg.AppendLine((flag & 0x1) == 1 ? "bit0(使用蜂鸣):ON" : "bit0(使用蜂鸣):OFF");
+            msg.Append(((flag >> 1) & 0x1) == 1 ? "bit1(持续蜂鸣直到恢复):ON" : "bit1(持续蜂鸣直到恢复):OFF");
             fieldItem.Explanation = msg.ToString();
         }
     }

@@ -66,9 +66,9 @@ namespace FenviDor.Build.Common.Structs
             var msg = new System.Text.StringBuilder();
             msg.Append("flag");
             msg.AppendLine(flag.GetHexStr());
-            msg.AppendLine((flag & (uint) 0x1) == 1 ? "bit0(闪烁文字):ON" : "bit0(闪烁文字):OFF");
-            msg.AppendLine(((flag >> 1) & (uint) 0x1) == 1 ? "bit1(闪烁图形):ON" : "bit1(闪烁图形):OFF");
-            msg.Append(((flag >> 2) & (uint) 0x1) == 1 ? "bit2(使用阴影):ON" : "bit2(使用阴影):OFF");
+            msg.AppendLine((flag & 0x1) == 1 ? "bit0(闪烁文字):ON" : "bit0(闪烁文字):OFF");
+            msg.AppendLine(((flag >> 1) & 0x1) == 1 ? "bit1(闪烁图形):ON" : "bit1(闪烁图形):OFF");
+            msg.Append(((flag >> 2) & 0x1) == 1 ? "bit2(使用阴影):ON" : "bit2(使用阴影):OFF");
             fieldItem.Explanation = msg.ToString();
         }
 

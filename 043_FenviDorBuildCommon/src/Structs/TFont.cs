@@ -129,12 +129,12 @@ namespace FenviDor.Build.Common.Structs
             // library.
             if ((flag >> 8 & 0x03) == 0)//矢量
             {
-                fieldItem.SearchInfos.Add(new SearchInfo<uint>(SearchType.TtFont, (uint)fieldItem.Value));
+                fieldItem.SearchInfos.Add(new SearchInfo<uint>(SearchType.TtFont, fieldItem.Value));
             }
             else
                 if ((flag >> 8 & 0x03) == 1)//图片
                 {
-                    fieldItem.SearchInfos.Add(new SearchInfo<uint>(SearchType.PicFont, (uint)fieldItem.Value));
+                    fieldItem.SearchInfos.Add(new SearchInfo<uint>(SearchType.PicFont, fieldItem.Value));
                 }
         }
 

@@ -434,7 +434,7 @@ namespace Torvoto
 
             // The shift is done in Int32 and then narrowed. Because index is below 16, the mask
             // always fits in UInt16.
-            input = (UInt16)(input ^ (UInt16)((UInt16)1 << index));
+            input = (UInt16)(input ^ (UInt16)(1 << index));
         }
 
         /// <summary>
@@ -523,7 +523,7 @@ namespace Torvoto
                 {
                     // The OR is computed in Int32 and cast back. The result fits because j stays
                     // below 16.
-                    dest = (UInt16)(dest | ((UInt16)1 << j));
+                    dest = (UInt16)(dest | (1 << j));
                 }
                 else
                 {
@@ -531,7 +531,7 @@ namespace Torvoto
                     if ((dest & temp) == temp)
                     {
                         // Reached only when the bit is 1, so the XOR always clears it.
-                        dest = (UInt16)(dest ^ ((UInt16)1 << j));
+                        dest = (UInt16)(dest ^ (1 << j));
                     }
                 }
                 i++;
@@ -649,8 +649,7 @@ namespace Torvoto
         /// </remarks>
         public static void SetBitOff(ref Byte input, Int32 index)
         {
-            // The (Byte) cast selects the Byte overload of SetBit.
-            BitHelper.SetBit(ref input, index, (Byte)0);
+            BitHelper.SetBit(ref input, index, 0);
         }
 
         /// <summary>
@@ -665,7 +664,7 @@ namespace Torvoto
         /// </remarks>
         public static void SetBitOn(ref Byte input, Int32 index)
         {
-            BitHelper.SetBit(ref input, index, (Byte)1);
+            BitHelper.SetBit(ref input, index, 1);
         }
 
         /// <summary>
@@ -684,7 +683,7 @@ namespace Torvoto
             if (index >= BitsOfByte)
                 throw new ArgumentOutOfRangeException("index");
 
-            input = (Byte)(input ^ (Byte)((Byte)1 << index));
+            input = (Byte)(input ^ (Byte)(1 << index));
         }
 
         /// <summary>
@@ -770,7 +769,7 @@ namespace Torvoto
                 Int32 temp = 1 << i;
                 if ((source & temp) == temp)
                 {
-                    dest = (Byte)(dest | (Byte)((Byte)1 << j));
+                    dest = (Byte)(dest | (Byte)(1 << j));
                 }
                 else
                 {
@@ -778,7 +777,7 @@ namespace Torvoto
                     if ((dest & temp) == temp)
                     {
                         // Reached only when the bit is 1, so the XOR always clears it.
-                        dest = (Byte)(dest ^ (Byte)((Byte)1 << j));
+                        dest = (Byte)(dest ^ (Byte)(1 << j));
                     }
                 }
                 i++;

@@ -32,9 +32,7 @@ namespace CalendarAndTimeTools
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override IDictionary<string, object> GetWindowSettings()
         {
-            // The cast assumes the helper returns a Dictionary<string, object>; any other
-            // dictionary type would throw here.
-            return (Dictionary<string, object>)TypeUtilities.AnonymousTypeToDictionary(new {
+            return TypeUtilities.AnonymousTypeToDictionary(new {
                 Width = 630.0,
                 Height = 800.0,
                 SizeToContent = SizeToContent.Manual

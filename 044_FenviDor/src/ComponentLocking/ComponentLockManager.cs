@@ -34,13 +34,13 @@ namespace ComponentLocking
 
         private SelectionLockTracker LockTracker {
             get {
-                return (SelectionLockTracker)ServiceContainerExtension.GetCoreService(_designerContext.Services);
+                return ServiceContainerExtension.GetCoreService(_designerContext.Services);
             }
         }
 
         private DesignModel.SelectionHelper Selection {
             get {
-                return (DesignModel.SelectionHelper)ServiceContainerExtension.GetRootService(_designerContext.Services);
+                return ServiceContainerExtension.GetRootService(_designerContext.Services);
             }
         }
 
@@ -62,7 +62,7 @@ namespace ComponentLocking
             }
             // Returns null when there is no active view, it is not a graphics view, or it has no
             // design context or services.
-            return (ComponentLockManager)ServiceContainerExtension.GetTransactionService(designContext.Services);
+            return ServiceContainerExtension.GetTransactionService(designContext.Services);
         }
 
         #endregion 
@@ -84,7 +84,7 @@ namespace ComponentLocking
                 // Being in a group without a findable group ancestor is treated as an error, not
                 // as unlocked.
                 if (groupItem == null) throw new ArgumentNullException("groupItem");
-                return DesignTimeProperties.GetIsLocked(((DesignItem)groupItem).View);
+                return DesignTimeProperties.GetIsLocked(groupItem.View);
             }
             return DesignTimeProperties.GetIsLocked(item.View);
         }

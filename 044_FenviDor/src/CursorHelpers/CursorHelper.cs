@@ -36,7 +36,7 @@ internal class CursorHelper
     // cursor position into element-local coordinates. Example: cursor at (150, 80) and element
     // origin at (100, 50) give (50, 30).
     System.Windows.Point origin = CursorHelper.TransformPoint(CursorHelper.GetTransformToAncestor(element, CursorHelper.GetRootVisual(source)), new System.Windows.Point(0.0, 0.0));
-    System.Windows.Point client = source.CompositionTarget.TransformFromDevice.Transform(new System.Windows.Point((double) cursor.X, (double) cursor.Y));
+    System.Windows.Point client = source.CompositionTarget.TransformFromDevice.Transform(new System.Windows.Point(cursor.X, cursor.Y));
     double x = client.X - origin.X;
     double y = client.Y - origin.Y;
     return new System.Windows.Point(x, y);

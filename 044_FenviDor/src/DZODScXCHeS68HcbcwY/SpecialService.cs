@@ -75,7 +75,7 @@ namespace DZODScXCHeS68HcbcwY
                             // comes last.
                             var itemAddresses = GetAddresses((Csla.Core.IBusinessObject)itemProperties,
                                   parameters.Union(new[] { new IAddressGetter((object o,
-                                         object p) => (Csla.Core.IBusinessObject)((System.Collections.IList)o)[(int)p], (object)j) }).ToArray(), location);
+                                         object p) => (Csla.Core.IBusinessObject)((System.Collections.IList)o)[(int)p], j) }).ToArray(), location);
                             result.AddRange(itemAddresses);
                         }
                         // This is not an else: an item that is both managed and a list is walked
@@ -85,7 +85,7 @@ namespace DZODScXCHeS68HcbcwY
                             var j = i;
                             var listAddresses = GetAddresses((Csla.Core.IBusinessObject)itemList,
                                   parameters.Union(new[] { new IAddressGetter((object o,
-                                         object p) => (Csla.Core.IBusinessObject)((System.Collections.IList)o)[(int)p], (object)j) }).ToArray(), location);
+                                         object p) => (Csla.Core.IBusinessObject)((System.Collections.IList)o)[(int)p], j) }).ToArray(), location);
                             result.AddRange(listAddresses);
                         }
                     }
@@ -166,7 +166,7 @@ namespace DZODScXCHeS68HcbcwY
                         {
                             var j = i;
                             var itemAddresses = GetNewAddresses((Csla.Core.IBusinessObject)itemProperties,
-                                parameters.Union(new[] {new IAddressGetter((object o, object p) => (Csla.Core.IBusinessObject)((System.Collections.IList) o)[(int) p], (object) j)}).ToArray(),location);
+                                parameters.Union(new[] {new IAddressGetter((object o, object p) => (Csla.Core.IBusinessObject)((System.Collections.IList) o)[(int) p], j)}).ToArray(),location);
                             result.AddRange(itemAddresses);
                         }
 
@@ -174,7 +174,7 @@ namespace DZODScXCHeS68HcbcwY
                         {
                             var j = i;
                             var listAddresses = GetNewAddresses((Csla.Core.IBusinessObject)itemList,
-                                parameters.Union(new[] {new IAddressGetter((object o, object p) => (Csla.Core.IBusinessObject)((System.Collections.IList) o)[(int) p], (object) j)}).ToArray(),location);
+                                parameters.Union(new[] {new IAddressGetter((object o, object p) => (Csla.Core.IBusinessObject)((System.Collections.IList) o)[(int) p], j)}).ToArray(),location);
                             result.AddRange(listAddresses);
                         }
                     }

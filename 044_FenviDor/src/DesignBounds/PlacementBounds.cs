@@ -553,7 +553,7 @@ namespace DesignBounds
             if (((DesignItem)designItem).View is GroupCanvas)
             {
                 // 组合控件，按比例调整子元素
-                result = ResizeItemsToBounds(((DesignItemProperty)((DesignItem)designItem).ContentProperty).CollectionElements, newBounds, true);
+                result = ResizeItemsToBounds(((DesignItem)designItem).ContentProperty.CollectionElements, newBounds, true);
                 result.Offset(newBounds.Left, newBounds.Top);
                 ChangeLayoutSize(designItem, result);
             }
@@ -611,7 +611,7 @@ namespace DesignBounds
             {
                 Rect oldbounds = LayoutTransformExtensions.GetLayoutBounds(((DesignItem)designItem).View);
                 Vector v = oldbounds.TopLeft - rect.TopLeft;
-                operation = PlacementOperation.Start(((DesignItemProperty)((DesignItem)designItem).ContentProperty).CollectionElements, PlacementType.Move);
+                operation = PlacementOperation.Start(((DesignItem)designItem).ContentProperty.CollectionElements, PlacementType.Move);
                 foreach (PlacementInformation placementInformation in operation.PlacedItems)
                 {
                     var bounds = LayoutTransformExtensions.GetLayoutBounds(placementInformation.Item.View);

@@ -129,7 +129,7 @@ namespace DesignLayout
         /// <returns>此图元在容器中的占位大小</returns>
         public static Rect GetGraphicBounds(this object graphic)
         {
-            var position = (IEditableGraphicsPosition)((IGraphic)graphic).Position;
+            var position = ((IGraphic)graphic).Position;
             return new Rect(position.X, position.Y, position.Width, position.Height);
         }
 
@@ -493,7 +493,7 @@ namespace DesignLayout
                         // Walks up the visual tree from the hit visual to the nearest element that
                         // has a design item. Template parts and inner visuals therefore report
                         // their owning item.
-                        designItem = (DesignItem)viewService.GetModel(dependencyObject);
+                        designItem = viewService.GetModel(dependencyObject);
                         if (designItem != null)
                             break;
                         dependencyObject = VisualTreeHelper.GetParent(dependencyObject);

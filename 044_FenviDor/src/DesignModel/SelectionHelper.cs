@@ -23,9 +23,7 @@ namespace DesignModel
         /// </summary>
         private ServiceContainer Services
         {
-            // The cast assumes the context's services are the designer's ServiceContainer; any
-            // other implementation throws InvalidCastException on first use.
-            get { return (ServiceContainer)this.context.Services; }
+            get { return this.context.Services; }
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace DesignerAdorners
             // point handles respond to dragging.
             HideThumbs();
 
-            ((DesignItem)this.ExtendedItem).PropertyChanged += OnDesignItemPropertyChanged;
+            this.ExtendedItem.PropertyChanged += OnDesignItemPropertyChanged;
 
             CreateThumbs(EditOperation.GetIndex());
             // A locked item starts with disabled handles. Later lock changes are handled in
@@ -62,7 +62,7 @@ namespace DesignerAdorners
         /// </summary>
         protected override void OnRemove()
         {
-            ((DesignItem)this.ExtendedItem).PropertyChanged -= OnDesignItemPropertyChanged;
+            this.ExtendedItem.PropertyChanged -= OnDesignItemPropertyChanged;
 
             base.OnRemove();
         }

@@ -130,7 +130,7 @@ namespace DesignerGestures
                     DesignItem model = viewService.GetModel(fe);
                     if (GroupElementsCommand.IsGroupRootChild(model))
                     {
-                        Rect groupBounds = fe.TransformToAncestor((Visual)container1.View).TransformBounds(new Rect(0, 0, fe.ActualWidth, fe.ActualHeight));
+                        Rect groupBounds = fe.TransformToAncestor(container1.View).TransformBounds(new Rect(0, 0, fe.ActualWidth, fe.ActualHeight));
                         if (((Geometry)geometry).Bounds.Contains(groupBounds))
                             resultItems.Add(model);
                         return HitTestFilterBehavior.ContinueSkipChildren;

@@ -98,7 +98,7 @@ namespace DesignerHandlers
         }
         
         private void SelectGroup(ObraFenPanel panel, DesignItem item, bool rightButtonDown) {
-            DesignItem groupItem = (DesignItem)GroupElementsCommand.FindGroupAncestor(item);
+            DesignItem groupItem = GroupElementsCommand.FindGroupAncestor(item);
             if (groupItem == null) {
                 throw new System.ArgumentNullException("rootGroupItem");
             }
@@ -142,7 +142,7 @@ namespace DesignerHandlers
                 return false;
             }
             ISelectionService selection = panel.Context.Services.Selection;
-            DesignItem groupItem = (DesignItem)GroupElementsCommand.FindGroupAncestor(item);
+            DesignItem groupItem = GroupElementsCommand.FindGroupAncestor(item);
             if (groupItem == null) {
                 throw new System.ArgumentNullException("rootGroupItem");
             }

@@ -32,7 +32,7 @@ namespace DesignerResizing
         private IRectangleGesture GetRectangleGesture()
         {
             return
-                (IRectangleGesture) ServiceContainerExtension.GetPropertyService(itemToResize.Services);
+                ServiceContainerExtension.GetPropertyService(itemToResize.Services);
         }
 
         public ResizeInteraction(DesignItem itemToResize)
@@ -50,7 +50,7 @@ namespace DesignerResizing
             currentAlignment = alignment;
             FrameworkElement view = itemToResize.View as FrameworkElement;
             originalBounds = ElementExtensions.GetBounds(view);
-            GraphicParam graphicParam = (GraphicParam) DesignItemExtension.CreateGraphicParam(itemToResize);
+            GraphicParam graphicParam = DesignItemExtension.CreateGraphicParam(itemToResize);
 
             fixedPoint = ComputeFixedPoint(currentAlignment,
                 originalBounds,
@@ -75,7 +75,7 @@ namespace DesignerResizing
             // Only the last delta is kept; Commit replays it against the original bounds, so every
             // delta must be measured from the drag start.
             lastDelta = delta;
-            GraphicParam graphicParam = (GraphicParam) DesignItemExtension.CreateGraphicParam(itemToResize);
+            GraphicParam graphicParam = DesignItemExtension.CreateGraphicParam(itemToResize);
             Size newSize = GraphicAlgorithm.GetNewSize(originalBounds.Size,
                 delta,
                 graphicParam,

@@ -218,7 +218,7 @@ namespace EllipseArcDragAlgorithms
                 (
                     GraphicBound,
                     PlacementAlignmentExtensions.GetOppositeAlignmentPoint(DragAlignment),
-                    (GraphicParam)GraphicParam,
+                    GraphicParam,
                     dragedSize
                 );
         }

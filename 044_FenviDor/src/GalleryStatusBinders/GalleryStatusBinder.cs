@@ -11,10 +11,9 @@ namespace GalleryStatusBinders
 	{
 		private readonly object _value;
 		/// <summary>
-		/// Throws InvalidCastException unless _value is a StatusGalleryNotifier holding a
-		/// GraphStatusInfo.
+		/// Throws InvalidCastException unless _value is a StatusGalleryNotifier.
 		/// </summary>
-		public GraphStatusInfo StatusInfo => (GraphStatusInfo) ((StatusGalleryNotifier) _value).StatusInfo;
+		public GraphStatusInfo StatusInfo => ((StatusGalleryNotifier) _value).StatusInfo;
 		public GraphStateInfo GraphState { get; private set; }
 
 		/// <summary>

@@ -221,14 +221,12 @@ namespace GraphicsDesignHost
             _bringIntoViewHandler = new PanelBringIntoViewHandler(context.Services.DesignPanel);
             _bringIntoViewHandler.Attach();
 
-            // The commands object passed to the constructor must also implement IUndoRedo here,
-            // and IEditCommands further down; otherwise these casts throw InvalidCastException.
-            var undoRedoCommands = new UndoRedoCommands(((IUndoRedo)_graphicsViewContentInternal).UndoRedoSession);
+            var undoRedoCommands = new UndoRedoCommands(_graphicsViewContentInternal.UndoRedoSession);
             RegisterService(context, typeof(IUndoRedoCommands), undoRedoCommands);
 
             // Takes the undo/redo commands from the container, which may be a previously
             // registered instance rather than the one just built.
-            new DesignCommandBinder(context, designSurface, (IEditCommands)_graphicsViewContentInternal,
+            new DesignCommandBinder(context, designSurface, _graphicsViewContentInternal,
                 context.Services.GetRequiredService<IUndoRedoCommands>()).BindCommands();
 
             _cursorTracker = new DesignPanelCursorTracker(context.Services.DesignPanel);

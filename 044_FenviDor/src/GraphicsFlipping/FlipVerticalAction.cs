@@ -49,7 +49,7 @@ namespace GraphicsFlipping
             // changes, and the remaining shapes are left as they were.
             try
             {
-                var graphics = (IGraphic[])NudgeOperation.GetSortedGraphics();
+                var graphics = NudgeOperation.GetSortedGraphics();
                 for (int index = 0; index < graphics.Length; index++)
                 {
                     IGraphic graphic = graphics[index];
@@ -58,7 +58,7 @@ namespace GraphicsFlipping
                     var line = graphic as LineInfo;
                     if (line != null)
                     {
-                        var position = (IEditableGraphicsPosition)line.Position;
+                        var position = line.Position;
                         result = FlipPolylinePoints(line.NormalInfo.PointCollect, line.NormalInfo.Rotate.Angle, position.X, position.Y, position.Width, position.Height, line.NormalInfo.Rotate.RotatePosition);
                         line.NormalInfo.PointCollect = result.Item1;
                         line.NormalInfo.Rotate.Angle = result.Item2;
@@ -68,7 +68,7 @@ namespace GraphicsFlipping
                     var polyLine = graphic as PolyLineInfo;
                     if (polyLine != null)
                     {
-                        var position = (IEditableGraphicsPosition)polyLine.Position;
+                        var position = polyLine.Position;
                         result = FlipPolylinePoints(polyLine.PointCollect, polyLine.NormalInfo.Rotate.Angle, position.X, position.Y, position.Width, position.Height);
                         polyLine.PointCollect = result.Item1;
                         polyLine.NormalInfo.Rotate.Angle = result.Item2;
@@ -87,7 +87,7 @@ namespace GraphicsFlipping
                     var polygon = graphic as PolygonInfo;
                     if (polygon != null)
                     {
-                        var position = (IEditableGraphicsPosition)polygon.Position;
+                        var position = polygon.Position;
                         result = FlipPolylinePoints(polygon.PointCollect, polygon.NormalInfo.Rotate.Angle, position.X, position.Y, position.Width, position.Height);
                         polygon.PointCollect = result.Item1;
                         polygon.NormalInfo.Rotate.Angle = result.Item2;
@@ -146,7 +146,7 @@ namespace GraphicsFlipping
                     var group = graphic as GroupGraphicInfo;
                     if (group != null)
                     {
-                        var position = (IEditableGraphicsPosition)group.Position;
+                        var position = group.Position;
                         var center = new PointPrint(position.X + position.Width / 2d, position.Y + position.Height / 2d);
                         // At the top level the group's own box stays where it is. Only its
                         // children are mirrored inside it.
@@ -173,7 +173,7 @@ namespace GraphicsFlipping
                 var line = child as LineInfo;
                 if (line != null)
                 {
-                    var position = (IEditableGraphicsPosition)line.Position;
+                    var position = line.Position;
                     result = FlipPolygonPoints(line.NormalInfo.PointCollect, line.NormalInfo.Rotate.Angle, position.X, position.Y, position.Width, position.Height, center, line.NormalInfo.Rotate.RotatePosition);
                     line.NormalInfo.PointCollect = result.Item1;
                     MirrorPositionY(line.Position, center, groupY);
@@ -184,7 +184,7 @@ namespace GraphicsFlipping
                 var polyLine = child as PolyLineInfo;
                 if (polyLine != null)
                 {
-                    var position = (IEditableGraphicsPosition)polyLine.Position;
+                    var position = polyLine.Position;
                     result = FlipPolygonPoints(polyLine.PointCollect, polyLine.NormalInfo.Rotate.Angle, position.X, position.Y, position.Width, position.Height, center);
                     polyLine.PointCollect = result.Item1;
                     MirrorPositionY(polyLine.Position, center, groupY);
@@ -203,7 +203,7 @@ namespace GraphicsFlipping
                 var polygon = child as PolygonInfo;
                 if (polygon != null)
                 {
-                    var position = (IEditableGraphicsPosition)polygon.Position;
+                    var position = polygon.Position;
                     result = FlipPolygonPoints(polygon.PointCollect, polygon.NormalInfo.Rotate.Angle, position.X, position.Y, position.Width, position.Height, center);
                     polygon.PointCollect = result.Item1;
                     MirrorPositionY(polygon.Position, center, groupY);
@@ -264,7 +264,7 @@ namespace GraphicsFlipping
                 var childGroup = child as GroupGraphicInfo;
                 if (childGroup != null)
                 {
-                    var position = (IEditableGraphicsPosition)childGroup.Position;
+                    var position = childGroup.Position;
                     // A nested group is first flipped about its own centre. Its box is then moved
                     // within the parent so that the layout of the parent is mirrored as well.
                     var childCenter = new PointPrint(position.X + position.Width / 2d, position.Y + position.Height / 2d);

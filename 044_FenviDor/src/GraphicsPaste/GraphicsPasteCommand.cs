@@ -120,7 +120,7 @@ namespace GraphicsPaste
             }
             DesignContext context = Context();
             IGraphicsProvider graphicsProvider = context.Services.GetGraphicsProvider();
-            int zindex = ((IGraphicsLayerService) ServiceContainerExtension.GetGraphicsLayerService(context.Services)).GetMaxZIndex();
+            int zindex = ServiceContainerExtension.GetGraphicsLayerService(context.Services).GetMaxZIndex();
             XamlDesignContext dc = context as XamlDesignContext;
             IGraphicContainer target = graphicsProvider.GetGraphic(context.RootItem) as IGraphicContainer;
             // Both checks come after the services are read; the paste needs a XAML design context
@@ -131,9 +131,9 @@ namespace GraphicsPaste
             if (target == null) {
                 return;
             }
-            IRootGraphicRegistry globalContainer = (IRootGraphicRegistry) ServiceContainerExtension.GetRootGraphicRegistry(context.Services);
-            IGroupGraphicRegistry container = (IGroupGraphicRegistry) ServiceContainerExtension.GetGroupGraphicRegistry(context.Services);
-            IComponentIdGenerator idGenerator = (IComponentIdGenerator) ServiceContainerExtension.GetComponentIdGenerator(context.Services);
+            IRootGraphicRegistry globalContainer = ServiceContainerExtension.GetRootGraphicRegistry(context.Services);
+            IGroupGraphicRegistry container = ServiceContainerExtension.GetGroupGraphicRegistry(context.Services);
+            IComponentIdGenerator idGenerator = ServiceContainerExtension.GetComponentIdGenerator(context.Services);
             List<DesignItem> selectedItems = new List<DesignItem>();
             double progressMax = graphicsToPasteArray.Length;
             double progressValue = 0;
@@ -179,7 +179,7 @@ namespace GraphicsPaste
                 }
             } finally {
                 if (graphics != null) {
-                    ((System.IDisposable) (graphics)).Dispose();
+                    graphics.Dispose();
                 }
             }
             // The selection becomes exactly the items created by this paste.
@@ -193,7 +193,7 @@ namespace GraphicsPaste
             }
             // Nothing here runs when _bindUpdate is true, so a bind update neither runs the
             // clipboard paste operation nor copies imported pictures.
-            new ClipboardPasteOperation(_graphicsToPaste, (IGraphicsDesignContext) ServiceContainerExtension.GetDesignContext(Context().Services)).Paste();
+            new ClipboardPasteOperation(_graphicsToPaste, ServiceContainerExtension.GetDesignContext(Context().Services)).Paste();
             foreach (var g in _graphicsToPaste) {
                 var graphic = g as StaticPictureInfo;
                 if (graphic != null) {

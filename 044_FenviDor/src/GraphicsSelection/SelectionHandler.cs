@@ -33,14 +33,14 @@ namespace GraphicsSelection {
       var services = designContext.Services;
       // Graphics with no design item on the surface are ignored; nothing is selected and no
       // settings open.
-      var designItem = ((IGraphicsProvider)services.GetGraphicsProvider()).GetDesignItem(graphic);
+      var designItem = services.GetGraphicsProvider().GetDesignItem(graphic);
       if (designItem == null) {
         return;
       }
 
-      var groupSelectionService = (IGroupSelectionService)services.GetGroupSelectionService();
+      var groupSelectionService = services.GetGroupSelectionService();
       if (GroupElementsCommand.IsInGroup(designItem)) {
-        var groupItem = (DesignItem)GroupElementsCommand.FindGroupAncestor(designItem);
+        var groupItem = GroupElementsCommand.FindGroupAncestor(designItem);
         if (groupItem != null) {
           // A grouped graphic is selected through its group ancestor, then marked inside the group
           // by the group selection service.
@@ -55,7 +55,7 @@ namespace GraphicsSelection {
         }
       } else {
         // Clearing first and then setting the single item makes this graphic the only selection.
-        services.Selection.SetSelectedComponents((ICollection<DesignItem>)null);
+        services.Selection.SetSelectedComponents(null);
         services.Selection.SetSelectedComponents(new DesignItem[] { designItem });
         if (bringIntoView) {
           MarginOperation.ApplyMargin(designItem, Constants.BringIntoViewMargin);
@@ -71,7 +71,7 @@ namespace GraphicsSelection {
         return;
       }
 
-      SettingOperation.ShowSetting(designItem, (ILocator)null);
+      SettingOperation.ShowSetting(designItem, null);
     }
   }
 }

@@ -100,7 +100,7 @@ namespace GraphicsSelectionLocking
         public bool CanPaste()
         {
             // Depends only on the clipboard service, not on the selection counts.
-            return (ServiceContainerExtension.GetGraphicsClipboard(((DesignContext)syncRoot).Services) as IGraphicsClipboard).HasGraphics;
+            return ServiceContainerExtension.GetGraphicsClipboard(((DesignContext)syncRoot).Services).HasGraphics;
         }
 
         public bool HasUnlockedAny()
@@ -135,7 +135,7 @@ namespace GraphicsSelectionLocking
                         var designContext = viewContent.DesignContext;
                         if (designContext != null && designContext.Services != null)
                         {
-                            return (SelectionLockTracker)ServiceContainerExtension.GetCoreService(designContext.Services);
+                            return ServiceContainerExtension.GetCoreService(designContext.Services);
                         }
                     }
                 }

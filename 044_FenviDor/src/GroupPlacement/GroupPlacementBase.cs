@@ -27,7 +27,7 @@ namespace GroupPlacement
         {
             Vector offset;
             Rect bounds;
-            DesignItem item = (DesignItem)placementInformation.Item;
+            DesignItem item = placementInformation.Item;
             if (DesignItemExtension.IsGroupItem(item))
             {
                 groupItems.Add(placementInformation);
@@ -72,7 +72,7 @@ namespace GroupPlacement
                     continue;
                 }
                 result = true;
-                var behavior = new SingleItemResizeOperation((DesignItem)item.Item);
+                var behavior = new SingleItemResizeOperation(item.Item);
                 behavior.Start(ICSharpCode.WpfDesign.PlacementAlignment.BottomRight);
                 behavior.Resize(offset);
                 behavior.Commit();

@@ -421,7 +421,7 @@ namespace MatrixHelpers
 			if (item == null) throw new ArgumentNullException("item");
 			var designItem = (DesignItem)item;
 			IGraphicsProvider provider = designItem.Services.GetGraphicsProvider();
-			IGraphic gp = (IGraphic)provider.GetGraphic(designItem);
+			IGraphic gp = provider.GetGraphic(designItem);
 			var component = gp as IComponent;
 			// Components report their DisplayName, and other graphics fall back to ToString. A
 			// component that does not implement IHasDisplayName makes this cast throw.

@@ -333,8 +333,8 @@ namespace Mirroring
             // The path must be a string, otherwise the cast throws. The source file is never
             // overwritten; a new GUID-named file with the same extension is written next to it.
             var filePath = (string) path;
-            var fileDirect = Path.GetDirectoryName((string) filePath);
-            var filePathNewName = Guid.NewGuid().ToString() + Path.GetExtension((string) filePath);
+            var fileDirect = Path.GetDirectoryName(filePath);
+            var filePathNewName = Guid.NewGuid().ToString() + Path.GetExtension(filePath);
             var filePathNew = Path.Combine(fileDirect, filePathNewName);
 
             using (MagickImageCollection image = new MagickImageCollection((string)path))

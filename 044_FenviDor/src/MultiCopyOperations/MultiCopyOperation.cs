@@ -182,7 +182,7 @@ namespace MultiCopyOperations
                             // This static flag is reset on every run. Nothing in the code shown
                             // reads it.
                             isTinyPlc = false;
-                            var project = ((ProjectAccessor)ServiceContainerExtension.GetStorageService(context.Services)).HmiProject;
+                            var project = ServiceContainerExtension.GetStorageService(context.Services).HmiProject;
                             var graphiccolltction = CreateGraphics(copyNumber, copyOffsetRowScale, copyRowDirection, copyColDirection, copyImmediatelyMode, rows, columns, pasteBound, graphicsProvider, project, progressMonitor.CreateSubTask(0.8));
                             //粘贴到画面
                             try
@@ -310,7 +310,7 @@ namespace MultiCopyOperations
                     // The selection is cloned again for every cell. Clones are ordered by ZIndex,
                     // so position j must match AddressShifts[j] and TextShifts[j], which are built
                     // in the same order.
-                    var graphicsCopy = ((IEnumerable<DesignItem>)AffectedElements2())
+                    var graphicsCopy = AffectedElements2()
                         .Select(item => graphicsProvider.GetGraphic(item))
                         .OrderBy(item => item.ZIndex)
                         .Select(item => ((ICloneable)item).Clone())
@@ -716,10 +716,10 @@ namespace MultiCopyOperations
                 {
                     // Plain addresses are kept only when they are not label addresses and are
                     // bound to a device.
-                    result[i].AddRange(((IEnumerable<ComponentAddressDescriptor>)extractor.ExtractAddresses(graphicscolls[i]))
+                    result[i].AddRange(extractor.ExtractAddresses(graphicscolls[i])
                         .Where(item => !item.Address.IsLabelAddress && item.Address.DeviceId != Guid.Empty)
                         .Select(item => AddressShiftDescriptor.CreateAsChild(item)));
-                    result[i].AddRange(((IEnumerable<ComponentNewAddressDescriptor>)extractor.ExtractNewAddresses(graphicscolls[i]))
+                    result[i].AddRange(extractor.ExtractNewAddresses(graphicscolls[i])
                         .Where(item => !item.Address.IsLabelAddress)
                         .Select(item => AddressShiftDescriptor.CreateAsChild(item)));
                 }
@@ -906,7 +906,7 @@ namespace MultiCopyOperations
                                 if (item.TextContentList.Count > 0)
                                 {
                                     var content = item.TextContentList[0];
-                                    if (content != null && !string.IsNullOrEmpty(content.TextShow as string))
+                                    if (content != null && !string.IsNullOrEmpty(content.TextShow))
                                     {
                                         staticText.LabelContent = ReplaceTextToR(content.TextShow, item.TextOffset * multiple);
                                     }
@@ -928,7 +928,7 @@ namespace MultiCopyOperations
                                         if (item.LanguageNo == statusText.LanguageId)
                                         {
                                             var result = item.TextContentList.FirstOrDefault(p => p.StateId == st.Id);
-                                            if (result != null && !string.IsNullOrEmpty(result.TextShow as string))
+                                            if (result != null && !string.IsNullOrEmpty(result.TextShow))
                                             {
                                                 statusText.Text = ReplaceTextToR(result.TextShow, item.TextOffset * multiple);
                                             }
@@ -952,7 +952,7 @@ namespace MultiCopyOperations
                                         if(item.LanguageNo == statusText.LanguageId)
                                         {
                                             var result = item.TextContentList.FirstOrDefault(p => p.StateId == st.Id);
-                                            if (result != null && !string.IsNullOrEmpty(result.TextShow as string))
+                                            if (result != null && !string.IsNullOrEmpty(result.TextShow))
                                             {
                                                 statusText.Text = ReplaceTextToR(result.TextShow, item.TextOffset * multiple);
                                             }
@@ -974,7 +974,7 @@ namespace MultiCopyOperations
                                     if (textInfo != null)
                                     {
                                         var result = item.TextContentList.FirstOrDefault(p => p.StateId == swh.Id);
-                                        if (result != null && !string.IsNullOrEmpty(result.TextShow as string))
+                                        if (result != null && !string.IsNullOrEmpty(result.TextShow))
                                         {
                                             textInfo.LanguageText = ReplaceTextToR(result.TextShow, item.TextOffset * multiple);
                                         }
@@ -992,7 +992,7 @@ namespace MultiCopyOperations
                                     if (textInfo != null)
                                     {
                                         var result = item.TextContentList.FirstOrDefault(p => p.StateId == swh.Id);
-                                        if (result != null && !string.IsNullOrEmpty(result.TextShow as string))
+                                        if (result != null && !string.IsNullOrEmpty(result.TextShow))
                                         {
                                             textInfo.LanguageText = ReplaceTextToR(result.TextShow, item.TextOffset * multiple);
                                         }

@@ -54,7 +54,7 @@ namespace NumericCharFontBinding
             this.Initialize();
         }
 
-        private NewFontWithPostionData FontData => (NewFontWithPostionData)this._numericCharInfo.FontData;
+        private NewFontWithPostionData FontData => this._numericCharInfo.FontData;
 
         private void Initialize()
         {
@@ -69,11 +69,11 @@ namespace NumericCharFontBinding
             // default DTO is used instead.
             if (fontWithStyle.UseFontStyle)
             {
-                IHmiProject project = ((IHmiProjectService)HmiServices.ProjectService).CurrentProject;
+                IHmiProject project = HmiServices.ProjectService.CurrentProject;
                 object styleFont = null;
                 if (project != null)
                 {
-                    styleFont = ((FsServiceContainer)project.Services).FontStyleLibraryService.GetNewFontByFontStyleName(fontWithStyle.FontStyleName);
+                    styleFont = project.Services.FontStyleLibraryService.GetNewFontByFontStyleName(fontWithStyle.FontStyleName);
                 }
 
                 NewFontData font = styleFont as NewFontData;
@@ -93,7 +93,7 @@ namespace NumericCharFontBinding
             this.UpdateViewVerticalAlignment();
             this.UpdateViewMargin();
 
-            ((BusinessBase)this.FontData).ChildChanged += new EventHandler<ChildChangedEventArgs>(this.OnFontDataChildChanged);
+            this.FontData.ChildChanged += new EventHandler<ChildChangedEventArgs>(this.OnFontDataChildChanged);
             this.FontTextInfo.PropertyChanged += new PropertyChangedEventHandler(this.OnFontTextInfoPropertyChanged);
         }
 
@@ -261,7 +261,7 @@ namespace NumericCharFontBinding
             // Fires for any property change on the position object, so alignment and margin are
             // all re-read together; the margin is pushed once more after the vertical alignment,
             // which leaves it applied last.
-            if (child == (object)this.FontData.FontPostion && e.PropertyChangedArgs != null)
+            if (child == this.FontData.FontPostion && e.PropertyChangedArgs != null)
             {
                 this.UpdateViewHorizontalAlignment();
                 this.UpdateViewMargin();
@@ -271,7 +271,7 @@ namespace NumericCharFontBinding
 
             // Past this point PropertyChangedArgs is read without a null check; only the position
             // branch above tests it for null.
-            if (child != (object)this.FontData.FontWithStyle)
+            if (child != this.FontData.FontWithStyle)
             {
                 return;
             }
@@ -289,11 +289,11 @@ namespace NumericCharFontBinding
             // Uses the same font choice as Initialize; keep the two in step.
             if (fontWithStyle.UseFontStyle)
             {
-                IHmiProject project = ((IHmiProjectService)HmiServices.ProjectService).CurrentProject;
+                IHmiProject project = HmiServices.ProjectService.CurrentProject;
                 object styleFont = null;
                 if (project != null)
                 {
-                    styleFont = ((FsServiceContainer)project.Services).FontStyleLibraryService.GetNewFontByFontStyleName(fontWithStyle.FontStyleName);
+                    styleFont = project.Services.FontStyleLibraryService.GetNewFontByFontStyleName(fontWithStyle.FontStyleName);
                 }
 
                 NewFontData font = styleFont as NewFontData;
@@ -313,7 +313,7 @@ namespace NumericCharFontBinding
         {
             base.DisposeCore();
             this._textInfo.PropertyChanged -= new PropertyChangedEventHandler(this.OnTextInfoPropertyChanged);
-            ((BusinessBase)this.FontData).ChildChanged -= new EventHandler<ChildChangedEventArgs>(this.OnFontDataChildChanged);
+            this.FontData.ChildChanged -= new EventHandler<ChildChangedEventArgs>(this.OnFontDataChildChanged);
             this.FontTextInfo.PropertyChanged -= new PropertyChangedEventHandler(this.OnFontTextInfoPropertyChanged);
         }
     }

@@ -111,7 +111,7 @@ namespace PieChartViewModels
             // channel passes its ChannelId.
             texts.Add(EffectiveTextManager.GetReadonlyText(new PieChartWritableTextModelAdapter(Model.GraphProperty.TitleTextUsingType, null,
                 Model.GraphProperty.TitleTextLibId, 0, TitlNames), currentLanguageId,
-                    (IReadonlyLanguageConfigService)LanguageConfigurationService, TextLibrary));
+                    LanguageConfigurationService, TextLibrary));
 
             texts.AddRange(Model.GraphProperty.ChannelCollection.Select(t =>
             {
@@ -130,7 +130,7 @@ namespace PieChartViewModels
                 return EffectiveTextManager.GetReadonlyText(new PieChartWritableTextModelAdapter(Model.GraphProperty.ChannelTextUsingType, null,
                     Model.GraphProperty.ChannelTextLibId, t.ChannelId,
                     channelName), currentLanguageId,
-                        (IReadonlyLanguageConfigService)LanguageConfigurationService, TextLibrary);
+                        LanguageConfigurationService, TextLibrary);
             }));
         }
 

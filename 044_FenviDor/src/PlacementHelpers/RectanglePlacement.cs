@@ -24,7 +24,7 @@ namespace PlacementHelpers {
         }
         
         public void Start(Rect rect) {
-            var item = ((DesignItem)this.context.Services.GetSelectionSourceService().GetDesignItem5());
+            var item = this.context.Services.GetSelectionSourceService().GetDesignItem5();
             this.operation = PlacementOperation.TryStartInsertNewComponents(this.context.RootItem, new DesignItem[] { item }, new[] { rect }, PlacementType.AddItem);
         }
         
@@ -34,7 +34,7 @@ namespace PlacementHelpers {
         /// centre.
         /// </summary>
         public void PlaceRotatedRectangle(Rect rect, FenviDor.GraphicsDesigner.Presentation.Shapes.GraphicParam crosshairParam) {
-            var item = ((DesignItem)this.context.Services.GetSelectionSourceService().GetDesignItem5());
+            var item = this.context.Services.GetSelectionSourceService().GetDesignItem5();
 
             var rectangle = item.View as Rectangle;
             if (rectangle != null) {
@@ -52,7 +52,7 @@ namespace PlacementHelpers {
             // Bounds are read back from the design item after the move rather than echoed from the
             // argument.
             LayoutExtensions.SetPlacementPositions(this.operation, new Rect[] { rect }, true);
-            return ((DesignItem)this.context.Services.GetSelectionSourceService().GetDesignItem5()).GetDesignItemBounds();
+            return (this.context.Services.GetSelectionSourceService().GetDesignItem5()).GetDesignItemBounds();
         }
         
         public void CommitChanges() {

@@ -105,7 +105,7 @@ namespace BarSelectionExtensions
         {
             if (e.PropertyName == Bar.BarShapeProperty.Name)
             {
-                IEditSelectionService selectionService = (IEditSelectionService)this.ExtendedItem.Services.GetEditSelectionService();
+                IEditSelectionService selectionService = this.ExtendedItem.Services.GetEditSelectionService();
                 if (Bar.BarShape == BarShape.Sector)
                 {
                     if (!selectionService.IsComponentSelected(ExtendedItem))

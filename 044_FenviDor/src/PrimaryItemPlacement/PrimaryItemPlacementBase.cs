@@ -11,13 +11,13 @@ namespace PrimaryItemPlacement
         /// </summary>
         protected override DesignContext Context()
         {
-            return (DesignContext)((DesignItem)PrimaryItem).Context;
+            return ((DesignItem)PrimaryItem).Context;
         }
 
         protected PrimaryItemPlacementBase(DesignItem primaryItem, ICollection<DesignItem> itemsToMove) : base(itemsToMove)
         {
             // A null primary item would break Context, so it is rejected here.
-            if ((object)primaryItem == null)
+            if (primaryItem == null)
             {
                 throw new System.ArgumentNullException("primaryItem");
             }

@@ -30,7 +30,7 @@ namespace ResizeOperations
 
             item = itemToResize;
 
-            gesture = (IRectangleGesture)item.Services.GetPropertyService();
+            gesture = item.Services.GetPropertyService();
         }
 
         public void Start(PlacementAlignment alignment)

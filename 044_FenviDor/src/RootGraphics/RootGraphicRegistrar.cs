@@ -91,11 +91,11 @@ namespace RootGraphics
         {
             // Reads the maximum when called, so each registration stacks above the one before it.
             int zIndex = ReadMaxZIndex(layerService) + 1;
-            SetAttachedProperty(designItem, System.Windows.Controls.Panel.ZIndexProperty, (object)zIndex);
+            SetAttachedProperty(designItem, System.Windows.Controls.Panel.ZIndexProperty, zIndex);
         }
         private void SetZIndex(ICSharpCode.WpfDesign.DesignItem designItem, int zIndex)
         {
-            SetAttachedProperty(designItem, System.Windows.Controls.Panel.ZIndexProperty, (object)zIndex);
+            SetAttachedProperty(designItem, System.Windows.Controls.Panel.ZIndexProperty, zIndex);
         }
         internal static void AssignGraphicId(object graphic, object designItem)
         {

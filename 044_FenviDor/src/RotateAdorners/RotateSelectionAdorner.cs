@@ -147,7 +147,7 @@ namespace RotateAdorners
         /// </summary>
         void thumb_Started(DragDetectionListener dragDetectionListener)
         {
-            var rootView = (UIElement)Context.RootItem.View;
+            var rootView = Context.RootItem.View;
             var view = ExtendedItem.View as FrameworkElement;
             if (view != null)
             {
@@ -167,7 +167,7 @@ namespace RotateAdorners
         /// </summary>
         void thumb_Changed(DragDetectionListener dragDetectionListener)
         {
-            Vector dv = Mouse.GetPosition((UIElement)Context.RootItem.View) - center;
+            Vector dv = Mouse.GetPosition(Context.RootItem.View) - center;
             // Both vectors are measured from the same pivot, so this is the turn since the mouse
             // was pressed.
             double angle = Vector.AngleBetween(startVector, dv);

@@ -351,7 +351,7 @@ namespace RotationLayout
 
             var designItem = (DesignItem)item;
             // Reads the graphic through the design item's services.
-            IGraphic graphic = (IGraphic)ServiceContainerExtension.GetGraphicsProvider(designItem.Services).GetGraphic(designItem);
+            IGraphic graphic = ServiceContainerExtension.GetGraphicsProvider(designItem.Services).GetGraphic(designItem);
             
             IComponent component = graphic as IComponent;
             
@@ -361,9 +361,7 @@ namespace RotationLayout
                 return graphic.ToString();
             }
             
-            // A component is expected to also implement IHasDisplayName, otherwise this cast
-            // throws.
-            return ((IHasDisplayName)component).DisplayName;
+            return component.DisplayName;
         }
     }
 }

@@ -65,7 +65,7 @@ namespace RubberBandSelection
                 // items selects the container.
                 ProcessExecutingElement(s);
 
-                ((IItemCollectionHandler)ServiceContainerExtension.GetDocumentService(container.Context.Services)).ApplyToItems(s);
+                ServiceContainerExtension.GetDocumentService(container.Context.Services).ApplyToItems(s);
 
                 // The selection is never left empty.
                 if (s.Count == 0)
@@ -115,7 +115,7 @@ namespace RubberBandSelection
                         DesignItem groupItem = viewService.GetModel(el);
                         if (GroupElementsCommand.IsGroupRootChild(groupItem))
                         {
-                            Rect groupBounds = el.TransformToAncestor((Visual)container2.View).TransformBounds(new Rect(0, 0, el.ActualWidth, el.ActualHeight));
+                            Rect groupBounds = el.TransformToAncestor(container2.View).TransformBounds(new Rect(0, 0, el.ActualWidth, el.ActualHeight));
                             if (geo.Bounds.Contains(groupBounds))
                                 resultItems.Add(groupItem);
                             return HitTestFilterBehavior.ContinueSkipChildren;

@@ -27,7 +27,7 @@ namespace SwitchChangeBindings
             this.textModel = FenviDor.Components.Parts.SwitchChangePart.SwitchChangeInfoExtension.GetTextModel(switchChangeViewModel.Model);
 
             this.SetTextContext(
-                designItem, (FenviDor.Components.Text.ITextRefreshable)switchChangeViewModel, new FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.SwitchChangeWritableTextModelAdapter(
+                designItem, switchChangeViewModel, new FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.SwitchChangeWritableTextModelAdapter(
                     (FenviDor.Hmi.Components.Parts.SwitchChangePart.ISwitchChangeTextModel)this.textModel, statusId), languageConfigurationService, languageIndex, statusId);
         }
 

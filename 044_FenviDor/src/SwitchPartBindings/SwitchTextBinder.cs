@@ -39,7 +39,7 @@ namespace SwitchPartBindings
             // Runs last because the adapter reads the tag property stored on the line above.
             this.SetTextContext(
                 designItem, (FenviDor.Components.Text.ITextRefreshable)this.viewModel, new FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagWritableTextModelAdapter(
-                    (FenviDor.Hmi.Components.Parts.SwitchPart.TagProperty.ITagPropertyModel)this.GetTagProperty(), statusId), languageConfigurationService, languageIndex, statusId);
+                    this.GetTagProperty(), statusId), languageConfigurationService, languageIndex, statusId);
         }
 
         protected override int GetLanguageIndex()

@@ -59,7 +59,7 @@ namespace TextLabelAlignment
 
                 // Items handled by AlignTextBlocksRight report whether anything changed; items
                 // that take a text operation get AlignRight instead.
-                result = TextBlockHelper.ApplyToTextItemsAny(AffectedElements2(), (DesignContext)Context(), (DesignItem item, DesignContext _) => AlignTextBlocksRight(item),
+                result = TextBlockHelper.ApplyToTextItemsAny(AffectedElements2(), Context(), (DesignItem item, DesignContext _) => AlignTextBlocksRight(item),
                     (IHandleTextOperation op, DesignContext _) => op.AlignRight());
             }
             catch

@@ -39,7 +39,7 @@ namespace TextEditing
 				return;
 			}
 
-			ICollection<DesignItem> selectedItems = ((SelectionHelper)ServiceContainerExtension.GetRootService(this.Context.Services)).GetSelectedItems();
+			ICollection<DesignItem> selectedItems = ServiceContainerExtension.GetRootService(this.Context.Services).GetSelectedItems();
 			// With nothing selected no group is opened and Selection keeps its earlier value.
 			if (selectedItems.Count <= 0)
 			{

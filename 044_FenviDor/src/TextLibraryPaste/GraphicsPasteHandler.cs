@@ -209,7 +209,7 @@ namespace TextLibraryPaste
             // The pasted item gets a new id before it is added, and the descriptor is repointed to
             // that id afterwards.
             textLibraryItem.Id = Guid.NewGuid();
-            this.textLibraryService.AddTextLibraryItem((ITextLibraryItem) textLibraryItem,
+            this.textLibraryService.AddTextLibraryItem(textLibraryItem,
                 this.GeneratePostCopyTextLibraryIdMapping());
 
             descriptor.SetValue(textLibraryItem.Id);

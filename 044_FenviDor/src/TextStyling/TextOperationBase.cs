@@ -411,10 +411,10 @@ namespace TextStyling
             var languageId = GetLanguageId();
 
             // If the current language has no item yet, one is added to the model, so even a
-            // preview can add an item. Its Font must implement IWritableFont or the cast throws.
-            return (IWritableFont)((GetTextModel().TryGetTextModelItem(languageId) ??
-                                    GetTextModel().AddItem(((IReadonlyLanguageConfigService)GetLanguageConfig()).Languages.GetValue(languageId)))
-                .Font);
+            // preview can add an item.
+            return (GetTextModel().TryGetTextModelItem(languageId) ??
+                                    GetTextModel().AddItem(GetLanguageConfig().Languages.GetValue(languageId)))
+                .Font;
         }
 
         private IWritableTextPosition GetTextPosition()
@@ -429,7 +429,7 @@ namespace TextStyling
             var languageId = GetLanguageId();
 
             return GetTextModel().TryGetTextModelItem(languageId) ??
-                   GetTextModel().AddItem(((IReadonlyLanguageConfigService)GetLanguageConfig()).Languages.GetValue(languageId));
+                   GetTextModel().AddItem(GetLanguageConfig().Languages.GetValue(languageId));
         }
 
         private void AddRefreshEditBefore(bool refreshText = true, bool refreshSize = true)

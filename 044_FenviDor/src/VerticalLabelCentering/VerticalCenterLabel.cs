@@ -67,7 +67,7 @@ namespace VerticalLabelCentering
                 // AlignVerticalCenter to each text operation.
                 return TextBlockHelper.ApplyToTextItemsAny(
                     AffectedElements2(),
-                    (DesignContext) Context(),
+                    Context(),
                     (item, context) => CenterTextBlocksVertically(item),
                     (operation, context) => operation.AlignVerticalCenter());
             }

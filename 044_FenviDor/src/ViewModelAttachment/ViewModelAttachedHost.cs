@@ -11,7 +11,7 @@ namespace AttachedProperties
 		/// Identifies the ViewModel attached property.
 		/// </summary>
 		public static readonly DependencyProperty ViewModelProperty = DependencyProperty.RegisterAttached(
-			"ViewModel", typeof(object), typeof(ViewModelAttachedHost), new FrameworkPropertyMetadata((PropertyChangedCallback)null));
+			"ViewModel", typeof(object), typeof(ViewModelAttachedHost), new FrameworkPropertyMetadata(null));
 
 		/// <summary>
 		/// Gets the view model attached to the specified element.

@@ -40,7 +40,7 @@ namespace ZOrderFront
                                {
                                    //原有的最大的ZIndex
                                    int oldmaxzindex =
-                                       ((IGraphicsLayerService) ServiceContainerExtension.GetGraphicsLayerService(Context().Services)).GetMaxZIndex();
+                                       ServiceContainerExtension.GetGraphicsLayerService(Context().Services).GetMaxZIndex();
                                    // New values start just above the current maximum, e.g. max 7
                                    // with three items gives 8, 9, 10.
                                    int i = oldmaxzindex + 1;
@@ -106,7 +106,7 @@ namespace Forwarding
                         // the same pass.
                         var items = AffectedElements2().OrderByDescending(item => DesignItemExtension.GetZIndex(item));
 
-                        IGraphicsLayerService iglservice = (IGraphicsLayerService) ServiceContainerExtension.GetGraphicsLayerService(Context().Services);
+                        IGraphicsLayerService iglservice = ServiceContainerExtension.GetGraphicsLayerService(Context().Services);
                         foreach (var item in items)
                         {
                             int val = DesignItemExtension.GetZIndex(item);

@@ -372,7 +372,7 @@ namespace FenviDor.Hmi.Models.Address
                     }
                 }
 
-                Speed = dto.Speed == null ? (SpeedType?)null : dto.Speed.Value.FromDto();
+                Speed = dto.Speed == null ? null : dto.Speed.Value.FromDto();
                 UseIndex = dto.UseIndex;
                 // The index position is kept only when indexing is enabled. Otherwise it is reset
                 // to 0.
@@ -381,7 +381,7 @@ namespace FenviDor.Hmi.Models.Address
                 {
                     IndexAddress = new AddressData(dto.IndexAddress);
                 }
-                DataType = dto.DataType == null ? (DataType?)null : dto.DataType.Value.FromDto();
+                DataType = dto.DataType == null ? null : dto.DataType.Value.FromDto();
                 UseOffset = dto.UseOffset;
                 Offset = dto.Offset;
                 // A stored zero means the value was never set. AddressLength falls back to 1, and
@@ -481,7 +481,7 @@ namespace FenviDor.Hmi.Models.Address
             {
                 AddressType = addressType;
                 // When dataType is null, this stores default(DataType) instead of null.
-                DataType = dataType == null ? default(DataType) : (DataType?)dataType;
+                DataType = dataType == null ? default(DataType) : dataType;
                 Raw = new AddressRawData(AddressType, deviceService, false, dataType);
                 // An explicit data type fixes the word count. Otherwise the given occupiedWord is
                 // used, and values of zero or below become 1.
@@ -532,10 +532,10 @@ namespace FenviDor.Hmi.Models.Address
                 addressDto.Raw = Raw.SaveTo();
             }
 
-            addressDto.Speed = Speed == null ? (FenviDor.Models.HMI.SpeedTypeDto?)null : Speed.Value.ToDto();
+            addressDto.Speed = Speed == null ? null : Speed.Value.ToDto();
             addressDto.UseIndex = UseIndex;
             addressDto.IndexAddress = IndexAddress?.SaveTo();
-            addressDto.DataType = DataType == null ? (FenviDor.Models.HMI.DataTypeDto?)null : DataType.Value.ToDto();
+            addressDto.DataType = DataType == null ? null : DataType.Value.ToDto();
             addressDto.UseOffset = UseOffset;
             addressDto.Offset = Offset;
             // Saved records are always written as version 5, so the upgrade steps in the DTO

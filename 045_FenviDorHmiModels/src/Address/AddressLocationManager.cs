@@ -79,7 +79,7 @@ namespace FenviDor.Hmi.Models.Address
                 // The register frame exists only for formula devices, matching where
                 // AddressChecker reports formula errors. An empty, unknown or non-formula device
                 // resolves to false.
-                var device = ((IReadonlyDeviceService)locatingContext.Project.Services.DeviceService).Devices.TryGetValue(_address.DeviceId);
+                var device = locatingContext.Project.Services.DeviceService.Devices.TryGetValue(_address.DeviceId);
                 if (device == null || device.DeviceType != DeviceType.Recipe)
                 {
                     return false;

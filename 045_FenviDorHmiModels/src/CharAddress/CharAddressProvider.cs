@@ -39,7 +39,7 @@ namespace FenviDor.Hmi.Models.CharAddress
             // The location must start with CharAddressLocationTable.AddressInfo, the frame
             // appended in FindAddressesCore.
             var other = new CharAddressLocationManager(_model).GetData<IWritableAddress>(locatingContext);
-            return options.Replace(other, (AddressReplaceOptions) null);
+            return options.Replace(other, null);
         }
     }
 }

@@ -77,7 +77,7 @@ namespace FenviDor.Hmi.Models.Formula
             {
                 // For example, a recipe named Mix is written to the HMI\System\Recipe\Mix.cfg file
                 // under the project directory.
-                var fileName = Path.Combine((PathName)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory + "\\HMI\\System\\Recipe\\" , formulaInfoModel.NormalInfo.Name + ".cfg");
+                var fileName = Path.Combine(HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory + "\\HMI\\System\\Recipe\\" , formulaInfoModel.NormalInfo.Name + ".cfg");
 
                 formulaInfoModel.Save(fileName);
             }

@@ -1061,10 +1061,7 @@ namespace FenviDor.Hmi.Models.Window
                     if (model != null && model.IsEnterAddress && model.DataSourceRootType != DataSourceRootType.ObtainSampleColumn)
                     {
                         var addr = model.DataSourceAddress;
-                        // This is a direct cast, so it throws InvalidCastException if the data
-                        // source address does not implement IWritableAddress. The recipe branch
-                        // below wraps its address in an adapter instead.
-                        addresses.Add((IWritableAddress)addr);
+                        addresses.Add(addr);
                     }
                     return;
                 }

@@ -17,7 +17,7 @@ namespace FenviDor.AddIn.Commands.StudioSetup
         {
             System.Windows.Window optionsdialog = new TreeViewOptionsDialog(AddInTree.GetTreeNode("/FenviDor/Options").BuildChildItems<ICSharpCode.SharpDevelop.IOptionPanelDescriptor> (null) ,false)
             {
-                Title = StringParser.Parse("${res:OptionsDialog.Title}") ,Owner = WorkbenchSingleton.MainWindow ,Icon = (ImageSource)ProductInformation.DefaultIcon
+                Title = StringParser.Parse("${res:OptionsDialog.Title}") ,Owner = WorkbenchSingleton.MainWindow ,Icon = ProductInformation.DefaultIcon
             };
             
             if (optionsdialog.ShowDialog() == true)

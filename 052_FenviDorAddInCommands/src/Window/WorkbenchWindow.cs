@@ -452,9 +452,7 @@ namespace FenviDor.AddIn.Commands.Window
     {
         public override void Run()
         {
-            // The active view's model is cast to IWindowSettings, so a view holding another model
-            // type throws InvalidCastException.
-            FenviDor.HMI.Window.HMIWindowService.DeleteWindow((FenviDor.Hmi.Window.IWindowSettings)FenviDor.HMI.Window.HMIWindowService.GetActiveGraphicsViewContent().Model);
+            FenviDor.HMI.Window.HMIWindowService.DeleteWindow(FenviDor.HMI.Window.HMIWindowService.GetActiveGraphicsViewContent().Model);
 
         }
     }

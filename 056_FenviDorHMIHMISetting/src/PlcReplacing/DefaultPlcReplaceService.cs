@@ -121,7 +121,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
 
             foreach (var address in macroService.GetAddresses())
             {
-                ReplacePlc(project, (IWritableAddress)address, oldDevice, newDevice, oldPlc, newPlc, mappings);
+                ReplacePlc(project, address, oldDevice, newDevice, oldPlc, newPlc, mappings);
             }
 
             macroService.Save();
@@ -133,7 +133,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
 
             foreach (var address in formulaService.GetAddresses())
             {
-                ReplacePlc(project, (IWritableAddress)address, oldDevice, newDevice, oldPlc, newPlc, mappings);
+                ReplacePlc(project, address, oldDevice, newDevice, oldPlc, newPlc, mappings);
             }
 
             formulaService.Save();

@@ -762,7 +762,7 @@ namespace FenviDor.HMI.ImportExport {
             // With no current project open, those calls fail.
             var projectService = HmiServices.ProjectService.CurrentProject?.Services;
             info.LogicType = !String.IsNullOrEmpty(entity.Type) ?
-                (LogicType)Enum.Parse(typeof(LogicType), entity.Type) : (LogicType?)null;
+                (LogicType)Enum.Parse(typeof(LogicType), entity.Type) : null;
             if (entity.ConditionMode == AddressType.Bit.ToString()) {
                 if (info.ConditionModel != AddressType.Bit) {
                     info.ConditionModel = (AddressType)Enum.Parse(typeof(AddressType), entity.ConditionMode);

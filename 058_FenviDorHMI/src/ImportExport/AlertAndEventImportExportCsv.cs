@@ -187,7 +187,7 @@ namespace FenviDor.HMI.ImportExport
                     // Only the first trigger condition is exported; an item with an empty
                     // collection throws here.
                     var condition = item.TriggerConditionCollection.First();
-                    var address = condition.ConditionModel == AddressType.Bit ? condition.BitAddressInfo : (AddressInfo)condition.WordAddressInfo;
+                    var address = condition.ConditionModel == AddressType.Bit ? condition.BitAddressInfo : condition.WordAddressInfo;
                     IWritableAddress rawAddress;
                     if (address.IsLabelAddress)
                     {
@@ -335,7 +335,7 @@ namespace FenviDor.HMI.ImportExport
             // the same id can appear in more than one width; local registers match on id alone.
             item.ConditionRegName = info.Item1 != null ?
                 (info.Item3.GetConfiguration() as IHasRegisters)?.Registers.First(t => t.RegisterId == info.Item2 && t.AddressWidth == info.Item5).Name
-                : ((IHasRegisters)info.Item4.GetConfiguration()).Registers.First(t => t.RegisterId == info.Item2).Name;
+                : info.Item4.GetConfiguration().Registers.First(t => t.RegisterId == info.Item2).Name;
 
             item.ConditionRegisterTypes = info.Item5.ToString();
             // When a station reference is used the fixed station number is left empty because the
@@ -385,7 +385,7 @@ namespace FenviDor.HMI.ImportExport
 
                 item.VariableARegName = info.Item1 != null ?
                     (info.Item3.GetConfiguration() as IHasRegisters)?.Registers.First(t => t.RegisterId == info.Item2 && t.AddressWidth == info.Item5).Name
-                    : ((IHasRegisters)info.Item4.GetConfiguration()).Registers.First(t => t.RegisterId == info.Item2).Name;
+                    : info.Item4.GetConfiguration().Registers.First(t => t.RegisterId == info.Item2).Name;
 
                 item.VariableAddressRegisterTypes = info.Item5.ToString();
                 item.VariableAStationNo = rawAddress.StationNo.ToString();
@@ -425,7 +425,7 @@ namespace FenviDor.HMI.ImportExport
 
                 item.VariableBRegName = info.Item1 != null
                         ? (info.Item3.GetConfiguration() as IHasRegisters)?.Registers.First(t => t.RegisterId == info.Item2 && t.AddressWidth == info.Item5).Name
-                        : ((IHasRegisters)info.Item4.GetConfiguration()).Registers.First(t => t.RegisterId == info.Item2).Name;
+                        : info.Item4.GetConfiguration().Registers.First(t => t.RegisterId == info.Item2).Name;
 
                 item.VariableBddressRegisterTypes = info.Item5.ToString();
                 item.VariableBStationNo = rawAddress.StationNo.ToString();
@@ -459,7 +459,7 @@ namespace FenviDor.HMI.ImportExport
             item.StationAddressRegName = info.Item1 != null
                 ?
                 (info.Item3.GetConfiguration() as IHasRegisters)?.Registers.First(t => t.RegisterId == info.Item2 && t.AddressWidth == info.Item5).Name
-                : ((IHasRegisters)info.Item4.GetConfiguration()).Registers.First(t => t.RegisterId == info.Item2).Name;
+                : info.Item4.GetConfiguration().Registers.First(t => t.RegisterId == info.Item2).Name;
 
             item.StationAddressRegisterTypes = info.Item5.ToString();
             item.StationAddressStationNo = rawAddress.StationNo.ToString();
@@ -495,7 +495,7 @@ namespace FenviDor.HMI.ImportExport
 
             item.IndexAddressRegName = info.Item1 != null ?
                 (info.Item3.GetConfiguration() as IHasRegisters)?.Registers.First(t => t.RegisterId == info.Item2 && t.AddressWidth == info.Item5).Name
-                : ((IHasRegisters)info.Item4.GetConfiguration()).Registers.First(t => t.RegisterId == info.Item2).Name;
+                : info.Item4.GetConfiguration().Registers.First(t => t.RegisterId == info.Item2).Name;
 
             item.IndexAddressRegisterTypes = info.Item5.ToString();
             item.IndexAddressStationNo = rawAddress.StationNo.ToString();
@@ -651,7 +651,7 @@ namespace FenviDor.HMI.ImportExport
                             condition.ConditionModel = ConvertStringToEnumValue<AddressType>(itemCsvList[rowIndex].ConditionMode, rowIndex);
                             // The address must be chosen after ConditionModel is set, since it
                             // decides between the bit and the word address.
-                            var address = condition.ConditionModel == AddressType.Bit ? condition.BitAddressInfo : (AddressInfo)condition.WordAddressInfo;
+                            var address = condition.ConditionModel == AddressType.Bit ? condition.BitAddressInfo : condition.WordAddressInfo;
                             InitAlertAndEventInfo(itemCsvList[rowIndex], item, rowIndex);
                             InitConditionInfo(condition, itemCsvList[rowIndex], rowIndex);
 

@@ -37,32 +37,32 @@ namespace FenviDor.HMI.ImportExportNew
                 AEInfo.FirstConditionMainAddress = row.GetCell(7) != null ? row.GetCell(7).ToString() : "";
                 // Sub-address cells are read without a null check, so a blank cell here throws and
                 // drops the row; text that is not a uint becomes 0.
-                AEInfo.FirstConditionSubAddress = (uint)(UInt32.TryParse(row.GetCell(8).ToString(), out var tmpFirstConditionSubAddress) ? tmpFirstConditionSubAddress : 0);
+                AEInfo.FirstConditionSubAddress = UInt32.TryParse(row.GetCell(8).ToString(), out var tmpFirstConditionSubAddress) ? tmpFirstConditionSubAddress : 0;
                 AEInfo.FirstConditionLogic = row.GetCell(9) != null ? row.GetCell(9).ToString() : "";
                 AEInfo.FirstConditionA = AlarmAndEventImportHelper.CellToString(row.GetCell(10));
-                AEInfo.FirstConditionASubAddress = (uint)(UInt32.TryParse(row.GetCell(11).ToString(), out var tmpFirstConditionASubAddress) ? tmpFirstConditionASubAddress : 0);
+                AEInfo.FirstConditionASubAddress = UInt32.TryParse(row.GetCell(11).ToString(), out var tmpFirstConditionASubAddress) ? tmpFirstConditionASubAddress : 0;
                 AEInfo.FirstConditionB = AlarmAndEventImportHelper.CellToString(row.GetCell(12));
-                AEInfo.FirstConditionBSubAddress = (uint)(UInt32.TryParse(row.GetCell(13).ToString(), out var tmpFirstConditionBSubAddress) ? tmpFirstConditionBSubAddress : 0);
+                AEInfo.FirstConditionBSubAddress = UInt32.TryParse(row.GetCell(13).ToString(), out var tmpFirstConditionBSubAddress) ? tmpFirstConditionBSubAddress : 0;
                 AEInfo.FirstCombineLogic = row.GetCell(14) != null ? row.GetCell(14).ToString() : "";
                 AEInfo.SecondConditionAddressType = row.GetCell(15) !=null?row.GetCell(15).ToString():"";
                 AEInfo.SecondDataType = row.GetCell(16) != null ? row.GetCell(16).ToString() : "";
                 AEInfo.SecondConditionMainAddress = row.GetCell(17) != null ? row.GetCell(17).ToString() : "";
-                AEInfo.SecondConditionSubAddress = (uint)(UInt32.TryParse(row.GetCell(18).ToString(), out var tmpSecondConditionSubAddress) ? tmpSecondConditionSubAddress : 0);
+                AEInfo.SecondConditionSubAddress = UInt32.TryParse(row.GetCell(18).ToString(), out var tmpSecondConditionSubAddress) ? tmpSecondConditionSubAddress : 0;
                 AEInfo.SecondConditionLogic = row.GetCell(19) != null ? row.GetCell(19).ToString() : "";
                 AEInfo.SecondConditionA = AlarmAndEventImportHelper.CellToString(row.GetCell(20));
-                AEInfo.SecondConditionASubAddress = (uint)(UInt32.TryParse(row.GetCell(21).ToString(), out var tmpSecondConditionASubAddress) ? tmpSecondConditionASubAddress : 0);
+                AEInfo.SecondConditionASubAddress = UInt32.TryParse(row.GetCell(21).ToString(), out var tmpSecondConditionASubAddress) ? tmpSecondConditionASubAddress : 0;
                 AEInfo.SecondConditionB = AlarmAndEventImportHelper.CellToString(row.GetCell(22));
-                AEInfo.SecondConditionBSubAddress = (uint)(UInt32.TryParse(row.GetCell(23).ToString(), out var tmpSecondConditionBSubAddress) ? tmpSecondConditionBSubAddress : 0);
+                AEInfo.SecondConditionBSubAddress = UInt32.TryParse(row.GetCell(23).ToString(), out var tmpSecondConditionBSubAddress) ? tmpSecondConditionBSubAddress : 0;
                 AEInfo.SecondCombineLogic = row.GetCell(24) != null ? row.GetCell(24).ToString() : "";
                 AEInfo.ThirdConditionAddressType = row.GetCell(25) != null ? row.GetCell(25).ToString() : "";
                 AEInfo.ThirdDataType = row.GetCell(26) != null ? row.GetCell(26).ToString() : "";
                 AEInfo.ThirdConditionMainAddress = row.GetCell(27) != null ? row.GetCell(27).ToString() : "";
-                AEInfo.ThirdConditionSubAddress = (uint)(UInt32.TryParse(row.GetCell(28).ToString(), out var tmpThirdConditionSubAddress) ? tmpThirdConditionSubAddress : 0);
+                AEInfo.ThirdConditionSubAddress = UInt32.TryParse(row.GetCell(28).ToString(), out var tmpThirdConditionSubAddress) ? tmpThirdConditionSubAddress : 0;
                 AEInfo.ThirdConditionLogic = row.GetCell(29) != null ? row.GetCell(29).ToString() : "";
                 AEInfo.ThirdConditionA = AlarmAndEventImportHelper.CellToString(row.GetCell(30));
-                AEInfo.ThirdConditionASubAddress = (uint)(UInt32.TryParse(row.GetCell(31).ToString(), out var tmpThirdConditionASubAddress) ? tmpThirdConditionASubAddress : 0);
+                AEInfo.ThirdConditionASubAddress = UInt32.TryParse(row.GetCell(31).ToString(), out var tmpThirdConditionASubAddress) ? tmpThirdConditionASubAddress : 0;
                 AEInfo.ThirdConditionB = AlarmAndEventImportHelper.CellToString(row.GetCell(32));
-                AEInfo.ThirdConditionBSubAddress = (uint)(UInt32.TryParse(row.GetCell(33).ToString(), out var tmpThirdConditionBSubAddress) ? tmpThirdConditionBSubAddress : 0);
+                AEInfo.ThirdConditionBSubAddress = UInt32.TryParse(row.GetCell(33).ToString(), out var tmpThirdConditionBSubAddress) ? tmpThirdConditionBSubAddress : 0;
                 // Flags take the value only from "True" or "False" in any case; anything else,
                 // such as "1" or "yes", reads as false.
                 AEInfo.IsBuzzer = Boolean.TryParse(row.GetCell(34).ToString(), out var tmpIsBuzzer) ? tmpIsBuzzer : false;

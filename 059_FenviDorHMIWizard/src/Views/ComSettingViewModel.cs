@@ -587,7 +587,7 @@ namespace FenviDor.HMIWizard.Views
                 // the two agree before notifying.
                 if (value) //从
                 {
-                    ((TextBox)_view.textBoxDeviceDeviceAlias).Text = StringParser.Parse("${res:FenviDor.HMIWizard.Service}");
+                    _view.textBoxDeviceDeviceAlias.Text = StringParser.Parse("${res:FenviDor.HMIWizard.Service}");
                     _dataModel.DeviceAlias = StringParser.Parse("${res:FenviDor.HMIWizard.Service}");
                     this._dataModel.Mode = ModeType.Slave;
                     NotifyOfPropertyChange("DeviceAlias");
@@ -794,9 +794,9 @@ namespace FenviDor.HMIWizard.Views
             // Climbs the business-object tree from port to port collection, then to the local
             // connection info, then to the project. If any parent is missing or of another type,
             // the cast gives null and the next step fails.
-            PortCollection pc = ((BusinessBase)this.DataModel).Parent as PortCollection;
-            LocalConnectionInfo li = ((BusinessListBase<PortCollection, PortInfo>)pc).Parent as LocalConnectionInfo;
-            return ((BusinessBase)li).Parent as HMIProjectInfo;
+            PortCollection pc = this.DataModel.Parent as PortCollection;
+            LocalConnectionInfo li = pc.Parent as LocalConnectionInfo;
+            return li.Parent as HMIProjectInfo;
         }
 
         private void _view_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)

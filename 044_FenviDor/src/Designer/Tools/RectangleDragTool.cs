@@ -42,7 +42,7 @@ namespace Designer.Tools{
         /// <summary>
         /// 获取拖放操作所使用的事务。
         /// </summary>
-        protected RectangleGestures.IRectangleGesture GetAdorner(){return (RectangleGestures.IRectangleGesture)FenviDor.GraphicsDesigner.ServiceContainerExtension.GetPropertyService(GetDesignContext().Services);}
+        protected RectangleGestures.IRectangleGesture GetAdorner(){return FenviDor.GraphicsDesigner.ServiceContainerExtension.GetPropertyService(GetDesignContext().Services);}
 
         /// <summary>
         /// 构造可以包装拖放操作的实例。

@@ -116,7 +116,7 @@ namespace FenviDor.GraphicsDesigner
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static DesignItem FindRootParentGroupItem(this DesignItem designItem)
         {
-            return (DesignItem)GroupElementsCommand.FindGroupAncestor(designItem);
+            return GroupElementsCommand.FindGroupAncestor(designItem);
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace FenviDor.GraphicsDesigner
             // Each designer transaction opens a matching transaction in this session; the marker
             // edit added here replays the designer's own undo or redo when the history moves. It is
             // isolated: an edit left open by another window (a modeless editor) doesn't take it in.
-            this.currentTransaction = (Transaction)this.Begin(e.Item.Title, true);
+            this.currentTransaction = this.Begin(e.Item.Title, true);
 
             this.currentTransaction.AddEdit(new UndoStateEdit(this, serviceContainer));
         }

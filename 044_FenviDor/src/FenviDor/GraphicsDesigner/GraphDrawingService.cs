@@ -34,12 +34,10 @@ namespace FenviDor.GraphicsDesigner
             // pipe type. It never keeps the type from the previous call.
             try
             {
-                // Callers repeat "as IToolService", but GetToolService already returns that type,
-                // so the cast cannot change the result.
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
-                    (PipelineTool.Instance as PipelineTool).PipeType = pipeType;
+                    PipelineTool.Instance.PipeType = pipeType;
                     service.CurrentTool = PipelineTool.Instance;
                 }
             }
@@ -60,7 +58,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     // The pointer tool is taken from the service itself, not from a singleton, so
@@ -83,7 +81,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = EllipseTool.Instance;
@@ -104,7 +102,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = TrendChartTool.Instance;
@@ -125,7 +123,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = DataBlockTool.Instance;
@@ -146,7 +144,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     // This tool is obtained through a method call rather than an Instance
@@ -170,7 +168,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = TimePieceTool.Instance;
@@ -191,7 +189,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = StopWatchTool.Instance;
@@ -212,10 +210,10 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
-                    (SwitchChangeTool.Instance as SwitchChangeTool).SwitchChangeType = switchChangeType;
+                    SwitchChangeTool.Instance.SwitchChangeType = switchChangeType;
                     service.CurrentTool = SwitchChangeTool.Instance;
                 }
             }
@@ -234,7 +232,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
 
@@ -247,15 +245,15 @@ namespace FenviDor.GraphicsDesigner
                         // current. When it is activated, the shared SwitchTool instance already
                         // carries the indicator mode.
                         case RegisterControlType bitValue:
-                            (SwitchTool.Instance as SwitchTool).IsIndicator = true;
-                            (SwitchTool.Instance as SwitchTool).RegisterControlType = bitValue;
+                            SwitchTool.Instance.IsIndicator = true;
+                            SwitchTool.Instance.RegisterControlType = bitValue;
                             break;
                         // This cast throws InvalidCastException for null or for any type other
                         // than SwitchFunctionType. That exception is not a FsDataErrorException,
                         // so the catch below does not handle it.
                         default:
-                            (SwitchTool.Instance as SwitchTool).IsIndicator = false;
-                            (SwitchTool.Instance as SwitchTool).FunctionType = (Hmi.Components.Parts.SwitchPart.SwitchFunctionType)switchType;
+                            SwitchTool.Instance.IsIndicator = false;
+                            SwitchTool.Instance.FunctionType = (Hmi.Components.Parts.SwitchPart.SwitchFunctionType)switchType;
                             break;
                     }
                     // This assignment is made only after one of the two branches has configured
@@ -279,10 +277,10 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
-                    (NumericCharTool.Instance as NumericCharTool).OperationAttrib = operationAttrib;
+                    NumericCharTool.Instance.OperationAttrib = operationAttrib;
                     service.CurrentTool = NumericCharTool.Instance;
                 }
             }
@@ -301,7 +299,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = LineTool.Instance;
@@ -322,7 +320,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = PolyLineTool.Instance;
@@ -343,10 +341,10 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
-                    (ScaleTool.Instance as ScaleTool).ScaleType = scaleType;
+                    ScaleTool.Instance.ScaleType = scaleType;
                     service.CurrentTool = ScaleTool.Instance;
                 }
             }
@@ -365,10 +363,10 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
-                    (TableTool.Instance as TableTool).EquleTable = equleTable;
+                    TableTool.Instance.EquleTable = equleTable;
                     service.CurrentTool = TableTool.Instance;
                 }
             }
@@ -387,10 +385,10 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
-                    (PipeTool.Instance as PipeTool).PipeStyleType = pipeStyleType;
+                    PipeTool.Instance.PipeStyleType = pipeStyleType;
                     service.CurrentTool = PipeTool.Instance;
                 }
             }
@@ -409,7 +407,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = StaticPictureTool.Instance;
@@ -430,7 +428,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = SliderTool.Instance;
@@ -451,7 +449,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = StaticTextTool.Instance;
@@ -472,7 +470,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = FileBrowserTool.Instance;
@@ -493,7 +491,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = ArcTool.Instance;
@@ -514,7 +512,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = PolygonTool.Instance;
@@ -535,7 +533,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = RectangleTool.Instance;
@@ -556,7 +554,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = SectorTool.Instance;
@@ -577,7 +575,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = SectorRingTool.Instance;
@@ -598,7 +596,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = AlertAndEventTool.Instance;
@@ -619,7 +617,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = HistoryDataTool.Instance;
@@ -640,7 +638,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = OperateLogTool.Instance;
@@ -661,7 +659,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = UserRightsBrowserTool.Instance;
@@ -682,10 +680,10 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
-                    (PopupWindowTool.Instance as PopupWindowTool).PopupWindowType = popupWindowType;
+                    PopupWindowTool.Instance.PopupWindowType = popupWindowType;
                     service.CurrentTool = PopupWindowTool.Instance;
                 }
             }
@@ -704,10 +702,10 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
-                    (SingleSelectorTool.Instance as SingleSelectorTool).StateAttribType = stateAttribType;
+                    SingleSelectorTool.Instance.StateAttribType = stateAttribType;
                     service.CurrentTool = SingleSelectorTool.Instance;
                 }
             }
@@ -726,7 +724,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = TimerTool.Instance;
@@ -747,7 +745,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = DataTransmissionTool.Instance;
@@ -770,10 +768,10 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
-                    (BarTool.Instance as BarTool).BarShape = barShape;
+                    BarTool.Instance.BarShape = barShape;
                     service.CurrentTool = BarTool.Instance;
                 }
             }
@@ -792,7 +790,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = MeterTool.Instance;
@@ -813,7 +811,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = PieChartTool.Instance;
@@ -834,10 +832,10 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
-                    (SlidingTool.Instance as SlidingTool).SlidingType = slidingType;
+                    SlidingTool.Instance.SlidingType = slidingType;
                     service.CurrentTool = SlidingTool.Instance;
                 }
             }
@@ -856,7 +854,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = MoveTool.Instance;
@@ -878,7 +876,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = LocusTool.Instance;
@@ -899,7 +897,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = CameraTool.Instance;
@@ -920,7 +918,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = WindowSelectorTool.Instance;
@@ -941,7 +939,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = StreamingMediaTool.Instance;
@@ -962,7 +960,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = MediaPlayerTool.Instance;
@@ -983,7 +981,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = XYChartTool.Instance;
@@ -1004,7 +1002,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = VNCClientTool.Instance;
@@ -1026,7 +1024,7 @@ namespace FenviDor.GraphicsDesigner
             // through a "Drawing." service name.
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = CanvasComponentTool.Instance;
@@ -1065,7 +1063,7 @@ namespace FenviDor.GraphicsDesigner
             // touch source tool.
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = TouchSourceTool.Instance;
@@ -1085,7 +1083,7 @@ namespace FenviDor.GraphicsDesigner
         {
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = ElbowTool.Instance;
@@ -1107,7 +1105,7 @@ namespace FenviDor.GraphicsDesigner
             // can switch to the disk curve tool through it.
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = DiskCurveTool.Instance;
@@ -1128,7 +1126,7 @@ namespace FenviDor.GraphicsDesigner
             // This entry is public but has no ServiceAttribute. It is reached by direct call only.
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = QRCodeTool.Instance;
@@ -1150,7 +1148,7 @@ namespace FenviDor.GraphicsDesigner
             // the same handling as the other entries.
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = PDFTool.Instance;
@@ -1172,7 +1170,7 @@ namespace FenviDor.GraphicsDesigner
             // tool.
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = RecipeDisplayTool.Instance;
@@ -1194,7 +1192,7 @@ namespace FenviDor.GraphicsDesigner
             // to activate the web camera tool.
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = WebCameraTool.Instance;
@@ -1216,7 +1214,7 @@ namespace FenviDor.GraphicsDesigner
             // for callers in this assembly.
             try
             {
-                var service = GetToolService() as IToolService;
+                var service = GetToolService();
                 if (service != null)
                 {
                     service.CurrentTool = GCodeEditorTool.Instance;

@@ -355,7 +355,7 @@ namespace FenviDor.GraphicsDesigner
                 Source = ZoomSettingInfo.Instance,
                 Mode = BindingMode.TwoWay
             };
-            var zoomControl = (ZoomScrollViewer)DesignSurface.ZoomControl;
+            var zoomControl = DesignSurface.ZoomControl;
             zoomControl.SetBinding(ZoomScrollViewer.CurrentZoomProperty, zoomBinding);
             zoomControl.MinimumZoom = 0.5;
             zoomControl.MaximumZoom = 2d;

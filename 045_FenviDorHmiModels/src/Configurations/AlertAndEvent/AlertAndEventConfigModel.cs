@@ -62,7 +62,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 throw new ArgumentNullException("fileName");
             }
 
-            return Load(DataContractSerializerHelper.LoadDto<AlertAndEventConfigInfoDto>((string)(PathName)fileName));
+            return Load(DataContractSerializerHelper.LoadDto<AlertAndEventConfigInfoDto>((string)fileName));
         }
 
         [Torvoto.Annotations.NotNull]

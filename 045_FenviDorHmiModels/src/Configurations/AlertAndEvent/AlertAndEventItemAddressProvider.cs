@@ -38,22 +38,22 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             if (this._model.TriggerConditionCollection != null)
             {
                 foreach (IWritableAddress withWritableAddress in this._model.TriggerConditionCollection.SelectMany<IGraphicsConditionModel, IWritableAddress>((Func<IGraphicsConditionModel, IEnumerable<IWritableAddress>>) (graphicsConditionModel => (IEnumerable<IWritableAddress>) new GraphicsConditionAddressProvider(graphicsConditionModel).GetAddresses())))
-                    yield return (IWritableAddress) withWritableAddress;
+                    yield return withWritableAddress;
             }
             if (this._model.BeforeAction != null)
             {
                 foreach (IWritableAddress address in new AlertAndEventActionAddressProvider(this._model.BeforeAction).GetAddresses())
-                    yield return (IWritableAddress) address;
+                    yield return address;
             }
             if (this._model.AfterAction != null)
             {
                 foreach (IWritableAddress address in new AlertAndEventActionAddressProvider(this._model.AfterAction).GetAddresses())
-                    yield return (IWritableAddress) address;
+                    yield return address;
             }
             if (this._model.RestoreAction != null)
             {
                 foreach (IWritableAddress address in new AlertAndEventActionAddressProvider(this._model.RestoreAction).GetAddresses())
-                    yield return (IWritableAddress) address;
+                    yield return address;
             }
         }
 
@@ -71,7 +71,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 // lower index for both. The list is taken once so every lookup uses the same
                 // ordering.
                 foreach (AddressSearchResult withSearchResult in this._model.TriggerConditionCollection.SelectMany<IGraphicsConditionModel, AddressSearchResult>((Func<IGraphicsConditionModel, IEnumerable<AddressSearchResult>>) (conditionModel => new GraphicsConditionAddressProvider(conditionModel).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.TriggerConditionCollection).AppendNew((FenviDor.Locating.LocationFrame) new IndexLocationFrame(list.IndexOf(conditionModel))), filter))))
-                    yield return (AddressSearchResult) withSearchResult;
+                    yield return withSearchResult;
             }
             // Action locations nest the tab frame under Actions. GetDataCore dequeues them in that
             // order.
@@ -100,7 +100,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             // The located address is resolved through AlertAndEventItemLocationManager. The frame
             // order written by FindAddressesCore (Actions, then the tab frame;
             // TriggerConditionCollection, then the index) must match what GetDataCore dequeues.
-            return options.Replace(new AlertAndEventItemLocationManager(this._model).GetData<IWritableAddress>(locatingContext), (AddressReplaceOptions) null);
+            return options.Replace(new AlertAndEventItemLocationManager(this._model).GetData<IWritableAddress>(locatingContext), null);
         }
     }
 }

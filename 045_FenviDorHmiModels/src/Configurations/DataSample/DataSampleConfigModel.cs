@@ -62,9 +62,9 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
                 throw new ArgumentNullException("fileName");
             }
 
-            // FileName is cast through PathName to a string path. The deserialized DTO then goes
+            // FileName is cast to a string path. The deserialized DTO then goes
             // through the same path as the DTO overload.
-            return Load(DataContractSerializerHelper.LoadDto<DataSampleConfigInfoDto>((String)(PathName)fileName));
+            return Load(DataContractSerializerHelper.LoadDto<DataSampleConfigInfoDto>((String)fileName));
         }
 
         /// <summary>

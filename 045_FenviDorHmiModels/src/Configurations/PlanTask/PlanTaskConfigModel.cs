@@ -57,7 +57,7 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
 
             // The file name goes through PathName to a plain string, because the serializer helper
             // takes a path string.
-            var planTaskConfigInfoDto = DataContractSerializerHelper.LoadDto<PlanTaskConfigInfoDto>((string)(PathName)fileName);
+            var planTaskConfigInfoDto = DataContractSerializerHelper.LoadDto<PlanTaskConfigInfoDto>((string)fileName);
             return Load(planTaskConfigInfoDto);
         }
 

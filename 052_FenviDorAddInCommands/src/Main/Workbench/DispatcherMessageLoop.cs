@@ -85,7 +85,7 @@ namespace FenviDor.Main.Workbench
 
         public T InvokeIfRequired<T>(Func<T> callback)
         {
-            return _dispatcher.CheckAccess() ? callback() : (T)_dispatcher.Invoke(callback);
+            return _dispatcher.CheckAccess() ? callback() : _dispatcher.Invoke(callback);
         }
 
         public void InvokeIfRequired(Action callback)

@@ -21,7 +21,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
             try
             {
                 var context = ActiveGraphicsViewHelper.GetActiveDesignContext();
-                var gp = (context.Services as ServiceContainer).GetGraphicsProvider();
+                var gp = context.Services.GetGraphicsProvider();
                 // The root item is left out, and items the provider does not turn into an IGraphic
                 // are dropped, so neither affects the counts or the single-selection test below.
                 var gps = (context.Services.Selection.SelectedItems.ExceptRootItem()).ToArray().Select(gp.GetGraphic).OfType<IGraphic>().ToArray().OrderBy(x =>

@@ -13,7 +13,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
         {
             // A null manager means there is no active workbench lock manager, and the condition
             // then reports false.
-            var manager = (ComponentLockManager)ComponentLockManager.GetForActiveWorkbench();
+            var manager = ComponentLockManager.GetForActiveWorkbench();
             if (manager == null)
             {
                 return false;

@@ -215,7 +215,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                             break;
                     }
                     //脉冲ms：
-                    controlSettingPropertyInfo.PulseWidthBefore = (double)controlSetting.WrittenBeforeAction.BitNotification.PulseInterval;
+                    controlSettingPropertyInfo.PulseWidthBefore = controlSetting.WrittenBeforeAction.BitNotification.PulseInterval;
                 }
                 // When the bit notification is off, an empty AddressInfoDto is stored instead of
                 // null, so the panel always has an address object to bind.
@@ -278,7 +278,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                             break;
                     }
                     //脉冲ms：
-                    controlSettingPropertyInfo.PulseWidthAfter = (double)controlSetting.WrittenAfterAction.BitNotification.PulseInterval;
+                    controlSettingPropertyInfo.PulseWidthAfter = controlSetting.WrittenAfterAction.BitNotification.PulseInterval;
                 }
                 // Non-null placeholder, as for BeforeBitAddress.
                 if (controlSettingPropertyInfo.AfterBitAddress == null)

@@ -40,7 +40,7 @@ namespace FenviDor.GraphicsDesigner.Extensions
         public override void SetPosition(PlacementInformation info)
         {
             base.SetPosition(info);
-            UIElement element = info.Item.View as UIElement;
+            UIElement element = info.Item.View;
             // Rect is a struct, so clamping this copy leaves info.Bounds itself unchanged.
             Rect bounds = info.Bounds ;
             int balance;

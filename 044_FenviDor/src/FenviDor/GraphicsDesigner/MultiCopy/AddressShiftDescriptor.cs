@@ -242,7 +242,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                     return;
 
                 ComponentAddressDescriptor addressDescriptor = componentAddressDescriptor;
-                AddressInfo addressInfo = (AddressInfo)componentAddressDescriptor.Address;
+                AddressInfo addressInfo = componentAddressDescriptor.Address;
 
                 Description = addressDescriptor.Description;
                 AddressDescriptor = addressDescriptor;
@@ -338,18 +338,18 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                     return;
 
                 ComponentNewAddressDescriptor addressDescriptor = componentAddressDescriptor;
-                var addressData = (AddressData)componentAddressDescriptor.Address;
+                var addressData = componentAddressDescriptor.Address;
 
                 // Without a raw device id no register or limits can be resolved, so the descriptor
                 // keeps its defaults.
-                if (addressData.Raw == null || !((AddressRawData)addressData.Raw).DeviceId.HasValue)
+                if (addressData.Raw == null || !addressData.Raw.DeviceId.HasValue)
                     return;
 
-                var deviceId = ((AddressRawData)addressData.Raw).DeviceId.Value;
+                var deviceId = addressData.Raw.DeviceId.Value;
                 if (deviceService.GetDeviceByDeviceId(deviceId) == null)
                     return;
 
-                IRegister dev = (IRegister)AddressHelper.TryGetRegister(addressData.Raw, deviceService);
+                IRegister dev = AddressHelper.TryGetRegister(addressData.Raw, deviceService);
                 if (dev == null)
                     return;
 
@@ -370,11 +370,11 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                 MainAddressMax = (int)(ignoreFirstAddress ? maxAddress - addressOffset : maxAddress);
                 MainAddressMin = (int)(ignoreFirstAddress ? minAddress - addressOffset : minAddress);
 
-                MainOffsetMax = (int)(MainAddressMax - ((AddressRawData)addressData.Raw).MainAddress);
-                MainOffsetMin = (int)(MainAddressMin - ((AddressRawData)addressData.Raw).MainAddress);
+                MainOffsetMax = (int)(MainAddressMax - addressData.Raw.MainAddress);
+                MainOffsetMin = (int)(MainAddressMin - addressData.Raw.MainAddress);
 
                 SubAddressMax = (int)AddressHelper.GetMaxSubAddress(addressData.AddressType,
-                    ((AddressRawData)addressData.Raw).UseWordRegisterAsBit, dev.AddressWidth, dev.SubAddrLen);
+                    addressData.Raw.UseWordRegisterAsBit, dev.AddressWidth, dev.SubAddrLen);
                 // Sub limits here always start at 0. The maximum depends on the address type, on
                 // word-as-bit use, and on the register width and sub-address length.
                 SubAddressMin = 0;
@@ -384,7 +384,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                 // A bit (relay) address that uses a word register as bits counts as having a sub
                 // address, even when the register itself has none.
                 HasSubAddress = addressData.AddressType == FenviDor.Hmi.Address.AddressType.Bit ?
-                    ((AddressRawData)addressData.Raw).UseWordRegisterAsBit || dev.HasSubAddr :
+                    addressData.Raw.UseWordRegisterAsBit || dev.HasSubAddr :
                     dev.HasSubAddr;
                 if (HasSubAddress)
                     ShiftTarget = AddressShiftTarget.SubAddress;

@@ -25,7 +25,7 @@ namespace FenviDor.GraphicsDesigner.Operations
             // Groups never open the settings dialog; only single elements can be configured here.
             if (designItem.IsGroupItem()) return;//[Note:不允许配置组件]
             // No locator is passed, so the dialog is opened for the item alone.
-            SettingOperation.ShowSetting(designItem, (ILocator)null);
+            SettingOperation.ShowSetting(designItem, null);
         }
     }
 }

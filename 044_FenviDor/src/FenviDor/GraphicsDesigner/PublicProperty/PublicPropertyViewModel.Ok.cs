@@ -90,13 +90,8 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                                     column < status.Items.Count;
                                     column++)
                                 {
-                                    // Each language's FontStyle must be a
-                                    // NewFontWithFontStyleData, or the cast throws
-                                    // InvalidCastException. A null FontStyle passes the cast and
-                                    // fails on the assignment below.
-                                    var fontStyleData =
-                                        (NewFontWithFontStyleData)
-                                            status.Items[column].FontStyleInfo;
+                                    // A null FontStyleInfo fails on the assignment below.
+                                    var fontStyleData = status.Items[column].FontStyleInfo;
                                     // The else pairs with UseFontStyle, not with the
                                     // library-visibility test. With UseFontStyle on and the
                                     // library section hidden, the font is left as it is. UseFontStyle
@@ -148,9 +143,8 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         // Save runs once per graphic and the result is wrapped in a new
                         // ConditionControlData further down, so no ConditionControlData instance
-                        // is shared between graphics. The result must be a ConditionControlDto or
-                        // the cast throws.
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        // is shared between graphics.
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         // In condition mode the manual display, flash and acousto-optic flags are cleared
                         // before the settings reach the graphic. A null ManualDisplay skips the
                         // clearing and the condition is still applied.
@@ -219,7 +213,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -259,7 +253,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -294,7 +288,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -329,7 +323,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -364,7 +358,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -399,7 +393,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -434,7 +428,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -469,7 +463,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -503,7 +497,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -537,7 +531,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -571,7 +565,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -605,7 +599,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -644,7 +638,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         // Scale replaces its whole DisplaySettings with one built from the dialog,
                         // and no manual flags are cleared for it.
                         scaleInfo.DisplaySetting =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                     }
                     double widthTemp = scaleInfo.Position.Width;
                     scaleInfo.Position.SetWidth(widthTemp + 1);
@@ -675,7 +669,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         // The whole DisplaySettings object is replaced, so every display field of
                         // the table takes its value from the dialog, not only the condition.
                         tableInfo.DisplaySettingInfo =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                         // The flags are cleared here when the rebuilt settings are Condition.
                         // DisplaySettings is read without a null check, so BuildDisplaySettingInfo
                         // must return an object for this kind.
@@ -714,7 +708,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -742,11 +736,11 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (Model.UseModifyFont)
                     {
-                        // The cast to ITagData reaches Statuses, and there is no null guard. With
+                        // There is no null guard on Statuses. With
                         // font modification on, a MoveInfo must carry a NewTag with non-null
                         // Statuses, otherwise a NullReferenceException stops the method. Graphics
                         // handled by earlier passes keep their changes.
-                        foreach (var tagStatus in ((ITagData)moveInfo.NewTag).Statuses)
+                        foreach (var tagStatus in moveInfo.NewTag.Statuses)
                         {
                             var status = tagStatus as TagStatusData;
                             if (status == null) continue;
@@ -755,9 +749,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                                 column < status.Items.Count;
                                 column++)
                             {
-                                var fontStyleData =
-                                    (NewFontWithFontStyleData)
-                                        status.Items[column].FontStyleInfo;
+                                var fontStyleData = status.Items[column].FontStyleInfo;
                                 if (Model.UseFontStyle)
                                 {
                                     if (FontLibraryVisibility == Visibility.Visible.ToString())
@@ -788,7 +780,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -828,7 +820,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -866,7 +858,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -904,7 +896,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -942,7 +934,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -1005,7 +997,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -1043,7 +1035,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -1081,7 +1073,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -1119,7 +1111,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -1157,7 +1149,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -1195,7 +1187,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -1233,7 +1225,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -1271,7 +1263,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -1309,7 +1301,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        conditionControlDto = Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
@@ -1350,7 +1342,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         lineInfo.DisplayInfo =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                         if (lineInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
                             && lineInfo.DisplayInfo.ManualDisplay != null)
                         {
@@ -1386,7 +1378,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         polyLineInfo.DisplayInfo =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                         if (polyLineInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
                             && polyLineInfo.DisplayInfo.ManualDisplay != null)
                         {
@@ -1422,7 +1414,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         rectangleInfo.DisplayInfo =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                         if (rectangleInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
                             && rectangleInfo.DisplayInfo.ManualDisplay != null)
                         {
@@ -1458,7 +1450,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         polygonInfo.DisplayInfo =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                         if (polygonInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
                             && polygonInfo.DisplayInfo.ManualDisplay != null)
                         {
@@ -1493,7 +1485,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ellipseInfo.DisplaySetting =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                         if (ellipseInfo.DisplaySetting.VisibilityType == VisibilityType.Condition
                             && ellipseInfo.DisplaySetting.ManualDisplay != null)
                         {
@@ -1526,7 +1518,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         arcInfo.DisplayInfo =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                         if (arcInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
                             && arcInfo.DisplayInfo.ManualDisplay != null)
                         {
@@ -1561,7 +1553,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         sectorInfo.DisplayInfo =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                         if (sectorInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
                             && sectorInfo.DisplayInfo.ManualDisplay != null)
                         {
@@ -1596,7 +1588,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         sectorRingInfo.DisplayInfo =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                         if (sectorRingInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
                             && sectorRingInfo.DisplayInfo.ManualDisplay != null)
                         {
@@ -1633,7 +1625,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         staticPictureInfo.DisplaySetting =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                         // Unlike the table and shape passes, this checks the rebuilt settings for
                         // null. A null result stays assigned and no flags are cleared.
                         if (staticPictureInfo.DisplaySetting != null
@@ -1703,7 +1695,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         staticTextInfo.DisplaySettingInfo =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                            BuildDisplaySettingInfo(Model.Settings);
                         if (staticTextInfo.DisplaySettingInfo != null
                             && staticTextInfo.DisplaySettingInfo.VisibilityType == VisibilityType.Condition
                             && staticTextInfo.DisplaySettingInfo.ManualDisplay != null)

@@ -28,7 +28,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         {
             // The new camera's id comes from GenerateComponentId for the CameraInfo type, so ids stay
             // per component kind.
-            return (IGraphic) CameraInfo.CreateAsChild( GenerateComponentId( typeof( CameraInfo ) ) );
+            return CameraInfo.CreateAsChild( GenerateComponentId( typeof( CameraInfo ) ) );
         }
     }
 }

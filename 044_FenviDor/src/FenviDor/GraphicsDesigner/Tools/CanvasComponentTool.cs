@@ -23,7 +23,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         protected override IGraphic CreateModel()
         {
             // The id is generated for the CanvasComponentInfo type (the models the generator counts) before the model exists.
-            return (IGraphic) CanvasComponentInfo.CreateAsChild( GenerateComponentId( typeof( CanvasComponentInfo ) ) );
+            return CanvasComponentInfo.CreateAsChild( GenerateComponentId( typeof( CanvasComponentInfo ) ) );
         }
 
         /// <summary>

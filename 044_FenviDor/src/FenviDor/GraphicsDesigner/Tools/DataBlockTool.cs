@@ -26,7 +26,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         {
             // The data block model is created as a child with an id generated for the DataBlock
             // type.
-            return (IGraphic) DataBlockInfo.CreateAsChild( GenerateComponentId( typeof( DataBlockInfo ) ) );
+            return DataBlockInfo.CreateAsChild( GenerateComponentId( typeof( DataBlockInfo ) ) );
         }
     }
 }

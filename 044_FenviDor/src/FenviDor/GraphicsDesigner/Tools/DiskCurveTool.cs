@@ -23,7 +23,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         protected override IGraphic CreateModel()
         {
             // The id is generated per DiskCurve type before the model is made.
-            return (IGraphic) DiskCurveInfo.CreateAsChild( GenerateComponentId( typeof( DiskCurveInfo ) ) );
+            return DiskCurveInfo.CreateAsChild( GenerateComponentId( typeof( DiskCurveInfo ) ) );
         }
     }
 }

@@ -19,7 +19,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 
         protected override IGraphic CreateModel()
         {
-            return (IGraphic) ElbowComponentInfo.CreateAsChild( GenerateComponentId( typeof( ElbowComponentInfo ) ) );
+            return ElbowComponentInfo.CreateAsChild( GenerateComponentId( typeof( ElbowComponentInfo ) ) );
         }
 
         /// <summary>

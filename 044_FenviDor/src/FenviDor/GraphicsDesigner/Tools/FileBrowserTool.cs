@@ -36,7 +36,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         {
             // The file browser starts at 260 by 260, unlike the other tools, which keep the
             // component's own default size.
-            return (IGraphic) FileBrowserInfo.CreateAsChild( GenerateComponentId( typeof( FileBrowserInfo ) ), 260, 260 );
+            return FileBrowserInfo.CreateAsChild( GenerateComponentId( typeof( FileBrowserInfo ) ), 260, 260 );
         }
     }
 }

@@ -48,7 +48,7 @@ namespace FenviDor.GraphicsDesigner.Tools
             // The style chosen on the tool is copied into the model at creation, so changing
             // PipeStyleType later affects only pipes created afterwards.
             model.NormalInfo.PipeStyleType = PipeStyleType;//保存工具上设置的管道类型到模型中
-            return (FenviDor.GraphicsDesign.IGraphic)model;
+            return model;
         }
     }
 }

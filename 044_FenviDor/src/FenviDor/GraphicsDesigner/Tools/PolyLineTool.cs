@@ -37,7 +37,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 			// ordinary child part.
 			if (DesignPanel.Context.Services.GetDesignerOptions().IsGraphDesigner)
 				return FenviDor.Components.VectorComponentBase<PolyLineInfo>.CreateAsChildForGraphLib(id);
-			return (FenviDor.GraphicsDesign.IGraphic)PolyLineInfo.CreateAsChild(id);
+			return PolyLineInfo.CreateAsChild(id);
 
 		}
 

@@ -38,7 +38,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 			// ordinary child part.
 			if (DesignPanel.Context.Services.GetDesignerOptions().IsGraphDesigner)
 				return FenviDor.Components.VectorComponentBase<PolygonInfo>.CreateAsChildForGraphLib(id);
-			return (FenviDor.GraphicsDesign.IGraphic)PolygonInfo.CreateAsChild(id);
+			return PolygonInfo.CreateAsChild(id);
 
 		}
 

@@ -198,12 +198,12 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph
             {
                 var tagDataType = HmiServices.ProjectService.CurrentProject.Services.DeviceTagLibraryService.GetDataType(address.TagName, deviceId.Value);
                 var info = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetRegInfosByDeviceId(deviceId.Value)
-                    .FirstOrDefault(t => (t as IRegister).Name.Equals(tagDataType));
+                    .FirstOrDefault(t => t.Name.Equals(tagDataType));
                 if (info == null)
                 {
                     return;
                 }
-                address.DataType = (info as IRegister).DefaultDataType;
+                address.DataType = info.DefaultDataType;
             }
         }
 

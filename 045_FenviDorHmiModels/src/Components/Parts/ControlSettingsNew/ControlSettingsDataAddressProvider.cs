@@ -50,10 +50,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
         {
             List<AddressSearchResult> source = new List<AddressSearchResult>();
             if (_model.EnableControlSettings.ConditionControl.EffectiveType == Hmi.ConditionControl.EffectiveType.Condition)
-                source.AddRange(new ConditionControlAddressProvider(_model.EnableControlSettings.ConditionControl).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame)ControlSettingsDataLocationTable.EnableControlSettings), filter));
-            source.AddRange(new NotificationSettingsAddressProvider(_model.WrittenBeforeAction).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame)ControlSettingsDataLocationTable.WrittenBeforeAction), filter));
-            source.AddRange(new NotificationSettingsAddressProvider(_model.WrittenAfterAction).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame)ControlSettingsDataLocationTable.WrittenAfterAction), filter));
-            return (IEnumerable<AddressSearchResult>)source;
+                source.AddRange(new ConditionControlAddressProvider(_model.EnableControlSettings.ConditionControl).FindAddresses(parentLocation.AppendNew(ControlSettingsDataLocationTable.EnableControlSettings), filter));
+            source.AddRange(new NotificationSettingsAddressProvider(_model.WrittenBeforeAction).FindAddresses(parentLocation.AppendNew(ControlSettingsDataLocationTable.WrittenBeforeAction), filter));
+            source.AddRange(new NotificationSettingsAddressProvider(_model.WrittenAfterAction).FindAddresses(parentLocation.AppendNew(ControlSettingsDataLocationTable.WrittenAfterAction), filter));
+            return source;
         }
 
         protected override IAddress ReplaceAddressCore(

@@ -62,7 +62,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
                 // An Effective condition needs at least one kind ticked: logic, user level or user
                 // permission.
                 if (!conditionControl.EffectiveCondition.IsLogicControl && !conditionControl.EffectiveCondition.IsUserLevel && !conditionControl.EffectiveCondition.IsUserPermission)
-                    ruleContext.AddErrorResult(DisplaySettingChecker.GetAtLeastOneContorlConditionError(), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.EnableControlSettings));
+                    ruleContext.AddErrorResult(DisplaySettingChecker.GetAtLeastOneContorlConditionError(), parentLocation.AppendNew(ControlSettingsDataLocationTable.EnableControlSettings));
                 if (conditionControl.EffectiveCondition.IsUserLevel)
                 {
                     // No level chosen and a level that no longer exists give different errors at
@@ -117,7 +117,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
             IDeviceService deviceService = ControlSettingsDataChecker.deviceServiceObj;
             // The key id is checked against the device only while the keyboard is in use.
             if (_model.UseKeyboard && !deviceService.IsExistKeyboardId(_model.KeyId))
-                ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetDriveNotFoundError(), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.KeyboardId));
+                ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetDriveNotFoundError(), parentLocation.AppendNew(ControlSettingsDataLocationTable.KeyboardId));
             if (_model.SoundSettings.UseSound)
             {
                 // An empty audio and a missing audio give different errors at the same location.
@@ -128,7 +128,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
             }
             // Logging texts are checked only when operations are recorded.
             if (_model.SafetySettings.IsRecordOperation)
-                new LocalizedTextsDataChecker(_model.SafetySettings.LocalizedTexts).Check(ruleContext, parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.SafetySettings));
+                new LocalizedTextsDataChecker(_model.SafetySettings.LocalizedTexts).Check(ruleContext, parentLocation.AppendNew(ControlSettingsDataLocationTable.SafetySettings));
             CheckNotificationSettings(ruleContext, parentLocation);
         }
 

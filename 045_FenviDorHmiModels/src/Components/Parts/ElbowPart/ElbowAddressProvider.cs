@@ -65,7 +65,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ElbowPart
             {
                 if (UniqueId != Guid.Empty)
                 {
-                    var targetAddresses = ((IGraphicModel)_model).UniqueId;
+                    var targetAddresses = _model.UniqueId;
                     if (targetAddresses != UniqueId)
                         return addresses;
                     else

@@ -246,7 +246,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
 
         public HistoryDataLocationManager([Torvoto.Annotations.NotNullAttribute] FenviDor.Hmi.Components.Parts.HistoryDataPart.IHistoryDataModel model)
         {
-            if ((object)model == null)
+            if (model == null)
             {
                 throw new System.ArgumentNullException("model");
             }
@@ -255,7 +255,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
 
         protected override bool GetDataCore(FenviDor.Hmi.Locating.LocatingContext locatingContext, System.Action<object> getData = null)
         {
-            if ((object)locatingContext == null)
+            if (locatingContext == null)
             {
                 throw new System.ArgumentNullException("locatingContext");
             }

@@ -53,8 +53,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
             var numericSetting = new NumericCharNumericSettingDto()
             {
                 DataType = NumericCharDataTypeConverter.ConvertTo(numberFormat.DataType),
-                IntegerValue = (int)numberFormat.IntegerValue,
-                DecimalValue = (int)numberFormat.DecimalValue,
+                IntegerValue = numberFormat.IntegerValue,
+                DecimalValue = numberFormat.DecimalValue,
                 IsShowPlus = numberFormat.IsShowPlus,
                 IsLeadZero = numberFormat.IsShowBeforeZero,
                 NumericLimit = new FenviDor.Components.Common.NumericLimit.NumericLimitDto()

@@ -66,11 +66,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart
       }
       // ReSharper disable PossibleMultipleEnumeration
       addressSearchResults.AddRange(new FlowBlockNormalAddressProvider(_model.FlowBlockSettings, _model.PipelineSettings,
-                                        _model.DisplaySettings).FindAddresses(options, parentLocation.AppendNew((LocationFrame)PipelineLocationTable.FlowBlockSettings)));
+                                        _model.DisplaySettings).FindAddresses(options, parentLocation.AppendNew(PipelineLocationTable.FlowBlockSettings)));
 
       addressSearchResults.AddRange(new DynamicGraphAddressProvider(_model.DynamicGraphInfo).FindAddresses(options,
-                                                                       parentLocation.AppendNew((LocationFrame)PipelineLocationTable.DynamicGraphInfo)));
-      addressSearchResults.AddRange(new DisplayConditionAddressProvider(_model.DisplaySettings).FindAddresses(options, parentLocation.AppendNew((LocationFrame)PipelineLocationTable.DisplaySettings)));
+                                                                       parentLocation.AppendNew(PipelineLocationTable.DynamicGraphInfo)));
+      addressSearchResults.AddRange(new DisplayConditionAddressProvider(_model.DisplaySettings).FindAddresses(options, parentLocation.AppendNew(PipelineLocationTable.DisplaySettings)));
 
       return addressSearchResults;
     }
@@ -85,7 +85,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart
 
       // The locating context must lead to an address inside this pipeline; the location manager
       // throws for an unknown tab frame.
-      return options.Replace((IWritableAddress)new PipelineLocationManager(_model).GetData<IWritableAddress>(locatingContext));
+      return options.Replace(new PipelineLocationManager(_model).GetData<IWritableAddress>(locatingContext));
     }
   }
 }

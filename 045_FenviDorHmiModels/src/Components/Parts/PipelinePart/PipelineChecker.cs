@@ -37,10 +37,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart
       // Each result is tagged with its tab frame so that a checked item can be located again
       // through PipelineLocationManager.
       new FlowBlockNormalChecker(_model.FlowBlockSettings, _model.PipelineSettings, _model.DisplaySettings).Check(ruleContext,
-        parentLocation.AppendNew((LocationFrame)PipelineLocationTable.FlowBlockSettings));
-      new GraphPropertyChecker(_model.GraphicsesProperty).Check(ruleContext, parentLocation.AppendNew((LocationFrame)PipelineLocationTable.GraphicsesProperty));
-      new DynamicGraphChecker(_model.DynamicGraphInfo).Check(ruleContext, parentLocation.AppendNew((LocationFrame)PipelineLocationTable.DynamicGraphInfo));
-      new DisplaySettingsWithConditionChecker(_model.DisplaySettings).Check(ruleContext, parentLocation.AppendNew((LocationFrame)PipelineLocationTable.DisplaySettings));
+        parentLocation.AppendNew(PipelineLocationTable.FlowBlockSettings));
+      new GraphPropertyChecker(_model.GraphicsesProperty).Check(ruleContext, parentLocation.AppendNew(PipelineLocationTable.GraphicsesProperty));
+      new DynamicGraphChecker(_model.DynamicGraphInfo).Check(ruleContext, parentLocation.AppendNew(PipelineLocationTable.DynamicGraphInfo));
+      new DisplaySettingsWithConditionChecker(_model.DisplaySettings).Check(ruleContext, parentLocation.AppendNew(PipelineLocationTable.DisplaySettings));
 
     }
   }

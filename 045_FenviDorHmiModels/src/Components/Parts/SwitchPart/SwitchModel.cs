@@ -541,7 +541,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                                         ? AddressHelper.GetAbbreviation(transferDataItem.TransferCapacity.Variable, HmiServices.ProjectService.CurrentProject.Services.DeviceService,
                                             HmiServices.ProjectService.CurrentProject.Services.AddressLabelService)
                                         : null)
-                                    : (object)transferDataItem.TransferCapacity.Constant;
+                                    : transferDataItem.TransferCapacity.Constant;
                                 //[Address→Address,容量]切换类型
                                 addresss.Add($"[{sourceAddressStr},{targetAddressStr},{capacityStr}]");
                                 switchTypes.Add(ResourceEnumTextConverter.Instance.Convert(switchAction.Function).ToString());

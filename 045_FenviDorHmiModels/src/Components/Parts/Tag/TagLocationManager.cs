@@ -60,8 +60,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.Tag
             {
                 // Status index comes before item index, matching the order the checker appends
                 // them.
-                var statusIndex = (int)locatingContext.Dequeue<IndexLocationFrame>().Index;
-                var itemIndex = (int)locatingContext.Dequeue<IndexLocationFrame>().Index;
+                var statusIndex = locatingContext.Dequeue<IndexLocationFrame>().Index;
+                var itemIndex = locatingContext.Dequeue<IndexLocationFrame>().Index;
                 // The index picks one item's font style, and the rest of the location is handed to
                 // the font style manager.
                 var locationManager =

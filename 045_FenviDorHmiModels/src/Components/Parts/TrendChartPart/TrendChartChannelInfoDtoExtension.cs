@@ -173,13 +173,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
             // aborts the whole conversion.
             configureDto.ChannelSetting.MinValue = new VariableDto
             {
-                Constant = (object) Math.Round(double.Parse(sourceSetting.Minimun.Constant), 0),
+                Constant = Math.Round(double.Parse(sourceSetting.Minimun.Constant), 0),
                 Variable = sourceSetting.Minimun.Variable.ToNewAddress(),
                 VariableType = sourceSetting.Minimun.Type.ToVariableTypeDto(),
             };
             configureDto.ChannelSetting.MaxValue = new VariableDto
             {
-                Constant = (object) Math.Round(double.Parse(sourceSetting.Maximun.Constant), 0),
+                Constant = Math.Round(double.Parse(sourceSetting.Maximun.Constant), 0),
                 Variable = sourceSetting.Maximun.Variable.ToNewAddress(),
                 VariableType = sourceSetting.Maximun.Type.ToVariableTypeDto(),
             };
@@ -315,13 +315,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
         {
             configureDto.ChannelSetting.MinValue = new VariableDto
             {
-                Constant = (object) Math.Round(double.Parse(sourceSetting.Minimun.Constant), 0),
+                Constant = Math.Round(double.Parse(sourceSetting.Minimun.Constant), 0),
                 Variable = sourceSetting.Minimun.Variable.ToNewAddress(),
                 VariableType = sourceSetting.Minimun.Type.ToVariableTypeDto()
             };
             configureDto.ChannelSetting.MaxValue = new VariableDto
             {
-                Constant = (object) Math.Round(double.Parse(sourceSetting.Maximun.Constant), 0),
+                Constant = Math.Round(double.Parse(sourceSetting.Maximun.Constant), 0),
                 Variable = sourceSetting.Maximun.Variable.ToNewAddress(),
                 VariableType = sourceSetting.Maximun.Type.ToVariableTypeDto()
             };

@@ -42,7 +42,7 @@ namespace FenviDor.Build.Common {
 
         public static string GetHexStr(this byte value) {
             // Widened to two bytes, so the output starts with an all-zero byte group.
-            return GetHexStr(BitConverter.GetBytes((short)value));
+            return GetHexStr(BitConverter.GetBytes(value));
         }
 
         public static string GetHexStr(this Int32 value) {

@@ -58,7 +58,7 @@ public sealed partial class SwitchChangeViewModel : ReadonlyTextGalleryViewModel
             Text = null;
             return;
         }
-        var model = (IObservableSwitchChangeTextModel)Model.GetTextModel();
+        var model = Model.GetTextModel();
         // Language-independent text is always read from language 1, whatever language is current.
         if (model.IsLanguageIndependent)
             languageId = 1;
@@ -77,7 +77,7 @@ public sealed partial class SwitchChangeViewModel : ReadonlyTextGalleryViewModel
 
     public override void RefreshSize()
     {
-        var model=(IObservableSwitchChangeTextModel)Model.GetTextModel();         
+        var model=Model.GetTextModel();         
         // The size limit is rebuilt from the same text model and services that supply the label.
         SizeLimt=ComponentSizeLimtFactory.CreateForSwitchChange(model, languageConfigurationService, textLibraryService);
     }

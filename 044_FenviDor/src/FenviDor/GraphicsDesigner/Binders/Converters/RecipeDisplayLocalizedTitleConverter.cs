@@ -25,7 +25,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
 
             bool isLocalizedSetting = (bool)values[0];
             var openProject = HmiServices.ProjectService.CurrentProject;
-            var languageId = openProject == null ? 0 : (int)openProject.Services.LanguageService.CurrentLanguageId;
+            var languageId = openProject == null ? 0 : openProject.Services.LanguageService.CurrentLanguageId;
             int displayLanguage = (int)values[1];
             // A display language of 0 means none was chosen, so the project's current language is
             // used instead; a nonzero choice is kept even if it differs from the project language.

@@ -139,7 +139,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
                 return;
             }
 
-            var graph = (GraphInfo)GraphCategory.FindCurrentProjectGraph(source.Id);
+            var graph = GraphCategory.FindCurrentProjectGraph(source.Id);
             if (graph == null)
             {
                 ResetState();
@@ -186,7 +186,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
             if (a != null)
             {
                 UseShadow = a.UseShadowEffects;
-                ShadowColor = (string)a.ShadowColor;
+                ShadowColor = a.ShadowColor;
                 // Offsets are stored as text, read with the current culture first, then the
                 // invariant culture; missing or malformed text yields zero.
                 ShadowX = GraphStateInfo.ParseShadowOffset(a.ShadowOffsetX);
@@ -209,7 +209,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
                 UseShadow = GraphState.UseShadowEffects;
 
             if (b.PropertyName == GraphStateInfo.ShadowColorProperty.Name || b.PropertyName == string.Empty)
-                ShadowColor = (string)GraphState.ShadowColor;
+                ShadowColor = GraphState.ShadowColor;
 
             if (b.PropertyName == GraphStateInfo.ShadowOffsetXProperty.Name || b.PropertyName == string.Empty)
                 ShadowX = GraphStateInfo.ParseShadowOffset(GraphState.ShadowOffsetX);

@@ -13,7 +13,7 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         {
             int cameraCount = 0;
             // Walks every graphic on the active screen and counts those that are camera views.
-            foreach (var item in (ActiveGraphicsViewHelper.GetActiveDesignContext().Services.GetGraphicsProvider() as IGraphicsProvider).Graphics)
+            foreach (var item in ActiveGraphicsViewHelper.GetActiveDesignContext().Services.GetGraphicsProvider().Graphics)
             {
                 if (item is WebCameraInfo)
                 {

@@ -98,7 +98,7 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 			// Thumbs are created before the item array is filled. SetCursor here reads only
 			// ExtendedItem.View.
 			CreateThumbs();
-			ExtendedItemArray[0] = (DesignItem)ExtendedItem;
+			ExtendedItemArray[0] = ExtendedItem;
 			ExtendedItem.PropertyChanged += OnPropertyChanged;
 
 			Services.Selection.PrimarySelectionChanged += Selection_PrimarySelectionChanged;
@@ -161,7 +161,7 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
             // Each thumb's base angle is 0 for the sides, 45 and 135 for the corners and 90 for
             // top/bottom, and the element's rotation is added to it. For example, at a rotation of
             // -30 the Top thumb gets 60, which is SizeNWSE.
-            var angle = ShapeRotate.GetAngle((DependencyObject) ExtendedItem.View);
+            var angle = ShapeRotate.GetAngle(ExtendedItem.View);
 
             foreach (var thumb in ResizeThumbs)
             {
@@ -241,7 +241,7 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 		private void Listener_OnStarted(DragDetectionListener obj)
 		{
 			// 自定义属性关闭编辑处理
-			foreach (var extension in ((DesignItem)ExtendedItem).Extensions)
+			foreach (var extension in ExtendedItem.Extensions)
 			{
 				var extension1 = extension as InPlaceEditorExtension;
 				if (extension1 != null)
@@ -376,7 +376,7 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 		/// </summary>
 		private void UpdateThumbsIsEnabled()
 		{
-			var isLocked = ((DesignItem)ExtendedItem).IsLocked(false);
+			var isLocked = ExtendedItem.IsLocked(false);
 			foreach (CustomResizeThumb thumb in ResizeThumbs)
 				thumb.IsEnabled = !isLocked;
 		}
@@ -388,7 +388,7 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 		private void UpdateThumbsVisibility()
 		{
 			// When a ResizeAdornerProvider is attached, visibility is left exactly as it was.
-			if (((DesignItem)ExtendedItem).Extensions.OfType<DesignerAdorners.ResizeAdornerProvider>().Count() != 0)
+			if (ExtendedItem.Extensions.OfType<DesignerAdorners.ResizeAdornerProvider>().Count() != 0)
 				return;
 
 			foreach (var thumb in ResizeThumbs)
@@ -431,7 +431,7 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 		/// </summary>
 		private void ExtablishSizes()
 		{
-			var sizeDisplay = ((DesignItem)ExtendedItem).Extensions.OfType<CustomSizeDisplayExtension>().FirstOrDefault();
+			var sizeDisplay = ExtendedItem.Extensions.OfType<CustomSizeDisplayExtension>().FirstOrDefault();
 			if (sizeDisplay == null)
 				return;
 
@@ -443,7 +443,7 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 		/// </summary>
 		private void HidesSize()
 		{
-			var sizeDisplay = ((DesignItem)ExtendedItem).Extensions.OfType<CustomSizeDisplayExtension>().FirstOrDefault();
+			var sizeDisplay = ExtendedItem.Extensions.OfType<CustomSizeDisplayExtension>().FirstOrDefault();
 			sizeDisplay?.HideWidthAndHeightDisplay();
 		}
 

@@ -105,7 +105,7 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
                                     Equals(bitmap.RawFormat, ImageFormat.Png) ||
                                     Equals(bitmap.RawFormat, ImageFormat.Gif))
                                 {
-                                    graphics.Add((IGraphic)CreateStaticPictureInfo(source, bitmap.Width, bitmap.Height, parameters));
+                                    graphics.Add(CreateStaticPictureInfo(source, bitmap.Width, bitmap.Height, parameters));
                                 }
                             }
                         }

@@ -73,7 +73,7 @@ namespace FenviDor.GraphicsDesigner.Operations.Resize
             GraphicAlgorithm = new GraphicAlgorithm(
                   Operation.PlacedItems[0].OriginalBounds,
                   alignment,
-                  (GraphicParam)DesignItemExtension.CreateGraphicParam(ItemToResize));
+                  DesignItemExtension.CreateGraphicParam(ItemToResize));
         }
 
         /// <summary>

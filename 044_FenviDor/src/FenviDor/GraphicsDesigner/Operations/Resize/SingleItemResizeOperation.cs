@@ -102,7 +102,7 @@ namespace FenviDor.GraphicsDesigner.Operations.Resize
         /// </summary>
         private Vector ProcessChange(double deltaWidth, double deltaHeight)
         {
-            var rotateAngle = ShapeRotate.GetAngle((DependencyObject)((DesignItem)originalSubject).View) * Math.PI / 180.0;
+            var rotateAngle = ShapeRotate.GetAngle(((DesignItem)originalSubject).View) * Math.PI / 180.0;
             var cos = Math.Cos(rotateAngle);
             var sin = Math.Sin(rotateAngle);
             var dx = 0.0;

@@ -262,7 +262,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
                 var registerToComponentId = (deviceService.Devices.GetValue(localDeviceId).GetConfiguration() as IHasRegisters)
                                                           ?.GetRegisters(Hmi.Address.AddressType.Word)
                                                           .FirstOrDefault();
-                address.Raw.RegisterId = registerToComponentId == null ? null : (uint?)registerToComponentId.RegisterId;
+                address.Raw.RegisterId = registerToComponentId == null ? null : registerToComponentId.RegisterId;
             }
 
             return address;

@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData
                 var adapter = search.Address as NewAddressToWriteableAddressAdapter;
                 if (adapter != null)
                 {
-                    var addressData = adapter.NewAddress as AddressData;
+                    var addressData = adapter.NewAddress;
                     // Only addresses reached through the adapter, whose parent is
                     // NumericCharNormalData, are inspected. Any other address is checked as
                     // read-only.

@@ -76,7 +76,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
                         {
                             // Macros are looked up in the current project through HmiServices, not
                             // through ruleContext, so a project must be open while checking.
-                            if (!((IReadonlyMacroService)HmiServices.ProjectService.CurrentProject.Services.MacroService).Exists(numericOperator.SubMicroConversion.OutputMacro))
+                            if (!HmiServices.ProjectService.CurrentProject.Services.MacroService.Exists(numericOperator.SubMicroConversion.OutputMacro))
                             {
                                 ruleContext.AddErrorResult(StringParser.Parse("${res:引用的宏不存在。}"), parentLocation.AppendNew(NumericCharNumericSetLocationTable.NumericalOperator)
                                                                                                                        .AppendNew(NumericCharNumericSetLocationTable.SubMicro)
@@ -90,7 +90,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
                         {
                             if (numericOperator.SubMicroConversion.InputMacro != Guid.Empty)
                             {
-                                if (!((IReadonlyMacroService)HmiServices.ProjectService.CurrentProject.Services.MacroService).Exists(numericOperator.SubMicroConversion.InputMacro))
+                                if (!HmiServices.ProjectService.CurrentProject.Services.MacroService.Exists(numericOperator.SubMicroConversion.InputMacro))
                                 {
                                     ruleContext.AddErrorResult(StringParser.Parse("${res:引用的宏不存在。}"), parentLocation.AppendNew(NumericCharNumericSetLocationTable.NumericalOperator)
                                                                                                                            .AppendNew(NumericCharNumericSetLocationTable.SubMicro)

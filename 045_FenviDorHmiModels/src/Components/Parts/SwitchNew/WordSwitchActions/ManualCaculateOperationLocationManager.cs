@@ -47,7 +47,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
             }
 
             // An unknown frame is an error rather than a miss, unlike a missing limit.
-            throw new NotRecognizedLocationFrameException((LocationFrame) obj);
+            throw new NotRecognizedLocationFrameException(obj);
         }
 
     }

@@ -36,9 +36,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
                 // set to SetAscii; all other addresses are checked without that flag.
                 var isWrite = result.Address is NewAddressToWriteableAddressAdapter &&
                               (result.Address as NewAddressToWriteableAddressAdapter).NewAddress is AddressData &&
-                              ((result.Address as NewAddressToWriteableAddressAdapter).NewAddress as AddressData)
+                              (result.Address as NewAddressToWriteableAddressAdapter).NewAddress
                               .Parent is WordSwitchActionData &&
-                              (((result.Address as NewAddressToWriteableAddressAdapter).NewAddress as AddressData)
+                              ((result.Address as NewAddressToWriteableAddressAdapter).NewAddress
                               .Parent as WordSwitchActionData).Usage.FuncType == SwitchWordFuncType.ASCII;
                 AddressUtils.Check(result.Address, ruleContext, result.Location, isWrite);
             }

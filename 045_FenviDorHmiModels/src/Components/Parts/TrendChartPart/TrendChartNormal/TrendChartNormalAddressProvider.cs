@@ -45,7 +45,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
                 yield return _model.BrowserAddress;
             // Display type 0 alone uses the history file address, which is wrapped to fit the
             // writable address interface.
-            if (_model.DisplayType == (TrendChartDisplayType) 0)
+            if (_model.DisplayType == TrendChartDisplayType.History)
                 yield return new NewAddressToWriteableAddressAdapter(_model.HistoryFileAddress);
         }
 
@@ -68,7 +68,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
                 result.AddRange(_model.TimeSpanAddress.FindAddress(parentLocation.AppendNew(TrendChartLocationTable.TimeSpanAddress), filter));
             if (_model.UseBrowserReg)
                 result.AddRange(_model.BrowserAddress.FindAddress(parentLocation.AppendNew(TrendChartLocationTable.BrowserAddress), filter));
-            if (_model.DisplayType == (TrendChartDisplayType)0)
+            if (_model.DisplayType == TrendChartDisplayType.History)
                 result.AddRange(new NewAddressToWriteableAddressAdapter(_model.HistoryFileAddress).FindAddress(parentLocation.AppendNew(TrendChartLocationTable.HistoryFileAddress), filter));
             return result;
         }

@@ -117,7 +117,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
             // Like the other branches, when display type is not 0 this returns false.
             if (frame == TrendChartLocationTable.HistoryFileAddress)
             {
-                if (_model.DisplayType == (TrendChartDisplayType)0)
+                if (_model.DisplayType == TrendChartDisplayType.History)
                 {
                     if (!locatingContext.HasFrame)
                     {

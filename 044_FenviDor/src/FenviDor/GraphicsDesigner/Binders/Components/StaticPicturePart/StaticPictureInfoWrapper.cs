@@ -65,10 +65,9 @@ namespace FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart
         private void CreatePictureOriginFromStaticPictureInfo()
         {
             if (_isLeave) return;
-            // With no NormalInfo, the enum member whose value is 0 is used, whether or not one is
-            // defined.
+            // With no NormalInfo, no picture source is chosen.
             PictureOrigin = StaticPictureInfo.NormalInfo == null
-                ? (PictureOriginType) default(int)
+                ? PictureOriginType.None
                 : StaticPictureInfo.NormalInfo.PictureOrigin;
         }
         private void CreateImageSourceFromStaticPictureInfo()
