@@ -353,7 +353,7 @@ namespace FSPatchUpdateService
                     int bytesRead;
 
                     long read = 0;
-                    long contentLen = (long)(httpResponse.Content.Headers.ContentLength.HasValue ? httpResponse.Content.Headers.ContentLength.GetValueOrDefault() : -1);
+                    long contentLen = httpResponse.Content.Headers.ContentLength.HasValue ? httpResponse.Content.Headers.ContentLength.GetValueOrDefault() : -1;
                     PatchUpdateHelper.WriteLog("Patch Size Length:" + contentLen);
                     DriveInfo useC = new DriveInfo(Path.GetPathRoot(localPath));
                     long useSize = useC.AvailableFreeSpace;

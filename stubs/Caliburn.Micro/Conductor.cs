@@ -436,7 +436,7 @@ namespace Caliburn.Micro
                                 SetParent(item, null);
                             }
                         }
-                        foreach (var item in e.NewItems ?? (IList)items)
+                        foreach (var item in e.NewItems ?? items)
                         {
                             SetParent(item, this);
                         }

@@ -336,7 +336,7 @@ namespace ICSharpCode.SharpDevelop.Gui
         {
             var file = content?.PrimaryFile;
             if (file == null) return;
-            using (Stream stream = File.Exists(file.FileName) ? (Stream)File.OpenRead(file.FileName) : new MemoryStream())
+            using (Stream stream = File.Exists(file.FileName) ? File.OpenRead(file.FileName) : new MemoryStream())
                 content.Load(file, stream);
         }
 

@@ -121,7 +121,7 @@ namespace ICSharpCode.WpfDesign.Designer.Services
             if (container == null) return;
             e.Handled = true;
             var item = CreateItem(context);
-            var bounds = new Rect(e.GetPosition((IInputElement)container.View), ModelTools.GetDefaultSize(item));
+            var bounds = new Rect(e.GetPosition(container.View), ModelTools.GetDefaultSize(item));
             var op = PlacementOperation.TryStartInsertNewComponents(container, new[] { item }, new[] { bounds }, PlacementType.AddItem);
             if (op != null)
             {
