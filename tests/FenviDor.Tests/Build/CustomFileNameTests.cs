@@ -28,7 +28,7 @@ namespace FenviDor.Tests.Build
         {
             Guid panelId;
             var context = BuildProject.OpenPanel(out panelId);
-            var devices = ((HmiServiceContainer)context.Services).HmiProjectService().Devices;
+            var devices = context.Services.HmiProjectService().Devices;
             var deviceService = Fake.Of<IDeviceService>((name, args) => name == "GetLocalDeviceId" ? panelId : name == "get_Devices" ? devices : null);
             // The designer's open project, whose device service its address editor asks.
             var project = Fake.Of<IHmiProject>((name, args) => name == "get_Services"

@@ -29,7 +29,7 @@ namespace FenviDor.Tests.Build
         public void WordAddressesOfTheDesignersTypesCompileAsTheTypesVarUserControlPairsThemWith()
         {
             Guid panelId;
-            var services = (HmiServiceContainer)BuildProject.OpenPanel(out panelId).Services;
+            var services = BuildProject.OpenPanel(out panelId).Services;
             Func<DataType, uint> flag = type =>
             {
                 var address = AddressInfo.CreateAsChild();

@@ -65,7 +65,7 @@ namespace FenviDor.Tests.Build
         public void AQueryCsvExportBuildsTheDialogsTargetsAndSaveMethods()
         {
             Guid panelId;
-            var services = (HmiServiceContainer)BuildProject.OpenPanel(out panelId).Services;
+            var services = BuildProject.OpenPanel(out panelId).Services;
             Func<CSVSaveTargetType?, HistoryDataSaveMethod?, Db2Csv> build = (target, method) =>
             {
                 var info = ExportCSVInfo.CreateAsChild();

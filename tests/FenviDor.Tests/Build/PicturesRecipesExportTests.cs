@@ -45,7 +45,7 @@ namespace FenviDor.Tests.Build
         public void ANewRecipesIndexAndClearAddressesBuildAsWords()
         {
             Guid panelId;
-            var services = (HmiServiceContainer)BuildProject.OpenPanel(out panelId).Services;
+            var services = BuildProject.OpenPanel(out panelId).Services;
             BuildProject.Keep(services, "_formulaCatalogService", Fake.Of<FormulaRegistries.IFormulaRegistry>());
             var recipe = FormulaNormalInfo.CreateAsChild();
 

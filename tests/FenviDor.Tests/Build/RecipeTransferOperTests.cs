@@ -23,7 +23,7 @@ namespace FenviDor.Tests.Build
             var context = BuildProject.Open();
             // An action's model takes the event aggregator as it is made.
             DependencyResolverStartup.Start().RegisterInstance<IEventAggregator>(new EventAggregator());
-            var services = (HmiServiceContainer)context.Services;
+            var services = context.Services;
             typeof(HmiServiceContainer).GetField("_formulaCatalogService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .SetValue(services, Fake.Of<FormulaRegistries.IFormulaRegistry>((name, args) => name == "GetFormulaId" ? (object)7u : null));
 

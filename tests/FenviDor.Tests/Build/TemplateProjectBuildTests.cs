@@ -141,7 +141,7 @@ namespace FenviDor.Tests.Build
             Assert.IsType<LocationState.LocationFrames>(Record.Exception(() => system.Build(context)));
             foreach (var step in new[] { "ApplyUploadPassword", "ApplyProjectProtection", "ApplyInstalment", "ApplyEncryptedPassword", "ApplyMd5Signature", "ApplyDeveloperSignature", "ApplyScreenSettings", "ApplyByteOrder", "ApplyInitWindow", "ApplyDropDownWindow", "ApplyNetAccess", "ApplyClockSource", "ApplyAudio", "ApplyFocusStyle", "ApplyIpObtainWay", "WriteLogEntry", "SetMainWindow", "WriteLanIp", "ApplyHistorySettings" })
                 typeof(PropertyAccessors).GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(system, new object[] { new FenviDor.Build.Common.Structs.SysSeg() });
-            IoC.Resolve<LangSegBuilder>().Build((ILanguageDefaults)context.Services.LanguageService());
+            IoC.Resolve<LangSegBuilder>().Build(context.Services.LanguageService());
             IoC.Resolve<PlcControlBuilder2>().Build(context);
             IoC.Resolve<AlertEventBuilder>().Build(context);
             IoC.Resolve<PlanTaskBuilder>().Build(context);

@@ -42,7 +42,7 @@ namespace FenviDor.Tests.Compiler
             var container = DependencyResolverStartup.Start();
             container.RegisterInstance<IEventAggregator>(new EventAggregator());
             container.RegisterInstance(Fake.Of<FenviDor.Hmi.Project.IHmiProjectService>());
-            var services = (HmiServiceContainer)context.Services;
+            var services = context.Services;
             var table = (ItemRegistry)services.RegisterTableService();
             typeof(HmiServiceContainer).GetField("_formulaCatalogService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .SetValue(services, Fake.Of<FormulaRegistries.IFormulaRegistry>());

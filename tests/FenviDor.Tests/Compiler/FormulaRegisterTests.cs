@@ -80,7 +80,7 @@ namespace FenviDor.Tests.Compiler
             Assert.Equal(10, catalog.FormulaRegisters.Count());
             foreach (var register in catalog.FormulaRegisters)
             {
-                Assert.Equal(register.Id, (uint)catalog.GetFormulaRegisterId(register.Key));
+                Assert.Equal(register.Id, catalog.GetFormulaRegisterId(register.Key));
             }
             Assert.Equal(10003, catalog.GetFormulaRegisterId(new FormulaRegisterKey(second.Id, FormulaRegisterType.Index)));
             Assert.Equal(2u, catalog.GetFormulaId(second.Id));

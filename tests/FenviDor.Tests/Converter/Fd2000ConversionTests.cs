@@ -101,7 +101,7 @@ namespace FenviDor.Tests.Converter
 
             Assert.Empty(_errors);
             var library = DataContractSerializerHelper.LoadDto<TextLibConfigInfoDto>(
-                (string)HmiPathManager.GetTextLibraryFileName(Path.Combine(_dir, "out", "Line1")));
+                HmiPathManager.GetTextLibraryFileName(Path.Combine(_dir, "out", "Line1")));
             Assert.Equal(new[] { "Alarm", "Pump" }, library.TextItemInfos.Select(t => t.Name));
             var alarm = library.TextItemInfos[0];
             Assert.Equal(2, alarm.StatusCount);

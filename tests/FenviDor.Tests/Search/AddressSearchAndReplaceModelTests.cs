@@ -57,7 +57,7 @@ namespace FenviDor.Tests.Search
             var variables = Fake.Of<IVariableTagLibraryService>(null);
 
             var model = AddressSearchAndReplaceModel.Create(deviceService);
-            var search = (AddressSearchModel)model.Search;
+            var search = model.Search;
             // The model starts on the device's first register that suits a word address.
             search.AddressType = AddressType.Word;
             Assert.Equal(DeviceId, search.DeviceId);

@@ -52,7 +52,7 @@ namespace FenviDor.Tests.Search
             container.RegisterInstance<global::Torvoto.Services.IEventAggregator>(new global::Torvoto.Services.EventAggregator());
             container.RegisterInstance(Fake.Of<IHmiProjectService>((name, args) => name == "get_CurrentProject" ? project : null));
             IoC.Initialize(new UnityDependencyResolver(container));
-            var search = (AddressSearchModel)AddressSearchAndReplaceModel.Create(deviceService).Search;
+            var search = AddressSearchAndReplaceModel.Create(deviceService).Search;
             search.AddressType = AddressType.Word;
             search.ByRange = true;
             search.MainAddressOfLower = 10;

@@ -20,8 +20,8 @@ namespace FenviDor.Tests.Torvoto
 
             var stream = new MemoryStream();
             var writer = Archive.NewForWrite(stream);
-            writer.Write((IArchivable)root);
-            writer.Write((IArchivable)leaf);
+            writer.Write(root);
+            writer.Write(leaf);
             writer.Writer.Flush();
 
             stream.Position = 0;
@@ -35,7 +35,7 @@ namespace FenviDor.Tests.Torvoto
             var copiedFolder = Assert.IsType<ParentBase>(copy.ChildAt(0));
             Assert.IsType<ChildBase>(copy.ChildAt(1));
             Assert.Same(copy, copiedFolder.Parent);
-            Assert.Same(copy, ((IChild)copy.ChildAt(1)).Parent);
+            Assert.Same(copy, copy.ChildAt(1).Parent);
             Assert.Same(copiedFolder, copiedFolder.ChildAt(0).Parent);
             // An object written twice comes back as the one object.
             Assert.Same(copiedFolder.ChildAt(0), copiedLeaf);

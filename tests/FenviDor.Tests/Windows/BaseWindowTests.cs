@@ -31,7 +31,7 @@ namespace FenviDor.Tests.Windows
             OpenProject(folder, Window(first, 1, "Main"), Window(second, 2, "Alarms"));
 
             Assert.EndsWith("(3)", HmiWindowHelper.GetDefaultDescription(WindowType.Basic, 3));
-            var directory = (string)HMIWindowService.GetConfigDir(WindowType.Basic);
+            var directory = HMIWindowService.GetConfigDir(WindowType.Basic);
             Assert.StartsWith(folder, directory);
             Assert.Equal("Basic", directory.Split('\\', '/').Last());
             Assert.Equal(new[] { first, second }, WindowsNumberCollection.Fetch().Select(w => w.Key));
