@@ -4,7 +4,7 @@ using FenviDor;
 using FenviDor.Hmi;
 using FenviDor.Project;
 
-namespace vpnWSEh5OGZvTlUu6g
+namespace Fd2000.ProjectDto
 {
     internal class FdeProjectFileTransformer : ProjectDtoConverterBase<FsProjectDto>
     {

@@ -9,7 +9,7 @@ using FenviDor.Workbench;
 using KuvBtliwlPQcwnMtdh;
 using tnylUrBE4GetSpKGGL;
 
-namespace Uq9T0qlT64C46nUP6c
+namespace Fd2000.ProjectDto
 {
 	internal class ProjectDtoFactory : Vr34TIZn3WEVan7lbH<FsProjectDto>
 	{

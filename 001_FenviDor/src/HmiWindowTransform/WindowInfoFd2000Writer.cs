@@ -17,7 +17,7 @@ using mFO5RKU5pOk9WfUGAw;
 using SWb0jnTOBhAkvJrNDi;
 using Window = FenviDor.Hmi.Transform.Fd2000.Data.Window;
 
-namespace sM5ULdBWLjya44KPgX
+namespace HmiWindowTransform
 {
     internal class WindowInfoFd2000Writer : ExporterBase
     {

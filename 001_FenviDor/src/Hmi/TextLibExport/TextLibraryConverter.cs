@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace P8L9wLWAOGEqjMen7c
+namespace Hmi.TextLibExport
 {
     partial class TextLibraryConverter : QMkpWAS5nGpsE3mtmc.DtoConverterBase<FenviDor.HMI.TextLibConfigInfoDto>
     {
