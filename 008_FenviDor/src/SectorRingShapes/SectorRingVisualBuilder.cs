@@ -10,7 +10,7 @@ namespace SectorRingShapes {
     /// Builds the outline of one ring sector; a null model is rejected when the builder is
     /// constructed, so builds never see one.
     /// </summary>
-    internal class SectorRingVisualBuilder : LQRvCqar2ZtETf89oU.meDREUAZ6AtioGNVU4 {
+    internal class SectorRingVisualBuilder : OutlineGenerators.meDREUAZ6AtioGNVU4 {
         private readonly object sectorRingModel;
         
         public SectorRingVisualBuilder([NotNull] SectorRingModel model) {

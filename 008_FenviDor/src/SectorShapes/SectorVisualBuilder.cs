@@ -10,7 +10,7 @@ namespace SectorShapes {
     /// Builds the outline of one sector; the model is checked once here and then reused for every
     /// build.
     /// </summary>
-    internal class SectorVisualBuilder : LQRvCqar2ZtETf89oU.meDREUAZ6AtioGNVU4 {
+    internal class SectorVisualBuilder : OutlineGenerators.meDREUAZ6AtioGNVU4 {
         private readonly object sectorModel;
         
         public SectorVisualBuilder([NotNull] SectorModel model) {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using Torvoto.Annotations;
 
-namespace LQRvCqar2ZtETf89oU
+namespace OutlineGenerators
 {
     interface IOutlineGenerator
     {

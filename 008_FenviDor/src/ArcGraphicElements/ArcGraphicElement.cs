@@ -1,4 +1,4 @@
-namespace QN2RGH2Wx31PXTO22uI
+namespace ArcGraphicElements
 {
     using System.Windows;
     using QEIld8xmV8BRNCt5h7;

@@ -1,4 +1,4 @@
-namespace Xso5C08RDZCfId4Yd1x {
+namespace HeaderPackets {
 	internal class HeaderPacket : uUTC1bgdqFbhQEgrBYG.SerializableNode {
 		public uint Id;
 		public ushort Version;

@@ -5,7 +5,7 @@ using rZhJRyCsLoTYKWLaPX3;
 using y0APdmHBCHFjoMUHh98;
 using zojtBBHaPhd3UP72mMc;
 
-namespace A8Kwnq4uy8j9aKDkaQC
+namespace CodedContentPayloads
 {
     /// <summary>
     /// Record holding two ushort codes, a uint id and one encoded content item.

@@ -6,7 +6,7 @@ using Serialization.Encodables;
 using Serialization.Records;
 using Serialization.Writers;
 
-namespace Serialization.Bundles2
+namespace Serialization.ChecksummedBundles
 {
     internal class BundleRecord : RecordBase
     {

@@ -5,7 +5,7 @@ using HFXhaquA6F1EuHsvRrr;
 using IICyyZ7QRjxWVoftSo8;
 using nhvQ81us2p5fd9A7fjj;
 
-namespace Protocol.Text2
+namespace Protocol.Text
 {
     internal class TextMessage : MessageBase
     {

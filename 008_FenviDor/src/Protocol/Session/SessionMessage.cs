@@ -6,7 +6,7 @@ using Ke9L3b7qNrSdrLeYZPd;
 using Mg3voJuKR3rYP74Ss0Y;
 using nhvQ81us2p5fd9A7fjj;
 
-namespace Protocol.Session2
+namespace Protocol.Session
 {
     internal class SessionMessage : MessageBase
     {

@@ -6,7 +6,7 @@ using J4DgY2fLiN6U8J6ipA8;
 using System;
 using System.IO;
 
-namespace XLG4chVbCN55eHpAKwo
+namespace CharTableRecords
 {
     internal class CharTableRecord : RecordBase
     {
