@@ -9,7 +9,7 @@ namespace ChannelConfigBuilding
 	internal static class ChannelBuilder
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static YKTPOTyTxV5dKWpcopp.ChannelConfig BuildChannel(this object channelItem, object buildContext)
+		public static ItemPairRecords.ChannelConfig BuildChannel(this object channelItem, object buildContext)
 		{
 			// The null check runs before anything is built. A null channelItem still fails later
 			// at the cast.
@@ -19,7 +19,7 @@ namespace ChannelConfigBuilding
 			}
 			
 			var item = (FenviDor.Hmi.Models.Configurations.DataSample.DataSampleChannelNonSerialItemModel)channelItem;
-			var config = new YKTPOTyTxV5dKWpcopp.ChannelConfig();
+			var config = new ItemPairRecords.ChannelConfig();
 			config.Flags |= 2u;
 			Torvoto.BitHelper.SetBitOn(ref config.Flags, 8);
 			// The format bits are ORed into the same Flags word, so every case has to leave the
@@ -40,7 +40,7 @@ namespace ChannelConfigBuilding
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void ApplyFlags(FenviDor.Hmi.Models.Configurations.DataSample.DataSampleChannelNonSerialItemModel item, YKTPOTyTxV5dKWpcopp.ChannelConfig config)
+		private static void ApplyFlags(FenviDor.Hmi.Models.Configurations.DataSample.DataSampleChannelNonSerialItemModel item, ItemPairRecords.ChannelConfig config)
 		{
 			switch (item.ChannelType)
 			{

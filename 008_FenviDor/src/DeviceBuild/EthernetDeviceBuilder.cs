@@ -101,7 +101,7 @@ namespace SegmentBuilding2
 	using System;
 	using System.Runtime.CompilerServices;
 	using SegmentBuilders;
-	using fpANyoWiskmQ8YLNhic;
+	using ChecksummedSections;
 
 	internal abstract class SegmentBuilder : SegmentBuilderBase
 	{

@@ -1,4 +1,4 @@
-namespace et7RP0xsA6e3DNMVlLI {
+namespace ArrayPackets {
 	internal class ArrayPacket : uUTC1bgdqFbhQEgrBYG.SerializableNode {
 		public uint Kind;
 		public object Source;

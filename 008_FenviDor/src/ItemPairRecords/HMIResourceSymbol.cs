@@ -1,4 +1,4 @@
-namespace YKTPOTyTxV5dKWpcopp
+namespace ItemPairRecords
 {
     /// <summary>
     /// A record of a flag word and two linked items. RecordList2 holds records of this type.
@@ -67,7 +67,7 @@ namespace YKTPOTyTxV5dKWpcopp
 }
 namespace App.Serialization.RecordList
 {
-    internal partial class RecordList2 : App.Components.ComponentBase<YKTPOTyTxV5dKWpcopp.ItemPairRecord2>
+    internal partial class RecordList2 : App.Components.ComponentBase<ItemPairRecords.ItemPairRecord2>
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public RecordList2()

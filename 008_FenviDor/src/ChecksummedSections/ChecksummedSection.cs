@@ -1,4 +1,4 @@
-namespace fpANyoWiskmQ8YLNhic {
+namespace ChecksummedSections {
 	partial class ChecksummedSection : zcBYrujOQjBgLJuqIwo.RecordBase
 	{
 		public object Data;

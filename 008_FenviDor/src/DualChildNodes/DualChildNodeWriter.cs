@@ -1,7 +1,7 @@
 using System.IO;
 using System.Runtime.CompilerServices;
 using k16yLOEeCF84WGq5NoL;
-namespace jTF1cHEOmZTMqwH3PBY{internal
+namespace DualChildNodes{internal
 class
 DualChildNodeWriter
 :

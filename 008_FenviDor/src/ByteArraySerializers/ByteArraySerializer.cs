@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace fllRZ0p1G1Y7yuH0TZL
+namespace ByteArraySerializers
 {
     /// <summary>
     ///     Zapisuje surowe dane bajtowe.

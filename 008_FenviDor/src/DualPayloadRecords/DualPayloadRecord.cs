@@ -1,7 +1,7 @@
 using System.IO;
 using System.Runtime.CompilerServices;
 
-namespace w5nDDvMGykAmRXemkeS
+namespace DualPayloadRecords
 {
 	internal class DualPayloadRecord : eJA32X7M2Xh5A7F7rL8.SerializerBase
 	{

@@ -1,4 +1,4 @@
-namespace wcl74xyJUYGGEUktFEB {
+namespace DataPackets {
 	/// <summary>
 	/// Packet with five scalar values, five slot references and a trailer reference, written in
 	/// that order.

@@ -1,4 +1,4 @@
-namespace kwCIsa8XFimQZRbHMne {
+namespace WrapperPackets {
 	/// <summary>
 	/// Packet that holds a single nested reference and writes it after the base fields.
 	/// </summary>
