@@ -1,4 +1,4 @@
-namespace icLMiBcgjUX0LRDVt4C
+namespace BuildItemProxies
 {
 	partial class BuildItemProxy : ProxyBase<BuildItem>
 	{

@@ -1,4 +1,4 @@
-namespace kNF8glpXdceAJchVCso
+namespace PlainValueSerializers
 {
     /// <summary>
     /// Adds no members; behaviour comes entirely from ValueSerializerBase.
