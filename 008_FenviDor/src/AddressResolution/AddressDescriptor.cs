@@ -1,4 +1,4 @@
-namespace AddressDescriptors2
+namespace AddressResolution
 {
     using System;
     using Torvoto.Annotations;

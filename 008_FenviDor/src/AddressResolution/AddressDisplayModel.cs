@@ -8,7 +8,7 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.FormulaLibrary;
 
-namespace yM6xrRtyZ8C7Vx8AatI
+namespace AddressResolution
 {
 	internal class AddressDisplayModel : IAddressDisplay
 	{
