@@ -219,7 +219,7 @@ namespace ComponentAccessors
         )
         {
             return 
-                (CsvExport2.GuiExportMapper.BuildCsvConfigFromContext(
+                (Db2CsvExportSettings.GuiExportMapper.BuildCsvConfigFromContext(
                      a, 
                      b
                  )

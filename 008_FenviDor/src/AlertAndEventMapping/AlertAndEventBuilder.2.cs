@@ -11,7 +11,7 @@ using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 
-namespace iUHMpRRd0Xnmc4jWBhI
+namespace AlertAndEventMapping
 {
     /// <summary>
     /// Builds the AlertRowData and AlertEventOptions records for one alert-and-event component from
@@ -35,23 +35,23 @@ namespace iUHMpRRd0Xnmc4jWBhI
                 global::uxBpAtKN6Dj7qyKLjr1.AlertRowData n = new global::uxBpAtKN6Dj7qyKLjr1.AlertRowData();
                 // Options are built before the query flags, and any exception from
                 // BuildAlertOptions is also wrapped by the catch below.
-                n.Options = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.CreateAlertOptions(model, context, offset);
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ApplyQueryFlags(model, n);
+                n.Options = global::AlertAndEventMapping.AlertAndEventBuilder.CreateAlertOptions(model, context, offset);
+                global::AlertAndEventMapping.AlertAndEventBuilder.ApplyQueryFlags(model, n);
                 // Convert.ToUInt32 throws OverflowException for a negative display group bound,
                 // and the catch turns that into a LocationException.
-                n.DisplayGroupBegin = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ToUnsigned(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetDisplayGroupBegin(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)));
-                n.DisplayGroupEnd = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ToUnsigned(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetDisplayGroupEnd(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)));
-                n.CommonData = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ResolveFirstValue(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model), context);
+                n.DisplayGroupBegin = global::AlertAndEventMapping.AlertAndEventBuilder.ToUnsigned(global::AlertAndEventMapping.AlertAndEventBuilder.GetDisplayGroupBegin(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)));
+                n.DisplayGroupEnd = global::AlertAndEventMapping.AlertAndEventBuilder.ToUnsigned(global::AlertAndEventMapping.AlertAndEventBuilder.GetDisplayGroupEnd(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)));
+                n.CommonData = global::AlertAndEventMapping.AlertAndEventBuilder.ResolveFirstValue(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model), context);
                 // CategoryData slots 0-3 receive the second through fifth resolved values; the
                 // first goes to CommonData.
-                n.CategoryData[0] = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ResolveSecondValue(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model), context);
-                n.CategoryData[1] = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ResolveThirdValue(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model), context);
-                n.CategoryData[2] = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ResolveFourthValue(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model), context);
-                n.CategoryData[3] = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ResolveFifthValue(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model), context);
+                n.CategoryData[0] = global::AlertAndEventMapping.AlertAndEventBuilder.ResolveSecondValue(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model), context);
+                n.CategoryData[1] = global::AlertAndEventMapping.AlertAndEventBuilder.ResolveThirdValue(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model), context);
+                n.CategoryData[2] = global::AlertAndEventMapping.AlertAndEventBuilder.ResolveFourthValue(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model), context);
+                n.CategoryData[3] = global::AlertAndEventMapping.AlertAndEventBuilder.ResolveFifthValue(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model), context);
                 //参与后端读写相关的控制功能
-                n.ControlAddress = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.UsesControlFunction(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryInfo(model))
-                    && global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.历史报警
-                    ? global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.CreateAlarmQuery(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetControlRegisterAddress(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryInfo(model)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldOne(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldTwo(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldThree(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldFour(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)))
+                n.ControlAddress = global::AlertAndEventMapping.AlertAndEventBuilder.UsesControlFunction(global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryInfo(model))
+                    && global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.历史报警
+                    ? global::AlertAndEventMapping.AlertAndEventBuilder.CreateAlarmQuery(global::AlertAndEventMapping.AlertAndEventBuilder.GetControlRegisterAddress(global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryInfo(model)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldOne(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldTwo(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldThree(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldFour(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)))
                     : null;
                 return n;
             }
@@ -64,8 +64,8 @@ namespace iUHMpRRd0Xnmc4jWBhI
                 global::zrfGgJ1O8MrBxoo7N0Q.LocationException qz = new global::zrfGgJ1O8MrBxoo7N0Q.LocationException();
                 // If model is not a ComponentBaseModel, this cast throws inside the catch block,
                 // and that exception propagates instead of the LocationException.
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.SetLocationFrame(qz, global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetComponentLocation(model));
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.SetTabItemLocation(qz, global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlertLocationTable());
+                global::AlertAndEventMapping.AlertAndEventBuilder.SetLocationFrame(qz, global::AlertAndEventMapping.AlertAndEventBuilder.GetComponentLocation(model));
+                global::AlertAndEventMapping.AlertAndEventBuilder.SetTabItemLocation(qz, global::AlertAndEventMapping.AlertAndEventBuilder.GetAlertLocationTable());
                 throw qz;
             }
         }
@@ -82,7 +82,7 @@ namespace iUHMpRRd0Xnmc4jWBhI
         {
             global::uxBpAtKN6Dj7qyKLjr1.AlertRowData row = (global::uxBpAtKN6Dj7qyKLjr1.AlertRowData)rowData;
             //报警类型
-            switch (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+            switch (global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
             {
                 case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.滚动报警:
                     {
@@ -107,12 +107,12 @@ namespace iUHMpRRd0Xnmc4jWBhI
                     }
                     break;
                 default:
-                    throw new System.InvalidOperationException("报警类型异常:" + (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
+                    throw new System.InvalidOperationException("报警类型异常:" + (global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
             }
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询)
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询)
             {
                 //统计值排序
-                switch (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetStatisticsSortType(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+                switch (global::AlertAndEventMapping.AlertAndEventBuilder.GetStatisticsSortType(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
                 {
                     case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.升序:
                         {
@@ -138,7 +138,7 @@ namespace iUHMpRRd0Xnmc4jWBhI
             else
             {
                 //排序
-                switch (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetSortKey(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+                switch (global::AlertAndEventMapping.AlertAndEventBuilder.GetSortKey(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
                 {
                     case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortKeys.时间:
                         {
@@ -156,11 +156,11 @@ namespace iUHMpRRd0Xnmc4jWBhI
                         }
                         break;
                     default:
-                        throw new System.InvalidOperationException("排序类型异常:" + (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetSortKey(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
+                        throw new System.InvalidOperationException("排序类型异常:" + (global::AlertAndEventMapping.AlertAndEventBuilder.GetSortKey(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
                 }
             }
             //确认方式
-            switch (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetConfirmMethod(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+            switch (global::AlertAndEventMapping.AlertAndEventBuilder.GetConfirmMethod(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
             {
                 case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.ConfirmMethods.自动确认:
                     {
@@ -178,14 +178,14 @@ namespace iUHMpRRd0Xnmc4jWBhI
                     }
                     break;
                 default:
-                    throw new System.InvalidOperationException("确认方式异常:" + (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetConfirmMethod(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
+                    throw new System.InvalidOperationException("确认方式异常:" + (global::AlertAndEventMapping.AlertAndEventBuilder.GetConfirmMethod(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
             }
             //闪烁
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) != global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询
-                && global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.IsBlink(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) != global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询
+                && global::AlertAndEventMapping.AlertAndEventBuilder.IsBlink(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
             {
                 //闪烁间隔
-                row.QueryFlags |= (uint)(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBlinkCycle(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) << 16);
+                row.QueryFlags |= (uint)(global::AlertAndEventMapping.AlertAndEventBuilder.GetBlinkCycle(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) << 16);
             }
         }
         /// <summary>
@@ -197,28 +197,28 @@ namespace iUHMpRRd0Xnmc4jWBhI
         public static global::FCRMokKKogARs19j1uh.AlertEventOptions BuildAlertOptions(this object model, object context, global::System.Windows.Vector offset)
         {
             global::FCRMokKKogARs19j1uh.AlertEventOptions d = new global::FCRMokKKogARs19j1uh.AlertEventOptions();
-            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ApplyDisplayFlags(model, d);
-            d.Position = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ResolvePosition(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetPosition(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetDisplaySettings(model)), offset);
+            global::AlertAndEventMapping.AlertAndEventBuilder.ApplyDisplayFlags(model, d);
+            d.Position = global::AlertAndEventMapping.AlertAndEventBuilder.ResolvePosition(global::AlertAndEventMapping.AlertAndEventBuilder.GetPosition(global::AlertAndEventMapping.AlertAndEventBuilder.GetDisplaySettings(model)), offset);
             // The width is reduced by ScrollBarWidth under the same condition that sets display
             // bit 4: a scroll bar on any category other than 滚动报警. WriteDisplayFlags has already
             // thrown for any other category value. For example, a width of 400 with a 20-wide
             // scroll bar becomes 380. ToShort throws OverflowException when the scroll bar width
             // is outside the short range. The cast of the difference back to short wraps in an
             // unchecked context.
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.UsesScrollBar(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBrowseMode(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
-                && (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.最近报警
-                    || global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.历史报警
-                    || global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询))
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.UsesScrollBar(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetBrowseMode(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
+                && (global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.最近报警
+                    || global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.历史报警
+                    || global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询))
             {
                 ((global::uRpjXwY0UDK2w9ZJnKo.LayoutMetrics)d.Position).Width = (short)(
                     ((global::uRpjXwY0UDK2w9ZJnKo.LayoutMetrics)d.Position).Width
                     -
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ToShort(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetScrollBarWidth(
-                            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBrowseMode(
-                                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)
+                    global::AlertAndEventMapping.AlertAndEventBuilder.ToShort(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetScrollBarWidth(
+                            global::AlertAndEventMapping.AlertAndEventBuilder.GetBrowseMode(
+                                global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)
                             )
                         )
                     )
@@ -226,119 +226,119 @@ namespace iUHMpRRd0Xnmc4jWBhI
                 // The height shrinks by the same scroll bar width only when overflow is set to
                 // Scroll; with AdaptFit only the width is reduced. For example, a height of 300
                 // with a width of 20 becomes 280.
-                if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetContentOverflowAction(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model))
+                if (global::AlertAndEventMapping.AlertAndEventBuilder.GetContentOverflowAction(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model))
                     == global::FenviDor.GraphicsDesigner.Presentation.Shapes.ContentOverflowActions.Scroll)
                 {
                     ((global::uRpjXwY0UDK2w9ZJnKo.LayoutMetrics)d.Position).Height = (short)(
                         ((global::uRpjXwY0UDK2w9ZJnKo.LayoutMetrics)d.Position).Height
                         -
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ToShort(
-                            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetScrollBarWidth(
-                                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBrowseMode(
-                                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)
+                        global::AlertAndEventMapping.AlertAndEventBuilder.ToShort(
+                            global::AlertAndEventMapping.AlertAndEventBuilder.GetScrollBarWidth(
+                                global::AlertAndEventMapping.AlertAndEventBuilder.GetBrowseMode(
+                                    global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)
                                 )
                             )
                         )
                     );
                 }
             }
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.UsesPageRegister(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBrowseMode(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.UsesPageRegister(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetBrowseMode(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)
                     )
                 ))
             {
                 // Mapped only when UsePageReg is set, which matches display bit 8; otherwise
                 // PageAddress keeps its default. Page addresses go through MapPageAddress rather
                 // than MapAddress.
-                d.PageAddress = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.CreateBrowseQuery(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetPageAddress(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBrowseMode(
-                            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)
+                d.PageAddress = global::AlertAndEventMapping.AlertAndEventBuilder.CreateBrowseQuery(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetPageAddress(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetBrowseMode(
+                            global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)
                         )
-                    ), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldOne(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)),
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldTwo(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldThree(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldFour(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)));
+                    ), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldOne(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)),
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldTwo(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldThree(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldFour(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)));
             }
             //滚动条宽度
-            d.ScrollBarWidth = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ToUnsigned(
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetScrollBarWidth(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBrowseMode(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)
+            d.ScrollBarWidth = global::AlertAndEventMapping.AlertAndEventBuilder.ToUnsigned(
+                global::AlertAndEventMapping.AlertAndEventBuilder.GetScrollBarWidth(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetBrowseMode(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)
                     )
                 )
             );
             //行间距
-            d.RowSpacing = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ToUnsigned(
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetRowSpacing(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)));
+            d.RowSpacing = global::AlertAndEventMapping.AlertAndEventBuilder.ToUnsigned(
+                global::AlertAndEventMapping.AlertAndEventBuilder.GetRowSpacing(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)));
             //列间距
-            d.ColumnSpacing = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ToUnsigned(
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetColumnSpacing(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)));
-            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.StoreOptions(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model), d, context);
-            d.Style = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ResolveStyle(
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)
+            d.ColumnSpacing = global::AlertAndEventMapping.AlertAndEventBuilder.ToUnsigned(
+                global::AlertAndEventMapping.AlertAndEventBuilder.GetColumnSpacing(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)));
+            global::AlertAndEventMapping.AlertAndEventBuilder.StoreOptions(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model), d, context);
+            d.Style = global::AlertAndEventMapping.AlertAndEventBuilder.ResolveStyle(
+                global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)
             );
-            d.Label = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ResolveLabel(
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)
+            d.Label = global::AlertAndEventMapping.AlertAndEventBuilder.ResolveLabel(
+                global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)
             );
-            d.AlertSource = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ResolveAlertValue(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model), context);
-            d.Title = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.CreateTitle(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetTableDrawing(model), context);
+            d.AlertSource = global::AlertAndEventMapping.AlertAndEventBuilder.ResolveAlertValue(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model), context);
+            d.Title = global::AlertAndEventMapping.AlertAndEventBuilder.CreateTitle(global::AlertAndEventMapping.AlertAndEventBuilder.GetTableDrawing(model), context);
             // QueryExport is built only for 历史报警 and is null in every other category. This is the
             // same category that gates ControlAddress in BuildAlertRow.
-            d.QueryExport = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.历史报警
+            d.QueryExport = global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.历史报警
                 ?
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.CreateStatisticsQuery(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryInfo(model),
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldOne(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)),
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldTwo(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldThree(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldFour(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)))
+                global::AlertAndEventMapping.AlertAndEventBuilder.CreateStatisticsQuery(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryInfo(model),
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldOne(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)),
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldTwo(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldThree(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldFour(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)))
             : null;
-            d.DisplaySettings = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.CreateSettingsQuery(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetSettings(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetDisplaySettings(model)),
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldOne(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)),
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldTwo(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldThree(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldFour(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)));
+            d.DisplaySettings = global::AlertAndEventMapping.AlertAndEventBuilder.CreateSettingsQuery(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetSettings(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetDisplaySettings(model)),
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldOne(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)),
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldTwo(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldThree(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldFour(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)));
             // Like QueryExport, ExportCsv is null outside 历史报警.
-            d.ExportCsv = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.历史报警 ?
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.CreateExportQuery(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetExportCsvInfo(
-                            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryInfo(model)
+            d.ExportCsv = global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.历史报警 ?
+                global::AlertAndEventMapping.AlertAndEventBuilder.CreateExportQuery(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetExportCsvInfo(
+                            global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryInfo(model)
                             ),
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldOne(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)),
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldTwo(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldThree(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldFour(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)))
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldOne(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)),
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldTwo(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldThree(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldFour(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)))
                 : null;
             //打印设置
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.UsesPrinting(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetPrintingSettings(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetTableDrawing(model))))
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.UsesPrinting(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetPrintingSettings(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetTableDrawing(model))))
             {
                 // Flag 23 is set only when printing is enabled. PrintSettings is built from the
                 // table's printing settings with the same offset as the component.
                 global::Torvoto.BitHelper.SetBitOn(ref d.DisplayFlags, 23);
-                d.PrintSettings = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.CreateTableDrawing(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetPrintingSettings(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetTableDrawing(model)
+                d.PrintSettings = global::AlertAndEventMapping.AlertAndEventBuilder.CreateTableDrawing(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetPrintingSettings(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetTableDrawing(model)
                     ), context, offset);
             }
             if (
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询
-                    && global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetStatisticsSortType(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.无)
+                global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询
+                    && global::AlertAndEventMapping.AlertAndEventBuilder.GetStatisticsSortType(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.无)
             {
                 // For 统计查询 with StatisticsSortType 无, WriteQueryFlags wrote no sort bits. The sort
                 // type is instead bound through the mapped StatisticsSortTypeAddress, and flag 9
                 // is set alongside it.
                 global::Torvoto.BitHelper.SetBitOn(ref d.DisplayFlags, 9);
-                d.StatisticsSortTypeAddress = global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.CreateAlarmQuery(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetStatisticsSortTypeAddress(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)
-                    ), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldOne(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)),
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldTwo(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldThree(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)), global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetQueryFieldFour(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetServices(context)));
+                d.StatisticsSortTypeAddress = global::AlertAndEventMapping.AlertAndEventBuilder.CreateAlarmQuery(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetStatisticsSortTypeAddress(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)
+                    ), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldOne(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)),
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldTwo(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldThree(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)), global::AlertAndEventMapping.AlertAndEventBuilder.GetQueryFieldFour(global::AlertAndEventMapping.AlertAndEventBuilder.GetServices(context)));
             }
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ShowsCheckBox(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBrowseMode(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model))))
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.ShowsCheckBox(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetBrowseMode(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model))))
             {
                 // Flag 27 follows ShowCheckBox alone, regardless of category or scroll settings.
                 global::Torvoto.BitHelper.SetBitOn(ref d.DisplayFlags, 27);
@@ -356,16 +356,16 @@ namespace iUHMpRRd0Xnmc4jWBhI
         static void WriteDisplayFlags(object model, object alertOptions)
         {
             global::FCRMokKKogARs19j1uh.AlertEventOptions options = (global::FCRMokKKogARs19j1uh.AlertEventOptions)alertOptions;
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model))
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model))
                     != global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.滚动报警
-                && global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.UsesScrollBar(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBrowseMode(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model))))
+                && global::AlertAndEventMapping.AlertAndEventBuilder.UsesScrollBar(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetBrowseMode(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model))))
             {
                 options.DisplayFlags |= 16u;
-                if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.IgnoresScrollBarHeight(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBrowseMode(
-                            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model))))
+                if (global::AlertAndEventMapping.AlertAndEventBuilder.IgnoresScrollBarHeight(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetBrowseMode(
+                            global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model))))
                 {
                     // Bit 25 (33554432) can only be set together with bit 4.
                     // IsIgnoreScrollBarHeight has no effect when the scroll bar is off or the
@@ -373,17 +373,17 @@ namespace iUHMpRRd0Xnmc4jWBhI
                     options.DisplayFlags |= 33554432u;
                 }
             }
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.UsesSlidingScreen(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBrowseMode(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model))))
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.UsesSlidingScreen(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetBrowseMode(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model))))
             {
                 // Bit 5 follows UseSlidingScreen for every category, unlike bit 4, which excludes
                 // 滚动报警.
                 options.DisplayFlags |= 32u;
             }
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.UsesPageRegister(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetBrowseMode(
-                        global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model))))
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.UsesPageRegister(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetBrowseMode(
+                        global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model))))
             {
                 // Bit 8 here and the PageAddress binding in BuildAlertOptions both follow
                 // UsePageReg, so they are always present together.
@@ -391,15 +391,15 @@ namespace iUHMpRRd0Xnmc4jWBhI
             }
             //报警种类
             //是否显示表头
-            switch (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+            switch (global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
             {
                 // The title flag is bit 6 (64) for every category, but each category reads its own
                 // ShowTitle property. Changing the category therefore changes which setting
                 // decides the bit.
                 case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.滚动报警:
                     {
-                        if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ShowsMarqueeTitle(
-                            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+                        if (global::AlertAndEventMapping.AlertAndEventBuilder.ShowsMarqueeTitle(
+                            global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
                         {
                             options.DisplayFlags |= 64u;
                         }
@@ -407,8 +407,8 @@ namespace iUHMpRRd0Xnmc4jWBhI
                     }
                 case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.历史报警:
                     {
-                        if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ShowsHistoryTitle(
-                            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+                        if (global::AlertAndEventMapping.AlertAndEventBuilder.ShowsHistoryTitle(
+                            global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
                         {
                             options.DisplayFlags |= 64u;
                         }
@@ -416,8 +416,8 @@ namespace iUHMpRRd0Xnmc4jWBhI
                     }
                 case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.最近报警:
                     {
-                        if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ShowsLatestTitle(
-                            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+                        if (global::AlertAndEventMapping.AlertAndEventBuilder.ShowsLatestTitle(
+                            global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
                         {
                             options.DisplayFlags |= 64u;
                         }
@@ -425,29 +425,29 @@ namespace iUHMpRRd0Xnmc4jWBhI
                     }
                 case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询:
                     {
-                        if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.ShowsStatisticsTitle(
-                            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+                        if (global::AlertAndEventMapping.AlertAndEventBuilder.ShowsStatisticsTitle(
+                            global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
                         {
                             options.DisplayFlags |= 64u;
                         }
                         break;
                     }
                 default:
-                    throw new System.InvalidOperationException("报警种类数据异常:" + (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
+                    throw new System.InvalidOperationException("报警种类数据异常:" + (global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
             }
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model))
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model))
                 == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询)
             {
                 //统计值排序
-                if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetStatisticsSortType(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model))
+                if (global::AlertAndEventMapping.AlertAndEventBuilder.GetStatisticsSortType(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model))
                     != global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.无)
                 {
                     // For 统计查询, the direction comes from StatisticsSortDirection. It is skipped
                     // altogether when StatisticsSortType is 无, so bit 11 stays clear and the
                     // direction is not validated. Ascending leaves bit 11 at zero.
-                    switch (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetStatisticsSortDirection(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+                    switch (global::AlertAndEventMapping.AlertAndEventBuilder.GetStatisticsSortDirection(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
                     {
                         case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortDirection.升序:
                             {
@@ -460,16 +460,16 @@ namespace iUHMpRRd0Xnmc4jWBhI
                             }
                             break;
                         default:
-                            throw new System.InvalidOperationException("排序类型错误:" + (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetStatisticsSortDirection(
-                                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
+                            throw new System.InvalidOperationException("排序类型错误:" + (global::AlertAndEventMapping.AlertAndEventBuilder.GetStatisticsSortDirection(
+                                global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
                     }
                 }
             }
             else
             {
                 //排序类型
-                switch (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetSortDirection(
-                    global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+                switch (global::AlertAndEventMapping.AlertAndEventBuilder.GetSortDirection(
+                    global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
                 {
                     // Other categories always use SortDirection. Bit 11 (2048) set means
                     // descending, and any value other than the two throws.
@@ -484,19 +484,19 @@ namespace iUHMpRRd0Xnmc4jWBhI
                         }
                         break;
                     default:
-                        throw new System.InvalidOperationException("排序类型错误:" + (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetSortDirection(
-                            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
+                        throw new System.InvalidOperationException("排序类型错误:" + (global::AlertAndEventMapping.AlertAndEventBuilder.GetSortDirection(
+                            global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
                 }
             }
             //超过范围显示方式
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.历史报警
-                || global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.最近报警
-                || global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetAlarmCategory(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询)
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.历史报警
+                || global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.最近报警
+                || global::AlertAndEventMapping.AlertAndEventBuilder.GetAlarmCategory(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.统计查询)
             {
                 // Overflow handling applies only to the three table categories. 滚动报警 skips it, so
                 // its ContentOverflowAction is neither encoded nor validated. Scroll is encoded as
                 // bit 16 clear and AdaptFit as bit 16 set (65536).
-                switch (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetContentOverflowAction(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+                switch (global::AlertAndEventMapping.AlertAndEventBuilder.GetContentOverflowAction(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
                 {
                     case global::FenviDor.GraphicsDesigner.Presentation.Shapes.ContentOverflowActions.Scroll:
                         {
@@ -509,18 +509,18 @@ namespace iUHMpRRd0Xnmc4jWBhI
                         }
                         break;
                     default:
-                        throw new System.InvalidOperationException("超过范围显示方式异常:" + (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetContentOverflowAction(global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
+                        throw new System.InvalidOperationException("超过范围显示方式异常:" + (global::AlertAndEventMapping.AlertAndEventBuilder.GetContentOverflowAction(global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)).ToString()));
                 }
             }
             //语言无关
-            if (global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.IsLanguageIndependent(
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+            if (global::AlertAndEventMapping.AlertAndEventBuilder.IsLanguageIndependent(
+                global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
             {
                 options.DisplayFlags |= 16777216u;
             }
             //动态调整列宽
-            if (!global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.UsesDynamicColumnWidth(
-                global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.GetNormalInfo(model)))
+            if (!global::AlertAndEventMapping.AlertAndEventBuilder.UsesDynamicColumnWidth(
+                global::AlertAndEventMapping.AlertAndEventBuilder.GetNormalInfo(model)))
             {
                 // This flag is inverted: bit 26 (67108864) is set when DynamicAdjustColumnWidth is
                 // false. A clear bit therefore means dynamic column widths are on.
@@ -529,11 +529,11 @@ namespace iUHMpRRd0Xnmc4jWBhI
         }
         internal static global::FCRMokKKogARs19j1uh.AlertEventOptions CreateAlertOptions(object model, object context, global::System.Windows.Vector offset)
         {
-            return global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.BuildAlertOptions(model, context, offset);
+            return global::AlertAndEventMapping.AlertAndEventBuilder.BuildAlertOptions(model, context, offset);
         }
         internal static void ApplyQueryFlags(object model, object rowData)
         {
-            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.WriteQueryFlags(model, rowData);
+            global::AlertAndEventMapping.AlertAndEventBuilder.WriteQueryFlags(model, rowData);
         }
         internal static object GetNormalInfo(object model)
         {
@@ -659,7 +659,7 @@ namespace iUHMpRRd0Xnmc4jWBhI
         }
         internal static void ApplyDisplayFlags(object model, object alertOptions)
         {
-            global::iUHMpRRd0Xnmc4jWBhI.AlertAndEventBuilder.WriteDisplayFlags(model, alertOptions);
+            global::AlertAndEventMapping.AlertAndEventBuilder.WriteDisplayFlags(model, alertOptions);
         }
         internal static object GetDisplaySettings(object model)
         {

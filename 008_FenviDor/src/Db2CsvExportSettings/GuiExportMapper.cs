@@ -15,7 +15,7 @@ using AppService;
 
 
 
-namespace CsvExport2
+namespace Db2CsvExportSettings
 {
     internal static class GuiExportMapper
     {

@@ -1,4 +1,4 @@
-namespace AlertAndEventBuild2
+namespace AlertAndEventMapping
 {
     using System;
     using System.Windows;

@@ -6,7 +6,7 @@ using FenviDor.Hmi.Models.Components.Common.GuiImport;
 using ItemSources;
 using VariableFactories;
 
-namespace Converters2 {
+namespace ImportBinding {
     /// <summary>
     /// Builds InputFile records from GuiImportData. The first argument must be a GuiImportData and
     /// the second a BuildContext, because every helper casts directly and any other type throws
