@@ -14,7 +14,7 @@ namespace HmiProjectLoading
     using FenviDor.Hmi.Services;
     using FontTextCache;
     using HmiConfigurationChecks;
-    using LT40dR8qYHo1dgP3cYR;
+    using MacroServices;
 
     /// <summary>
     /// Loads a project's HMI configuration on a background task, then builds and registers the

@@ -158,9 +158,9 @@ namespace HmiStartup
 
 			// Macro passwords come from both the current password infos and a stored backup, so
 			// both must be read before this call.
-			KCWDuBH4hcC8Nlti42g.MacroBuildService macroPasswordLoader = _resolver.Resolve<KCWDuBH4hcC8Nlti42g.MacroBuildService>();
+			MacroServices.MacroBuildService macroPasswordLoader = _resolver.Resolve<MacroServices.MacroBuildService>();
 			macroPasswordLoader.LoadMacros(provider.Macros, provider.MacroPasswordInfos, provider.GetMacroPasswordBackup());
-			Services.AddService(typeof(KCWDuBH4hcC8Nlti42g.MacroBuildService), macroPasswordLoader);
+			Services.AddService(typeof(MacroServices.MacroBuildService), macroPasswordLoader);
 
 			DeviceTagService audioLibLoader = _resolver.Resolve<DeviceTagService>();
 			audioLibLoader.LoadAudioLib(provider.AudioLibModel);

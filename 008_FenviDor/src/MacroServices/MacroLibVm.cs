@@ -1,4 +1,4 @@
-namespace KCWDuBH4hcC8Nlti42g
+namespace MacroServices
 {
     using System;
     using System.Collections.Generic;

@@ -7,7 +7,7 @@ using System;
 using System.IO;
 using TN8uwa9mqiL2a4BEU6;
 
-namespace QnROt1mZ6lL3DNrefRd
+namespace CleanOperations
 {
 	internal class CleanOperation : ICleanOperation
 	{

@@ -12,7 +12,7 @@ using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.Models.DeviceTag;
 using FenviDor.Hmi.Services;
 
-namespace jyvhqnHcJ1kPEGoP0mY
+namespace DeviceTags
 {
     internal class ReadonlyDeviceTagService : FreezableService, N2bU8UH99CA93uiAW3s, IReadonlyDeviceTagService
     {

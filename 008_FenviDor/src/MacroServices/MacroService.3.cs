@@ -12,7 +12,7 @@ using FenviDor.Macro;
 using FenviDor.Options;
 using FenviDor.Utility;
 
-namespace LT40dR8qYHo1dgP3cYR
+namespace MacroServices
 {
     internal class MacroService : IMacroRule, FenviDor.Hmi.Macro.IReadonlyMacroService
     {

@@ -1,4 +1,4 @@
-namespace x47n478XvuZ3CMvJpJq
+namespace BuildOperations
 {
     using System;
     using System.Threading.Tasks;
