@@ -15,7 +15,7 @@ using BuildContexts;
 using VarConversion;
 using FontRecords;
 using ShadowBuildHelpers;
-using SwitchChangeBuilders2;
+using SwitchChangeRendering;
 using TagPositionTextConversion;
 using TextBuild;
 using Text = FenviDor.Build.Common.Structs.Text;

@@ -32,7 +32,7 @@ using DeviceHosting;
 using DynamicGraphBuild;
 using RectHelpers;
 using SwitchChangeBuilder;
-using SwitchChangeBuilders2;
+using SwitchChangeRendering;
 using SwitchShadowBuilding;
 using VariableFactories;
 

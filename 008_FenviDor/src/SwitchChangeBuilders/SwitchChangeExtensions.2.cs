@@ -21,7 +21,7 @@ using AddressModel = FenviDor.Hmi.Models.Address.AddressModel;
 using GraphicPosition = FenviDor.GraphicsDesign.GraphicPosition;
 using KeyInfo = FenviDor.HMIWizard.Configurations.KeyInfo;
 
-namespace wjboDAY3GBxEC2oUqbR
+namespace SwitchChangeBuilders
 {
     internal static class SwitchChangeExtensions
     {

@@ -25,7 +25,7 @@ using ShadowBuildHelpers;
 using TagPositionTextConversion;
 using TextBuild;
 
-namespace SwitchChangeBuilders2
+namespace SwitchChangeRendering
 {
 	/// <summary>
 	/// Extension helpers that turn a switch-change bit model into runtime build structs. Most

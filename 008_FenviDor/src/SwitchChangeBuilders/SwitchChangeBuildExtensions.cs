@@ -30,7 +30,7 @@ using wFwBV1GECvyK5QBlAjy;
 using yA1k51xIVZHA7B4i6Qo;
 using zrfGgJ1O8MrBxoo7N0Q;
 
-namespace XDOXAm6T8gRPiHDU6SW
+namespace SwitchChangeBuilders
 {
     internal static class SwitchChangeBuildExtensions
     {

@@ -12,7 +12,7 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.Key
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.DataTransfer;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.FormulaTransfer;
 
-namespace wb5Y3Dr4Or2vPrURJCO
+namespace SwitchActionBuilding
 {
     internal static class SwitchPropertyExtensions
     {
