@@ -81,9 +81,9 @@ namespace UserRightsBrowserBuild
             // A negative or out-of-range spacing throws here and fails the whole element.
             list._rowSpace = Convert.ToUInt32(normalInfo.RowSpacing);
             list._colSpace = Convert.ToUInt32(normalInfo.ColumnSpacing);
-            ero9EDGwf3win8sxsA9.YxldrOGhunDX04jvNUL.Ou9GBECH45(normalInfo, list, buildContext);
-            list._inf = (ScrollInf)ero9EDGwf3win8sxsA9.YxldrOGhunDX04jvNUL.BuildScrollInfo(normalInfo);
-            list._title = (ListItmInfOffsTab)ero9EDGwf3win8sxsA9.YxldrOGhunDX04jvNUL.BuildItemList(normalInfo, context);
+            UserRightsBrowserBuild.YxldrOGhunDX04jvNUL.Ou9GBECH45(normalInfo, list, buildContext);
+            list._inf = (ScrollInf)UserRightsBrowserBuild.YxldrOGhunDX04jvNUL.BuildScrollInfo(normalInfo);
+            list._title = (ListItmInfOffsTab)UserRightsBrowserBuild.YxldrOGhunDX04jvNUL.BuildItemList(normalInfo, context);
             list._tab = (ListTableInf)TableStyling.TableStyleBuilder.BuildTableStyle(model.TableDrawing, context);
             list._sch = (SerchCtrl)UserRightsQuery.QueryControlBuilder.ToQueryControl(model.UserRightQueryPropertyInfo, context);
             list._dspCtrl = (CondCtrl)ConditionControlBuild.ConditionControlBuilder.BuildEffectiveCondition(model.DisplaySettings.Settings, buildContext.Services.GetTempStore(), buildContext.Services.GetHmiProjectBuilder(), buildContext.Services.GetAddressLabelService(), buildContext.Services.PPgnCCAGGI(), buildContext.Services.GetTagLibraryUpdater());

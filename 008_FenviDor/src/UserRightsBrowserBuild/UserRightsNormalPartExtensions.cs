@@ -17,7 +17,7 @@ using O5YATceyV3CYKy0dXXJ;
 using PGPXesdGcK1c4DQFEQu;
 using ServiceHost;
 
-namespace gfIe293SCpLX67iHdHd
+namespace UserRightsBrowserBuild
 {
     internal static class UserRightsNormalPartExtensions
     {

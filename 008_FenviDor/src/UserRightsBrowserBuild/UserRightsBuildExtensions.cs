@@ -10,7 +10,7 @@ using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal.Item;
 
-namespace lKYDN021I4mYywXeOtO
+namespace UserRightsBrowserBuild
 {
 	/// <summary>
 	/// Build helpers for the user rights browser part.

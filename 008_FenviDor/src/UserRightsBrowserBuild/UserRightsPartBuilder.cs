@@ -18,7 +18,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
-namespace ero9EDGwf3win8sxsA9 {
+namespace UserRightsBrowserBuild {
     internal static class UserRightsPartBuilder {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static ListItmInfOffsTab BuildItemList(this object a, object b) {
