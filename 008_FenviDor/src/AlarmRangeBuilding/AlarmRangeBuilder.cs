@@ -192,7 +192,7 @@ namespace AlarmRangeBuilding
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object CreateVariable(object limit, DataType dataType, object value, object address, object unit, object format, object tag)
 		{
-			return exxqXek8wiVjatJJNHE.VariableConverter.ConvertAddressValue(limit, dataType, value, address, unit, format, tag);
+			return VariableValueConversion.VariableConverter.ConvertAddressValue(limit, dataType, value, address, unit, format, tag);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

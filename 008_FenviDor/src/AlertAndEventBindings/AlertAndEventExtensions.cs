@@ -15,7 +15,7 @@ using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart;
-using fvmF7jyGneJsPxMPs5L;
+using FontRecords;
 using GUYwlhcQp2Ept6ZPZT8;
 using kXn7GPxZJFP1EEBkmG6;
 using O5YATceyV3CYKy0dXXJ;

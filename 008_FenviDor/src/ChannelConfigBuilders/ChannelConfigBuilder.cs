@@ -1,6 +1,6 @@
 using System;
 using BuildContexts;
-using exxqXek8wiVjatJJNHE;
+using VariableValueConversion;
 using Torvoto;
 using Torvoto.Presentation;
 using FenviDor.Build;

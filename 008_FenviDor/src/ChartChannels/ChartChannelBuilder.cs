@@ -67,10 +67,10 @@ namespace ChartChannels
             // Resizes the min address in place before it is converted, so the conversion sees the
             // word length that matches the channel type.
             AdjustAddressToDataType(((VariableData)setting.MinValue).Variable, dataType);
-            chartChnPrm._lmts1[0] = (Var)exxqXek8wiVjatJJNHE.VariableConverter.ConvertAddressValue(setting.MinValue, dataType, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.PPgnCCAGGI(), services.GetTagLibraryUpdater());
+            chartChnPrm._lmts1[0] = (Var)VariableValueConversion.VariableConverter.ConvertAddressValue(setting.MinValue, dataType, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.PPgnCCAGGI(), services.GetTagLibraryUpdater());
 
             AdjustAddressToDataType(((VariableData)setting.MaxValue).Variable, dataType);
-            chartChnPrm._lmts1[1] = (Var)exxqXek8wiVjatJJNHE.VariableConverter.ConvertAddressValue(setting.MaxValue, dataType, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.PPgnCCAGGI(), services.GetTagLibraryUpdater());
+            chartChnPrm._lmts1[1] = (Var)VariableValueConversion.VariableConverter.ConvertAddressValue(setting.MaxValue, dataType, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.PPgnCCAGGI(), services.GetTagLibraryUpdater());
 
             if (setting.IsLineMark)
             {

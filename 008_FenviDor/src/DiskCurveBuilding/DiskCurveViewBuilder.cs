@@ -120,7 +120,7 @@ namespace DiskCurveBuilding
                 Torvoto.BitHelper.SetBitOn(ref render.zh5x4s6YZQ, 5);
                 render.cx0x3ftZFa = new dfdZkbEIW20nGPO0kO0.LiveFontSettings
                 {
-                    XEuwAdksR8 = fvmF7jyGneJsPxMPs5L.rF8mamyinXpuIseVqfU.BuildFontAttributes(scaleModel.LiveFontInfo, buildContext),
+                    XEuwAdksR8 = FontRecords.rF8mamyinXpuIseVqfU.BuildFontAttributes(scaleModel.LiveFontInfo, buildContext),
                     VOpwgSlhY0 = POPMlN3Ob5QKx6gEPkU.QvERuR3B6tPncAE330l.fp31hqQgo6(scaleModel.LiveShowTime, scaleModel.LiveTimeFormat, scaleModel.LiveShowDate, scaleModel.LiveDateFormat, scaleModel.LiveDateSeparator),
                     QNJwNGm8Es = KR87dRxh0hZS62LajqI.PositionFlags.V06ep9Pswm()
                 };
@@ -445,7 +445,7 @@ namespace DiskCurveBuilding
             record.ExtraOffset = (uint)scaleModel.TimeMainScale;
             record.BlockSize = 1u;
             record.StartOffset = GetTimeLabelWidth(scaleModel);
-            record.LeftValue = fvmF7jyGneJsPxMPs5L.rF8mamyinXpuIseVqfU.BuildFontAttributes(scaleModel.FontInfoTime, buildContext);
+            record.LeftValue = FontRecords.rF8mamyinXpuIseVqfU.BuildFontAttributes(scaleModel.FontInfoTime, buildContext);
 
             B80P1ExcrQ9iLEq8igU.AlarmStyle timeStyle = new B80P1ExcrQ9iLEq8igU.AlarmStyle();
             if (scaleModel.UseTimeScale)
@@ -568,7 +568,7 @@ namespace DiskCurveBuilding
             record.EndOffset = (uint)(scaleModel.IsUseFlagY ? scaleModel.Decimal : 0);
             if (scaleModel.IsUseFlagY)
             {
-                record.LeftValue = fvmF7jyGneJsPxMPs5L.rF8mamyinXpuIseVqfU.BuildFontAttributes(scaleModel.FontInfoY, buildContext);
+                record.LeftValue = FontRecords.rF8mamyinXpuIseVqfU.BuildFontAttributes(scaleModel.FontInfoY, buildContext);
             }
             else
             {

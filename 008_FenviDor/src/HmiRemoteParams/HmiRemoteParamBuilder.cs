@@ -76,7 +76,7 @@ namespace HmiRemoteParams
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object ResolveHmiIpPort(object value, DataType dataType, object arg1, object arg2, object arg3, object arg4, object arg5)
         {
-            return exxqXek8wiVjatJJNHE.VariableConverter.ConvertNumberValue(value, dataType, arg1, arg2, arg3, arg4, arg5);
+            return VariableValueConversion.VariableConverter.ConvertNumberValue(value, dataType, arg1, arg2, arg3, arg4, arg5);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

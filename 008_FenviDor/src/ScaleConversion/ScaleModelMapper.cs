@@ -4,7 +4,7 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.Scale.Normal;
-using fvmF7jyGneJsPxMPs5L;
+using FontRecords;
 using iwGSYldIadPMfq9adit;
 using Kj6OHKEFTJbSE0PA24g;
 using kXn7GPxZJFP1EEBkmG6;

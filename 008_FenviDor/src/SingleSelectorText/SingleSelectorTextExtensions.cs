@@ -14,7 +14,7 @@ using FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Setting;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Text;
 using FenviDor.Hmi.TextLibrary;
-using fvmF7jyGneJsPxMPs5L;
+using FontRecords;
 using Structs = FenviDor.Build.Common.Structs;
 
 namespace SingleSelectorText

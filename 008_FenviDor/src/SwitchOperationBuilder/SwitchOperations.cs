@@ -6,7 +6,7 @@ namespace SwitchOperationBuilder {
     using VarConversion;
     using Ctsv4hSJmipaQ5L5dp;
     using DeviceHosting;
-    using exxqXek8wiVjatJJNHE;
+    using VariableValueConversion;
     using VariableFactories;
     using FenviDor.Build.Common.Structs;
     using FenviDor.Hmi;

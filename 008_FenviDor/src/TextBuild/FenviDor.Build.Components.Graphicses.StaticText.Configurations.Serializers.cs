@@ -214,7 +214,7 @@ namespace TextBuild
                 // for that language, the font configured for the language itself is used.
                 result.Fonts.Add(info != null
                     ? (ComponentItem)It2Y5j12VLM1s4pAr7C.ObeDSn1o7Fkp8EDI5N9.vFjqVFLtGm(info.FontStyleInfo, buildContext)
-                    : (ComponentItem)fvmF7jyGneJsPxMPs5L.rF8mamyinXpuIseVqfU.BuildFontAttributes(languageInfo.Font, buildContext));
+                    : (ComponentItem)FontRecords.rF8mamyinXpuIseVqfU.BuildFontAttributes(languageInfo.Font, buildContext));
                 // If label positions may be set, each language uses its own position, or a default
                 // one when it has no content. Otherwise every language gets the part's single
                 // TagPosition.

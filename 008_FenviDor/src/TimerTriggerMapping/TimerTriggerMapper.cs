@@ -135,7 +135,7 @@ namespace TimerTriggerMapping
             {
                 // Repeat frequency is converted as a Word, whether it comes from a constant or an
                 // address.
-                settings.RepeatFrequencyObject = zFI4rB1cnR2B29epqFe.NumberModelConverter.ConvertNumberModel(
+                settings.RepeatFrequencyObject = VariableValueConversion.NumberModelConverter.ConvertNumberModel(
                     closeModel.RepeatFrequency, DataType.Word,
                     services.ServiceName, services.ServiceAddress, services.ServiceType, services.ServiceDefault);
             }

@@ -10,7 +10,7 @@ using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal.Item;
-using fvmF7jyGneJsPxMPs5L;
+using FontRecords;
 using JkwaUM3V1JuUsc3byi6;
 using kXn7GPxZJFP1EEBkmG6;
 using O5YATceyV3CYKy0dXXJ;

@@ -343,8 +343,8 @@ namespace iUGIbvGRWByUHNeglHY
 				return result;
 			}
 			StudioServiceContainer services = GetServices(b);
-			result._lmts[0] = (Var)exxqXek8wiVjatJJNHE.VariableConverter.ConvertNumberValue(model.Minimum, DataType.Double, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.PPgnCCAGGI(), services.GetTagLibraryUpdater());
-			result._lmts[1] = (Var)exxqXek8wiVjatJJNHE.VariableConverter.ConvertNumberValue(model.Maximum, DataType.Double, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.PPgnCCAGGI(), services.GetTagLibraryUpdater());
+			result._lmts[0] = (Var)VariableValueConversion.VariableConverter.ConvertNumberValue(model.Minimum, DataType.Double, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.PPgnCCAGGI(), services.GetTagLibraryUpdater());
+			result._lmts[1] = (Var)VariableValueConversion.VariableConverter.ConvertNumberValue(model.Maximum, DataType.Double, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.PPgnCCAGGI(), services.GetTagLibraryUpdater());
 			return result;
 		}
 

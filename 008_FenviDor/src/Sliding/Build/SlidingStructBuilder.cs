@@ -7,7 +7,7 @@ using ControlSettingMapping;
 using Converters3;
 using DeviceHosting;
 using DynamicGraphBuild;
-using exxqXek8wiVjatJJNHE;
+using VariableValueConversion;
 using Torvoto;
 using Torvoto.Services;
 using FenviDor.Build.Common.Structs;

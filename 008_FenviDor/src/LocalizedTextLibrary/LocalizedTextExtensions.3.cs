@@ -1,4 +1,4 @@
-namespace httF3ETpUuGntsUdWXF
+namespace LocalizedTextLibrary
 {
     using FenviDor.Hmi.Components.Text;
     using System;

@@ -7,7 +7,7 @@ using FenviDor.Hmi.Models.Number;
 using System;
 using System.ComponentModel;
 
-namespace exxqXek8wiVjatJJNHE
+namespace VariableValueConversion
 {
     /// <summary>
     /// Turns the configured values of screen elements into runtime Var values, either from a fixed

@@ -1,4 +1,4 @@
-namespace fvmF7jyGneJsPxMPs5L
+namespace FontRecords
 {
     using System;
 

@@ -6,7 +6,7 @@ using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models.Components.Common.LocalizedLanguage;
 using FenviDor.Hmi.TextLibrary;
 
-namespace Localization2
+namespace LocalizedTextLibrary
 {
     internal static class LocalizedTextExtensions
     {

@@ -7,7 +7,7 @@ using FenviDor.Hmi.Models.Components.Common.Variable;
 using FenviDor.Hmi.Models.Number;
 
 
-namespace zFI4rB1cnR2B29epqFe
+namespace VariableValueConversion
 {
     static class RegisterValueConversions
     {
