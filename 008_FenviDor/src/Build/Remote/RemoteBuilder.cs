@@ -77,7 +77,7 @@ namespace Build.Remote
                 {
                     var current = enumerator2.Current;
                     num++;
-                    remoteSeg._rmts.Items.Add(new LibFrmItem<RemotePrm>(num, (RemotePrm)KT5aLaRH5DZt0TjuDvq.AF4TBORT5imaUeNMPQL.R30s0tgCia(current, buildContext.Services.GetTempStore(), buildContext.Services.GetHmiProjectBuilder(), buildContext.Services.GetAddressLabelService(), buildContext.Services.PPgnCCAGGI(), buildContext.Services.GetTagLibraryUpdater())));
+                    remoteSeg._rmts.Items.Add(new LibFrmItem<RemotePrm>(num, (RemotePrm)PlcRemotePrmMapping.AF4TBORT5imaUeNMPQL.R30s0tgCia(current, buildContext.Services.GetTempStore(), buildContext.Services.GetHmiProjectBuilder(), buildContext.Services.GetAddressLabelService(), buildContext.Services.PPgnCCAGGI(), buildContext.Services.GetTagLibraryUpdater())));
                 }
             }
             return remoteSeg;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
-namespace Ctwrw2dkCUXnbpvJD7W
+namespace GraphStates
 {
     /// <summary>
     /// Builds one state entry per graph status, in status order.

@@ -14,7 +14,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using DataType = FenviDor.Hmi.DataType;
 
-namespace GfFOHuRp5kZUiJSiM9x
+namespace ConversionHost
 {
     internal static class NumericCharDesignConverter
     {

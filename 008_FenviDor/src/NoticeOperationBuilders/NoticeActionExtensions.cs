@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 
-namespace I4ghZSlDNCkF2xyVUlL
+namespace NoticeOperationBuilders
 {
     using System;
 

@@ -20,7 +20,7 @@ using USR7rB5TI9Fe8dBt34W;
 using X5yE4mTECEFmVPHKwRN;
 using X9O8SX5nWT67blQKH9s;
 
-namespace MlVP19ry3u7O1bebnla
+namespace TitleTextBuilding
 {
     /// <summary>
     /// 工程建立上下文对象移动的扩展

@@ -20,7 +20,7 @@ using FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty;
 
-namespace HfPk88CIh4iukTaplO9
+namespace IndicatorBuilder
 {
 	internal static class RegistrationResolver
 	{

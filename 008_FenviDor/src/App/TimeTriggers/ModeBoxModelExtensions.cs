@@ -4,7 +4,7 @@ using FenviDor.Hmi.Address;
 using System;
 using FenviDor.Hmi.Models.TriggerConditions;
 
-namespace JKsCwSb6GctE3Wk8S1c
+namespace App.TimeTriggers
 {
     /// <summary>
     /// The helpers below take the model as object and cast it to ModeBoxModel, so any other type

@@ -1,4 +1,4 @@
-namespace KT5aLaRH5DZt0TjuDvq
+namespace PlcRemotePrmMapping
 {
     using FenviDor.Build.Common;
     using FenviDor.Build.Common.Structs;
