@@ -10,7 +10,7 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.XYChartPart;
 using LocationState;
-using jtGTnWyFQfyWs2iyr1t;
+using ConditionControls;
 using OutputHelpers;
 using PositionHelpers;
 using RegisterAddressing;

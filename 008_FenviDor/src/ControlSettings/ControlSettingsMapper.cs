@@ -230,7 +230,7 @@ namespace ControlSettingMapping
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateBitWriteItem(object address, bool setOn, object primary, object secondary, object tertiary, object quaternary)
         {
-            return Xcly9hQ9BdMcBTlh0u.RequestBuilder.BuildBooleanRequest(address, setOn, primary, secondary, tertiary, quaternary);
+            return Operations.RequestBuilder.BuildBooleanRequest(address, setOn, primary, secondary, tertiary, quaternary);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static bool ReadNoticeWordAddressBefore(object control)
@@ -250,7 +250,7 @@ namespace ControlSettingMapping
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateWordWriteItem(object address, object value, object primary, object secondary, object tertiary, object quaternary)
         {
-            return Xcly9hQ9BdMcBTlh0u.RequestBuilder.BuildDataRequest(address, value, primary, secondary, tertiary, quaternary);
+            return Operations.RequestBuilder.BuildDataRequest(address, value, primary, secondary, tertiary, quaternary);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static bool ReadIsTriggerMacroBefore(object control)
@@ -267,7 +267,7 @@ namespace ControlSettingMapping
         {
             // A macro item carries only the macro's Guid. It is not checked here whether that
             // macro exists.
-            return Xcly9hQ9BdMcBTlh0u.RequestBuilder.BuildGuidRequest(macroId);
+            return Operations.RequestBuilder.BuildGuidRequest(macroId);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static bool ReadNoticeBitAddressAfter(object control)

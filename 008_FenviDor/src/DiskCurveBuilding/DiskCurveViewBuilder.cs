@@ -302,7 +302,7 @@ namespace DiskCurveBuilding
             state.BLTc7r9HQH = CreateColorPart((DiskCurveScaleModel)model.DiskCurveScaleInfo, buildContext);
             state.QBfc5gKfRA = CreateCursorPart(normal, buildContext);
             state.pHjcsK6QDW = CreateFlagsPart(normal, buildContext);
-            state.cXcctm8KCm = jtGTnWyFQfyWs2iyr1t.SFedcnyD7OvfALWElou.BuildIfEffective(displaySettings.Settings, services.tJmVfJSUj3, services.QRMVL2VQX4, services.BCDVkhEevj, services.ACgV6aZrKC);
+            state.cXcctm8KCm = ConditionControls.SFedcnyD7OvfALWElou.BuildIfEffective(displaySettings.Settings, services.tJmVfJSUj3, services.QRMVL2VQX4, services.BCDVkhEevj, services.ACgV6aZrKC);
             state.zlWcMEqqhg = RegisterAddressing.AddressRegisterBuilder.K4TXjJEU0a(normal.PauseAddress, services.tJmVfJSUj3, services.QRMVL2VQX4, services.BCDVkhEevj, services.ACgV6aZrKC);
 
             SamplingChannelData channel = (SamplingChannelData)model.SamplingChannel;

@@ -133,7 +133,7 @@ namespace ElbowPartBuilders
 		
 		internal static  object  BuildEffectiveItem(  object  settings, object layout, object style, object anchor, object bounds)
 		{
-			return jtGTnWyFQfyWs2iyr1t.ConditionBuildExtensions.BuildIfEffective(settings, layout, style, anchor, bounds);
+			return ConditionControls.ConditionBuildExtensions.BuildIfEffective(settings, layout, style, anchor, bounds);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		

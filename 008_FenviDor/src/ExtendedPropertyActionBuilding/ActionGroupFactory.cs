@@ -4,7 +4,7 @@ using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
 namespace ExtendedPropertyActionBuilding
 {
     using System;
-    using Xcly9hQ9BdMcBTlh0u;
+    using Operations;
 
     /// <summary>
     /// Turns the actions enabled on an extended property into an ordered action group.

@@ -8,7 +8,7 @@ namespace SegmentTabs
     using FenviDor.Asynchronous;
     using FenviDor.Utility;
     using LanguageConfiguration;
-    using Q3R0U4temjWtao95tf5;
+    using WindowBuild;
 
     /// <summary>
     /// represent a builder to build the segment table of a start segment.

@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 
-namespace jtGTnWyFQfyWs2iyr1t
+namespace ConditionControls
 {
 	/// <summary>
 	/// Builds the optional condition objects for a part from its model settings and the layout,

@@ -8,7 +8,7 @@ using JdmqH03vFlnXJV8SXN;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models.Components;
 
-namespace YQXFac9HGeex1NZ6tpa
+namespace ZIndexOrdering
 {
     internal class GroupGraphicLabelProvider : ComponentPartRenderer
     {

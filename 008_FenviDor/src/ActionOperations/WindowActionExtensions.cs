@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 
-namespace YiH26olcJQyw1Cutk60
+namespace ActionOperations
 {
     using System;
 

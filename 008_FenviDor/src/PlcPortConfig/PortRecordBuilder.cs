@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 #pragma warning disable 1591
 
-namespace bBnBDKCkMS5PswtO6GB
+namespace PlcPortConfig
 {
    internal static class PortRecordBuilder
    {

@@ -9,7 +9,7 @@ using FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart.TransmissionSet;
 using FenviDor.Hmi.Models.Data;
 using BuildContexts;
 
-namespace Xcly9hQ9BdMcBTlh0u
+namespace Operations
 {
     internal sealed class KMMouseStateConverter
     {

@@ -8,7 +8,7 @@ using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
 using FenviDor.Hmi.Extensions;
 
-namespace wiUdk66JPCT9fWdjI5t
+namespace GroupGalleryStrategies
 {
     internal class GroupGraphParamProvider : GraphParamProviderBase
     {

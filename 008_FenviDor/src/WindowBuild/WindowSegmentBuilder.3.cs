@@ -18,7 +18,7 @@ using MnFPhIdpZ01tMATm8Hl;
 using TCY7XeITOjHtcTJ1RSF;
 using sjL7Dn58FNr6LFaK8sL;
 
-namespace Q3R0U4temjWtao95tf5
+namespace WindowBuild
 {
     internal class WindowSegmentBuilder
     {
