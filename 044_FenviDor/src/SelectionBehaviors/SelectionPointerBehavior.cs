@@ -8,7 +8,7 @@ using ICSharpCode.WpfDesign.Extensions;
 using FenviDor.GraphicsDesigner.Services;
 using App.Grouping;
 using CursorHelpers;
-using ClickDragGestures2;
+using DesignerGestures;
 
 namespace SelectionBehaviors
 {

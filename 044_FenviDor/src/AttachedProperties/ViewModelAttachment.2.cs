@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Windows;
 
-namespace kE1u4vpGkQ1hKgD6t54
+namespace AttachedProperties
 {
     internal partial class ViewModelAttachment : System.Windows.DependencyObject
     {

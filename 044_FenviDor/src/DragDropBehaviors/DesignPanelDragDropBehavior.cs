@@ -7,7 +7,7 @@ using FenviDor.Services;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer;
 
-namespace UZZ62Yq8sZQj5BpJMr
+namespace DragDropBehaviors
 {
     /// <summary>
     /// Drag-drop behavior for the design panel. A drag session is active only between BeginDrag and

@@ -11,7 +11,7 @@ using FenviDor.GraphicsDesigner.Services;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Services;
 
-namespace ClickDragGestures2
+namespace DesignerGestures
 {
 
     internal class ClickOrDragGesture : ClickOrDragMouseGesture

@@ -1,4 +1,4 @@
-namespace ScaleExtensions2
+namespace ScaleDesignExtensions
 {
     using FenviDor.GraphicsDesigner;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;

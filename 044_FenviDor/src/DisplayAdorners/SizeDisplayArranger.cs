@@ -7,7 +7,7 @@ using ICSharpCode.WpfDesign.Extensions;
 using ICSharpCode.WpfDesign.Adorners;
 using ICSharpCode.WpfDesign.Designer;
 using FenviDor.GraphicsDesigner;
-namespace HXVLkVRMYQREjV99bM0
+namespace DisplayAdorners
 {
     /// <summary>
     /// Positions the width label below the adorned element and the height label to its right, each

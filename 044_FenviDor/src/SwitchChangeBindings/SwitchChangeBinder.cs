@@ -9,7 +9,7 @@ using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart;
 using ICSharpCode.WpfDesign;
 
-namespace M4mK9ySLXd20JTE6pqv {
+namespace SwitchChangeBindings {
     internal class SwitchChangeBinder : FontOperationBase {
         /// <summary>
         /// Switch-change statuses never report a special font style, whatever the status.

@@ -8,7 +8,7 @@ using FenviDor.GraphicsDesigner.Binders.Components;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Project;
 
-namespace u1TDGPocUgH04wY044a
+namespace UserRightsBrowserBinders
 {
     class UserRightsBrowserViewBinder : ProjectViewBinderBase<UserRightsBrowserInfo, UserRightsBrowser>
     {
