@@ -10,7 +10,7 @@ using SHXeLYWMuYurqeArNuf;
 using ICSharpCode.WpfDesign.Extensions;
 using System.Windows.Controls;
 
-namespace rnUZcwWLYoD21QJhDhl
+namespace SectorRingResizeExtensions
 {
     /// <summary>
     /// Overrides the ellipse extension for sector rings. They then get sector ring resize handles

@@ -6,7 +6,7 @@ using Host;
 
 using ICSharpCode.WpfDesign;
 
-namespace HorizontalAlignment2
+namespace Alignment.MiddleHorizontal
 {
     /// <summary>
     /// 图形水平中线对齐工具类

@@ -6,7 +6,7 @@ using Host;
 
 using ICSharpCode.WpfDesign;
 
-namespace VerticalAlignment2
+namespace CenterLineAlignment
 {
     /// <summary>
     /// 图形垂直中线对齐工具类

@@ -10,7 +10,7 @@ using FenviDor.Locating;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 
-namespace pNuY6CT5GfMaCIMjaCb
+namespace ComponentAddressExtractors
 {
     /// <summary>
     /// 元件地址提取器 

@@ -34,7 +34,7 @@ using knUCgrJx3qoL53pAuyS;
 using qQXX4AJ0D2T9CUD0465;
 using M3ZJFBJ3fXvQN6nASrn;
 
-namespace cix1RnwetdwqDUdC3Gl
+namespace DesignerCommands
 {
     internal partial class CommandService {
         /// <summary>

@@ -6,7 +6,7 @@ using FenviDor.GraphicsDesigner;
 using DesignOperations;
 using PlacementOperations;
 
-namespace sywR8tHV9h1XqAQcQIL
+namespace MoveLeftOperations
 {
     /// <summary>
     /// Command that shifts every selected element one unit left by supplying a fixed offset to the
