@@ -54,7 +54,7 @@ namespace FenviDor.Tests.Build
     /// <summary>
     /// Exports, data sampling and chart settings as their dialogs (or defaults) set them, through the builders that
     /// turn them into the panel's records: the query CSV export (008 CsvExportBuilder2), the database-operation and
-    /// recipe exports (Converts.Db2Csv), a data sample's store (StoreBuilder), a history channel's display format
+    /// recipe exports (ExportSettingsBuilder), a data sample's store (StoreBuilder), a history channel's display format
     /// (HistoryDataHelper), a PLC control's trigger (PlcTriggerConditions) and the chart dot markers (ChartChannels,
     /// ChartChannelMapping).
     /// </summary>

@@ -23,7 +23,7 @@ namespace FenviDor.Tests.Build
     /// <summary>
     /// A part whose picture is off (008 GraphShadowExtensions, as ComponentConverter calls it for a
     /// numeric display), a new recipe's index and clear addresses (RegisterCompiler), a database-operation CSV export's
-    /// custom file name (045 GuiExportData into Converts.Db2Csv) and the PDF export's custom-name check (018 ExportPDFInfo).
+    /// custom file name (045 GuiExportData into ExportSettingsBuilder) and the PDF export's custom-name check (018 ExportPDFInfo).
     /// </summary>
     [Collection("IDE host")]
     public class PicturesRecipesExportTests

@@ -14,7 +14,7 @@ namespace FenviDor.Hmi.Components.Parts
         USB1,
         USB2,
         USB3,
-        // Another vocabulary of the save target, read by out-of-build twins (MemoryCardFile also by 008's Converts.Db2Csv).
+        // Another vocabulary of the save target, read by out-of-build twins (MemoryCardFile also by 008's ExportSettingsBuilder).
         None,
         File,
         MemoryCardFile,

@@ -24,7 +24,7 @@ namespace FenviDor.Hmi.Components.Parts
         AppendCSVFile = 4,
         // Written by 018's G-code editor's save-as settings as a new element's save method.
         Once = 5,
-        // Read by 008's Converts.Db2Csv: the export overwrites its file (code 0) or adds to it (code 1).
+        // Read by 008's ExportSettingsBuilder: the export overwrites its file (code 0) or adds to it (code 1).
         Overwrite,
         Additional,
         // Read by 008's G-code editor build: each save renames the earlier file.
