@@ -1,175 +1,225 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using Caliburn.Micro;
+using Csla;
+using AddressCompiler;
+using Torvoto.Encoding.Conversion;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
+using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Common.Variable;
-using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Models.Number;
-using System;
-using System.ComponentModel;
 
 namespace VariableValueConversion
 {
-    /// <summary>
-    /// Turns the configured values of screen elements into runtime Var values, either from a fixed
-    /// constant or through the register address builder.
-    /// </summary>
-    static class VariableConverter
+    internal static class VariableConverter
     {
         /// <summary>
-        /// Returns null instead of throwing when the number type is neither Variable nor Constant,
-        /// or when a constant's data type has no case below.
+        /// Converts a NumberModel into a Var. A Variable reference goes to the register compiler,
+        /// while a Constant is converted to the CLR type matching dataType. The source must be a
+        /// NumberModel, or the cast throws InvalidCastException.
         /// </summary>
-        public static Var ConvertNumberValue(this object number, DataType dataType, object hmi, object hmiConnection, object subUnitLogList, object modelLogList, object context)
+        public static Var ConvertNumberModel(this object source, DataType dataType, Object arg1, Object arg2, Object arg3, Object arg4, Object arg5)
         {
             Var result = null;
-            NumberModel model = (NumberModel)number;
-            NumberType numberType = model.Type;
+            NumberType numberType = ((NumberModel)source).Type;
 
             if (numberType == NumberType.Variable)
             {
-                result = (Var)VariableFactories.RegisterAddressBuilder.lYUmE9O2fx(model.Variable, hmi, hmiConnection, subUnitLogList, modelLogList, context);
+                // Any Constant value is ignored on this path; only the referenced variable and the
+                // pass-through arguments matter.
+                result = (Var)RegisterCompiler.BuildAddressValue(((NumberModel)source).Variable, arg1, arg2, arg3, arg4, arg5);
             }
             else if (numberType == NumberType.Constant)
             {
-                // Convert rounds fractional input to the nearest even integer, so 2.5 becomes 2
-                // and 3.5 becomes 4. Values outside the target range throw OverflowException, for
-                // example 70000 or -1 for UShort.
+                // Unlike the other two methods, an unhandled data type does not throw; result
+                // simply stays null. The model's plain names (UInt16, Int16, ...) share the case of
+                // the PLC name they stand for (Word, Int, ...).
                 switch (dataType)
                 {
-                    case DataType.UShort:
-                    // BCD16 and BCD32 constants are stored as plain unsigned values here, and no
-                    // BCD encoding happens in this method.
                     case DataType.BCD16:
-                        result = (Var)VarConversion.ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(model.Constant));
+                    case DataType.Word:
+                    case DataType.UInt16:
+                        // BCD types go through the same unsigned conversion as Word; the constant
+                        // is taken as the plain number, with no BCD encoding done here.
+                        result = (Var)VarFactory.UShortToVar(Convert.ToUInt16(((NumberModel)source).Constant));
                         break;
-                    case DataType.Short:
-                        result = (Var)VarConversion.ValueConverter2.ToVarFromInt16(Convert.ToInt16(model.Constant));
-                        break;
-                    case DataType.UInt:
-                    case DataType.BCD32:
-                        result = (Var)VarConversion.ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(model.Constant));
-                        break;
+                    // Convert.ToInt16 throws OverflowException outside -32768..32767, for example
+                    // 40000, and FormatException for text that is not a number.
                     case DataType.Int:
-                        result = (Var)VarConversion.ValueConverter2.ToVarFromInt32(Convert.ToInt32(model.Constant));
+                    case DataType.Int16:
+                        result = (Var)VarFactory.ShortToVar(Convert.ToInt16(((NumberModel)source).Constant));
                         break;
-                    case DataType.Float:
-                        result = (Var)VarConversion.ValueConverter2.ToVarFromSingle(Convert.ToSingle(model.Constant));
+                    case DataType.BCD32:
+                    case DataType.DWord:
+                    case DataType.UInt32:
+                        result = (Var)VarFactory.UIntToVar(Convert.ToUInt32(((NumberModel)source).Constant));
                         break;
+                    case DataType.Int32:
+                        result = (Var)VarFactory.IntToVar(Convert.ToInt32(((NumberModel)source).Constant));
+                        break;
+                    case DataType.Real:
+                    case DataType.Single:
+                        // A Real constant is narrowed to single precision, so 0.1 becomes about
+                        // 0.100000001.
+                        result = (Var)VarFactory.FloatToVar(Convert.ToSingle(((NumberModel)source).Constant));
+                        break;
+                    case DataType.LReal:
                     case DataType.Double:
-                        result = (Var)VarConversion.ValueConverter2.ToVarFromDouble(Convert.ToDouble(model.Constant));
+                        result = (Var)VarFactory.DoubleToVar(Convert.ToDouble(((NumberModel)source).Constant));
                         break;
-                    case DataType.ULong:
-                        result = (Var)VarConversion.ValueConverter2.ToVarFromUInt64(Convert.ToUInt64(model.Constant));
+                    case DataType.LWord:
+                    case DataType.UInt64:
+                        // Unsigned conversions reject negative constants: Convert.ToUInt64(-1)
+                        // throws OverflowException rather than giving 0xFFFFFFFFFFFFFFFF.
+                        result = (Var)VarFactory.ULongToVar(Convert.ToUInt64(((NumberModel)source).Constant));
                         break;
-                    case DataType.Long:
-                        result = (Var)VarConversion.ValueConverter2.ToVarFromInt64(Convert.ToInt64(model.Constant));
+                    case DataType.Int64:
+                        result = (Var)VarFactory.LongToVar(Convert.ToInt64(((NumberModel)source).Constant));
                         break;
                 }
             }
 
+            // Null comes back when the type is neither Variable nor Constant, or when a constant's
+            // data type has no case below, so callers must check for it.
             return result;
         }
 
         /// <summary>
-        /// isInit and isBindNeeded only reach the String constant path; the Variable path does not
-        /// pass them on.
+        /// Converts a VariableData into a Var. Constants are typed by dataType, and String
+        /// constants also receive the two flags. Variable references are compiled unchanged, and
+        /// any other kind throws.
         /// </summary>
-        public static Var ConvertVariableValue(this object v, DataType dataType, object hmi, object hmiConnection, object subUnitLogList, object modelLogList, object context, bool isInit = false, bool isBindNeeded = false)
+        public static Var ConvertVariableData(this object source, DataType dataType, Object arg1, Object arg2, Object arg3, Object arg4, Object arg5, Boolean firstFlag = false, Boolean secondFlag = false)
         {
-            VariableData data = (VariableData)v;
+            VariableType variableType = ((VariableData)source).VariableType;
 
-            switch (data.VariableType)
+            if (variableType == VariableType.Constant)
             {
-                case VariableType.Constant:
-                    switch (dataType)
-                    {
-                        case DataType.Short:
-                        // Bit constants become signed 16-bit values here, while
-                        // ConvertAddressValue makes them unsigned.
-                        case DataType.Bit:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromInt16(Convert.ToInt16(data.Constant));
-                        case DataType.Int:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromInt32(Convert.ToInt32(data.Constant));
-                        case DataType.UShort:
-                        case DataType.BCD16:
-                        case DataType.Hex16:
-                        case DataType.Binary16:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(data.Constant));
-                        case DataType.UInt:
-                        case DataType.BCD32:
-                        case DataType.Hex32:
-                        case DataType.Binary32:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(data.Constant));
-                        case DataType.Long:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromInt64(Convert.ToInt64(data.Constant));
-                        case DataType.ULong:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt64(Convert.ToUInt64(data.Constant));
-                        case DataType.Float:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromSingle(Convert.ToSingle(data.Constant));
-                        case DataType.Double:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromDouble(Convert.ToDouble(data.Constant));
-                        case DataType.String:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromText(Convert.ToString(data.Constant), isInit, isBindNeeded);
-                    }
-                    // A constant whose data type has no case falls through to the exception below,
-                    // the same as an unknown variable type.
-                    break;
-                case VariableType.Variable:
-                    return VariableFactories.RegisterAddressBuilder.TQXmrQZSqM(data.Variable, hmi, hmiConnection, subUnitLogList, modelLogList, context, false);
+                switch (dataType)
+                {
+                    case DataType.Int:
+                    case DataType.Int16:
+                        return (Var)VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
+                    case DataType.Int32:
+                        return (Var)VarFactory.IntToVar(Convert.ToInt32(((VariableData)source).Constant));
+                    case DataType.BCD16:
+                    case DataType.Word:
+                    case DataType.UInt16:
+                        return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
+                    case DataType.BCD32:
+                    case DataType.DWord:
+                    case DataType.UInt32:
+                        return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
+                    case DataType.Int64:
+                        return (Var)VarFactory.LongToVar(Convert.ToInt64(((VariableData)source).Constant));
+                    case DataType.LWord:
+                    case DataType.UInt64:
+                        return (Var)VarFactory.ULongToVar(Convert.ToUInt64(((VariableData)source).Constant));
+                    case DataType.Real:
+                    case DataType.Single:
+                        return (Var)VarFactory.FloatToVar(Convert.ToSingle(((VariableData)source).Constant));
+                    case DataType.LReal:
+                    case DataType.Double:
+                        return (Var)VarFactory.DoubleToVar(Convert.ToDouble(((VariableData)source).Constant));
+                    case DataType.Hex16:
+                    case DataType.Binary16:
+                        return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
+                    case DataType.Hex32:
+                    case DataType.Binary32:
+                        return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
+                    case DataType.String:
+                        // Only the String type passes the two flags on to the factory; every
+                        // numeric type ignores them.
+                        return (Var)VarFactory.StringToVar(Convert.ToString(((VariableData)source).Constant), firstFlag, secondFlag);
+                    case DataType.YMD:
+                        // Date is converted through Int16, so a constant above 32767 throws
+                        // OverflowException instead of wrapping.
+                        return (Var)VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
+                    default:
+                        // A data type with no case here, such as one only the address path knows,
+                        // fails the build rather than yielding a null value.
+                        throw new System.ComponentModel.InvalidEnumArgumentException();
+                }
             }
-
-            throw new InvalidEnumArgumentException();
+            else if (variableType == VariableType.Variable)
+            {
+                // The reference is compiled with whatever data type it already carries; dataType
+                // is not applied to it.
+                return RegisterCompiler.BuildAddressValue(((VariableData)source).Variable, arg1, arg2, arg3, arg4, arg5, false);
+            }
+            else
+            {
+                throw new System.ComponentModel.InvalidEnumArgumentException();
+            }
         }
 
         /// <summary>
-        /// A String constant is rejected here and ends in InvalidEnumArgumentException, unlike in
-        /// ConvertVariableValue.
+        /// Like ConvertVariableData, but without String support, and it writes dataType onto a
+        /// referenced address before compiling it. The source's Variable must be an AddressData.
         /// </summary>
-        public static Var ConvertAddressValue(this object v, DataType dataType, object hmi, object hmiConnection, object subUnitLogList, object modelLogList, object context)
+        public static Var ConvertAddressVariable(this object source, DataType dataType, Object arg1, Object arg2, Object arg3, Object arg4, Object arg5)
         {
-            VariableData data = (VariableData)v;
+            VariableType variableType = ((VariableData)source).VariableType;
 
-            switch (data.VariableType)
+            if (variableType == VariableType.Constant)
             {
-                case VariableType.Constant:
-                    switch (dataType)
-                    {
-                        case DataType.UShort:
-                        case DataType.BCD16:
-                        case DataType.Hex16:
-                        case DataType.Binary16:
-                        case DataType.Bit:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(data.Constant));
-                        case DataType.Short:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromInt16(Convert.ToInt16(data.Constant));
-                        case DataType.UInt:
-                        case DataType.BCD32:
-                        case DataType.Hex32:
-                        case DataType.Binary32:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(data.Constant));
-                        case DataType.Int:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromInt32(Convert.ToInt32(data.Constant));
-                        case DataType.Float:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromSingle(Convert.ToSingle(data.Constant));
-                        case DataType.Double:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromDouble(Convert.ToDouble(data.Constant));
-                        case DataType.ULong:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromUInt64(Convert.ToUInt64(data.Constant));
-                        case DataType.Long:
-                            return (Var)VarConversion.ValueConverter2.ToVarFromInt64(Convert.ToInt64(data.Constant));
-                        case DataType.String:
-                            break;
-                    }
-                    break;
-                // The Variable case sets the requested DataType on the AddressData before the
-                // builder is called, and the model object keeps that type afterwards. A Variable
-                // that is not AddressData throws InvalidCastException.
-                case VariableType.Variable:
-                    ((AddressData)data.Variable).DataType = dataType;
-                    return VariableFactories.RegisterAddressBuilder.TQXmrQZSqM(data.Variable, hmi, hmiConnection, subUnitLogList, modelLogList, context, false);
+                switch (dataType)
+                {
+                    case DataType.BCD16:
+                    case DataType.Word:
+                    case DataType.UInt16:
+                        return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
+                    case DataType.Int:
+                    case DataType.Int16:
+                        return (Var)VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
+                    case DataType.BCD32:
+                    case DataType.DWord:
+                    case DataType.UInt32:
+                        return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
+                    case DataType.Int32:
+                        return (Var)VarFactory.IntToVar(Convert.ToInt32(((VariableData)source).Constant));
+                    case DataType.Real:
+                    case DataType.Single:
+                        return (Var)VarFactory.FloatToVar(Convert.ToSingle(((VariableData)source).Constant));
+                    case DataType.LReal:
+                    case DataType.Double:
+                        return (Var)VarFactory.DoubleToVar(Convert.ToDouble(((VariableData)source).Constant));
+                    case DataType.Hex16:
+                    case DataType.Binary16:
+                        return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
+                    case DataType.Hex32:
+                    case DataType.Binary32:
+                        return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
+                    case DataType.LWord:
+                    case DataType.UInt64:
+                        return (Var)VarFactory.ULongToVar(Convert.ToUInt64(((VariableData)source).Constant));
+                    case DataType.Int64:
+                        return (Var)VarFactory.LongToVar(Convert.ToInt64(((VariableData)source).Constant));
+                    case DataType.YMD:
+                        // Date is built as an unsigned 16-bit value here, while
+                        // ConvertVariableData builds it as a signed Int16, so the same constant
+                        // can convert in one method and overflow in the other.
+                        return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
+                    default:
+                        throw new System.ComponentModel.InvalidEnumArgumentException();
+                }
+            }
+            else if (variableType == VariableType.Variable)
+            {
+                ((AddressData)((VariableData)source).Variable).DataType = dataType;
+            }
+            else
+            {
+                throw new System.ComponentModel.InvalidEnumArgumentException();
             }
 
-            throw new InvalidEnumArgumentException();
+            // Reached only for a Variable reference, after its address has been stamped with the
+            // requested data type; the Constant branch returns earlier and the other kinds throw.
+            return RegisterCompiler.BuildAddressValue(((VariableData)source).Variable, arg1, arg2, arg3, arg4, arg5, false);
         }
     }
 }
