@@ -272,7 +272,7 @@ namespace AddressCompiler
         }
 
         /// <summary>
-        /// The project's other names of the compiled types, paired as 008's Var.UserControl
+        /// The project's other names of the compiled types, paired as 008's VariableConverter
         /// (ConvertNumberModel, ConvertVariableData) pairs them: Word and UShort are UInt16, DWord
         /// UInt32, Real and Single the 32-bit float, LReal Double and LWord UInt64.
         /// </summary>
