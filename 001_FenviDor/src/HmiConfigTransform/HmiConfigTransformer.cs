@@ -15,10 +15,9 @@ namespace HmiConfigTransform {
             this._stringParser = stringParser;
         }
         protected override GlobalConfigInfoDto CreateDto(HmiProjectConverter context) {
-            // Casts throw if the context holds another project type.
-            FenviDor.Hmi.Transform.Fd2000.Data.HmiInfo hmiInfo = (FenviDor.Hmi.Transform.Fd2000.Data.HmiInfo)((FenviDor.Hmi.Transform.Fd2000.Data.Hmi)context.SourceHmi).Info;
+            FenviDor.Hmi.Transform.Fd2000.Data.HmiInfo hmiInfo = context.SourceHmi.Info;
             if (hmiInfo == null) throw new ArgumentNullException("hmiInfo");
-            FenviDor.Hmi.Transform.Fd2000.Data.HmiExtInfo extInfo = (FenviDor.Hmi.Transform.Fd2000.Data.HmiExtInfo)hmiInfo.ExtInfo;
+            FenviDor.Hmi.Transform.Fd2000.Data.HmiExtInfo extInfo = hmiInfo.ExtInfo;
             if (extInfo == null) throw new ArgumentNullException("extInfo");
             // Fields not set below keep their defaults.
             GlobalConfigInfoDto configInfo = GlobalConfigInfoDto.Default();
@@ -54,7 +53,7 @@ namespace HmiConfigTransform {
             return configInfo;
         }
         protected override string GetFileName(HmiProjectConverter context) {
-            return (string)HmiPathManager.Configurations.GetGlobalConfigFileName(new DirectoryName((string)context.OutputDirectory));
+            return (string)HmiPathManager.Configurations.GetGlobalConfigFileName(new DirectoryName(context.OutputDirectory));
         }
     }
 }

@@ -65,7 +65,7 @@ namespace HmiConversion
             {
                 // The missing element has no position, so the root's line and column are reported
                 // instead. These are available only because line info was requested at load time.
-                ReportXmlSubNodeMissing("HMIs", document.Root as IXmlLineInfo, hmiFullName, outputCategory);
+                ReportXmlSubNodeMissing("HMIs", document.Root, hmiFullName, outputCategory);
                 return false;
             }
 

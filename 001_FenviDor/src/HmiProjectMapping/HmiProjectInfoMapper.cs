@@ -11,7 +11,7 @@ namespace HmiProjectMapping
         protected override HMIProjectInfoDto CreateDto(HmiProjectConverter converter)
         {
             // Start from the defaults so any field not set below keeps its default value.
-            var dto = (HMIProjectInfoDto)HMIProjectInfoDto.Default();
+            var dto = HMIProjectInfoDto.Default();
             var configuration = converter.TargetConfiguration;
             dto.ID = configuration.Id;
             dto.Name = configuration.Name;
@@ -26,7 +26,7 @@ namespace HmiProjectMapping
 
         private static void TransformFromHmiConnectionFile(LocalConnectionInfoDto dto, HmiProjectConverter converter)
         {
-            var data = (HmiInfo)converter.SourceHmi.Info;
+            var data = converter.SourceHmi.Info;
             // The address is always assigned manually, so the old panel's IP, mask and gateway are
             // copied over as they stand.
             dto.IPObtainWay = IPObtainWayDto.Static;

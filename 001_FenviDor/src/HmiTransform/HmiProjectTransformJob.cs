@@ -161,7 +161,7 @@ namespace HmiTransform
             object hmiConfig = _deviceConfigurationService.HmiProvider.TryGetConfig(id);
             if (hmiConfig == null)
             {
-                var ex = new InvalidOperationException((string)_stringParser.Parse("${res:Trans_TargetHmiNotExistsException}"));
+                var ex = new InvalidOperationException(_stringParser.Parse("${res:Trans_TargetHmiNotExistsException}"));
                 // The id is attached so the log shows which configuration was missing.
                 ex.Data.Add("TargetHmiId", id);
                 throw ex;
@@ -178,7 +178,7 @@ namespace HmiTransform
             object hmiConfig = _deviceManager.GetDeviceInfo(hmi.SystemId);
             if (hmiConfig == null)
             {
-                var ex = new InvalidOperationException((string)_stringParser.Parse("${res:Trans_SourceHmiNotExistsException}"));
+                var ex = new InvalidOperationException(_stringParser.Parse("${res:Trans_SourceHmiNotExistsException}"));
                 // The system id is attached, not the project id, because the device lookup uses
                 // the system id.
                 ex.Data.Add("SourceHmiId", hmi.SystemId);

@@ -20,13 +20,13 @@ namespace LanguageConfig
             {
                 throw new ArgumentNullException("hmiInfo");
             }
-            HmiExtInfo extInfo = (HmiExtInfo) hmiInfo.ExtInfo;
+            HmiExtInfo extInfo = hmiInfo.ExtInfo;
             if (extInfo == null)
             {
                 throw new ArgumentNullException("extInfo");
             }
 
-            var defaultLangFontInfo = ((EvProject) context.SourceProject).DefaultLangFontInfo;
+            var defaultLangFontInfo = context.SourceProject.DefaultLangFontInfo;
             if (defaultLangFontInfo == null)
             {
                 throw new ArgumentNullException("defaultLangFontInfo");
@@ -57,9 +57,9 @@ namespace LanguageConfig
                              : FontTypeDto.Vector;
                 fontInfo.IsItalic = font.VectorFontItalic;
                 fontInfo.IsBold = font.VectorFontBold;
-                fontInfo.FontName = OutputCategoryFactory.GetFontName((string) font.VectorFontName);
+                fontInfo.FontName = OutputCategoryFactory.GetFontName(font.VectorFontName);
                 fontInfo.FontSize = font.VectorFontSize;
-                fontInfo.FontColor = OutputCategoryFactory.GetFontColor((string) font.VectorFontColor, (IOutputCategory) context.OutputCategory);
+                fontInfo.FontColor = OutputCategoryFactory.GetFontColor(font.VectorFontColor, context.OutputCategory);
                 //FontAlignment
                 switch (font.VectorFontAlign)
                 {
@@ -85,7 +85,7 @@ namespace LanguageConfig
 
         protected override string GetFileName(HmiProjectConverter context)
         {
-            var directoryName = new DirectoryName((string) context.OutputDirectory);
+            var directoryName = new DirectoryName(context.OutputDirectory);
 
             return (string)HmiPathManager.Configurations.GetLanguageConfigFileName(directoryName);
         }

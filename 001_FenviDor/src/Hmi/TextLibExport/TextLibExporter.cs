@@ -25,17 +25,15 @@ namespace Hmi.TextLibExport
             #region 参数检查
             if (context.SourceHmi.Info == null)
                 throw new ArgumentNullException("hmiInfo");
-            // The cast throws InvalidCastException if ExtInfo is not an HmiExtInfo; only a null
-            // reaches the check below.
-            var extInfo = (HmiExtInfo) context.SourceHmi.Info.ExtInfo;
+            var extInfo = context.SourceHmi.Info.ExtInfo;
             if (extInfo == null)
                 throw new ArgumentNullException("extInfo");
-            var textObjects = ((EvProject) context.SourceProject).TextObjects;
+            var textObjects = context.SourceProject.TextObjects;
             if (textObjects == null)
                 throw new ArgumentNullException("textObejects");
             #endregion
             #region 逻辑
-            var dto = (TextLibConfigInfoDto) TextLibConfigInfoDto.Default();
+            var dto = TextLibConfigInfoDto.Default();
             List<TextItemInfoDto> items;
             string name;
             dto.TextItemInfos = (items=new List<TextItemInfoDto>());
@@ -100,7 +98,7 @@ namespace Hmi.TextLibExport
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override string GetFileName(HmiProjectConverter context)
         {
-            return HmiPathManager.GetTextLibraryFileName((string) context.OutputDirectory);
+            return HmiPathManager.GetTextLibraryFileName(context.OutputDirectory);
         }
     }
 

@@ -55,10 +55,10 @@ namespace Hmi.WindowExport
             {
                 owner=this,
                 context = context,
-                progressMonitor = (IProgressMonitor)context.ProgressMonitor.CreateSubTask(1),
-                total = ((HmiProject)context.HmiProject).Windows.Count,
+                progressMonitor = context.ProgressMonitor.CreateSubTask(1),
+                total = context.HmiProject.Windows.Count,
             };
-            var windows=((HmiProject)context.HmiProject).Windows;
+            var windows=context.HmiProject.Windows;
            
             ParallelOptions options = new ParallelOptions();
             // At most one window per processor is exported at a time.

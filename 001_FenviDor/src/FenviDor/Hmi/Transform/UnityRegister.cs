@@ -71,7 +71,7 @@ namespace FenviDor.Hmi.Transform
 		/// </summary>
 		private static void RegisterTheme(object o)
 		{
-			((IUnityContainer)o).RegisterType<DrawHandler, DrawToStaticTextConverter>((string)StartupHolder.Text, new ContainerControlledLifetimeManager());
+			((IUnityContainer)o).RegisterType<DrawHandler, DrawToStaticTextConverter>(StartupHolder.Text, new ContainerControlledLifetimeManager());
 		}
 	}
 }
