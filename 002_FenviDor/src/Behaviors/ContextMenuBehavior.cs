@@ -12,7 +12,7 @@ namespace FenviDor.Behaviors
     /// </summary>
     public class ContextMenuBehavior : Behavior<FrameworkElement>
     {
-        public static readonly DependencyProperty PathProperty = DependencyProperty.Register("Path", typeof (String), typeof (ContextMenuBehavior), new FrameworkPropertyMetadata((PropertyChangedCallback)null));
+        public static readonly DependencyProperty PathProperty = DependencyProperty.Register("Path", typeof (String), typeof (ContextMenuBehavior), new FrameworkPropertyMetadata(null));
 
         public String Path
         {

@@ -385,7 +385,7 @@ namespace FenviDor.DAL
         {
             // The DirectoryName is converted to PathName and then to string, because
             // SetConnectString takes a string directory like the older overloads do.
-            if (SQLiteHelper.SetConnectString((string)(PathName)projectDirectory, false))
+            if (SQLiteHelper.SetConnectString((string)projectDirectory, false))
             {
                 StringBuilder sbSql = new StringBuilder();
 
@@ -407,7 +407,7 @@ namespace FenviDor.DAL
         public static void UpgradeTo12213(DirectoryName projectDir)
         {
             // This uses the same DirectoryName to string conversion as UpgradeTo12180.
-            if (SQLiteHelper.SetConnectString((string)(PathName)projectDir, false))
+            if (SQLiteHelper.SetConnectString((string)projectDir, false))
             {
                 // Each condition and trigger, confirm or recover bit or word gets a
                 // UseAddressReference flag and an IndexInformation text. Further down, each also
@@ -573,7 +573,7 @@ namespace FenviDor.DAL
         public static void UpgradeTo12490(DirectoryName projectDir)
         {
             // This uses the same DirectoryName to string conversion as UpgradeTo12180.
-            if (SQLiteHelper.SetConnectString((string)(PathName)projectDir, false))
+            if (SQLiteHelper.SetConnectString((string)projectDir, false))
             {
                 StringBuilder sbSql = new StringBuilder();
                 // This adds address-reference, offset and index-position settings for the string
@@ -611,7 +611,7 @@ namespace FenviDor.DAL
 
         public static void UpgradeTo12678(DirectoryName projectDir)
         {
-            if (SQLiteHelper.SetConnectString((string)(PathName)projectDir, false))
+            if (SQLiteHelper.SetConnectString((string)projectDir, false))
             {
                 StringBuilder sbSql = new StringBuilder();
                 // Existing alarm rows get 'FALSE' for IsLanguageIndependent.
