@@ -101,7 +101,7 @@ namespace FenviDor.Models.HMI
             // Multiply-XOR with 397 may overflow; unchecked lets it wrap rather than throw.
             unchecked
             {
-                var hashCode = (int)obj.AddressType.GetHashCode();
+                var hashCode = obj.AddressType.GetHashCode();
                 hashCode = (hashCode * 397) ^ obj.IsCombinedBits.GetHashCode();
                 hashCode = (hashCode * 397) ^ obj.DeviceId.GetHashCode();
                 hashCode = (hashCode * 397) ^ obj.StationNO.GetHashCode();

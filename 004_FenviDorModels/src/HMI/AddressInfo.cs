@@ -1716,7 +1716,7 @@ namespace FenviDor.Models.HMI
             get
             {
                 var info = GetRegInfo();
-                return info == null ? (HexType?)null : info.SubIndexType;
+                return info == null ? null : info.SubIndexType;
             }
         }
 
@@ -1725,7 +1725,7 @@ namespace FenviDor.Models.HMI
             get
             {
                 var info = GetRegInfo();
-                return info == null ? (uint?)null : info.SubIndexMin;
+                return info == null ? null : info.SubIndexMin;
             }
         }
 
@@ -1734,7 +1734,7 @@ namespace FenviDor.Models.HMI
             get
             {
                 var info = GetRegInfo();
-                return info == null ? (uint?)null : info.SubIndexMax;
+                return info == null ? null : info.SubIndexMax;
             }
         }
 
@@ -1743,7 +1743,7 @@ namespace FenviDor.Models.HMI
             get
             {
                 var info = GetRegInfo();
-                return info == null ? (HexType?)null : info.MainType;
+                return info == null ? null : info.MainType;
             }
         }
 
@@ -1752,7 +1752,7 @@ namespace FenviDor.Models.HMI
             get
             {
                 var info = GetRegInfo();
-                return info == null ? (uint?)null : info.MinAddress;
+                return info == null ? null : info.MinAddress;
             }
         }
 
@@ -1761,7 +1761,7 @@ namespace FenviDor.Models.HMI
             get
             {
                 var info = GetRegInfo();
-                return info == null ? (uint?)null : info.MaxAddress;
+                return info == null ? null : info.MaxAddress;
             }
         }
 
@@ -1770,7 +1770,7 @@ namespace FenviDor.Models.HMI
             get
             {
                 var info = GetRegInfo();
-                return info == null ? (HexType?)null : info.SubType;
+                return info == null ? null : info.SubType;
             }
         }
 
@@ -1779,7 +1779,7 @@ namespace FenviDor.Models.HMI
             get
             {
                 var info = GetRegInfo();
-                return info == null ? (uint?)null : 0;
+                return info == null ? null : 0;
             }
         }
 
@@ -1794,7 +1794,7 @@ namespace FenviDor.Models.HMI
                 var info = GetRegInfo();
                 try
                 {
-                    return info == null ? (uint?)null : AddressHelper.GetMaxSubAddress(AddressType, UseByteReference,
+                    return info == null ? null : AddressHelper.GetMaxSubAddress(AddressType, UseByteReference,
                         info.AddressWidth, info.SubAddrLen);
                 }
                 catch (InvalidOperationException)
@@ -2599,7 +2599,7 @@ namespace FenviDor.Models.HMI
                             offset += (aSum / pointSize) * pts;
                             // The sum is done in long before narrowing so that a large MainAddress
                             // plus offset is computed without int arithmetic.
-                            mainAddresses?.Add((uint)((long)MainAddress + offset));
+                            mainAddresses?.Add((uint)(MainAddress + offset));
 
                             var sb = new StringBuilder();
                             var maxLength = maxLabelNameLength < 4 ? 4 : maxLabelNameLength;
@@ -2812,7 +2812,7 @@ namespace FenviDor.Models.HMI
         /// </summary>
         public bool Equals(AddressInfo other)
         {
-            return base.Equals((object)other);
+            return base.Equals(other);
         }
 
         public override int GetHashCode()

@@ -193,7 +193,7 @@ namespace FenviDor.Models.HMI {
                 if (deviceId != Guid.Empty)
                 {
                     source.DeviceId = deviceId;
-                    var registerId = AddressHelper.CombineRegisterId(((IHasRegisters)deviceService.GetLocalDevice().GetConfiguration()).Registers.First(t => t.Name == regName && t.AddressWidth == addressWidthType).RegisterId, addressWidthType);
+                    var registerId = AddressHelper.CombineRegisterId(deviceService.GetLocalDevice().GetConfiguration().Registers.First(t => t.Name == regName && t.AddressWidth == addressWidthType).RegisterId, addressWidthType);
                     source.RegisterId = registerId;
                 }
                 else
@@ -381,7 +381,7 @@ namespace FenviDor.Models.HMI {
             {
                 // Register names are matched exactly here, as InitLocalAddress and InitPlcAddress
                 // match them.
-                var register = ((IHasRegisters)deviceService.GetLocalDevice().GetConfiguration()).Registers.FirstOrDefault(p => string.Equals(p.Name, regName, StringComparison.Ordinal));
+                var register = deviceService.GetLocalDevice().GetConfiguration().Registers.FirstOrDefault(p => string.Equals(p.Name, regName, StringComparison.Ordinal));
                 if (register == null || register.AddressWidth != addressWidthType)
                 {
                     return false;
@@ -389,7 +389,7 @@ namespace FenviDor.Models.HMI {
             }
             else
             {
-                var register = (IRegister)deviceService.GetRegInfosByDeviceId(int.Parse(plcId)).FirstOrDefault(p => string.Equals(((IRegister)p).Name, regName, StringComparison.Ordinal));
+                var register = (IRegister)deviceService.GetRegInfosByDeviceId(int.Parse(plcId)).FirstOrDefault(p => string.Equals(p.Name, regName, StringComparison.Ordinal));
                 if (register == null || register.AddressWidth != addressWidthType)
                 {
                     return false;

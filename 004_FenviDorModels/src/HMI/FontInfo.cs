@@ -518,13 +518,12 @@ namespace FenviDor.Models.HMI
             LoadProperty(AlignmentProperty, alignment);
             LoadProperty(HorizontalScalingIsEnabledProperty, isHorizontalScaling);
             LoadProperty(HorizontalScalingProperty, horizontalScaling);
-            // The casts make LoadProperty match the int? property type.
-            LoadProperty(LineSpaceProperty, (int?)lineSpace);
-            LoadProperty(WordSpaceProperty, (int?)wordSpace);
+            LoadProperty(LineSpaceProperty, lineSpace);
+            LoadProperty(WordSpaceProperty, wordSpace);
             LoadProperty(ShadowEffectIsEnabledProperty, isShadowEffects);
             LoadProperty(ShadowColorProperty, shadowColor);
-            LoadProperty(ShadowOffsetXProperty, (int?)shadowOffsetX);
-            LoadProperty(ShadowOffsetYProperty, (int?)shadowOffsetY);
+            LoadProperty(ShadowOffsetXProperty, shadowOffsetX);
+            LoadProperty(ShadowOffsetYProperty, shadowOffsetY);
         }
 
         /// <summary>

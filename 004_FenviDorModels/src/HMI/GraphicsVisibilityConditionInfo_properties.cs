@@ -319,7 +319,7 @@ namespace FenviDor.Models.HMI
             using (BypassPropertyChecks)
             {
                 LogicType = (graphicsVisibilityConditionInfoDto.LogicType != null)
-                                         ? (LogicType?) (global::FenviDor.Hmi.LogicTypeExtension.FromDto(graphicsVisibilityConditionInfoDto.LogicType.Value))
+                                         ? (global::FenviDor.Hmi.LogicTypeExtension.FromDto(graphicsVisibilityConditionInfoDto.LogicType.Value))
                                          : null;
                 ConditionModel = global::FenviDor.Hmi.Address.AddressTypeExtension.FromDto(graphicsVisibilityConditionInfoDto.ConditionModel);
                 // Only the address of the saved mode is read from the dto. The other address gets
@@ -376,7 +376,7 @@ namespace FenviDor.Models.HMI
             graphicsVisibilityConditionInfoDto.Version = 3;
             graphicsVisibilityConditionInfoDto.LogicType = (LogicType != null)
                                                                ? (global::FenviDor.Hmi.LogicTypeExtension.ToDto(LogicType.Value))
-                                                               : (LogicTypeDto?)null;
+                                                               : null;
             graphicsVisibilityConditionInfoDto.ConditionModel = global::FenviDor.Hmi.Address.AddressTypeExtension.ToDto(ConditionModel);
             if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Bit && BitAddressInfo != null)
             {

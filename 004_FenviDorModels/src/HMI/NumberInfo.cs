@@ -324,9 +324,7 @@ namespace FenviDor.Models.HMI
         
         public void LoadAddressProperty(IAddress address)
         {
-            // The cast picks the non-generic overload, so an IAddress can be stored in the
-            // AddressInfo property.
-            this.SetProperty((IPropertyInfo)VariableProperty, address);
+            this.SetProperty(VariableProperty, address);
         }
         #endregion
     }

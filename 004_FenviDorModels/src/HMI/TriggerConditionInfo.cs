@@ -138,8 +138,8 @@ namespace FenviDor.Models.HMI {
         {
             base.InitializeReferenceRelations(referenceRelations);
             //引用关系配置
-            referenceRelations.Add(new ReferenceRelationInfo(BitConditionProperty, ConditionProperty, (ReferenceType)null));
-            referenceRelations.Add(new ReferenceRelationInfo(WordConditionProperty, ConditionProperty, (ReferenceType)null));
+            referenceRelations.Add(new ReferenceRelationInfo(BitConditionProperty, ConditionProperty, null));
+            referenceRelations.Add(new ReferenceRelationInfo(WordConditionProperty, ConditionProperty, null));
         }
         
         public override bool IsPropertyEffective(IPropertyInfo property)

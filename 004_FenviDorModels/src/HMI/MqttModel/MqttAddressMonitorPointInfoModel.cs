@@ -198,7 +198,7 @@ namespace FenviDor.Models.HMI.MqttModel
                 case DataType.EDWord:
                     min = (uint)0;
                     // 0xffffffff is 4294967295, the uint maximum.
-                    max = (uint)0xffffffff;
+                    max = 0xffffffff;
                     break;
                 case DataType.Int32:
                     min = int.MinValue;
@@ -230,7 +230,7 @@ namespace FenviDor.Models.HMI.MqttModel
                     break;
                 case DataType.UInt64:
                     min = (ulong)0;
-                    max = (ulong)0xffffffffffffffff;
+                    max = 0xffffffffffffffff;
                     break;
                 case DataType.Int64:
                     min = Int64.MinValue;
