@@ -413,10 +413,10 @@ public static class HmiProject_DataTypeHelper
             case DataType.UInt32:
             case DataType.Hex32:
             case DataType.Binary32:
-                min = (uint)0; max = (uint)0xFFFFFFFF; break;
+                min = (uint)0; max = 0xFFFFFFFF; break;
 
             case DataType.Int32:
-                min = int.MinValue; max = (int)0x7FFFFFFF; break;
+                min = int.MinValue; max = 0x7FFFFFFF; break;
 
             case DataType.BCD16:
                 // BCD limits are decimal digit limits, not the full binary range of the word.
@@ -437,10 +437,10 @@ public static class HmiProject_DataTypeHelper
                 min = -Convert.ToDouble(10000000000000000000); max = Convert.ToDouble(10000000000000000000); break;
 
             case DataType.UInt64:
-                min = (ulong)0; max = (ulong)0xFFFFFFFFFFFFFFFF; break;
+                min = (ulong)0; max = 0xFFFFFFFFFFFFFFFF; break;
 
             case DataType.Int64:
-                min = long.MinValue; max = (long)0x7FFFFFFFFFFFFFFF; break;
+                min = long.MinValue; max = 0x7FFFFFFFFFFFFFFF; break;
 
             case DataType.PointerGroup:
                 min = string.Empty; max = string.Empty; break;
@@ -880,10 +880,10 @@ public static class HmiProject_DataTypeHelper
             case DataType.UInt32:
             case DataType.Hex32:
             case DataType.Binary32:
-                min = (uint)0; max = (uint)0xFFFFFFFF; break;
+                min = (uint)0; max = 0xFFFFFFFF; break;
 
             case DataType.Int32:
-                min = int.MinValue; max = (int)0x7FFFFFFF; break;
+                min = int.MinValue; max = 0x7FFFFFFF; break;
 
             case DataType.BCD16:
                 min = Convert.ToUInt16(0); max = Convert.ToUInt16(9999); break;
@@ -900,10 +900,10 @@ public static class HmiProject_DataTypeHelper
                 min = -Convert.ToDouble(10000000000000000000); max = Convert.ToDouble(10000000000000000000); break;
 
             case DataType.UInt64:
-                min = (ulong)0; max = (ulong)0xFFFFFFFFFFFFFFFF; break;
+                min = (ulong)0; max = 0xFFFFFFFFFFFFFFFF; break;
 
             case DataType.Int64:
-                min = long.MinValue; max = (long)0x7FFFFFFFFFFFFFFF; break;
+                min = long.MinValue; max = 0x7FFFFFFFFFFFFFFF; break;
 
             case DataType.PointerGroup:
                 min = string.Empty; max = string.Empty; break;

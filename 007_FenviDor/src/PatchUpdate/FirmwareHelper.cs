@@ -49,7 +49,7 @@ namespace FenviDor.PatchUpdate
                 {
                     using (FileStream fsLoad = new FileStream(runtimeVersionFile, FileMode.Open, FileAccess.Read))
                     {
-                        IWorkbook wk = new XSSFWorkbook(fsLoad) as IWorkbook;
+                        IWorkbook wk = new XSSFWorkbook(fsLoad);
                         ISheet sheet = wk.GetSheetAt(0);
                         if (sheet != null)
                         {
@@ -365,7 +365,7 @@ namespace FenviDor.PatchUpdate
             {
                 using (FileStream fsLoad = new FileStream(runtimeVersionFile, FileMode.Open, FileAccess.Read))
                 {
-                    IWorkbook wk = new XSSFWorkbook(fsLoad) as IWorkbook;
+                    IWorkbook wk = new XSSFWorkbook(fsLoad);
                     ISheet sheet = wk.GetSheetAt(0);
                     if (sheet != null)
                     {

@@ -152,7 +152,7 @@ namespace FenviDor.ReferenceImp
 			{
 				readable = refType == FenviDor.Hmi.Reference.ReferenceTypes.Address.TypeName
 					? new AddressReference(this)
-					: (FenviDor.Reference.IReferenceReadable)new ReferenceReadable<object>(this, refType);
+					: new ReferenceReadable<object>(this, refType);
 				readables.Add(refType, readable);
 			}
 			return readable;
