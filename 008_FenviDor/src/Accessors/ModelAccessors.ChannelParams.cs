@@ -198,7 +198,7 @@ namespace Accessors
                         ? GetTitleFonts(GetRecipeCommonSetting(filter.info))
                         : GetListFonts(GetRecipeCommonSetting(filter.info));
 
-                    ((ReferenceList<LstChnPrm>)offsTab).References.Add(CreateChannelParam(
+                    offsTab.References.Add(CreateChannelParam(
                         matcher.recipeDataItem,
                         filter.info.RecipeId,
                         GetFontAlignment(GetLocalizedFont(((IEnumerable<LocalizedFontData>)fonts).First())),
@@ -319,12 +319,12 @@ namespace Accessors
                     obj.NumericLimit.MinLimit = new VariableData(new FenviDor.Components.Common.VariableDto()
                     {
                         VariableType = FenviDor.Components.Common.VariableTypeDto.Constant,
-                        Constant = (object)0
+                        Constant = 0
                     });
                     obj.NumericLimit.MaxLimit = new VariableData(new FenviDor.Components.Common.VariableDto()
                     {
                         VariableType = FenviDor.Components.Common.VariableTypeDto.Constant,
-                        Constant = (object)1
+                        Constant = 1
                     });
                 }
                 lstChnPrm._alm = AlarmRangeFactory.BuildAlarmRange(obj.NumericLimit, context, dataType);

@@ -140,7 +140,7 @@ namespace Accessors
                 SetVariableA(GetWordCondition(wordStatus), new FenviDor.Components.Common.VariableDto());
                 // The constant is passed as a boxed int, so the stored value is an Int32 equal to
                 // the loop counter.
-                SetVariableConstant(GetVariableA(GetWordCondition(wordStatus)), (object)wordIndex);
+                SetVariableConstant(GetVariableA(GetWordCondition(wordStatus)), wordIndex);
                 ((FenviDor.Components.Parts.Indicator.IndicatorWordDto)GetIndicatorWord(GetRegisterControl(GetIndicatorUsage(GetIndicator(info))))).Statuses.Add(wordStatus);
             }
 

@@ -49,7 +49,7 @@ namespace Accessors
         public static void AddLocalizedFonts(this object source, object target, object context)
         {
             TCmpList list = (TCmpList)target;
-            IEnumerable<IReadonlyLanguageConfigItem> languages = (IEnumerable<IReadonlyLanguageConfigItem>)((IReadonlyLanguageConfigService)ReadSource(GetServices(context))).Languages;
+            IEnumerable<IReadonlyLanguageConfigItem> languages = ((IReadonlyLanguageConfigService)ReadSource(GetServices(context))).Languages;
             foreach (IReadonlyLanguageConfigItem language in languages)
             {
                 LanguageFontMatcher matcher = new LanguageFontMatcher();
@@ -168,11 +168,11 @@ namespace Accessors
                         // list rather than the filtered one; non-group entries keep 0.
                         itemIndex = ((IEnumerable<RecipeItemSettingData>)GetRecipeItemSettingList(recipe.info)).Where(state.MatchesRecipeItemId).ToList().IndexOf(state.item);
                     }
-                    ((ReferenceList<ListItmInf>)table).References.Add(BuildRecipeListItem(state.item, GetUseLabel(GetRecipeCommonSetting(recipe.info)), dataIndex, itemIndex, context, options, GetIsColumnSpacingSame(GetRecipeCommonSetting(recipe.info))));
+                    table.References.Add(BuildRecipeListItem(state.item, GetUseLabel(GetRecipeCommonSetting(recipe.info)), dataIndex, itemIndex, context, options, GetIsColumnSpacingSame(GetRecipeCommonSetting(recipe.info))));
                 }
                 else if (GuidEquals(GetRecipeItemId(state.item), Guid.Empty))
                 {
-                    ((ReferenceList<ListItmInf>)table).References.Add(BuildRecipeListItem(state.item, GetUseLabel(GetRecipeCommonSetting(recipe.info)), 0, 0, context, options, GetIsColumnSpacingSame(GetRecipeCommonSetting(recipe.info))));
+                    table.References.Add(BuildRecipeListItem(state.item, GetUseLabel(GetRecipeCommonSetting(recipe.info)), 0, 0, context, options, GetIsColumnSpacingSame(GetRecipeCommonSetting(recipe.info))));
                 }
             }
 

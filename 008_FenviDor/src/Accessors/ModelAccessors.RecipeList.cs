@@ -66,7 +66,7 @@ namespace Accessors
             TObjOffsTab dataTable = new TObjOffsTab();
             // With project-wide operation recording off, the record flag is cleared before the
             // operation parameters are built.
-            if (((ConfigRules.IConfigRules)((HmiServiceContainer)GetServices(buildContext)).ConfigurationStore()).ExtendedPropertyConfig.IsOperationRecordDisable)
+            if (((HmiServiceContainer)GetServices(buildContext)).ConfigurationStore().ExtendedPropertyConfig.IsOperationRecordDisable)
                 SetIsRecordOperation(GetControlSettings(obj), false);
             else
                 FillRecipeTitleData(obj, buildContext, out compress, out dataTable);
@@ -74,7 +74,7 @@ namespace Accessors
             rcp._operPrm = ComputeHelpers.ControlSettingsBuilder.BuildOperParam(
                 GetControlSettings(obj),
                 buildContext,
-                OperationRecordInfoUtil.GetRecipeDisplayInfoWidgeName(((FenviDor.Hmi.Models.Components.ComponentBaseModel)obj).ComponentId),
+                OperationRecordInfoUtil.GetRecipeDisplayInfoWidgeName(obj.ComponentId),
                 OperationRecordInfoUtil.GetRecipeDisplayInfoAddressName(),
                 null,
                 OperationRecordInfoUtil.GetRecipeDisplayInfoInfoName());
@@ -91,7 +91,7 @@ namespace Accessors
             // These bits go onto _operPrm only after it is built.
             if (compress)
                 BitHelper.SetBitOn(ref rcp._operPrm._flag, 10);
-            if (GetEvtDatCount(((ReferenceList<EvtDatInf>)dataTable).References) > 0)
+            if (GetEvtDatCount(dataTable.References) > 0)
             {
                 rcp._operPrm._datInf = dataTable;
                 BitHelper.SetBitOn(ref rcp._operPrm._flag, 9);

@@ -57,7 +57,7 @@ namespace Accessors
                     var highBits = (string)SubstringOf(groupBits, 0, GetStringLength(groupBits) - 8);
                     var lowBits = (string)SubstringOf(groupBits, GetStringLength(groupBits) - 8, 8);
                     item._flag |= ParseUInt16WithBase(lowBits, 2);
-                    BitHelper.SetBits(ref item._flag, 24, 8, (int)ParseUInt16WithBase(highBits, 2));
+                    BitHelper.SetBits(ref item._flag, 24, 8, ParseUInt16WithBase(highBits, 2));
                 }
                 else
                 {
@@ -238,9 +238,9 @@ namespace Accessors
                                 GetWindowId(statusInfo), GetComponentId(statusInfo), languageSN, out records, out asciiCode);
 
                             // Records with no data items are not added to the status table.
-                            if (GetReferenceCount(((ReferenceList<EvtDatItm>)records._dats).References) > 0)
+                            if (GetReferenceCount(records._dats.References) > 0)
                             {
-                                ((ReferenceList<EvtDatInf>)statusAddress).References.Add(records);
+                                statusAddress.References.Add(records);
                             }
 
                             // This re-reads the title set above, so each label is appended to that

@@ -81,7 +81,7 @@ namespace Accessors
 
 			TCmpLibFrm scmpLibLst = new TCmpLibFrm();
 			// The recipe component is always the first item, ahead of any buttons.
-			scmpLibLst.Items.Add(new LibFrmItem<StructBase>(1542u, (StructBase)BuildRecipeComponent(obj, buildContext, a)));
+			scmpLibLst.Items.Add(new LibFrmItem<StructBase>(1542u, BuildRecipeComponent(obj, buildContext, a)));
 
 			if (GetRecipeFunctionButton(obj) != null && recipeId.HasValue)
 			{

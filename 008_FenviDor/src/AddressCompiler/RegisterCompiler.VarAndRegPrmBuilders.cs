@@ -109,7 +109,7 @@ namespace AddressCompiler
 
         public static Var BuildVarFromAddress(this object a, object b)
         {
-            var services = (HmiServiceContainer)((IBuildContext)b).Services;
+            var services = ((IBuildContext)b).Services;
             object c = BuildAddressValue(a,
                 services.RegisterTableService(),
                 services.HmiProjectService(),
@@ -473,11 +473,11 @@ namespace AddressCompiler
                         // no project is open.
                         if (CachedServices == null)
                         {
-                            object project = ((IHmiProjectService)HmiServices.ProjectService).CurrentProject;
+                            object project = HmiServices.ProjectService.CurrentProject;
                             object services = null;
                             if (project != null)
                             {
-                                services = ((FsServiceContainer)((IHmiProject)project).Services).VariableTagLibraryService;
+                                services = ((IHmiProject)project).Services.VariableTagLibraryService;
                             }
                             CachedServices = services;
                         }
@@ -874,7 +874,7 @@ namespace AddressCompiler
                     return;
                 }
 
-                var tagData = (VariableTagItemData)((IReadonlyVariableTagService)c)
+                var tagData = ((IReadonlyVariableTagService)c)
                     .GetVariableTagByName(address.Label(), address.TargetId());
 
                 if (tagData != null && !tagData.IsArray && address.IsSigned())

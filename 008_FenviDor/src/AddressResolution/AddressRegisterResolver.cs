@@ -213,7 +213,7 @@ namespace AddressResolution
                 // cache.
                 bool hasShiftAddress = _deviceService.HasShiftAddress(_labelAddress.DeviceId);
                 int labelBaseAddress = _deviceService.GetBaseAddressByDeviceId(_labelAddress.DeviceId);
-                FenviDor.Hmi.Device.Configuration.IRegister labelRegister = (FenviDor.Hmi.Device.Configuration.IRegister)FenviDor.Hmi.Address.AddressHelper.TryGetRegister(_labelAddress, _deviceService);
+                FenviDor.Hmi.Device.Configuration.IRegister labelRegister = FenviDor.Hmi.Address.AddressHelper.TryGetRegister(_labelAddress, _deviceService);
                 if (labelRegister == null)
                 {
                     return _labelAddress.MainAddress;
@@ -272,7 +272,7 @@ namespace AddressResolution
             }
             else
             {
-                register = (FenviDor.Hmi.Device.Configuration.IRegister)FenviDor.Hmi.Address.AddressHelper.TryGetRegister(new FenviDor.Hmi.Models.Address.NewAddressToWriteableAddressAdapter(_address), _deviceService);
+                register = FenviDor.Hmi.Address.AddressHelper.TryGetRegister(new FenviDor.Hmi.Models.Address.NewAddressToWriteableAddressAdapter(_address), _deviceService);
                 _registerCache[deviceId] = register;
                 _registerCacheRef[deviceId] = registerRef;
             }

@@ -54,9 +54,9 @@ namespace AlertActions
                 Torvoto.BitHelper.SetBitOn(ref mail._flag, 0);
             }
             else {
-                mail._title = ((ITextLibraryAccess)GetServices(buildContext).TextLibraryService()).GetTStr((TxtLibItm)LocalizationTableBuilder.ToSingleTextLibItem(action.EmailTitle, GetServices(buildContext).TextLibraryContext()));
+                mail._title = GetServices(buildContext).TextLibraryService().GetTStr(LocalizationTableBuilder.ToSingleTextLibItem(action.EmailTitle, GetServices(buildContext).TextLibraryContext()));
             }
-            mail._content = ((ITextLibraryAccess)GetServices(buildContext).TextLibraryService()).GetTStr((TxtLibItm)LocalizationTableBuilder.ToAllLanguagesTextLibItem(action.EmailContent, GetServices(buildContext).TextLibraryContext(), GetServices(buildContext).LanguageService()));
+            mail._content = GetServices(buildContext).TextLibraryService().GetTStr(LocalizationTableBuilder.ToAllLanguagesTextLibItem(action.EmailContent, GetServices(buildContext).TextLibraryContext(), GetServices(buildContext).LanguageService()));
             return mail;
         }
 
@@ -69,25 +69,25 @@ namespace AlertActions
             eventAction._ops._ops = new OperOffsTab();
             if (action.IsMacro) {
                 Oper macroOperation = OperationFactory.BuildGuidOperation(action.MacroID);
-                ((ReferenceList<Oper>)eventAction._ops._ops).References.Add(macroOperation);
+                eventAction._ops._ops.References.Add(macroOperation);
             }
             if (action.IsBitAddr) {
                 Oper bitOperation = OperationFactory.BuildSwitchOperation(action.BitAddress, action.BitValue, GetServices(buildContext).RegisterTableService(), GetServices(buildContext).HmiProjectService(), GetServices(buildContext).AddressLabelService(), GetServices(buildContext).DeviceTagLibraryService(), GetServices(buildContext).SessionCache());
-                ((ReferenceList<Oper>)eventAction._ops._ops).References.Add(bitOperation);
+                eventAction._ops._ops.References.Add(bitOperation);
             }
             if (action.IsWordAddr) {
-                Oper wordOperation = OperationFactory.BuildDataTypeOperation(action.WordAddress, (object)action.WordValue, GetServices(buildContext).RegisterTableService(), GetServices(buildContext).HmiProjectService(), GetServices(buildContext).AddressLabelService(), GetServices(buildContext).DeviceTagLibraryService(), GetServices(buildContext).SessionCache());
-                ((ReferenceList<Oper>)eventAction._ops._ops).References.Add(wordOperation);
+                Oper wordOperation = OperationFactory.BuildDataTypeOperation(action.WordAddress, action.WordValue, GetServices(buildContext).RegisterTableService(), GetServices(buildContext).HmiProjectService(), GetServices(buildContext).AddressLabelService(), GetServices(buildContext).DeviceTagLibraryService(), GetServices(buildContext).SessionCache());
+                eventAction._ops._ops.References.Add(wordOperation);
             }
             if (action.IsPopupWindow) {
                 Oper popupOperation = OperationFactory.BuildWindowOperation(action.WindowId, GetServices(buildContext).WindowManager(), false);
-                ((ReferenceList<Oper>)eventAction._ops._ops).References.Add(popupOperation);
+                eventAction._ops._ops.References.Add(popupOperation);
             }
             // The caller's window is added in addition to any popup the model configures, so both
             // can end up in the table.
             if (popupWindowId.HasValue) {
                 Oper windowOperation = OperationFactory.BuildWindowGuidOperation(popupWindowId.GetValueOrDefault(), GetServices(buildContext).WindowManager());
-                ((ReferenceList<Oper>)eventAction._ops._ops).References.Add(windowOperation);
+                eventAction._ops._ops.References.Add(windowOperation);
             }
         }
 
@@ -110,7 +110,7 @@ namespace AlertCounters
             // group positions; with no such groups the table is empty.
             foreach (var counterSet in counterSets.Where(m => m.UseGroupStatistic))
             {
-                ((ReferenceList<EvtCnt>)table).References.Add(counterSet.BuildEventCounter(buildContext));
+                table.References.Add(counterSet.BuildEventCounter(buildContext));
             }
             return table;
         }
@@ -155,7 +155,7 @@ namespace EventCounters
         }
 
         private static Var CreateVar(object address, object buildContext) {
-            return (Var)RegisterCompiler.BuildAddressValue(address, ((IBuildContext)buildContext).Services.RegisterTableService(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
+            return RegisterCompiler.BuildAddressValue(address, ((IBuildContext)buildContext).Services.RegisterTableService(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
         }
     }
 }

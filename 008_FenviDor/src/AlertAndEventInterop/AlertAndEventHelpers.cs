@@ -170,7 +170,7 @@ namespace AlertAndEventInterop
                 try
                 {
                     result.References.Add(
-                        (ListItmInf)AlertEventItemFactory.BuildListItem(item, buildcontext, true,
+                        AlertEventItemFactory.BuildListItem(item, buildcontext, true,
                         ((AlertAndEventNormalModel)normalModel).UseLabel,
                         ((AlertAndEventNormalModel)normalModel).IsLanguageIndependent));
                 }
@@ -336,7 +336,7 @@ namespace AlertAndEventInterop
         /// </summary>
         public static void FillFontLists(this object normalModel, object tableinfo, object buildcontext)
         {
-            IReadonlyLanguageConfigService languageservice = (IReadonlyLanguageConfigService)((IBuildContext)buildcontext).Services.LanguageService();
+            IReadonlyLanguageConfigService languageservice = ((IBuildContext)buildcontext).Services.LanguageService();
             IEnumerable<IReadonlyLanguageConfigItem> languages = languageservice.Languages;
             // Language id 1 is treated as the default language. First throws if no language has
             // that id, so the build fails rather than emitting fonts without a fallback.
@@ -393,9 +393,9 @@ namespace AlertAndEventInterop
                     fallbackfont = item.Font;
                 }
                 ((TCmpList)tableinfo).ColumnFonts.Add(
-                    (TFont)(listfont == null ?
+                    listfont == null ?
                     FontRecords.FontMapper.BuildTFont(fallbackfont, buildcontext) :
-                    FontRecords.FontMapper.BuildTFont(listfont, buildcontext))
+                    FontRecords.FontMapper.BuildTFont(listfont, buildcontext)
                 );
             }
         }
@@ -406,10 +406,10 @@ namespace AlertAndEventInterop
         /// </summary>
         private static void AddFont(object normalModel, object tableinfo, object buildcontext, object font)
         {
-            ((TCmpList)tableinfo).TitleFonts.Add((TFont)FontRecords.FontMapper.BuildTFont(font, buildcontext));
+            ((TCmpList)tableinfo).TitleFonts.Add(FontRecords.FontMapper.BuildTFont(font, buildcontext));
             if (((AlertAndEventNormalModel)normalModel).IsListFontSameAsTitle)
             {
-                ((TCmpList)tableinfo).ColumnFonts.Add((TFont)FontRecords.FontMapper.BuildTFont(font, buildcontext));
+                ((TCmpList)tableinfo).ColumnFonts.Add(FontRecords.FontMapper.BuildTFont(font, buildcontext));
             }
         }
         #endregion

@@ -28,7 +28,7 @@ namespace AlertEventBuild
 
             try
             {
-                AlertAndEventConfigModel alertAndEventConfigModel = (AlertAndEventConfigModel)buildContext.Services.ConfigurationStore()
+                AlertAndEventConfigModel alertAndEventConfigModel = buildContext.Services.ConfigurationStore()
                     .AlertAndEventConfig;
 
                 // _exFmt is filled before bit 18 and the later bits are set; building it after
@@ -47,7 +47,7 @@ namespace AlertEventBuild
                 BitHelper.SetBitOn(ref evtSeg._exFmt, 18);
                 //按组生成参数
                 evtSeg._groupCount = AlertCounters.AlertCounterBuilder.BuildCounterSet(
-                    ((AlertAndEventCounterSetModel)alertAndEventConfigModel.AlertAndEventGlobalSet.EventCounterSet).GroupAlertAndEventCounterSets,
+                    alertAndEventConfigModel.AlertAndEventGlobalSet.EventCounterSet.GroupAlertAndEventCounterSets,
                     buildContext);
 
                 //YPCQBFGI 多行显示
@@ -214,7 +214,7 @@ namespace AlertEventBuild
             // itself is not written. An empty dictionary gives an item with no language strings.
             foreach (var keyValuePair in textIdDic)
             {
-                ((ReferenceList<TLangStr>)txtLibItm._lang).References.Add(TextBuilding.TextStructBuilder.ToLangStr(keyValuePair.Value, context.Services.TextLibraryContext()));
+                txtLibItm._lang.References.Add(TextBuilding.TextStructBuilder.ToLangStr(keyValuePair.Value, context.Services.TextLibraryContext()));
             }
 
             return context.Services.TextLibraryService().GetTStr(txtLibItm);
@@ -225,7 +225,7 @@ namespace AlertEventBuild
         {
             //统计  YPCQBFH3
             AlertAndEventCounterSetModel alertAndEventCounterSetModel =
-                (AlertAndEventCounterSetModel)alertAndEventConfigModel.AlertAndEventGlobalSet.EventCounterSet;
+                alertAndEventConfigModel.AlertAndEventGlobalSet.EventCounterSet;
             //YPCQBFH2显示用
             if (alertAndEventCounterSetModel.IsReportCurEventCount)
             {
@@ -254,7 +254,7 @@ namespace AlertEventBuild
                     context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
             }
             SingleAlertAndEventStatisticsSetModel singleAlertAndEventStatisticsSetModel =
-                (SingleAlertAndEventStatisticsSetModel)alertAndEventCounterSetModel.SingleAlertAndEventStatistics;
+                alertAndEventCounterSetModel.SingleAlertAndEventStatistics;
             // The trigger count, duration and clear variables are only read when single statistics
             // are on, and that case also sets bit 19.
             if (singleAlertAndEventStatisticsSetModel.UseSingleStatistic)

@@ -41,7 +41,7 @@ namespace AlertEventSearch
                     case SearchAlertAndEventQueryType.SearchByControlRegister:
                         // The Control case sets no flag bits and takes its search type from the
                         // compiled register instead.
-                        _serch._mode = (Var)RegisterCompiler.BuildAddressValue(queryModel.SearchControlRegisterAddress, view, window, pic, task, group);
+                        _serch._mode = RegisterCompiler.BuildAddressValue(queryModel.SearchControlRegisterAddress, view, window, pic, task, group);
                         break;
                     case SearchAlertAndEventQueryType.SearchByGroup:
                         _serch._flag |= 4; break;
@@ -52,8 +52,8 @@ namespace AlertEventSearch
                 }
                 // The trigger and search registers are compiled for every search type, the Control
                 // case included.
-                _serch._trig = (Var)RegisterCompiler.BuildAddressValue(queryModel.RegisterBitAddress, view, window, pic, task, group);
-                _serch._serch = (Var)RegisterCompiler.BuildAddressValue(queryModel.SearchRegisterAddress, view, window, pic, task, group);
+                _serch._trig = RegisterCompiler.BuildAddressValue(queryModel.RegisterBitAddress, view, window, pic, task, group);
+                _serch._serch = RegisterCompiler.BuildAddressValue(queryModel.SearchRegisterAddress, view, window, pic, task, group);
             }
 
             return _serch;

@@ -72,7 +72,7 @@ namespace AppServiceBuild
 			{
 				// Minutes become milliseconds: 240 * 60 * 1000 = 14,400,000 ms. AutoReset is off,
 				// so it fires once per Start.
-				stopTimer = new Timer((double)(minutes * 60L * 1000L));
+				stopTimer = new Timer(minutes * 60L * 1000L);
 				stopTimer.Elapsed += OnStopTimerElapsed;
 				stopTimer.AutoReset = false;
 				stopTimer.Enabled = true;

@@ -30,7 +30,7 @@ namespace ArcGraphicsBuild
             if (buildContext == null) throw new ArgumentNullException("buildContext");
 
             var services = ((IBuildContext)buildContext).Services;
-            var localDevice = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+            var localDevice = services.HmiProjectService().GetLocalDevice();
 
             try
             {
@@ -41,9 +41,9 @@ namespace ArcGraphicsBuild
                 {
                     _graph = new TCmpGraph
                     {
-                        _rt = (Rect)PositionExtensions.GetBoundsOffset(normalInfo.Position, rt_offset),
+                        _rt = PositionExtensions.GetBoundsOffset(normalInfo.Position, rt_offset),
                         _pen = PenExtensions.BuildBorderPen(normalInfo.BorderStyle, localDevice.ColorBits, FenviDor.Build.BuildService.Instance.UseBgrForCurrentModel(), stateModel),
-                        _rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(normalInfo.Rotate)
+                        _rot = RotateFlagsExtensions.ToRotateStruct(normalInfo.Rotate)
                     }
                 };
 
@@ -54,16 +54,16 @@ namespace ArcGraphicsBuild
 
                     // A visibility type of 0 leaves the display condition null, and no visibility
                     // condition is built.
-                    graph._graph._dsp = (CondCtrl)(visible == 0 ? null :
-                       ConditionControlBuilder.BuildVisibilityCondition(displaySettingModel.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
+                    graph._graph._dsp = visible == 0 ? null :
+                       ConditionControlBuilder.BuildVisibilityCondition(displaySettingModel.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
                 if (arcModel.LampInfo != null)
                 {
-                    graph._graph._led = (LedCtrl)LampControlBuilder.BuildLampControl(arcModel.LampInfo, buildContext);
+                    graph._graph._led = LampControlBuilder.BuildLampControl(arcModel.LampInfo, buildContext);
                 }
                 if (arcModel.DynamicGraphInfo != null)
                 {
-                    graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(arcModel.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    graph._graph._dyna = DynaGraphBuilder.BuildDynaGraph(arcModel.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     // The rotation bits are written into the dynamic flag only when a dynamic
                     // control was actually built.
                     if (graph._graph._dyna != null)
@@ -101,7 +101,7 @@ namespace ArcGraphicsBuild
             _gralist._ang1 = System.Convert.ToInt16(normalInfo.Angle.StartAngle);
             _gralist._ang2 = System.Convert.ToInt16(normalInfo.Angle.EndAngle);
 
-            var lineCanChanged = ((FenviDor.Components.GraphicsDashStyleBase<FenviDor.Components.GraphicsDashStyle>)normalInfo.BorderStyle).LineCanChanged;
+            var lineCanChanged = normalInfo.BorderStyle.LineCanChanged;
             // The preview draw parameters take only the border style, the rotation and the state,
             // and pass null for the other settings.
             var drawPrm = FenviDor.Build.Shapes.GalleryService.CreateDrawPrm(null, normalInfo.BorderStyle, null, null, normalInfo.Rotate, null, (FenviDor.Components.Parts.SwitchPart.GraphStateInfo)stateInfo, lineCanChanged, false);

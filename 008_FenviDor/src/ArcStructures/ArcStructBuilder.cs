@@ -39,7 +39,7 @@ namespace ArcStructures
         {
             // Runs only when the sequence is enumerated, so each enumeration builds a new arc
             // structure.
-            yield return new Tuple<uint, StructBase>(261u, (StructBase)ArcBuilder.BuildArcComponent(model, buildContext, offset, extendedColor));
+            yield return new Tuple<uint, StructBase>(261u, ArcBuilder.BuildArcComponent(model, buildContext, offset, extendedColor));
         }
 
         #endregion : #region : BuildsWithOffset

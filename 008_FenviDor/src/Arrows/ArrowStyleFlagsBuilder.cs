@@ -40,7 +40,7 @@ namespace Arrows
                         data = 0x22;
                         break;
                     default:
-                        throw new InvalidOperationException("未知的数据类型：" + ((ArrowStyleType)(((GraphicsArrowModel)arrow).ArrowStyle)).ToString());
+                        throw new InvalidOperationException("未知的数据类型：" + ((GraphicsArrowModel)arrow).ArrowStyle.ToString());
                 }
             }
 
@@ -81,7 +81,7 @@ namespace Arrows
                         data |= 1 << 26;
                         break;
                     default:
-                        throw new InvalidOperationException("未知的数据类型：" + ((ArrowStyleType)(((GraphicsArrow)arrow).ArrowStyle)).ToString());
+                        throw new InvalidOperationException("未知的数据类型：" + ((GraphicsArrow)arrow).ArrowStyle.ToString());
                 }
             }
 

@@ -26,7 +26,7 @@ namespace AsyncStateMachines
             // check has finished.
             if (ruleContext.HasErrors)
             {
-                ((IBuildMessageService)this.buildMessageService).AppendLine(this.configTemplate.Parse("${res:Build.Output.NotFinish}"));
+                this.buildMessageService.AppendLine(this.configTemplate.Parse("${res:Build.Output.NotFinish}"));
                 errorPad.BringToFront();
                 return false;
             }

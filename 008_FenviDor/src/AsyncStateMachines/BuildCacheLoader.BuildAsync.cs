@@ -69,7 +69,7 @@ namespace AsyncStateMachines
 			buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build.Output.Start}"));
 
 			StartPerfLog2("buildFileManager.AnyFileChanged_1", 0);
-			ProjectMetadata.ProjectMetadataManager stepTracker = ((IDependencyResolver)dependencyResolver).Resolve<ProjectMetadata.ProjectMetadataManager>();
+			ProjectMetadata.ProjectMetadataManager stepTracker = dependencyResolver.Resolve<ProjectMetadata.ProjectMetadataManager>();
 			stepTracker.Initialize((DirectoryName)GetParentDirectory2(projectFileName));
 			// The up-to-date path returns before the try, so the feature tracking does not run;
 			// the build state is reset here as the finally block would. The address map is still

@@ -38,7 +38,7 @@ namespace AsyncStateMachines
 				// Devices are keyed by their GUID string, so when two devices share a GUID only
 				// the first one seen is kept. The value is null when the entry itself is null.
 				if (!deviceIdInfoDict.ContainsKey(GetDeviceGuid(deviceCoreInfo).ToString()))
-					deviceIdInfoDict.Add(GetDeviceGuid(deviceCoreInfo).ToString(), deviceCoreInfo == null ? (int?)null : GetDeviceId(deviceCoreInfo));
+					deviceIdInfoDict.Add(GetDeviceGuid(deviceCoreInfo).ToString(), deviceCoreInfo == null ? null : GetDeviceId(deviceCoreInfo));
 				// Every device goes into the id map, but only Internet PLC devices also record their
 				// alias in csvFilePaths.
 				if (GetDeviceType(deviceCoreInfo) != FenviDor.Hmi.Device.Configuration.DeviceType.InternetPLC)
@@ -53,9 +53,7 @@ namespace AsyncStateMachines
 			var plcCoreInfoCache = GetCache3(GetCacheManager(), "BuildPLCCoreInfos") as CacheObject<Dictionary<string, int?>>;
 			if (plcCoreInfoCache != null && plcCoreInfoCache.GetCacheObject() != null)
 				ClearNullableIntValues(plcCoreInfoCache.GetCacheObject());
-			// The device service must also implement IReadonlyDeviceService, or this cast throws
-			// InvalidCastException.
-			Dictionary<string, int?> plcIdDeviceIdDict = ((IReadonlyDeviceService)deviceService).GetAllPLCIdDeviceId();
+			Dictionary<string, int?> plcIdDeviceIdDict = deviceService.GetAllPLCIdDeviceId();
 			AddCacheObject(GetCacheManager(), "BuildPLCCoreInfos", new CacheObject<Dictionary<string, int?>>(plcIdDeviceIdDict, true));
 
 			// From here on, each static cache is emptied first and its enable flag is set

@@ -170,7 +170,7 @@ namespace AsyncStateMachines
                 // continue.
                 if (dialogResult == false)
                 {
-                    ((IBuildMessageService)buildMessageService).AppendLine((string)ParseString(configTemplate, "${res:Build.Output.Cancel}"));
+                    buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build.Output.Cancel}"));
                     return false;
                 }
             }

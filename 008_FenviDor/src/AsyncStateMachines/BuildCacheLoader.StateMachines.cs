@@ -179,7 +179,7 @@ namespace AsyncStateMachines {
 	        private bool RunSteps(int state, BuildCacheLoader owner, ref bool? result) {
 	            System.Runtime.CompilerServices.TaskAwaiter awaiter;
 	            if (state != 0) {
-	                ElapsedTimer timer = new ElapsedTimer((ILoggingService) owner.logger, "Copy files finished.");
+	                ElapsedTimer timer = new ElapsedTimer(owner.logger, "Copy files finished.");
 	                try {
 	                    LogPerfStart("CopyFiles_4", 0);
 	                    if (!owner.TryGenerateProject(errorCallback, buildContext)) {
@@ -193,12 +193,12 @@ namespace AsyncStateMachines {
 	                    // state is negative whenever this code is running rather than suspended,
 	                    // so the timer is disposed on the normal path and on the early return
 	                    // alike.
-	                    if (state < 0 && (object) timer != null) {
+	                    if (state < 0 && timer != null) {
 	                        DisposeObject(timer);
 	                    }
 	                }
 	                LogPerfStart("be.StartAsync_5", 0);
-	                HmiBinaryBuild.ProjectBinaryBuilder binFileBuilder = ((IDependencyResolver) owner.dependencyResolver).Resolve<HmiBinaryBuild.ProjectBinaryBuilder>();
+	                HmiBinaryBuild.ProjectBinaryBuilder binFileBuilder = owner.dependencyResolver.Resolve<HmiBinaryBuild.ProjectBinaryBuilder>();
 	                Torvoto.FileName projectFile = (Torvoto.FileName) ReturnLookupValue(ConvertToPathString(InvokeServiceHost(buildContext)));
 	                // The bin build reports into a sub-task weighted 0.6 of the caller's monitor.
 	                awaiter = GetTaskAwaiter(binFileBuilder.BuildAsync(buildContext, (string) ConvertToPathString(projectFile), (IProgressMonitor) CreateSubTask4(progressMonitor, 0.6), isConnectInfoMetadatChanged));
@@ -237,7 +237,7 @@ namespace AsyncStateMachines {
 	                // registered. The build reports false after showing the "not finished" line
 	                // and the error pad.
 	                if (GetHasErrors(ruleContext)) {
-	                    ((IBuildMessageService) owner.buildMessageService).AppendLine((string) ParseString(owner.configTemplate, "${res:Build.Output.NotFinish}"));
+	                    owner.buildMessageService.AppendLine((string) ParseString(owner.configTemplate, "${res:Build.Output.NotFinish}"));
 	                    BringErrorPadToFront(owner.errorPad);
 	                    result = new bool?(false);
 	                    return true;
@@ -247,7 +247,7 @@ namespace AsyncStateMachines {
 	            } finally {
 	                // Disposes the wait dialog on every exit from this block, including the
 	                // rule-error return.
-	                if (state < 0 && (object) waitMonitor != null) {
+	                if (state < 0 && waitMonitor != null) {
 	                    DisposeObject(waitMonitor);
 	                }
 	            }

@@ -149,7 +149,7 @@ namespace AsyncStateMachines
       {
         // Only IOException is turned into a reported error with no message and a false result; any
         // other exception reaches the caller.
-        errorCallback(new Error((string) null, (Exception) ex));
+        errorCallback(new Error(null, ex));
         return false;
       }
       return true;

@@ -35,7 +35,7 @@ namespace BarComponentMapping
             var services = context.Services;
             // The local device supplies the colour depth that the pen and brush conversions below
             // rely on.
-            var localDevice = ((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+            var localDevice = services.HmiProjectService().GetLocalDevice();
 
             try
             {

@@ -33,7 +33,7 @@ namespace BarPartViews
             // Yields exactly one record tagged with type code 1025. The offset is passed through
             // so the mapper positions the bar at the element's place on the screen.
             yield return new Tuple<uint, StructBase>(1025u,
-                                                         (StructBase)BarComponentMapper.ToBarStruct((FenviDor.Hmi.Models.Components.Parts.BarPart.BarModel)_model,
+                                                         BarComponentMapper.ToBarStruct((FenviDor.Hmi.Models.Components.Parts.BarPart.BarModel)_model,
                                                                                                     buildContext,
                                                                                                     offset));
         }

@@ -13,7 +13,7 @@ namespace BrowseModeSync
         {
             var mode = (BrowseModeData)data;
             var cmpv = (TCmpList)cmpList;
-            var services = (BuildServices.HmiServiceContainer)((IBuildContext)context).Services;
+            var services = ((IBuildContext)context).Services;
 
             // Flags are set before the area and register changes; a failed address compile leaves
             // the flags already written.

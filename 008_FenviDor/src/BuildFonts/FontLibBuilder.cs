@@ -37,7 +37,7 @@ namespace BuildFonts
 				while (enumerator.MoveNext())
 				{
 					Tuple<ushort, string> current = enumerator.Current;
-					ttFontPrmLibFrm.Items.Add(new LibFrmItem<TtFontPrm>((uint)current.Item1, new TtFontPrm
+					ttFontPrmLibFrm.Items.Add(new LibFrmItem<TtFontPrm>(current.Item1, new TtFontPrm
 					{
 						Name = current.Item2
 					}));
@@ -75,7 +75,7 @@ namespace BuildFonts
 				while (enumerator.MoveNext())
 				{
 					Tuple<PicFtId, PicFontPrm> current = enumerator.Current;
-					((LibFrmEx<PicFontPrm, PicFtId>)picFontPrmLibFrmEx).Items.Add(new LibFrmExItem<PicFontPrm, PicFtId>(current.Item2, current.Item1));
+					picFontPrmLibFrmEx.Items.Add(new LibFrmExItem<PicFontPrm, PicFtId>(current.Item2, current.Item1));
 				}
 			}
 			return picFontPrmLibFrmEx;
@@ -114,7 +114,7 @@ namespace BuildFonts
 			{
 				// For vertical text the horizontal scaling, cut to one byte, is written into flag
 				// bits 8 to 15 by the SetBits call.
-				Torvoto.BitHelper.SetBits(ref result._flag, 8, 8, (ushort)((byte)imageFontKey.HorizontalScaling));
+				Torvoto.BitHelper.SetBits(ref result._flag, 8, 8, (byte)imageFontKey.HorizontalScaling);
 			}
 			if (imageFontKey.Image != null)
 			{
@@ -127,14 +127,14 @@ namespace BuildFonts
 
 		private static PicFontPrm CreatePicFontPrm(FontDescriptor imageFontKey)
 		{
-			BitmapSource bitmapSource = (BitmapSource)imageFontKey.Image;
+			BitmapSource bitmapSource = imageFontKey.Image;
 			if (bitmapSource == null)
 			{
 				PicFontPrm picFontPrm = new PicFontPrm
 				{
 					_flag = 2048u
 				};
-				ImageFontData imageFontData = (ImageFontData)TextHelper.GetImageFont(imageFontKey.Character, imageFontKey.FontName, imageFontKey.ToNativeFont());
+				ImageFontData imageFontData = TextHelper.GetImageFont(imageFontKey.Character, imageFontKey.FontName, imageFontKey.ToNativeFont());
 				picFontPrm.Data = imageFontData.Data;
 				picFontPrm.Infos = imageFontData.Infos;
 				return picFontPrm;
@@ -176,7 +176,7 @@ namespace BuildFonts
 					{
 						_flag = 2048u
 					};
-					ImageFontData imageFontData = (ImageFontData)TextHelper.GetImageFont(imageFontKey.Character, imageFontKey.FontName, imageFontKey.ToNativeFont());
+					ImageFontData imageFontData = TextHelper.GetImageFont(imageFontKey.Character, imageFontKey.FontName, imageFontKey.ToNativeFont());
 					picFontPrm3.Data = imageFontData.Data;
 					picFontPrm3.Infos = imageFontData.Infos;
 					return picFontPrm3;
@@ -189,7 +189,7 @@ namespace BuildFonts
 					{
 						_flag = 2048u
 					};
-					ImageFontData imageFontData = (ImageFontData)TextHelper.GetImageFont(imageFontKey.Character, imageFontKey.FontName, imageFontKey.ToNativeFont());
+					ImageFontData imageFontData = TextHelper.GetImageFont(imageFontKey.Character, imageFontKey.FontName, imageFontKey.ToNativeFont());
 					picFontPrm4.Data = imageFontData.Data;
 					picFontPrm4.Infos = imageFontData.Infos;
 					return picFontPrm4;

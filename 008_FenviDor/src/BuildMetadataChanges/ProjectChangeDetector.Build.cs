@@ -55,7 +55,7 @@ namespace BuildMetadataChanges
             // name once changed files exist.
             string title = ((FileName)fileName).GetFileNameWithoutExtension();
 
-            DirectoryName metadatasDirectory = (DirectoryName)PathProvider.MetadatasDirectory((string)_projectPath);
+            DirectoryName metadatasDirectory = PathProvider.MetadatasDirectory((string)_projectPath);
             // A window without a metadata file has never been built, so it always counts as
             // changed.
             if (!File.Exists((string)metadatasDirectory.CombineFile(title)))
@@ -111,7 +111,7 @@ namespace BuildMetadataChanges
             _fileMetadatas.Clear();
             if (_changedFileMetadatas != null && _changedFileMetadatas.Count > 0)
             {
-                DirectoryName path = (DirectoryName)PathProvider.MetadatasDirectory((string)_projectPath);
+                DirectoryName path = PathProvider.MetadatasDirectory((string)_projectPath);
                 if (Directory.Exists((string)path))
                 {
                     Directory.EnumerateFiles((string)path).ForEach(fullName =>
@@ -129,7 +129,7 @@ namespace BuildMetadataChanges
                         {
                             return;
                         }
-                        _fileMetadatas.Add((FileMetadata)AddressMapper.CreateFileMetadata(_projectPath, file));
+                        _fileMetadatas.Add(AddressMapper.CreateFileMetadata(_projectPath, file));
                     });
                 }
             }

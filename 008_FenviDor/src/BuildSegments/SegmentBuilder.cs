@@ -32,31 +32,29 @@ namespace BuildSegments
             }
 
             ComSeg comSeg = new ComSeg();
-            // Assumes the container is the HMI one and yields a device model service; any other
-            // type throws a cast exception.
-            IDeviceModelService deviceModelService = (IDeviceModelService)((HmiServiceContainer)buildContext.Services).HmiProjectService();
-            HMIProjectModel hMIProjectModel = (HMIProjectModel)deviceModelService.Model;
+            IDeviceModelService deviceModelService = buildContext.Services.HmiProjectService();
+            HMIProjectModel hMIProjectModel = deviceModelService.Model;
             StringBuilder stringBuilder = new StringBuilder();
 
             // Parameters are added in a fixed order: local ports, networked controllers, Ethernet
             // services, then the keypad.
-            foreach (PortModel current3 in ((LocalConnectionModel)hMIProjectModel.LocalConnectionInfo).UsedPorts)
+            foreach (PortModel current3 in hMIProjectModel.LocalConnectionInfo.UsedPorts)
             {
                 stringBuilder.Append(current3.PLCID).Append(";");
-                ComPrm item = (ComPrm)PortModelExtensions.BuildComParams(current3, buildContext);
+                ComPrm item = PortModelExtensions.BuildComParams(current3, buildContext);
                 comSeg.References.Add(item);
             }
 
-            foreach (InternetPLCModel current in ((EthernetConnectionModel)hMIProjectModel.EthernetConnectionInfo).InternetPLCInfos)
+            foreach (InternetPLCModel current in hMIProjectModel.EthernetConnectionInfo.InternetPLCInfos)
             {
-                stringBuilder.Append((object)current.PLCID).Append(";");
-                comSeg.References.Add((ComPrm)ComPortMapper.GetComPrmEx(current, deviceModelService.GetPortId(current.DeviceId), buildContext));
+                stringBuilder.Append(current.PLCID).Append(";");
+                comSeg.References.Add(ComPortMapper.GetComPrmEx(current, deviceModelService.GetPortId(current.DeviceId), buildContext));
             }
 
-            foreach (EthernetServiceModel ethernetServiceModel in ((ServiceModel)hMIProjectModel.ServiceInfo).EthernetServiceInfos)
+            foreach (EthernetServiceModel ethernetServiceModel in hMIProjectModel.ServiceInfo.EthernetServiceInfos)
             {
                 stringBuilder.Append(ethernetServiceModel.PLCID).Append(";");
-                comSeg.References.Add((ComPrm)ComPrmFactory.CreateComPrm(ethernetServiceModel, deviceModelService.GetPortId(ethernetServiceModel.DeviceId), buildContext));
+                comSeg.References.Add(ComPrmFactory.CreateComPrm(ethernetServiceModel, deviceModelService.GetPortId(ethernetServiceModel.DeviceId), buildContext));
             }
 
             // The keypad adds a parameter only when it is enabled and wired to a serial port;

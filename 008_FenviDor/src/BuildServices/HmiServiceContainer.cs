@@ -124,7 +124,7 @@ namespace BuildServices
                 // All getters follow the same pattern: create on first call, configure from the
                 // project configuration cache, then return the cached object on later calls.
                 _windowService = IoC.Resolve<WindowServices.WindowService>();
-                ((WindowServices.WindowService)_windowService).SetProjectDirectory((Torvoto.DirectoryName)ConfigurationCache.ProjectConfigCache.GetInstance().GetDirectoryName());
+                ((WindowServices.WindowService)_windowService).SetProjectDirectory(ConfigurationCache.ProjectConfigCache.GetInstance().GetDirectoryName());
             }
 
             return (WindowLookups.IWindowLookup)_windowService;
@@ -142,12 +142,12 @@ namespace BuildServices
                 // not retry it.
                 _isTextLibraryInitialized = true;
                 _textLibraryService = IoC.Resolve<TextLibraryService.TextLibraryService2>();
-                ((TextLibraryService.TextLibraryService2)_textLibraryService).Initialize((FenviDor.Hmi.Models.TextLibConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetTextLibConfig(), TextLibraryContext());
+                ((TextLibraryService.TextLibraryService2)_textLibraryService).Initialize(ConfigurationCache.ProjectConfigCache.GetInstance().GetTextLibConfig(), TextLibraryContext());
             }
             else if (!_isTextLibraryInitialized)
             {
                 _isTextLibraryInitialized = true;
-                ((TextLibraryService.TextLibraryService2)_textLibraryService).Initialize((FenviDor.Hmi.Models.TextLibConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetTextLibConfig(), TextLibraryContext());
+                ((TextLibraryService.TextLibraryService2)_textLibraryService).Initialize(ConfigurationCache.ProjectConfigCache.GetInstance().GetTextLibConfig(), TextLibraryContext());
             }
 
             return (TextLibrary.ITextLibraryAccess)_textLibraryService;
@@ -181,7 +181,7 @@ namespace BuildServices
                 // Loading depends on the formula service, which is created and loaded first if
                 // needed.
                 _deviceRegistry = IoC.Resolve<HmiDeviceServices.DeviceRegistry>();
-                ((HmiDeviceServices.DeviceRegistry)_deviceRegistry).Load((FenviDor.Hmi.Models.Device.HMIProjectModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetHmiProject(), (FenviDor.Hmi.FormulaLibrary.IReadonlyFormulaService)ProjectSettingsService());
+                ((HmiDeviceServices.DeviceRegistry)_deviceRegistry).Load(ConfigurationCache.ProjectConfigCache.GetInstance().GetHmiProject(), (FenviDor.Hmi.FormulaLibrary.IReadonlyFormulaService)ProjectSettingsService());
             }
 
             return (DeviceHosting.IDeviceModelService)_deviceRegistry;
@@ -210,7 +210,7 @@ namespace BuildServices
             if (_macroService == null)
             {
                 _macroService = IoC.Resolve<MacroServices.MacroService>();
-                ((MacroServices.MacroService)_macroService).Initialize(ConfigurationCache.ProjectConfigCache.GetInstance().GetMacros(), (FenviDor.Macro.MacroPasswordInfoDto)ConfigurationCache.ProjectConfigCache.GetInstance().GetMacroPasswordInfo(), (FenviDor.Macro.MacroPasswordInfoDto)ConfigurationCache.ProjectConfigCache.GetInstance().GetSubMacroPasswordInfo());
+                ((MacroServices.MacroService)_macroService).Initialize(ConfigurationCache.ProjectConfigCache.GetInstance().GetMacros(), ConfigurationCache.ProjectConfigCache.GetInstance().GetMacroPasswordInfo(), ConfigurationCache.ProjectConfigCache.GetInstance().GetSubMacroPasswordInfo());
             }
 
             return (Macros.IMacroService)_macroService;
@@ -240,7 +240,7 @@ namespace BuildServices
             {
                 // This captures the address labels of the current library. After the library
                 // changes, call ResetAddressLabelService so they are read again.
-                _addressLabelService = new AddressLabelAdapters.ReadonlyAddressLabelService(((FenviDor.Hmi.Models.AddressLabel.AddressLabelLibModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetAddressLabelLib()).AddressLabels);
+                _addressLabelService = new AddressLabelAdapters.ReadonlyAddressLabelService(ConfigurationCache.ProjectConfigCache.GetInstance().GetAddressLabelLib().AddressLabels);
             }
 
             return (FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService)_addressLabelService;
@@ -257,7 +257,7 @@ namespace BuildServices
                 // The audio library is loaded once. ResetAudioLibraryService forces it to be
                 // loaded again.
                 _audioFileService = IoC.Resolve<AudioFileIndex.AudioFileService>();
-                ((AudioFileIndex.AudioFileService)_audioFileService).LoadLibrary((FenviDor.Hmi.Models.AudioLibModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetAudioLib());
+                ((AudioFileIndex.AudioFileService)_audioFileService).LoadLibrary(ConfigurationCache.ProjectConfigCache.GetInstance().GetAudioLib());
             }
 
             return (AudioInfos.IAudioInfoService)_audioFileService;
@@ -284,7 +284,7 @@ namespace BuildServices
         public FenviDor.Hmi.Device.Configuration.IDeviceConfigurationService DeviceConfigurationService()
         {
             // Not cached here. Each call reads the shared HMI service registry.
-            return (FenviDor.Hmi.Device.Configuration.IDeviceConfigurationService)FenviDor.Hmi.Services.HmiServices.DeviceConfigurationService;
+            return FenviDor.Hmi.Services.HmiServices.DeviceConfigurationService;
         }
 
         /// <summary>
@@ -311,7 +311,7 @@ namespace BuildServices
             if (_languageConfigService == null)
             {
                 _languageConfigService = IoC.Resolve<HmiLanguageConfiguration.LanguageConfigService>();
-                ((HmiLanguageConfiguration.LanguageConfigService)_languageConfigService).Initialize((FenviDor.Hmi.Models.LanguageConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetLanguageConfig());
+                ((HmiLanguageConfiguration.LanguageConfigService)_languageConfigService).Initialize(ConfigurationCache.ProjectConfigCache.GetInstance().GetLanguageConfig());
             }
 
             return (LanguageConfiguration.ILanguageDefaults)_languageConfigService;
@@ -355,7 +355,7 @@ namespace BuildServices
             if (_dataSampleManager == null)
             {
                 _dataSampleManager = IoC.Resolve<FenviDor.Build.Hmi.Configurations.DataSample.DataSampleManager>();
-                ((FenviDor.Build.Hmi.Configurations.DataSample.DataSampleManager)_dataSampleManager).SetInfo((FenviDor.Hmi.Models.Configurations.DataSample.DataSampleConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetDataSampleConfig());
+                ((FenviDor.Build.Hmi.Configurations.DataSample.DataSampleManager)_dataSampleManager).SetInfo(ConfigurationCache.ProjectConfigCache.GetInstance().GetDataSampleConfig());
             }
 
             return (DataSamples.IDataSampleService)_dataSampleManager;
@@ -384,7 +384,7 @@ namespace BuildServices
             if (_watchAddressTableBuildService == null)
             {
                 _watchAddressTableBuildService = IoC.Resolve<FenviDor.Build.WatchAddressTable.WatchAddressTableBuildService>();
-                ((FenviDor.Build.WatchAddressTable.WatchAddressTableBuildService)_watchAddressTableBuildService).Inititalize((FenviDor.Hmi.Models.WatchAddressTable.WatchAddressTableModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetWatchAddressTable());
+                ((FenviDor.Build.WatchAddressTable.WatchAddressTableBuildService)_watchAddressTableBuildService).Inititalize(ConfigurationCache.ProjectConfigCache.GetInstance().GetWatchAddressTable());
             }
 
             return (FenviDor.Hmi.WatchAddressTable.IWatchAddressTableBuildService)_watchAddressTableBuildService;
@@ -399,7 +399,7 @@ namespace BuildServices
             if (_extendedPropertyInfoService == null)
             {
                 _extendedPropertyInfoService = IoC.Resolve<FenviDor.Build.Configurations.ExtendedPropertyInfoService>();
-                ((FenviDor.Build.Configurations.ExtendedPropertyInfoService)_extendedPropertyInfoService).Inititalize((FenviDor.Hmi.Models.Configurations.ExtendedProperty.ExtendedPropertyModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetExtendedPropertyConfig());
+                ((FenviDor.Build.Configurations.ExtendedPropertyInfoService)_extendedPropertyInfoService).Inititalize(ConfigurationCache.ProjectConfigCache.GetInstance().GetExtendedPropertyConfig());
             }
 
             return (FenviDor.Build.Configurations.IExtendedPropertyInfoService)_extendedPropertyInfoService;
@@ -414,7 +414,7 @@ namespace BuildServices
             if (_deviceTagLibraryService == null)
             {
                 _deviceTagLibraryService = IoC.Resolve<DeviceTags.DeviceTagLibraryService>();
-                ((DeviceTags.DeviceTagLibraryService)_deviceTagLibraryService).SetDeviceTagLibrary((FenviDor.Hmi.Models.DeviceTag.DeviceTagLibraryData)ConfigurationCache.ProjectConfigCache.GetInstance().GetDeviceTagLibrary());
+                ((DeviceTags.DeviceTagLibraryService)_deviceTagLibraryService).SetDeviceTagLibrary(ConfigurationCache.ProjectConfigCache.GetInstance().GetDeviceTagLibrary());
             }
 
             return (DeviceTagAccess.IDeviceTagService)_deviceTagLibraryService;
@@ -443,7 +443,7 @@ namespace BuildServices
             if (_emailConfigService == null)
             {
                 _emailConfigService = IoC.Resolve<FenviDor.Build.Configurations.EmailConfigService>();
-                ((FenviDor.Build.Configurations.EmailConfigService)_emailConfigService).Inititalize((FenviDor.Hmi.Models.Configurations.Email.EmailConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetEmailConfig());
+                ((FenviDor.Build.Configurations.EmailConfigService)_emailConfigService).Inititalize(ConfigurationCache.ProjectConfigCache.GetInstance().GetEmailConfig());
             }
 
             return (FenviDor.Build.Configurations.IEmailConfigService)_emailConfigService;
@@ -458,7 +458,7 @@ namespace BuildServices
             if (_userLevelService == null)
             {
                 _userLevelService = IoC.Resolve<FenviDor.Build.Configurations.UserLevelService>();
-                ((FenviDor.Build.Configurations.UserLevelService)_userLevelService).Inititalize((FenviDor.Hmi.Models.UserLevelConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetUserLevelConfig());
+                ((FenviDor.Build.Configurations.UserLevelService)_userLevelService).Inititalize(ConfigurationCache.ProjectConfigCache.GetInstance().GetUserLevelConfig());
             }
 
             return (FenviDor.Build.Configurations.IUserLevelService)_userLevelService;
@@ -473,7 +473,7 @@ namespace BuildServices
             if (_userPermissionService == null)
             {
                 _userPermissionService = IoC.Resolve<FenviDor.Build.Configurations.UserPermissionService>();
-                ((FenviDor.Build.Configurations.UserPermissionService)_userPermissionService).Inititalize((FenviDor.Hmi.Models.UserPermissionConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetUserPermissionConfig());
+                ((FenviDor.Build.Configurations.UserPermissionService)_userPermissionService).Inititalize(ConfigurationCache.ProjectConfigCache.GetInstance().GetUserPermissionConfig());
             }
 
             return (FenviDor.Build.Configurations.IUserPermissionService)_userPermissionService;
@@ -488,7 +488,7 @@ namespace BuildServices
             if (_fontStyleLibraryService == null)
             {
                 _fontStyleLibraryService = IoC.Resolve<FontStyleMapping.FontStyleLibraryService>();
-                ((FontStyleMapping.FontStyleLibraryService)_fontStyleLibraryService).SetLibraryData((FenviDor.Hmi.Models.FontStyleLibrary.FontStyleLibData)ConfigurationCache.ProjectConfigCache.GetInstance().GetFontStyleLib());
+                ((FontStyleMapping.FontStyleLibraryService)_fontStyleLibraryService).SetLibraryData(ConfigurationCache.ProjectConfigCache.GetInstance().GetFontStyleLib());
             }
 
             return (FenviDor.Hmi.FontStyleLibrary.IReadonlyFontStyleLibraryService)_fontStyleLibraryService;
@@ -563,7 +563,7 @@ namespace BuildServices
                 _textLibraryService = IoC.Resolve<TextLibraryService.TextLibraryService2>();
             }
 
-            ((TextLibraryService.TextLibraryService2)_textLibraryService).LoadTextLibConfig((FenviDor.Hmi.Models.TextLibConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetTextLibConfig(), TextLibraryContext());
+            ((TextLibraryService.TextLibraryService2)_textLibraryService).LoadTextLibConfig(ConfigurationCache.ProjectConfigCache.GetInstance().GetTextLibConfig(), TextLibraryContext());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -654,27 +654,27 @@ namespace BuildServices
 
                 // The watch table service is cached, so this fetches the same items each time.
                 // Each call copies them into a new list.
-                var description = (string)current.Description;
+                var description = current.Description;
 
                 // Ids are assigned in two bands. A name found in the watch address table gets its
                 // 1-based position in that table. A name resolved through a window component gets
                 // a number above that band. With 5 watch items, "{Temp}" as item 3 gets Id 3, and
                 // the first two component matches get 6 and 7. If several items share a name, the
                 // first one's position is used, so they share an Id.
-                var watchAddressItems = ((HmiServiceContainer)a.Services).WatchAddressTableBuilder().WatchAddressItems.ToList();
+                var watchAddressItems = a.Services.WatchAddressTableBuilder().WatchAddressItems.ToList();
 
                 // Each {Name} placeholder in the description is handled on its own. "Set {Speed}
                 // to {Mode}" yields Speed and Mode. Empty braces "{}" do not match. A name
                 // repeated in one description adds one record per occurrence.
                 foreach (Match item in PlaceholderPattern.Matches(description))
                 {
-                    var windowId = (string)current.WindowId;
+                    var windowId = current.WindowId;
 
-                    var componentId = (string)current.ComponentId;
+                    var componentId = current.ComponentId;
 
                     // A null LanguageSN converts to 0. Non-numeric text throws FormatException,
                     // which stops the whole load.
-                    var languageSn = System.Convert.ToInt32((string)current.LanguageSN);
+                    var languageSn = System.Convert.ToInt32(current.LanguageSN);
 
                     var name = item.Groups[1].Value;
 
@@ -774,7 +774,7 @@ namespace BuildServices
             // This merges the current data sample configuration into the loaded one.
             if (_dataSampleManager != null)
             {
-                ((FenviDor.Build.Hmi.Configurations.DataSample.DataSampleManager)_dataSampleManager).MergeDataSample((FenviDor.Hmi.Models.Configurations.DataSample.DataSampleConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetDataSampleConfig());
+                ((FenviDor.Build.Hmi.Configurations.DataSample.DataSampleManager)_dataSampleManager).MergeDataSample(ConfigurationCache.ProjectConfigCache.GetInstance().GetDataSampleConfig());
             }
 
             _extendedPropertyInfoService = null;
@@ -898,9 +898,7 @@ namespace BuildServices
             // throws.
             this.SetCollectedGraphics(new List<IGraphicModel>());
 
-            // This casts the context's service container to this type, and throws if the context
-            // holds another container type.
-            var windowModel = (FenviDor.Hmi.Models.Window.HmiWindowModel)((HmiServiceContainer)a.Services).WindowManager().GetWindow(System.Guid.Parse(b));
+            var windowModel = a.Services.WindowManager().GetWindow(System.Guid.Parse(b));
 
             if (windowModel != null)
             {

@@ -216,7 +216,7 @@ namespace BuildSimulation
             {
                 // The firmware file written by the build is handed to the simulator as the project
                 // data file.
-                var projectDataFile = (FileName)PathProvider.HmiFirmwareFile((string)projectDirectory);
+                var projectDataFile = PathProvider.HmiFirmwareFile((string)projectDirectory);
                 var content = Build(projectDirectory,
                                     hmiProject,
                                     hmiConfiguration,
@@ -305,7 +305,7 @@ namespace BuildSimulation
 
         private static int AdjustColor(HMIProjectModel hmiProject)
         {
-            var colorBit = (int)hmiProject.AdjustedColor;
+            var colorBit = hmiProject.AdjustedColor;
             // The simulator frame buffer is only described for 16- or 24-bit color; any other
             // depth stops the run here rather than start the simulator with a value it cannot use.
             if (colorBit != 16 && colorBit != 24) {
@@ -343,12 +343,12 @@ namespace BuildSimulation
         /// </summary>
         private void CreateRequiredDirectories(DirectoryName projectDirectory, int usbCount)
         {
-            fileSystem.CreateDirectory((DirectoryName)PathProvider.HmiDiskDirectory((string)projectDirectory), stringParser);
-            fileSystem.CreateDirectory((DirectoryName)PathProvider.SdDiskDirectory((string)projectDirectory), stringParser);
-            fileSystem.CreateDirectory((DirectoryName)PathProvider.RecipeDirectory((string)projectDirectory), stringParser);
+            fileSystem.CreateDirectory(PathProvider.HmiDiskDirectory((string)projectDirectory), stringParser);
+            fileSystem.CreateDirectory(PathProvider.SdDiskDirectory((string)projectDirectory), stringParser);
+            fileSystem.CreateDirectory(PathProvider.RecipeDirectory((string)projectDirectory), stringParser);
 
             var directories = PathProvider.UsbDirectories((string)projectDirectory, usbCount);
-            var diskDirectory = (DirectoryName)PathProvider.DiskDirectory((string)projectDirectory);
+            var diskDirectory = PathProvider.DiskDirectory((string)projectDirectory);
             if (fileSystem.DirectoryExists(diskDirectory)) {
                 string usbRegexPattern = @"^usb\d+$";
                 // Only subfolders named "usb" followed by digits are removed, so a project
@@ -368,26 +368,26 @@ namespace BuildSimulation
 
             // The RAM disk is emptied on every run, so its contents never carry over from one
             // simulation to the next, whatever the user chose in the clear dialog.
-            fileSystem.ClearOrCreateDirectory((DirectoryName)PathProvider.RamDiskDirectory((string)projectDirectory), stringParser);
+            fileSystem.ClearOrCreateDirectory(PathProvider.RamDiskDirectory((string)projectDirectory), stringParser);
         }
 
         private void Clear(ClearRecordViewModel clearRecordViewModel, DirectoryName projectDirectory)
         {
             // History data and special registers both sit below the temp directory; each is
             // removed by folder name ("database" or "sr") at any depth.
-            var databaseDir = (DirectoryName)PathProvider.TempDirectory((string)projectDirectory);
+            var databaseDir = PathProvider.TempDirectory((string)projectDirectory);
 
             // Each option in the dialog is applied on its own; a file or folder that is already
             // missing is skipped without error.
             if (clearRecordViewModel.IsClearRw) {
-                var rwRootFileName = (FileName)PathProvider.RecipeDataFile((string)projectDirectory);
+                var rwRootFileName = PathProvider.RecipeDataFile((string)projectDirectory);
                 if (fileSystem.FileExists(rwRootFileName)) {
                     fileSystem.Delete(rwRootFileName, stringParser);
                 }
             }
 
             if (clearRecordViewModel.IsClearRecipe) {
-                var recipeSubDir = (DirectoryName)PathProvider.RecipesDirectory((string)projectDirectory);
+                var recipeSubDir = PathProvider.RecipesDirectory((string)projectDirectory);
                 if (fileSystem.DirectoryExists(recipeSubDir)) {
                     fileSystem.DeleteDirectory(recipeSubDir, true, stringParser);
                 }

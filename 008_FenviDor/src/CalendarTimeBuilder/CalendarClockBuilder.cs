@@ -71,7 +71,7 @@ namespace CalendarTimeBuilder
                     // Bit 31 marks a dynamic graph on the clock record, and the graph is built
                     // from the same DynamicGraphInfo that CreateTextEdit uses for the text edit.
                     BitHelper.SetBitOn(ref cmpClockEdit._clkFlg, 31);
-                    cmpClockEdit._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                    cmpClockEdit._dyna = DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                 }
 
                 // The time-source bits are ORed into _clkFlg after bit 31 may have been set:
@@ -86,8 +86,8 @@ namespace CalendarTimeBuilder
                         cmpClockEdit._clkFlg |= 2u;
                         // Only RegisterTime resolves an address into _source. The other sources
                         // leave _source at its default.
-                        AddressInfo source = (AddressInfo)AddressInfo.FetchAsChild(obj.CalendarAndTimeNormalInfo.TimeSourceRegisterAddress);
-                        cmpClockEdit._source = (Var)RegisterCompiler.BuildAddressValue(source, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                        AddressInfo source = AddressInfo.FetchAsChild(obj.CalendarAndTimeNormalInfo.TimeSourceRegisterAddress);
+                        cmpClockEdit._source = RegisterCompiler.BuildAddressValue(source, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                         break;
                     case CalenderTimeSourceType.PaymentTime:
                         cmpClockEdit._clkFlg |= 1u;
@@ -140,7 +140,7 @@ namespace CalendarTimeBuilder
             txtEdit._keyId = 0;
             txtEdit._brwsWd = 0;
             txtEdit._dspCtrl =
-                (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(((CalendarAndTimeModel)model).DisplaySettings.Settings,
+                ConditionControlExtensions.BuildEffectiveCondition(((CalendarAndTimeModel)model).DisplaySettings.Settings,
                     ((IBuildContext)buildContext).Services.RegisterTableService(),
                     ((IBuildContext)buildContext).Services.HmiProjectService(),
                     ((IBuildContext)buildContext).Services.AddressLabelService(),
@@ -151,7 +151,7 @@ namespace CalendarTimeBuilder
                 // The text edit gets its own bit 31 and dyna control, separate from the clock
                 // record's copy.
                 BitHelper.SetBitOn(ref txtEdit._flag, 31);
-                txtEdit._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(((CalendarAndTimeModel)model).DynamicGraphInfo, ((IBuildContext)buildContext).Services.RegisterTableService(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
+                txtEdit._dyna = DynaGraphBuilder.BuildDynaGraph(((CalendarAndTimeModel)model).DynamicGraphInfo, ((IBuildContext)buildContext).Services.RegisterTableService(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
             }
             // A calendar without a picture has no graph id (0), as the other rendering of this record
             // (CalendarTimeExtensions, through SwitchShadowExtensions) gives it.
@@ -160,9 +160,9 @@ namespace CalendarTimeBuilder
                     ((CalendarAndTimeModel)model).DisplaySettings.Position.GetSize(),
                     ((IBuildContext)buildContext).Services.MacroManager())
                 : 0u;
-            txtEdit._edit = (EditInf)((CalendarAndTimeModel)model).CreateEditInfo(buildContext);
+            txtEdit._edit = ((CalendarAndTimeModel)model).CreateEditInfo(buildContext);
             // Bounds are shifted by the caller's offset. The default offset is a zero vector.
-            txtEdit._rt = (Rect)((CalendarAndTimeModel)model).DisplaySettings.Position.GetBoundsOffset(offset);
+            txtEdit._rt = ((CalendarAndTimeModel)model).DisplaySettings.Position.GetBoundsOffset(offset);
             ResetTextFlags(txtEdit);
             return txtEdit;
         }
@@ -225,7 +225,7 @@ namespace CalendarTimeBuilder
                     _nRows = 1,
                     _dspRows = 1,
                     _rowChs = normalInfo.EffactText.Length + count,
-                    _ft = (TFont)FontMapper.BuildTFont(normalInfo.NumericCharFont, buildContext)
+                    _ft = FontMapper.BuildTFont(normalInfo.NumericCharFont, buildContext)
                 };
             }
 

@@ -43,9 +43,9 @@ namespace CameraConfiguration {
                 };
                 Torvoto.BitHelper.SetBits(ref raw._flag, 0, 3, 5);
 
-                var services = (HmiServiceContainer)buildContext.Services;
-                var pictures = (IPictureInfoService)services.LogService();
-                var strings = (IStringTable)services.ShutdownService();
+                var services = buildContext.Services;
+                var pictures = services.LogService();
+                var strings = services.ShutdownService();
                 var deviceService = (IReadonlyDeviceService)services.HmiProjectService();
 
                 #endregion 初始化
@@ -53,7 +53,7 @@ namespace CameraConfiguration {
                 #region _rt
                 // Without display settings _rt keeps its default value.
                 if (obj.DisplaySettings != null) {
-                    raw._rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings, a);
+                    raw._rt = PositionExtensions.GetBoundsOffset(obj.DisplaySettings, a);
                 }
                 #endregion
 
@@ -86,24 +86,24 @@ namespace CameraConfiguration {
                     #endregion
 
                     // The IP text is packed into one unsigned value for the constant.
-                    raw._ip._constValue = (Var)VarFactory.UIntToVar(UsefulExtension.GetIpValue(normal.Ip.ToString()));
+                    raw._ip._constValue = VarFactory.UIntToVar(UsefulExtension.GetIpValue(normal.Ip.ToString()));
                     raw._ip._constValue._flag |= 256u;
 
                     #region 端口默认
                     // Convert.ToInt32 throws on a port outside the Int32 range, which then ends up
                     // in the catch block.
-                    raw._port._constValue = (Var)VarFactory.IntToVar(Convert.ToInt32(normal.Port));
+                    raw._port._constValue = VarFactory.IntToVar(Convert.ToInt32(normal.Port));
                     raw._port._constValue._flag |= 256u;
                     #endregion
 
                     if (normal.UseRegisterSetParameter) {
-                        var registerAddr = (AddressModel)normal.RegisterAddress;
+                        var registerAddr = normal.RegisterAddress;
                         var registerInfo = new AddressInfoDto();
                         registerAddr.Save(registerInfo);
                         var mainAddress = registerInfo.MainAddress;
                         var subAddress = registerInfo.SubAddress;
-                        var address = (AddressModel)AddressModel.Load(registerInfo);
-                        var register = (IRegister)AddressHelper.GetRegister(registerAddr, deviceService);
+                        var address = AddressModel.Load(registerInfo);
+                        var register = AddressHelper.GetRegister(registerAddr, deviceService);
                         // Registers are laid out as user name at offset 0 (20 words), password at
                         // 20 (20 words), IP at 40 (4 words) and port at 44 (1 word). The offsets
                         // match those word counts, so changing a size means shifting every later
@@ -155,13 +155,13 @@ namespace CameraConfiguration {
                         // it back on runs only after a successful CompileVar.
                         Torvoto.BitHelper.SetBitOff(ref raw._rtsp._flag, 0);
 
-                        var rtspAddr = (AddressModel)normal.DynamicRtspAddress;
+                        var rtspAddr = normal.DynamicRtspAddress;
                         var rtspInfo = new AddressInfoDto();
                         rtspAddr.Save(rtspInfo);
                         var rtspMainAddress = rtspInfo.MainAddress;
                         var rtspSubAddress = rtspInfo.SubAddress;
-                        var rtspAddress = (AddressModel)AddressModel.Load(rtspInfo);
-                        var rtspRegister = (IRegister)AddressHelper.GetRegister(rtspAddr, deviceService);
+                        var rtspAddress = AddressModel.Load(rtspInfo);
+                        var rtspRegister = AddressHelper.GetRegister(rtspAddr, deviceService);
                         var rtspAddrMax = AddressHelper.GetMaxSubAddress(rtspAddr.AddressType, rtspAddr.UseByteReference, rtspRegister.AddressWidth, rtspRegister.SubAddrLen); // 取得最大地址
 
                         MoveAddress(rtspAddress, rtspAddr.UseByteReference, rtspMainAddress, rtspSubAddress, 0, rtspAddrMax, rtspRegister);
@@ -176,13 +176,13 @@ namespace CameraConfiguration {
 
                 #region _status
                 if (normal.UseState) {
-                    raw._status = CompileVar((AddressModel)normal.StateAddress, services);
+                    raw._status = CompileVar(normal.StateAddress, services);
                 }
                 #endregion
 
                 #region _ctrl
                 if (normal.UseControl) {
-                    var controlAddress = (AddressModel)normal.ControlAddress;
+                    var controlAddress = normal.ControlAddress;
                     // The control variable is forced to a 12-bit field regardless of what the
                     // model held.
                     controlAddress.BitCount = 12;
@@ -195,7 +195,7 @@ namespace CameraConfiguration {
 
                 #region _screenshotFile
                 if (normal.UseScreenshotFunction) {
-                    raw._trigScreenshot = CompileVar((AddressModel)normal.ScreenshotFunctionAddress, services);
+                    raw._trigScreenshot = CompileVar(normal.ScreenshotFunctionAddress, services);
 
                     if (normal.SaveSetLocation) {
                         raw._screenshotFile = new OutputFile();
@@ -204,15 +204,15 @@ namespace CameraConfiguration {
                         // unset.
                         switch (_opentype) {
                             case HistoryDataSaveTarget.HMI: {
-                                raw._screenshotFile._root = (Var)VarFactory.IntToVar(0);
+                                raw._screenshotFile._root = VarFactory.IntToVar(0);
                                 break;
                             }
                             case HistoryDataSaveTarget.USB1: {
-                                raw._screenshotFile._root = (Var)VarFactory.IntToVar(1);
+                                raw._screenshotFile._root = VarFactory.IntToVar(1);
                                 break;
                             }
                             case HistoryDataSaveTarget.SD: {
-                                raw._screenshotFile._root = (Var)VarFactory.IntToVar(2);
+                                raw._screenshotFile._root = VarFactory.IntToVar(2);
                                 break;
                             }
                         }
@@ -225,7 +225,7 @@ namespace CameraConfiguration {
                 #endregion
 
                 //检测Lib文件夹是否存在，如果不存在，则创建
-                var lib = Path.Combine((string)(PathName)PathProvider.BinDirectory((string)(PathName)buildContext.ProjectDirectory), "Lib");
+                var lib = Path.Combine((string)PathProvider.BinDirectory((string)buildContext.ProjectDirectory), "Lib");
                 // This runs on every build that has normal settings. CreateDirectory is skipped
                 // when the folder is already there.
                 if (!Directory.Exists(lib)) {
@@ -237,8 +237,8 @@ namespace CameraConfiguration {
             }
             catch (Exception e) {
                 var exception = new LocationFrames();
-                exception.ComponentLocationFrame = (ComponentLocationFrame)obj.GetLocationFrame();
-                exception.TabItemLocationFrame = (TabItemLocationFrame)WebCameraLocationTable.WebCameraNormalModel;
+                exception.ComponentLocationFrame = obj.GetLocationFrame();
+                exception.TabItemLocationFrame = WebCameraLocationTable.WebCameraNormalModel;
                 throw exception;
             }
         }
@@ -246,7 +246,7 @@ namespace CameraConfiguration {
         private static PictureInfo CreatePicture(object image) {
             // Images are re-encoded as PNG so PictureMetadata can read their size and type from
             // the bytes.
-            var data = (byte[])ImageHelper.Bitmap2Byte((System.Drawing.Bitmap)image, ImageFormat.Png);
+            var data = ImageHelper.Bitmap2Byte((System.Drawing.Bitmap)image, ImageFormat.Png);
             var metadata = new PictureMetadata(data);
             // No transparent colour is given for these status images.
             return new PictureInfo(data, default(System.Windows.Media.Color?), metadata.RawWidth, metadata.RawHeight, metadata.ImageType, true);
@@ -282,7 +282,7 @@ namespace CameraConfiguration {
         private static AddressModel CopyAddress(AddressModel address) {
             var info = new AddressInfoDto();
             address.Save(info);
-            return (AddressModel)AddressModel.Load(info);
+            return AddressModel.Load(info);
         }
 
         /// <summary>
@@ -290,7 +290,7 @@ namespace CameraConfiguration {
         /// and screenshot addresses resolve the same way as the register fields.
         /// </summary>
         private static Var CompileVar(AddressModel address, HmiServiceContainer services) {
-            return (Var)RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            return RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
     }
 }

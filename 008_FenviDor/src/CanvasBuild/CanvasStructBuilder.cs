@@ -38,7 +38,7 @@ namespace CanvasBuild
                 throw new ArgumentNullException("buildContext");
             }
 
-            localDevice = ((IReadonlyDeviceService)buildContext.Services.HmiProjectService()).GetLocalDevice();
+            localDevice = buildContext.Services.HmiProjectService().GetLocalDevice();
 
             try
             {

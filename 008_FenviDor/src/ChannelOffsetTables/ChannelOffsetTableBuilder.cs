@@ -17,7 +17,7 @@ namespace ChannelOffsetTables
             FenviDor.Build.Common.Structs.ChartChnRegOffsTab regOffsetTable = new FenviDor.Build.Common.Structs.ChartChnRegOffsTab();
             foreach (FenviDor.Hmi.Models.Components.Parts.XYChartPart.Channel.ChannelSetting.ChannelSettingModel setting in ((FenviDor.Hmi.Models.Components.Parts.XYChartPart.Channel.XYChartChannelModel)chart).ChannelSettingInfos)
             {
-                regOffsetTable.References.Add((FenviDor.Build.Common.Structs.ChartChnReg)ChartChannelMapper.BuildChannelRegister(setting, (BuildContexts.IBuildContext)node));
+                regOffsetTable.References.Add(ChartChannelMapper.BuildChannelRegister(setting, (BuildContexts.IBuildContext)node));
             }
 
             return regOffsetTable;
@@ -32,7 +32,7 @@ namespace ChannelOffsetTables
             FenviDor.Build.Common.Structs.ChartChnPrmOffsTab prmOffsetTable = new FenviDor.Build.Common.Structs.ChartChnPrmOffsTab();
             foreach (FenviDor.Hmi.Models.Components.Parts.XYChartPart.Channel.ChannelSetting.ChannelSettingModel setting in ((FenviDor.Hmi.Models.Components.Parts.XYChartPart.Channel.XYChartChannelModel)chart).ChannelSettingInfos)
             {
-                prmOffsetTable.References.Add((FenviDor.Build.Common.Structs.ChartChnPrm)ChartChannelMapper.BuildChannelParameters(setting, (BuildContexts.IBuildContext)node));
+                prmOffsetTable.References.Add(ChartChannelMapper.BuildChannelParameters(setting, (BuildContexts.IBuildContext)node));
             }
 
             return prmOffsetTable;

@@ -30,7 +30,7 @@ namespace ChartChannelBuild
         /// </summary>
         public static Common.Structs.ChartChnReg BuildChannelRegister(this ChannelSettingModel model, IBuildContext context)
         {
-            var services = (HmiServiceContainer)context.Services;
+            var services = context.Services;
             Common.Structs.ChartChnReg reg = new Common.Structs.ChartChnReg();
 
             if (model.UseYAddress)
@@ -53,21 +53,21 @@ namespace ChartChannelBuild
         /// </summary>
         public static Common.Structs.ChartChnPrm BuildChannelParameters(this ChannelSettingModel model, IBuildContext context)
         {
-            var services = (HmiServiceContainer)context.Services;
-            var localdev = ((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+            var services = context.Services;
+            var localdev = services.HmiProjectService().GetLocalDevice();
             Common.Structs.ChartChnPrm prm = new Common.Structs.ChartChnPrm();
             ChartChannelMapper.ApplyPointType(model, ref prm);
             prm._iChs = (uint)model.ChannelNumber;          //通道号
             // With no marker the colour is 0, and with no line the pen is a default TPen, so
             // disabled parts still produce defined fields.
             prm._nodeColor = model.UseDotMark ? ColorHelper.ToColor(model.DotColor, localdev.ColorBits, BuildService.Instance.UseBgrForCurrentModel()) : 0u;  //标记点颜色
-            prm._pen = model.UseDrawLine ? (Common.Structs.TPen)PenExtensions.CreatePenFromStyle(model.LineDashStyle, (ushort)model.LineWidth, ColorHelper.ToColor(model.LineColor, localdev.ColorBits, BuildService.Instance.UseBgrForCurrentModel())) : new Common.Structs.TPen(); //线条
+            prm._pen = model.UseDrawLine ? PenExtensions.CreatePenFromStyle(model.LineDashStyle, (ushort)model.LineWidth, ColorHelper.ToColor(model.LineColor, localdev.ColorBits, BuildService.Instance.UseBgrForCurrentModel())) : new Common.Structs.TPen(); //线条
             // Index 0 holds the minimum and index 1 the maximum. All four limits are converted
             // with the one channel DataType, so X and Y share a value type.
-            prm._lmts1[0] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.XMinimum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
-            prm._lmts1[1] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.XMaximum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
-            prm._lmts2[0] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.YMinimum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
-            prm._lmts2[1] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.YMaximum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
+            prm._lmts1[0] = VariableConverter.ConvertNumberModel(model.XMinimum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
+            prm._lmts1[1] = VariableConverter.ConvertNumberModel(model.XMaximum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
+            prm._lmts2[0] = VariableConverter.ConvertNumberModel(model.YMinimum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
+            prm._lmts2[1] = VariableConverter.ConvertNumberModel(model.YMaximum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
             return prm;
         }
 

@@ -25,7 +25,7 @@ namespace ChartChannelMapping
                 // Unused channels are dropped, so table positions need not match configuration
                 // indexes.
                 if (!item.IsUse) continue;
-                samplings.References.Add((ChartChnPrm) ChartChannelFactory.ToChartChannelParameter(item, context, guid, forced));
+                samplings.References.Add(ChartChannelFactory.ToChartChannelParameter(item, context, guid, forced));
             }
             return samplings;
         }

@@ -36,18 +36,18 @@ namespace ChartChannels
                 return null;
             }
 
-            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
-            var model = ((IDataSampleService)services.DataSampleService()).GetDataSamples().First(m => m.Id == sampleId);
+            var services = ((IBuildContext)buildContext).Services;
+            var model = services.DataSampleService().GetDataSamples().First(m => m.Id == sampleId);
 
-            int channelCount = ((DataSamplePropertyModel)model.PropertyInfo).UseSerialAddress
-                ? ((DataSampleChannelSettingModel)model.ChannelConfigInfo).ChannelInfos.Count
-                : ((DataSampleChannelNonSerialModel)model.NonSerialInfo).ChannelInfos.Count;
+            int channelCount = model.PropertyInfo.UseSerialAddress
+                ? model.ChannelConfigInfo.ChannelInfos.Count
+                : model.NonSerialInfo.ChannelInfos.Count;
             if (channelCount < channel.Id)
             {
                 return null;
             }
 
-            var device = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+            var device = services.HmiProjectService().GetLocalDevice();
 
             var result = new ChartChnPrm();
             ApplyChannelStyleOf(channel, result, alternateProjection);
@@ -55,25 +55,25 @@ namespace ChartChannels
 
             DataType dataType = ResolveDataType(buildContext, channel.Id - 1, sampleId);
 
-            var setting = (SamplingChannelSettingData)channel.ChannelSetting;
+            var setting = channel.ChannelSetting;
             result._nodeColor = (uint)(setting.IsDotMark
-                ? (int)Torvoto.Presentation.ColorHelper.ToColor((string)((DotMarkSettingData)setting.DotMarkSetting).Color, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
+                ? (int)Torvoto.Presentation.ColorHelper.ToColor(setting.DotMarkSetting.Color, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
                 : 0);
 
-            SetDataType(((VariableData)setting.MinValue).Variable, dataType);
-            result._lmts1[0] = (Var)VariableConverter.ConvertAddressVariable(setting.MinValue, dataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            SetDataType(setting.MinValue.Variable, dataType);
+            result._lmts1[0] = VariableConverter.ConvertAddressVariable(setting.MinValue, dataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
-            SetDataType(((VariableData)setting.MaxValue).Variable, dataType);
-            result._lmts1[1] = (Var)VariableConverter.ConvertAddressVariable(setting.MaxValue, dataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            SetDataType(setting.MaxValue.Variable, dataType);
+            result._lmts1[1] = VariableConverter.ConvertAddressVariable(setting.MaxValue, dataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
             if (setting.IsLineMark)
             {
-                var projection = (DynamicLineProjectionData)setting.DynamicLineSetting;
-                var lineMark = (LineMarkSettingData)projection.LineMarkSetting;
-                result._pen = (TPen)PenExtensions.CreatePenFromStyle(
+                var projection = setting.DynamicLineSetting;
+                var lineMark = projection.LineMarkSetting;
+                result._pen = PenExtensions.CreatePenFromStyle(
                     lineMark.DashStyleType,
                     (ushort)lineMark.Width,
-                    Torvoto.Presentation.ColorHelper.ToColor((string)lineMark.Color, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()));
+                    Torvoto.Presentation.ColorHelper.ToColor(lineMark.Color, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()));
                 result._penColor = (Var)(projection.UseDynamicLineColor
                     ? RegisterCompiler.tLFZMMXjVV(projection.DynamicLineColorAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
                     : (object)VarFactory.IntToVar(0));
@@ -85,12 +85,12 @@ namespace ChartChannels
 
             if (setting.UseStatistics)
             {
-                var statistic = (SamplingChannelStatisticData)setting.StatisticSetting;
+                var statistic = setting.StatisticSetting;
                 Torvoto.BitHelper.SetBitOn(ref result._flag, 6);
                 SetDataType(statistic.MinValue, dataType);
                 SetDataType(statistic.MaxValue, dataType);
-                ((AddressData)statistic.MinValue).DataType = dataType;
-                ((AddressData)statistic.MaxValue).DataType = dataType;
+                statistic.MinValue.DataType = dataType;
+                statistic.MaxValue.DataType = dataType;
                 result._min = RegisterCompiler.tLFZMMXjVV(statistic.MinValue, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
                 result._max = RegisterCompiler.tLFZMMXjVV(statistic.MaxValue, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
             }
@@ -124,10 +124,10 @@ namespace ChartChannels
             var table = new Dictionary<int, string>();
             foreach (var text in texts)
             {
-                table.Add(text.LanguageId, (string)text.Text);
+                table.Add(text.LanguageId, text.Text);
             }
 
-            return ((ITextLibraryAccess)services.TextLibraryService()).GetTStr(
+            return services.TextLibraryService().GetTStr(
                 LocalizationTableBuilder.ToTextLibItem(table, services.TextLibraryContext(), services.LanguageService()));
         }
 
@@ -166,25 +166,25 @@ namespace ChartChannels
 
         private static DataType ResolveDataType(object buildContext, int index, Guid sampleId)
         {
-            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
-            var model = ((IDataSampleService)services.DataSampleService()).GetDataSamples().First(m => m.Id == sampleId);
+            var services = ((IBuildContext)buildContext).Services;
+            var model = services.DataSampleService().GetDataSamples().First(m => m.Id == sampleId);
 
-            if (((DataSamplePropertyModel)model.PropertyInfo).UseSerialAddress)
+            if (model.PropertyInfo.UseSerialAddress)
             {
-                return ((DataSampleChannelSettingModel)model.ChannelConfigInfo).ChannelInfos[index].ChannelType;
+                return model.ChannelConfigInfo.ChannelInfos[index].ChannelType;
             }
 
-            return ((DataSampleChannelNonSerialModel)model.NonSerialInfo).ChannelInfos[index].ChannelType;
+            return model.NonSerialInfo.ChannelInfos[index].ChannelType;
         }
 
         private static void ApplyChannelStyleOf(SamplingChannelConfigureData channel, ChartChnPrm parameter, bool alternateProjection)
         {
-            var setting = (SamplingChannelSettingData)channel.ChannelSetting;
+            var setting = channel.ChannelSetting;
 
             if (setting.IsDotMark)
             {
                 parameter._flag |= 1u;
-                var dotMark = (DotMarkSettingData)setting.DotMarkSetting;
+                var dotMark = setting.DotMarkSetting;
                 // The panel's shape codes by name, as 009's Channel writes them; the default SolidRound
                 // is the solid circle.
                 switch (dotMark.PointType)
@@ -242,7 +242,7 @@ namespace ChartChannels
 
             parameter._flag |= 2u;
 
-            var projection = (DynamicLineProjectionData)setting.DynamicLineSetting;
+            var projection = setting.DynamicLineSetting;
             if (projection.IsXAxisProjection)
             {
                 parameter._flag |= alternateProjection ? 16u : 4u;

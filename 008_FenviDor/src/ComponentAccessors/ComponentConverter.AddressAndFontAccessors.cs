@@ -40,45 +40,45 @@ namespace ComponentAccessors
         {
             // Only meaningful together with the write address below; callers read WriteAddress
             // separately when this returns true.
-            return (Boolean)((NumericCharNormalData)a).IsReadAndWriteAddressDifferent;
+            return ((NumericCharNormalData)a).IsReadAndWriteAddressDifferent;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetNumericWriteAddress(Object a)
         {
             // The write address is returned untyped; callers cast it back to whatever address type
             // they expect.
-            return (Object)((NumericCharNormalData)a).WriteAddress;
+            return ((NumericCharNormalData)a).WriteAddress;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean IsFormulaAddress(Object a)
         {
             // A formula address is resolved through the formula service, not through the raw
             // register fields.
-            return (Boolean)((AddressData)a).IsFormula;
+            return ((AddressData)a).IsFormula;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetRawAddress(Object a)
         {
             // Returns the raw register record itself, not a copy made here, so setters like
             // SetMainAddress act on the object the AddressData holds.
-            return (Object)((AddressData)a).Raw;
+            return ((AddressData)a).Raw;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Guid GetDeviceId(Object a)
         {
-            return (Guid)((IDevice)a).Id;
+            return ((IDevice)a).Id;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Guid GetRecipeId(Object a)
         {
             // A recipe id is meaningful together with RecipeAddress; this returns the Guid as
             // stored and does not check it for Guid.Empty.
-            return (Guid)((AddressData)a).RecipeId;
+            return ((AddressData)a).RecipeId;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetRecipeAddress(Object a)
         {
-            return (Object)((AddressData)a).RecipeAddress;
+            return ((AddressData)a).RecipeAddress;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object SplitText(Object a, Object b)
@@ -105,19 +105,19 @@ namespace ComponentAccessors
         {
             // Despite the name, this calls the container's ProjectSettingsService() method rather
             // than invoking an arbitrary lookup.
-            return (Object)((HmiServiceContainer)a).ProjectSettingsService();
+            return ((HmiServiceContainer)a).ProjectSettingsService();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static UInt32 GetRegisterId(Object a)
         {
-            return (UInt32)((IRegister)a).RegisterId;
+            return ((IRegister)a).RegisterId;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static AddressWidthType GetAddressWidth(Object a)
         {
             // The width reported by the register, used with the data type when building the
             // variable binding.
-            return (AddressWidthType)((IRegister)a).AddressWidth;
+            return ((IRegister)a).AddressWidth;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object ForwardToBinding(Object a, Object b, DataType c, Object f, Object g, Object i, Object o)
@@ -131,67 +131,67 @@ namespace ComponentAccessors
         {
             // A label address stands for another address. GetLabelAddress reads the underlying one
             // from an IAddressLabel.
-            return (Boolean)((AddressData)a).IsLabelAddress;
+            return ((AddressData)a).IsLabelAddress;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetLabelAddress(Object a)
         {
-            return (Object)((FenviDor.Hmi.AddressLabel.IAddressLabel)a).Address;
+            return ((FenviDor.Hmi.AddressLabel.IAddressLabel)a).Address;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetWritableTagName(Object a)
         {
             // For tag-based addresses the tag name and device id together identify the variable;
             // see FindVariableTag.
-            return (Object)((IWritableAddress)a).TagName;
+            return ((IWritableAddress)a).TagName;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Guid GetWritableDeviceId(Object a)
         {
-            return (Guid)((IWritableAddress)a).DeviceId;
+            return ((IWritableAddress)a).DeviceId;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetRawTagName(Object a)
         {
-            return (Object)((AddressRawData)a).TagName;
+            return ((AddressRawData)a).TagName;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetProjectService()
         {
             // Reads the static service each time, so the result follows whatever project service
             // is current at the call.
-            return (Object)HmiServices.ProjectService;
+            return HmiServices.ProjectService;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetCurrentProject(Object a)
         {
             // Can be null when no project is open; callers going on to GetProjectServices would
             // then fail with a NullReferenceException.
-            return (Object)((FenviDor.Hmi.Project.IHmiProjectService)a).CurrentProject;
+            return ((FenviDor.Hmi.Project.IHmiProjectService)a).CurrentProject;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetProjectServices(Object a)
         {
-            return (Object)((FenviDor.Hmi.Project.IHmiProject)a).Services;
+            return ((FenviDor.Hmi.Project.IHmiProject)a).Services;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetVariableTagLibrary(Object a)
         {
-            return (Object)((FsServiceContainer)a).VariableTagLibraryService;
+            return ((FsServiceContainer)a).VariableTagLibraryService;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object FindVariableTag(Object a, Object b, Guid c)
         {
             // Lookup is by name scoped to the device Guid, so the same tag name on two devices
             // resolves separately.
-            return (Object)((FenviDor.Hmi.DeviceTag.IReadonlyVariableTagService)a).GetVariableTagByName((String)b, c);
+            return ((FenviDor.Hmi.DeviceTag.IReadonlyVariableTagService)a).GetVariableTagByName((String)b, c);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean IsArrayVariableTag(Object a)
         {
             // Array tags span several elements, which is why the address length is set afterwards
             // with SetAddressLength3.
-            return (Boolean)((FenviDor.Hmi.DeviceTag.VariableTagItemData)a).IsArray;
+            return ((FenviDor.Hmi.DeviceTag.VariableTagItemData)a).IsArray;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void SetAddressLength3(Object a, Int32 b)
@@ -202,13 +202,13 @@ namespace ComponentAccessors
         internal static Boolean CheckVariableTagDevice(Object a, Int32 b)
         {
             // Takes an Int32 device number, unlike the Guid used in FindVariableTag.
-            return (Boolean)((FenviDor.Hmi.DeviceTag.IReadonlyVariableTagService)a).IsVariableTagDevice(b);
+            return ((FenviDor.Hmi.DeviceTag.IReadonlyVariableTagService)a).IsVariableTagDevice(b);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean IsBlankText(Object a)
         {
             // True for null, empty or white-space-only text, so all three count as blank.
-            return (Boolean)String.IsNullOrWhiteSpace((String)a);
+            return String.IsNullOrWhiteSpace((String)a);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void SetRawDataType(Object a, DataType b)
@@ -219,65 +219,65 @@ namespace ComponentAccessors
         internal static KeyMode GetKeyMode(Object a)
         {
             // The key mode decides whether BitControlAddress is relevant.
-            return (KeyMode)((KeyboardConfigData)a).KeyMode;
+            return ((KeyboardConfigData)a).KeyMode;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetBitControlAddress(Object a)
         {
-            return (Object)((KeyboardConfigData)a).BitControlAddress;
+            return ((KeyboardConfigData)a).BitControlAddress;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetFontData(Object a)
         {
-            return (Object)((NumericCharModel)a).FontData;
+            return ((NumericCharModel)a).FontData;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetFontWithStyle(Object a)
         {
-            return (Object)((NewFontWithPostionData)a).FontWithStyle;
+            return ((NewFontWithPostionData)a).FontWithStyle;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean UsesFontStyle(Object a)
         {
             // When true, the font comes from the font-style library by FontStyleName; otherwise
             // GetStyleFont gives the inline font.
-            return (Boolean)((NewFontWithFontStyleData)a).UseFontStyle;
+            return ((NewFontWithFontStyleData)a).UseFontStyle;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetStyleFont(Object a)
         {
-            return (Object)((NewFontWithFontStyleData)a).Font;
+            return ((NewFontWithFontStyleData)a).Font;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object CreateDefaultFont()
         {
             // Each call builds a new default font object, used as a fallback when no font can be
             // resolved.
-            return (Object)(FenviDor.Font.NewFontDto.Default());
+            return FenviDor.Font.NewFontDto.Default();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetFontStyleLibrary(Object a)
         {
-            return (Object)((FsServiceContainer)a).FontStyleLibraryService;
+            return ((FsServiceContainer)a).FontStyleLibraryService;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetFontStyleName(Object a)
         {
-            return (Object)((NewFontWithFontStyleData)a).FontStyleName;
+            return ((NewFontWithFontStyleData)a).FontStyleName;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object FindFontByStyleName(Object a, Object b)
         {
             // Resolves a font by its style name; the result for an unknown name depends on the
             // library service.
-            return (Object)((FenviDor.Hmi.FontStyleLibrary.IFontStyleLibraryService)a).GetNewFontByFontStyleName((String)b);
+            return ((FenviDor.Hmi.FontStyleLibrary.IFontStyleLibraryService)a).GetNewFontByFontStyleName((String)b);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Int32 GetCharCount(Object a)
         {
             // Character count of a text element; with UTF-8 or Unicode encodings this is not the
             // same as a byte count.
-            return (Int32)((NumericCharCharSettingData)a).CharCount;
+            return ((NumericCharCharSettingData)a).CharCount;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object InvokeBinaryTarget(Object a, Object b)
@@ -289,30 +289,30 @@ namespace ComponentAccessors
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetFontPosition(Object a)
         {
-            return (Object)((NewFontWithPostionData)a).FontPostion;
+            return ((NewFontWithPostionData)a).FontPostion;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object InvokeUnaryTarget(Object a)
         {
-            return (Object)(TextPartExtensions.GetTxtPrm((NewFontPostionData)a));
+            return TextPartExtensions.GetTxtPrm((NewFontPostionData)a);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean IsMonospacedFont(Object a)
         {
             // Requires the adapter type; passing a plain font object throws InvalidCastException.
-            return (Boolean)((NewFontInfoToEditableFontInfoAdapter)a).IsMonospaced;
+            return ((NewFontInfoToEditableFontInfoAdapter)a).IsMonospaced;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Int32 GetIntegerValue(Object a)
         {
             // The integer and decimal digit counts together set the numeric display width.
             // Example: 4 integer digits and 2 decimal digits show 1234.56.
-            return (Int32)((NumericCharNormalData)a).IntegerValue;
+            return ((NumericCharNormalData)a).IntegerValue;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Int32 GetDecimalValue(Object a)
         {
-            return (Int32)((NumericCharNormalData)a).DecimalValue;
+            return ((NumericCharNormalData)a).DecimalValue;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object ConcatText(Object a, Object b)
@@ -323,66 +323,66 @@ namespace ComponentAccessors
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean UsesInputOrder(Object a)
         {
-            return (Boolean)((NumericCharKeyBoardData)a).UseInputOrder;
+            return ((NumericCharKeyBoardData)a).UseInputOrder;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetEnableConditionControl(Object a)
         {
-            return (Object)((EnableControlSettingsData)a).ConditionControl;
+            return ((EnableControlSettingsData)a).ConditionControl;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static FenviDor.Hmi.ConditionControl.EffectiveType GetEffectiveType(Object a)
         {
             // The condition control reached through enable, display or communication settings all
             // share this EffectiveType reader.
-            return (FenviDor.Hmi.ConditionControl.EffectiveType)((FenviDor.Hmi.Models.Components.Common.ConditionControl.ConditionControlData)a).EffectiveType;
+            return ((FenviDor.Hmi.Models.Components.Common.ConditionControl.ConditionControlData)a).EffectiveType;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static FenviDor.Hmi.Components.Parts.ControlSettingsNew.InvalidOperationType GetInvalidOperationType(Object a)
         {
-            return (FenviDor.Hmi.Components.Parts.ControlSettingsNew.InvalidOperationType)((EnableControlSettingsData)a).InvalidOperationType;
+            return ((EnableControlSettingsData)a).InvalidOperationType;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetCharEncoding(Object a)
         {
-            return (Object)((NumericCharCharSettingData)a).Encoding;
+            return ((NumericCharCharSettingData)a).Encoding;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean IsHighLowBitExchanged(Object a)
         {
             // Byte-order flags for character data. The GB variant below is a separate flag, read
             // on its own.
-            return (Boolean)((EncodingData)a).IsExchangedHighAndLowBit;
+            return ((EncodingData)a).IsExchangedHighAndLowBit;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean IsUnicodeEncoding(Object a)
         {
-            return (Boolean)((EncodingData)a).IsUnicode;
+            return ((EncodingData)a).IsUnicode;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean IsUtf8Encoding(Object a)
         {
-            return (Boolean)((EncodingData)a).IsUTF8;
+            return ((EncodingData)a).IsUTF8;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean UsesSlidingScreen(Object a)
         {
-            return (Boolean)((BrowseModeData)a).UseSlidingScreen;
+            return ((BrowseModeData)a).UseSlidingScreen;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean IsGbHighLowBitExchanged(Object a)
         {
-            return (Boolean)((EncodingData)a).IsGbExchangedHighAndLowBit;
+            return ((EncodingData)a).IsGbExchangedHighAndLowBit;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetDisplayConditionControl(Object a)
         {
-            return (Object)((DisplaySettingsWithoutPositionData)a).ConditionControl;
+            return ((DisplaySettingsWithoutPositionData)a).ConditionControl;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetCommunicationConditionControl(Object a)
         {
-            return (Object)((CommunicationSettingData)a).ConditionControl;
+            return ((CommunicationSettingData)a).ConditionControl;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void SetDataTypeVisible(Object a, Boolean b)
@@ -392,59 +392,59 @@ namespace ComponentAccessors
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetFormulaService(Object a)
         {
-            return (Object)((FsServiceContainer)a).FormulaService;
+            return ((FsServiceContainer)a).FormulaService;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Guid ParseGuid(Object a)
         {
             // Guid.Parse throws ArgumentNullException on null and FormatException on malformed
             // text; no fallback here.
-            return (Guid)Guid.Parse((String)a);
+            return Guid.Parse((String)a);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object FindFormula(Object a, Guid b)
         {
             // Returns the formula with that id as the service provides it; callers read
             // DataProperty from the result.
-            return (Object)((FenviDor.Hmi.FormulaLibrary.IFormulaService)a).GetFormula(b);
+            return ((FenviDor.Hmi.FormulaLibrary.IFormulaService)a).GetFormula(b);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetFormulaDataProperty(Object a)
         {
-            return (Object)((FenviDor.Hmi.FormulaLibrary.IFormulaInfo)a).DataProperty;
+            return ((FenviDor.Hmi.FormulaLibrary.IFormulaInfo)a).DataProperty;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object CreateAddressInfoChild()
         {
             // Creates a fresh child AddressInfo on each call; nothing is shared between calls.
-            return (Object)AddressInfo.CreateAsChild();
+            return AddressInfo.CreateAsChild();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Int32 GetPropertyDisContinNumber(Object a)
         {
             // Read from the formula's data property, distinct from the per-entry DisContinNumber
             // on FormulaDataInfo.
-            return (Int32)((FormulaDataPropertyInfo)a).DisContinNumber;
+            return ((FormulaDataPropertyInfo)a).DisContinNumber;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetCommandOperationAddress(Object a)
         {
-            return (Object)((FormulaDataPropertyInfo)a).CommandOperationAddress;
+            return ((FormulaDataPropertyInfo)a).CommandOperationAddress;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object CreateFormulaDataChild()
         {
-            return (Object)FormulaDataInfo.CreateAsChild();
+            return FormulaDataInfo.CreateAsChild();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean IsDataGroupInfo(Object a)
         {
-            return (Boolean)((FormulaDataInfo)a).IsDataGroup;
+            return ((FormulaDataInfo)a).IsDataGroup;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Guid GetFormulaDataId(Object a)
         {
-            return (Guid)((FormulaDataInfo)a).Id;
+            return ((FormulaDataInfo)a).Id;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object ConcatTextArray(Object a)
@@ -462,7 +462,7 @@ namespace ComponentAccessors
         internal static Int32 GetAddressNumber(Object a)
         {
             // The property is spelled AdressNum on the model; the accessor keeps the model's name.
-            return (Int32)((FormulaDataInfo)a).AdressNum;
+            return ((FormulaDataInfo)a).AdressNum;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void SetAddressNumber(Object a, Int32 b)
@@ -477,7 +477,7 @@ namespace ComponentAccessors
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetFormulaName(Object a)
         {
-            return (Object)((FormulaDataInfo)a).Name;
+            return ((FormulaDataInfo)a).Name;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object FormatText(Object a, Object b)
@@ -494,7 +494,7 @@ namespace ComponentAccessors
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Int32 GetDisContinNumber(Object a)
         {
-            return (Int32)((FormulaDataInfo)a).DisContinNumber;
+            return ((FormulaDataInfo)a).DisContinNumber;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void SetDisContinNumber(Object a, Int32 b)
@@ -504,7 +504,7 @@ namespace ComponentAccessors
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetIndexAddress(Object a)
         {
-            return (Object)((FormulaDataInfo)a).IndexAddress;
+            return ((FormulaDataInfo)a).IndexAddress;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void SetIndexAddress(Object a, Object b)
@@ -519,25 +519,25 @@ namespace ComponentAccessors
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static DataType GetFormulaDataType(Object a)
         {
-            return (DataType)((FormulaDataInfo)a).DataType;
+            return ((FormulaDataInfo)a).DataType;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Int32 GetWordCountOf(FenviDor.Hmi.DataType a)
         {
             // Number of 16-bit words a data type takes; this feeds SetInfoWordCount so the
             // AddressInfo covers the whole value.
-            return (Int32)FenviDor.Hmi.DataTypeExtension.GetWordCount(a);
+            return FenviDor.Hmi.DataTypeExtension.GetWordCount(a);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetFormulaAddress(Object a)
         {
-            return (Object)((FormulaDataInfo)a).Address;
+            return ((FormulaDataInfo)a).Address;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetRegisterAbbreviation(Object a, UInt32 b)
         {
             // Abbreviation for the register id passed in, as given by the AddressInfo.
-            return (Object)((AddressInfo)a).GetRegAbbreviation(b);
+            return ((AddressInfo)a).GetRegAbbreviation(b);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void SetAddressName(Object a, Object b)
@@ -547,30 +547,30 @@ namespace ComponentAccessors
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetUnionKey(Object a)
         {
-            return (Object)((FormulaDataInfo)a).UnionKey;
+            return ((FormulaDataInfo)a).UnionKey;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object GetAddressUnionKey(Object a)
         {
-            return (Object)((AddressData)a).UnionKey;
+            return ((AddressData)a).UnionKey;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean AreTextEqual(Object a, Object b)
         {
             // Ordinal, case-sensitive comparison, and two nulls count as equal. Used to match a
             // FormulaDataInfo union key against an address union key.
-            return (Boolean)((String)a == (String)b);
+            return (String)a == (String)b;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static UInt32 GetMainAddressInfo(Object a)
         {
-            return (UInt32)((AddressInfo)a).MainAddress;
+            return ((AddressInfo)a).MainAddress;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static UInt32 NormalizeUnsigned(UInt32 a)
         {
             // Convert.ToUInt32 on a UInt32 returns the same value unchanged.
-            return (UInt32)Convert.ToUInt32(a);
+            return Convert.ToUInt32(a);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void SetInfoMainAddress(Object a, UInt32 b)
@@ -590,13 +590,13 @@ namespace ComponentAccessors
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Guid GetInfoDeviceId(Object a)
         {
-            return (Guid)((AddressInfo)a).DeviceId;
+            return ((AddressInfo)a).DeviceId;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean AreGuidsDifferent(Guid a, Guid b)
         {
             // Guid comparison by value; two Guid.Empty values count as equal.
-            return (Boolean)(a != b);
+            return a != b;
         }
     }
 }

@@ -74,7 +74,7 @@ namespace ComponentAccessors
                 // IsDeviceTypeSix1 and onto the Data register of its recipe before binding.
                 if (IsFormulaAddress(readAddress))
                 {
-                    IDevice device = ((IEnumerable<IDevice>)((IReadonlyDeviceService)GetCachedItems(services)).Devices)
+                    IDevice device = ((IReadonlyDeviceService)GetCachedItems(services)).Devices
                         .FirstOrDefault(DelegateCache.Instance.IsDeviceTypeSix1);
                     var rawAddress = (AddressRawData)GetRawAddress(readAddress);
                     rawAddress.DeviceId = GetDeviceId(device);
@@ -102,7 +102,7 @@ namespace ComponentAccessors
             // MatchScanRegister for the register.
             if (IsFormulaAddress(readAddress))
             {
-                IDevice device = ((IEnumerable<IDevice>)((IReadonlyDeviceService)GetCachedItems(services)).Devices)
+                IDevice device = ((IReadonlyDeviceService)GetCachedItems(services)).Devices
                     .FirstOrDefault(DelegateCache.Instance.IsDeviceTypeSix2);
                 var rawAddress = (AddressRawData)GetRawAddress(readAddress);
                 rawAddress.DeviceId = GetDeviceId(device);

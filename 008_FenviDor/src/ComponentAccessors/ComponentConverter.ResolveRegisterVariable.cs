@@ -31,7 +31,7 @@ namespace ComponentAccessors
             // Only the first device the filter accepts is used. If several pass, later ones are
             // ignored.
             IDevice device = Enumerable.FirstOrDefault<IDevice>(
-                (IEnumerable<IDevice>)((IReadonlyDeviceService)GetCachedItems(GetServices(a))).Devices,
+                ((IReadonlyDeviceService)GetCachedItems(GetServices(a))).Devices,
                 DelegateCache.DeviceFilter7 ?? (DelegateCache.DeviceFilter7 = new Func<IDevice, bool>(DelegateCache.Instance.IsDeviceTypeSix7)));
 
             if (device != null)
@@ -110,7 +110,7 @@ namespace ComponentAccessors
                     var dataInfo = (FormulaDataInfo)CreateFormulaDataChild();
                     // The clone replaces the new child at once. Properties are read from the copy,
                     // so reads do not touch the stored model.
-                    dataInfo = ((Csla.BusinessBase<FormulaDataInfo>)sourceInfo).Clone();
+                    dataInfo = sourceInfo.Clone();
 
                     if (!IsDataGroupInfo(dataInfo))
                     {

@@ -162,7 +162,7 @@ namespace ComponentAccessors
                 }
                 // Bit 9 and the data table are attached only when at least one event reference was
                 // collected.
-                if (GetCount(((ReferenceList<EvtDatInf>)refVar_oa).References) > 0)
+                if (GetCount(refVar_oa.References) > 0)
                 {
                     r._operPrm._datInf = refVar_oa;
                     Torvoto.BitHelper.SetBitOn(ref r._operPrm._flag, 9);

@@ -23,7 +23,7 @@ namespace ComputeHelpers
         public static FenviDor.Build.Common.Structs.OperPrm BuildOperParam(this object pmm, object wst, string wg=null, string af=null, string ac=null, string ii=null)
         {
             var model = (ControlSettingsPropertyModel)pmm;
-            var visibility = (GraphicsVisibilityModel)model.VisibilityInfo;
+            var visibility = model.VisibilityInfo;
             var op = new FenviDor.Build.Common.Structs.OperPrm();
 
             if (model.IsConfirmBeforeOperation) op._flag |= 1u;
@@ -52,9 +52,9 @@ namespace ComputeHelpers
             op._minOperTm = Convert.ToUInt16(model.MinInterval);
 
             //接触メッセージ
-            op._opStr = model.IsRecordOperation ? (TStr)TitleTextBuilder.ResolveTitleText(model.OperationMsg, (IBuildContext)wst) : null;
+            op._opStr = model.IsRecordOperation ? TitleTextBuilder.ResolveTitleText(model.OperationMsg, (IBuildContext)wst) : null;
             //効果音
-            op._snd = (!model.PlaySound) ? null : new SndInf() { aud = (AudioInf)((IAudioInfoService)GetServices(wst).AudioLibraryService()).GetAudioInf(model.AudioToPlay) };
+            op._snd = (!model.PlaySound) ? null : new SndInf() { aud = GetServices(wst).AudioLibraryService().GetAudioInf(model.AudioToPlay) };
 
             //WidgeNames
             op._widgeName = string.IsNullOrEmpty(wg) ? 1u : ResolveNameIndex(wst, wg);
@@ -79,7 +79,7 @@ namespace ComputeHelpers
             // not null.
             if(model.IsNoticeBitAddressBefore) og._ops.References.Add(CreateBitOper(model.BeforeBitAddress, model.BitNotifyActionBefore, model.PulseWidthBefore, wst));
             if(model.IsNoticeWordAddressBefore) og._ops.References.Add(CreateWordOper(model.BeforeWordAddress, model.WriteValueBefore, wst));
-            if(model.IsTriggerMacroBefore) og._ops.References.Add((Oper)OperationFactory.BuildGuidOperation(model.TriggerMacroBefore));
+            if(model.IsTriggerMacroBefore) og._ops.References.Add(OperationFactory.BuildGuidOperation(model.TriggerMacroBefore));
             return og;
         }
         /// <summary>
@@ -94,7 +94,7 @@ namespace ComputeHelpers
             // These use the same order and empty-group rule as the before group.
             if(model.IsNoticeBitAddressAfter) og._ops.References.Add(CreateBitOper(model.AfterBitAddress, model.BitNotifyActionAfter, model.PulseWidthAfter, wst));
             if(model.IsNoticeWordAddressAfter) og._ops.References.Add(CreateWordOper(model.AfterWordAddress, model.WriteValueAfter, wst));
-            if(model.IsTriggerMacroAfter) og._ops.References.Add((Oper)OperationFactory.BuildGuidOperation(model.TriggerMacroAfter));
+            if(model.IsTriggerMacroAfter) og._ops.References.Add(OperationFactory.BuildGuidOperation(model.TriggerMacroAfter));
             return og;
         }
 
@@ -107,36 +107,35 @@ namespace ComputeHelpers
             var model = (ControlSettingsPropertyModel)dgvb;
             // When the enable type is None, no condition is built and null is returned, so the
             // caller must accept a missing condition.
-            return (model.EnableType != ControlSettingsEnableType.Always) ? (FenviDor.Build.Common.Structs.CondCtrl)ConditionControlBuilder.BuildVisibilityCondition(model.VisibilityInfo,tsi,bpo,wg,ac,af) : null;
+            return (model.EnableType != ControlSettingsEnableType.Always) ? ConditionControlBuilder.BuildVisibilityCondition(model.VisibilityInfo,tsi,bpo,wg,ac,af) : null;
         }
 
         /// <summary>
-        /// wst must be an IBuildContext whose Services is an HmiServiceContainer, or the cast
+        /// wst must be an IBuildContext, or the cast
         /// throws InvalidCastException.
         /// </summary>
         private static HmiServiceContainer GetServices(object wst)
         {
-            return (HmiServiceContainer)((IBuildContext)wst).Services;
+            return ((IBuildContext)wst).Services;
         }
 
         private static uint ResolveNameIndex(object wst, string name)
         {
-            // Name indexes come from the service returned by ShutdownService, cast to
-            // IStringTable.
-            return ((IStringTable)GetServices(wst).ShutdownService()).GetStringIndex(name);
+            // Name indexes come from the string table that ShutdownService returns.
+            return GetServices(wst).ShutdownService().GetStringIndex(name);
         }
 
         private static Oper CreateBitOper(object address, BitNotifyActionType action, double pulseWidth, object wst)
         {
             var services = GetServices(wst);
-            return (Oper)OperationFactory.BuildBitNotifyOperation(address, action, services.RegisterTableService(), pulseWidth,
+            return OperationFactory.BuildBitNotifyOperation(address, action, services.RegisterTableService(), pulseWidth,
                                                                    services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
 
         private static Oper CreateWordOper(object address, double writeValue, object wst)
         {
             var services = GetServices(wst);
-            return (Oper)OperationFactory.BuildDataTypeOperation(address, writeValue, services.RegisterTableService(),
+            return OperationFactory.BuildDataTypeOperation(address, writeValue, services.RegisterTableService(),
                                                                   services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
     }

@@ -21,7 +21,7 @@ namespace ConditionApplying
 
             var conditionModel = (FenviDor.Hmi.Models.WordConditionModel)condition;
             ApplyComparatorA(conditionModel.ComparatorA, condLogic);
-            ((FenviDor.Build.Common.Structs.CondLogic)condLogic)._a = (FenviDor.Build.Common.Structs.Var)VariableConverter.ConvertNumberModel(conditionModel.AValue, dataType, arg1, arg2, arg3, arg4, arg5);
+            ((FenviDor.Build.Common.Structs.CondLogic)condLogic)._a = VariableConverter.ConvertNumberModel(conditionModel.AValue, dataType, arg1, arg2, arg3, arg4, arg5);
 
             // Operand B, its comparator and the AND/OR bit are written only when a relationship is
             // set. With None, _b is left as it was and bits 5, 6 and 12 to 14 are not touched.
@@ -29,7 +29,7 @@ namespace ConditionApplying
             {
                 ApplyRelationship(conditionModel.RelationshipAB, condLogic);
                 ApplyComparatorB(conditionModel.ComparatorB, condLogic);
-                ((FenviDor.Build.Common.Structs.CondLogic)condLogic)._b = (FenviDor.Build.Common.Structs.Var)VariableConverter.ConvertNumberModel(conditionModel.BValue, dataType, arg1, arg2, arg3, arg4, arg5);
+                ((FenviDor.Build.Common.Structs.CondLogic)condLogic)._b = VariableConverter.ConvertNumberModel(conditionModel.BValue, dataType, arg1, arg2, arg3, arg4, arg5);
             }
         }
 

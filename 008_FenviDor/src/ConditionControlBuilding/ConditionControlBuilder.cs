@@ -27,9 +27,9 @@ namespace ConditionControlBuilding
         {
             // An Always effective type means the part is never condition-controlled, so no condition
             // structure is built.
-            if (((ConditionControlData)((EnableControlSettingsData)settings).ConditionControl).EffectiveType != FenviDor.Hmi.ConditionControl.EffectiveType.Always)
+            if (((EnableControlSettingsData)settings).ConditionControl.EffectiveType != FenviDor.Hmi.ConditionControl.EffectiveType.Always)
             {
-                return (CondCtrl)CondBuilderHub.ConditionControlBuilder.BuildPermissionCondition(((ConditionControlData)((EnableControlSettingsData)settings).ConditionControl).EffectiveCondition, baseData, styles, texts, variables, effect);
+                return CondBuilderHub.ConditionControlBuilder.BuildPermissionCondition(((EnableControlSettingsData)settings).ConditionControl.EffectiveCondition, baseData, styles, texts, variables, effect);
             }
             // Null tells the caller there is no condition control for this part.
             return null;

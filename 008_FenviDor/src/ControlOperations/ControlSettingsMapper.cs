@@ -98,13 +98,13 @@ namespace ControlOperations
             // off is ignored.
             if ((((ControlSettingsData)a).SafetySettings).IsRecordOperation && (((ControlSettingsData)a).SafetySettings).LocalizedTexts != null)
             {
-                LocalizedTextsData _obj = (LocalizedTextsData)(((ControlSettingsData)a).SafetySettings).LocalizedTexts;
+                LocalizedTextsData _obj = (((ControlSettingsData)a).SafetySettings).LocalizedTexts;
                 // If the text is library-based but has no id, or has no language list, _opStr is
                 // left as the new OperPrm had it.
                 if (_obj.UsingType == TextUsingType.TextLib && _obj.LocalizedTextLibId.HasValue)
                 {
                     var _id = _obj.LocalizedTextLibId;
-                    _o._opStr = ((ITextLibraryAccess)GetServices(b).TextLibraryService()).GetTStr(_id.Value);
+                    _o._opStr = GetServices(b).TextLibraryService().GetTStr(_id.Value);
                 }
                 else if (_obj.UsingType == TextUsingType.LocalizedLanguageList && _obj.LocalizedLanguageList != null)
                 {
@@ -112,14 +112,14 @@ namespace ControlOperations
                     // language with two different texts still yields two groups, and ToDictionary
                     // then throws ArgumentException.
                     Dictionary<int, string> _t = _obj.LocalizedLanguageList.GroupBy(lang => new { lang.LanguageId, lang.Text }).ToList().Select(grp => new { LanguageId = grp.Key.LanguageId, Text = grp.Key.Text }).ToDictionary(arg => arg.LanguageId, arg => arg.Text);
-                    _o._opStr = ((ITextLibraryAccess)GetServices(b).TextLibraryService()).GetTStr(LocalizationTableBuilder.ToTextLibItem(_t, GetServices(b).TextLibraryContext(), GetServices(b).LanguageService()));
+                    _o._opStr = GetServices(b).TextLibraryService().GetTStr(LocalizationTableBuilder.ToTextLibItem(_t, GetServices(b).TextLibraryContext(), GetServices(b).LanguageService()));
                 }
             }
             if (((ControlSettingsData)a).SoundSettings.UseSound)
             {
                 _o._snd = new SndInf
                 {
-                    aud = (AudioInf)((IAudioInfoService)GetServices(b).AudioLibraryService()).GetAudioInf(((ControlSettingsData)a).SoundSettings.Audio)
+                    aud = GetServices(b).AudioLibraryService().GetAudioInf(((ControlSettingsData)a).SoundSettings.Audio)
                 };
             }
             else
@@ -129,10 +129,10 @@ namespace ControlOperations
             }
             // A null or empty name gets the fixed index 1 instead of a string-table lookup. The
             // other three names follow the same rule.
-            _o._widgeName = string.IsNullOrEmpty(c) ? 1u : ((IStringTable)GetServices(b).ShutdownService()).GetStringIndex(c);
-            _o._actionName = string.IsNullOrEmpty(g) ? 1u : ((IStringTable)GetServices(b).ShutdownService()).GetStringIndex(g);
-            _o._addrName = string.IsNullOrEmpty(f) ? 1u : ((IStringTable)GetServices(b).ShutdownService()).GetStringIndex(f);
-            _o._infoName = string.IsNullOrEmpty(i) ? 1u : ((IStringTable)GetServices(b).ShutdownService()).GetStringIndex(i);
+            _o._widgeName = string.IsNullOrEmpty(c) ? 1u : GetServices(b).ShutdownService().GetStringIndex(c);
+            _o._actionName = string.IsNullOrEmpty(g) ? 1u : GetServices(b).ShutdownService().GetStringIndex(g);
+            _o._addrName = string.IsNullOrEmpty(f) ? 1u : GetServices(b).ShutdownService().GetStringIndex(f);
+            _o._infoName = string.IsNullOrEmpty(i) ? 1u : GetServices(b).ShutdownService().GetStringIndex(i);
             return _o;
         }
         /// <summary>
@@ -149,7 +149,7 @@ namespace ControlOperations
             // Stays 0 when the key id matches none of the cases below, which is the documented
             // unmatched result.
             uint _flag = 0u;
-            KeyboardModel _keyboardInfo = (KeyboardModel)((HMIProjectModel)((IDeviceModelService)GetServices(b).HmiProjectService()).Model).KeyboardInfo;
+            KeyboardModel _keyboardInfo = GetServices(b).HmiProjectService().Model.KeyboardInfo;
             // First throws InvalidOperationException if no keyboard config matches the project's
             // KeyboardID, or if that keyboard has no key with this KeyId. The value switched on is
             // always equal to _obj.KeyId.
@@ -340,12 +340,11 @@ namespace ControlOperations
             return _flag;
         }
         /// <summary>
-        /// The context must implement IBuildContext and its Services must be an
-        /// HmiServiceContainer. Otherwise the casts throw InvalidCastException.
+        /// The context must implement IBuildContext. Otherwise the cast throws InvalidCastException.
         /// </summary>
         private static HmiServiceContainer GetServices(object context)
         {
-            return (HmiServiceContainer)((IBuildContext)context).Services;
+            return ((IBuildContext)context).Services;
         }
     }
 }

@@ -40,7 +40,7 @@ namespace ConversionHost
             HmiServiceContainer services = GetServices(context);
             // The device's colour depth and the model's byte order decide how the limit colours
             // are encoded.
-            ILocalDevice device = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+            ILocalDevice device = services.HmiProjectService().GetLocalDevice();
             AlarmRange range = new AlarmRange();
             range._flag |= GetAlarmFlags(model);
             range._lower = ConvertNumericCharVar(model.MinValueType, model.DataType, model.MinValueConstant, model.MinValueVariable, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
@@ -53,8 +53,8 @@ namespace ConversionHost
                 range._lowBrh = new TBrush()
                 {
                     _flag = 1u,
-                    _bk = ColorHelper.ToColor((string)model.LowerLimitColor, device.ColorBits, ((BuildService)BuildService.Instance).UseBgrForCurrentModel()),
-                    _pat = ColorHelper.ToColor((string)model.LowerLimitColor, device.ColorBits, ((BuildService)BuildService.Instance).UseBgrForCurrentModel()),
+                    _bk = ColorHelper.ToColor(model.LowerLimitColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                    _pat = ColorHelper.ToColor(model.LowerLimitColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 };
             }
             if (model.IsExceedUpperLimit)
@@ -62,8 +62,8 @@ namespace ConversionHost
                 range._upBrh = new TBrush()
                 {
                     _flag = 1u,
-                    _bk = ColorHelper.ToColor((string)model.UpperLimitColor, device.ColorBits, ((BuildService)BuildService.Instance).UseBgrForCurrentModel()),
-                    _pat = ColorHelper.ToColor((string)model.UpperLimitColor, device.ColorBits, ((BuildService)BuildService.Instance).UseBgrForCurrentModel()),
+                    _bk = ColorHelper.ToColor(model.UpperLimitColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                    _pat = ColorHelper.ToColor(model.UpperLimitColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 };
             }
             // Blink timing is set to 5 for both limits even when blinking is off. Only the flag
@@ -108,12 +108,12 @@ namespace ConversionHost
         public static DataCalc BuildDataCalc(this object setting, object context)
         {
             NumericCharNumericSettingData settingData = (NumericCharNumericSettingData)setting;
-            NumericOperatorData operatorData = (NumericOperatorData)settingData.NumericOperator;
+            NumericOperatorData operatorData = settingData.NumericOperator;
             if (!operatorData.UseNumericalOperator)
             {
                 return null;
             }
-            NumericOperatorSettingData operatorSetting = (NumericOperatorSettingData)operatorData.NumericOperator;
+            NumericOperatorSettingData operatorSetting = operatorData.NumericOperator;
             DataCalc calc = new DataCalc()
             {
                 _flag = GetFlags(operatorSetting),
@@ -122,46 +122,46 @@ namespace ConversionHost
             switch (operatorSetting.ComputationType)
             {
                 case NumericalComputationType.RatioTransformation:
-                    RatioConversionData ratio = (RatioConversionData)operatorSetting.RatioConversion;
+                    RatioConversionData ratio = operatorSetting.RatioConversion;
                     dataType = DataType.Float;
                     // A constant is always encoded as Float. A variable keeps the data type of its
                     // own address, so the parameter's type follows the address rather than the
                     // element.
-                    if (((VariableData)ratio.MinValue).VariableType == VariableType.Variable)
+                    if (ratio.MinValue.VariableType == VariableType.Variable)
                     {
-                        dataType = ((AddressData)((VariableData)ratio.MinValue).Variable).DataType.Value;
+                        dataType = ratio.MinValue.Variable.DataType.Value;
                     }
                     calc._prm[0] = ConvertVariable(ratio.MinValue, dataType, context);
                     dataType = DataType.Float;
-                    if (((VariableData)ratio.MaxValue).VariableType == VariableType.Variable)
+                    if (ratio.MaxValue.VariableType == VariableType.Variable)
                     {
-                        dataType = ((AddressData)((VariableData)ratio.MaxValue).Variable).DataType.Value;
+                        dataType = ratio.MaxValue.Variable.DataType.Value;
                     }
                     calc._prm[1] = ConvertVariable(ratio.MaxValue, dataType, context);
                     break;
                 case NumericalComputationType.Zoom:
-                    ZoomData zoom = (ZoomData)operatorSetting.Zoom;
+                    ZoomData zoom = operatorSetting.Zoom;
                     dataType = DataType.Float;
-                    if (((VariableData)zoom.GainValue).VariableType == VariableType.Variable)
+                    if (zoom.GainValue.VariableType == VariableType.Variable)
                     {
-                        dataType = ((AddressData)((VariableData)zoom.GainValue).Variable).DataType.Value;
+                        dataType = zoom.GainValue.Variable.DataType.Value;
                     }
                     calc._prm[0] = ConvertVariable(zoom.GainValue, dataType, context);
                     dataType = DataType.Float;
-                    if (((VariableData)zoom.OffsetValue).VariableType == VariableType.Variable)
+                    if (zoom.OffsetValue.VariableType == VariableType.Variable)
                     {
-                        dataType = ((AddressData)((VariableData)zoom.OffsetValue).Variable).DataType.Value;
+                        dataType = zoom.OffsetValue.Variable.DataType.Value;
                     }
                     calc._prm[1] = ConvertVariable(zoom.OffsetValue, dataType, context);
                     break;
                 case NumericalComputationType.LogicOperation:
-                    LogicOperatorData logic = (LogicOperatorData)operatorSetting.LogicOperator;
+                    LogicOperatorData logic = operatorSetting.LogicOperator;
                     // The logic mask defaults to UInt32 for a constant. A variable uses the data
                     // type of its address.
                     dataType = DataType.UInt32;
-                    if (((VariableData)logic.LogicValue).VariableType == VariableType.Variable)
+                    if (logic.LogicValue.VariableType == VariableType.Variable)
                     {
-                        dataType = ((AddressData)((VariableData)logic.LogicValue).Variable).DataType.Value;
+                        dataType = logic.LogicValue.Variable.DataType.Value;
                     }
                     calc._prm[0] = ConvertVariable(logic.LogicValue, dataType, context);
                     break;
@@ -169,7 +169,7 @@ namespace ConversionHost
                     // The shift amount is a byte but is stored in the element's own value type, so
                     // the parameter matches the width of the shifted operand. A shift of 3 on an
                     // Int32 element is stored as Int32 3.
-                    byte offset = ((OffsetData)operatorSetting.Offset).OffSetValue;
+                    byte offset = operatorSetting.Offset.OffSetValue;
                     DataType valueType = settingData.DataType;
                     switch (valueType)
                     {
@@ -221,12 +221,12 @@ namespace ConversionHost
         public static DataCalc BuildNormalDataCalc(this object normal, object context)
         {
             NumericCharNormalData normalData = (NumericCharNormalData)normal;
-            NumericOperatorData operatorData = (NumericOperatorData)normalData.NumericOperator;
+            NumericOperatorData operatorData = normalData.NumericOperator;
             if (!operatorData.UseNumericalOperator)
             {
                 return null;
             }
-            NumericOperatorSettingData operatorSetting = (NumericOperatorSettingData)operatorData.NumericOperator;
+            NumericOperatorSettingData operatorSetting = operatorData.NumericOperator;
             DataCalc calc = new DataCalc()
             {
                 _flag = GetFlags(operatorSetting),
@@ -235,46 +235,46 @@ namespace ConversionHost
             switch (operatorSetting.ComputationType)
             {
                 case NumericalComputationType.RatioTransformation:
-                    RatioConversionData ratio = (RatioConversionData)operatorSetting.RatioConversion;
+                    RatioConversionData ratio = operatorSetting.RatioConversion;
                     dataType = DataType.Float;
-                    if (((VariableData)ratio.MinValue).VariableType == VariableType.Variable)
+                    if (ratio.MinValue.VariableType == VariableType.Variable)
                     {
-                        dataType = ((AddressData)((VariableData)ratio.MinValue).Variable).DataType.Value;
+                        dataType = ratio.MinValue.Variable.DataType.Value;
                     }
                     calc._prm[0] = ConvertVariable(ratio.MinValue, dataType, context);
                     dataType = DataType.Float;
-                    if (((VariableData)ratio.MaxValue).VariableType == VariableType.Variable)
+                    if (ratio.MaxValue.VariableType == VariableType.Variable)
                     {
-                        dataType = ((AddressData)((VariableData)ratio.MaxValue).Variable).DataType.Value;
+                        dataType = ratio.MaxValue.Variable.DataType.Value;
                     }
                     calc._prm[1] = ConvertVariable(ratio.MaxValue, dataType, context);
                     break;
                 case NumericalComputationType.Zoom:
-                    ZoomData zoom = (ZoomData)operatorSetting.Zoom;
+                    ZoomData zoom = operatorSetting.Zoom;
                     dataType = DataType.Float;
-                    if (((VariableData)zoom.GainValue).VariableType == VariableType.Variable)
+                    if (zoom.GainValue.VariableType == VariableType.Variable)
                     {
-                        dataType = ((AddressData)((VariableData)zoom.GainValue).Variable).DataType.Value;
+                        dataType = zoom.GainValue.Variable.DataType.Value;
                     }
                     calc._prm[0] = ConvertVariable(zoom.GainValue, dataType, context);
                     dataType = DataType.Float;
-                    if (((VariableData)zoom.OffsetValue).VariableType == VariableType.Variable)
+                    if (zoom.OffsetValue.VariableType == VariableType.Variable)
                     {
-                        dataType = ((AddressData)((VariableData)zoom.OffsetValue).Variable).DataType.Value;
+                        dataType = zoom.OffsetValue.Variable.DataType.Value;
                     }
                     calc._prm[1] = ConvertVariable(zoom.OffsetValue, dataType, context);
                     break;
                 case NumericalComputationType.LogicOperation:
-                    LogicOperatorData logic = (LogicOperatorData)operatorSetting.LogicOperator;
+                    LogicOperatorData logic = operatorSetting.LogicOperator;
                     dataType = DataType.UInt32;
-                    if (((VariableData)logic.LogicValue).VariableType == VariableType.Variable)
+                    if (logic.LogicValue.VariableType == VariableType.Variable)
                     {
-                        dataType = ((AddressData)((VariableData)logic.LogicValue).Variable).DataType.Value;
+                        dataType = logic.LogicValue.Variable.DataType.Value;
                     }
                     calc._prm[0] = ConvertVariable(logic.LogicValue, dataType, context);
                     break;
                 case NumericalComputationType.Displacement:
-                    byte offset = ((OffsetData)operatorSetting.Offset).OffSetValue;
+                    byte offset = operatorSetting.Offset.OffSetValue;
                     DataType valueType = normalData.DataType;
                     switch (valueType)
                     {
@@ -337,7 +337,7 @@ namespace ConversionHost
                     flags |= 2u;
                     // The logic operator is read only for the logic kind. Its parameter is set
                     // separately in BuildDataCalc and BuildNormalDataCalc.
-                    NumericalLogicType logicType = ((LogicOperatorData)operatorSetting.LogicOperator).LogicType;
+                    NumericalLogicType logicType = operatorSetting.LogicOperator.LogicType;
                     switch (logicType)
                     {
                         case NumericalLogicType.AND:
@@ -356,7 +356,7 @@ namespace ConversionHost
                 case NumericalComputationType.Displacement:
                     flags |= 3u;
                     // The shift direction lives in the flags, while the amount goes into _prm[0].
-                    OffSetType offsetType = ((OffsetData)operatorSetting.Offset).OffSetValueType;
+                    OffSetType offsetType = operatorSetting.Offset.OffSetValueType;
                     switch (offsetType)
                     {
                         case OffSetType.Left:
@@ -394,40 +394,40 @@ namespace ConversionHost
                     switch (dataType)
                     {
                         case NumericCharDataType.Uint16:
-                            result = (Var)ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
+                            result = ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
                             break;
                         case NumericCharDataType.Uint32:
-                            result = (Var)ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
+                            result = ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
                             break;
                         case NumericCharDataType.Int16:
-                            result = (Var)ValueConverter2.ToVarFromInt16(Convert.ToInt16(constant));
+                            result = ValueConverter2.ToVarFromInt16(Convert.ToInt16(constant));
                             break;
                         case NumericCharDataType.BCD16:
-                            result = (Var)ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
+                            result = ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
                             break;
                         case NumericCharDataType.Int32:
-                            result = (Var)ValueConverter2.ToVarFromInt32(Convert.ToInt32(constant));
+                            result = ValueConverter2.ToVarFromInt32(Convert.ToInt32(constant));
                             break;
                         case NumericCharDataType.BCD32:
-                            result = (Var)ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
+                            result = ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
                             break;
                         case NumericCharDataType.Hex16:
-                            result = (Var)ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
+                            result = ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
                             break;
                         case NumericCharDataType.Hex32:
-                            result = (Var)ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
+                            result = ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
                             break;
                         case NumericCharDataType.Binary16:
-                            result = (Var)ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
+                            result = ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
                             break;
                         case NumericCharDataType.Binary32:
-                            result = (Var)ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
+                            result = ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
                             break;
                         case NumericCharDataType.Float:
-                            result = (Var)ValueConverter2.ToVarFromSingle(Convert.ToSingle(constant));
+                            result = ValueConverter2.ToVarFromSingle(Convert.ToSingle(constant));
                             break;
                         case NumericCharDataType.Double:
-                            result = (Var)ValueConverter2.ToVarFromDouble(Convert.ToDouble(constant));
+                            result = ValueConverter2.ToVarFromDouble(Convert.ToDouble(constant));
                             break;
                         default:
                             throw new InvalidOperationException("DataType异常" + dataType.ToString());
@@ -436,7 +436,7 @@ namespace ConversionHost
                 case NumericCharValueType.Variable:
                     // Variable bounds are built as register addresses from the supplied project
                     // services, so the panel reads them at run time.
-                    return (Var)AddressCompiler.RegisterCompiler.BuildAddressValue(variable, tempStore, projectBuilder, addressLabelService, projectService, tagLibraryUpdater);
+                    return AddressCompiler.RegisterCompiler.BuildAddressValue(variable, tempStore, projectBuilder, addressLabelService, projectService, tagLibraryUpdater);
                 default:
                     throw new InvalidOperationException("数字字符的数值类型数据异常:" + valueType.ToString());
             }
@@ -457,46 +457,46 @@ namespace ConversionHost
                     switch (dataType)
                     {
                         case DataType.Int16:
-                            result = (Var)ValueConverter2.ToVarFromInt16(Convert.ToInt16(constant));
+                            result = ValueConverter2.ToVarFromInt16(Convert.ToInt16(constant));
                             break;
                         case DataType.UInt16:
-                            result = (Var)ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
+                            result = ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
                             break;
                         case DataType.Int32:
-                            result = (Var)ValueConverter2.ToVarFromInt32(Convert.ToInt32(constant));
+                            result = ValueConverter2.ToVarFromInt32(Convert.ToInt32(constant));
                             break;
                         case DataType.UInt32:
-                            result = (Var)ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
+                            result = ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
                             break;
                         case DataType.BCD32:
-                            result = (Var)ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
+                            result = ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
                             break;
                         case DataType.Float:
-                            result = (Var)ValueConverter2.ToVarFromSingle(Convert.ToSingle(constant));
+                            result = ValueConverter2.ToVarFromSingle(Convert.ToSingle(constant));
                             break;
                         case DataType.Double:
-                            result = (Var)ValueConverter2.ToVarFromDouble(Convert.ToDouble(constant));
+                            result = ValueConverter2.ToVarFromDouble(Convert.ToDouble(constant));
                             break;
                         case DataType.BCD16:
-                            result = (Var)ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
+                            result = ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
                             break;
                         case DataType.Binary16:
-                            result = (Var)ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
+                            result = ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
                             break;
                         case DataType.Hex16:
-                            result = (Var)ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
+                            result = ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
                             break;
                         case DataType.Hex32:
-                            result = (Var)ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
+                            result = ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
                             break;
                         case DataType.Binary32:
-                            result = (Var)ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
+                            result = ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
                             break;
                         case DataType.UInt64:
-                            result = (Var)ValueConverter2.ToVarFromUInt64(Convert.ToUInt64(constant));
+                            result = ValueConverter2.ToVarFromUInt64(Convert.ToUInt64(constant));
                             break;
                         case DataType.Int64:
-                            result = (Var)ValueConverter2.ToVarFromInt64(Convert.ToInt64(constant));
+                            result = ValueConverter2.ToVarFromInt64(Convert.ToInt64(constant));
                             break;
                         default:
                             throw new InvalidOperationException("DataType异常" + dataType.ToString());
@@ -504,7 +504,7 @@ namespace ConversionHost
                     break;
                 case NumericCharValueType.Variable:
                     ((AddressModel)variable).DataType = dataType;
-                    return (Var)AddressCompiler.RegisterCompiler.BuildAddressValue(variable, tempStore, projectBuilder, addressLabelService, projectService, tagLibraryUpdater);
+                    return AddressCompiler.RegisterCompiler.BuildAddressValue(variable, tempStore, projectBuilder, addressLabelService, projectService, tagLibraryUpdater);
                 default:
                     throw new InvalidOperationException("数字字符的数值类型数据异常:" + valueType.ToString());
             }

@@ -64,7 +64,7 @@ namespace CsvExport
                 if (exportCSVModel.IsUseProgressReg)
                 {
                     BitHelper.SetBits(ref db2_csv._flag, 12, 1, 1);
-                    db2_csv._percent = (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.ExportProgressAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc);
+                    db2_csv._percent = RegisterCompiler.BuildAddressValue(exportCSVModel.ExportProgressAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc);
                 }
 
                 if (exportCSVModel.UsePassword)
@@ -82,17 +82,17 @@ namespace CsvExport
                     db2_csv._pswdStr = string.Empty;
                 }
 
-                db2_csv._trig = (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.TriggerRegisterAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc);
+                db2_csv._trig = RegisterCompiler.BuildAddressValue(exportCSVModel.TriggerRegisterAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc);
 
-                db2_csv._target = exportCSVModel.CSVExportLocationType == CSVExportLocationType.RegisterLocation ? (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.RegisterLocationAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
+                db2_csv._target = exportCSVModel.CSVExportLocationType == CSVExportLocationType.RegisterLocation ? RegisterCompiler.BuildAddressValue(exportCSVModel.RegisterLocationAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
 
                 // A fixed subfolder is trimmed before conversion, so leading or trailing spaces
                 // never reach the runtime.
-                db2_csv._subDir = exportCSVModel.IsUseSubAddressDirectory ? (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.SubDirectoryAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : (Var)Torvoto.Encoding.Conversion.VarFactory.StringToVar(exportCSVModel.SubDirectory.Trim(), false, false);
+                db2_csv._subDir = exportCSVModel.IsUseSubAddressDirectory ? RegisterCompiler.BuildAddressValue(exportCSVModel.SubDirectoryAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : Torvoto.Encoding.Conversion.VarFactory.StringToVar(exportCSVModel.SubDirectory.Trim(), false, false);
 
                 // A register-based file name applies only to the new-file mode; single-file mode
                 // always leaves _csvName null.
-                db2_csv._csvName = (exportCSVModel.SaveMethod == HistoryDataSaveMethod.EveryDay && exportCSVModel.IsCustomFileName) ? (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.CustomFileNameAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
+                db2_csv._csvName = (exportCSVModel.SaveMethod == HistoryDataSaveMethod.EveryDay && exportCSVModel.IsCustomFileName) ? RegisterCompiler.BuildAddressValue(exportCSVModel.CustomFileNameAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
             }
 
             return db2_csv;

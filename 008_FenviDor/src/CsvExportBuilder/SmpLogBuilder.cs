@@ -36,14 +36,14 @@ namespace CsvExportBuilder
 			log._id = id;
 			ApplySampleTiming (model, context, log);
 
-			var property = (DataSamplePropertyModel) model.PropertyInfo;
-			var history = (HistoryDataSaveModel) property.HistoryDataSaveInfo;
+			var property = model.PropertyInfo;
+			var history = property.HistoryDataSaveInfo;
 			// With no save target the record count comes from the in-memory limit; otherwise _cnt
 			// keeps its default.
 			if (history.Target == HistoryDataSaveTarget.UnSave)
 				log._cnt = (uint) history.MaxMemory;
 			if (property.IsValidOnOpenWindow)
-				log._winId = ((IWindowLookup) context.Services.WindowManager ()).GetWindowBuildId (property.EffectiveWindowsId);
+				log._winId = context.Services.WindowManager ().GetWindowBuildId (property.EffectiveWindowsId);
 			if (property.IsPauseControl)
 				log._pause = CreateVar (property.PauseAddress, context);
 			if (property.IsClearControl)
@@ -51,7 +51,7 @@ namespace CsvExportBuilder
 			log._store = StoreBuilder.BuildHistoryStore (history, context, false);
 
 			List<CSVHeaderFormatModel> headers = new List<CSVHeaderFormatModel> ();
-			var headerInfo = (CustomizeHeaderModel) property.CSVVHeaderFormatInfos;
+			var headerInfo = property.CSVVHeaderFormatInfos;
 			// The history null check comes after history.Target has already been read above, so a
 			// null history fails earlier than this line.
 			if (history != null && history.Target != HistoryDataSaveTarget.UnSave && history.IsSaveAsCsv && headerInfo != null) {
@@ -84,11 +84,11 @@ namespace CsvExportBuilder
 					titles.References.Add (CreateText (context, "DATE"));
 					titles.References.Add (CreateText (context, "TIME"));
 					if (property.UseSerialAddress) {
-						var settings = (DataSampleChannelSettingModel) model.ChannelConfigInfo;
+						var settings = model.ChannelConfigInfo;
 						for (int channel = 0; channel < settings.ChannelInfos.Count; channel++)
 							titles.References.Add (CreateText (context, string.Format ("CH{0}", channel)));
 					} else {
-						var nonSerial = (DataSampleChannelNonSerialModel) model.NonSerialInfo;
+						var nonSerial = model.NonSerialInfo;
 						for (int channel = 0; channel < nonSerial.ChannelInfos.Count; channel++)
 							titles.References.Add (CreateText (context, string.Format ("CH{0}", channel)));
 					}
@@ -102,11 +102,11 @@ namespace CsvExportBuilder
 			// indexer throws.
 			if (property.UseSerialAddress) {
 				int headerIndex = 0;
-				foreach (DataSampleChannelModel channel in ((DataSampleChannelSettingModel) model.ChannelConfigInfo).ChannelInfos) {
+				foreach (DataSampleChannelModel channel in model.ChannelConfigInfo.ChannelInfos) {
 					CSVHeaderFormatModel header = null;
 					if (headers.Count > 0)
 						header = headers[headerIndex];
-					log._chs.References.Add ((TChBkInf) ChannelInfoBuilder.BuildChannelInfo (channel, context, header));
+					log._chs.References.Add (ChannelInfoBuilder.BuildChannelInfo (channel, context, header));
 					headerIndex++;
 				}
 				var services = context.Services;
@@ -119,11 +119,11 @@ namespace CsvExportBuilder
 				// Bit 1 marks the non-serial channel layout; the serial layout leaves it clear.
 				BitHelper.SetBitOn (ref log._flag, 1);
 				int headerIndex = 0;
-				foreach (DataSampleChannelNonSerialItemModel channel in ((DataSampleChannelNonSerialModel) model.NonSerialInfo).ChannelInfos) {
+				foreach (DataSampleChannelNonSerialItemModel channel in model.NonSerialInfo.ChannelInfos) {
 					CSVHeaderFormatModel header = null;
 					if (headers.Count > 0)
 						header = headers[headerIndex];
-					log._chs.References.Add ((TChBkInf) BuildContextFormatter.BuildChannelInfo (channel, context, header));
+					log._chs.References.Add (BuildContextFormatter.BuildChannelInfo (channel, context, header));
 					headerIndex++;
 				}
 			}
@@ -136,8 +136,8 @@ namespace CsvExportBuilder
 		}
 
 		private static void ApplySmpLogFlags (DataSampleModel model, SmpLog log) {
-			var property = (DataSamplePropertyModel) model.PropertyInfo;
-			var history = (HistoryDataSaveModel) property.HistoryDataSaveInfo;
+			var property = model.PropertyInfo;
+			var history = property.HistoryDataSaveInfo;
 			// Auto-suspend only applies when history is not saved to a target.
 			if (history.Target == HistoryDataSaveTarget.UnSave && history.IsAutoSuspend)
 				log._flag |= 1u;
@@ -146,13 +146,13 @@ namespace CsvExportBuilder
 			// The per-pipe count is shifted into bits 8 and up, so it must stay clear of the low
 			// flag bits 0 and 6 used above.
 			if (property.UseSerialAddress)
-				log._flag |= (uint) (((DataSampleChannelSettingModel) model.ChannelConfigInfo).EachPipeNum << 8);
+				log._flag |= (uint) (model.ChannelConfigInfo.EachPipeNum << 8);
 			else
-				log._flag |= (uint) (((DataSampleChannelNonSerialModel) model.NonSerialInfo).EachPipeNum << 8);
+				log._flag |= (uint) (model.NonSerialInfo.EachPipeNum << 8);
 		}
 
 		private static void ApplySampleTiming (DataSampleModel model, IBuildContext context, SmpLog log) {
-			var property = (DataSamplePropertyModel) model.PropertyInfo;
+			var property = model.PropertyInfo;
 			switch (property.DataSampleMode) {
 			case DataSampleMode.Cycle:
 				// Seconds are stored as tenths of the millisecond path's unit scale: a cycle of 2
@@ -173,22 +173,22 @@ namespace CsvExportBuilder
 		}
 
 		private static void ApplyTriggerCondition (DataSampleModel model, IBuildContext context, SmpLog log) {
-			var property = (DataSamplePropertyModel) model.PropertyInfo;
-			var trigger = (TriggerConditionModel) property.TriggerConditionInfo;
+			var property = model.PropertyInfo;
+			var trigger = property.TriggerConditionInfo;
 			// Address types other than Bit and Word leave _trig unset.
 			switch (trigger.Condition) {
 			case AddressType.Bit:
-				log._trig = (CondTrig) TriggerConditionBuilder.BuildTriggerCondition (trigger, property.BitSmartAddress, context);
+				log._trig = TriggerConditionBuilder.BuildTriggerCondition (trigger, property.BitSmartAddress, context);
 				break;
 			case AddressType.Word:
-				log._trig = (CondTrig) TriggerConditionBuilder.BuildTriggerCondition (trigger, property.WordSmartAddress, context);
+				log._trig = TriggerConditionBuilder.BuildTriggerCondition (trigger, property.WordSmartAddress, context);
 				break;
 			}
 		}
 
 		private static Var CreateVar (object address, IBuildContext context) {
 			var services = context.Services;
-			return (Var) RegisterCompiler.BuildAddressValue (address, services.RegisterTableService (), services.HmiProjectService (), services.AddressLabelService (), services.DeviceTagLibraryService (), services.SessionCache ());
+			return RegisterCompiler.BuildAddressValue (address, services.RegisterTableService (), services.HmiProjectService (), services.AddressLabelService (), services.DeviceTagLibraryService (), services.SessionCache ());
 		}
 
 		private static TimeFmt CreateTimeFormat (List<CSVHeaderFormatModel> headers) {

@@ -35,13 +35,13 @@ namespace CustomFileBuilding
             {
                 return null;
             }
-            var fileSetting = (FileManagerSettingData)((FileManagerData)fileManager).FileManagerSetting; 
-            var s = (HmiServiceContainer)((IBuildContext)context).Services;
+            var fileSetting = ((FileManagerData)fileManager).FileManagerSetting; 
+            var s = ((IBuildContext)context).Services;
             var file = new CustomFile();
             CondTrig trig = new CondTrig();
             // Mode bits from GetTriggerMode occupy bits 4 and 5; auto reset below uses bit 7, so
             // the two never overlap.
-            trig._flag |= ((uint)GetTriggerMode(fileSetting)); 
+            trig._flag |= GetTriggerMode(fileSetting); 
             // Auto reset is set only for one-edge triggers, e.g. OnOff with auto reset
             // gives 16 | 128 = 144.
             trig._flag |= Convert.ToUInt32(fileSetting.IsAutoReset && fileSetting.TriggerType != TriggerType.TwoWay? (1 << 7):0); 
@@ -56,7 +56,7 @@ namespace CustomFileBuilding
             {
                 // The literal format is copied one char per byte, keeping only the low 8 bits of
                 // each UTF-16 char.
-                for (int i = 0; i < ((string)fileSetting.FileFormatStr).Length; i++)
+                for (int i = 0; i < fileSetting.FileFormatStr.Length; i++)
                 {
                     // At most 64 characters (indices 0 to 63) are copied; longer formats are
                     // truncated.
@@ -64,7 +64,7 @@ namespace CustomFileBuilding
                     {
                         break; 
                     }
-                    file._format[i] = (byte)(((string)fileSetting.FileFormatStr)[i]);
+                    file._format[i] = (byte)(fileSetting.FileFormatStr[i]);
                 }
             }
             file._trig = trig; 

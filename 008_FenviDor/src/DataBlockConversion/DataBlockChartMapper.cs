@@ -36,21 +36,21 @@ namespace DataBlockConversion
 		public static Structs.TCmpDatBlk ToChartDataBlock (this object dataBlock, object context, System.Windows.Vector offset) {
 			try {
 				var model = (HmiDataBlock)dataBlock;
-				var normalInfo = (HmiDataBlockNormal)model.DataBlockNormalInfo;
+				var normalInfo = model.DataBlockNormalInfo;
 
 				return new Structs.TCmpDatBlk {
 					_lst = dataBlock.CreateChart (context, offset),
 					_datFlg = dataBlock.ResolveDirectionFlags (),
 
 					_time		= ModeBoxConverter.ToMilliseconds (normalInfo.ModeBoxInfo),
-					_trig		= (Structs.CondTrig)ModeBoxConverter.BuildCondTrig (normalInfo.ModeBoxInfo, context),
-					_clear		= (Structs.Var)CursorZoomMapper.BuildClearControl (normalInfo, (IBuildContext)context),
+					_trig		= ModeBoxConverter.BuildCondTrig (normalInfo.ModeBoxInfo, context),
+					_clear		= CursorZoomMapper.BuildClearControl (normalInfo, (IBuildContext)context),
 
-					_chReg		= (Structs.ChartChnRegOffsTab)ChannelOffsetBuilder.BuildRegisterOffsetTable (model.DataBlockChannelInfo, context),
-					_chInf		= (Structs.ChartChnPrmOffsTab)ChannelOffsetBuilder.BuildParameterOffsetTable (model.DataBlockChannelInfo, context),
+					_chReg		= ChannelOffsetBuilder.BuildRegisterOffsetTable (model.DataBlockChannelInfo, context),
+					_chInf		= ChannelOffsetBuilder.BuildParameterOffsetTable (model.DataBlockChannelInfo, context),
 
-					_sclTime	= (Structs.TimeScaleInf)ScaleBuilderExtensions.BuildTimeScale (model.DataBlockScaleInfo, context, normalInfo.Direction),
-					_sclData	= (Structs.DataScaleInf)ScaleBuilderExtensions.BuildDataScale (model.DataBlockScaleInfo, context, normalInfo.Direction),
+					_sclTime	= ScaleBuilderExtensions.BuildTimeScale (model.DataBlockScaleInfo, context, normalInfo.Direction),
+					_sclData	= ScaleBuilderExtensions.BuildDataScale (model.DataBlockScaleInfo, context, normalInfo.Direction),
 				};
 			}
 			catch (Exception) {
@@ -58,8 +58,8 @@ namespace DataBlockConversion
 				// component and the data-block normal-info tab, so the error can be traced to the
 				// screen element. The original exception is not carried along.
 				var error = new LocationFrames ();
-				error.ComponentLocationFrame = (ComponentLocationFrame)((ComponentBaseModel)dataBlock).GetLocationFrame ();
-				error.TabItemLocationFrame = (TabItemLocationFrame)DataBlockLocationTable.DataBlockNormalInfo;
+				error.ComponentLocationFrame = ((ComponentBaseModel)dataBlock).GetLocationFrame ();
+				error.TabItemLocationFrame = DataBlockLocationTable.DataBlockNormalInfo;
 				throw error;
 			}
 		}
@@ -72,7 +72,7 @@ namespace DataBlockConversion
 		private static uint ResolveDirectionFlags(this object dataBlock) {
 			uint flag = 0;
 
-			var dir = ((HmiDataBlockNormal)((HmiDataBlock)dataBlock).DataBlockNormalInfo).Direction;
+			var dir = ((HmiDataBlock)dataBlock).DataBlockNormalInfo.Direction;
 
 			if (DataBlockDirectionType.LeftToRight == dir)
 				flag |= 3;
@@ -96,8 +96,8 @@ namespace DataBlockConversion
 			Structs.TCmpChart r;
 
 			var model = (HmiDataBlock)dataBlock;
-			var normalInfo = (HmiDataBlockNormal)model.DataBlockNormalInfo;
-			var displaySettings = (DisplaySettingsWithConditionModel)model.DisplaySettings;
+			var normalInfo = model.DataBlockNormalInfo;
+			var displaySettings = model.DisplaySettings;
 
 			r = new Structs.TCmpChart();
 			if (normalInfo.IsScrollBar) {
@@ -110,7 +110,7 @@ namespace DataBlockConversion
 				BitHelper.SetBitOn (ref r._flag, 18);
 			}
 
-			r._rt = (Structs.Rect)PositionExtensions.GetBoundsOffset (displaySettings.Position, offset);
+			r._rt = PositionExtensions.GetBoundsOffset (displaySettings.Position, offset);
 			// When a scroll bar is shown, its width is taken from the bottom edge of the bounds so
 			// the plot area does not overlap it. For example, a bottom edge of 200 with a width of
 			// 16 becomes 184. The width is still recorded below even when there is no scroll bar.
@@ -120,12 +120,12 @@ namespace DataBlockConversion
 			r._brwsWd = Convert.ToUInt32 (normalInfo.ScrollBarWidth);
 			r._nDsps = (uint)normalInfo.SamplesCount;
 
-			r._bkgrd = (Structs.ChartBkGrdInf)ScaleBuilderExtensions.BuildChartBackground (model.DataBlockScaleInfo, context);
-			r._vernier = (Structs.VernierInf)CursorZoomMapper.BuildVernierInfo (normalInfo, (IBuildContext)context);
-			r._zoom	= (Structs.ZoomCtrl)CursorZoomMapper.BuildZoomControl (normalInfo, (IBuildContext)context);
+			r._bkgrd = ScaleBuilderExtensions.BuildChartBackground (model.DataBlockScaleInfo, context);
+			r._vernier = CursorZoomMapper.BuildVernierInfo (normalInfo, (IBuildContext)context);
+			r._zoom	= CursorZoomMapper.BuildZoomControl (normalInfo, (IBuildContext)context);
 
-			var services = (HmiServiceContainer)((IBuildContext)context).Services;
-			r._dspCtrl = (Structs.CondCtrl)ConditionControlExtensions.BuildEffectiveCondition (
+			var services = ((IBuildContext)context).Services;
+			r._dspCtrl = ConditionControlExtensions.BuildEffectiveCondition (
 					displaySettings.Settings,
 					services.RegisterTableService (),
 					services.HmiProjectService (),
@@ -134,17 +134,17 @@ namespace DataBlockConversion
 					services.SessionCache ()
 				);
 
-			r._pause = (Structs.Var)CursorZoomMapper.BuildStopControl (normalInfo, (IBuildContext)context);
+			r._pause = CursorZoomMapper.BuildStopControl (normalInfo, (IBuildContext)context);
 
-			var outputSource = (DisplaySettingsWithoutPositionData)displaySettings.Settings;
+			var outputSource = displaySettings.Settings;
 			// Output is built only when output is allowed, the settings are present and output is
 			// switched on. Otherwise _output keeps its default value and bit 30 stays off.
 			if (outputSource.CanOutputSettings
 				&& outputSource.OutputSettings != null
-				&& ((OutputSettingsData)outputSource.OutputSettings).UseOutput) {
+				&& outputSource.OutputSettings.UseOutput) {
 				BitHelper.SetBitOn (ref r._flag, 30);
 				r._output = OutputControlFactory.BuildOutputControl (
-							(OutputSettingsData)outputSource.OutputSettings,
+							outputSource.OutputSettings,
 							(IBuildContext)context);
 			}
 

@@ -50,20 +50,20 @@ namespace DataFormatting
                 throw new ArgumentNullException("buildContext");
 
             var item = (DataSampleChannelNonSerialItemModel)channel;
-            var services = (BuildServices.HmiServiceContainer)((BuildContexts.IBuildContext)buildContext).Services;
+            var services = ((BuildContexts.IBuildContext)buildContext).Services;
 
             var info = new TChBkInf();
             info._flag |= 2u;
             BitHelper.SetBitOn(ref info._flag, 8);
             ApplyTypeFlags(item, info);
 
-            var addressType = ((AddressModel)item.Address).AddressType;
+            var addressType = item.Address.AddressType;
             // The size goes in bits 16 and up: a word address stores WordCount * 2 bytes, so 3
             // words put 6 << 16 (393216) into the flag. Any other address type stores 1 << 16.
             info._flag |= (uint)(addressType == AddressType.Word ? item.WordCount * 2 << 16 : 65536);
 
-            var textLibrary = (global::TextLibrary.ITextLibraryAccess)services.TextLibraryService();
-            info._str = textLibrary.GetTStr((TxtLibItm)LocalizationTables.LocalizationTableBuilder.ToSingleTextLibItem(item.Comment, services.TextLibraryContext()));
+            var textLibrary = services.TextLibraryService();
+            info._str = textLibrary.GetTStr(LocalizationTables.LocalizationTableBuilder.ToSingleTextLibItem(item.Comment, services.TextLibraryContext()));
 
             info._smp = AddressCompiler.RegisterCompiler.BuildAddressValue(
                 item.NewAddress,

@@ -66,9 +66,9 @@ namespace DataSampleChannels
             // sign bit before the cast to uint.
             info._flag |= (uint)(GetWordCount(item) * 2 << 16);
 
-            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
-            info._str = ((ITextLibraryAccess)services.TextLibraryService()).GetTStr(
-                (TxtLibItm)LocalizationTableBuilder.ToSingleTextLibItem(item.Comment, services.TextLibraryContext()));
+            var services = ((IBuildContext)buildContext).Services;
+            info._str = services.TextLibraryService().GetTStr(
+                LocalizationTableBuilder.ToSingleTextLibItem(item.Comment, services.TextLibraryContext()));
 
             // Without a header format the record is returned with flags and label only, and
             // neither _fmt nor bit 9 is set.

@@ -62,7 +62,6 @@ namespace Decompilation
 
             PerfLog.StartPerfLog("Decompile.Load Start", 0);
             var globalConfig =
-                (GlobalConfigModel)
                 GlobalConfigModel.Load(
                     FenviDor.Hmi.HmiPathManager.Configurations.GetGlobalConfigFileName(
                         projectDirectory));

@@ -38,7 +38,7 @@ namespace EllipseStructures
         {
             // Runs only when the sequence is enumerated, so each enumeration builds a new ellipse
             // structure.
-            yield return new Tuple<uint, StructBase>(260u, (StructBase)EllipseStructFactory.BuildEllipseStruct(model, buildContext, offset, extendedColor));
+            yield return new Tuple<uint, StructBase>(260u, EllipseStructFactory.BuildEllipseStruct(model, buildContext, offset, extendedColor));
         }
 
         #endregion : #region : BuildsWithOffset

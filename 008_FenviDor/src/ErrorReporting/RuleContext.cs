@@ -112,13 +112,13 @@ namespace ErrorReporting
                 () => _stringParser;
 
             Services.GetTextLibraryServiceFunc =
-                () => (IReadonlyTextLibraryService) buildContext.Services.TextLibraryService();
+                () => buildContext.Services.TextLibraryService();
             Services.GetDeviceServiceFunc =
-                () => (IReadonlyDeviceService) buildContext.Services.HmiProjectService();
+                () => buildContext.Services.HmiProjectService();
             Services.GetFormulaServiceFunc =
                 () => (IReadonlyFormulaService) buildContext.Services.ProjectSettingsService();
             Services.GetAddressLabelServiceFunc =
-                    () => (IReadonlyAddressLabelService)buildContext.Services.AddressLabelService();
+                    () => buildContext.Services.AddressLabelService();
             Services.GetGraphLibraryServiceFunc =
                 () => (IReadonlyGraphLibraryService)buildContext.Services.MacroManager();
             Services.GetMacroServiceFunc =
@@ -128,17 +128,17 @@ namespace ErrorReporting
             Services.GetWindowServiceFunc =
                 () => (IReadonlyWindowService)buildContext.Services.WindowManager();
             Services.GetLanguageConfigServiceFunc =
-                () => (IReadonlyLanguageConfigService)buildContext.Services.LanguageService();
+                () => buildContext.Services.LanguageService();
             Services.GetDataSampleServiceFunc =
                 () => (IReadonlyDataSampleService)buildContext.Services.DataSampleService();
             Services.GetDeviceTagLibraryServiceFunc =
                 () => (IReadonlyDeviceTagService)buildContext.Services.DeviceTagLibraryService();
             Services.GetUserLevelServiceFunc =
-                () => (IReadOnlyUserLevelService)buildContext.Services.UserLevelService();
+                () => buildContext.Services.UserLevelService();
             Services.GetUserPermissionServiceFunc =
-                () => (IReadOnlyUserPermissionService)buildContext.Services.UserPermissionService();
+                () => buildContext.Services.UserPermissionService();
             Services.GetFontStyleLibraryServiceFunc =
-                () => (IReadonlyFontStyleLibraryService)buildContext.Services.FontStyleLibraryService();
+                () => buildContext.Services.FontStyleLibraryService();
             Services.GetVariableTagLibraryServiceFunc =
                 () => (IReadonlyVariableTagService) buildContext.Services.SessionCache();
         }
@@ -171,7 +171,7 @@ namespace ErrorReporting
 
             // Only the list for the module now being built is dropped; entries from other modules
             // stay until a full clear.
-            string module = (string)((BuildService)BuildService.Instance).GetBuildItemLabel();
+            string module = BuildService.Instance.GetBuildItemLabel();
 
             if (!_moduleErrors.ContainsKey(module))
             {
@@ -200,7 +200,7 @@ namespace ErrorReporting
             ErrorItem err = new ErrorItem(type, description, location);
             // Each entry is filed under the label of the build item in progress at the moment it
             // is raised, so results always group by the module currently being built.
-            string module = (string)((BuildService)BuildService.Instance).GetBuildItemLabel();
+            string module = BuildService.Instance.GetBuildItemLabel();
             if (!_moduleErrors.ContainsKey(module))
             {
                 // The first result for a module creates its list; later results append to it.

@@ -42,17 +42,17 @@ namespace EthernetSegmentFactories
             // its address. _slaveNo then holds the address entry, not a fixed number.
             if (((EthernetServiceModel)a).UseVariableAsSlaveDeviceNo)
             {
-                var services = (HmiServiceContainer)((IBuildContext)modeAndServices).Services;
-                pm._serverId = (Var)RegisterCompiler.BuildAddressValue(((EthernetServiceModel)a).AddressOfStationNo,
+                var services = ((IBuildContext)modeAndServices).Services;
+                pm._serverId = RegisterCompiler.BuildAddressValue(((EthernetServiceModel)a).AddressOfStationNo,
                                                    services.RegisterTableService(),
                                                    services.HmiProjectService(),
                                                    services.AddressLabelService(),
                                                    services.DeviceTagLibraryService(),
                                                    services.SessionCache());
-                pm._slaveNo = (ushort)AddressWidgetExtensions.CreateAddressEntry((IRegisterTable)services.RegisterTableService(),
-                                                   (AddressModel)((EthernetServiceModel)a).AddressOfStationNo,
-                                                   (IReadonlyDeviceService)services.HmiProjectService(),
-                                                   (IReadonlyAddressLabelService)services.AddressLabelService(),
+                pm._slaveNo = (ushort)AddressWidgetExtensions.CreateAddressEntry(services.RegisterTableService(),
+                                                   ((EthernetServiceModel)a).AddressOfStationNo,
+                                                   services.HmiProjectService(),
+                                                   services.AddressLabelService(),
                                                    services.DeviceTagLibraryService(),
                                                    services.SessionCache());
             }

@@ -71,7 +71,7 @@ namespace FileBrowserBuild {
                     // Each derived address gets a fresh id, so the four registers stay distinct
                     // from the saved source address.
                     y.Id = Guid.NewGuid();
-                    tCmpFileLst._ops[w] = (Var)RegisterCompiler.BuildAddressValue(y, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                    tCmpFileLst._ops[w] = RegisterCompiler.BuildAddressValue(y, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                     b = true;
                 }
                 // Bit 1 is set only after at least one operation register was compiled. Without a
@@ -104,13 +104,13 @@ namespace FileBrowserBuild {
             ILocalDevice localDevice = buildContext.Services.HmiProjectService().GetLocalDevice();
             TCmpList tCmpList = new TCmpList();
             tCmpList._flag |= 16u;
-            tCmpList._rt = (Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, a);
+            tCmpList._rt = PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, a);
             // The list area is shrunk by 20 on the right and bottom, matching the 20 set as
             // _brwsWd below.
             tCmpList._rt._x2 -= 20;
             tCmpList._rt._y2 -= 20;
             tCmpList._brwsWd = 20;
-            tCmpList._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+            tCmpList._dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
             FileBrowserBuilder.BuildFontLists(obj.NormalInfo, tCmpList, buildContext);
             tCmpList._title = FileBrowserBuilder.CreateListItemOffsetTable(obj.NormalInfo, buildContext);
             tCmpList._time = FileBrowserBuilder.BuildTimeFormat(obj.NormalInfo);

@@ -33,7 +33,7 @@ namespace FileBrowserRendering
                         var fontInfo = CreateDefaultFontInfo();
                         // AllTextMarker stands for the whole character set, not literal text to
                         // pick glyphs from.
-                        yield return new FontText((IReadonlyFont)fontInfo, FontCacheBuilder.AllTextMarker);
+                        yield return new FontText(fontInfo, FontCacheBuilder.AllTextMarker);
                     }
                     break;
             }

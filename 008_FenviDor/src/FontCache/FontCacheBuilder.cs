@@ -163,7 +163,7 @@ namespace FontCache
 
             foreach (FontDescriptor item in textImageDatas)
             {
-                if ((object)item.Image != null)
+                if (item.Image != null)
                 {
                     // The cache key joins character, italic, bold, font name and size with "-",
                     // e.g. "A-False-True-<font>-16". Underline and scaling are not part of the
@@ -203,7 +203,7 @@ namespace FontCache
             // FontEqualityComparer, so equal font settings share one glyph set.
             IEnumerable<IGrouping<IReadonlyFont, string>> iEnumerable = textData
                 .Where(t => t.GetFont().FontType == FontType.Lattice || t.GetFont().FontType == FontType.Graphic)
-                .GroupBy(t => (IReadonlyFont)t.GetFont(), t => t.Text, new FontEqualityComparer());
+                .GroupBy(t => t.GetFont(), t => t.Text, new FontEqualityComparer());
 
             var imageDatas = new List<FontDescriptor>();
             foreach (IGrouping<IReadonlyFont, string> grouping in iEnumerable)
@@ -377,7 +377,7 @@ namespace FontCache
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void CopyFontFiles(Dictionary<string, string> fonts)
         {
-            FileName fileName = new FileName(Path.Combine(Path.Combine((string)(PathName)PathManager.LibDirectory, "Fonts"), "puhui-regular.ttf"));
+            FileName fileName = new FileName(Path.Combine(Path.Combine((string)PathManager.LibDirectory, "Fonts"), "puhui-regular.ttf"));
 
             foreach (KeyValuePair<string, string> item in fonts)
             {
@@ -393,13 +393,13 @@ namespace FontCache
                     // The marker means that the whole file is needed, so the file is copied
                     // unchanged. A destination file that already exists is left as it is, so each
                     // file is copied at most once per build.
-                    if (item.Value == (string)AllTextMarker && fileName2 != "puhui-regular.ttf") // 全部文本
+                    if (item.Value == AllTextMarker && fileName2 != "puhui-regular.ttf") // 全部文本
                     {
                         if (!File.Exists(destFileName))
                         {
                             File.Copy(item.Key, destFileName);
                         }
-                        m_fontFileTexts[item.Key] = new StringBuilder((string)AllTextMarker);
+                        m_fontFileTexts[item.Key] = new StringBuilder(AllTextMarker);
                     }
                     else
                     {
@@ -486,7 +486,7 @@ namespace FontCache
             // UniqueString later turns it into "abc".
             if (IsSameString(addition, AllTextMarker))
             {
-                return (string)AllTextMarker;
+                return AllTextMarker;
             }
 
             if (IsEmptyString(addition))
@@ -496,7 +496,7 @@ namespace FontCache
 
             if (IsSameString(existing, AllTextMarker))
             {
-                return (string)AllTextMarker;
+                return AllTextMarker;
             }
 
             return (string)ConcatStrings(existing, addition);

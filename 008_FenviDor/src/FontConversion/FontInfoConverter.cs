@@ -23,15 +23,15 @@ namespace FontConversion
 		{
 			TFont c = new TFont();
 			NewFontWithFontStyleData styleData = (NewFontWithFontStyleData)fontData;
-			HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
+			HmiServiceContainer services = ((IBuildContext)buildContext).Services;
 
 			object source;
 			// A named style overrides the element's own font, and its settings come from the style
 			// library.
 			if (styleData.UseFontStyle)
 			{
-				IReadonlyFontStyleLibraryService fontStyleService = (IReadonlyFontStyleLibraryService)services.FontStyleLibraryService();
-				source = new NewFontData(((FenviDor.Hmi.Font.INewFontInfo)fontStyleService.GetNewFontDataByFontStyleName(styleData.FontStyleName)).ToNewFontDto());
+				IReadonlyFontStyleLibraryService fontStyleService = services.FontStyleLibraryService();
+				source = new NewFontData(fontStyleService.GetNewFontDataByFontStyleName(styleData.FontStyleName).ToNewFontDto());
 			}
 			else
 			{
@@ -89,14 +89,14 @@ namespace FontConversion
 				c._flag |= 16384u;
 			}
 
-			c._id = ((IHmiResourceService)services.DataLibraryService()).GetFontId(f.FontName, p);
+			c._id = services.DataLibraryService().GetFontId(f.FontName, p);
 			// Convert.ToUInt16 rounds a fractional size to the nearest whole number, with halves
 			// going to even, and throws OverflowException outside 0..65535.
 			c._size = Convert.ToUInt16(f.FontSize);
 
-			int g = ((HMIProjectModel)((IDeviceModelService)services.HmiProjectService()).Model).AdjustedColor;
+			int g = services.HmiProjectService().Model.AdjustedColor;
 			c._brh._flag = 1u;
-			bool i = ((BuildService)BuildService.Instance).UseBgrForCurrentModel();
+			bool i = BuildService.Instance.UseBgrForCurrentModel();
 			c._brh._pat = ColorHelper.ToColor(f.FontColor, g, i);
 			// The pattern and background both take the font colour.
 			c._brh._bk = ColorHelper.ToColor(f.FontColor, g, i);

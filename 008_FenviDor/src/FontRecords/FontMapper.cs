@@ -15,13 +15,13 @@ namespace FontRecords
     static class FontMapper
     {
         /// <summary>
-        /// Extension on object: fontSource must be an IReadonlyFont and typeHolder an IBuildContext
-        /// whose Services is an HmiServiceContainer, or the casts throw InvalidCastException.
+        /// Extension on object: fontSource must be an IReadonlyFont and typeHolder an IBuildContext,
+        /// or the casts throw InvalidCastException.
         /// </summary>
         public static TFont BuildTFont(this object fontSource, object typeHolder)
         {
             IReadonlyFont att = (IReadonlyFont)fontSource;
-            HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)typeHolder).Services;
+            HmiServiceContainer services = ((IBuildContext)typeHolder).Services;
             TFont itf = new TFont();
             if (att.IsItalic) itf._flag = itf._flag | 1u;
             if (att.IsBold) itf._flag = itf._flag | 2u;
@@ -59,7 +59,7 @@ namespace FontRecords
                 itf._flag = itf._flag | 16384u;
             }
 
-            itf._id = ((IHmiResourceService)services.DataLibraryService()).GetFontId(att.FontName, att.FontType);
+            itf._id = services.DataLibraryService().GetFontId(att.FontName, att.FontType);
 
             if (att.IsUnderline)
             {
@@ -84,7 +84,7 @@ namespace FontRecords
             itf._shd.Offset._x = Convert.ToInt16(att.ShadowOffsetX);
             itf._shd.Offset._y = Convert.ToInt16(att.ShadowOffsetY);
 
-            int adjustedColor = ((HMIProjectModel)((IDeviceModelService)services.HmiProjectService()).Model).AdjustedColor;
+            int adjustedColor = services.HmiProjectService().Model.AdjustedColor;
             bool isBuildReady = BuildService.Instance.UseBgrForCurrentModel();
             itf._shd._c = ColorHelper.ToColor(att.ShadowColor, adjustedColor, isBuildReady);
 

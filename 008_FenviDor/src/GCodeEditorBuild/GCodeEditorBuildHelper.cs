@@ -52,10 +52,10 @@ namespace GCodeEditorBuild
 
             try
             {
-                var services = (HmiServiceContainer)buildContext.Services;
+                var services = buildContext.Services;
                 var deviceService = (IReadonlyDeviceService)services.HmiProjectService();
-                var localDevice = (ILocalDevice)deviceService.GetLocalDevice();
-                var defBitCounts = (int)localDevice.ColorBits;
+                var localDevice = deviceService.GetLocalDevice();
+                var defBitCounts = localDevice.ColorBits;
                 var cmd = new TCmpGcodeEdit();
                 // Bits 24-31 of _flag hold the refresh value. The SetBitOn calls below use the low
                 // bits (0 touch keyboard, 1 bit-controlled keyboard, 2 line numbers), so they don't
@@ -91,7 +91,7 @@ namespace GCodeEditorBuild
                     if (obj.KeyBoardData.KeyBoard.UsePopKeyBoard ==
                         SettingPopKey.Yes)
                     {
-                        cmd._key = (KeyBdCtr)KeyboardStateMapper.BuildKeyboardContext(
+                        cmd._key = KeyboardStateMapper.BuildKeyboardContext(
                             obj.KeyBoardData.KeyBoard,
                             buildContext,
                             obj.KeyBoardData.KeyBoard.KeyBoardSetting.CharKeyBoardId);
@@ -123,7 +123,7 @@ namespace GCodeEditorBuild
 
                     // Line width is 1 when the outer frame is on and 0 when it is off, which hides
                     // the frame while keeping its style and color.
-                    cmd._frmPen = (TPen)PenExtensions.CreatePenFromStyle(
+                    cmd._frmPen = PenExtensions.CreatePenFromStyle(
                         obj.ExtendedPropertiesModel.OutlineBorderDashStyle,
                         (ushort)(obj.ExtendedPropertiesModel.UseOuterFrame ? 1 : 0),
                         ColorHelper.ToColor(obj.ExtendedPropertiesModel.OutlineBorderColor, defBitCounts, BuildService.Instance.UseBgrForCurrentModel()));
@@ -135,8 +135,8 @@ namespace GCodeEditorBuild
 
                 if (null != obj.DisplaySettings)
                 {
-                    cmd._rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, offset);
-                    cmd._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(
+                    cmd._rt = PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, offset);
+                    cmd._dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(
                             obj.DisplaySettings.Settings,
                             services.RegisterTableService(),
                             services.HmiProjectService(),
@@ -149,7 +149,7 @@ namespace GCodeEditorBuild
                 {
                     if (obj.CodeEditorNormalModel.UseFileOperation)
                     {
-                        var windowLookup = (IWindowLookup)services.WindowManager();
+                        var windowLookup = services.WindowManager();
                         // Slots 0-2 hold the build ids of the open, save and save-prompt windows,
                         // in that order.
                         cmd._sysWinNo[0] = windowLookup.GetWindowBuildId(obj.CodeEditorNormalModel.OpenWindowsID);
@@ -163,7 +163,7 @@ namespace GCodeEditorBuild
                     {
                         _plcDir = new AdvancedString
                         {
-                            _strNo = ((IStringTable)services.ShutdownService()).GetStringIndex(obj.CodeEditorNormalModel.TargetPlcPath)
+                            _strNo = services.ShutdownService().GetStringIndex(obj.CodeEditorNormalModel.TargetPlcPath)
                         }
                     };
 
@@ -206,7 +206,7 @@ namespace GCodeEditorBuild
                             // configuration unless one with the same Id is already there, so
                             // repeated builds do not add it again. Its Id and RealId both come from
                             // the PLC config's GcodePath.
-                            var device = (IDevice)currentProject.Services.DeviceService.GetDeviceByDeviceId(obj.CodeEditorNormalModel.TargetPLCId);
+                            var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(obj.CodeEditorNormalModel.TargetPLCId);
                             if (device != null && device.GetConfiguration() is PLCConfig plcConfig)
                             {
                                 registerInfo.Id = Convert.ToUInt32(gcodePath); // 自动生成的序号
@@ -268,9 +268,9 @@ namespace GCodeEditorBuild
                         // The offsets double as indices into _operFile, so this array fixes both
                         // the number of registers (4) and their order.
                         var operationFile = new[] { 0, 1, 2, 3 };
-                        var operationService = (AddressInfoDto)obj.CodeEditorNormalModel.FileOperationAddress.Save(AddressInfoDto.GetBitAddress());
+                        var operationService = obj.CodeEditorNormalModel.FileOperationAddress.Save(AddressInfoDto.GetBitAddress());
                         // 从主寄存器地址开始复制4个寄存器。
-                        var registerAddress = (IRegister)AddressHelper.GetRegister(
+                        var registerAddress = AddressHelper.GetRegister(
                             obj.CodeEditorNormalModel.FileOperationAddress,
                             deviceService);
                         var buildMaxSubAddress = AddressHelper.GetMaxSubAddress(
@@ -328,13 +328,13 @@ namespace GCodeEditorBuild
 
                     if (obj.CodeEditorNormalModel.UseRowColumnRegister)
                     {
-                        var opeAddressModel = (AddressInfoDto)obj.CodeEditorNormalModel.RowColumnAddress.Save(AddressInfoDto.GetBitAddress());
+                        var opeAddressModel = obj.CodeEditorNormalModel.RowColumnAddress.Save(AddressInfoDto.GetBitAddress());
 
                         // Three consecutive addresses go to _rank[0..2]. The byte/word carry rules
                         // are the same as for the file operation registers above.
                         var order = new List<int> { 0, 1, 2 };
 
-                        var registerAddress = (IRegister)AddressHelper.GetRegister(
+                        var registerAddress = AddressHelper.GetRegister(
                             obj.CodeEditorNormalModel.RowColumnAddress,
                             deviceService);
                         var buildMaxSubAddress = AddressHelper.GetMaxSubAddress(
@@ -393,7 +393,7 @@ namespace GCodeEditorBuild
                         var currentProject = HmiServices.ProjectService.CurrentProject;
                         fontInfo = currentProject == null
                             ? null
-                            : (INewFontInfo)currentProject.Services.FontStyleLibraryService.GetNewFontByFontStyleName(fontData.FontWithStyle.FontStyleName);
+                            : currentProject.Services.FontStyleLibraryService.GetNewFontByFontStyleName(fontData.FontWithStyle.FontStyleName);
                         if (fontInfo == null)
                         {
                             fontInfo = new NewFontData(NewFontDto.Default());
@@ -401,7 +401,7 @@ namespace GCodeEditorBuild
                     }
 
                     var newFontInfoData = new NewFontInfoToEditableFontInfoAdapter(fontInfo);
-                    cmd._ft = (TFont)FontMapper.BuildTFont(newFontInfoData, buildContext);
+                    cmd._ft = FontMapper.BuildTFont(newFontInfoData, buildContext);
                 }
 
                 return cmd;
@@ -524,7 +524,7 @@ namespace GCodeEditorBuild
             cmd._target = properties.LocationType == CSVExportLocationType.RegisterLocation ? BuildVar(properties.PositionAddress, context) : null;
             // The subdirectory comes from a register, or from the trimmed literal text. SubDir
             // must be non-null when the register option is off.
-            cmd._subDir = (Var)(properties.UseRegSubDir ? BuildVar(properties.SubDirAddress, context) : VarFactory.StringToVar(properties.SubDir.Trim(), false, false));
+            cmd._subDir = properties.UseRegSubDir ? BuildVar(properties.SubDirAddress, context) : VarFactory.StringToVar(properties.SubDir.Trim(), false, false);
             cmd._csvName = properties.UseCustomFileName ? BuildVar(properties.CustomFileNameAddress, context) : null;
             return cmd;
         }
@@ -535,8 +535,8 @@ namespace GCodeEditorBuild
         /// </summary>
         private static Var BuildVar(object address, IBuildContext buildContext)
         {
-            var services = (HmiServiceContainer)buildContext.Services;
-            return (Var)RegisterCompiler.BuildAddressValue(
+            var services = buildContext.Services;
+            return RegisterCompiler.BuildAddressValue(
                 address,
                 services.RegisterTableService(),
                 services.HmiProjectService(),

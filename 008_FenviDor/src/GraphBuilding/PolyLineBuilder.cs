@@ -42,8 +42,8 @@ namespace GraphBuilding
              if (buildContext == null) { throw new ArgumentNullException("buildContext"); }
              // Services and the local device are resolved before the try block, so a failure here
              // surfaces as-is rather than as a location frame.
-             HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
-             ILocalDevice localDevice = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+             HmiServiceContainer services = ((IBuildContext)buildContext).Services;
+             ILocalDevice localDevice = services.HmiProjectService().GetLocalDevice();
              try
              {
                  // A model that is not a PolyLineModel makes this throw, and the catch reports it
@@ -55,11 +55,11 @@ namespace GraphBuilding
                      _graph = new TCmpGraph()
                      {
                          _flag = ArrowStyleExtensions.GetArrowModelFlags(normalInfo.GraphicsArrow),
-                         _rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(normalInfo.Position, moveToGraph),
+                         _rt = PositionExtensions.GetBoundsOffset(normalInfo.Position, moveToGraph),
                          //笔
                          _pen = PenExtensions.BuildBorderPen(normalInfo.BorderStyle, localDevice.ColorBits,
                          BuildService.Instance.UseBgrForCurrentModel(), graphState),
-                         _rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(normalInfo.Rotate)
+                         _rot = RotateFlagsExtensions.ToRotateStruct(normalInfo.Rotate)
                      }
                  };
                  //添加点集
@@ -75,7 +75,7 @@ namespace GraphBuilding
                  {
                      // Visibility is compiled only when display settings exist and a visibility
                      // type is chosen; otherwise _dsp keeps its default value.
-                     var visibilityInfo = (CondCtrl)ConditionControlBuilder.BuildVisibilityCondition((model as PolyLineModel).DisplayInfo.VisibilityInfo
+                     var visibilityInfo = ConditionControlBuilder.BuildVisibilityCondition((model as PolyLineModel).DisplayInfo.VisibilityInfo
                          , services.RegisterTableService()
                          , services.HmiProjectService()
                          , services.AddressLabelService()
@@ -88,12 +88,12 @@ namespace GraphBuilding
                  {
                      // The lamp builder takes the whole build context rather than individual
                      // services.
-                     cmpLine._graph._led = (LedCtrl)LampControlBuilder.BuildLampControl((model as PolyLineModel).LampInfo, buildContext);
+                     cmpLine._graph._led = LampControlBuilder.BuildLampControl((model as PolyLineModel).LampInfo, buildContext);
                  }
                  //如果动态图形信息不为空
                  if ((model as PolyLineModel).DynamicGraphInfo != null)
                  {
-                     cmpLine._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph((model as PolyLineModel).DynamicGraphInfo
+                     cmpLine._graph._dyna = DynaGraphBuilder.BuildDynaGraph((model as PolyLineModel).DynamicGraphInfo
                          , services.RegisterTableService()
                          , services.HmiProjectService()
                          , services.AddressLabelService()
@@ -115,8 +115,8 @@ namespace GraphBuilding
                  // component and its normal-info tab, so the original exception and its message
                  // are not carried on.
                  LocationFrames ex = new LocationFrames();
-                 ex.ComponentLocationFrame = (ComponentLocationFrame)((ComponentBaseModel)model).GetLocationFrame();
-                 ex.TabItemLocationFrame = (TabItemLocationFrame)PolyLineLocationTable.NormalInfo;
+                 ex.ComponentLocationFrame = ((ComponentBaseModel)model).GetLocationFrame();
+                 ex.TabItemLocationFrame = PolyLineLocationTable.NormalInfo;
                  throw ex;
              }
          }

@@ -59,7 +59,7 @@ namespace GraphStatePublishing
       {
          // Pictures are placed relative to the screen origin, so no offset is added.
          var offset = new Vector { X = 0, Y = 0 };
-         return ((IEnumerable<IGraphic>)obj.Graphicses).OfType<StaticPictureInfo>().Select(info =>
+         return obj.Graphicses.OfType<StaticPictureInfo>().Select(info =>
             new Tuple<Rect, byte[]>(PositionExtensions.GetWpfRect(info.NormalInfo.Position, offset), info.NormalInfo.ImageData));
       }
    }

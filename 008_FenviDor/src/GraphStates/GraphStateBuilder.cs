@@ -31,7 +31,7 @@ namespace GraphStates
                 // Override is matched by Index; with no match or no group, null is passed and the
                 // status is packed alone.
                 var gstate = groupState?.FirstOrDefault(t => t.Index == i); // 拿到对应的状态
-                ((ReferenceList<GStateItm>) packed._states).References.Add(
+                packed._states.References.Add(
                     GraphStatePublishing.GraphStateConverters.ToGraphStateItem(gm.GraphStatuses[i], gm, (BuildContexts.IBuildContext)rm, s, gstate, (GraphicBuilders.IGraphicElementBuilder)xxx));
             }
 

@@ -97,9 +97,8 @@ namespace GraphicFactories
 				throw new ArgumentNullException("graphic");
 			}
 
-			// The model's raw GraphicType value is cast to the GraphicType key type. A model whose
-			// value has no registered creator is rejected by the next check, not by the cast.
-			GraphicType graphicType = (GraphicType)graphic.GraphicType;
+			// A model whose GraphicType has no registered creator is rejected by the next check.
+			GraphicType graphicType = graphic.GraphicType;
 			if (!creators.ContainsKey(graphicType))
 			{
 				throw new InvalidOperationException("The graphic of type:" + graphicType + " is not supported.");

@@ -61,7 +61,7 @@ namespace GraphicsBuildDispatch
                 var owner_ = (StaticTextModel)owner;
                 var text = new TCmpText();
                 text._graph = owner_.BuildTCmpGraph(context, moveOffset);
-                text._txt = (Text)StaticTextBuilder.GetStaticText(owner_.NormalInfo, owner, context, owner_.UniqueId.ToString());
+                text._txt = StaticTextBuilder.GetStaticText(owner_.NormalInfo, owner, context, owner_.UniqueId.ToString());
                 text._scroll = owner_.NormalInfo.Animation.CreateScrollInf(owner_.NormalInfo.IsScrollRange);
                 if (owner_.NormalInfo.IsScrollRange)
                 {
@@ -137,11 +137,11 @@ namespace GraphicsBuildDispatch
 
             // The bounds use the outer Position limits, not the NormalInfo ones, and are shifted
             // by the move offset.
-            graph._rt = (Rect)PositionExtensions.GetConstrainedBoundsOffset(statictext_.NormalInfo.Position, statictext_.Position.MinWidth, statictext_.Position.MaxWidth, statictext_.Position.MinHeight, statictext_.Position.MaxHeight, vector);
+            graph._rt = PositionExtensions.GetConstrainedBoundsOffset(statictext_.NormalInfo.Position, statictext_.Position.MinWidth, statictext_.Position.MaxWidth, statictext_.Position.MinHeight, statictext_.Position.MaxHeight, vector);
 
             graph._pen = new TPen();
-            graph._rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(statictext_.NormalInfo.Rotate);
-            graph._dsp = (CondCtrl)ConditionControlExtensions.GetVisibilityCondition(
+            graph._rot = RotateFlagsExtensions.ToRotateStruct(statictext_.NormalInfo.Rotate);
+            graph._dsp = ConditionControlExtensions.GetVisibilityCondition(
                 statictext_.DisplaySettingInfo,
                 context_.Services.RegisterTableService(),
                 context_.Services.HmiProjectService(),
@@ -219,8 +219,8 @@ namespace GraphicsBuildDispatch
                     {
                         _graph = new TCmpGraph
                         {
-                            _rt = (Rect)PositionExtensions.GetBoundsOffset(owner.NormalInfo.Position, moveOffset),
-                            _rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(owner.NormalInfo.Rotate),
+                            _rt = PositionExtensions.GetBoundsOffset(owner.NormalInfo.Position, moveOffset),
+                            _rot = RotateFlagsExtensions.ToRotateStruct(owner.NormalInfo.Rotate),
                             _dsp = BuildDspCtrl(item, buildContext),
                             _dyna = null
                         }
@@ -242,7 +242,7 @@ namespace GraphicsBuildDispatch
                 // The picture id is derived from the image bytes, the requested size, the image
                 // type and whether it is a PNG.
                 var meta = new PictureInfo(owner.StaticTextAppearanceInfo.ImageData, null, size.Width, size.Height, owner.StaticTextAppearanceInfo.GetPictureMetadata().ImageType, isPng);
-                pic._id = ((IPictureInfoService)context.Services.LogService()).GetBuildId(meta);
+                pic._id = context.Services.LogService().GetBuildId(meta);
 
                 return pic;
             }
@@ -277,8 +277,8 @@ namespace GraphicsBuildDispatch
                     {
                         _graph = new TCmpGraph
                         {
-                            _rt = (Rect)PositionExtensions.GetBoundsOffset(owner.NormalInfo.Position, moveOffset),
-                            _rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(owner.NormalInfo.Rotate),
+                            _rt = PositionExtensions.GetBoundsOffset(owner.NormalInfo.Position, moveOffset),
+                            _rot = RotateFlagsExtensions.ToRotateStruct(owner.NormalInfo.Rotate),
                             _dsp = BuildDspCtrl(item, buildContext),
                             _dyna = null
                         }
@@ -288,7 +288,7 @@ namespace GraphicsBuildDispatch
 
                 // The gallery id depends on both the graph id and the constrained size, so the
                 // same graph at two sizes gets different ids.
-                result._id = ((IUsedGraphService)context.Services.MacroManager()).GetBuildId(owner.StaticTextAppearanceInfo.GraphId, PositionExtensions.GetConstrainedSize((IReadonlyGraphicPosition)owner.NormalInfo.Position), null);
+                result._id = context.Services.MacroManager().GetBuildId(owner.StaticTextAppearanceInfo.GraphId, PositionExtensions.GetConstrainedSize(owner.NormalInfo.Position), null);
                 if (owner.StaticTextAppearanceInfo.PictureOrigin == PictureOriginType.GraphicsLibrary)
                 {
                     // Only for graphics-library pictures, a status index of -1 (none chosen) is mapped to
@@ -322,7 +322,7 @@ namespace GraphicsBuildDispatch
             {
                 throw new ArgumentNullException("buildContext");
             }
-            var device = (ILocalDevice)((IBuildContext)buildContext).Services.HmiProjectService().GetLocalDevice();
+            var device = ((IBuildContext)buildContext).Services.HmiProjectService().GetLocalDevice();
 
             try
             {
@@ -332,7 +332,7 @@ namespace GraphicsBuildDispatch
                     {
                         _graph = new TCmpGraph
                         {
-                            _rt = (Rect)PositionExtensions.GetBoundsOffset(((StaticTextModel)item).NormalInfo.Position, moveOffset),
+                            _rt = PositionExtensions.GetBoundsOffset(((StaticTextModel)item).NormalInfo.Position, moveOffset),
                             _pen = PenExtensions.BuildBorderPen(((StaticTextModel)item).StaticTextAppearanceInfo.BorderStyle, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), state),
                             _rot = CreateDefaultRotate()
                         }
@@ -342,9 +342,9 @@ namespace GraphicsBuildDispatch
                 // meaning always shown.
                 if (((StaticTextModel)item).DisplaySettingInfo != null)
                 {
-                    var displaySetting = (DisplaySettingModel)((StaticTextModel)item).DisplaySettingInfo;
+                    var displaySetting = ((StaticTextModel)item).DisplaySettingInfo;
                     var services = ((IBuildContext)buildContext).Services;
-                    tCmpRect._graph._graph._dsp = (displaySetting.VisibilityType == VisibilityType.Always) ? null : (CondCtrl)ConditionControlBuilder.BuildVisibilityCondition(
+                    tCmpRect._graph._graph._dsp = (displaySetting.VisibilityType == VisibilityType.Always) ? null : ConditionControlBuilder.BuildVisibilityCondition(
                         displaySetting.VisibilityInfo,
                         services.RegisterTableService(),
                         services.HmiProjectService(),
@@ -354,7 +354,7 @@ namespace GraphicsBuildDispatch
                 }
                 if (((StaticTextModel)item).LampInfo != null)
                 {
-                    tCmpRect._graph._graph._led = (LedCtrl)LampDrawingHelper.BuildLedCtrl(((StaticTextModel)item).LampInfo, buildContext);
+                    tCmpRect._graph._graph._led = LampDrawingHelper.BuildLedCtrl(((StaticTextModel)item).LampInfo, buildContext);
                     if (((StaticTextModel)item).LampInfo.UseWordAsLamp)
                     {
                         // Flag 256 tells the panel to drive the lamp from a word rather than a
@@ -368,7 +368,7 @@ namespace GraphicsBuildDispatch
                 if (((StaticTextModel)item).StaticTextAppearanceInfo.Fill.UseFill)
                 {
                     tCmpRect._graph._brh = BrushConverter.CreateBuildBrush(((StaticTextModel)item).StaticTextAppearanceInfo.Fill, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), state);
-                    tCmpRect._graph._shd = (TShadow)ShadowExtensions.ToShadowStruct(((StaticTextModel)item).StaticTextAppearanceInfo.Shadow, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
+                    tCmpRect._graph._shd = ShadowExtensions.ToShadowStruct(((StaticTextModel)item).StaticTextAppearanceInfo.Shadow, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
                 }
 
                 return tCmpRect;
@@ -396,7 +396,7 @@ namespace GraphicsBuildDispatch
                 if (visibilityCommonModel_.VisibilityType != VisibilityType.Always)
                 {
                     var context_ = (IBuildContext)context;
-                    return (CondCtrl)ConditionControlExtensions.GetVisibilityCondition(
+                    return ConditionControlExtensions.GetVisibilityCondition(
                         item_.DisplaySettingInfo,
                         context_.Services.RegisterTableService(),
                         context_.Services.HmiProjectService(),

@@ -39,8 +39,8 @@ namespace GraphicsConversion
                 throw new ArgumentNullException("buildContext");
             }
 
-            services = (HmiServiceContainer)((IBuildContext)model).Services;
-            hmiRscDevice = ((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+            services = ((IBuildContext)model).Services;
+            hmiRscDevice = services.HmiProjectService().GetLocalDevice();
 
             try
             {
@@ -54,7 +54,7 @@ namespace GraphicsConversion
                                         {
                                             _rt = GraphicsLayout.PositionExtensions.GetBoundsOffset(((RectangleModel)aRect).NormalInfo.Position, worldOrigin),
                                             _pen = PenStyleConversion.PenExtensions.BuildBorderPen(((RectangleModel)aRect).NormalInfo.BorderStyle, hmiRscDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), graphStateInfo),
-                                            _rot = (TRotate)RotateConverters.RotateFlagsExtensions.ToRotateStruct(((RectangleModel)aRect).NormalInfo.Rotate)
+                                            _rot = RotateConverters.RotateFlagsExtensions.ToRotateStruct(((RectangleModel)aRect).NormalInfo.Rotate)
                                         },
                                 }
                 };
@@ -63,17 +63,17 @@ namespace GraphicsConversion
                 {
                     // VisibilityType.None leaves the display condition null. Any other type builds
                     // the condition from the visibility info and the project services.
-                    result._graph._graph._dsp = (CondCtrl)(((RectangleModel)aRect).DisplayInfo.VisibilityType == VisibilityType.Always ? null
+                    result._graph._graph._dsp = ((RectangleModel)aRect).DisplayInfo.VisibilityType == VisibilityType.Always ? null
                                                 : CondBuilderHub.ConditionControlBuilder.BuildVisibilityCondition(((RectangleModel)aRect).DisplayInfo.VisibilityInfo,
                                                                services.RegisterTableService(),
                                                                services.HmiProjectService(),
                                                                services.AddressLabelService(),
                                                                services.DeviceTagLibraryService(),
-                                                               services.SessionCache()));
+                                                               services.SessionCache());
                 }
                 if (((RectangleModel)aRect).LampInfo != null)
                 {
-                    result._graph._graph._led = (LedCtrl)LampDrawing.LampDrawingHelper.BuildLedCtrl(((RectangleModel)aRect).LampInfo, model);
+                    result._graph._graph._led = LampDrawing.LampDrawingHelper.BuildLedCtrl(((RectangleModel)aRect).LampInfo, model);
                 }
                 // Word lamp items are built only when lamp info exists and UseWordAsLamp is set.
                 // They use the data type of the control word address.
@@ -86,7 +86,7 @@ namespace GraphicsConversion
                 }
                 if (((RectangleModel)aRect).DynamicGraphInfo != null)
                 {
-                    result._graph._graph._dyna = (DynaGraphCtrl)DynaGraphs.DynaGraphBuilder.BuildDynaGraph(
+                    result._graph._graph._dyna = DynaGraphs.DynaGraphBuilder.BuildDynaGraph(
                         ((RectangleModel)aRect).DynamicGraphInfo,
                         services.RegisterTableService(),
                         services.HmiProjectService(),
@@ -112,7 +112,7 @@ namespace GraphicsConversion
                 if (((RectangleModel)aRect).NormalInfo.Fill.UseFill)
                 {
                     result._graph._brh = GraphicsFillBrushes.BrushConverter.CreateBuildBrush(((RectangleModel)aRect).NormalInfo.Fill, hmiRscDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), graphStateInfo);
-                    result._graph._shd = (TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(((RectangleModel)aRect).NormalInfo.Shadow, hmiRscDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
+                    result._graph._shd = ShadowFactories.ShadowExtensions.ToShadowStruct(((RectangleModel)aRect).NormalInfo.Shadow, hmiRscDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
                 }
 
                 // Corner radius flags are set on the outer record whatever the fill, lamp or

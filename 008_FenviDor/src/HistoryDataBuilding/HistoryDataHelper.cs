@@ -119,7 +119,7 @@ namespace HistoryDataBuilding
                 if (AlmMaxViewModel.UseCalculate)
                 {
                     BitHelper.SetBitOn(ref info._flag, 11);
-                    info._calc = (DataCalc)ChannelMapper.MapDataCalc(AlmMaxViewModel, AlmMinViewModel);
+                    info._calc = ChannelMapper.MapDataCalc(AlmMaxViewModel, AlmMinViewModel);
                 }
 
                 bool isBitAddress = false;
@@ -139,7 +139,7 @@ namespace HistoryDataBuilding
                 }
 
                 BitHelper.SetBitOn(ref info._flag, 13);
-                info._alm = (AlarmRange)ChannelMapper.MapAlarmRange(AlmMaxViewModel, AlmMinViewModel);
+                info._alm = ChannelMapper.MapAlarmRange(AlmMaxViewModel, AlmMinViewModel);
 
                 return info;
             }
@@ -191,7 +191,7 @@ namespace HistoryDataBuilding
                     string high = title.Substring(0, title.Length - 8);
                     string low = title.Substring(title.Length - 8, 8);
                     listItmInf._flag |= Convert.ToUInt16(low, 2);
-                    BitHelper.SetBits(ref listItmInf._flag, 24, 8, (int)Convert.ToUInt16(high, 2));
+                    BitHelper.SetBits(ref listItmInf._flag, 24, 8, Convert.ToUInt16(high, 2));
                 }
                 else
                 {

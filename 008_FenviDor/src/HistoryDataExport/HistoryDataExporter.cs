@@ -146,7 +146,7 @@ namespace HistoryDataExport
 						{
 							foreach (HistoryDataXmlModel model in dic[windowId])
 							{
-								xmlList.Add(model.Save(new HistoryDataXmlDto()) as HistoryDataXmlDto);
+								xmlList.Add(model.Save(new HistoryDataXmlDto()));
 							}
 						}
 					}
@@ -207,8 +207,8 @@ namespace HistoryDataExport
 				if (historyDataQuery.EnableSearch)
 				{
 					xmlModel.SearchType = (int)historyDataQuery.SearchType;
-					xmlModel.SearchTriggerAddress = (XmlVar)GetXmlVar(xmlStruct._lst._sch._trig, currentWindow);
-					xmlModel.SearchRegisterAddress = (XmlVar)GetXmlVar(xmlStruct._lst._sch._serch, currentWindow);
+					xmlModel.SearchTriggerAddress = GetXmlVar(xmlStruct._lst._sch._trig, currentWindow);
+					xmlModel.SearchRegisterAddress = GetXmlVar(xmlStruct._lst._sch._serch, currentWindow);
 				}
 
 				var csvInfo = historyDataQuery.ExportCSVInfo;
@@ -217,7 +217,7 @@ namespace HistoryDataExport
 					xmlModel.IsExportCSV = csvInfo.IsExportCSV;
 					if (csvInfo.IsExportCSV)
 					{
-						xmlModel.TriggerRegisterAddress = (XmlVar)GetXmlVar(xmlStruct._lst._loadCsv._trig, currentWindow);
+						xmlModel.TriggerRegisterAddress = GetXmlVar(xmlStruct._lst._loadCsv._trig, currentWindow);
 						xmlModel.CSVExportLocationType = (int)csvInfo.CSVExportLocationType;
 						// A fixed location stores the save target; any other location type reads
 						// the target from a register.
@@ -227,13 +227,13 @@ namespace HistoryDataExport
 						}
 						else
 						{
-							xmlModel.RegisterLocationAddress = (XmlVar)GetXmlVar(xmlStruct._lst._loadCsv._target, currentWindow);
+							xmlModel.RegisterLocationAddress = GetXmlVar(xmlStruct._lst._loadCsv._target, currentWindow);
 						}
 					}
 					xmlModel.IsUseSubAddressDirectory = csvInfo.IsUseSubAddressDirectory;
 					if (csvInfo.IsUseSubAddressDirectory)
 					{
-						xmlModel.SubDirectoryAddress = (XmlVar)GetXmlVar(xmlStruct._lst._loadCsv._subDir, currentWindow);
+						xmlModel.SubDirectoryAddress = GetXmlVar(xmlStruct._lst._loadCsv._subDir, currentWindow);
 					}
 					else
 					{
@@ -244,7 +244,7 @@ namespace HistoryDataExport
 					// sub-directory settings, which are written whether or not export is on.
 					if (csvInfo.IsExportCSV && csvInfo.IsUseProgressReg)
 					{
-						xmlModel.ExportProgressAddress = (XmlVar)GetXmlVar(xmlStruct._lst._loadCsv._percent, currentWindow);
+						xmlModel.ExportProgressAddress = GetXmlVar(xmlStruct._lst._loadCsv._percent, currentWindow);
 					}
 					xmlModel.SaveMethod = (int)csvInfo.SaveMethod;
 					// The custom file name flag and address are written only for the EveryDay save
@@ -254,7 +254,7 @@ namespace HistoryDataExport
 						xmlModel.IsCustomFileName = csvInfo.IsCustomFileName;
 						if (csvInfo.IsCustomFileName)
 						{
-							xmlModel.CustomFileNameAddress = (XmlVar)GetXmlVar(xmlStruct._lst._loadCsv._csvName, currentWindow);
+							xmlModel.CustomFileNameAddress = GetXmlVar(xmlStruct._lst._loadCsv._csvName, currentWindow);
 						}
 					}
 					xmlModel.UsePassword = csvInfo.UsePassword;
@@ -270,7 +270,7 @@ namespace HistoryDataExport
 					xmlModel.IsExportPDF = pdfInfo.IsExportPDF;
 					if (pdfInfo.IsExportPDF)
 					{
-						xmlModel.TriggerRegisterAddressPDF = (XmlVar)GetXmlVar(xmlStruct._lst._loadPdf._trig, currentWindow);
+						xmlModel.TriggerRegisterAddressPDF = GetXmlVar(xmlStruct._lst._loadPdf._trig, currentWindow);
 						xmlModel.PDFExportLocationType = (int)pdfInfo.PDFExportLocationType;
 						// PDF location uses the CSV location type enum for its comparison.
 						if (pdfInfo.PDFExportLocationType == CSVExportLocationType.ExportLocation)
@@ -279,13 +279,13 @@ namespace HistoryDataExport
 						}
 						else
 						{
-							xmlModel.RegisterLocationAddressPDF = (XmlVar)GetXmlVar(xmlStruct._lst._loadPdf._target, currentWindow);
+							xmlModel.RegisterLocationAddressPDF = GetXmlVar(xmlStruct._lst._loadPdf._target, currentWindow);
 						}
 					}
 					xmlModel.IsUseSubAddressDirectoryPDF = pdfInfo.IsUseSubAddressDirectoryPDF;
 					if (pdfInfo.IsUseSubAddressDirectoryPDF)
 					{
-						xmlModel.SubDirectoryAddressPDF = (XmlVar)GetXmlVar(xmlStruct._lst._loadPdf._subDir, currentWindow);
+						xmlModel.SubDirectoryAddressPDF = GetXmlVar(xmlStruct._lst._loadPdf._subDir, currentWindow);
 					}
 					else
 					{
@@ -294,7 +294,7 @@ namespace HistoryDataExport
 					xmlModel.IsUseProgressRegPDF = pdfInfo.IsUseProgressRegPDF;
 					if (pdfInfo.IsExportPDF && pdfInfo.IsUseProgressRegPDF)
 					{
-						xmlModel.ExportProgressAddressPDF = (XmlVar)GetXmlVar(xmlStruct._lst._loadPdf._percent, currentWindow);
+						xmlModel.ExportProgressAddressPDF = GetXmlVar(xmlStruct._lst._loadPdf._percent, currentWindow);
 					}
 					xmlModel.SaveMethodPDF = (int)pdfInfo.SaveMethodPDF;
 					if (pdfInfo.SaveMethodPDF == HistoryDataSaveMethod.SingleFile)
@@ -304,7 +304,7 @@ namespace HistoryDataExport
 						{
 							// The PDF custom name address is read from the _csvName field of the
 							// PDF load structure.
-							xmlModel.CustomFileNameAddressPDF = (XmlVar)GetXmlVar(xmlStruct._lst._loadPdf._csvName, currentWindow);
+							xmlModel.CustomFileNameAddressPDF = GetXmlVar(xmlStruct._lst._loadPdf._csvName, currentWindow);
 						}
 					}
 					xmlModel.UsePasswordPDF = pdfInfo.UsePasswordPDF;
@@ -367,7 +367,7 @@ namespace HistoryDataExport
 								continue;
 							}
 
-							string titleItem = textLibraryService.TryGetText(table.TitleTxtLibId, 0, lang.Id) as string;
+							string titleItem = textLibraryService.TryGetText(table.TitleTxtLibId, 0, lang.Id);
 
 							columnInfo.TitleDescribeCollection.Add(lang.Culture.Name, titleItem);
 						}
@@ -394,7 +394,7 @@ namespace HistoryDataExport
 						}
 						else
 						{
-							columnInfo.MinValueAddress = (XmlVar)GetXmlVar(xmlStruct._title.References[channelIndex]._alm._lower, currentWindow);
+							columnInfo.MinValueAddress = GetXmlVar(xmlStruct._title.References[channelIndex]._alm._lower, currentWindow);
 						}
 						columnInfo.IsLowerLowerLimit = channel.IsLowerLowerLimit;
 						if (channel.IsLowerLowerLimit)
@@ -408,7 +408,7 @@ namespace HistoryDataExport
 						}
 						else
 						{
-							columnInfo.MaxValueAddress = (XmlVar)GetXmlVar(xmlStruct._title.References[channelIndex]._alm._upper, currentWindow);
+							columnInfo.MaxValueAddress = GetXmlVar(xmlStruct._title.References[channelIndex]._alm._upper, currentWindow);
 						}
 						columnInfo.IsExceedUpperLimit = channel.IsExceedUpperLimit;
 						if (channel.IsExceedUpperLimit)
@@ -418,9 +418,9 @@ namespace HistoryDataExport
 						columnInfo.UseStatistics = channel.UseStatistics;
 						if (channel.UseStatistics)
 						{
-							columnInfo.MinAddress = (XmlVar)GetXmlVar(xmlStruct._stat.References[channelIndex]._min, currentWindow);
-							columnInfo.MaxAddress = (XmlVar)GetXmlVar(xmlStruct._stat.References[channelIndex]._max, currentWindow);
-							columnInfo.AvgAddress = (XmlVar)GetXmlVar(xmlStruct._stat.References[channelIndex]._avg, currentWindow);
+							columnInfo.MinAddress = GetXmlVar(xmlStruct._stat.References[channelIndex]._min, currentWindow);
+							columnInfo.MaxAddress = GetXmlVar(xmlStruct._stat.References[channelIndex]._max, currentWindow);
+							columnInfo.AvgAddress = GetXmlVar(xmlStruct._stat.References[channelIndex]._avg, currentWindow);
 						}
 						columnInfo.IsDisplayDataType = channel.IsDisplayDataType;
 						if (channel.IsDisplayDataType)
@@ -440,7 +440,7 @@ namespace HistoryDataExport
 							{
 								// Gain address comes from calculation parameter 0 and offset
 								// address from parameter 1 of the same channel reference.
-								columnInfo.ZoomGainAddress = (XmlVar)GetXmlVar(xmlStruct._title.References[channelIndex]._calc._prm[0], currentWindow);
+								columnInfo.ZoomGainAddress = GetXmlVar(xmlStruct._title.References[channelIndex]._calc._prm[0], currentWindow);
 							}
 							columnInfo.IsZoomOffsetValueConstant = channel.ZoomOffsetValueType == NumericCharValueType.Constant;
 							if (channel.ZoomOffsetValueType == NumericCharValueType.Constant)
@@ -449,7 +449,7 @@ namespace HistoryDataExport
 							}
 							else
 							{
-								columnInfo.ZoomOffsetValueAddress = (XmlVar)GetXmlVar(xmlStruct._title.References[channelIndex]._calc._prm[1], currentWindow);
+								columnInfo.ZoomOffsetValueAddress = GetXmlVar(xmlStruct._title.References[channelIndex]._calc._prm[1], currentWindow);
 							}
 						}
 						// Incremented only inside this branch, so a channel table that finds no

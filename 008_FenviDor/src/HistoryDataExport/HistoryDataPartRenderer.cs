@@ -116,7 +116,7 @@ namespace HistoryDataExport {
                             { languageInfo, existItem =
                                 info.HistoryDataNormalInfo.TableFontCollection.ContainsKey(languageInfo.Id) ? info.HistoryDataNormalInfo.TableFontCollection[languageInfo.Id] : null })
 
-                    .Select(existItem => null != (object)existItem.existItem ?
+                    .Select(existItem => null != existItem.existItem ?
                             new FontText(existItem.existItem, text) :
                             new FontText(existItem.languageInfo.Font, text));
         }

@@ -27,7 +27,7 @@ namespace HistoryDataReports
         {
             // Title and column font lists receive exactly one entry per configured language, in
             // language order, so index i in both lists matches the i-th language.
-            var conifg = (IReadonlyLanguageConfigService)((HmiServiceContainer)((IBuildContext)scintillaSource).Services).LanguageService();
+            var conifg = (IReadonlyLanguageConfigService)((IBuildContext)scintillaSource).Services.LanguageService();
 
             foreach (var item in conifg.Languages)
             {
@@ -51,7 +51,7 @@ namespace HistoryDataReports
                     // A language with no stored font falls back to that language's default font.
                     var font = columnFontModel == null ? FontMapper.BuildTFont(item.Font, scintillaSource) : FontMapper.BuildTFont(columnFontModel, scintillaSource);
 
-                    ((TCmpList)buildModel).TitleFonts.Add((TFont)font);
+                    ((TCmpList)buildModel).TitleFonts.Add(font);
                 }
                 else
                 {
@@ -61,7 +61,7 @@ namespace HistoryDataReports
                 // Column fonts are always taken from the table font collection, whatever the title
                 // settings.
                 var tableFont = FontDictionaryExtensions.GetFontOrNull(((HistoryDataNormalModel)shape).TableFontCollection, item.Id);
-                ((TCmpList)buildModel).ColumnFonts.Add((TFont)(tableFont == null ? FontMapper.BuildTFont(item.Font, scintillaSource) : FontMapper.BuildTFont(tableFont, scintillaSource)));
+                ((TCmpList)buildModel).ColumnFonts.Add(tableFont == null ? FontMapper.BuildTFont(item.Font, scintillaSource) : FontMapper.BuildTFont(tableFont, scintillaSource));
             }
         }
 
@@ -88,14 +88,14 @@ namespace HistoryDataReports
                     // Alignment comes from the first entry of the title collection under font fit,
                     // and from the table collection otherwise; First() throws if that collection
                     // is empty.
-                    info.References.Add((LstChnPrm)HistoryDataHelper.GetListChRTMsg(historyDataTableInfo, ((HistoryDataNormalModel)shape).TitleFontCollection.First().Value.Alignment,
+                    info.References.Add(HistoryDataHelper.GetListChRTMsg(historyDataTableInfo, ((HistoryDataNormalModel)shape).TitleFontCollection.First().Value.Alignment,
                         ((HistoryDataNormalModel)shape).IsUnicode, ((HistoryDataNormalModel)shape).IsHighLowChange, ((HistoryDataChannelDisplayModel)source)
                         .SimpleHistoryDataChannels.First(t => t.ChannelId == historyDataTableInfo.ChannelId), scintillaSource, ((HistoryDataNormalModel)shape).IsGbExchangedHighAndLowBit,
                         ((HistoryDataNormalModel)shape).DataSourceId));
                     continue;
                 }
 
-                info.References.Add((LstChnPrm)HistoryDataHelper.GetListChRTMsg(historyDataTableInfo, ((HistoryDataNormalModel)shape).TableFontCollection.First().Value.Alignment,
+                info.References.Add(HistoryDataHelper.GetListChRTMsg(historyDataTableInfo, ((HistoryDataNormalModel)shape).TableFontCollection.First().Value.Alignment,
                     ((HistoryDataNormalModel)shape).IsUnicode, ((HistoryDataNormalModel)shape).IsHighLowChange, ((HistoryDataChannelDisplayModel)source)
                     .SimpleHistoryDataChannels.First(t => t.ChannelId == historyDataTableInfo.ChannelId), scintillaSource, ((HistoryDataNormalModel)shape).IsGbExchangedHighAndLowBit,
                     ((HistoryDataNormalModel)shape).DataSourceId));
@@ -117,14 +117,14 @@ namespace HistoryDataReports
             var info = (HistoryDataNormalModel)shape;
 
             // First() throws when no data sample matches DataSourceId.
-            var sample = ((IDataSampleService)((HmiServiceContainer)((IBuildContext)buildModel).Services).DataSampleService()).GetDataSamples()
+            var sample = ((IBuildContext)buildModel).Services.DataSampleService().GetDataSamples()
                 .First(t => t.Id == info.DataSourceId);
 
             // Channel count comes from whichever channel list the sample actually uses: the
             // serial-address setting list or the non-serial list.
             var sampleCount = sample.PropertyInfo.UseSerialAddress
-                ? ((DataSampleChannelSettingModel)sample.ChannelConfigInfo).ChannelInfos.Count
-                : ((DataSampleChannelNonSerialModel)sample.NonSerialInfo).ChannelInfos.Count;
+                ? sample.ChannelConfigInfo.ChannelInfos.Count
+                : sample.NonSerialInfo.ChannelInfos.Count;
 
             // Rows whose ChannelId exceeds the sample's channel count are dropped, so a table left
             // pointing at removed channels still builds; a ChannelId equal to the count is kept.

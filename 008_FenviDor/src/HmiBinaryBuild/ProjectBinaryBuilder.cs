@@ -97,7 +97,7 @@ namespace HmiBinaryBuild
             var subcount = devicetags.Length;
             for (int i = 0; i < subcount; i++)
             {
-                Torvoto.FileName devoutputFileName = (Torvoto.FileName)PathProvider.DeviceBinFile((string)(Torvoto.PathName)PathProvider.BinDirectory((string)(Torvoto.PathName)buildContext.ProjectDirectory), devicetags[i].DeviceId);
+                Torvoto.FileName devoutputFileName = PathProvider.DeviceBinFile((string)PathProvider.BinDirectory((string)buildContext.ProjectDirectory), devicetags[i].DeviceId);
                 // Progress starts each device at its fraction of the whole, i/subcount.
                 using (var subprogressMonitor = progressMonitor.CreateSubTask(i / (double)subcount))
                 {
@@ -170,7 +170,7 @@ namespace HmiBinaryBuild
             // The start segment table is cached in a static list shared by every builder; an empty
             // list, a rebuild request or a different project forces a full rebuild, otherwise the
             // cached table is reused and only its version is refreshed.
-            string projectDirectory = (string)(Torvoto.PathName)buildContext.ProjectDirectory;
+            string projectDirectory = (string)buildContext.ProjectDirectory;
             if (OneSegTabs.Count <= 0 || isNeedRebuild || OneSegTabsProjectDirectory != projectDirectory)
             {
                 OneSegTabs.Clear();
@@ -209,7 +209,7 @@ namespace HmiBinaryBuild
 
             progressMonitor.TaskName = ICSharpCode.Core.StringParser.Parse("${res:Build_WriteDataTaskName}");
 
-            var dic = ((IVariableTagService)buildContext.Services.SessionCache()).GetVariableTagsCache();
+            var dic = buildContext.Services.SessionCache().GetVariableTagsCache();
 
             // Count of used IoT tags is the number of cached variable tags plus every IoT variable
             // not already present in the cache under the same id and name; an empty cache counts
@@ -256,7 +256,7 @@ namespace HmiBinaryBuild
             // count computed above.
             if (resbuildSegTab)
             {
-                ((IConfigRules)buildContext.Services.ConfigurationStore()).ValidateCpuIndex(FsProjectService.IsUsedVariableTags);
+                buildContext.Services.ConfigurationStore().ValidateCpuIndex(FsProjectService.IsUsedVariableTags);
             }
 
             using (var absStartSegProgressMonitor = progressMonitor.CreateSubTask(0.2))
@@ -284,7 +284,7 @@ namespace HmiBinaryBuild
                             }
                         }
 
-                        SplashScreenBuilder.Build(buildContext.ProjectDirectory, (SplashScreenConfigModel)ProjectConfigCache.GetInstance().GetSplashScreenConfig(), (ILocalDevice)((IReadonlyDeviceService)buildContext.Services.HmiProjectService()).GetLocalDevice(), hmiName);
+                        SplashScreenBuilder.Build(buildContext.ProjectDirectory, ProjectConfigCache.GetInstance().GetSplashScreenConfig(), buildContext.Services.HmiProjectService().GetLocalDevice(), hmiName);
                     }
                     catch (ImportImageException ex)
                     {

@@ -110,16 +110,13 @@ namespace HmiConfigurationChecks
         /// </summary>
         public void Check(IRuleContext context, Location location)
         {
-            // Each section is cast to its interface before it reaches its checker, so a model that
-            // does not implement that interface fails with InvalidCastException at this point
-            // rather than being skipped.
-            new GlobalConfigChecker((IGlobalConfigModel)GlobalConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.Global));
-            new ExtendedPropertyChecker((IExtendedPropertyModel)ExtendedProperty).Check(context, location.AppendNew(HmiConfigurationLocationTable.ExtendedProperty));
-            new PlanTaskConfigChecker((IPlanTaskConfigModel)PlanTaskConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.PlanTask));
-            new DataSampleConfigChecker((IDataSampleConfigModel)DataSampleConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.DataSample));
-            new PLCControlConfigChecker((IPLCControlConfigModel)PlcControlConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.PLCControl));
-            new AlertAndEventConfigChecker((IAlertAndEventConfigModel)AlertAndEventConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.AlertAndEvent));
-            new EmailConfigChecker((IEmailConfigModel)EmailConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.Email));
+            new GlobalConfigChecker(GlobalConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.Global));
+            new ExtendedPropertyChecker(ExtendedProperty).Check(context, location.AppendNew(HmiConfigurationLocationTable.ExtendedProperty));
+            new PlanTaskConfigChecker(PlanTaskConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.PlanTask));
+            new DataSampleConfigChecker(DataSampleConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.DataSample));
+            new PLCControlConfigChecker(PlcControlConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.PLCControl));
+            new AlertAndEventConfigChecker(AlertAndEventConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.AlertAndEvent));
+            new EmailConfigChecker(EmailConfig).Check(context, location.AppendNew(HmiConfigurationLocationTable.Email));
         }
     }
 }

@@ -101,7 +101,7 @@ namespace HmiDeviceServices
 
             // Each Load replaces the whole collection. Adding the same device id twice is expected
             // to fail inside the collection.
-            devices = new KeyBasedCollection<Guid, IDevice>(device => ((IDevice)device).Id, Device.CheckIdArgument, id => $"The device:{id} is not found.");
+            devices = new KeyBasedCollection<Guid, IDevice>(device => device.Id, Device.CheckIdArgument, id => $"The device:{id} is not found.");
 
             LoadLocalDevice();
 
@@ -170,9 +170,9 @@ namespace HmiDeviceServices
 
         private void LoadSerialDevice()
         {
-            foreach (var serialPortModel in ((LocalConnectionModel)Model.LocalConnectionInfo).UsedPorts)
+            foreach (var serialPortModel in Model.LocalConnectionInfo.UsedPorts)
             {
-                devices.Add((IDevice)new SerialDevice((IPortModel)serialPortModel, (IDeviceConfigurationService)deviceConfigurationService));
+                devices.Add(new SerialDevice(serialPortModel, (IDeviceConfigurationService)deviceConfigurationService));
             }
         }
 
@@ -283,7 +283,7 @@ namespace HmiDeviceServices
 
             
             // 串口
-            var usedPort = ((LocalConnectionModel)Model.LocalConnectionInfo).UsedPorts.FirstOrDefault(t => t.DeviceId == id);
+            var usedPort = Model.LocalConnectionInfo.UsedPorts.FirstOrDefault(t => t.DeviceId == id);
             var serial = false;
             if (usedPort != null)
             {
@@ -291,7 +291,7 @@ namespace HmiDeviceServices
             }
 
             // 网络PLC
-            var internetPlc = ((EthernetConnectionModel)Model.EthernetConnectionInfo).InternetPLCInfos.FirstOrDefault(t => t.DeviceId == id);
+            var internetPlc = Model.EthernetConnectionInfo.InternetPLCInfos.FirstOrDefault(t => t.DeviceId == id);
             var internetPlcShitf = false;
             if (internetPlc != null)
             {
@@ -299,7 +299,7 @@ namespace HmiDeviceServices
             }
 
             // 以太网PLC
-            var ethernetPlc = ((EthernetConnectionModel)Model.EthernetConnectionInfo).EthernetPLCInfos.FirstOrDefault(t => t.DeviceId == id);
+            var ethernetPlc = Model.EthernetConnectionInfo.EthernetPLCInfos.FirstOrDefault(t => t.DeviceId == id);
             var ethernetPlcShitf = false;
             if (ethernetPlc != null)
             {
@@ -325,7 +325,7 @@ namespace HmiDeviceServices
             if (!plcId.HasValue )
                 return 0;
             // 串口
-            var usedPort = ((LocalConnectionModel)Model.LocalConnectionInfo).UsedPorts.FirstOrDefault(t => t.DeviceId == id);
+            var usedPort = Model.LocalConnectionInfo.UsedPorts.FirstOrDefault(t => t.DeviceId == id);
             var serial = 0;
             if (usedPort != null)
             {
@@ -333,7 +333,7 @@ namespace HmiDeviceServices
             }
 
             // 网络PLC
-            var internetPlc = ((EthernetConnectionModel)Model.EthernetConnectionInfo).InternetPLCInfos.FirstOrDefault(t => t.DeviceId == id);
+            var internetPlc = Model.EthernetConnectionInfo.InternetPLCInfos.FirstOrDefault(t => t.DeviceId == id);
             var internetPlcAddress = 0;
             if (internetPlc != null)
             {
@@ -341,7 +341,7 @@ namespace HmiDeviceServices
             }
 
             // 以太网PLC
-            var ethernetPlc = ((EthernetConnectionModel)Model.EthernetConnectionInfo).EthernetPLCInfos.FirstOrDefault(t => t.DeviceId == id);
+            var ethernetPlc = Model.EthernetConnectionInfo.EthernetPLCInfos.FirstOrDefault(t => t.DeviceId == id);
             var ethernetPlcAddress = 0;
             if (ethernetPlc != null)
             {

@@ -27,20 +27,20 @@ namespace HmiRemotePrmMapping
             if (remoteType == HMIAddressSources.IP)
             {
                 remote.Flag = 0;
-                remote.Ip = (Var)VariableResolver.ResolveVar(((EthernetHMIModel)a).IPAddressInputInfo, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
+                remote.Ip = VariableResolver.ResolveVar(((EthernetHMIModel)a).IPAddressInputInfo, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
                 // The port goes through ConvertNumberModel here, while the controller link uses
                 // DataValueConverter.ToVariable.
-                remote.Port = (Var)VariableConverter.ConvertNumberModel(((EthernetHMIModel)a).IPPort, DataType.Word, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
+                remote.Port = VariableConverter.ConvertNumberModel(((EthernetHMIModel)a).IPPort, DataType.Word, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
             }
             else if (remoteType == HMIAddressSources.FlexLink)
             {
                 remote.Flag = 1;
-                remote.Lnk = (Var)DataValueConverter.ToVariable(((EthernetHMIModel)a).FlexLINKInfo, DataType.String, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
+                remote.Lnk = DataValueConverter.ToVariable(((EthernetHMIModel)a).FlexLINKInfo, DataType.String, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
             }
             else
             {
-                remote.Ip = (Var)VariableResolver.ResolveVar(((EthernetHMIModel)a).IPAddressInputInfo, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
-                remote.Port = (Var)VariableConverter.ConvertNumberModel(((EthernetHMIModel)a).IPPort, DataType.Word, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
+                remote.Ip = VariableResolver.ResolveVar(((EthernetHMIModel)a).IPAddressInputInfo, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
+                remote.Port = VariableConverter.ConvertNumberModel(((EthernetHMIModel)a).IPPort, DataType.Word, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
             }
 
             return remote;

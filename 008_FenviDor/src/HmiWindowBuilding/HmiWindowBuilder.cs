@@ -41,7 +41,7 @@ namespace HmiWindowBuilding
             // OrderBy is stable, so elements with equal ZIndex keep their collection order while
             // lower ZIndex is emitted first, giving stacking order; every element shares the same
             // container offset.
-            return GraphicElementFactory.CollectAllItems(((IEnumerable<GraphicBaseModel>)((GraphicContainerBaseModel)this.model).Graphics).OrderBy(t => t.ZIndex), offset, buildContext, this.factory);
+            return GraphicElementFactory.CollectAllItems(((GraphicContainerBaseModel)this.model).Graphics.OrderBy(t => t.ZIndex), offset, buildContext, this.factory);
         }
     }
 }

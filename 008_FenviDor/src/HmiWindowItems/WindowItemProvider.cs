@@ -31,7 +31,7 @@ namespace HmiWindowItems
             {
                 // Children are built in ascending ZIndex order, so lower layers come first and the
                 // title items appended after them sit on top.
-                var result = new List<FontText>(BuildChildGraphics(((GraphicContainerBaseModel)window).Graphics
+                var result = new List<FontText>(BuildChildGraphics(window.Graphics
                     .OrderBy(t => t.ZIndex), context));
                 result.AddRange(EnumerateTitleItems(window, context));
                 return result;

@@ -89,7 +89,7 @@ namespace IndicatorBuilder
                 _gId = GetIndicatorGId(graphProperty, parentSize, buildContext),
                 _state = CreateStateItmOffsTab(indicatorData, tagProperty, graphProperty, buildContext, null),
                 _error = CreateInvalidVar(indicatorData, buildContext),
-                _scroll = (ScrollInf)TagTextResolver.GetScrollInfo(tagProperty)
+                _scroll = TagTextResolver.GetScrollInfo(tagProperty)
             };
         }
 
@@ -144,7 +144,7 @@ namespace IndicatorBuilder
             // and combined builders read it.
             dspPrm._state = CreateStateItmOffsTab(indicatorData, tagProperty, graphProperty, buildContext, (string)readOnlyGraphicsID);
             dspPrm._error = CreateInvalidVar(indicatorData, buildContext);
-            dspPrm._scroll = (ScrollInf)TagTextResolver.GetScrollInfo(tagProperty);
+            dspPrm._scroll = TagTextResolver.GetScrollInfo(tagProperty);
             return dspPrm;
         }
 
@@ -156,7 +156,7 @@ namespace IndicatorBuilder
 
         private static uint GetIndicatorGId(GraphPropertyModel graphInfo, Size parentSize, IBuildContext context)
         {
-            var services = (HmiServiceContainer)context.Services;
+            var services = context.Services;
             return GraphShadowExtensions.ResolveBuildId(graphInfo, parentSize, services.MacroManager());
         }
 
@@ -170,31 +170,31 @@ namespace IndicatorBuilder
             uint ret = 0u;
             if (indicator.UseIndicator)
             {
-                var usage = (IndicatorUsageData)indicator.Usage;
+                var usage = indicator.Usage;
                 switch (usage.DisplayType)
                 {
                     case IndicatorDisplayType.RegisterMode:
                         ret |= 1u;
-                        var ctrl = (IndicatorRegisterControlData)usage.RegisterControl;
+                        var ctrl = usage.RegisterControl;
                         switch (ctrl.ControlType)
                         {
                             case RegisterControlType.BitRegister:
                                 break;
                             case RegisterControlType.WordRegister:
-                                var word = (IndicatorWordData)ctrl.Word;
-                                NotifyStateFlag((InvalidInputData)word.InvalidInput, ref ret);
+                                var word = ctrl.Word;
+                                NotifyStateFlag(word.InvalidInput, ref ret);
                                 break;
                             case RegisterControlType.MultiBitCombine:
-                                var combined = (IndicatorCombinedData)ctrl.Combined;
-                                NotifyStateFlag((InvalidInputData)combined.InvalidInput, ref ret);
+                                var combined = ctrl.Combined;
+                                NotifyStateFlag(combined.InvalidInput, ref ret);
                                 break;
                             case RegisterControlType.RecipeIndex:
-                                var recipe = (RecipeIndicatorData)ctrl.RecipeSelectionInfo;
+                                var recipe = ctrl.RecipeSelectionInfo;
                                 // The Bit type is built as bit states in StateBuilder, so
                                 // its invalid-input bits are skipped here as well.
                                 if (recipe.DataType != DataType.Bit)
                                 {
-                                    NotifyStateFlag((InvalidInputData)recipe.InvalidInput, ref ret);
+                                    NotifyStateFlag(recipe.InvalidInput, ref ret);
                                 }
 
                                 break;
@@ -218,7 +218,7 @@ namespace IndicatorBuilder
             // the Tag and TextLib sources.
             if (textSource == TagTextSourceUsingType.Tag || textSource == TagTextSourceUsingType.TextLib)
             {
-                if (((IReadonlyGraphicsAnimation)tagInfo.GraphicsAnimation).IsUsedAnimation)
+                if (tagInfo.GraphicsAnimation.IsUsedAnimation)
                 {
                     ret |= 4096u;
                 }
@@ -261,10 +261,10 @@ namespace IndicatorBuilder
             var indicatorData = (IndicatorData)indicator;
             if (indicatorData.UseIndicator)
             {
-                var usage = (IndicatorUsageData)indicatorData.Usage;
+                var usage = indicatorData.Usage;
                 if (usage.DisplayType == IndicatorDisplayType.AutoLoopMode)
                 {
-                    loopTm = Convert.ToUInt32(((AutoLoopData)usage.AutoLoop).Frequency);
+                    loopTm = Convert.ToUInt32(usage.AutoLoop.Frequency);
                 }
             }
 
@@ -280,27 +280,27 @@ namespace IndicatorBuilder
             // applies. This mirrors the 2048 bit set by ComputeIndication.
             if (!indicator.UseIndicator) return null;
 
-            var usage = (IndicatorUsageData)indicator.Usage;
+            var usage = indicator.Usage;
             if (usage.DisplayType != IndicatorDisplayType.RegisterMode) return null;
 
-            var ctrl = (IndicatorRegisterControlData)usage.RegisterControl;
+            var ctrl = usage.RegisterControl;
             switch (ctrl.ControlType)
             {
                 case RegisterControlType.BitRegister:
                     return null;
                 case RegisterControlType.WordRegister:
                 {
-                    var w = (InvalidInputData)((IndicatorWordData)ctrl.Word).InvalidInput;
+                    var w = ctrl.Word.InvalidInput;
                     return w.Notify ? CreateVar(w.NotificationAddress, context) : null;
                 }
                 case RegisterControlType.MultiBitCombine:
                 {
-                    var c = (InvalidInputData)((IndicatorCombinedData)ctrl.Combined).InvalidInput;
+                    var c = ctrl.Combined.InvalidInput;
                     return c.Notify ? CreateVar(c.NotificationAddress, context) : null;
                 }
                 case RegisterControlType.RecipeIndex:
                 {
-                    var r = (InvalidInputData)((RecipeIndicatorData)ctrl.RecipeSelectionInfo).InvalidInput;
+                    var r = ctrl.RecipeSelectionInfo.InvalidInput;
                     return r.Notify ? CreateVar(r.NotificationAddress, context) : null;
                 }
                 default:
@@ -310,13 +310,13 @@ namespace IndicatorBuilder
 
         private static Var CreateVar(object address, IBuildContext context)
         {
-            var services = (HmiServiceContainer)context.Services;
+            var services = context.Services;
             return RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
         }
 
         private static void ApplyCondition(object condition, CondLogic condLogic, DataType dataType, IBuildContext context)
         {
-            var services = (HmiServiceContainer)context.Services;
+            var services = context.Services;
             WordConditionCompiler.ApplyWordConditionData(condition, condLogic, dataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
 
@@ -353,7 +353,7 @@ namespace IndicatorBuilder
                 if (i < length2)
                     stateItm._txt = TagTextResolver.GetText(tagInfo, i, context, readOnlyGraphicsID);
 
-                stateItm._shd = (TShadow)GraphShadowExtensions.ComputeShadow(graphInfo, i, context);
+                stateItm._shd = GraphShadowExtensions.ComputeShadow(graphInfo, i, context);
 
                 stateItmOffsTab.References.Add(stateItm);
             }
@@ -368,30 +368,30 @@ namespace IndicatorBuilder
         private static StateItmOffsTab StateBuilder(IndicatorData indicator, ITagPropertyModel tagInfo, GraphPropertyModel graphInfo, IBuildContext context, string readOnlyGraphicsID)
         {
             var stateItmOffsTab = new StateItmOffsTab();
-            var usage = (IndicatorUsageData)indicator.Usage;
+            var usage = indicator.Usage;
             switch (usage.DisplayType)
             {
                 case IndicatorDisplayType.RegisterMode:
-                    var ctrl = (IndicatorRegisterControlData)usage.RegisterControl;
+                    var ctrl = usage.RegisterControl;
                     switch (ctrl.ControlType)
                     {
                         case RegisterControlType.BitRegister:
                             // The item sources are lazy iterators, so address, text and condition
                             // compilation run here inside AddRange. Any exception from them
                             // surfaces at this point.
-                            stateItmOffsTab.References.AddRange(((IndicatorBitData)ctrl.Bit).CreateBitStateItms(graphInfo, tagInfo, context));
+                            stateItmOffsTab.References.AddRange(ctrl.Bit.CreateBitStateItms(graphInfo, tagInfo, context));
                             break;
                         case RegisterControlType.WordRegister:
-                            stateItmOffsTab.References.AddRange(((IndicatorWordData)ctrl.Word).CreateWordStateItms(graphInfo, tagInfo, context));
+                            stateItmOffsTab.References.AddRange(ctrl.Word.CreateWordStateItms(graphInfo, tagInfo, context));
                             break;
                         case RegisterControlType.MultiBitCombine:
-                            stateItmOffsTab.References.AddRange(((IndicatorCombinedData)ctrl.Combined).CreateCombinedStateItms(graphInfo, tagInfo, context));
+                            stateItmOffsTab.References.AddRange(ctrl.Combined.CreateCombinedStateItms(graphInfo, tagInfo, context));
                             break;
                         case RegisterControlType.RecipeIndex:
-                            var recipe = (RecipeIndicatorData)ctrl.RecipeSelectionInfo;
+                            var recipe = ctrl.RecipeSelectionInfo;
                             // The DTO is taken from a clone, and new bit or word data is built
                             // from it instead of from the recipe itself.
-                            var recipeDto = (RecipeIndicatorDto)recipe.Clone().SaveTo();
+                            var recipeDto = recipe.Clone().SaveTo();
                             // A Bit recipe is treated as a bit control using the bit
                             // status list. Every other data type becomes a word control with
                             // invalid-input handling.
@@ -427,7 +427,7 @@ namespace IndicatorBuilder
                 case IndicatorDisplayType.AutoLoopMode:
                     // For hard-coded mode, the item count comes from StatusCount rather than from
                     // the tag or graph state lists.
-                    return StateOffsBuilder4HardCode(tagInfo, graphInfo, context, ((AutoLoopData)usage.AutoLoop).StatusCount, readOnlyGraphicsID);
+                    return StateOffsBuilder4HardCode(tagInfo, graphInfo, context, usage.AutoLoop.StatusCount, readOnlyGraphicsID);
             }
 
             return stateItmOffsTab;
@@ -486,7 +486,7 @@ namespace IndicatorBuilder
             stateItm._txt = TagTextResolver.GetText(tagInfo, index, context, null);
             stateItm._logic = CreateBitCondLogic(bitStatus, bitAddress, context);
             stateItm._flshTm = Convert.ToUInt32(bitStatus.BlinkRate);
-            stateItm._shd = (TShadow)ShadowBuildHelpers2.BuildShadow(background, context);
+            stateItm._shd = ShadowBuildHelpers2.BuildShadow(background, context);
             return stateItm;
         }
 
@@ -498,7 +498,7 @@ namespace IndicatorBuilder
             condLogic._flag |= 1280u;
             condLogic._x = CreateVar(bitAddress, context);
             // The compare value is 1 for negative logic and 0 otherwise.
-            condLogic._a = (Var)VarFactory.ShortToVar(Convert.ToInt16(bitStatus.IsNegativeLogic ? 1 : 0));
+            condLogic._a = VarFactory.ShortToVar(Convert.ToInt16(bitStatus.IsNegativeLogic ? 1 : 0));
             return condLogic;
         }
 
@@ -538,7 +538,7 @@ namespace IndicatorBuilder
             stateItm._txt = TagTextResolver.GetText(tagInfo, index, context, null);
             stateItm._logic = CreateWordCondLogic(wordStatus, wordAddress, context);
             stateItm._flshTm = Convert.ToUInt32(wordStatus.BlinkRate);
-            stateItm._shd = (TShadow)ShadowBuildHelpers2.BuildShadow(background, context);
+            stateItm._shd = ShadowBuildHelpers2.BuildShadow(background, context);
             return stateItm;
         }
 
@@ -553,12 +553,12 @@ namespace IndicatorBuilder
                     ApplyCondition(wordStatus.WordCondition, condLogic, ((AddressData)wordAddress).DataType.Value, context);
                     break;
                 case StateConditionType.Bit:
-                    var bitCondition = (BitConditionData)wordStatus.BitCondition;
+                    var bitCondition = wordStatus.BitCondition;
                     // The code is shifted into bits 8 to 15. Positive logic gives 7 << 8 = 1792,
                     // and negative logic gives 8 << 8 = 2048.
                     condLogic._flag |= (uint)((bitCondition.IsNegativeLogic ? 8 : 7) << 8);
                     // The bit offset is converted using the word's own data type.
-                    condLogic._a = (Var)VarFactory.ObjectToVar(((AddressData)wordAddress).DataType.Value, bitCondition.BitOffset);
+                    condLogic._a = VarFactory.ObjectToVar(((AddressData)wordAddress).DataType.Value, bitCondition.BitOffset);
                     break;
                 default:
                     throw new InvalidOperationException("条件类型异常:" + wordStatus.ConditionType.ToString());
@@ -603,7 +603,7 @@ namespace IndicatorBuilder
             stateItm._txt = TagTextResolver.GetText(tagInfo, index, context, null);
             stateItm._logic = CreateCombinedCondLogic(combinedStatus, address, dataType, bitCount, context);
             stateItm._flshTm = Convert.ToUInt32(combinedStatus.BlinkRate);
-            stateItm._shd = (TShadow)ShadowBuildHelpers2.BuildShadow(background, context);
+            stateItm._shd = ShadowBuildHelpers2.BuildShadow(background, context);
             return stateItm;
         }
 
@@ -612,10 +612,10 @@ namespace IndicatorBuilder
         /// </summary>
         private static CondLogic CreateCombinedCondLogic(CombinedStatusData combinedStatus, INewAddress address, MultiBitCombineDataType dataType, int bitCount, IBuildContext context)
         {
-            var services = (HmiServiceContainer)context.Services;
+            var services = context.Services;
             var condLogic = new CondLogic
             {
-                _x = (Var)RegisterCompiler.CompileCombinedVar(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), dataType, bitCount)
+                _x = RegisterCompiler.CompileCombinedVar(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), dataType, bitCount)
             };
             // Only the UnsignedNum combine type compares as Word. Every other combine type compares as
             // DWord.

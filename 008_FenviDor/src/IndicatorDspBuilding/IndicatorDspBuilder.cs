@@ -15,7 +15,7 @@ namespace IndicatorDspBuilding
 			{
 				return null;
 			}
-			HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)context).Services;
+			HmiServiceContainer services = ((IBuildContext)context).Services;
 			return new DspPrm
 			{
 				_flag = ComputeIndicatorFlags(self, tagProperty),
@@ -23,7 +23,7 @@ namespace IndicatorDspBuilding
 				_gId = GraphShadowExtensions.ResolveBuildId(graph, size, services.MacroManager()),
 				_state = BuildStateOffsets(self, tagProperty, graphProperty, context, viewTriggerAddressModel),
 				_error = BuildErrorVar(self, context),
-				_scroll = (ScrollInf)TagTextResolver.GetScrollInfo(tagProperty)
+				_scroll = TagTextResolver.GetScrollInfo(tagProperty)
 			};
 		}
 
@@ -104,8 +104,8 @@ namespace IndicatorDspBuilding
 			{
 				return null;
 			}
-			HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)context).Services;
-			return (Var)RegisterCompiler.BuildAddressValue(indicator.InvalidInputNotificationAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+			HmiServiceContainer services = ((IBuildContext)context).Services;
+			return RegisterCompiler.BuildAddressValue(indicator.InvalidInputNotificationAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 		}
 
 		public static StateItmOffsTab BuildStateOffsets(this object self, object tagProperty, object graphProperty, object context, AddressModel viewTriggerAddressModel = null)
@@ -135,7 +135,7 @@ namespace IndicatorDspBuilding
 				{
 					stateItm._txt = TagTextResolver.GetText(tagProperty, i, context, null);
 				}
-				stateItm._shd = (TShadow)GraphShadowExtensions.ComputeShadow((GraphPropertyModel)graphProperty, i, (IBuildContext)context);
+				stateItm._shd = GraphShadowExtensions.ComputeShadow((GraphPropertyModel)graphProperty, i, (IBuildContext)context);
 				stateItmOffsTab.References.Add(stateItm);
 			}
 			return stateItmOffsTab;
@@ -171,10 +171,10 @@ namespace IndicatorDspBuilding
 				case RegisterControlType.BitRegister:
 					// When IsSameAsSwitchAddress is set, the switch's own address, given as
 					// viewTriggerAddressModel, replaces the indicator's configured address.
-					stateItmOffsTab.References.Add((StateItm)SwitchStateBuilder.BuildStateItem(indicator.BitStateCollection[i], indicator.IsSameAsSwitchAddress ? switchAddress : indicator.BitAddress, graphStateModel, context));
+					stateItmOffsTab.References.Add(SwitchStateBuilder.BuildStateItem(indicator.BitStateCollection[i], indicator.IsSameAsSwitchAddress ? switchAddress : indicator.BitAddress, graphStateModel, context));
 					break;
 				case RegisterControlType.WordRegister:
-					stateItmOffsTab.References.Add((StateItm)SwitchStateBuilder.BuildStateItem(indicator.WordStateCollection[i], indicator.IsSameAsSwitchAddress ? switchAddress : indicator.WordAddress, graphStateModel, context));
+					stateItmOffsTab.References.Add(SwitchStateBuilder.BuildStateItem(indicator.WordStateCollection[i], indicator.IsSameAsSwitchAddress ? switchAddress : indicator.WordAddress, graphStateModel, context));
 					// Word and Multi tables hold one more item than StateCount. On the last state
 					// an extra entry is appended whose text is the tag text at index StateCount;
 					// with StateCount 3 the table holds 4 items, indices 0 to 3.
@@ -187,7 +187,7 @@ namespace IndicatorDspBuilding
 					}
 					break;
 				case RegisterControlType.MultiBitCombine:
-					stateItmOffsTab.References.Add((StateItm)SwitchStateBuilder.BuildStateItem(indicator.MultiStateCollection[i], indicator.IsSameAsSwitchAddress ? switchAddress : indicator.MultiCombineAddress, graphStateModel, context));
+					stateItmOffsTab.References.Add(SwitchStateBuilder.BuildStateItem(indicator.MultiStateCollection[i], indicator.IsSameAsSwitchAddress ? switchAddress : indicator.MultiCombineAddress, graphStateModel, context));
 					if (i + 1 == indicator.StateCount)
 					{
 						stateItmOffsTab.References.Add(new StateItm

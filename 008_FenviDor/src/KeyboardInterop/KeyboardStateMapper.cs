@@ -31,7 +31,7 @@ namespace KeyboardInterop
             {
                 // If any cast or the lookup throws, _id keeps its default value and the build
                 // carries on.
-                IWindowLookup windowLookup = (IWindowLookup)((HmiServiceContainer)((IBuildContext)context).Services).WindowManager();
+                IWindowLookup windowLookup = ((IBuildContext)context).Services.WindowManager();
                 f._id = windowLookup.GetWindowBuildId(windowId);
             }
             catch

@@ -40,7 +40,7 @@ namespace LabelTextExport
 			EvtLog log = new EvtLog();
 			// The low bits hold the group serial id. Bits 8 and 9 mark urgency, bit 16 the
 			// background colour and bit 17 the watch data, so the group id must stay below 256.
-			uint flag = (uint)0;
+			uint flag = 0;
 			flag |= (uint)itemModel.GroupSerialId;
 			flag = ComputeUrgencyFlags(itemModel, flag);
 			log._flag = flag;

@@ -23,8 +23,8 @@ namespace LampControlMapping
             if (!model.UseAsLamp)
                 return node;
 
-            HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)s).Services;
-            FenviDor.Hmi.Device.ILocalDevice localDevice = (FenviDor.Hmi.Device.ILocalDevice)((FenviDor.Hmi.Device.IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+            HmiServiceContainer services = ((IBuildContext)s).Services;
+            FenviDor.Hmi.Device.ILocalDevice localDevice = services.HmiProjectService().GetLocalDevice();
 
             node = new LedCtrl();
             // Bit 0x01 marks flashing and bit 0x02 colour change; both set gives a flag of 0x03.
@@ -33,7 +33,7 @@ namespace LampControlMapping
             if (model.IsChangeColor)
                 node._flag |= 0x02;
 
-            node._ctl = (Var)RegisterCompiler.BuildAddressValue(model.ControlAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            node._ctl = RegisterCompiler.BuildAddressValue(model.ControlAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             // The interval stays 0 unless flashing, whatever Frequency holds.
             node._flshTm = model.IsFlicker ? Convert.ToUInt32(model.Frequency) : 0;
             // The colour is converted for the local device's colour depth only when colour change

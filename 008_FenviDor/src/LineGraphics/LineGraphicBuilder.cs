@@ -28,7 +28,7 @@ namespace LineGraphics {
         public IEnumerable<Tuple<uint, StructBase>> Build(Vector offset, double rw, double rh, GraphStateModel extendedColor, IBuildContext buildContext) {
             // The iterator defers the build until enumeration, so each enumeration builds the
             // struct again.
-            yield return new Tuple<uint, StructBase>(0x101, (StructBase)LineBuildHelpers.BuildLineStruct(_model, buildContext, offset, extendedColor));
+            yield return new Tuple<uint, StructBase>(0x101, LineBuildHelpers.BuildLineStruct(_model, buildContext, offset, extendedColor));
         }
     }
 }

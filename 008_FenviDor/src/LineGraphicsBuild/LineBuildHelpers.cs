@@ -38,21 +38,21 @@ namespace LineGraphicsBuild
             // rather than as a location error.
             if (buildContext == null)
                 throw new ArgumentNullException("buildContext");
-            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
-            var localDevice = ((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+            var services = ((IBuildContext)buildContext).Services;
+            var localDevice = services.HmiProjectService().GetLocalDevice();
 
             try
             {
                 var lineModel = (LineModel)line;
-                var normalInfo = (LineNormalModel)lineModel.NormalInfo;
+                var normalInfo = lineModel.NormalInfo;
                 var cmp = new Structs.TCmpLine() { _graph = new Structs.TCmpGraph()
                                                     {
                                                             _flag  = ArrowStyleExtensions.GetArrowModelFlags(normalInfo.GraphicsArrow),
-                                                            _rt    = (Structs.Rect)PositionExtensions.GetBoundsOffset(normalInfo.Position, offset),
+                                                            _rt    = PositionExtensions.GetBoundsOffset(normalInfo.Position, offset),
                                                             _pen   = PenExtensions.BuildBorderPen(normalInfo.BorderStyle, localDevice.ColorBits,
                                                                                       BuildService.Instance.UseBgrForCurrentModel(),
                                                                                       graphState),
-                                                            _rot   = (Structs.TRotate)RotateFlagsExtensions.ToRotateStruct(normalInfo.Rotate)
+                                                            _rot   = RotateFlagsExtensions.ToRotateStruct(normalInfo.Rotate)
                                                     }
                 };
 
@@ -68,25 +68,25 @@ namespace LineGraphicsBuild
 
                 if (null != lineModel.DisplayInfo)
                 {
-                    var displayInfo = (DisplaySettingModel)lineModel.DisplayInfo;
+                    var displayInfo = lineModel.DisplayInfo;
                     // An always-visible line carries no visibility condition; any other visibility
                     // type builds one from the project services.
                     cmp._graph._dsp = displayInfo.VisibilityType == VisibilityType.Always ?
                         null :
-                        (Structs.CondCtrl)ConditionControlBuilder.BuildVisibilityCondition(displayInfo.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                        ConditionControlBuilder.BuildVisibilityCondition(displayInfo.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
 
                 if (null != lineModel.DynamicGraphInfo)
                 {
-                    cmp._graph._dyna = (Structs.DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(lineModel.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    cmp._graph._dyna = DynaGraphBuilder.BuildDynaGraph(lineModel.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     // Rotation bits are written into the animation flags only when an animation
                     // block was actually built.
                     if (null != cmp._graph._dyna)
-                        RotateBits.RotatePositionWriter.WriteRotatePosition(((GraphicsRotateModel)normalInfo.Rotate).RotatePosition, ref cmp._graph._dyna._flag);
+                        RotateBits.RotatePositionWriter.WriteRotatePosition(normalInfo.Rotate.RotatePosition, ref cmp._graph._dyna._flag);
                 }
                 if (null != lineModel.LampInfo)
                 {
-                    cmp._graph._led = (Structs.LedCtrl)LampControlBuilder.BuildLampControl(lineModel.LampInfo, buildContext);
+                    cmp._graph._led = LampControlBuilder.BuildLampControl(lineModel.LampInfo, buildContext);
                 }
 
                 return cmp;
@@ -105,7 +105,7 @@ namespace LineGraphicsBuild
 
         public static Tuple<FenviDor.GraphicsDesigner.Presentation.Win32.GraphicsType, IGraphParamGenerator> CreatePolygonGraphItem(this object line, System.Windows.Vector offset, object graphState)
         {
-            PolygonGraphItem m_gItem = new PolygonGraphItem(GalleryService.CreateDrawPrm(null, (line as FenviDor.Components.Graphicses.LineInfo).NormalInfo.BorderStyle, null, null, (line as FenviDor.Components.Graphicses.LineInfo).NormalInfo.Rotate, (line as FenviDor.Components.Graphicses.LineInfo).NormalInfo.GraphicsArrow, graphState as FenviDor.Components.Parts.SwitchPart.GraphStateInfo, ((line as FenviDor.Components.Graphicses.LineInfo).NormalInfo.BorderStyle as FenviDor.Components.GraphicsDashStyleBase<FenviDor.Components.GraphicsDashStyle>).LineCanChanged, false), PositionExtensions.GetNativeRectOffset((line as FenviDor.Components.Graphicses.LineInfo).NormalInfo.Position, offset));
+            PolygonGraphItem m_gItem = new PolygonGraphItem(GalleryService.CreateDrawPrm(null, (line as FenviDor.Components.Graphicses.LineInfo).NormalInfo.BorderStyle, null, null, (line as FenviDor.Components.Graphicses.LineInfo).NormalInfo.Rotate, (line as FenviDor.Components.Graphicses.LineInfo).NormalInfo.GraphicsArrow, graphState as FenviDor.Components.Parts.SwitchPart.GraphStateInfo, (line as FenviDor.Components.Graphicses.LineInfo).NormalInfo.BorderStyle.LineCanChanged, false), PositionExtensions.GetNativeRectOffset((line as FenviDor.Components.Graphicses.LineInfo).NormalInfo.Position, offset));
 
             // Preview points are not shifted by the offset here; only the bounding rectangle
             // passed to the gallery item is.
@@ -122,7 +122,7 @@ namespace LineGraphicsBuild
             System.Windows.Point orign_ = PositionExtensions.GetPosition(position);
             // The stored point string is parsed relative to the shape's own origin, so the
             // returned points are in screen coordinates before any offset is applied.
-            System.Windows.Point[] pts = (System.Windows.Point[])FenviDor.Components.ComponentUtils.GetPoints((string)pointCollect, orign_);
+            System.Windows.Point[] pts = FenviDor.Components.ComponentUtils.GetPoints((string)pointCollect, orign_);
             // Anything other than exactly two points yields two default (0,0) points instead of an
             // error, so a malformed line still builds as a degenerate line at the origin.
             if (pts.Length != 2)

@@ -29,9 +29,9 @@ namespace LocusComponents
 
             var locus = new TCmpLocus();
             locus._button = BuildButton(locusModel, buildContext, offset);
-            var commonProperty = (LocusCommonPropertyModel)((LocusModel)locusModel).LocusCommonProperty;
-            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
-            locus._lcsVal = (Var)RegisterCompiler.BuildAddressValue(commonProperty.ReadAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            var commonProperty = ((LocusModel)locusModel).LocusCommonProperty;
+            var services = ((IBuildContext)buildContext).Services;
+            locus._lcsVal = RegisterCompiler.BuildAddressValue(commonProperty.ReadAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             // The point count must be set before FillPoints, which sizes the point array from it.
             locus._nPts = (uint)commonProperty.LocusPositionItemInfos.Count;
             FillPoints(locusModel, locus);
@@ -43,13 +43,13 @@ namespace LocusComponents
         public static TCmpButton BuildButton(this object locusModel, object buildContext, System.Windows.Vector offset = default(System.Windows.Vector))
         {
             var model = (LocusModel)locusModel;
-            var displaySettings = (DisplaySettingsWithConditionModel)model.DisplaySettings;
-            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
+            var displaySettings = model.DisplaySettings;
+            var services = ((IBuildContext)buildContext).Services;
             return new TCmpButton
             {
-                _rt = (Rect)PositionExtensions.GetBoundsOffset(displaySettings.Position, offset),
-                _dspPrm = IndicatorDspBuilder.BuildDspPrm(model.IndicatorProperty, model.TagProperty, model.GraphProperty, ((IReadonlyGraphicPosition)displaySettings.Position).GetSize(), buildContext, null),
-                _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(displaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
+                _rt = PositionExtensions.GetBoundsOffset(displaySettings.Position, offset),
+                _dspPrm = IndicatorDspBuilder.BuildDspPrm(model.IndicatorProperty, model.TagProperty, model.GraphProperty, displaySettings.Position.GetSize(), buildContext, null),
+                _dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(displaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
             };
         }
 
@@ -59,7 +59,7 @@ namespace LocusComponents
             // The array length comes from the point count set before this call, so it must match
             // the number of position items.
             target._pts = new Point[(int)target._nPts];
-            var commonProperty = (LocusCommonPropertyModel)((LocusModel)locusModel).LocusCommonProperty;
+            var commonProperty = ((LocusModel)locusModel).LocusCommonProperty;
             foreach (var position in commonProperty.LocusPositionItemInfos)
             {
                 // SerialNumber is one-based, so serial 1 fills slot 0; a serial of zero or one

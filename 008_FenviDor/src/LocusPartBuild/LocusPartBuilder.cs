@@ -25,7 +25,7 @@ namespace LocusPartBuild {
 		public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems(Vector offset, IBuildContext buildContext) {
 			// Runs lazily as an iterator, so BuildLocus is only called when the result is
 			// enumerated, and it yields exactly one item per locus element.
-			yield return new Tuple<uint, StructBase>(516u, (StructBase) LocusComponentBuilder.BuildLocus(model, buildContext, offset));
+			yield return new Tuple<uint, StructBase>(516u, LocusComponentBuilder.BuildLocus(model, buildContext, offset));
 		}
 	}
 }

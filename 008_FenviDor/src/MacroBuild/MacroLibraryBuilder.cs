@@ -24,8 +24,8 @@ namespace MacroBuild
                 // Ids are pre-incremented, so the first macro gets 1 and the ids run 1, 2, 3 in
                 // enumeration order; with no macros the table is empty.
                 var idCounter = 0u;
-                foreach (var item in ((IMacroService) buildContext.Services.MacroPasswordService()).GetMacros())
-                    hmiLib.Items.Add(new LibFrmItem<MacPrm>(++idCounter, (MacPrm) MacroMapping.ToMacPrm(item, buildContext.Services.MacroPasswordService(), buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
+                foreach (var item in buildContext.Services.MacroPasswordService().GetMacros())
+                    hmiLib.Items.Add(new LibFrmItem<MacPrm>(++idCounter, MacroMapping.ToMacPrm(item, buildContext.Services.MacroPasswordService(), buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
                 return hmiLib;
             }
             catch (Exception)

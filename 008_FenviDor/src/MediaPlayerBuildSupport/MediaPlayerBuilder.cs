@@ -40,7 +40,7 @@ namespace MediaPlayerBuildSupport
         private void Build([NotNull]IBuildContext buildContext)
         {
             var currentHMIInfo = FsProjectService.GetCurrentHMIInfo();
-            var hmiConfig = currentHMIInfo != null ? ((HMIProjectInfo)currentHMIInfo).HMIConfig : null;
+            var hmiConfig = currentHMIInfo != null ? currentHMIInfo.HMIConfig : null;
             if (hmiConfig == null)
                 return;
 
@@ -52,20 +52,20 @@ namespace MediaPlayerBuildSupport
                 // An index past the end falls back to the first sub-CPU instead of throwing; with
                 // index 3 and two entries, entry 0's runtime is used.
                 if (buildContext.CurrentSubCPUIndex.Value < subCpUs.Count)
-                    runtime = (string) subCpUs[buildContext.CurrentSubCPUIndex.Value].Runtime;
+                    runtime = subCpUs[buildContext.CurrentSubCPUIndex.Value].Runtime;
                 else
-                    runtime = (string) subCpUs[0].Runtime;
+                    runtime = subCpUs[0].Runtime;
             }
             else
             {
-                runtime = (string) hmiConfig.Runtime;
+                runtime = hmiConfig.Runtime;
             }
 
 
             if (string.Equals(runtime, "a8", StringComparison.OrdinalIgnoreCase))
             {
                 var duplicated = System.IO.Path.Combine(
-                    (string) (PathName) PathProvider.BinDirectory((string) buildContext.ProjectDirectory), "mplayer");
+                    (string) PathProvider.BinDirectory((string) buildContext.ProjectDirectory), "mplayer");
                 // An existing copy is never overwritten, so File.Copy cannot fail on an existing
                 // target here.
                 if (System.IO.File.Exists(duplicated))

@@ -28,7 +28,7 @@ namespace MeterGeometry
         public static ScaleRange CreateScaleRange(this MeterNormalModel that, IBuildContext data)
         {
             var svc  = data.Services;
-            var fDev = (ILocalDevice)svc.HmiProjectService().GetLocalDevice();
+            var fDev = svc.HmiProjectService().GetLocalDevice();
             var sr = new ScaleRange();
             if (that.ColorGradients)
             {
@@ -120,9 +120,9 @@ namespace MeterGeometry
             switch (valueType)
             {
                 case ValuesType.Constant:
-                    return (Var)VarFactory.ObjectToVar(dataType, constantValue);
+                    return VarFactory.ObjectToVar(dataType, constantValue);
                 case ValuesType.Variables:
-                    return (Var)RegisterCompiler.BuildAddressValue(vars, data.Services.RegisterTableService(), data.Services.HmiProjectService(), data.Services.AddressLabelService(), data.Services.DeviceTagLibraryService(), data.Services.SessionCache());
+                    return RegisterCompiler.BuildAddressValue(vars, data.Services.RegisterTableService(), data.Services.HmiProjectService(), data.Services.AddressLabelService(), data.Services.DeviceTagLibraryService(), data.Services.SessionCache());
                 default:
                     throw new InvalidOperationException("仪表最大/最小数值类型数据异常：" + valueType);
             }

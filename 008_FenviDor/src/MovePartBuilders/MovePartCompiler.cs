@@ -37,12 +37,12 @@ namespace MovePartBuilders
 
                 var normalInfo = ((MoveModel) movePart).MovePartNormalInfo;
 
-                m._posVals[0] = (Var) MovePartScaling.MovePartScaleExtensions.ToXAxisVar(normalInfo, buildContext);
-                m._posVals[1] = (Var) MovePartScaling.MovePartScaleExtensions.ToYAxisVar(normalInfo, buildContext);
+                m._posVals[0] = MovePartScaling.MovePartScaleExtensions.ToXAxisVar(normalInfo, buildContext);
+                m._posVals[1] = MovePartScaling.MovePartScaleExtensions.ToYAxisVar(normalInfo, buildContext);
 
-                m._lmts[0] = (ScaleLmt) MovePartScaling.MovePartScaleExtensions.BuildScaleLimits(normalInfo, buildContext);
+                m._lmts[0] = MovePartScaling.MovePartScaleExtensions.BuildScaleLimits(normalInfo, buildContext);
                 // Index 0 holds the X axis and index 1 the Y axis, the same order as _posVals.
-                m._lmts[1] = (ScaleLmt) MovePartScaling.MovePartScaleExtensions.BuildScaleLimitsYFirst(normalInfo, buildContext);
+                m._lmts[1] = MovePartScaling.MovePartScaleExtensions.BuildScaleLimitsYFirst(normalInfo, buildContext);
 
                 return m;
             }
@@ -65,12 +65,12 @@ namespace MovePartBuilders
         /// </summary>
         private static void BuildMoveFlagWithDistAndAxis(object movePart, object cmpMove)
         {
-            if (((MovePartNormalModel) ((MoveModel) movePart).MovePartNormalInfo).IsUseXAxis)
+            if (((MoveModel) movePart).MovePartNormalInfo.IsUseXAxis)
             {
                 ((TCmpMove) cmpMove)._movFlg |= 4096u;
             }
 
-            if (((MovePartNormalModel) ((MoveModel) movePart).MovePartNormalInfo).IsUseYAxis)
+            if (((MoveModel) movePart).MovePartNormalInfo.IsUseYAxis)
             {
                 ((TCmpMove) cmpMove)._movFlg |= 8192u;
             }
@@ -91,10 +91,10 @@ namespace MovePartBuilders
 
             // The display properties are sized to the constrained size of the same position that
             // set the rectangle, so the two stay consistent.
-            tCmpButton._dspPrm = IndicatorBuildHelpers.BuildDisplayParams(((MoveModel) movePart).NewIndicator, new TagPropertyInfoBuildAdapter((TagData) ((MoveModel) movePart).NewTag), ((MoveModel) movePart).GraphProperty, PositionExtensions.GetConstrainedSize(buttonLocation), buildContext, null);
+            tCmpButton._dspPrm = IndicatorBuildHelpers.BuildDisplayParams(((MoveModel) movePart).NewIndicator, new TagPropertyInfoBuildAdapter(((MoveModel) movePart).NewTag), ((MoveModel) movePart).GraphProperty, PositionExtensions.GetConstrainedSize(buttonLocation), buildContext, null);
 
-            var services = (HmiServiceContainer) ((IBuildContext) buildContext).Services;
-            tCmpButton._dspCtrl = (CondCtrl) ConditionControlExtensions.BuildEffectiveCondition(((MoveModel) movePart).DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            var services = ((IBuildContext) buildContext).Services;
+            tCmpButton._dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(((MoveModel) movePart).DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
             return tCmpButton;
         }
@@ -105,10 +105,10 @@ namespace MovePartBuilders
         /// </summary>
         private static GraphicPosition GetGraphicPosition(this object movePart, object buildContext)
         {
-            var first = (GraphicsPositionModel)((MoveModel)movePart).DisplaySettings.Position;
+            var first = ((MoveModel)movePart).DisplaySettings.Position;
 
-            var services = (HmiServiceContainer) ((IBuildContext) buildContext).Services;
-            var sizeLimit = (IComponentSizeLimt)ComponentSizeLimtFactory.CreateForTag(new TagPropertyInfoBuildAdapter((TagData) ((MoveModel) movePart).NewTag), (IReadonlyLanguageConfigService) services.LanguageService(), (IReadonlyTextLibraryService) services.TextLibraryService());
+            var services = ((IBuildContext) buildContext).Services;
+            var sizeLimit = ComponentSizeLimtFactory.CreateForTag(new TagPropertyInfoBuildAdapter(((MoveModel) movePart).NewTag), services.LanguageService(), services.TextLibraryService());
 
             var graphicPosition = new GraphicPosition();
 

@@ -16,7 +16,7 @@ namespace MovePartScaling {
         public static Var ToXAxisVar(this object part, object context) {
             MovePartNormalModel model = (MovePartNormalModel)part;
             if (model.IsUseXAxis) {
-                return CompileAddress((AddressModel)model.XReadAddress, context);
+                return CompileAddress(model.XReadAddress, context);
             }
             return null;
         }
@@ -24,7 +24,7 @@ namespace MovePartScaling {
         public static Var ToYAxisVar(this object part, object context) {
             MovePartNormalModel model = (MovePartNormalModel)part;
             if (model.IsUseYAxis) {
-                return CompileAddress((AddressModel)model.YReadAddress, context);
+                return CompileAddress(model.YReadAddress, context);
             }
             return null;
         }
@@ -39,7 +39,7 @@ namespace MovePartScaling {
             }
             // The X read address's data type is shared by every limit, so constant limits are
             // converted to that type; an X address that is not an AddressModel throws here.
-            DataType dataType = ((AddressModel)model.XReadAddress).DataType;
+            DataType dataType = model.XReadAddress.DataType;
             ScaleLmt limits = new ScaleLmt();
             if (model.IsUseXRatio) {
                 // Bit 256 enables input scaling and is set only together with the input range in
@@ -68,7 +68,7 @@ namespace MovePartScaling {
             if (!model.IsUseYAxis) {
                 return null;
             }
-            DataType dataType = ((AddressModel)model.YReadAddress).DataType;
+            DataType dataType = model.YReadAddress.DataType;
             ScaleLmt limits = new ScaleLmt();
             if (model.IsUseYRatio) {
                 limits._flag |= 256u;
@@ -91,7 +91,7 @@ namespace MovePartScaling {
         internal static Var ResolveScaleValueOf(ScaleValueType valueType, DataType dataType, object constantValue, object variableValue, object context) {
             switch (valueType) {
             case ScaleValueType.Constant:
-                return (Var)VarFactory.ObjectToVar(dataType, constantValue);
+                return VarFactory.ObjectToVar(dataType, constantValue);
             case ScaleValueType.Variables:
                 return CompileAddress((AddressModel)variableValue, context);
             default:
@@ -101,7 +101,7 @@ namespace MovePartScaling {
 
         private static Var CompileAddress(AddressModel address, object context) {
             var services = ((IBuildContext)context).Services;
-            return (Var)RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            return RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
     }
 }

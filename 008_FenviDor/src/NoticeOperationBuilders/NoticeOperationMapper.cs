@@ -22,7 +22,7 @@ namespace NoticeOperationBuilders
             var operGrps = new OperGrps { _ops = new OperOffsTab() };
             // Operations run in the order they are added: the bit write first, then the word
             // write, then the macro call.
-            var references = ((ReferenceList<Oper>)operGrps._ops).References;
+            var references = operGrps._ops.References;
 
             // Bit, word and macro notices are checked on their own, so any mix of them, including
             // all three, ends up in the group.
@@ -78,7 +78,7 @@ namespace NoticeOperationBuilders
             // This mirrors the "before" group and uses the "after" settings, so the same order
             // applies: bit, then word, then macro.
             var operGrps = new OperGrps { _ops = new OperOffsTab() };
-            var references = ((ReferenceList<Oper>)operGrps._ops).References;
+            var references = operGrps._ops.References;
 
             if (target.HasAfterBitNotice())
             {

@@ -24,7 +24,7 @@ namespace Notifications
             // Both casts throw InvalidCastException on a wrong type, so callers must pass a
             // NotificationSettingsData and an IBuildContext.
             var setting = (NotificationSettingsData) model;
-            var services = (HmiServiceContainer) ((IBuildContext) context).Services;
+            var services = ((IBuildContext) context).Services;
 
             // A set trigger flag without its settings object adds nothing and raises no error.
             if (setting.IsTriggerBit && setting.BitNotification != null)
@@ -32,7 +32,7 @@ namespace Notifications
                 var bitNotification = setting.BitNotification;
                 // PulseInterval is stored in tenths of a second and is scaled to seconds here, so
                 // a value of 15 becomes 1.5.
-                operGrp._ops.References.Add((Oper) OperationFactory.BuildBitNotifyActionOperation(
+                operGrp._ops.References.Add(OperationFactory.BuildBitNotifyActionOperation(
                     bitNotification.Address, bitNotification.NotifyAction,
                     services.RegisterTableService(),
                     bitNotification.PulseInterval * 0.1,
@@ -44,7 +44,7 @@ namespace Notifications
             if (setting.IsTriggerWord && setting.WordNotification != null)
             {
                 var wordNotification = setting.WordNotification;
-                operGrp._ops.References.Add((Oper) OperationFactory.BuildNullableDataTypeOperation(
+                operGrp._ops.References.Add(OperationFactory.BuildNullableDataTypeOperation(
                     wordNotification.Address,
                     wordNotification.WordValue,
                     services.RegisterTableService(),
@@ -61,7 +61,7 @@ namespace Notifications
                 // A macro trigger with no MacroId is skipped.
                 if (id.HasValue)
                 {
-                    operGrp._ops.References.Add((Oper) OperationFactory.BuildGuidOperation(id.Value));
+                    operGrp._ops.References.Add(OperationFactory.BuildGuidOperation(id.Value));
                 }
             }
 

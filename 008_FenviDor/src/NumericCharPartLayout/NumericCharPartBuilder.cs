@@ -43,12 +43,12 @@ namespace NumericCharPartLayout
                 // The numeric modes get an entry record tagged 0x302.
                 case OperationAttrib.NumericDisplay:
                 case OperationAttrib.NumericInput:
-                    yield return new Tuple<uint, StructBase>(0x302, (StructBase) ComponentConverter.ToDatEdit(model, buildContext, offset));
+                    yield return new Tuple<uint, StructBase>(0x302, ComponentConverter.ToDatEdit(model, buildContext, offset));
                     break;
                 // The character modes get a display record tagged 0x301.
                 case OperationAttrib.CharDisplay:
                 case OperationAttrib.CharInput:
-                    yield return new Tuple<uint, StructBase>(0x301, (StructBase) ComponentConverter.ToComponentEdit(model, buildContext, offset));
+                    yield return new Tuple<uint, StructBase>(0x301, ComponentConverter.ToComponentEdit(model, buildContext, offset));
                     break;
             }
         }

@@ -29,7 +29,7 @@ namespace NumericCharPartProviders
             INewFontInfo fontInfo;
             if (!numericCharModel.FontData.FontWithStyle.UseFontStyle)
             {
-                fontInfo = (INewFontInfo)(numericCharModel.FontData.FontWithStyle.Font ?? new NewFontData(NewFontDto.Default()));
+                fontInfo = numericCharModel.FontData.FontWithStyle.Font ?? new NewFontData(NewFontDto.Default());
             }
             else
             {
@@ -38,7 +38,7 @@ namespace NumericCharPartProviders
                 // default font.
                 fontInfo = currentProject == null
                     ? null
-                    : ((FsServiceContainer)currentProject.Services).FontStyleLibraryService.GetNewFontByFontStyleName(numericCharModel.FontData.FontWithStyle.FontStyleName);
+                    : currentProject.Services.FontStyleLibraryService.GetNewFontByFontStyleName(numericCharModel.FontData.FontWithStyle.FontStyleName);
                 if (fontInfo == null)
                 {
                     fontInfo = new NewFontData(NewFontDto.Default());

@@ -24,8 +24,8 @@ namespace OperateLogExport {
             foreach (var tableModel in ((OperateLogNormalModel)model).TableCollection) {
                 // Only enabled table entries become items, so the item count can be smaller than
                 // TableCollection.
-                if (!((OperateLogTableModel)tableModel).IsUse) continue;
-                table.References.Add((ListItmInf)OperateLogTextResolver.BuildOperateLogItem(tableModel, ((OperateLogNormalModel)model).IsUseLable, (IBuildContext)context));
+                if (!tableModel.IsUse) continue;
+                table.References.Add(OperateLogTextResolver.BuildOperateLogItem(tableModel, ((OperateLogNormalModel)model).IsUseLable, (IBuildContext)context));
             }
             return table;
         }
@@ -35,7 +35,7 @@ namespace OperateLogExport {
             IEnumerator<IReadonlyLanguageConfigItem> languages = default(IEnumerator<IReadonlyLanguageConfigItem>);
             // The enumerator is disposed in the finally block even if a font build throws partway
             // through the languages.
-            languages = ((IEnumerable<IReadonlyLanguageConfigItem>)((IReadonlyLanguageConfigService)((HmiServiceContainer)((IBuildContext)context).Services).LanguageService()).Languages).GetEnumerator();
+            languages = ((IBuildContext)context).Services.LanguageService().Languages.GetEnumerator();
             try {
                 FontModel titleFont = default(FontModel);
                 int padding = default(int);
@@ -44,11 +44,11 @@ namespace OperateLogExport {
                     IReadonlyLanguageConfigItem language = languages.Current;
                     if (((OperateLogNormalModel)model).IsUseDisplayTitle) {
                         titleFont = FontDictionaryExtensions.GetFontOrNull(((OperateLogNormalModel)model).TitleFontCollection, language.Id);
-                        ((TCmpList)target).TitleFonts.Add((TFont)(titleFont == null ? FontMapper.BuildTFont(language.Font, context) : FontMapper.BuildTFont(titleFont, context)));
+                        ((TCmpList)target).TitleFonts.Add(titleFont == null ? FontMapper.BuildTFont(language.Font, context) : FontMapper.BuildTFont(titleFont, context));
                         // Font fit reuses the title font for the columns, so the table font
                         // collection is skipped for this language.
                         if (((OperateLogNormalModel)model).IsUseFontFit) {
-                            ((TCmpList)target).ColumnFonts.Add((TFont)(titleFont == null ? FontMapper.BuildTFont(language.Font, context) : FontMapper.BuildTFont(titleFont, context)));
+                            ((TCmpList)target).ColumnFonts.Add(titleFont == null ? FontMapper.BuildTFont(language.Font, context) : FontMapper.BuildTFont(titleFont, context));
                         }
                     } else {
                         // With the title hidden, one empty font per TitleFontCollection entry is
@@ -63,7 +63,7 @@ namespace OperateLogExport {
                     // each language therefore adds exactly one column font.
                     if (!((OperateLogNormalModel)model).IsUseFontFit || !((OperateLogNormalModel)model).IsUseDisplayTitle) {
                         tableFont = FontDictionaryExtensions.GetFontOrNull(((OperateLogNormalModel)model).TableFontCollection, language.Id);
-                        ((TCmpList)target).ColumnFonts.Add((TFont)(tableFont == null ? FontMapper.BuildTFont(language.Font, context) : FontMapper.BuildTFont(tableFont, context)));
+                        ((TCmpList)target).ColumnFonts.Add(tableFont == null ? FontMapper.BuildTFont(language.Font, context) : FontMapper.BuildTFont(tableFont, context));
                     }
                     // Action texts follow the same source as the column fonts;
                     // if the language has no entry in the chosen collection, the language's own

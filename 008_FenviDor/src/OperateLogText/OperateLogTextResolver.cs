@@ -78,12 +78,12 @@ namespace OperateLogText
             }
 
             HmiServiceContainer services = context.Services;
-            ITextLibraryAccess textLibrary = (ITextLibraryAccess)services.TextLibraryService();
+            ITextLibraryAccess textLibrary = services.TextLibraryService();
 
             // With language text on, a table is built from the multilingual titles and its entry
             // is used; otherwise the shared text-library item named by TitleDescribeID is used.
-            structOfListItem._str = (TStr)(useLanguageText ? textLibrary.GetTStr(LocalizationTableBuilder.ToTextLibItem(model.TitleDescribeCollection, services.TextLibraryContext(), services.LanguageService())) :
-                textLibrary.GetTStr(model.TitleDescribeID));
+            structOfListItem._str = useLanguageText ? textLibrary.GetTStr(LocalizationTableBuilder.ToTextLibItem(model.TitleDescribeCollection, services.TextLibraryContext(), services.LanguageService())) :
+                textLibrary.GetTStr(model.TitleDescribeID);
             return structOfListItem;
         }
 

@@ -30,15 +30,15 @@ namespace OperateLogTexts {
                 foreach (var fontInfo in operateLog.OperateLogNormalInfo.TitleFontCollection) {
                     foreach (var table in operateLog.OperateLogNormalInfo.TableCollection) {
                         if (table.IsUse) {
-                            foreach (var readonlyLanguageConfigItem in ((IReadonlyLanguageConfigService)buildContext.Services.LanguageService()).Languages) {
-                                yield return new FontText(fontInfo.Value, (string)OperateLogTextResolver.ResolveOperateLogText(table, operateLog.OperateLogNormalInfo.IsUseLable, readonlyLanguageConfigItem.Id, buildContext));
+                            foreach (var readonlyLanguageConfigItem in buildContext.Services.LanguageService().Languages) {
+                                yield return new FontText(fontInfo.Value, OperateLogTextResolver.ResolveOperateLogText(table, operateLog.OperateLogNormalInfo.IsUseLable, readonlyLanguageConfigItem.Id, buildContext));
                             }
                         }
                     }
 
                     // With font fit on, the title fonts also cover the permission and log texts.
                     if (operateLog.OperateLogNormalInfo.IsUseFontFit) {
-                        foreach (var readonlyLanguageConfigItem in ((IReadonlyLanguageConfigService)buildContext.Services.LanguageService()).Languages) {
+                        foreach (var readonlyLanguageConfigItem in buildContext.Services.LanguageService().Languages) {
                             foreach (var fontText in BuildUserPermissionTexts(readonlyLanguageConfigItem.Id, buildContext, fontInfo)) {
                                 yield return fontText;
                             }
@@ -52,7 +52,7 @@ namespace OperateLogTexts {
             // these texts.
             if (!operateLog.OperateLogNormalInfo.IsUseFontFit || !operateLog.OperateLogNormalInfo.IsUseDisplayTitle) {
                 foreach (var fontInfo in operateLog.OperateLogNormalInfo.TableFontCollection) {
-                    foreach (var readonlyLanguageConfigItem in ((IReadonlyLanguageConfigService)buildContext.Services.LanguageService()).Languages) {
+                    foreach (var readonlyLanguageConfigItem in buildContext.Services.LanguageService().Languages) {
                         foreach (var fontText in BuildUserPermissionTexts(readonlyLanguageConfigItem.Id, buildContext, fontInfo)) {
                             yield return fontText;
                         }
@@ -107,7 +107,7 @@ namespace OperateLogTexts {
             yield return new FontText(fontInfo.Value, GetAsciiCharset());
 
             // Descriptions shared by several permissions are kept once per SN and sorted by SN.
-            rights.AddRange(((UserPermissionConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).UserPermissionConfig).UserPermissionInfos
+            rights.AddRange(buildContext.Services.ConfigurationStore().UserPermissionConfig.UserPermissionInfos
                 .SelectMany(userPermissionInfo => userPermissionInfo.PermissionDescriptions)
                 .GroupBy(t => t.SN).Select(g => g.First()).OrderBy(t => t.SN));
 
@@ -115,11 +115,11 @@ namespace OperateLogTexts {
                 yield return new FontText(fontInfo.Value, userPermissionEx.Description);
             }
 
-            foreach (var userPermission in ((UserPermissionConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).UserPermissionConfig).UserPermissionInfos) {
+            foreach (var userPermission in buildContext.Services.ConfigurationStore().UserPermissionConfig.UserPermissionInfos) {
                 yield return new FontText(fontInfo.Value, userPermission.Name);
             }
 
-            var config = (ExtendedPropertyModel)((IConfigRules)buildContext.Services.ConfigurationStore()).ExtendedPropertyConfig;
+            var config = buildContext.Services.ConfigurationStore().ExtendedPropertyConfig;
 
             // User log texts are added when user info is recorded and at least one of the
             // level-success, login-success or logout records is on; each is checked below.
@@ -165,7 +165,7 @@ namespace OperateLogTexts {
         /// language gives an empty string.
         /// </summary>
         private string GetTextLibraryText(Guid textId, int languageSn, IBuildContext buildContext) {
-            ITextLibraryItem textItem = ((IReadonlyTextLibraryService)buildContext.Services.TextLibraryService()).Items.TryGetValue(textId);
+            ITextLibraryItem textItem = buildContext.Services.TextLibraryService().Items.TryGetValue(textId);
             ITextLibraryStatusItem statusItem = textItem != null ? textItem.StatusTexts.FirstOrDefault() : null;
             if (statusItem == null) {
                 return string.Empty;

@@ -40,7 +40,7 @@ namespace OperationBuilders
 
             // The double is cast to uint, so the fraction is cut off, e.g. 3.9 becomes 3. Negative
             // or out-of-range values give an unspecified result in the default unchecked context.
-            oper._prm[0] = (Var)VarFactory.UIntToVar((uint)value);
+            oper._prm[0] = VarFactory.UIntToVar((uint)value);
 
             return oper;
         }
@@ -68,7 +68,7 @@ namespace OperationBuilders
 
             // Same conversion as the expression record: the value is truncated to uint before it
             // is stored in the first parameter slot.
-            oper._prm[0] = (Var)VarFactory.UIntToVar((uint)value);
+            oper._prm[0] = VarFactory.UIntToVar((uint)value);
 
             return oper;
         }
@@ -101,7 +101,7 @@ namespace OperationBuilders
         /// </summary>
         private static HmiServiceContainer GetServices(object context)
         {
-            return (HmiServiceContainer)((IBuildContext)context).Services;
+            return ((IBuildContext)context).Services;
         }
 
     }

@@ -306,17 +306,17 @@ namespace Packaging
 					setupSource = binFolder.CombineDirectory(setupPrefix + setupName + "_24");
 					setupTarget = targetPath.CombineDirectory("Setup/" + setupName + "_24");
 					_fileSystem.CreateDirectory(setupTarget);
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupSource, setupTarget, _stringParser, (string)null);
+					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupSource, setupTarget, _stringParser, null);
 				}
 				else if (adjustedColor != 16)
 				{
 					_fileSystem.CreateDirectory(setupTarget);
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupSource, setupTarget, _stringParser, (string)null);
+					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupSource, setupTarget, _stringParser, null);
 				}
 			}
 			else if (_fileSystem.DirectoryExists(languageSetupSource))
 			{
-				FileSystemExtensionMethods.CopyDirectory(_fileSystem, languageSetupSource, setupTarget, _stringParser, (string)null);
+				FileSystemExtensionMethods.CopyDirectory(_fileSystem, languageSetupSource, setupTarget, _stringParser, null);
 			}
 			else
 			{
@@ -324,7 +324,7 @@ namespace Packaging
 				{
 					DirectoryName setupFolderTarget = setupTarget.CombineDirectory(setupFolder.GetDirectoryEntryName());
 					_fileSystem.CreateDirectory(setupFolderTarget);
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupFolder, setupFolderTarget, _stringParser, (string)null);
+					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupFolder, setupFolderTarget, _stringParser, null);
 				}
 			}
 
@@ -370,7 +370,7 @@ namespace Packaging
 				// tree, once per pass.
 				if (packageRule == PackageRule.AllSeries || string.IsNullOrEmpty(runtimeName))
 				{
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, runtimeSource, runtimeTarget, _stringParser, (string)null);
+					FileSystemExtensionMethods.CopyDirectory(_fileSystem, runtimeSource, runtimeTarget, _stringParser, null);
 				}
 				else
 				{
@@ -453,7 +453,7 @@ namespace Packaging
 					{
 						// With no matching HWID entry, the runtime folder with the same name is
 						// copied whole.
-						FileSystemExtensionMethods.CopyDirectory(_fileSystem, runtimeSource.CombineDirectory(runtimeName), rtFolder, _stringParser, (string)null);
+						FileSystemExtensionMethods.CopyDirectory(_fileSystem, runtimeSource.CombineDirectory(runtimeName), rtFolder, _stringParser, null);
 					}
 				}
 
@@ -472,14 +472,14 @@ namespace Packaging
 						setupTarget = targetPath.CombineDirectory("Setup/" + setupName);
 					}
 					_fileSystem.CreateDirectory(setupTarget);
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupSource, setupTarget, _stringParser, (string)null);
+					FileSystemExtensionMethods.CopyDirectory(_fileSystem, setupSource, setupTarget, _stringParser, null);
 				}
 
 				DirectoryName binSource = projectPath.CombineDirectory(binSubdirectory);
 				DirectoryName binTarget = targetPath.CombineDirectory(binSubdirectory);
 				if (Directory.Exists(binSource))
 				{
-					FileSystemExtensionMethods.CopyDirectory(_fileSystem, binSource, binTarget, _stringParser, (string)null);
+					FileSystemExtensionMethods.CopyDirectory(_fileSystem, binSource, binTarget, _stringParser, null);
 				}
 				// DLLs under Device and Macro in the copied bin folder are deleted so they are
 				// left out of the package.
@@ -753,17 +753,17 @@ namespace Packaging
             // 拷贝全局文件路径到归档（压缩）文件路径
             DirectoryName fileGlobalFolder = archiveFolder.CombineDirectory("Global");
             _fileSystem.CreateDirectory(fileGlobalFolder);
-            FileSystemExtensionMethods.CopyDirectory(_fileSystem, archiveGlobalFolder, fileGlobalFolder, _stringParser, (string)null);
+            FileSystemExtensionMethods.CopyDirectory(_fileSystem, archiveGlobalFolder, fileGlobalFolder, _stringParser, null);
 
             // 拷贝整个HMI文件夹到归档（压缩）文件路径
             DirectoryName fileArchiveFolder = archiveFolder.CombineDirectory("HMI");
             _fileSystem.CreateDirectory(fileArchiveFolder);
-            FileSystemExtensionMethods.CopyDirectory(_fileSystem, archiveHMIFolder, fileArchiveFolder, _stringParser, (string)null);
+            FileSystemExtensionMethods.CopyDirectory(_fileSystem, archiveHMIFolder, fileArchiveFolder, _stringParser, null);
 
             // 拷贝配置文件路径到归档（压缩）文件路径
             DirectoryName fileConfRobotFolder = archiveFolder.CombineDirectory("Settings");
             _fileSystem.CreateDirectory(fileConfRobotFolder);
-            FileSystemExtensionMethods.CopyDirectory(_fileSystem, confRobotFolder, fileConfRobotFolder, _stringParser, (string)null);
+            FileSystemExtensionMethods.CopyDirectory(_fileSystem, confRobotFolder, fileConfRobotFolder, _stringParser, null);
         }
 
         private bool TransArchiveFile(DirectoryName projectPath, SaveFileDialog saveDialog, string standbyFolderPath)

@@ -17,7 +17,7 @@ namespace ParserServices
 
             foreach (PLCControlModel control in ((PLCControlConfigModel)configModel).PLCControlInfos)
             {
-                segment.References.Add((PlcCtrLog)PlcControlHelpers.BuildControlLog(control, (BuildContexts.IBuildContext)buildContext));
+                segment.References.Add(PlcControlHelpers.BuildControlLog(control, (BuildContexts.IBuildContext)buildContext));
             }
 
             return segment;

@@ -79,7 +79,7 @@ namespace PdfExportSettings
             {
                 Torvoto.BitHelper.SetBits(ref db2Csv._flag, 12, 1, 1);
 
-                db2Csv._percent = (Var)RegisterCompiler.BuildAddressValue(model.ExportProgressAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str);
+                db2Csv._percent = RegisterCompiler.BuildAddressValue(model.ExportProgressAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str);
             }
 
             // A password sets both bit 13 and bit 14.
@@ -94,17 +94,17 @@ namespace PdfExportSettings
             db2Csv._pswdLen = (model.UsePasswordPDF ? Convert.ToUInt32(model.PasswordPDF.Length + 1) : 0U);
             db2Csv._pswdStr = (model.UsePasswordPDF ? model.PasswordPDF + "\0" : String.Empty);
 
-            db2Csv._trig = (Var)RegisterCompiler.BuildAddressValue(model.TriggerRegisterAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str);
+            db2Csv._trig = RegisterCompiler.BuildAddressValue(model.TriggerRegisterAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str);
 
-            db2Csv._target = (Var)(model.PDFExportLocationType == CSVExportLocationType.RegisterLocation ? RegisterCompiler.BuildAddressValue(model.RegisterLocationAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str) : null);
+            db2Csv._target = model.PDFExportLocationType == CSVExportLocationType.RegisterLocation ? RegisterCompiler.BuildAddressValue(model.RegisterLocationAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str) : null;
 
             // The fixed sub-directory text is trimmed, so surrounding spaces never reach the
             // record.
-            db2Csv._subDir = (Var)(model.IsUseSubAddressDirectoryPDF ? RegisterCompiler.BuildAddressValue(model.SubDirectoryAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str) : VarFactory.StringToVar(model.SubDirectoryPDF.Trim(), false, false));
+            db2Csv._subDir = model.IsUseSubAddressDirectoryPDF ? RegisterCompiler.BuildAddressValue(model.SubDirectoryAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str) : VarFactory.StringToVar(model.SubDirectoryPDF.Trim(), false, false);
 
             // A custom file-name register is compiled only for single-file saving; otherwise the field
             // is null even if a custom name is set.
-            db2Csv._csvName = (Var)(model.SaveMethodPDF == HistoryDataSaveMethod.SingleFile && model.IsCustomFileNamePDF ? RegisterCompiler.BuildAddressValue(model.CustomFileNameAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str) : null);
+            db2Csv._csvName = model.SaveMethodPDF == HistoryDataSaveMethod.SingleFile && model.IsCustomFileNamePDF ? RegisterCompiler.BuildAddressValue(model.CustomFileNameAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str) : null;
 
             return db2Csv;
         }

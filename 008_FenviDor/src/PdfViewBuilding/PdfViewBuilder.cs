@@ -3,7 +3,7 @@ namespace PdfViewBuilding {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [Torvoto.Annotations.NotNullAttribute]
         public static FenviDor.Build.Common.Structs.TCmpPdfView BuildPdfView([Torvoto.Annotations.NotNullAttribute] this FenviDor.Hmi.Models.Components.Parts.PDF.PDFModel obj, [Torvoto.Annotations.NotNullAttribute] BuildContexts.IBuildContext buildContext, System.Windows.Vector a) {
-            if ((object)obj == null) {
+            if (obj == null) {
                 throw new System.ArgumentNullException("obj");
             }
             if (buildContext == null) {

@@ -40,7 +40,7 @@ namespace PictureBuild
     throw new ArgumentNullException("buildContext");
    }
    HmiServiceContainer services=GetServices(buildContext);
-   ILocalDevice device=(ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+   ILocalDevice device=services.HmiProjectService().GetLocalDevice();
    try
    {
     StaticPictureModel model=(StaticPictureModel)staticPicture;
@@ -51,8 +51,8 @@ namespace PictureBuild
      {
       _graph=new TCmpGraph
       {
-       _rt=(FenviDor.Build.Common.Structs.Rect)GraphicsLayout.PositionExtensions.GetBoundsOffset(normal.Position,offset),
-       _rot=(FenviDor.Build.Common.Structs.TRotate)RotateConverters.RotateFlagsExtensions.ToRotateStruct(normal.Rotate),
+       _rt=GraphicsLayout.PositionExtensions.GetBoundsOffset(normal.Position,offset),
+       _rot=RotateConverters.RotateFlagsExtensions.ToRotateStruct(normal.Rotate),
        _dsp=BuildCondCtrl(staticPicture,buildContext),
        _dyna=BuildDynaGraphCtrl(staticPicture,buildContext)
       }
@@ -66,15 +66,15 @@ namespace PictureBuild
     }
     // The image is identified by its bytes, transparent colour, target size, type and PNG alpha
     // setting, so a change to any of these yields a separate build id.
-    GraphicImages.PictureInfo info=new GraphicImages.PictureInfo((byte[])normal.ImageData,GetPictureModelAlphaColor(staticPicture),size.Width,size.Height,normal.GetPictureMetadata().ImageType,normal.AlphaColor.IsUsePngAlphaChannel);
-    pic._id=((IPictureInfoService)services.LogService()).GetBuildId(info);
+    GraphicImages.PictureInfo info=new GraphicImages.PictureInfo(normal.ImageData,GetPictureModelAlphaColor(staticPicture),size.Width,size.Height,normal.GetPictureMetadata().ImageType,normal.AlphaColor.IsUsePngAlphaChannel);
+    pic._id=services.LogService().GetBuildId(info);
     if(normal.Shadow.UseShadow)
     {
-     pic._graph._shd=(FenviDor.Build.Common.Structs.TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.UseBgrForCurrentModel());
+     pic._graph._shd=ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.UseBgrForCurrentModel());
     }
     // The rotation position is folded into the dynamic flag only when a dynamic graph exists, so
     // this must run after _dyna is built.
-    if((object)pic._graph._graph._dyna!=null)
+    if(pic._graph._graph._dyna!=null)
     {
      RotateBits.RotatePositionWriter.WriteRotatePosition(normal.Rotate.RotatePosition,ref pic._graph._graph._dyna._flag);
     }
@@ -82,7 +82,7 @@ namespace PictureBuild
    }
    catch(Exception ex)
    {
-    ((ILoggingService)((IBuildContext)buildContext).Logger()).Error(ex.Message,ex);
+    ((IBuildContext)buildContext).Logger().Error(ex.Message,ex);
     LocationFrames error=new LocationFrames();
     error.ComponentLocationFrame=((ComponentBaseModel)staticPicture).GetLocationFrame();
     error.TabItemLocationFrame=StaticPictureLocationTable.StaticPictureNormal;
@@ -102,7 +102,7 @@ namespace PictureBuild
     return null;
    }
    HmiServiceContainer services=GetServices(buildContext);
-   return (DynaGraphCtrl)DynaGraphs.DynaGraphBuilder.BuildDynaGraph((FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph.DynamicGraphModel)dynamicGraphInfo,services.RegisterTableService(),services.HmiProjectService(),services.AddressLabelService(),services.DeviceTagLibraryService(),services.SessionCache());
+   return DynaGraphs.DynaGraphBuilder.BuildDynaGraph((FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph.DynamicGraphModel)dynamicGraphInfo,services.RegisterTableService(),services.HmiProjectService(),services.AddressLabelService(),services.DeviceTagLibraryService(),services.SessionCache());
   }
 
   [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -117,7 +117,7 @@ namespace PictureBuild
     if(displaySetting.VisibilityType!=VisibilityType.Always)
     {
      HmiServiceContainer services=GetServices(buildContext);
-     return (CondCtrl)CondBuilderHub.ConditionControlBuilder.BuildVisibilityCondition(displaySetting.VisibilityInfo,services.RegisterTableService(),services.HmiProjectService(),services.AddressLabelService(),services.DeviceTagLibraryService(),services.SessionCache());
+     return CondBuilderHub.ConditionControlBuilder.BuildVisibilityCondition(displaySetting.VisibilityInfo,services.RegisterTableService(),services.HmiProjectService(),services.AddressLabelService(),services.DeviceTagLibraryService(),services.SessionCache());
     }
     return null;
    }
@@ -135,7 +135,7 @@ namespace PictureBuild
    try
    {
     HmiServiceContainer services=GetServices(buildContext);
-    ILocalDevice device=(ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+    ILocalDevice device=services.HmiProjectService().GetLocalDevice();
     var normal=((StaticPictureModel)staticPicture).NormalInfo;
     TCmpGallery gallery=new TCmpGallery
     {
@@ -143,8 +143,8 @@ namespace PictureBuild
      {
       _graph=new TCmpGraph
       {
-       _rt=(FenviDor.Build.Common.Structs.Rect)GraphicsLayout.PositionExtensions.GetBoundsOffset(normal.Position,offset),
-       _rot=(FenviDor.Build.Common.Structs.TRotate)RotateConverters.RotateFlagsExtensions.ToRotateStruct(normal.Rotate),
+       _rt=GraphicsLayout.PositionExtensions.GetBoundsOffset(normal.Position,offset),
+       _rot=RotateConverters.RotateFlagsExtensions.ToRotateStruct(normal.Rotate),
        _dsp=BuildCondCtrl(staticPicture,buildContext),
        _dyna=BuildDynaGraphCtrl(staticPicture,buildContext)
       }
@@ -153,10 +153,10 @@ namespace PictureBuild
     };
     // The gallery id is resolved from the graph id and the size of the element's position, so the
     // same graph at two sizes can get different ids.
-    gallery._id=((IUsedGraphService)services.MacroManager()).GetBuildId(normal.GraphId,normal.Position.GetSize(),null);
+    gallery._id=services.MacroManager().GetBuildId(normal.GraphId,normal.Position.GetSize(),null);
     if(normal.Shadow.UseShadow)
     {
-     gallery._graph._shd=(FenviDor.Build.Common.Structs.TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.UseBgrForCurrentModel());
+     gallery._graph._shd=ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.UseBgrForCurrentModel());
     }
     // A graphics-library origin never keeps a status index of -1; it is clamped to 0 so the record always
     // selects a state, while other origins keep -1 as given.
@@ -285,7 +285,7 @@ namespace PictureBuild
 
   private static HmiServiceContainer GetServices(object buildContext)
   {
-   return (HmiServiceContainer)((IBuildContext)buildContext).Services;
+   return ((IBuildContext)buildContext).Services;
   }
  }
 }

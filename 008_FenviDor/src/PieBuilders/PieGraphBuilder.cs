@@ -49,9 +49,9 @@ namespace PieBuilders
 
             // Services and the local device are resolved before the try block, so a wrong context
             // type surfaces as a cast exception rather than a location error.
-            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
+            var services = ((IBuildContext)buildContext).Services;
             // ColorBits of the local device decides the colour encoding of pen, brush and shadow.
-            var localDevice = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+            var localDevice = services.HmiProjectService().GetLocalDevice();
             try
             {
                 var model = (SectorRingModel)component;
@@ -61,9 +61,9 @@ namespace PieBuilders
                     {
                         _graph = new TCmpGraph()
                         {
-                            _rt = (Rect)PositionExtensions.GetBoundsOffset(model.NormalInfo.Position, vector),
+                            _rt = PositionExtensions.GetBoundsOffset(model.NormalInfo.Position, vector),
                             _pen = PenExtensions.BuildBorderPen(model.NormalInfo.BorderStyle, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), graphState),
-                            _rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(model.NormalInfo.Rotate)
+                            _rot = RotateFlagsExtensions.ToRotateStruct(model.NormalInfo.Rotate)
                         }
                     }
                 };
@@ -72,13 +72,13 @@ namespace PieBuilders
                 {
                     // NotVisible stores a null condition instead of building one; any other
                     // visibility type builds the condition from VisibilityInfo.
-                    result._graph._graph._dsp = (CondCtrl)(model.DisplayInfo.VisibilityType == VisibilityType.Always ? null :
-                        ConditionControlBuilder.BuildVisibilityCondition(model.DisplayInfo.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
+                    result._graph._graph._dsp = model.DisplayInfo.VisibilityType == VisibilityType.Always ? null :
+                        ConditionControlBuilder.BuildVisibilityCondition(model.DisplayInfo.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
 
                 if (model.LampInfo != null)
                 {
-                    result._graph._graph._led = (LedCtrl)LampDrawingHelper.BuildLedCtrl(model.LampInfo, buildContext);
+                    result._graph._graph._led = LampDrawingHelper.BuildLedCtrl(model.LampInfo, buildContext);
                     if (model.LampInfo.UseWordAsLamp)
                     {
                         // Bit 256 tells the device to read the lamp state from a control word, and
@@ -92,7 +92,7 @@ namespace PieBuilders
 
                 if (model.DynamicGraphInfo != null)
                 {
-                    result._graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(model.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    result._graph._graph._dyna = DynaGraphBuilder.BuildDynaGraph(model.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     if (result._graph._graph._dyna != null)
                     {
                         // Rotation position bits are packed into the dynamic graph's flag only
@@ -107,7 +107,7 @@ namespace PieBuilders
                 // default value.
                 if (model.NormalInfo.Fill.UseFill)
                 {
-                    result._graph._shd = (TShadow)ShadowExtensions.ToShadowStruct(model.NormalInfo.Shadow, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
+                    result._graph._shd = ShadowExtensions.ToShadowStruct(model.NormalInfo.Shadow, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
                 }
 
                 // Convert.ToUInt16 throws OverflowException for a negative angle or one above
@@ -124,8 +124,8 @@ namespace PieBuilders
                 // component's frame and the NormalInfo tab, so the error points the user at the
                 // shape; the original exception and its message are dropped.
                 var error = new LocationFrames();
-                error.ComponentLocationFrame = (ComponentLocationFrame)((ComponentBaseModel)component).GetLocationFrame();
-                error.TabItemLocationFrame = (TabItemLocationFrame)SectorRingLocationTable.NormalInfo;
+                error.ComponentLocationFrame = ((ComponentBaseModel)component).GetLocationFrame();
+                error.TabItemLocationFrame = SectorRingLocationTable.NormalInfo;
                 throw error;
             }
         }
@@ -153,7 +153,7 @@ namespace PieBuilders
                         ((SectorRingInfo)info).NormalInfo.Shadow, null,
                         ((SectorRingInfo)info).NormalInfo.Rotate, null,
                         (GraphStateInfo)graphState,
-                        ((GraphicsDashStyleBase<GraphicsDashStyle>)((SectorRingInfo)info).NormalInfo.BorderStyle).LineCanChanged,
+                        ((SectorRingInfo)info).NormalInfo.BorderStyle.LineCanChanged,
                         ((SectorRingInfo)info).NormalInfo.Fill.FillCanChanged),
                     PositionExtensions.GetNativeRectOffset(((SectorRingInfo)info).NormalInfo.Position, vector),
                     arc,

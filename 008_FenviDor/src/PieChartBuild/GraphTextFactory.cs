@@ -95,19 +95,19 @@ namespace PieChartBuild
 			var services = buildContext.Services;
 			// These statics are set once per chart and read by every builder below. Building two
 			// charts at the same time would mix their values.
-			currentRect = (Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, offset);
-			currentDisplayCondition = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings,
+			currentRect = PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, offset);
+			currentDisplayCondition = ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings,
 				services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
 				services.DeviceTagLibraryService(), services.SessionCache());
 			// The device colour depth comes from this local device. ToDeviceColor depends on it,
 			// so it has to be set before any colour is converted.
-			localDevice = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+			localDevice = services.HmiProjectService().GetLocalDevice();
 
 			TCmpGroup group = new TCmpGroup { _rt = currentRect, _cmps = BuildComponents(obj, buildContext, offset), _dspCtrl = currentDisplayCondition };
-			group._dyna = (DynaGraphCtrl)(obj.DynamicGraphInfo.UseDynamicGraph
+			group._dyna = obj.DynamicGraphInfo.UseDynamicGraph
 				? DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(),
 					services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
-				: null);
+				: null;
 
 			PerfLog.EndPerfLog("饼图");
 			return group;
@@ -144,15 +144,15 @@ namespace PieChartBuild
 													  }
 										 }
 							};
-						PictureInfo pictureInfo = new PictureInfo((byte[])obj.BackgroundAndBorder.Image,
+						PictureInfo pictureInfo = new PictureInfo(obj.BackgroundAndBorder.Image,
 							default(Color?),
 							currentRect._x2 - currentRect._x1,
 							currentRect._y2 - currentRect._y1,
-							new PictureMetadata((byte[])obj.BackgroundAndBorder.Image).ImageType,
+							new PictureMetadata(obj.BackgroundAndBorder.Image).ImageType,
 							false);
 						// The build id is keyed on the image bytes and the size of the chart area,
 						// so the same image at another size gets its own id.
-						tCmpPic._id = ((IPictureInfoService)services.LogService()).GetBuildId(pictureInfo);
+						tCmpPic._id = services.LogService().GetBuildId(pictureInfo);
 						result.Items.Add(new LibFrmItem<StructBase>(PictureItemType, tCmpPic));
 						break;
 					case ImageSourceType.GraphLib:
@@ -169,9 +169,9 @@ namespace PieChartBuild
 									     },
 								_iState = obj.BackgroundAndBorder.StatusId
 							};
-						tCmpGallery._id = ((IUsedGraphService)services.MacroManager()).GetBuildId(
+						tCmpGallery._id = services.MacroManager().GetBuildId(
 							obj.BackgroundAndBorder.ImageId,
-							PositionExtensions.GetConstrainedSize((IReadonlyGraphicPosition)obj.DisplaySettings.Position),
+							PositionExtensions.GetConstrainedSize(obj.DisplaySettings.Position),
 							null);
 						result.Items.Add(new LibFrmItem<StructBase>(GalleryItemType, tCmpGallery));
 						break;
@@ -299,7 +299,7 @@ namespace PieChartBuild
 			return new FormattedText((string)text,    //要打印的文字
 				CultureInfo.CurrentCulture,     //当地的语言信息
 				FlowDirection.LeftToRight,      //文字流动的方向，此选择为从左到右
-				new Typeface(new FontFamily((string)font.FontName), //使用的字体类型
+				new Typeface(new FontFamily(font.FontName), //使用的字体类型
 				//如果选用的字体是斜体就选用“Italic”否则选用“Normal”
 				font.IsItalic ? FontStyles.Italic : FontStyles.Normal,
 				//如果选中的字体是黑体就选用“Bold”否则选用“Normal”
@@ -345,7 +345,7 @@ namespace PieChartBuild
 					                             _ang2 = (ushort)normalModel.EndAngle
 				                             },
 				                      _scale = normalModel.SecterWidth,
-				                      _read = (Var)RegisterCompiler.BuildAddressValue(percentageAddress, services.RegisterTableService(), services.HmiProjectService(),
+				                      _read = RegisterCompiler.BuildAddressValue(percentageAddress, services.RegisterTableService(), services.HmiProjectService(),
 					                      services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()),
 				                      _dspCtrl = currentDisplayCondition
 			                      };
@@ -397,7 +397,7 @@ namespace PieChartBuild
 												  _bk = ToDeviceColor(channelColor),
 												  _pat = ToDeviceColor(channelColor)
 											  },
-										  _ft = (TFont)FontMapper.BuildTFont(normalModel.DataFontInfo, buildContext)
+										  _ft = FontMapper.BuildTFont(normalModel.DataFontInfo, buildContext)
 									  };
 				result._chInf.References.Add(pieChnPrm);
 			});
@@ -416,7 +416,7 @@ namespace PieChartBuild
 				// The write address is scaled per channel in the same way as the read address.
 				presentationPercentageAddress.WordCount = presentationPercentageAddress.WordCount * normalModel.ChannelNum;
 				result._outputPercent =
-					(Var)RegisterCompiler.BuildAddressValue(presentationPercentageAddress, services.RegisterTableService(), services.HmiProjectService(),
+					RegisterCompiler.BuildAddressValue(presentationPercentageAddress, services.RegisterTableService(), services.HmiProjectService(),
 						services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 			}
 
@@ -441,7 +441,7 @@ namespace PieChartBuild
 					break;
 				case BackgroundFillType.Texture:
 					BitHelper.SetBits(ref brushFlag, 0, 4, 1);
-					int index = TextureCollection.GetTextureIndex((string)backgroundAndBorderModel.Texture);
+					int index = TextureCollection.GetTextureIndex(backgroundAndBorderModel.Texture);
 					// The texture index is stored plus one. A returned index of -1 therefore
 					// stores 0.
 					BitHelper.SetBits(ref brushFlag, 8, 8, (uint)(index + 1));
@@ -713,7 +713,7 @@ namespace PieChartBuild
 		private static uint ToDeviceColor(object color)
 		{
 			// Colours are converted to the local device's colour depth.
-			return ColorHelper.ToColor((string)color, localDevice.ColorBits, ((BuildService)BuildService.Instance).UseBgrForCurrentModel());
+			return ColorHelper.ToColor((string)color, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -735,14 +735,14 @@ namespace PieChartBuild
 			{
 				IReadonlyText titleText = CreateReadonlyText(info.TitleTextUsingType, info.TitleFontInfo, info.TitleTextLibId, 0, info.TitleText,
 					buildContext.Services.LanguageService(), buildContext.Services.TextLibraryService());
-				yield return new FontText((IReadonlyFont)titleText.Font, titleText.Text);
+				yield return new FontText(titleText.Font, titleText.Text);
 			}
 
 			foreach (IPieChartChannelItem item in info.ChannelCollection)
 			{
 				IReadonlyText channelText = CreateReadonlyText(info.ChannelTextUsingType, info.ChannelFontInfo, info.ChannelTextLibId, item.ChannelId, item.ChannelText,
 					buildContext.Services.LanguageService(), buildContext.Services.TextLibraryService());
-				yield return new FontText((IReadonlyFont)channelText.Font, channelText.Text);
+				yield return new FontText(channelText.Font, channelText.Text);
 			}
 		}
 
@@ -766,12 +766,12 @@ namespace PieChartBuild
 				{
 					foreach (IReadonlyLanguageConfigItem languageItem in buildContext.Services.LanguageService().Languages)
 					{
-						string text = (string)TextLibraryExtensions.TryGetText(buildContext.Services.TextLibraryService(), info.TitleTextLibId, 0, languageItem.Id);
+						string text = TextLibraryExtensions.TryGetText(buildContext.Services.TextLibraryService(), info.TitleTextLibId, 0, languageItem.Id);
 						// Library entries with no text for a language are skipped, so no font pair
 						// is produced for them.
 						if (!string.IsNullOrEmpty(text))
 						{
-							yield return new FontText((IReadonlyFont)info.TitleFontInfo, text);
+							yield return new FontText(info.TitleFontInfo, text);
 						}
 					}
 				}
@@ -779,7 +779,7 @@ namespace PieChartBuild
 				{
 					foreach (string text in info.TitleText.Values)
 					{
-						yield return new FontText((IReadonlyFont)info.TitleFontInfo, text);
+						yield return new FontText(info.TitleFontInfo, text);
 					}
 				}
 			}
@@ -790,10 +790,10 @@ namespace PieChartBuild
 				{
 					foreach (IPieChartChannelItem item in info.ChannelCollection)
 					{
-						string text = (string)TextLibraryExtensions.TryGetText(buildContext.Services.TextLibraryService(), info.ChannelTextLibId, item.ChannelId, languageItem.Id);
+						string text = TextLibraryExtensions.TryGetText(buildContext.Services.TextLibraryService(), info.ChannelTextLibId, item.ChannelId, languageItem.Id);
 						if (!string.IsNullOrEmpty(text))
 						{
-							yield return new FontText((IReadonlyFont)info.ChannelFontInfo, text);
+							yield return new FontText(info.ChannelFontInfo, text);
 						}
 					}
 				}
@@ -804,7 +804,7 @@ namespace PieChartBuild
 				{
 					foreach (string text in item.ChannelText.Values)
 					{
-						yield return new FontText((IReadonlyFont)info.ChannelFontInfo, text);
+						yield return new FontText(info.ChannelFontInfo, text);
 					}
 				}
 			}

@@ -43,7 +43,7 @@ namespace PipelineBuild
 
             // The local device supplies the colour depth used for the fill brush and the border
             // colour.
-            var device = ((IReadonlyDeviceService)buildContext.Services.HmiProjectService()).GetLocalDevice();
+            var device = buildContext.Services.HmiProjectService().GetLocalDevice();
             try
             {
                 // ToDirectionCode runs here, before the try, so an unknown direction escapes as
@@ -56,8 +56,8 @@ namespace PipelineBuild
                     {
                         _graph = new TCmpGraph()
                         {
-                            _rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, vector),
-                            _dsp = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings,
+                            _rt = PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, vector),
+                            _dsp = ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings,
                                             buildContext.Services.RegisterTableService(),
                                             buildContext.Services.HmiProjectService(),
                                             buildContext.Services.AddressLabelService(),
@@ -111,7 +111,7 @@ namespace PipelineBuild
                 if (obj.GraphicsesProperty.UseGraph)
                 {
                     cmpPart._gId = GraphShadowExtensions.ResolveBuildId(obj.GraphicsesProperty, obj.DisplaySettings.Position.GetSize(), buildContext.Services.MacroManager());
-                    cmpPart._shd = (TShadow)GraphShadowExtensions.ComputeShadow(obj.GraphicsesProperty, 0, buildContext);
+                    cmpPart._shd = GraphShadowExtensions.ComputeShadow(obj.GraphicsesProperty, 0, buildContext);
                 }
 
                 //流れの表示
@@ -119,13 +119,11 @@ namespace PipelineBuild
                 {
                     //固定速度
                     case ValuesType.Constant:
-                        // The cast assumes the flow block settings are the normal model; any other
-                        // model throws and is reported through the catch below.
-                        cmpPart._read = (Var)VarFactory.IntToVar(((FlowBlockNormalModel)obj.FlowBlockSettings).ConstantSpeed);
+                        cmpPart._read = VarFactory.IntToVar(obj.FlowBlockSettings.ConstantSpeed);
                         break;
                     //速度アドレス指定
                     case ValuesType.Variables:
-                        cmpPart._read = (Var)RegisterCompiler.BuildAddressValue(((FlowBlockNormalModel)obj.FlowBlockSettings).FlowDirAddress,
+                        cmpPart._read = RegisterCompiler.BuildAddressValue(obj.FlowBlockSettings.FlowDirAddress,
                             buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(),
                             buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                         break;
@@ -137,7 +135,7 @@ namespace PipelineBuild
                     // Bit 16 marks that flow is gated by the trigger conditions. It is ORed onto
                     // the direction code, which only uses the low bits (0 to 3).
                     Torvoto.BitHelper.SetBitOn(ref cmpPart._pipeFlg, 16);
-                    var tc = ((FlowBlockNormalModel)obj.FlowBlockSettings).TriggerConditions;
+                    var tc = obj.FlowBlockSettings.TriggerConditions;
                     cmpPart._flowCtrl = new CondCtrl()
                     {
                         _logic = ConditionLogicExtensions.ToCondLogicOffsTab(tc, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(),
@@ -151,7 +149,7 @@ namespace PipelineBuild
                     // Bit 31 marks that a dynamic graph is attached; it sits apart from the
                     // direction code and the condition-flow bit.
                     Torvoto.BitHelper.SetBitOn(ref cmpPart._pipeFlg, 31);
-                    cmpPart._graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo,
+                    cmpPart._graph._graph._dyna = DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo,
                         buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(),
                         buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                 }
@@ -182,7 +180,7 @@ namespace PipelineBuild
                 // location pointing at the component's flow block tab, and the original exception
                 // is dropped.
                 var locationFrame = new LocationFrames();
-                locationFrame.ComponentLocationFrame = (ComponentLocationFrame)obj.GetLocationFrame();
+                locationFrame.ComponentLocationFrame = obj.GetLocationFrame();
                 locationFrame.TabItemLocationFrame = PipelineLocationTable.FlowBlockSettings;
                 throw locationFrame;
             }

@@ -30,8 +30,8 @@ namespace PlanLogBuilder
             // Bit 0 is always set; bit 1 marks running the start actions on power-on, bit 2 the
             // end actions. Both power-on flags give 7.
             var log = new PlanLog { _flag = 1u };
-            log._flag |= (uint)(((PlanTaskExcuteModel)startInfo).ExecuteOnPowerOn ? 2 : 0);
-            log._flag |= (uint)(((PlanTaskExcuteModel)endInfo).ExecuteOnPowerOn ? 4 : 0);
+            log._flag |= (uint)(startInfo.ExecuteOnPowerOn ? 2 : 0);
+            log._flag |= (uint)(endInfo.ExecuteOnPowerOn ? 4 : 0);
 
             // The pause variable is only compiled when control is enabled, so otherwise it stays
             // at its default.
@@ -42,8 +42,8 @@ namespace PlanLogBuilder
 
             FillPlanLog(model, buildContext, log);
 
-            log._ops1 = (OperGrps)TaskActionExtensions.BuildOperGroups(startInfo, buildContext);
-            log._snd1 = (SndInf)TaskActionExtensions.BuildSndInf(startInfo, buildContext);
+            log._ops1 = TaskActionExtensions.BuildOperGroups(startInfo, buildContext);
+            log._snd1 = TaskActionExtensions.BuildSndInf(startInfo, buildContext);
             return log;
         }
 
@@ -82,14 +82,14 @@ namespace PlanLogBuilder
                     throw new InvalidOperationException(string.Concat("未知的数据类型：", model.Model.ToString()));
             }
 
-            log._ops2 = (OperGrps)TaskActionExtensions.BuildOperGroups(endInfo, buildContext);
-            log._snd2 = (SndInf)TaskActionExtensions.BuildSndInf(endInfo, buildContext);
+            log._ops2 = TaskActionExtensions.BuildOperGroups(endInfo, buildContext);
+            log._snd2 = TaskActionExtensions.BuildSndInf(endInfo, buildContext);
         }
 
         private static Var CreateVar(object address, object buildContext)
         {
-            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
-            return (Var)RegisterCompiler.BuildAddressValue(
+            var services = ((IBuildContext)buildContext).Services;
+            return RegisterCompiler.BuildAddressValue(
                 address,
                 services.RegisterTableService(),
                 services.HmiProjectService(),

@@ -18,7 +18,7 @@ namespace PlanSegmentConversion
             // gives an empty segment, and a null list throws.
             foreach (var plan in plans)
             {
-                ((ReferenceList<PlanLog>)s).References.Add(PlanLogBuilder.PlanLogMapper.ToPlanLog(plan, context));
+                s.References.Add(PlanLogBuilder.PlanLogMapper.ToPlanLog(plan, context));
             }
             return s;
         }

@@ -27,7 +27,7 @@ namespace PlanTaskBuilding
 			// Configurations, so the original exception is not passed on.
 			try
 			{
-				return PlanSegmentExtensions.ToPlanSegment(((PlanTaskConfigModel)buildContext.Services.ConfigurationStore().PlanTaskConfig).PlanTaskInfos, buildContext);
+				return PlanSegmentExtensions.ToPlanSegment(buildContext.Services.ConfigurationStore().PlanTaskConfig.PlanTaskInfos, buildContext);
 			}
 			catch (Exception)
 			{

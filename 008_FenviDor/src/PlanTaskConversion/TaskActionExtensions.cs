@@ -28,7 +28,7 @@ namespace PlanTaskConversion
             // any reordering changes the runtime sequence.
             if (ReadIsSetBit(task))
             {
-                ((ReferenceList<Oper>)groups._ops).References.Add((Oper)CreateBitOper(
+                groups._ops.References.Add((Oper)CreateBitOper(
                     GetBitAddress(task), GetBitValue(task),
                     GetOperandOne(GetServices(context)),
                     GetOperandTwo(GetServices(context)),
@@ -40,7 +40,7 @@ namespace PlanTaskConversion
             // SettingValue, not a fixed byte.
             if (ReadIsSetByte(task))
             {
-                ((ReferenceList<Oper>)groups._ops).References.Add((Oper)CreateByteOper(
+                groups._ops.References.Add((Oper)CreateByteOper(
                     GetByteAddress(task), GetSettingValue(task),
                     GetOperandOne(GetServices(context)),
                     GetOperandTwo(GetServices(context)),
@@ -52,12 +52,12 @@ namespace PlanTaskConversion
             // checked against the project at this point.
             if (ReadIsUseMacro(task))
             {
-                ((ReferenceList<Oper>)groups._ops).References.Add((Oper)CreateMacroOper(GetMacroId(task)));
+                groups._ops.References.Add((Oper)CreateMacroOper(GetMacroId(task)));
             }
             // The false argument is passed unchanged for every popup window operation.
             if (ReadIsUsePopWindow(task))
             {
-                ((ReferenceList<Oper>)groups._ops).References.Add(Operations.OperationFactory.BuildWindowOperation(
+                groups._ops.References.Add(Operations.OperationFactory.BuildWindowOperation(
                     GetWindowId(task),
                     GetWindowOperand(GetServices(context)), false));
             }

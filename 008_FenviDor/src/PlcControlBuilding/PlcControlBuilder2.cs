@@ -26,7 +26,7 @@ namespace PlcControlBuilding
 			// Configurations, dropping the original exception.
 			try
 			{
-				return (PlcCtrSeg)PlcControlMapper.ToPlcCtrSeg(buildContext.Services.ConfigurationStore().PlcControlConfig, buildContext);
+				return PlcControlMapper.ToPlcCtrSeg(buildContext.Services.ConfigurationStore().PlcControlConfig, buildContext);
 			}
 			catch (Exception)
 			{

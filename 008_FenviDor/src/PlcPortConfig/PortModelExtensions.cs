@@ -53,15 +53,15 @@ namespace PlcPortConfig
             }
             if (port.Mode == ModeType.Slave)
             {
-                HmiServiceContainer services = (HmiServiceContainer) ((IBuildContext) buildContext).Services;
+                HmiServiceContainer services = ((IBuildContext) buildContext).Services;
                 // When an address station is used, the server id and slave number both come from
                 // the same address, through two separate compile calls.
                 streamArgs._serverId = port.UseServiceAddressStation
-                    ? (Var) RegisterCompiler.BuildAddressValue(port.ServiceAddressStation, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
-                    : (Var) VarFactory.UShortToVar((ushort) port.ServiceStation);
+                    ? RegisterCompiler.BuildAddressValue(port.ServiceAddressStation, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
+                    : VarFactory.UShortToVar((ushort) port.ServiceStation);
                 if (port.UseServiceAddressStation)
                 {
-                    streamArgs._slaveNo = (ushort) AddressWidgetExtensions.CreateAddressEntry((IRegisterTable) services.RegisterTableService(), (AddressModel) port.ServiceAddressStation, (IReadonlyDeviceService) services.HmiProjectService(), (IReadonlyAddressLabelService) services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    streamArgs._slaveNo = (ushort) AddressWidgetExtensions.CreateAddressEntry(services.RegisterTableService(), port.ServiceAddressStation, services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
                 else
                 {
@@ -72,7 +72,7 @@ namespace PlcPortConfig
             {
                 // Master mode needs the PLC's serial driver entry; a missing one stops the build
                 // with an exception.
-                SerialPLCConfig destGroup = (SerialPLCConfig) PLCConfigManager.GetSerialPLCConfig(port.PLCID);
+                SerialPLCConfig destGroup = PLCConfigManager.GetSerialPLCConfig(port.PLCID);
                 if (destGroup == null)
                 {
                     throw new InvalidOperationException("找不到指定的串口plc信息:" + port.PLCID.ToString());

@@ -26,14 +26,14 @@ namespace PlcRemotePrmMapping
             if (remoteType == HMIAddressSources.IP)
             {
                 remote.Flag = 0;
-                remote.Ip = (Var)VariableResolver.ResolveVar(((EthernetPLCModel)a).IPAddressInputInfo, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
-                remote.Port = (Var)DataValueConverter.ToVariable(((EthernetPLCModel)a).IPPort, DataType.Word, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
+                remote.Ip = VariableResolver.ResolveVar(((EthernetPLCModel)a).IPAddressInputInfo, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
+                remote.Port = DataValueConverter.ToVariable(((EthernetPLCModel)a).IPPort, DataType.Word, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
             }
             else if (remoteType == HMIAddressSources.FlexLink)
             {
                 // A link id replaces the address, so Ip and Port stay unset in this mode.
                 remote.Flag = 1;
-                remote.Lnk = (Var)DataValueConverter.ToVariable(((EthernetPLCModel)a).FlexLINKInfo, DataType.String, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
+                remote.Lnk = DataValueConverter.ToVariable(((EthernetPLCModel)a).FlexLINKInfo, DataType.String, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
             }
 
             if (((EthernetPLCModel)a).AdvanceSetting.WordOrder == 1)

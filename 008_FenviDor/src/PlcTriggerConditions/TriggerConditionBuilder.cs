@@ -84,13 +84,13 @@ namespace PlcTriggerConditions
 
 		private static HmiServiceContainer GetServices(object buildContext)
 		{
-			return (HmiServiceContainer)((IBuildContext)buildContext).Services;
+			return ((IBuildContext)buildContext).Services;
 		}
 
 		private static Var CreateVariable(object address, object buildContext)
 		{
 			var services = GetServices(buildContext);
-			return (Var)RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+			return RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 		}
 	}
 }

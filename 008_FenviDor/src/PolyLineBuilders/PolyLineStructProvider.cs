@@ -33,7 +33,7 @@ namespace PolyLineBuilders
         {
             // Always yields exactly one record, with record kind 257, distinct from the polygon's
             // 259.
-            yield return new Tuple<uint, StructBase>(257u, (StructBase)PolyLineBuilder.BuildCompiledLine(_model, buildContext, offset, extendedColor));
+            yield return new Tuple<uint, StructBase>(257u, PolyLineBuilder.BuildCompiledLine(_model, buildContext, offset, extendedColor));
         }
     }
 }

@@ -32,7 +32,7 @@ namespace PolygonBuilders
         public IEnumerable<Tuple<uint, StructBase>> Build(Vector offset, double width, double height, GraphStateModel extendedColor, IBuildContext buildContext)
         {
             // Always yields exactly one record, with record kind 259.
-            yield return new Tuple<uint, StructBase>(259u, (StructBase)PolygonBuildExtensions.ToCmpPolygon(_model, buildContext, offset, extendedColor));
+            yield return new Tuple<uint, StructBase>(259u, PolygonBuildExtensions.ToCmpPolygon(_model, buildContext, offset, extendedColor));
         }
     }
 }

@@ -17,7 +17,7 @@ namespace PrintLayout
             // context type, so settings must be a PrinttingSettingModel and buildContext an
             // IBuildContext.
             var model = (PrinttingSettingModel)settings;
-            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
+            var services = ((IBuildContext)buildContext).Services;
             var listPrint = new ListPrint();
             // Max, min and average map to flag bits 9, 8 and 10; a setting left off keeps its bit
             // as ListPrint starts it.
@@ -31,16 +31,16 @@ namespace PrintLayout
             // value.
             if (model.IsPrintHeader)
             {
-                listPrint._headWinNo = ((IWindowLookup)services.WindowManager())
+                listPrint._headWinNo = services.WindowManager()
                     .GetWindowBuildId(model.HeaderWindow);
             }
             if (model.IsPrintFooter)
             {
-                listPrint._footWinNo = ((IWindowLookup)services.WindowManager())
+                listPrint._footWinNo = services.WindowManager()
                     .GetWindowBuildId(model.FooterWindow);
             }
             // The trigger address is resolved every time, whatever the print options.
-            listPrint._trig = (Var)RegisterCompiler.BuildAddressValue(
+            listPrint._trig = RegisterCompiler.BuildAddressValue(
                                 model.TriggerAddress,
                                 services.RegisterTableService(),
                                 services.HmiProjectService(),

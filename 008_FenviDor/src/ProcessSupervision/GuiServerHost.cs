@@ -82,8 +82,8 @@ namespace ProcessSupervision
             if (shutdownTimer == null)
             {
                 // Minutes are converted to milliseconds, so 15 minutes gives 15 * 60 * 1000 =
-                // 900000 ms; the product is formed in long before the cast to double.
-                shutdownTimer = new Timer((double)(minutes * 60L * 1000L));
+                // 900000 ms; the product is formed in long before it becomes a double.
+                shutdownTimer = new Timer(minutes * 60L * 1000L);
                 shutdownTimer.Elapsed += OnShutdownTimerElapsed;
                 // The timer fires once; Start on a later launch re-arms the same instance instead
                 // of creating another.

@@ -55,7 +55,7 @@ namespace ProcessWatchdog {
   void StartIdleTimer(Int64 minutes) {
    if (idleTimer == null) {
     // Converts minutes to milliseconds, e.g. 15 gives 900000.
-    idleTimer = new Timer((Double)(minutes * 60L * 1000L));
+    idleTimer = new Timer(minutes * 60L * 1000L);
     idleTimer.Elapsed += OnIdleTimerElapsed;
     // One-shot timer; StartIdleTimer restarts it on a later call instead of creating a second one.
     idleTimer.AutoReset = false;

@@ -72,7 +72,7 @@ namespace ProjectDecompiling
 
 			PerfLog.StartPerfLog("Decompile.Load Start");
 			//load global config
-			var globalConfigModel = (GlobalConfigModel)GlobalConfigModel.Load(HmiPathManager.Configurations.GetGlobalConfigFileName(projectDirectory));
+			var globalConfigModel = GlobalConfigModel.Load(HmiPathManager.Configurations.GetGlobalConfigFileName(projectDirectory));
 			PerfLog.EndPerfLog("Decompile.Load Start");
 			//not need decompile,skip decompile
 			if( globalConfigModel.DecompileIsEnabled == false  )
@@ -132,7 +132,7 @@ namespace ProjectDecompiling
 				return true;
 			}
 
-			binDirectory = (DirectoryName) PathProvider.BinDirectory ( (string) projectDirectory );
+			binDirectory = PathProvider.BinDirectory ( (string) projectDirectory );
 			tempSubBinDirectory = Path.Combine ( (string) projectDirectory, "Bin_temp" );
 
 			try
@@ -181,7 +181,7 @@ namespace ProjectDecompiling
 				// fails.
 				for ( int subCpuIndex = 0 ; subCpuIndex < hMIConfig.SubCPUs.Count ; subCpuIndex++)
 				{
-					subCpuFolder = Path.Combine ( (string) projectDirectory, (string) PathProvider.GetBinSubdirectory( subCpuIndex )) ;
+					subCpuFolder = Path.Combine ( (string) projectDirectory, PathProvider.GetBinSubdirectory( subCpuIndex )) ;
 
 					// sub cpu folder -> bin move
 					for ( int i = 0 ; i < retryCount ; ++i)
@@ -251,11 +251,11 @@ namespace ProjectDecompiling
 					}
 				}
 				// temp bin -> bin move
-				if( Directory.Exists ( (string)tempSubBinDirectory ) )
+				if( Directory.Exists ( tempSubBinDirectory ) )
 				{
 					if ( !Directory.Exists ( (string) binDirectory ) )
 					{
-						Directory.Move ( (string)tempSubBinDirectory, (string)binDirectory );
+						Directory.Move ( tempSubBinDirectory, (string)binDirectory );
 					}
 				}
 			}

@@ -33,9 +33,7 @@ namespace QrCodeBuilding
 
             try
             {
-                // The cast throws if the context does not carry an HmiServiceContainer, which also
-                // ends up in the location report.
-                var services = (HmiServiceContainer)buildContext.Services;
+                var services = buildContext.Services;
                 var dataPool = services.RegisterTableService();
                 var project = services.HmiProjectService();
                 var addressLabels = services.AddressLabelService();
@@ -50,8 +48,8 @@ namespace QrCodeBuilding
                             _graph =
                                 new TCmpGraph
                                 {
-                                    _rt = (Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, offset),
-                                    _dsp = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, dataPool, project, addressLabels, tagLibrary, sessionCache)
+                                    _rt = PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, offset),
+                                    _dsp = ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, dataPool, project, addressLabels, tagLibrary, sessionCache)
                                 }
                         }
                 };
@@ -124,16 +122,16 @@ namespace QrCodeBuilding
                         throw new InvalidEnumArgumentException();
                 }
 
-                tmp._trig._x = (Var)RegisterCompiler.BuildAddressValue(normalInfo.TriggerAddress, dataPool, project, addressLabels, tagLibrary, sessionCache);
+                tmp._trig._x = RegisterCompiler.BuildAddressValue(normalInfo.TriggerAddress, dataPool, project, addressLabels, tagLibrary, sessionCache);
 
-                tmp._read = (Var)RegisterCompiler.BuildAddressValue(normalInfo.Address, dataPool, project, addressLabels, tagLibrary, sessionCache);
+                tmp._read = RegisterCompiler.BuildAddressValue(normalInfo.Address, dataPool, project, addressLabels, tagLibrary, sessionCache);
                 // Clears the 4-bit field at bit 12 of the compiled data address, whatever the
                 // address compiler put there.
                 Torvoto.BitHelper.SetBits(ref tmp._read._flag, 12, 4, 0);
 
                 if (obj.DynamicGraphInfo.UseDynamicGraph)
                 {
-                    tmp._graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo, dataPool, project, addressLabels, tagLibrary, sessionCache);
+                    tmp._graph._graph._dyna = DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo, dataPool, project, addressLabels, tagLibrary, sessionCache);
                 }
 
                 return tmp;
@@ -145,8 +143,8 @@ namespace QrCodeBuilding
                 // original exception is not passed on.
                 throw new LocationFrames
                 {
-                    ComponentLocationFrame = (ComponentLocationFrame)obj.GetLocationFrame(),
-                    TabItemLocationFrame = (TabItemLocationFrame)QRCodeLocationTable.NormalInfo
+                    ComponentLocationFrame = obj.GetLocationFrame(),
+                    TabItemLocationFrame = QRCodeLocationTable.NormalInfo
                 };
             }
         }

@@ -129,7 +129,7 @@ namespace RebuildOperations
             }
             catch (System.IO.IOException ex)
             {
-                errorCallback(new Error((string)null, ex));
+                errorCallback(new Error(null, ex));
                 return;
             }
 

@@ -187,7 +187,7 @@ namespace RecipeDisplayBuilders
 			var context = (IBuildContext)b;
 			var recipeItemSetting = (RecipeItemSettingData)c;
 			var fontCollection = f;
-			var languageService = (IReadonlyLanguageConfigService)((HmiServiceContainer)context.Services).LanguageService();
+			var languageService = (IReadonlyLanguageConfigService)context.Services.LanguageService();
 			foreach (IReadonlyLanguageConfigItem languageInfo in languageService.Languages)
 			{
 				int languageId = languageInfo.Id;
@@ -202,7 +202,7 @@ namespace RecipeDisplayBuilders
 				}
 				else
 				{
-					var textLibrary = (IReadonlyTextLibraryService)((HmiServiceContainer)context.Services).TextLibraryService();
+					var textLibrary = (IReadonlyTextLibraryService)context.Services.TextLibraryService();
 					titleText = textLibrary.TryGetText(recipeItemSetting.TitleDescriptionId, 0, languageId);
 				}
 
@@ -249,7 +249,7 @@ namespace RecipeDisplayBuilders
 			var currentModel = (RecipeDisplayModel)a;
 			var text = (string)b;
 			var context = (IBuildContext)c;
-			var languageService = (IReadonlyLanguageConfigService)((HmiServiceContainer)context.Services).LanguageService();
+			var languageService = (IReadonlyLanguageConfigService)context.Services.LanguageService();
 			foreach (IReadonlyLanguageConfigItem languageInfo in languageService.Languages)
 			{
 				FontText dataInfoGraphic;

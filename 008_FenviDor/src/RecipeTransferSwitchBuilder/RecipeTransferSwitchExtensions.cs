@@ -16,13 +16,13 @@ namespace RecipeTransferSwitchBuilder
     static class RecipeTransferSwitchExtensions
     {
         /// <summary>
-        /// selfValue must be a RecipeTransferSwitchActionData and applyParameter an IBuildContext
-        /// whose Services is an HmiServiceContainer, or the casts throw.
+        /// selfValue must be a RecipeTransferSwitchActionData and applyParameter an IBuildContext,
+        /// or the casts throw.
         /// </summary>
         public static Oper BuildRecipeTransferOper(this Object selfValue, Object applyParameter)
         {
             Oper result = new Oper();
-            HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)applyParameter).Services;
+            HmiServiceContainer services = ((IBuildContext)applyParameter).Services;
 
             // Picks the operation code for the transfer type. Parameter upload and download use
             // the 0x80x range, and every other recipe action uses 0x901 to 0x911 in enum order.
@@ -108,8 +108,8 @@ namespace RecipeTransferSwitchBuilder
             {
                 // A set RecipeId is turned into the project's numeric formula id and stored as a
                 // Var in the same slot that would otherwise hold the address.
-                result._prm[0] = (Var)Torvoto.Encoding.Conversion.VarFactory.UIntToVar(
-                                        ((IFormulaRegistry)services.ProjectSettingsService()).GetFormulaId(((RecipeTransferSwitchActionData)selfValue).RecipeId));
+                result._prm[0] = Torvoto.Encoding.Conversion.VarFactory.UIntToVar(
+                                        services.ProjectSettingsService().GetFormulaId(((RecipeTransferSwitchActionData)selfValue).RecipeId));
             }
 
             // Only upload and download carry the data address in the second parameter. With an

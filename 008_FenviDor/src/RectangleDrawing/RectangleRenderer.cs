@@ -42,7 +42,7 @@ namespace RectangleDrawing
         {
             // Type code 258 tags the record as a rectangle; the shape is placed at the given
             // offset with the given state colours.
-            yield return new Tuple<uint, StructBase>(258u, (StructBase)GraphicsConversionExtensions.CreateRectangleGraph(this.model, buildContext, offset, extendedColor));
+            yield return new Tuple<uint, StructBase>(258u, GraphicsConversionExtensions.CreateRectangleGraph(this.model, buildContext, offset, extendedColor));
         }
     }
 }

@@ -98,7 +98,7 @@ namespace RegisterLibraryBuild
                                         buildContext.Services.AddressLabelService(),
                                         buildContext.Services.DeviceTagLibraryService(),
                                         buildContext.Services.SessionCache(),
-                                        ((RegisterDescriptor)controller.GetOwnerKey()).IsReadOnly())));
+                                        controller.GetOwnerKey().IsReadOnly())));
                         }
 
                         // ReSharper disable once PossibleNullReferenceException

@@ -42,7 +42,7 @@ namespace RemoteBuilding
 				throw new ArgumentNullException("buildContext");
 			}
 			buildContext.ReportMessage(string.Format(this.stringParser.Parse("${res:Build_BuildingMessage}"), this.stringParser.Parse("${res:FenviDor.Project.CommunicationName}")));
-			HMIProjectModel hMIProjectModel = (HMIProjectModel)((IDeviceModelService)buildContext.Services.HmiProjectService()).Model;
+			HMIProjectModel hMIProjectModel = buildContext.Services.HmiProjectService().Model;
 			// Indexes are consecutive and assigned in add order, so panels take 1..n and
 			// controllers follow; a ushort wraps past 65535 entries without an error.
 			ushort index = 0;
@@ -55,15 +55,15 @@ namespace RemoteBuilding
 			remoteSeg._rmts.Items.Add(new LibFrmItem<RemotePrm>(index, CreateDefaultPrm()));
 			// Panels must be added before controllers, since each entry's index depends on its
 			// position in this sequence.
-			foreach (EthernetHMIModel hmiModel in ((EthernetConnectionModel)hMIProjectModel.EthernetConnectionInfo).EthernetHMIInfos)
+			foreach (EthernetHMIModel hmiModel in hMIProjectModel.EthernetConnectionInfo.EthernetHMIInfos)
 			{
 				index = (ushort)(index + 1);
-				remoteSeg._rmts.Items.Add(new LibFrmItem<RemotePrm>(index, (RemotePrm)HmiRemotePrmFactory.CreateRemotePRM(hmiModel, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
+				remoteSeg._rmts.Items.Add(new LibFrmItem<RemotePrm>(index, HmiRemotePrmFactory.CreateRemotePRM(hmiModel, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
 			}
-			foreach (EthernetPLCModel plcModel in ((EthernetConnectionModel)hMIProjectModel.EthernetConnectionInfo).EthernetPLCInfos)
+			foreach (EthernetPLCModel plcModel in hMIProjectModel.EthernetConnectionInfo.EthernetPLCInfos)
 			{
 				index = (ushort)(index + 1);
-				remoteSeg._rmts.Items.Add(new LibFrmItem<RemotePrm>(index, (RemotePrm)PlcRemotePrmFactory.CreateRemotePRM(plcModel, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
+				remoteSeg._rmts.Items.Add(new LibFrmItem<RemotePrm>(index, PlcRemotePrmFactory.CreateRemotePRM(plcModel, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
 			}
 			return remoteSeg;
 		}

@@ -31,7 +31,7 @@ namespace SampleBuilding
             try
             {
                 var services = buildContext.Services;
-                var dataSampleInfoManagement = (IDataSampleService)((HmiServiceContainer)services).DataSampleService();
+                var dataSampleInfoManagement = services.DataSampleService();
                 
                 var retVal = new SmpSeg();
 
@@ -45,10 +45,10 @@ namespace SampleBuilding
                         continue;
 
                     if (sample.ChannelConfigInfo != null &&
-                        ((DataSampleChannelSettingModel)sample.ChannelConfigInfo).ChannelInfos != null)
+                        sample.ChannelConfigInfo.ChannelInfos != null)
                     {
                         //increase dataSampleChannelTotalCount with the number of data sample channel
-                        dataSampleChannelTotalCount = dataSampleChannelTotalCount + ((DataSampleChannelSettingModel)sample.ChannelConfigInfo).ChannelInfos.Count;
+                        dataSampleChannelTotalCount = dataSampleChannelTotalCount + sample.ChannelConfigInfo.ChannelInfos.Count;
                     }
 
                     //get all data sample file through data sample id
@@ -57,11 +57,11 @@ namespace SampleBuilding
 
                     // Convert.ToUInt32 throws on a negative or non-numeric file number and turns
                     // null into 0, so a missing file number yields record 0.
-                    retVal.References.Add((SmpLog)SmpLogBuilder.BuildSmpLog(sample, Convert.ToUInt32(dataSampleFile), buildContext));
+                    retVal.References.Add(SmpLogBuilder.BuildSmpLog(sample, Convert.ToUInt32(dataSampleFile), buildContext));
                 }
                 // The count covers only samples with channel settings; samples without them add
                 // zero but still get a log record.
-                UsageInfoHelper.UpdateUsageInfoResCount((int)UsageInfoHelper.ResType.UserDataSampleCount, dataSampleChannelTotalCount);
+                UsageInfoHelper.UpdateUsageInfoResCount(UsageInfoHelper.ResType.UserDataSampleCount, dataSampleChannelTotalCount);
 
                 // Runs only after every log record is built, so a failure in any sample saves no
                 // metadata; null entries are passed on as well.

@@ -37,7 +37,7 @@ namespace ScaleDataConversion
              // are enabled (flag bit 3); otherwise they are written as 0 and a default TFont.
              scaleInf._nInts=(uint)(( IsUseFlag(a)) ?(int)ToUInt32FromInt(GetInteger(a)): 0);
              scaleInf._nDecs=(uint)(( IsUseFlag(a)) ?(int)ToUInt32FromInt(GetDecimal(a)): 0);
-           scaleInf._ft=((TFont)(( IsUseFlag(a)) ?(TFont)(ResolveFont(GetFontInfo(a),b)) : new TFont()));
+           scaleInf._ft=( IsUseFlag(a)) ?(TFont)(ResolveFont(GetFontInfo(a),b)) : new TFont();
              return scaleInf;
         }
         public static Arc ToArc(this object a)
@@ -71,23 +71,23 @@ namespace ScaleDataConversion
         {
                 if (IsLineUsed(GetLineStyle(a)))
                 {
-                    ((ScaleInf)b)._flag |= (uint)(1 << 0);
+                    ((ScaleInf)b)._flag |= 1 << 0;
                 }
                 if (IsUseAxis(a))
                 {
-                    ((ScaleInf)b)._flag |= (uint)(1 << 1);
+                    ((ScaleInf)b)._flag |= 1 << 1;
                 }
                 if (IsUseSubScale(a))
                 {
-                    ((ScaleInf)b)._flag |= (uint)(1 << 2);
+                    ((ScaleInf)b)._flag |= 1 << 2;
                 }
                 if (IsUseFlag(a))
                 {
-                    ((ScaleInf)b)._flag |= (uint)(1 << 3);
+                    ((ScaleInf)b)._flag |= 1 << 3;
                     // Reverse (bit 4) is only recorded when labels (bit 3) are enabled.
                     if (IsReverse(a))
                     {
-                        ((ScaleInf)b)._flag |= (uint)(1 << 4);
+                        ((ScaleInf)b)._flag |= 1 << 4;
                     }
                 }
 
@@ -99,19 +99,19 @@ namespace ScaleDataConversion
                         // Vertical leaves bits 8-9 at 0; the `0 << n` ORs change nothing and only
                         // document the zero encoding.
                         case FenviDor.GraphicsDesigner.Presentation.Shapes.ScaleType.Vertical:
-                            ((ScaleInf)b)._flag |= (uint)(0 << 8);
+                            ((ScaleInf)b)._flag |= 0 << 8;
                             switch (GetScalePositionType(a))
                             {
                                 // Left, Top and Outer all mean bit 11 clear; Right, Bottom and
                                 // Inner set bit 11; Center sets bit 12 instead.
                                 case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Left:
-                                    ((ScaleInf)b)._flag |= (uint)(0 << 11);
+                                    ((ScaleInf)b)._flag |= 0 << 11;
                                 return;
                                 case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Right:
-                                    ((ScaleInf)b)._flag |= (uint)(1 << 11);
+                                    ((ScaleInf)b)._flag |= 1 << 11;
                                 return;
                                 case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Center:
-                                    ((ScaleInf)b)._flag |= (uint)(1 << 12);
+                                    ((ScaleInf)b)._flag |= 1 << 12;
                                 return;
                                 // A position that does not belong to the scale type (for example
                                 // Top on a vertical scale) is rejected rather than encoded.
@@ -119,17 +119,17 @@ namespace ScaleDataConversion
                                     throw new InvalidOperationException("ScalePositionType数据异常:" + GetScalePositionType(a));
                             }
                         case FenviDor.GraphicsDesigner.Presentation.Shapes.ScaleType.Horizontal:
-                            ((ScaleInf)b)._flag |= (uint)(1 << 8);
+                            ((ScaleInf)b)._flag |= 1 << 8;
                             switch (GetScalePositionType(a))
                             {
                                 case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Up:
-                                    ((ScaleInf)b)._flag |= (uint)(0 << 11);
+                                    ((ScaleInf)b)._flag |= 0 << 11;
                                 return;
                                 case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Down:
-                                    ((ScaleInf)b)._flag |= (uint)(1 << 11);
+                                    ((ScaleInf)b)._flag |= 1 << 11;
                                 return;
                                 case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Center:
-                                    ((ScaleInf)b)._flag |= (uint)(1 << 12);
+                                    ((ScaleInf)b)._flag |= 1 << 12;
                                 return;
                                 default:
                                     throw new InvalidOperationException("ScalePositionType数据异常:" + GetScalePositionType(a));
@@ -138,17 +138,17 @@ namespace ScaleDataConversion
                         // tells them apart.
                         case FenviDor.GraphicsDesigner.Presentation.Shapes.ScaleType.Arc:
                         case FenviDor.GraphicsDesigner.Presentation.Shapes.ScaleType.Circle:
-                            ((ScaleInf)b)._flag |= (uint)(((1 << 8) | (1 << 9)));
+                            ((ScaleInf)b)._flag |= ((1 << 8) | (1 << 9));
                             switch (GetScalePositionType(a))
                             {
                                 case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Outside:
-                                    ((ScaleInf)b)._flag |= (uint)(0 << 11);
+                                    ((ScaleInf)b)._flag |= 0 << 11;
                                 return;
                                 case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Inside:
-                                    ((ScaleInf)b)._flag |= (uint)(1 << 11);
+                                    ((ScaleInf)b)._flag |= 1 << 11;
                                 return;
                                 case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Center:
-                                    ((ScaleInf)b)._flag |= (uint)(1 << 12);
+                                    ((ScaleInf)b)._flag |= 1 << 12;
                                 return;
                                 default:
                                     throw new InvalidOperationException("ScalePositionType数据异常:" + GetScalePositionType(a));
@@ -172,7 +172,7 @@ namespace ScaleDataConversion
             if (a==ScaleValueType.Constant)
             {
 
-                return ((Var)(CreateConstantScaleVar(b, (object)c)));
+                return ((Var)(CreateConstantScaleVar(b, c)));
             }
             else
             {

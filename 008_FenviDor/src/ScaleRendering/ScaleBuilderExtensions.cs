@@ -108,7 +108,7 @@ namespace ScaleRendering
                 var services = ((IBuildContext)context).Services;
                 // Slot 0 holds the minimum and slot 1 the maximum, each converted with its own
                 // variable's data type, so the two limits may differ in type.
-                v._lmts[0] = (Var)VariableValueConversion.VariableConverter.ConvertNumberModel(
+                v._lmts[0] = VariableValueConversion.VariableConverter.ConvertNumberModel(
                     m.Minimum,
                     m.Minimum.Variable.DataType,
                     services.RegisterTableService(),
@@ -116,7 +116,7 @@ namespace ScaleRendering
                     services.AddressLabelService(),
                     services.DeviceTagLibraryService(),
                     services.SessionCache());
-                v._lmts[1] = (Var)VariableValueConversion.VariableConverter.ConvertNumberModel(
+                v._lmts[1] = VariableValueConversion.VariableConverter.ConvertNumberModel(
                     m.Maximum,
                     m.Maximum.Variable.DataType,
                     services.RegisterTableService(),
@@ -182,7 +182,7 @@ namespace ScaleRendering
             // Time axis labels always get 10 integer digits and no decimal count, while the value
             // axis takes its digit counts from the model.
             v._nInts = (uint)(m.IsXMark ? 10 : 0);
-            v._ft = m.IsXMark ? (TFont)FontRecords.FontMapper.BuildTFont(m.XFontInfo, context) : new TFont();
+            v._ft = m.IsXMark ? FontRecords.FontMapper.BuildTFont(m.XFontInfo, context) : new TFont();
             // Grid pen 0 uses flag 1 and pen 1 uses flag 3, both in the grid colour. With the grid
             // off, both stay default pens.
             v._gridPens[0] = m.IsXShowGird ? new TPen()
@@ -254,7 +254,7 @@ namespace ScaleRendering
 
             // A default font is written when labels are off, so the descriptor keeps a fixed
             // layout.
-            scaleInfo._ft = m.IsYMark ? (TFont)FontRecords.FontMapper.BuildTFont(m.YFontInfo, context) : new TFont();
+            scaleInfo._ft = m.IsYMark ? FontRecords.FontMapper.BuildTFont(m.YFontInfo, context) : new TFont();
             scaleInfo._gridPens[0] = m.IsYShowGird ? new TPen()
             {
                 _c = ColorHelper.ToColor(m.YGridColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),

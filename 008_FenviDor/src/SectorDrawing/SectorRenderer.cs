@@ -40,7 +40,7 @@ namespace SectorDrawing
         public IEnumerable<Tuple<uint, StructBase>> Build(Vector offset, double scale, double fontSize, GraphStateModel extendedColor, BuildContexts.IBuildContext buildContext)
         {
             // Type code 262 tags the record as a sector, distinct from the rectangle's 258.
-            yield return new Tuple<uint, StructBase>(262u, (StructBase)PieGraphHelpers.BuildPieGraph(this.model, buildContext, offset, extendedColor));
+            yield return new Tuple<uint, StructBase>(262u, PieGraphHelpers.BuildPieGraph(this.model, buildContext, offset, extendedColor));
         }
     }
 }

@@ -36,8 +36,8 @@ namespace SectorPresentation
             // Because this is an iterator, the record is built only when the sequence is
             // enumerated, and again on every enumeration. Type 262 is the sector record type, and
             // the fourth argument is always passed as null.
-            yield return new Tuple<uint, StructBase>((uint)262, 
-                                                      (StructBase)PieGraphHelpers.BuildPieGraph(_model, buildContext, offset, null)
+            yield return new Tuple<uint, StructBase>(262, 
+                                                      PieGraphHelpers.BuildPieGraph(_model, buildContext, offset, null)
                                                                                                                      );
         }
     }

@@ -30,7 +30,7 @@ namespace SectorRingExport {
                                                               IBuildContext buildContext ) {
             // scaleX and scaleY are not applied here; only offset and extendedColor reach the pie
             // builder.
-            yield return new Tuple<uint, StructBase>( 262u, (StructBase) PieGraphBuilder.CreatePieStruct( _model, buildContext, offset, extendedColor ) );
+            yield return new Tuple<uint, StructBase>( 262u, PieGraphBuilder.CreatePieStruct( _model, buildContext, offset, extendedColor ) );
         }
     }
 }

@@ -31,7 +31,7 @@ namespace SectorRingPresentation
         public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems(Vector offset, IBuildContext buildContext)
         {
             // Built lazily on each enumeration, with the same record type as plain sectors.
-            yield return new Tuple<uint, StructBase>((uint)262, (StructBase)PieGraphBuilder.CreatePieStruct(_model, buildContext, offset, null));
+            yield return new Tuple<uint, StructBase>(262, PieGraphBuilder.CreatePieStruct(_model, buildContext, offset, null));
         }
     }
 }

@@ -312,7 +312,7 @@ namespace SingleSelectorBuild
       }
       // The event data table is attached, and bit 9 set, only when at least one record produced
       // event items. An empty table leaves _datInf at its default.
-      if (GetCount(((ReferenceList<EvtDatInf>)datInf).References) > 0)
+      if (GetCount(datInf.References) > 0)
       {
         button._operPrm._datInf = datInf;
         Torvoto.BitHelper.SetBitOn(ref button._operPrm._flag, 9);
@@ -604,9 +604,9 @@ namespace SingleSelectorBuild
                 out label);
               // Only records that resolve to at least one event item go into the event data table.
               // The message entry is added either way.
-              if (GetEvtItemCount(((ReferenceList<EvtDatItm>)recordInfo._dats).References) > 0)
+              if (GetEvtItemCount(recordInfo._dats.References) > 0)
               {
-                ((ReferenceList<EvtDatInf>)f).References.Add(recordInfo);
+                f.References.Add(recordInfo);
               }
 
               var contents = ((TitleSettingModel)GetOperationMessage(GetControlSettings(a))).TitleSettingContentInfos;

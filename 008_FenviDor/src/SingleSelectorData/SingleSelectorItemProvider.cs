@@ -62,7 +62,7 @@ namespace SingleSelectorData
                 }
                 else
                 {
-                    list.Add(new FontText(selectorModel.SettingInfo.FontModel, (string)FontCache.FontCacheBuilder.AllTextMarker));
+                    list.Add(new FontText(selectorModel.SettingInfo.FontModel, FontCache.FontCacheBuilder.AllTextMarker));
                     
                 }
 

@@ -44,11 +44,11 @@ namespace SingleSelectorTextBuilder
 			}
 
 			result._txt = stateModel.ResolveText(settingModel, buildContext);
-			result._stateVal = (Var) VarFactory.ObjectToVar(dataType,
+			result._stateVal = VarFactory.ObjectToVar(dataType,
 				((SingleSelectorStateModel) stateModel).CorrespondingValue);
 			// The shadow is built even when the flag is clear, so it is always attempted
 			// regardless of UseShadowEffects.
-			result._shd = (TShadow) ShadowBuildHelpers2.BuildShadow((GraphStateModel) shadowEffectModel, (IBuildContext) buildContext);
+			result._shd = ShadowBuildHelpers2.BuildShadow((GraphStateModel) shadowEffectModel, (IBuildContext) buildContext);
 			return result;
 		}
 
@@ -67,7 +67,7 @@ namespace SingleSelectorTextBuilder
 			}
 
 			result._txt = stateModel.ResolveText(settingModel, buildContext);
-			result._shd = (TShadow) ShadowBuildHelpers2.BuildShadow((GraphStateModel) shadowEffectModel, (IBuildContext) buildContext);
+			result._shd = ShadowBuildHelpers2.BuildShadow((GraphStateModel) shadowEffectModel, (IBuildContext) buildContext);
 			return result;
 		}
 
@@ -89,8 +89,7 @@ namespace SingleSelectorTextBuilder
 		{
 			Text result = new Text();
 			using (IEnumerator<IReadonlyLanguageConfigItem> enumerator =
-				((IEnumerable<IReadonlyLanguageConfigItem>)
-					((IReadonlyLanguageConfigService) GetServices(buildContext).LanguageService()).Languages)
+				GetServices(buildContext).LanguageService().Languages
 				.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
@@ -100,12 +99,11 @@ namespace SingleSelectorTextBuilder
 					// configured font; SingleOrDefault throws if a state holds two entries with
 					// the same LanguageSN.
 					SingleSelectorLanguageTextModel singleSelectorLanguageTextModel =
-						((IEnumerable<SingleSelectorLanguageTextModel>)
-							((SingleSelectorStateModel) stateModel).LanguageTextInfos)
+						((SingleSelectorStateModel) stateModel).LanguageTextInfos
 						.SingleOrDefault(t => t.LanguageSN == languageInfo.Id);
-					result.Fonts.Add((TFont) (singleSelectorLanguageTextModel != null
+					result.Fonts.Add(singleSelectorLanguageTextModel != null
 						? FontMapper.BuildTFont(singleSelectorLanguageTextModel.FontInfo, buildContext)
-						: FontMapper.BuildTFont(languageInfo.Font, buildContext)));
+						: FontMapper.BuildTFont(languageInfo.Font, buildContext));
 					// Exactly one font and one text parameter are added per configured language,
 					// so Fonts and TxtPrms stay index-aligned with the language list.
 					TxtPrm item = new TxtPrm();
@@ -115,7 +113,7 @@ namespace SingleSelectorTextBuilder
 					{
 						// Alignment goes into bits 8 and 9 of the flag: Left adds 0, Center 256
 						// (0x100), Right 512 (0x200); any other value aborts the build.
-						switch (((FontModel) singleSelectorLanguageTextModel.FontInfo).Alignment)
+						switch (singleSelectorLanguageTextModel.FontInfo.Alignment)
 						{
 							case FontAlignment.Left:
 								item._flag |= 0U;
@@ -140,16 +138,16 @@ namespace SingleSelectorTextBuilder
 			SingleSelectorTextSourceType sourceType = ((ISingleSelectorSettingModel) settingModel).TextSourceUsingType;
 			if (sourceType == SingleSelectorTextSourceType.TextLib)
 			{
-				result._str = ((ITextLibraryAccess) GetServices(buildContext).TextLibraryService())
+				result._str = GetServices(buildContext).TextLibraryService()
 					.GetTStr(((ISingleSelectorSettingModel) settingModel).TextLibId,
 						((SingleSelectorStateModel) stateModel).Id, false);
 			}
 			else if (sourceType == SingleSelectorTextSourceType.Tag)
 			{
 				// Custom entries are packed in the configured language order used for fonts above.
-				result._str = ((ITextLibraryAccess) GetServices(buildContext).TextLibraryService())
-					.GetTStr(ResolveTextBuildUsage(((IEnumerable<IReadonlyLanguageConfigItem>) ((IReadonlyLanguageConfigService) GetServices(buildContext).LanguageService()).Languages)
-						.Select(languageInfo => ((IEnumerable<SingleSelectorLanguageTextModel>) ((SingleSelectorStateModel) stateModel).LanguageTextInfos)
+				result._str = GetServices(buildContext).TextLibraryService()
+					.GetTStr(ResolveTextBuildUsage(GetServices(buildContext).LanguageService().Languages
+						.Select(languageInfo => ((SingleSelectorStateModel) stateModel).LanguageTextInfos
 							.SingleOrDefault(t => t.LanguageSN == languageInfo.Id))));
 			}
 
@@ -163,7 +161,7 @@ namespace SingleSelectorTextBuilder
 			TxtLibItm txtLibItm = new TxtLibItm {_lang = new TLangStrOffsTab()};
 			foreach (SingleSelectorLanguageTextModel current in textInfos)
 			{
-				((ReferenceList<TLangStr>) txtLibItm._lang).References.Add(new TLangStr
+				txtLibItm._lang.References.Add(new TLangStr
 				{
 					_str = current?.LanguageText ?? string.Empty
 				});
@@ -177,8 +175,8 @@ namespace SingleSelectorTextBuilder
 		{
 			return TextStructBuilder.BuildText(
 				stateModel.CreateReadonlyText(settingModel,
-					(IReadonlyLanguageConfigService) GetServices(buildContext).LanguageService(),
-					(IReadonlyTextLibraryService) GetServices(buildContext).TextLibraryService()),
+					GetServices(buildContext).LanguageService(),
+					GetServices(buildContext).TextLibraryService()),
 				(IBuildContext) buildContext, null);
 		}
 
@@ -191,7 +189,7 @@ namespace SingleSelectorTextBuilder
 		{
 			// The adapter ties the setting to this state's Id so the effective text is looked up
 			// per state.
-			return (IReadonlyText) EffectiveTextManager.GetReadonlyText(
+			return EffectiveTextManager.GetReadonlyText(
 				new SingleSelectorWritableTextModelAdapter((ISingleSelectorSettingModel) settingModel,
 					((ISingleSelectorStateModel) singleSelectorStateModel).Id),
 				1, languageConfigurationService, textLibraryService);
@@ -200,7 +198,7 @@ namespace SingleSelectorTextBuilder
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static HmiServiceContainer GetServices(object buildContext)
 		{
-			return (HmiServiceContainer) ((IBuildContext) buildContext).Services;
+			return ((IBuildContext) buildContext).Services;
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace SliderOperations
     {
         public override IEnumerable<Tuple<string, int>> GetRecordEntries(IGraphicModel it, IBuildContext model)
         {
-            var graphicsModel = ((SliderModel)this.CastModel<SliderModel>(it));
+            var graphicsModel = this.CastModel<SliderModel>(it);
             if (graphicsModel.ControlSettingInfo.IsRecordOperation)
             {
                 return TitleTextBuilder.EnumerateLanguageTexts(graphicsModel.ControlSettingInfo.OperationMsg, model);

@@ -348,7 +348,7 @@ namespace SlidingComponentBuild
 				}
 
 				if (GetReferenceCount(
-					((FenviDor.Build.Common.ReferenceList<FenviDor.Build.Common.Structs.EvtDatInf>)evtDatInf).References) > 0)
+					evtDatInf.References) > 0)
 				{
 					// The event data table is attached, and bit 9 set, only when at least one
 					// message produced event items; an empty table leaves both the table and the
@@ -767,9 +767,9 @@ namespace SlidingComponentBuild
 							// A record with no event items is left out of the event table, but its
 							// message text is still added below.
 							if (GetItemCount(
-								((FenviDor.Build.Common.ReferenceList<FenviDor.Build.Common.Structs.EvtDatItm>)resultsRecord._dats).References) > 0)
+								resultsRecord._dats.References) > 0)
 							{
-								((FenviDor.Build.Common.ReferenceList<FenviDor.Build.Common.Structs.EvtDatInf>)evtDatInf).References.Add(
+								evtDatInf.References.Add(
 									resultsRecord);
 							}
 

@@ -32,7 +32,7 @@ namespace SlidingPartBuilders
         public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems(Vector offset, BuildContexts.IBuildContext buildContext)
         {
             // This is lazy like the selector, so the record is only created when enumerated.
-            yield return new Tuple<uint, StructBase>(1028U, (StructBase)SlidingComponentExtensions.BuildSlide(model, buildContext, offset));
+            yield return new Tuple<uint, StructBase>(1028U, SlidingComponentExtensions.BuildSlide(model, buildContext, offset));
         }
     }
 }

@@ -53,13 +53,13 @@ namespace SplashScreenGeneration
                 _localDevice = localDevice;
                 _subRuntime = subRuntime;
 
-                IHmiConfiguration hmiConfiguration = (IHmiConfiguration)localDevice.GetConfiguration();
-                string outputFile = Path.Combine((string)(PathName)PathProvider.BinDirectory((string)(PathName)projectDirectory), "fshmi.logo");
+                IHmiConfiguration hmiConfiguration = localDevice.GetConfiguration();
+                string outputFile = Path.Combine((string)PathProvider.BinDirectory((string)projectDirectory), "fshmi.logo");
 
                 Color color = Color.Black;
-                if (!string.IsNullOrWhiteSpace((string)splashScreen.BackgroundColor))
+                if (!string.IsNullOrWhiteSpace(splashScreen.BackgroundColor))
                     {
-                    color = (Color)new System.Drawing.ColorConverter().ConvertFromString((string)splashScreen.BackgroundColor);
+                    color = (Color)new System.Drawing.ColorConverter().ConvertFromString(splashScreen.BackgroundColor);
                     }
 
                 int width = hmiConfiguration.PixelWidth;
@@ -165,7 +165,7 @@ namespace SplashScreenGeneration
 
                 // The coordinates and sizes are narrowed to short to fit the header fields, so
                 // values above 32767 would wrap.
-                Build(width, height, (byte)localDevice.ColorBits, Path.Combine((string)(PathName)projectDirectory, (string)splashScreen.ImagePath),
+                Build(width, height, (byte)localDevice.ColorBits, Path.Combine((string)projectDirectory, splashScreen.ImagePath),
                     (short)x, (short)y, (short)maxWidth, (short)maxHeight, color, splashScreen.IsEnabled, outputFile, BuildService.Instance.UseBgrForCurrentModel());
                 }
             catch(Exception)
@@ -173,7 +173,7 @@ namespace SplashScreenGeneration
                 // Any failure is rethrown as a location exception that points at the splash
                 // screen, and the original exception is discarded.
                 LocationFrames exception = new LocationFrames();
-                exception.IdentityLocationFrame = (IdentityLocationFrame)RootLocationTable.SplashScreen;
+                exception.IdentityLocationFrame = RootLocationTable.SplashScreen;
                 throw exception;
                 }
             }
@@ -421,7 +421,7 @@ namespace SplashScreenGeneration
                     }
                 }
             LocationFrames exception = new LocationFrames();
-            exception.IdentityLocationFrame = (IdentityLocationFrame)RootLocationTable.SplashScreen;
+            exception.IdentityLocationFrame = RootLocationTable.SplashScreen;
             throw exception;
             }
 
@@ -433,8 +433,8 @@ namespace SplashScreenGeneration
             if (FsProjectService.ProjectBuildModeId == 2 && FsProjectService.IsProjectCompatibleModel)
                 {
                 string subRuntime = string.Empty;
-                HMIProjectInfo info = (HMIProjectInfo)FsProjectService.GetCurrentHMIInfo();
-                HMIConfig exInfo = info != null ? (HMIConfig)info.HMIConfig : null;
+                HMIProjectInfo info = FsProjectService.GetCurrentHMIInfo();
+                HMIConfig exInfo = info != null ? info.HMIConfig : null;
                 if (exInfo != null)
                 {
                     if (exInfo.SubCPUs != null)
@@ -448,8 +448,8 @@ namespace SplashScreenGeneration
 
                 if (string.IsNullOrEmpty(subRuntime))
                     {
-                    HMIProjectInfo info2 = (HMIProjectInfo)FsProjectService.GetCurrentHMIInfo();
-                    HMIConfig exInfo2 = (HMIConfig)info2.HMIConfig;
+                    HMIProjectInfo info2 = FsProjectService.GetCurrentHMIInfo();
+                    HMIConfig exInfo2 = info2.HMIConfig;
                     return exInfo2.Runtime;
                     }
                 else
@@ -466,8 +466,8 @@ namespace SplashScreenGeneration
                     }
                 else
                 {
-                    HMIProjectInfo info3 = (HMIProjectInfo)FsProjectService.GetCurrentHMIInfo();
-                    HMIConfig exInfo3 = (HMIConfig)info3.HMIConfig;
+                    HMIProjectInfo info3 = FsProjectService.GetCurrentHMIInfo();
+                    HMIConfig exInfo3 = info3.HMIConfig;
                     return exInfo3.Runtime;
                 }
                 }

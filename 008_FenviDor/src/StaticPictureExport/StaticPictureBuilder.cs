@@ -42,7 +42,7 @@ namespace StaticPictureExport {
             var size = new Size( _model.NormalInfo.Position.Width * scaleX, _model.NormalInfo.Position.Height * scaleY );
             yield return
                 new Tuple<uint, StructBase>( 270u,
-                                             (StructBase) PictureBuildHelpers.BuildPicture( _model, buildContext, size, offset ) );
+                                             PictureBuildHelpers.BuildPicture( _model, buildContext, size, offset ) );
         }
     }
 }

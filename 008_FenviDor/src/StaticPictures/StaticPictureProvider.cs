@@ -19,7 +19,7 @@ namespace StaticPictures
             StaticPictureModel picture = GraphicModelExtensions.CastTo<StaticPictureModel>(graphic);
             // Only pictures imported from a file carry image data to gather (the static picture's
             // builder builds those alone); other origins yield nothing.
-            if (((StaticPictureNormalModel)picture.NormalInfo).PictureOrigin != PictureOriginType.File)
+            if (picture.NormalInfo.PictureOrigin != PictureOriginType.File)
             {
                 yield break;
             }
@@ -41,7 +41,7 @@ namespace StaticPictures
             PictureMetadata metadata;
             try
             {
-                normalInfo = (StaticPictureNormalModel)((StaticPictureModel)graphic).NormalInfo;
+                normalInfo = ((StaticPictureModel)graphic).NormalInfo;
                 metadata = normalInfo.GetPictureMetadata();
             }
             catch (Exception)
@@ -54,7 +54,7 @@ namespace StaticPictures
             }
             // Width and height are the on-screen size times the scale, e.g. 120 wide at scaleX 0.5
             // gives 60.
-            return new TaggedPicture(new GraphicImages.PictureInfo((byte[])normalInfo.ImageData, PictureBuildHelpers.GetPictureModelAlphaColor(graphic), normalInfo.Position.Width * scaleX, normalInfo.Position.Height * scaleY, metadata.ImageType, normalInfo.AlphaColor.IsUsePngAlphaChannel), graphic);
+            return new TaggedPicture(new GraphicImages.PictureInfo(normalInfo.ImageData, PictureBuildHelpers.GetPictureModelAlphaColor(graphic), normalInfo.Position.Width * scaleX, normalInfo.Position.Height * scaleY, metadata.ImageType, normalInfo.AlphaColor.IsUsePngAlphaChannel), graphic);
         }
     }
 }

@@ -91,11 +91,11 @@ namespace StaticTextRendering
             }
             else if (((StaticTextNormalModel)a).UsingType == StaticTextUsingType.TextLib)
             {
-                return ((ITextLibraryAccess)((IBuildContext)buildContext).Services.TextLibraryService()).GetTStr(((StaticTextNormalModel)a).TextLibId, ((StaticTextNormalModel)a).TextStatusSN, false);
+                return ((IBuildContext)buildContext).Services.TextLibraryService().GetTStr(((StaticTextNormalModel)a).TextLibId, ((StaticTextNormalModel)a).TextStatusSN, false);
             }
             else if (((StaticTextNormalModel)a).UsingType == StaticTextUsingType.StringTable)
             {
-                return ((ITextLibraryAccess)((IBuildContext)buildContext).Services.TextLibraryService()).GetStringTableTStr((IBuildContext)buildContext, ((StaticTextNormalModel)a).SelectedStringTableName, ((StaticTextNormalModel)a).StringIdType, ((StaticTextNormalModel)a).SelectedStringId, (IWritableAddress)((StaticTextNormalModel)a).SelectedStringIdAddress, false);
+                return ((IBuildContext)buildContext).Services.TextLibraryService().GetStringTableTStr((IBuildContext)buildContext, ((StaticTextNormalModel)a).SelectedStringTableName, ((StaticTextNormalModel)a).StringIdType, ((StaticTextNormalModel)a).SelectedStringId, ((StaticTextNormalModel)a).SelectedStringIdAddress, false);
             }
             else
             {
@@ -105,7 +105,7 @@ namespace StaticTextRendering
 
         private static TStr ResolveLibraryTStr(object a, object info)
         {
-            return ((ITextLibraryAccess)((IBuildContext)info).Services.TextLibraryService()).GetTStr(BuildTxtLibItm(a, ((IBuildContext)info).Services.TextLibraryContext(), info));
+            return ((IBuildContext)info).Services.TextLibraryService().GetTStr(BuildTxtLibItm(a, ((IBuildContext)info).Services.TextLibraryContext(), info));
         }
 
         private static TxtLibItm BuildTxtLibItm(this object a, object context, object info)
@@ -114,7 +114,7 @@ namespace StaticTextRendering
             txtLibItm._lang = new TLangStrOffsTab();
             // One reference is added per configured language, in ascending Id order,
             // so the text library item always has a slot for each language.
-            foreach (IReadonlyLanguageConfigItem configItem in ((IReadonlyLanguageConfigService)((IBuildContext)info).Services.LanguageService()).Languages.OrderBy(lang => lang.Id))
+            foreach (IReadonlyLanguageConfigItem configItem in ((IBuildContext)info).Services.LanguageService().Languages.OrderBy(lang => lang.Id))
             {
                 //对各语言行字典中没有的语言进行黑文本添加
                 StaticTextNormalModel thisEditInfo = (StaticTextNormalModel)a;
@@ -138,7 +138,7 @@ namespace StaticTextRendering
             Text textStructs = new Text();
             // Languages are taken in ascending Id order so that Fonts[i] and TxtPrms[i] refer to
             // the same language; both lists get exactly one entry per configured language.
-            using (IEnumerator<IReadonlyLanguageConfigItem> enumerator = ((IReadonlyLanguageConfigService)((IBuildContext)buildContext).Services.LanguageService()).Languages.OrderBy(lang => lang.Id).GetEnumerator())
+            using (IEnumerator<IReadonlyLanguageConfigItem> enumerator = ((IBuildContext)buildContext).Services.LanguageService().Languages.OrderBy(lang => lang.Id).GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
@@ -147,13 +147,13 @@ namespace StaticTextRendering
                     // A language with no content entry falls back to that language's configured
                     // font instead of being skipped, which keeps the list length equal to the
                     // language count.
-                    textStructs.Fonts.Add((TFont)(dataItemInfo != null ? FontInfoConverter.ConvertToTFont(dataItemInfo.FontStyleInfo, buildContext) : FontMapper.BuildTFont(item.Font, buildContext)));
+                    textStructs.Fonts.Add(dataItemInfo != null ? FontInfoConverter.ConvertToTFont(dataItemInfo.FontStyleInfo, buildContext) : FontMapper.BuildTFont(item.Font, buildContext));
                     // When label position per language is off, every language shares the element's
                     // single TagPosition; when it is on, a language without content gets the
                     // default parameters.
                     if (((StaticTextNormalModel)a).AllowSetLabelPosition)
                     {
-                        textStructs.TxtPrms.Add((TxtPrm)(dataItemInfo != null ? CreateTxtPrm(dataItemInfo.Position) : TxtPrm.Default()));
+                        textStructs.TxtPrms.Add(dataItemInfo != null ? CreateTxtPrm(dataItemInfo.Position) : TxtPrm.Default());
                     }
                     else
                     {
@@ -184,7 +184,7 @@ namespace StaticTextRendering
 
         private static Text BuildLanguageIndependentText(object info, object buildContext)
         {
-            return TextStructBuilder.BuildText(GetReadonlyText(info, (IReadonlyLanguageConfigService)((IBuildContext)buildContext).Services.LanguageService(), (IReadonlyTextLibraryService)((IBuildContext)buildContext).Services.TextLibraryService()), (IBuildContext)buildContext, ((GraphicBaseModel)info).UniqueId.ToString());
+            return TextStructBuilder.BuildText(GetReadonlyText(info, ((IBuildContext)buildContext).Services.LanguageService(), ((IBuildContext)buildContext).Services.TextLibraryService()), (IBuildContext)buildContext, ((GraphicBaseModel)info).UniqueId.ToString());
         }
 
         /// <summary>
@@ -196,12 +196,12 @@ namespace StaticTextRendering
             switch (info.UsingType)
             {
                 case StaticTextUsingType.TextLib:
-                    foreach (IReadonlyLanguageConfigItem item in ((IReadonlyLanguageConfigService)buildContext.Services.LanguageService()).Languages)
+                    foreach (IReadonlyLanguageConfigItem item in buildContext.Services.LanguageService().Languages)
                     {
                         StaticTextContentModel content = info.StaticTextContentInfos.SingleOrDefault(t => t.LanguageSN == item.Id);
                         // Languages whose library text is empty or missing are skipped; the
                         // content font is used when one exists, otherwise the language font.
-                        string text = TextLibraryExtensions.TryGetText((IReadonlyTextLibraryService)buildContext.Services.TextLibraryService(), info.TextLibId, info.TextStatusSN, item.Id);
+                        string text = TextLibraryExtensions.TryGetText(buildContext.Services.TextLibraryService(), info.TextLibId, info.TextStatusSN, item.Id);
                         if (string.IsNullOrEmpty(text))
                         {
                             continue;
@@ -229,7 +229,7 @@ namespace StaticTextRendering
                     foreach (StaticTextContentModel content in info.StaticTextContentInfos)
                     {
                         NewFontInfoToEditableFontInfoAdapter contentFont = new NewFontInfoToEditableFontInfoAdapter(GetFontInfo(content.FontStyleInfo, buildContext));
-                        foreach (IReadonlyLanguageConfigItem item in ((IReadonlyLanguageConfigService)buildContext.Services.LanguageService()).Languages)
+                        foreach (IReadonlyLanguageConfigItem item in buildContext.Services.LanguageService().Languages)
                         {
                             string text = GetStringTableText(info, item.Id);
                             if (string.IsNullOrEmpty(text))
@@ -239,7 +239,7 @@ namespace StaticTextRendering
                             yield return new FontText(contentFont, text);
                         }
                     }
-                    foreach (IReadonlyLanguageConfigItem language in ((IReadonlyLanguageConfigService)buildContext.Services.LanguageService()).Languages)
+                    foreach (IReadonlyLanguageConfigItem language in buildContext.Services.LanguageService().Languages)
                     {
                         NewFontDto fontDto;
                         // Any failure while copying the language font, such as reading .Value on
@@ -299,7 +299,7 @@ namespace StaticTextRendering
         /// </summary>
         private static IEnumerable<FontText> GetLibraryTextRuns(StaticTextModel staticTextInfo, IBuildContext buildContext)
         {
-            IReadonlyText text = GetReadonlyText(staticTextInfo, (IReadonlyLanguageConfigService)buildContext.Services.LanguageService(), (IReadonlyTextLibraryService)buildContext.Services.TextLibraryService());
+            IReadonlyText text = GetReadonlyText(staticTextInfo, buildContext.Services.LanguageService(), buildContext.Services.TextLibraryService());
             yield return new FontText(text.Font, text.Text);
         }
 
@@ -311,7 +311,7 @@ namespace StaticTextRendering
             {
                 return (INewFontInfo)fontStyleInfo.Font ?? new NewFontData(NewFontDto.Default());
             }
-            return new NewFontData(((IReadonlyFontStyleLibraryService)buildContext.Services.FontStyleLibraryService()).GetNewFontDataByFontStyleName(fontStyleInfo.FontStyleName).ToNewFontDto());
+            return new NewFontData(buildContext.Services.FontStyleLibraryService().GetNewFontDataByFontStyleName(fontStyleInfo.FontStyleName).ToNewFontDto());
         }
 
         /// <summary>
@@ -349,7 +349,7 @@ namespace StaticTextRendering
         private static IReadonlyText GetReadonlyText(object a, [NotNull] IReadonlyLanguageConfigService languageConfigurationService, [NotNull] IReadonlyTextLibraryService textLibraryService)
         {
             // The 1 passed here is handed through unchanged to EffectiveTextManager.
-            return EffectiveTextManager.GetReadonlyText(new StaticTextWritableTextModelAdapter((IStaticTextNormalModel)((IStaticTextModel)a).NormalInfo), 1, languageConfigurationService, textLibraryService);
+            return EffectiveTextManager.GetReadonlyText(new StaticTextWritableTextModelAdapter(((IStaticTextModel)a).NormalInfo), 1, languageConfigurationService, textLibraryService);
         }
 #nullable disable
         private static TxtPrm CreateTxtPrm(this object a)

@@ -43,14 +43,14 @@ namespace SwitchActionBuilding
             WgtActOffsTab table = new WgtActOffsTab();
             // Triggered actions (condition 1) are kept one by one, each becoming its own WgtAct
             // with its own trigger, so they are never merged by action type.
-            IEnumerable<ISwitchActionBase> triggeredActions = ((IEnumerable<ISwitchActionBase>)((SwitchSettingsData)switchSettings).ActionList)
-                .Where(action => ((ISwitchAction)action).ExecutionCondition == (SwitchExecutionConditionType)1);
+            IEnumerable<ISwitchActionBase> triggeredActions = ((SwitchSettingsData)switchSettings).ActionList
+                .Where(action => action.ExecutionCondition == (SwitchExecutionConditionType)1);
             // Immediate actions (condition 0) are grouped by action type, giving one WgtAct per
             // type that holds all of that type's operations in list order. Actions with any other
             // condition value fall into neither query and are dropped.
-            IEnumerable<IGrouping<SwitchActionType, ISwitchActionBase>> actionGroups = ((IEnumerable<ISwitchActionBase>)((SwitchSettingsData)switchSettings).ActionList)
-                .Where(action => ((ISwitchAction)action).ExecutionCondition == (SwitchExecutionConditionType)0)
-                .GroupBy(action => ((ISwitchAction)action).Action);
+            IEnumerable<IGrouping<SwitchActionType, ISwitchActionBase>> actionGroups = ((SwitchSettingsData)switchSettings).ActionList
+                .Where(action => action.ExecutionCondition == (SwitchExecutionConditionType)0)
+                .GroupBy(action => action.Action);
 
             // Grouped entries are added to the table before triggered entries, so the table order
             // is every immediate group first (in order of each type's first appearance), then the
@@ -58,7 +58,7 @@ namespace SwitchActionBuilding
             foreach (IGrouping<SwitchActionType, ISwitchActionBase> actionGroup in actionGroups)
             {
                 WgtAct groupAct = new WgtAct();
-                ((ReferenceList<WgtAct>) table).References.Add(groupAct);
+                table.References.Add(groupAct);
                 // The flag is set before operations are built; an unknown action type throws here,
                 // before any operation is built for that group.
                 SetGroupFlag(groupAct, actionGroup);
@@ -68,7 +68,7 @@ namespace SwitchActionBuilding
             foreach (ISwitchActionBase triggeredAction in triggeredActions)
             {
                 WgtAct triggeredAct = new WgtAct();
-                ((ReferenceList<WgtAct>) table).References.Add(triggeredAct);
+                table.References.Add(triggeredAct);
                 // Triggered entries always take flag 769, the same value SetGroupFlag gives a
                 // condition-1 group.
                 triggeredAct._flag = 769u;
@@ -89,7 +89,7 @@ namespace SwitchActionBuilding
             // Only the first item is checked, which works because every item in a group shares one
             // condition. Groups come only from condition-0 actions, so this branch is never taken
             // from BuildOperationTable.
-            if (((ISwitchAction)actionGroup.First()).ExecutionCondition == (SwitchExecutionConditionType)1)
+            if (actionGroup.First().ExecutionCondition == (SwitchExecutionConditionType)1)
             {
                 groupAct._flag = 769u;
                 return;
@@ -215,7 +215,7 @@ namespace SwitchActionBuilding
                             if (functionKeyAction != null)
                             {
                                 oper = FunctionKeyOperMapping.FunctionKeyOperMapper.BuildOper(functionKeyAction, context);
-                                SwitchFunctionType function = ((SwitchActionBaseData<FunctionKeySwitchActionData>)functionKeyAction).Function;
+                                SwitchFunctionType function = functionKeyAction.Function;
                                 switch (function)
                                 {
                                     case SwitchFunctionType.Keyboard:
@@ -255,8 +255,8 @@ namespace SwitchActionBuilding
                                 if (dataTransferAction != null)
                                 {
                                     oper = SwitchTransfer.SwitchOperBuilder.BuildTransferOper(dataTransferAction, context);
-                                    actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(((ISwitchAction)action).Function);
-                                    infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(((ISwitchAction)action).Function);
+                                    actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(action.Function);
+                                    infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(action.Function);
                                 }
                                 else
                                 {
@@ -264,8 +264,8 @@ namespace SwitchActionBuilding
                                     if (recipeTransferAction != null)
                                     {
                                         oper = RecipeTransferSwitchBuilder.RecipeTransferSwitchExtensions.BuildRecipeTransferOper(recipeTransferAction, context);
-                                        actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(((ISwitchAction)action).Function);
-                                        infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(((ISwitchAction)action).Function);
+                                        actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(action.Function);
+                                        infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(action.Function);
                                     }
                                 }
                             }
@@ -283,7 +283,7 @@ namespace SwitchActionBuilding
                     oper._actionName = string.IsNullOrEmpty(actionName) ? 1u : context.Services.ShutdownService().GetStringIndex(actionName);
                     oper._addrName = string.IsNullOrEmpty(addressName) ? 1u : context.Services.ShutdownService().GetStringIndex(addressName);
                     oper._infoName = string.IsNullOrEmpty(infoName) ? 1u : context.Services.ShutdownService().GetStringIndex(infoName);
-                    ((ReferenceList<Oper>) operations).References.Add(oper);
+                    operations.References.Add(oper);
                 }
             }
             // The group's operation table is assigned even when it is empty, so a group whose
@@ -337,7 +337,7 @@ namespace SwitchActionBuilding
                         if (functionKeyAction != null)
                         {
                             oper = FunctionKeyOperMapping.FunctionKeyOperMapper.BuildOper(functionKeyAction, context);
-                            SwitchFunctionType function = ((SwitchActionBaseData<FunctionKeySwitchActionData>)functionKeyAction).Function;
+                            SwitchFunctionType function = functionKeyAction.Function;
                             switch (function)
                             {
                                 case SwitchFunctionType.Keyboard:
@@ -370,8 +370,8 @@ namespace SwitchActionBuilding
                             if (dataTransferAction != null)
                             {
                                 oper = SwitchTransfer.SwitchOperBuilder.BuildTransferOper(dataTransferAction, context);
-                                actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(((ISwitchAction)action).Function);
-                                infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(((ISwitchAction)action).Function);
+                                actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(action.Function);
+                                infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(action.Function);
                             }
                             else
                             {
@@ -379,8 +379,8 @@ namespace SwitchActionBuilding
                                 if (recipeTransferAction != null)
                                 {
                                     oper = RecipeTransferSwitchBuilder.RecipeTransferSwitchExtensions.BuildRecipeTransferOper(recipeTransferAction, context);
-                                    actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(((ISwitchAction)action).Function);
-                                    infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(((ISwitchAction)action).Function);
+                                    actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(action.Function);
+                                    infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(action.Function);
                                 }
                             }
                         }
@@ -394,7 +394,7 @@ namespace SwitchActionBuilding
                 oper._actionName = string.IsNullOrEmpty(actionName) ? 1u : context.Services.ShutdownService().GetStringIndex(actionName);
                 oper._addrName = string.IsNullOrEmpty(addressName) ? 1u : context.Services.ShutdownService().GetStringIndex(addressName);
                 oper._infoName = string.IsNullOrEmpty(infoName) ? 1u : context.Services.ShutdownService().GetStringIndex(infoName);
-                ((ReferenceList<Oper>) operations).References.Add(oper);
+                operations.References.Add(oper);
             }
             triggeredAct._ops = new OperGrps() {_ops = operations};
         }
@@ -410,7 +410,7 @@ namespace SwitchActionBuilding
             {
                 // The condition is checked again because this method can be reached for any action
                 // passed to it, not only triggered ones.
-                if (((ISwitchAction)action).ExecutionCondition != (SwitchExecutionConditionType)1)
+                if (action.ExecutionCondition != (SwitchExecutionConditionType)1)
                     return;
                 triggeredAct._trig = BuildCondTrigger(context, bitAction.RegisterTriggerSettings);
                 if (!bitAction.RegisterTriggerSettings.UseDelay)
@@ -424,7 +424,7 @@ namespace SwitchActionBuilding
             WordSwitchActionData wordAction = action as WordSwitchActionData;
             if (wordAction == null)
                 return;
-            if (((ISwitchAction)action).ExecutionCondition != (SwitchExecutionConditionType)1)
+            if (action.ExecutionCondition != (SwitchExecutionConditionType)1)
                 return;
             triggeredAct._trig = BuildCondTrigger(context, wordAction.RegisterTriggerSettings);
             if (!wordAction.RegisterTriggerSettings.UseDelay)
@@ -523,7 +523,7 @@ namespace SwitchActionBuilding
         {
             if (address == null)
                 return null;
-            return AddressHelper.GetAbbreviation((INewAddress)address, (IReadonlyDeviceService)context.Services.HmiProjectService(), context.Services.AddressLabelService(), 0u, false, "");
+            return AddressHelper.GetAbbreviation(address, context.Services.HmiProjectService(), context.Services.AddressLabelService(), 0u, false, "");
         }
     }
 }

@@ -40,11 +40,11 @@ namespace SwitchChangeBuild
             if (stateInfo.Id == target.States)
                 stateItm._stateVal = null;
             else
-                stateItm._stateVal = (Var)VarFactory.ObjectToVar(dataType, stateInfo.Value);
+                stateItm._stateVal = VarFactory.ObjectToVar(dataType, stateInfo.Value);
 
             // The shadow is built even when graphState is null, which happens whenever the graph
             // is not used or no graph state matches the state Id.
-            stateItm._shd = (TShadow)ShadowBuildHelpers2.BuildShadow(graphState, context);
+            stateItm._shd = ShadowBuildHelpers2.BuildShadow(graphState, context);
             return stateItm;
         }
 
@@ -66,16 +66,16 @@ namespace SwitchChangeBuild
                 // SingleOrDefault throws if a state holds two text entries for the same language
                 // serial number; no entry falls back to the language's configured font.
                 var language = stateInfo.LanguageTextInfos.SingleOrDefault(t => t.LanguageSN == item.Id);
-                text.Fonts.Add((TFont)(language != null
+                text.Fonts.Add(language != null
                     ? FontMapper.BuildTFont(language.FontInfo, context)
-                    : FontMapper.BuildTFont(item.Font, context)));
+                    : FontMapper.BuildTFont(item.Font, context));
                 if (target.IsAllowSettingDifferentPosition)
                 {
                     // When this state has no text for the language, language is null and the
                     // default text parameters are used.
-                    text.TxtPrms.Add((TxtPrm)(language == null
+                    text.TxtPrms.Add(language == null
                         ? TxtPrmExtensions.CreateDefaultTxtPrm()
-                        : TxtPrmExtensions.BuildTagTextParams(language)));
+                        : TxtPrmExtensions.BuildTagTextParams(language));
                 }
                 else
                 {
@@ -89,7 +89,7 @@ namespace SwitchChangeBuild
 
         private static Text BuildLanguageIndependentText(SwitchChangeStateModel stateInfo, SwitchChangeWordModel target, IBuildContext context)
         {
-            var readonlyText = (FenviDor.Hmi.Components.Text.IReadonlyText)SwitchChangeExtensions.AsReadonlyText(target, stateInfo.Id, context);
+            var readonlyText = SwitchChangeExtensions.AsReadonlyText(target, stateInfo.Id, context);
             return TextStructBuilder.BuildText(readonlyText, context, null);
         }
 
@@ -101,11 +101,11 @@ namespace SwitchChangeBuild
                     // With no text source, an empty string structure is emitted rather than null.
                     return new TStr();
                 case SwitchChangeTextSourceUsingType.Tag:
-                    return ((ITextLibraryAccess)context.Services.TextLibraryService()).GetTStr(stateInfo.LanguageTextInfos.ToTxtLibItm(context));
+                    return context.Services.TextLibraryService().GetTStr(stateInfo.LanguageTextInfos.ToTxtLibItm(context));
                 case SwitchChangeTextSourceUsingType.TextLib:
                     // External text is looked up by the library Id and the state Id, so state Ids
                     // must match the library entries.
-                    return ((ITextLibraryAccess)context.Services.TextLibraryService()).GetTStr(target.TextLibId, stateInfo.Id, false);
+                    return context.Services.TextLibraryService().GetTStr(target.TextLibId, stateInfo.Id, false);
                 default:
                     throw new InvalidOperationException("未知的使用方式：" + target.SwitchChangeTextSourceUsingType);
             }

@@ -253,7 +253,7 @@ namespace SwitchChangeBuilders
             dspInfo._gId = GraphShadowExtensions.ResolveBuildId(switchChange.GraphProperty,
                 switchChange.DisplaySettings.Position.GetSize(), context.Services.MacroManager());
 
-            dspInfo._state = (StateItmOffsTab)SwitchChangeBuild.SwitchChangeBuilder.BuildStateItems(wordInfo,
+            dspInfo._state = SwitchChangeBuild.SwitchChangeBuilder.BuildStateItems(wordInfo,
                 switchChange.SwitchChangeNormalInfo.ReadWordAddress.DataType, switchChange.GraphProperty, context);
 
             // An error address is compiled only when error notice is on and the text does not come
@@ -262,7 +262,7 @@ namespace SwitchChangeBuilders
                              wordInfo.SwitchChangeTextSourceUsingType != SwitchChangeTextSourceUsingType.TextLib
                 ? CreateVariable(wordInfo.ErrorAddress, context)
                 : null;
-            dspInfo._scroll = (ScrollInf)AnimationDirectionExtensions.GetScrollInfo(wordInfo.GraphicsAnimation);
+            dspInfo._scroll = AnimationDirectionExtensions.GetScrollInfo(wordInfo.GraphicsAnimation);
 
             return dspInfo;
         }
@@ -286,7 +286,7 @@ namespace SwitchChangeBuilders
             dspInfo._state = SwitchChangeRendering.SwitchChangeExtensions.GetStateItmOffsTab(bitInfo,
                 switchChange.GraphProperty, context, switchChange.SwitchChangeNormalInfo.ReadBitAddress.DataType);
 
-            dspInfo._scroll = (ScrollInf)AnimationDirectionExtensions.GetScrollInfo(bitInfo.GraphicsAnimation);
+            dspInfo._scroll = AnimationDirectionExtensions.GetScrollInfo(bitInfo.GraphicsAnimation);
 
             return dspInfo;
         }
@@ -334,7 +334,7 @@ namespace SwitchChangeBuilders
         private static Var CreateVariable(object address, IBuildContext context)
         {
             var services = context.Services;
-            return (Var)RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(),
+            return RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(),
                 services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(),
                 services.SessionCache());
         }
@@ -405,11 +405,11 @@ namespace SwitchChangeBuilders
             btnInfo._notify[0] = ControlSettingsBuilder.BuildBeforeOperGroup(controlSettings, context);
             btnInfo._notify[1] = ControlSettingsBuilder.BuildAfterOperGroup(controlSettings, context);
 
-            btnInfo._enbCtrl = (CondCtrl)ControlSettingsBuilder.BuildCondCtrl(controlSettings,
+            btnInfo._enbCtrl = ControlSettingsBuilder.BuildCondCtrl(controlSettings,
                 services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                 services.DeviceTagLibraryService(), services.SessionCache());
 
-            btnInfo._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(
+            btnInfo._dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(
                 switchChange.DisplaySettings.Settings,
                 services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                 services.DeviceTagLibraryService(), services.SessionCache());
@@ -421,12 +421,12 @@ namespace SwitchChangeBuilders
             // bit 31 under the same condition.
             if (switchChange.DynamicGraphInfo.UseDynamicGraph)
             {
-                btnInfo._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(switchChange.DynamicGraphInfo,
+                btnInfo._dyna = DynaGraphBuilder.BuildDynaGraph(switchChange.DynamicGraphInfo,
                     services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                     services.DeviceTagLibraryService(), services.SessionCache());
             }
 
-            btnInfo._commCtrl = (CondCtrl)ConditionControlHelper.CreateVisibilityCondition(
+            btnInfo._commCtrl = ConditionControlHelper.CreateVisibilityCondition(
                 switchChange.CommunicationSettings,
                 services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                 services.DeviceTagLibraryService(), services.SessionCache());

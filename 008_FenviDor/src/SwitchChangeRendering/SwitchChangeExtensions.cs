@@ -46,7 +46,7 @@ namespace SwitchChangeRendering
                         t => t.Index == stateInfo.Id);
                 var gs = graphState;
 
-                ((ReferenceList<StateItm>)stateItmOffsTab).References.Add(stateInfo.StateItm(a, gs, c, f));
+                stateItmOffsTab.References.Add(stateInfo.StateItm(a, gs, c, f));
             }
 
             return stateItmOffsTab;
@@ -71,7 +71,7 @@ namespace SwitchChangeRendering
                     throw new InvalidOperationException("动作类型异常:" + ((SwitchChangeBitModel)a).ActionType);
             }
 
-            var operations = ((ReferenceList<Oper>)wgtAct._ops._ops).References;
+            var operations = wgtAct._ops._ops.References;
             // Exactly one operation is added, and its flag is the switch kind as a code: 1 Open,
             // 2 Close, 3 Not, 4 Reset.
             switch (st)
@@ -98,8 +98,8 @@ namespace SwitchChangeRendering
         public static TxtPrm BuildTagTextParam(this object a)
         {
             var txtPrm = new TxtPrm();
-            var tag_hp = (TagHorizontalPositionModel)((SwitchChangeBitModel)a).TagHorizontalPosition;
-            var tag_vp = (TagVerticalPositionModel)((SwitchChangeBitModel)a).TagVerticalPosition;
+            var tag_hp = ((SwitchChangeBitModel)a).TagHorizontalPosition;
+            var tag_vp = ((SwitchChangeBitModel)a).TagVerticalPosition;
             // Horizontal alignment uses bits 8–9 (0 left, 256 centre, 512 right) and vertical
             // alignment bits 12–13 (0 top, 4096 bottom, 8192 centre), so both fit in one flag
             // without overlap. For example, centre and bottom give 256 | 4096 = 4352.
@@ -158,8 +158,8 @@ namespace SwitchChangeRendering
             stateItm._txt = Text(a, b_swb, f_ctx);
             // The state value is converted with the caller's data type, which defaults to UInt16
             // when none is given.
-            stateItm._stateVal = (Var)VarFactory.ObjectToVar(t, ((SwitchChangeStateModel)a).Value);
-            stateItm._shd = (TShadow)ShadowBuildHelpers2.BuildShadow((GraphStateModel)c_gs, (IBuildContext)f_ctx);
+            stateItm._stateVal = VarFactory.ObjectToVar(t, ((SwitchChangeStateModel)a).Value);
+            stateItm._shd = ShadowBuildHelpers2.BuildShadow((GraphStateModel)c_gs, (IBuildContext)f_ctx);
             return stateItm;
         }
 
@@ -186,7 +186,7 @@ namespace SwitchChangeRendering
             var text = new Text();
 
             IEnumerable<SwitchChangeLanguageTextModel> language_texts = ((SwitchChangeStateModel)a).LanguageTextInfos;
-            var servicse = ((IReadonlyLanguageConfigService)((IBuildContext)c).Services.LanguageService()).Languages;
+            var servicse = ((IBuildContext)c).Services.LanguageService().Languages;
             foreach (var language in servicse)
             {
                 // SingleOrDefault throws if a state holds two texts for the same language id; a
@@ -194,17 +194,17 @@ namespace SwitchChangeRendering
                 // param.
                 var language_text = language_texts.SingleOrDefault(
                     t => t.LanguageSN == language.Id);
-                text.Fonts.Add((TFont)((language_text != null)
+                text.Fonts.Add((language_text != null)
                     ? FontMapper.BuildTFont(language_text.FontInfo, c)
-                    : FontMapper.BuildTFont(language.Font, c)));
+                    : FontMapper.BuildTFont(language.Font, c));
                 // One TxtPrm is added per configured language in both branches, so TxtPrms stays
                 // index-aligned with Fonts and with the service's language order.
                 switch (((SwitchChangeBitModel)b).IsAllowSettingDifferentPosition)
                 {
                     case true:
                         text.TxtPrms.Add((language_text != null) ?
-                            (TxtPrm)TxtPrmExtensions.BuildTagTextParams(language_text) :
-                            (TxtPrm)TxtPrmExtensions.CreateDefaultTxtPrm());
+                            TxtPrmExtensions.BuildTagTextParams(language_text) :
+                            TxtPrmExtensions.CreateDefaultTxtPrm());
                         break;
                     case false:
                         text.TxtPrms.Add(b.BuildTagTextParam());
@@ -237,12 +237,11 @@ namespace SwitchChangeRendering
             // Both overloads pass 1 as the second argument, so the context-based and
             // explicit-service forms resolve text the same way. They differ only in where the
             // services come from.
-            return (IReadonlyText)EffectiveTextManager.GetReadonlyText((IReadonlyTextModel)(
-                    (new SwitchChangeWritableTextModelAdapter(
-                        (ISwitchChangeTextModel)a, id))),
+            return EffectiveTextManager.GetReadonlyText(                    (new SwitchChangeWritableTextModelAdapter(
+                        (ISwitchChangeTextModel)a, id)),
                 1,
-                (IReadonlyLanguageConfigService)((IBuildContext)c).Services.LanguageService(),
-                (IReadonlyTextLibraryService)((IBuildContext)c).Services.TextLibraryService());
+                ((IBuildContext)c).Services.LanguageService(),
+                ((IBuildContext)c).Services.TextLibraryService());
         }
 
         public static IReadonlyText AsReadonlyTextWithServices(
@@ -251,9 +250,8 @@ namespace SwitchChangeRendering
             [NotNull] IReadonlyLanguageConfigService languageConfigurationService,
             [NotNull] IReadonlyTextLibraryService textLibraryService)
         {
-            return (IReadonlyText)EffectiveTextManager.GetReadonlyText((IReadonlyTextModel)(
-                    (new SwitchChangeWritableTextModelAdapter(
-                        (ISwitchChangeTextModel)a, id))),
+            return EffectiveTextManager.GetReadonlyText(                    (new SwitchChangeWritableTextModelAdapter(
+                        (ISwitchChangeTextModel)a, id)),
                 1,
                 languageConfigurationService,
                 textLibraryService);
@@ -271,9 +269,9 @@ namespace SwitchChangeRendering
                 case SwitchChangeTextSourceUsingType.Tag:
                     // Unlike the per-language loop above, this follows the order of the state's
                     // own LanguageTextInfos rather than the configured language list.
-                    return ((ITextLibraryAccess)((IBuildContext)c).Services.TextLibraryService()).GetTStr(TxtLibItm(((SwitchChangeStateModel)a).LanguageTextInfos, c));
+                    return ((IBuildContext)c).Services.TextLibraryService().GetTStr(TxtLibItm(((SwitchChangeStateModel)a).LanguageTextInfos, c));
                 case SwitchChangeTextSourceUsingType.TextLib:
-                    return ((ITextLibraryAccess)((IBuildContext)c).Services.TextLibraryService()).GetTStr(
+                    return ((IBuildContext)c).Services.TextLibraryService().GetTStr(
                         ((SwitchChangeBitModel)b).TextLibId,
                         ((SwitchChangeStateModel)a).Id,
                         false);
@@ -290,7 +288,7 @@ namespace SwitchChangeRendering
             var displayContentItem = new TxtLibItm(){_lang = new TLangStrOffsTab()};
             foreach (var item in a)
             {
-                var copy_txt = ((ReferenceList<TLangStr>)displayContentItem._lang).References;
+                var copy_txt = displayContentItem._lang.References;
                 // A null entry still takes a slot as an empty string, so later entries keep their
                 // positions in the table.
                 var final_txt = item == null

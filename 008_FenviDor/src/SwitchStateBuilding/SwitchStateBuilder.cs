@@ -53,7 +53,7 @@ namespace SwitchStateBuilding
             // Convert.ToUInt32 throws OverflowException for a negative or too large BlinkRate. The
             // interval is written even when blinking is off.
             stateItem._flshTm = Convert.ToUInt32(stateModel.BlinkRate);
-            stateItem._shd = (TShadow)ShadowBuildHelpers2.BuildShadow(graph, context);
+            stateItem._shd = ShadowBuildHelpers2.BuildShadow(graph, context);
 
             return stateItem;
         }
@@ -88,13 +88,12 @@ namespace SwitchStateBuilding
 
         private static Var CreateVariable(AddressModel address, HmiServiceContainer services)
         {
-            return (Var)RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            return RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
 
         private static void ApplyRegisterCondition(StateModel stateModel, AddressModel address, IBuildContext context, CondLogic cond)
         {
-            // This cast throws InvalidCastException if the context holds any other service type.
-            HmiServiceContainer services = (HmiServiceContainer)context.Services;
+            HmiServiceContainer services = context.Services;
 
             cond._x = CreateVariable(address, services);
             // The word width is fixed at 32 bits here: an unsigned multi-bit combination compares
@@ -105,7 +104,7 @@ namespace SwitchStateBuilding
 
         private static void ApplyBitStateCondition(StateModel stateModel, AddressModel address, IBuildContext context, CondLogic cond)
         {
-            HmiServiceContainer services = (HmiServiceContainer)context.Services;
+            HmiServiceContainer services = context.Services;
 
             cond._x = CreateVariable(address, services);
             switch (stateModel.ConditionType)
@@ -116,14 +115,13 @@ namespace SwitchStateBuilding
                     WordConditionCompiler.ApplyWordCondition(stateModel.RangeConditionInfo, cond, address.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     break;
                 case StateConditionType.Bit:
-                    IndicatorBitConditionModel bitConditionModel = stateModel.BitConditionInfo as IndicatorBitConditionModel;
+                    IndicatorBitConditionModel bitConditionModel = stateModel.BitConditionInfo;
                     // The operator code sits in bits 8 and up of the flag: 7 when the state
                     // matches a set bit, 8 when it matches a cleared bit. For example BitState
-                    // true gives 7 << 8 = 0x700. A BitConditionInfo that is not an
-                    // IndicatorBitConditionModel makes the cast null and this line throws
-                    // NullReferenceException.
+                    // true gives 7 << 8 = 0x700. A null BitConditionInfo makes this
+                    // line throw NullReferenceException.
                     cond._flag |= (uint)((bitConditionModel.BitState ? 7 : 8) << 8);
-                    cond._a = (Var)VarFactory.ObjectToVar(address.DataType, bitConditionModel.Bit);
+                    cond._a = VarFactory.ObjectToVar(address.DataType, bitConditionModel.Bit);
                     break;
                 default:
                     throw new InvalidOperationException("条件类型异常:" + stateModel.ConditionType.ToString());
@@ -132,7 +130,7 @@ namespace SwitchStateBuilding
 
         private static void ApplyDataTypeCondition(StateModel stateModel, AddressModel address, IBuildContext context, CondLogic cond)
         {
-            HmiServiceContainer services = (HmiServiceContainer)context.Services;
+            HmiServiceContainer services = context.Services;
 
             // Operator code 5 goes in bits 8 and up of the flag, giving 0x500. It is set before
             // the operand is built, so a throw for an unsupported data type leaves the flag
@@ -147,23 +145,23 @@ namespace SwitchStateBuilding
             {
                 case DataType.UInt16:
                 case DataType.BCD16:
-                    cond._a = (Var)VarFactory.UShortToVar(Convert.ToUInt16((stateModel.BitConditionInfo as IndicatorBitConditionModel).BitState ? 1 : 0));
+                    cond._a = VarFactory.UShortToVar(Convert.ToUInt16(stateModel.BitConditionInfo.BitState ? 1 : 0));
                     break;
                 case DataType.UInt32:
                 case DataType.BCD32:
-                    cond._a = (Var)VarFactory.UIntToVar(Convert.ToUInt32((stateModel.BitConditionInfo as IndicatorBitConditionModel).BitState ? 1 : 0));
+                    cond._a = VarFactory.UIntToVar(Convert.ToUInt32(stateModel.BitConditionInfo.BitState ? 1 : 0));
                     break;
                 case DataType.Int16:
-                    cond._a = (Var)VarFactory.ShortToVar(Convert.ToInt16((stateModel.BitConditionInfo as IndicatorBitConditionModel).BitState ? 1 : 0));
+                    cond._a = VarFactory.ShortToVar(Convert.ToInt16(stateModel.BitConditionInfo.BitState ? 1 : 0));
                     break;
                 case DataType.Int32:
-                    cond._a = (Var)VarFactory.IntToVar(Convert.ToInt32((stateModel.BitConditionInfo as IndicatorBitConditionModel).BitState ? 1 : 0));
+                    cond._a = VarFactory.IntToVar(Convert.ToInt32(stateModel.BitConditionInfo.BitState ? 1 : 0));
                     break;
                 case DataType.Float:
-                    cond._a = (Var)VarFactory.FloatToVar(Convert.ToSingle((stateModel.BitConditionInfo as IndicatorBitConditionModel).BitState ? 1 : 0));
+                    cond._a = VarFactory.FloatToVar(Convert.ToSingle(stateModel.BitConditionInfo.BitState ? 1 : 0));
                     break;
                 case DataType.Double:
-                    cond._a = (Var)VarFactory.DoubleToVar(Convert.ToDouble((stateModel.BitConditionInfo as IndicatorBitConditionModel).BitState ? 1 : 0));
+                    cond._a = VarFactory.DoubleToVar(Convert.ToDouble(stateModel.BitConditionInfo.BitState ? 1 : 0));
                     break;
                 default:
                     throw new InvalidOperationException("数据类型异常:" + address.DataType.ToString());

@@ -103,7 +103,7 @@ namespace SystemSegmentBuild
 			// so the order of entries is their only link to a language.
 			foreach (KeyValuePair<int, string> keyValuePair in a)
 			{
-				((FenviDor.Build.Common.ReferenceList<FenviDor.Build.Common.Structs.TLangStr>)txtLibItm._lang).References.Add(TextBuilding.TextStructBuilder.ToLangStr(keyValuePair.Value, b));
+				txtLibItm._lang.References.Add(TextBuilding.TextStructBuilder.ToLangStr(keyValuePair.Value, b));
 			}
 			return txtLibItm;
 		}

@@ -27,9 +27,8 @@ namespace TableComponents
 
         public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems(Vector offset, IBuildContext buildContext)
         {
-          // Yields exactly one record per call; the cast fails if the builder returns something
-          // other than a StructBase.
-          yield return  new Tuple<uint, StructBase>(1027, (StructBase)TableCompareBuilder.BuildTableCompileData(rollingTable, buildContext, offset));
+          // Yields exactly one record per call.
+          yield return  new Tuple<uint, StructBase>(1027, TableCompareBuilder.BuildTableCompileData(rollingTable, buildContext, offset));
         }
     }
 }

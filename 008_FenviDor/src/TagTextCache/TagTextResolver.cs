@@ -125,12 +125,12 @@ namespace TagTextCache
         {
             // Walks every configured language, not only those with a per-state entry. Languages
             // missing an entry fall back to the language's default font.
-            var langConfigService = (IReadonlyLanguageConfigService)((HmiServiceContainer)b.Services).LanguageService();
+            var langConfigService = (IReadonlyLanguageConfigService)b.Services.LanguageService();
             foreach (IReadonlyLanguageConfigItem item in langConfigService.Languages)
             {
                 // SingleOrDefault throws if a state holds two entries with the same LanguageSN.
                 var languageText = tagStateInfo.LanguageTextInfos.SingleOrDefault(t => t.LanguageSN == item.Id);
-                var textLibService = (IReadonlyTextLibraryService)((HmiServiceContainer)b.Services).TextLibraryService();
+                var textLibService = (IReadonlyTextLibraryService)b.Services.TextLibraryService();
                 string text = textLibService.TryGetText(textLibId, tagStateInfo.Id, item.Id);
                 // A language with no library text for this state yields nothing, so the result can
                 // hold fewer items than there are languages.
@@ -154,21 +154,21 @@ namespace TagTextCache
                 return null;
             }
 
-            if (!((IReadonlyGraphicsAnimation)((ITagPropertyModel)a).GraphicsAnimation).IsUsedAnimation)
+            if (!((ITagPropertyModel)a).GraphicsAnimation.IsUsedAnimation)
             {
                 return null;
             }
 
-            return (ScrollInf)AnimationDirectionExtensions.GetScrollInfo(((ITagPropertyModel)a).GraphicsAnimation);
+            return AnimationDirectionExtensions.GetScrollInfo(((ITagPropertyModel)a).GraphicsAnimation);
         }
 
         // 创建可读文本
         [NotNull]
         private static IReadonlyText CreateReadonlyText(this object a, int stateId, object b)
         {
-            HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)b).Services;
+            HmiServiceContainer services = ((IBuildContext)b).Services;
             // The literal 1 is handed to EffectiveTextManager unchanged.
-            return EffectiveTextManager.GetReadonlyText((IReadonlyTextModel)new TagWritableTextModelAdapter((ITagPropertyModel)a, stateId), 1, (IReadonlyLanguageConfigService)services.LanguageService(), (IReadonlyTextLibraryService)services.TextLibraryService());
+            return EffectiveTextManager.GetReadonlyText(new TagWritableTextModelAdapter((ITagPropertyModel)a, stateId), 1, services.LanguageService(), services.TextLibraryService());
         }
 
         public static Text GetText(this object a, int stateId, object b, string context = null)
@@ -218,7 +218,7 @@ namespace TagTextCache
             // from the null state.
             if (tagStateInfo != null)
             {
-                IReadonlyLanguageConfigService langConfigService = (IReadonlyLanguageConfigService)((HmiServiceContainer)((IBuildContext)buildContext).Services).LanguageService();
+                IReadonlyLanguageConfigService langConfigService = ((IBuildContext)buildContext).Services.LanguageService();
                 // One font and one TxtPrm are appended per language in the service's language
                 // order. The two lists therefore line up by index with that order.
                 foreach (IReadonlyLanguageConfigItem item in langConfigService.Languages)
@@ -255,7 +255,7 @@ namespace TagTextCache
         {
             TxtPrm TxtPrm = new TxtPrm();
 
-            switch (((ITagHorizontalPositionModel)((ITagPropertyModel)a).TagHorizontalPosition).TagHorizontalAlignmentType)
+            switch (((ITagPropertyModel)a).TagHorizontalPosition.TagHorizontalAlignmentType)
             {
                 case TagHorizontalAlignmentType.Left:
                     // Flags combine one horizontal and one vertical bit. Center with Middle gives
@@ -271,10 +271,10 @@ namespace TagTextCache
                 default:
                     // Unknown enum values throw here rather than emitting a record with a wrong
                     // alignment.
-                    throw new InvalidOperationException("标签水平位置异常:" + ((ITagHorizontalPositionModel)((ITagPropertyModel)a).TagHorizontalPosition).TagHorizontalAlignmentType.ToString());
+                    throw new InvalidOperationException("标签水平位置异常:" + ((ITagPropertyModel)a).TagHorizontalPosition.TagHorizontalAlignmentType.ToString());
             }
 
-            switch (((ITagVerticalPositionModel)((ITagPropertyModel)a).TagVerticalPosition).TagVerticalAlignmentType)
+            switch (((ITagPropertyModel)a).TagVerticalPosition.TagVerticalAlignmentType)
             {
                 case TagVerticalAlignmentType.Top:
                     TxtPrm._flag |= 0;
@@ -286,13 +286,13 @@ namespace TagTextCache
                     TxtPrm._flag |= 8192;
                     break;
                 default:
-                    throw new InvalidOperationException("标签垂直位置异常:" + ((ITagVerticalPositionModel)((ITagPropertyModel)a).TagVerticalPosition).TagVerticalAlignmentType.ToString());
+                    throw new InvalidOperationException("标签垂直位置异常:" + ((ITagPropertyModel)a).TagVerticalPosition.TagVerticalAlignmentType.ToString());
             }
 
             // Convert.ToUInt16 throws OverflowException for margins below 0 or above 65535.
-            TxtPrm._horizMargin = Convert.ToUInt16((((ITagHorizontalPositionModel)((ITagPropertyModel)a).TagHorizontalPosition).Margin));
+            TxtPrm._horizMargin = Convert.ToUInt16((((ITagPropertyModel)a).TagHorizontalPosition.Margin));
 
-            TxtPrm._vertMargin = Convert.ToUInt16((((ITagVerticalPositionModel)((ITagPropertyModel)a).TagVerticalPosition).Margin));
+            TxtPrm._vertMargin = Convert.ToUInt16((((ITagPropertyModel)a).TagVerticalPosition.Margin));
 
             return TxtPrm;
         }
@@ -306,11 +306,11 @@ namespace TagTextCache
                 case TagTextSourceUsingType.None:
                     return new TStr();
                 case TagTextSourceUsingType.TextLib:
-                    return ((ITextLibraryAccess)((HmiServiceContainer)((IBuildContext)b).Services).TextLibraryService()).GetTStr(((ITagPropertyModel)a).TextLibId, stateId, false);
+                    return ((IBuildContext)b).Services.TextLibraryService().GetTStr(((ITagPropertyModel)a).TextLibId, stateId, false);
                 case TagTextSourceUsingType.Tag:
                     // Universal text is converted from the state's language entries, passed in as
                     // c, which may be null when no state matched.
-                    return ((ITextLibraryAccess)((HmiServiceContainer)((IBuildContext)b).Services).TextLibraryService()).GetTStr((TxtLibItm)TagLanguageConverter.BuildLanguageStrings(c, b));
+                    return ((IBuildContext)b).Services.TextLibraryService().GetTStr(TagLanguageConverter.BuildLanguageStrings(c, b));
                 default:
                     throw new InvalidOperationException("未知的使用方式：" + ((ITagPropertyModel)a).TagTextSourceUsingType.ToString());
             }
@@ -352,17 +352,17 @@ namespace TagTextCache
 
             // The per-state language entry's font wins. Otherwise the language's default font is
             // used, so a font is always added.
-            text.Fonts.Add((TFont)(tagLanguageTextModel != null
+            text.Fonts.Add(tagLanguageTextModel != null
                 ? FontMapper.BuildTFont(tagLanguageTextModel.FontInfo, buildContext)
-                : FontMapper.BuildTFont(languageInfo.Font, buildContext)));
+                : FontMapper.BuildTFont(languageInfo.Font, buildContext));
 
             // With per-language positions allowed, a language without an entry gets the default
             // TxtPrm. Otherwise every language shares the part-level alignment and margins.
             if (((ITagPropertyModel)a).IsAllowSettingDifferentPosition)
             {
-                text.TxtPrms.Add((TxtPrm)(tagLanguageTextModel == null
+                text.TxtPrms.Add(tagLanguageTextModel == null
                     ? TagTextBuilder.CreateDefaultTxtPrm()
-                    : TagTextBuilder.BuildTextParams(tagLanguageTextModel)));
+                    : TagTextBuilder.BuildTextParams(tagLanguageTextModel));
             }
             else
             {

@@ -38,7 +38,7 @@ namespace TextBuilding
             {
                 result.Fonts.Add((FenviDor.Build.Common.Structs.TFont)ResolveFont(GetFont(text), buildContext));
                 result.TxtPrms.Add((FenviDor.Build.Common.Structs.TxtPrm)CreateTxtPrm(text));
-                ((FenviDor.Build.Common.ReferenceList<FenviDor.Build.Common.Structs.TLangStr>)libraryItem._lang).References.Add(ToLangStr((string)GetText(text), (MirrorText.MirrorCharMap)GetLanguageCode(GetServices(buildContext))));
+                libraryItem._lang.References.Add(ToLangStr((string)GetText(text), (MirrorText.MirrorCharMap)GetLanguageCode(GetServices(buildContext))));
             }
 
             // The lookup runs only after the loop, so the library item already holds one language

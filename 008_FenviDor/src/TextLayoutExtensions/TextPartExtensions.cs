@@ -60,8 +60,7 @@ namespace TextLayoutExtensions
 
         public static TFont GetFont(this NumericCharFontPropertyModel model, object show)
         {
-            // The direct cast throws if BuildTFont returns something other than a TFont.
-            return (TFont)FontMapper.BuildTFont(model.NumericCharFont, show);
+            return FontMapper.BuildTFont(model.NumericCharFont, show);
         }
     }
 }

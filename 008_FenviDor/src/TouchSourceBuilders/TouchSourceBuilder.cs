@@ -35,11 +35,11 @@ namespace TouchSourceBuilders
                 var model = (TouchSourceModel)component;
                 var param = new TCmpTouchSrc
                 {
-                    _flag = ((uint)model.GenericSettings.TouchSimulationMode.ToFlagValue()),
-                    _rt = (Rect)PositionExtensions.GetBoundsOffset(model.DisplaySettings, offset)
-                    , _trig = (CondTrig)TriggerConditionMapper.BuildCondTrig(model.GenericSettings, context)
+                    _flag = model.GenericSettings.TouchSimulationMode.ToFlagValue(),
+                    _rt = PositionExtensions.GetBoundsOffset(model.DisplaySettings, offset)
+                    , _trig = TriggerConditionMapper.BuildCondTrig(model.GenericSettings, context)
                 };
-                var services = (HmiServiceContainer)((IBuildContext)context).Services;
+                var services = ((IBuildContext)context).Services;
 
                 if (model.DynamicGraphInfo != null && model.DynamicGraphInfo.UseDynamicGraph)
                 {
@@ -58,18 +58,18 @@ namespace TouchSourceBuilders
                         // Slot 0 is only filled in SingleTouch mode. Every other mode leaves it
                         // untouched.
                         param._prms[0] =
-                            (Var)(RegisterCompiler.BuildAddressValue(model.GenericSettings.WordParam1, services.RegisterTableService(), services.HmiProjectService(),
-                                services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
+                            RegisterCompiler.BuildAddressValue(model.GenericSettings.WordParam1, services.RegisterTableService(), services.HmiProjectService(),
+                                services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     }
                     // Slot 1 is filled for every simulation mode except Zoom.
                     param._prms[1] =
-                        (Var)(RegisterCompiler.BuildAddressValue(model.GenericSettings.WordParam2, services.RegisterTableService(), services.HmiProjectService(),
-                            services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
+                        RegisterCompiler.BuildAddressValue(model.GenericSettings.WordParam2, services.RegisterTableService(), services.HmiProjectService(),
+                            services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
 
                 if (model.DynamicGraphInfo != null && model.DynamicGraphInfo.UseDynamicGraph)
                 {
-                    param._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(
+                    param._dyna = DynaGraphBuilder.BuildDynaGraph(
                         model.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
 
@@ -106,16 +106,16 @@ namespace PopupWindowBuilders
             try
             {
                 var model = (PopupWindowModel)component;
-                var services = (HmiServiceContainer)((IBuildContext)context).Services;
+                var services = ((IBuildContext)context).Services;
                 return new TCmpPopWin
                 {
-                    _rt = (Rect)PositionExtensions.GetBoundsOffset(model.DisplaySettings.Position, offset),
-                    _winId = (Var)PopupWindowBuilding.PopupWindowBuildExtensions.BuildPopupVariable(model.CommonInfo, (IBuildContext)context),
-                    _ctrBar = (WinCtrBar)PopupWindowBuilding.PopupWindowBuildExtensions.BuildTitleBar(model.CommonInfo, (IBuildContext)context),
-                    _trig = (CondTrig)PopupWindowBuilding.PopupWindowBuildExtensions.BuildTriggerCondition(model.CommonInfo, (IBuildContext)context),
-                    _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()),
-                    _pos = model.CommonInfo.IsCanChangePosition ? (Var)RegisterCompiler.BuildAddressValue(model.CommonInfo.PositionAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
-                    _sz = model.CommonInfo.IsCanChangeSize ? (Var)RegisterCompiler.BuildAddressValue(model.CommonInfo.SizeAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
+                    _rt = PositionExtensions.GetBoundsOffset(model.DisplaySettings.Position, offset),
+                    _winId = PopupWindowBuilding.PopupWindowBuildExtensions.BuildPopupVariable(model.CommonInfo, (IBuildContext)context),
+                    _ctrBar = PopupWindowBuilding.PopupWindowBuildExtensions.BuildTitleBar(model.CommonInfo, (IBuildContext)context),
+                    _trig = PopupWindowBuilding.PopupWindowBuildExtensions.BuildTriggerCondition(model.CommonInfo, (IBuildContext)context),
+                    _dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()),
+                    _pos = model.CommonInfo.IsCanChangePosition ? RegisterCompiler.BuildAddressValue(model.CommonInfo.PositionAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
+                    _sz = model.CommonInfo.IsCanChangeSize ? RegisterCompiler.BuildAddressValue(model.CommonInfo.SizeAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
                 };
             }
             catch (System.Exception)

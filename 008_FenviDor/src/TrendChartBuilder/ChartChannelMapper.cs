@@ -35,8 +35,8 @@ namespace TrendChartBuilder
 
             if(model.IsUse)
             {
-                HmiServiceContainer services = (HmiServiceContainer)context.Services;
-                ILocalDevice localDevice = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+                HmiServiceContainer services = context.Services;
+                ILocalDevice localDevice = services.HmiProjectService().GetLocalDevice();
 
                 result = new ChartChnPrm();
                 // The flags are ORed into _flag, so this call relies on _flag starting out clear
@@ -44,17 +44,17 @@ namespace TrendChartBuilder
                 ApplyChannelFlags(settings: model, result: result, isDrawEnvelope: isDrawEnvelope);
                 result._iChs = (uint)model.Id;
                 // When there is no marker, the node colour is written as 0.
-                result._nodeColor = model.IsDotMark ? ColorHelper.ToColor(model.DotMarkColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()) : (uint)0;
+                result._nodeColor = model.IsDotMark ? ColorHelper.ToColor(model.DotMarkColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()) : 0;
                 // _lmts1[0] and _lmts1[1] hold the lower and upper value limits of the channel.
                 // Each limit is converted to the data type of its own bound variable.
-                result._lmts1[0] = (Var)DataValueConverter.ToVariable(model.Minimun, model.Minimun.Variable.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                result._lmts1[1] = (Var)DataValueConverter.ToVariable(model.Maximun, model.Maximun.Variable.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                result._lmts1[0] = DataValueConverter.ToVariable(model.Minimun, model.Minimun.Variable.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                result._lmts1[1] = DataValueConverter.ToVariable(model.Maximun, model.Maximun.Variable.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
                 //折线
                 if(model.IsLine)
                 {
                     //曲线线性类型
-                    result._pen = (TPen)PenExtensions.CreatePenFromStyle(model.LineType, (ushort)model.LineWidth, ColorHelper.ToColor(model.LineColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()));
+                    result._pen = PenExtensions.CreatePenFromStyle(model.LineType, (ushort)model.LineWidth, ColorHelper.ToColor(model.LineColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()));
                 }
                 else
                 {
@@ -65,13 +65,13 @@ namespace TrendChartBuilder
 
                 if(model.UseDynamicLineColor == true)
                 {
-                    result._penColor = (Var)RegisterCompiler.BuildAddressValue(model.DynamicLineColorAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    result._penColor = RegisterCompiler.BuildAddressValue(model.DynamicLineColorAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
                 else
                 {
                     // When there is no dynamic colour, the constant 0 is written in place of a
                     // register.
-                    result._penColor = (Var)VarFactory.IntToVar(0);
+                    result._penColor = VarFactory.IntToVar(0);
                 }
 
                 if(model.UseStatistics)
@@ -79,8 +79,8 @@ namespace TrendChartBuilder
                     // Bit 6 marks the channel as having statistics. Without it, _min and _max keep
                     // whatever values a new ChartChnPrm starts with.
                     BitHelper.SetBitOn(ref result._flag, 6);
-                    result._min = (Var)RegisterCompiler.BuildAddressValue(model.MinValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                    result._max = (Var)RegisterCompiler.BuildAddressValue(model.MaxValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    result._min = RegisterCompiler.BuildAddressValue(model.MinValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    result._max = RegisterCompiler.BuildAddressValue(model.MaxValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
             }
             return result;

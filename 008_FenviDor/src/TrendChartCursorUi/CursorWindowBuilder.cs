@@ -61,7 +61,7 @@ namespace TrendChartCursorUi
             var inf = new global::FenviDor.Build.Common.Structs.VernierInf();
 
             var dev =
-                (ILocalDevice)((IReadonlyDeviceService)GetServices(service).HmiProjectService()).GetLocalDevice();
+                GetServices(service).HmiProjectService().GetLocalDevice();
 
             // The cursor pen is a fixed 1-pixel line whose colour is converted to the local
             // device's colour depth.
@@ -143,7 +143,7 @@ namespace TrendChartCursorUi
             var inf = new VernierInf();
 
             var dev =
-                (ILocalDevice)((IReadonlyDeviceService)GetServices(service).HmiProjectService()).GetLocalDevice();
+                GetServices(service).HmiProjectService().GetLocalDevice();
 
             inf._pen = new TPen()
             {
@@ -263,8 +263,8 @@ namespace TrendChartCursorUi
 
                     result.TitleFonts.Add(
                         titleFont == null
-                        ? (TFont)FontMapper.BuildTFont(languageInfo.Font, service)
-                        : (TFont)FontMapper.BuildTFont(titleFont, service));
+                        ? FontMapper.BuildTFont(languageInfo.Font, service)
+                        : FontMapper.BuildTFont(titleFont, service));
 
                     //各言語のフォント取得
                     var columnFont = model.IsUseFontFit
@@ -275,8 +275,8 @@ namespace TrendChartCursorUi
 
                     result.ColumnFonts.Add(
                         columnFont == null
-                        ? (TFont)FontMapper.BuildTFont(languageInfo.Font, service)
-                        : (TFont)FontMapper.BuildTFont(columnFont, service));
+                        ? FontMapper.BuildTFont(languageInfo.Font, service)
+                        : FontMapper.BuildTFont(columnFont, service));
                 }
                 else
                 {
@@ -289,8 +289,8 @@ namespace TrendChartCursorUi
 
                     result.ColumnFonts.Add(
                         ff1.Value == null
-                        ? (TFont)FontMapper.BuildTFont(languageInfo.Font, service)
-                        : (TFont)FontMapper.BuildTFont(ff1.Value, service));
+                        ? FontMapper.BuildTFont(languageInfo.Font, service)
+                        : FontMapper.BuildTFont(ff1.Value, service));
                 }
             }
 
@@ -313,7 +313,7 @@ namespace TrendChartCursorUi
                     GetServices(service).LanguageService());
 
                 result._timeName =
-                    ((ITextLibraryAccess)GetServices(service).TextLibraryService()).GetTStr(timeName);
+                    GetServices(service).TextLibraryService().GetTStr(timeName);
             }
 
             // 項目リスト
@@ -322,7 +322,7 @@ namespace TrendChartCursorUi
 
             // タブ設定
             result._tab =
-                    (ListTableInf)TableDrawingConverter.CreateTableInfo(model.TableDrawing, service);
+                    TableDrawingConverter.CreateTableInfo(model.TableDrawing, service);
 
             return result;
         }
@@ -338,17 +338,17 @@ namespace TrendChartCursorUi
             object service,
             object font)
         {
-            ((VernierWindow)outputWindow).TitleFonts.Add((TFont)FontMapper.BuildTFont(font, service));
+            ((VernierWindow)outputWindow).TitleFonts.Add(FontMapper.BuildTFont(font, service));
 
             if (((TrendChartCursorWindowModel)a).IsUseFontFit)
             {
-                ((VernierWindow)outputWindow).ColumnFonts.Add((TFont)FontMapper.BuildTFont(font, service));
+                ((VernierWindow)outputWindow).ColumnFonts.Add(FontMapper.BuildTFont(font, service));
             }
         }
 
         private static HmiServiceContainer GetServices(Object service)
         {
-            return (HmiServiceContainer)((IBuildContext)service).Services;
+            return ((IBuildContext)service).Services;
         }
 
         /// <summary>
@@ -359,7 +359,7 @@ namespace TrendChartCursorUi
         {
             var services = GetServices(service);
 
-            return (Var)RegisterCompiler.BuildAddressValue(
+            return RegisterCompiler.BuildAddressValue(
                 address,
                 services.RegisterTableService(),
                 services.HmiProjectService(),
@@ -402,7 +402,7 @@ namespace TrendChartCursorUi
             TrendChartCursorWindowModel fromModel = null)
         {
             var localDev =
-                (ILocalDevice)((IReadonlyDeviceService)GetServices(service).HmiProjectService()).GetLocalDevice();
+                GetServices(service).HmiProjectService().GetLocalDevice();
 
             var columnInf = new ListItmInf();
 
@@ -446,7 +446,7 @@ namespace TrendChartCursorUi
                 Torvoto.BitHelper.SetBitOn(ref columnInf._flag, 8);
             }
 
-            var textService = (ITextLibraryAccess)GetServices(service).TextLibraryService();
+            var textService = GetServices(service).TextLibraryService();
 
             // Labelled items take their text from the per-language caption list, and the others
             // take it from the text-library id.
@@ -472,7 +472,7 @@ namespace TrendChartCursorUi
                 var titleFont =
                      fromModel.TitleFontCollection.FirstOrDefault();
 
-                var fc = (string)titleFont.Value.FontColor;
+                var fc = titleFont.Value.FontColor;
 
                 // The background and the pattern are given the same colour, so the item is drawn
                 // in a single solid colour.

@@ -33,7 +33,7 @@ namespace TrendChartScaleBuild
             // With neither colour enabled the device is never looked up and the result is null.
             if (trendChartScaleModel.IsBackgroundColor || trendChartScaleModel.IsScaleAeraColor)
             {
-                ILocalDevice device = (ILocalDevice)((IBuildContext)buildContext).Services.HmiProjectService().GetLocalDevice();
+                ILocalDevice device = ((IBuildContext)buildContext).Services.HmiProjectService().GetLocalDevice();
                 chartBkGrdInf = new ChartBkGrdInf();
                 if (trendChartScaleModel.IsBackgroundColor)
                 {
@@ -280,7 +280,7 @@ namespace TrendChartScaleBuild
         /// <returns></returns>
         private static ScaleInf MakeXScaleInf(TrendChartScaleModel trendChartScaleModel, object buildContext, TrendChartDirectionType direction)
         {
-            ILocalDevice device = (ILocalDevice)((IBuildContext)buildContext).Services.HmiProjectService().GetLocalDevice();
+            ILocalDevice device = ((IBuildContext)buildContext).Services.HmiProjectService().GetLocalDevice();
             ScaleInf scaleInf = new ScaleInf();
 
             // Bits 0 and 1 are always set on both axes; the other bits follow the model's options.
@@ -323,7 +323,7 @@ namespace TrendChartScaleBuild
 
             // 设置对应的字体和颜色
 
-            scaleInf._ft = trendChartScaleModel.IsUseFlagX ? (TFont)FontMapper.BuildTFont(trendChartScaleModel.FontInfoX, buildContext) : new TFont();
+            scaleInf._ft = trendChartScaleModel.IsUseFlagX ? FontMapper.BuildTFont(trendChartScaleModel.FontInfoX, buildContext) : new TFont();
 
             // The first grid pen (style 1) and the second (style 3) share the grid colour; with
             // the grid off both pens stay at their defaults instead of being left null.
@@ -377,8 +377,8 @@ namespace TrendChartScaleBuild
                 if (trendChartScaleModel.YScaleValueType == TrendChartYScaleValueType.Custom)
                 {
                     //  上下限
-                    dataScaleInf._lmts[0] = (Var)VariableConverter.ConvertNumberModel(trendChartScaleModel.Minimum, DataType.Double, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                    dataScaleInf._lmts[1] = (Var)VariableConverter.ConvertNumberModel(trendChartScaleModel.Maximum, DataType.Double, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    dataScaleInf._lmts[0] = VariableConverter.ConvertNumberModel(trendChartScaleModel.Minimum, DataType.Double, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    dataScaleInf._lmts[1] = VariableConverter.ConvertNumberModel(trendChartScaleModel.Maximum, DataType.Double, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
             }
 
@@ -423,7 +423,7 @@ namespace TrendChartScaleBuild
                 throw new InvalidOperationException("方向未定义:" + direction);
             }
 
-            ILocalDevice device = (ILocalDevice)((IBuildContext)buildContext).Services.HmiProjectService().GetLocalDevice();
+            ILocalDevice device = ((IBuildContext)buildContext).Services.HmiProjectService().GetLocalDevice();
 
             scaleInf._pen = new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.ScaleYColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()), _flag = 1, _width = 1 };
 
@@ -438,7 +438,7 @@ namespace TrendChartScaleBuild
             scaleInf._nDecs = (uint)(trendChartScaleModel.IsUseFlagY ? trendChartScaleModel.Decimal : 0);
 
             // 设置对应的字体和颜色
-            scaleInf._ft = trendChartScaleModel.IsUseFlagY ? (TFont)FontMapper.BuildTFont(trendChartScaleModel.FontInfoY, buildContext) : new TFont();
+            scaleInf._ft = trendChartScaleModel.IsUseFlagY ? FontMapper.BuildTFont(trendChartScaleModel.FontInfoY, buildContext) : new TFont();
 
             scaleInf._gridPens[0] = trendChartScaleModel.IsYShowGrid ? new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.YGridColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()), _flag = 1, _width = 1 } : new TPen();
             scaleInf._gridPens[1] = trendChartScaleModel.IsYShowGrid ? new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.YGridColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()), _flag = 3, _width = 1 } : new TPen();

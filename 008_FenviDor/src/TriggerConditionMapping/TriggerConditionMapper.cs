@@ -80,11 +80,11 @@ namespace TriggerConditionMapping
             // leave it at its default.
             if (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition == TriggerCondition.BitStatus)
             {
-                trigger._x = (Var) RegisterCompiler.BuildAddressValue(((TouchSourceGenericModel) touchSourceGenericModel).TriggerBitAddress, ((IBuildContext) context).Services.RegisterTableService(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
+                trigger._x = RegisterCompiler.BuildAddressValue(((TouchSourceGenericModel) touchSourceGenericModel).TriggerBitAddress, ((IBuildContext) context).Services.RegisterTableService(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
             }
             else if (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition == TriggerCondition.WordValue)
             {
-                trigger._x = (Var) RegisterCompiler.BuildAddressValue(((TouchSourceGenericModel) touchSourceGenericModel).TriggerWordAddress, ((IBuildContext) context).Services.RegisterTableService(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
+                trigger._x = RegisterCompiler.BuildAddressValue(((TouchSourceGenericModel) touchSourceGenericModel).TriggerWordAddress, ((IBuildContext) context).Services.RegisterTableService(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
             }
 
             // Only Condition builds _logic from TriggerConditions; every other condition leaves it at

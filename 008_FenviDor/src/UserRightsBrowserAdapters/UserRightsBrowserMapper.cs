@@ -46,8 +46,8 @@ namespace UserRightsBrowserAdapters
             catch (global::System.Exception)
             {
                 global::LocationState.LocationFrames error = new global::LocationState.LocationFrames();
-                SetLocationFrame((object)error, GetLocationFrame10(a));
-                SetTabItemLocationFrame((object)error, global::FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.UserRightsBrowserLocationTable.UserRightsNormalPropertyInfo);
+                SetLocationFrame(error, GetLocationFrame10(a));
+                SetTabItemLocationFrame(error, global::FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.UserRightsBrowserLocationTable.UserRightsNormalPropertyInfo);
                 // Any failure while building the list is replaced by a LocationFrames error that
                 // points at this component and at its normal-property tab, so the original
                 // exception type and message are not passed on to the caller.

@@ -91,7 +91,7 @@ namespace UserRightsBrowserBuild
                 throw new ArgumentNullException("buildContext");
             }
 
-            IReadonlyLanguageConfigService languageConfigService = (IReadonlyLanguageConfigService)buildContext.Services.LanguageService();
+            IReadonlyLanguageConfigService languageConfigService = buildContext.Services.LanguageService();
             // One title font and one column font are added per configured language, in
             // configuration order, so the font lists line up with the language list by index.
             foreach (IReadonlyLanguageConfigItem configItem in languageConfigService.Languages)
@@ -120,7 +120,7 @@ namespace UserRightsBrowserBuild
                 IReadonlyFont listFont = FontDictionaryExtensions.GetFontOrNull(info.TableFontCollection, configItem.Id);
                 // When the title is hidden, the shared-font setting is ignored and the list uses
                 // its own table font, or the language default.
-                cmpList.ColumnFonts.Add((TFont)FontMapper.BuildTFont(listFont ?? configItem.Font, buildContext)); // 列表字体项
+                cmpList.ColumnFonts.Add(FontMapper.BuildTFont(listFont ?? configItem.Font, buildContext)); // 列表字体项
             }
         }
 
@@ -154,13 +154,13 @@ namespace UserRightsBrowserBuild
                 throw new ArgumentNullException("font");
             }
 
-            cmpList.TitleFonts.Add((TFont)FontMapper.BuildTFont(font, buildContext));
+            cmpList.TitleFonts.Add(FontMapper.BuildTFont(font, buildContext));
 
             // This is the only place the column font for a shared-font language is added; the
             // caller skips its own column font in that case.
             if (info.IsListFontSameAsTitle)
             {
-                cmpList.ColumnFonts.Add((TFont)FontMapper.BuildTFont(font, buildContext));
+                cmpList.ColumnFonts.Add(FontMapper.BuildTFont(font, buildContext));
             }
         }
     }

@@ -22,10 +22,9 @@ namespace UserRightsQuerying
                 searchControl._flag |= 0u;
 
                 // Both registers are compiled with the same build services from the context, which
-                // must be an IBuildContext whose Services is an HmiServiceContainer or the casts
-                // throw.
-                searchControl._trig = (Var)RegisterCompiler.BuildAddressValue(((UserRightQueryPropertyModel)model).QueryTriggerBit, ((HmiServiceContainer)((IBuildContext)buildContext).Services).RegisterTableService(), ((HmiServiceContainer)((IBuildContext)buildContext).Services).HmiProjectService(), ((HmiServiceContainer)((IBuildContext)buildContext).Services).AddressLabelService(), ((HmiServiceContainer)((IBuildContext)buildContext).Services).DeviceTagLibraryService(), ((HmiServiceContainer)((IBuildContext)buildContext).Services).SessionCache());
-                searchControl._serch = (Var)RegisterCompiler.BuildAddressValue(((UserRightQueryPropertyModel)model).QueryRegister, ((HmiServiceContainer)((IBuildContext)buildContext).Services).RegisterTableService(), ((HmiServiceContainer)((IBuildContext)buildContext).Services).HmiProjectService(), ((HmiServiceContainer)((IBuildContext)buildContext).Services).AddressLabelService(), ((HmiServiceContainer)((IBuildContext)buildContext).Services).DeviceTagLibraryService(), ((HmiServiceContainer)((IBuildContext)buildContext).Services).SessionCache());
+                // must be an IBuildContext or the casts throw.
+                searchControl._trig = RegisterCompiler.BuildAddressValue(((UserRightQueryPropertyModel)model).QueryTriggerBit, ((IBuildContext)buildContext).Services.RegisterTableService(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
+                searchControl._serch = RegisterCompiler.BuildAddressValue(((UserRightQueryPropertyModel)model).QueryRegister, ((IBuildContext)buildContext).Services.RegisterTableService(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
             }
             return searchControl;
         }

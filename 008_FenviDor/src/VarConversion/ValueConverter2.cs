@@ -81,7 +81,7 @@ namespace VarConversion {
             FenviDor.Build.Common.Structs.Var _ret = new FenviDor.Build.Common.Structs.Var();
             uint _Length = default(uint);
 
-            _Length = (uint)2;
+            _Length = 2;
             _ret._flag |= _Length;
             _ret._flag |= 256u;
             // 4096u is set on signed integers, 8192u on unsigned ones, both together (12288u) on
@@ -103,7 +103,7 @@ namespace VarConversion {
             FenviDor.Build.Common.Structs.Var _ret = new FenviDor.Build.Common.Structs.Var();
             uint _Length = default(uint);
 
-            _Length = (uint)2;
+            _Length = 2;
             _ret._flag |= _Length;
             _ret._flag |= 256u;
             _ret._flag |= 4096u;
@@ -121,7 +121,7 @@ namespace VarConversion {
             FenviDor.Build.Common.Structs.Var _ret = new FenviDor.Build.Common.Structs.Var();
             uint _Length = default(uint);
 
-            _Length = (uint)2;
+            _Length = 2;
             _ret._flag |= _Length;
             _ret._flag |= 256u;
             _ret._flag |= 8192u;
@@ -140,7 +140,7 @@ namespace VarConversion {
             FenviDor.Build.Common.Structs.Var _ret = new FenviDor.Build.Common.Structs.Var();
             uint _Length = default(uint);
 
-            _Length = (uint)2;
+            _Length = 2;
             _ret._flag |= _Length;
             _ret._flag |= 256u;
             _ret._flag |= 8192u;
@@ -158,7 +158,7 @@ namespace VarConversion {
             FenviDor.Build.Common.Structs.Var _ret = new FenviDor.Build.Common.Structs.Var();
             uint _Length = default(uint);
 
-            _Length = (uint)2;
+            _Length = 2;
             _ret._flag |= _Length;
             _ret._flag |= 256u;
             _ret._flag |= 12288u;
@@ -177,7 +177,7 @@ namespace VarConversion {
             uint _Length = default(uint);
 
             // Eight bytes need two value words, plus one, giving 3.
-            _Length = (uint)3;
+            _Length = 3;
             _ret._flag |= _Length;
             _ret._flag |= 256u;
             _ret._flag |= 16384u;
@@ -197,7 +197,7 @@ namespace VarConversion {
             FenviDor.Build.Common.Structs.Var _ret = new FenviDor.Build.Common.Structs.Var();
             uint _Length = default(uint);
 
-            _Length = (uint)3;
+            _Length = 3;
             _ret._flag |= _Length;
             _ret._flag |= 256u;
             _ret._flag |= 4096u;
@@ -215,7 +215,7 @@ namespace VarConversion {
             FenviDor.Build.Common.Structs.Var _ret = new FenviDor.Build.Common.Structs.Var();
             uint _Length = default(uint);
 
-            _Length = (uint)3;
+            _Length = 3;
             _ret._flag |= _Length;
             _ret._flag |= 256u;
             _ret._flag |= 8192u;

@@ -861,7 +861,7 @@ namespace VariableTagBuildLibrary
 
         public IRegisterInfo GetRegisterByVariableTagItemDataType(Guid deviceId, string dataType)
         {
-            return (IRegisterInfo)VariableTagManager.Instance.GetRegisterByVariableTagItemDataType(deviceId, dataType);
+            return VariableTagManager.Instance.GetRegisterByVariableTagItemDataType(deviceId, dataType);
         }
         #endregion
 

@@ -31,7 +31,7 @@ namespace VariableValueConversion
             {
                 // Any Constant value is ignored on this path; only the referenced variable and the
                 // pass-through arguments matter.
-                result = (Var)RegisterCompiler.BuildAddressValue(((NumberModel)source).Variable, arg1, arg2, arg3, arg4, arg5);
+                result = RegisterCompiler.BuildAddressValue(((NumberModel)source).Variable, arg1, arg2, arg3, arg4, arg5);
             }
             else if (numberType == NumberType.Constant)
             {
@@ -45,40 +45,40 @@ namespace VariableValueConversion
                     case DataType.UInt16:
                         // BCD types go through the same unsigned conversion as Word; the constant
                         // is taken as the plain number, with no BCD encoding done here.
-                        result = (Var)VarFactory.UShortToVar(Convert.ToUInt16(((NumberModel)source).Constant));
+                        result = VarFactory.UShortToVar(Convert.ToUInt16(((NumberModel)source).Constant));
                         break;
                     // Convert.ToInt16 throws OverflowException outside -32768..32767, for example
                     // 40000, and FormatException for text that is not a number.
                     case DataType.Int:
                     case DataType.Int16:
-                        result = (Var)VarFactory.ShortToVar(Convert.ToInt16(((NumberModel)source).Constant));
+                        result = VarFactory.ShortToVar(Convert.ToInt16(((NumberModel)source).Constant));
                         break;
                     case DataType.BCD32:
                     case DataType.DWord:
                     case DataType.UInt32:
-                        result = (Var)VarFactory.UIntToVar(Convert.ToUInt32(((NumberModel)source).Constant));
+                        result = VarFactory.UIntToVar(Convert.ToUInt32(((NumberModel)source).Constant));
                         break;
                     case DataType.Int32:
-                        result = (Var)VarFactory.IntToVar(Convert.ToInt32(((NumberModel)source).Constant));
+                        result = VarFactory.IntToVar(Convert.ToInt32(((NumberModel)source).Constant));
                         break;
                     case DataType.Real:
                     case DataType.Single:
                         // A Real constant is narrowed to single precision, so 0.1 becomes about
                         // 0.100000001.
-                        result = (Var)VarFactory.FloatToVar(Convert.ToSingle(((NumberModel)source).Constant));
+                        result = VarFactory.FloatToVar(Convert.ToSingle(((NumberModel)source).Constant));
                         break;
                     case DataType.LReal:
                     case DataType.Double:
-                        result = (Var)VarFactory.DoubleToVar(Convert.ToDouble(((NumberModel)source).Constant));
+                        result = VarFactory.DoubleToVar(Convert.ToDouble(((NumberModel)source).Constant));
                         break;
                     case DataType.LWord:
                     case DataType.UInt64:
                         // Unsigned conversions reject negative constants: Convert.ToUInt64(-1)
                         // throws OverflowException rather than giving 0xFFFFFFFFFFFFFFFF.
-                        result = (Var)VarFactory.ULongToVar(Convert.ToUInt64(((NumberModel)source).Constant));
+                        result = VarFactory.ULongToVar(Convert.ToUInt64(((NumberModel)source).Constant));
                         break;
                     case DataType.Int64:
-                        result = (Var)VarFactory.LongToVar(Convert.ToInt64(((NumberModel)source).Constant));
+                        result = VarFactory.LongToVar(Convert.ToInt64(((NumberModel)source).Constant));
                         break;
                 }
             }
@@ -103,42 +103,42 @@ namespace VariableValueConversion
                 {
                     case DataType.Int:
                     case DataType.Int16:
-                        return (Var)VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
+                        return VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
                     case DataType.Int32:
-                        return (Var)VarFactory.IntToVar(Convert.ToInt32(((VariableData)source).Constant));
+                        return VarFactory.IntToVar(Convert.ToInt32(((VariableData)source).Constant));
                     case DataType.BCD16:
                     case DataType.Word:
                     case DataType.UInt16:
-                        return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
+                        return VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
                     case DataType.BCD32:
                     case DataType.DWord:
                     case DataType.UInt32:
-                        return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
+                        return VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
                     case DataType.Int64:
-                        return (Var)VarFactory.LongToVar(Convert.ToInt64(((VariableData)source).Constant));
+                        return VarFactory.LongToVar(Convert.ToInt64(((VariableData)source).Constant));
                     case DataType.LWord:
                     case DataType.UInt64:
-                        return (Var)VarFactory.ULongToVar(Convert.ToUInt64(((VariableData)source).Constant));
+                        return VarFactory.ULongToVar(Convert.ToUInt64(((VariableData)source).Constant));
                     case DataType.Real:
                     case DataType.Single:
-                        return (Var)VarFactory.FloatToVar(Convert.ToSingle(((VariableData)source).Constant));
+                        return VarFactory.FloatToVar(Convert.ToSingle(((VariableData)source).Constant));
                     case DataType.LReal:
                     case DataType.Double:
-                        return (Var)VarFactory.DoubleToVar(Convert.ToDouble(((VariableData)source).Constant));
+                        return VarFactory.DoubleToVar(Convert.ToDouble(((VariableData)source).Constant));
                     case DataType.Hex16:
                     case DataType.Binary16:
-                        return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
+                        return VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
                     case DataType.Hex32:
                     case DataType.Binary32:
-                        return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
+                        return VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
                     case DataType.String:
                         // Only the String type passes the two flags on to the factory; every
                         // numeric type ignores them.
-                        return (Var)VarFactory.StringToVar(Convert.ToString(((VariableData)source).Constant), firstFlag, secondFlag);
+                        return VarFactory.StringToVar(Convert.ToString(((VariableData)source).Constant), firstFlag, secondFlag);
                     case DataType.YMD:
                         // Date is converted through Int16, so a constant above 32767 throws
                         // OverflowException instead of wrapping.
-                        return (Var)VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
+                        return VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
                     default:
                         // A data type with no case here, such as one only the address path knows,
                         // fails the build rather than yielding a null value.
@@ -172,45 +172,45 @@ namespace VariableValueConversion
                     case DataType.BCD16:
                     case DataType.Word:
                     case DataType.UInt16:
-                        return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
+                        return VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
                     case DataType.Int:
                     case DataType.Int16:
-                        return (Var)VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
+                        return VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
                     case DataType.BCD32:
                     case DataType.DWord:
                     case DataType.UInt32:
-                        return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
+                        return VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
                     case DataType.Int32:
-                        return (Var)VarFactory.IntToVar(Convert.ToInt32(((VariableData)source).Constant));
+                        return VarFactory.IntToVar(Convert.ToInt32(((VariableData)source).Constant));
                     case DataType.Real:
                     case DataType.Single:
-                        return (Var)VarFactory.FloatToVar(Convert.ToSingle(((VariableData)source).Constant));
+                        return VarFactory.FloatToVar(Convert.ToSingle(((VariableData)source).Constant));
                     case DataType.LReal:
                     case DataType.Double:
-                        return (Var)VarFactory.DoubleToVar(Convert.ToDouble(((VariableData)source).Constant));
+                        return VarFactory.DoubleToVar(Convert.ToDouble(((VariableData)source).Constant));
                     case DataType.Hex16:
                     case DataType.Binary16:
-                        return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
+                        return VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
                     case DataType.Hex32:
                     case DataType.Binary32:
-                        return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
+                        return VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
                     case DataType.LWord:
                     case DataType.UInt64:
-                        return (Var)VarFactory.ULongToVar(Convert.ToUInt64(((VariableData)source).Constant));
+                        return VarFactory.ULongToVar(Convert.ToUInt64(((VariableData)source).Constant));
                     case DataType.Int64:
-                        return (Var)VarFactory.LongToVar(Convert.ToInt64(((VariableData)source).Constant));
+                        return VarFactory.LongToVar(Convert.ToInt64(((VariableData)source).Constant));
                     case DataType.YMD:
                         // Date is built as an unsigned 16-bit value here, while
                         // ConvertVariableData builds it as a signed Int16, so the same constant
                         // can convert in one method and overflow in the other.
-                        return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
+                        return VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
                     default:
                         throw new System.ComponentModel.InvalidEnumArgumentException();
                 }
             }
             else if (variableType == VariableType.Variable)
             {
-                ((AddressData)((VariableData)source).Variable).DataType = dataType;
+                ((VariableData)source).Variable.DataType = dataType;
             }
             else
             {

@@ -37,7 +37,7 @@ namespace VncClientBuilding
         {
             // Yields exactly one item, numbered 2563u; the offset passed to the viewer factory
             // places it relative to its container.
-            yield return new Tuple<uint, StructBase>(2563u, (StructBase)VncViewerFactory.BuildViewer((VNCClientModel)this.model, buildContext, offset));
+            yield return new Tuple<uint, StructBase>(2563u, VncViewerFactory.BuildViewer((VNCClientModel)this.model, buildContext, offset));
         }
     }
 }

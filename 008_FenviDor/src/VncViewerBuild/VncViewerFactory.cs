@@ -37,31 +37,31 @@ namespace VncViewerBuild
         [NotNull]
         public static TCmpVncViewer BuildViewer([NotNull] this VNCClientModel obj, [NotNull] IBuildContext buildContext, Vector a)
         {
-            ((IReadonlyDeviceService)buildContext.Services.HmiProjectService()).GetLocalDevice();
+            buildContext.Services.HmiProjectService().GetLocalDevice();
             // Every lookup service below is passed to each register and condition build. One set
             // of services serves the whole part.
-            IRegisterTable registerTable = (IRegisterTable)buildContext.Services.RegisterTableService();
-            IDeviceModelService deviceModel = (IDeviceModelService)buildContext.Services.HmiProjectService();
-            IReadonlyAddressLabelService addressLabelService = (IReadonlyAddressLabelService)buildContext.Services.AddressLabelService();
-            IDeviceTagService deviceTags = (IDeviceTagService)buildContext.Services.DeviceTagLibraryService();
-            IVariableTagService variableTags = (IVariableTagService)buildContext.Services.SessionCache();
+            IRegisterTable registerTable = buildContext.Services.RegisterTableService();
+            IDeviceModelService deviceModel = buildContext.Services.HmiProjectService();
+            IReadonlyAddressLabelService addressLabelService = buildContext.Services.AddressLabelService();
+            IDeviceTagService deviceTags = buildContext.Services.DeviceTagLibraryService();
+            IVariableTagService variableTags = buildContext.Services.SessionCache();
 
             // The offset a shifts the stored position, so the bounds end up relative to the parent
             // placement rather than the model's own origin.
             return new TCmpVncViewer
             {
-                _rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, a),
+                _rt = PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, a),
                 _ctrl = RegisterCompiler.BuildAddressValue(obj.NormalSettings.StartAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false),
-                _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, registerTable, deviceModel, addressLabelService, deviceTags, variableTags),
-                _ip = (Var)(obj.NormalSettings.IPAddressType == VariableType.Constant
+                _dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, registerTable, deviceModel, addressLabelService, deviceTags, variableTags),
+                _ip = obj.NormalSettings.IPAddressType == VariableType.Constant
                     ? VarFactory.UIntToVar(UsefulExtension.GetIpValue(obj.NormalSettings.IPAddressText.ToString()))
-                    : RegisterCompiler.BuildAddressValue(obj.NormalSettings.IPAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false)),
-                _port = (Var)(obj.NormalSettings.PortType == VariableType.Constant
+                    : RegisterCompiler.BuildAddressValue(obj.NormalSettings.IPAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false),
+                _port = obj.NormalSettings.PortType == VariableType.Constant
                     ? VarFactory.UIntToVar(obj.NormalSettings.PortNum)
-                    : RegisterCompiler.BuildAddressValue(obj.NormalSettings.PortAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false)),
-                _pswd = (Var)(obj.NormalSettings.PasswordType == VariableType.Constant
+                    : RegisterCompiler.BuildAddressValue(obj.NormalSettings.PortAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false),
+                _pswd = obj.NormalSettings.PasswordType == VariableType.Constant
                     ? (String.IsNullOrEmpty(obj.NormalSettings.PasswordText) ? null : VarFactory.StringToVar(obj.NormalSettings.PasswordText, false, false))
-                    : RegisterCompiler.BuildAddressValue(obj.NormalSettings.PasswordAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false))
+                    : RegisterCompiler.BuildAddressValue(obj.NormalSettings.PasswordAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false)
             };
         }
     }

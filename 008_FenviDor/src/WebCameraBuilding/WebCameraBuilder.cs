@@ -36,7 +36,7 @@ namespace WebCameraBuilding
         {
             // Exactly one block, numbered 2565u; the offset goes to the camera builder so the part
             // is placed relative to its container.
-            yield return new Tuple<uint, StructBase>(2565u, (StructBase)global::CameraConfiguration.WebCameraBuilder.BuildCameraConfig((WebCameraModel)this.model, buildContext, offset));
+            yield return new Tuple<uint, StructBase>(2565u, global::CameraConfiguration.WebCameraBuilder.BuildCameraConfig((WebCameraModel)this.model, buildContext, offset));
         }
     }
 }

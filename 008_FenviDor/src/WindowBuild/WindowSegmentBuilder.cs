@@ -109,7 +109,7 @@ namespace WindowBuild
             var wndSeg = new WndSeg();
 
             // 取得当前窗体
-            var ws = (IWindowLookup)((HmiServiceContainer)buildContext.Services).WindowManager();
+            var ws = buildContext.Services.WindowManager();
 
             // 建立全部的窗口段
             var lstWnd = OperationRecordDAL.GetAllWindowInfo().OrderBy(o =>
@@ -179,7 +179,7 @@ namespace WindowBuild
                 // window model.
                 if (wndPrm == null)
                 {
-                    var windowModel = (HmiWindowModel)ws.GetWindow(buildContext.CurrentWindow);
+                    var windowModel = ws.GetWindow(buildContext.CurrentWindow);
                     if (windowModel != null)
                     {
                         // useMetadata is false, so saved metadata is skipped and the window is
@@ -240,7 +240,7 @@ namespace WindowBuild
             }
 
             PerfLog.StartPerfLog(str, 2);
-            ((IHistoryDataService)((HmiServiceContainer)buildContext.Services).ProjectLoader()).RemoveHistory(windowModel.UniqueId);
+            buildContext.Services.ProjectLoader().RemoveHistory(windowModel.UniqueId);
             wndPrm = WindowBuildExtensions.BuildWindowParams(windowModel, buildContext, GraphicElementFactory.GetInstance());
 
             var buildCache = buildContext.CurrentSubCPUIndex.HasValue ? CachedWindows : CachedPrograms;
@@ -257,7 +257,7 @@ namespace WindowBuild
                     wndPrm)),
                 new object[0]);
 
-            ((IHistoryDataService)((HmiServiceContainer)buildContext.Services).ProjectLoader()).ClearAll();
+            buildContext.Services.ProjectLoader().ClearAll();
             // Pairs with the StartPerfLog above; the cached path returns before either call.
             PerfLog.EndPerfLog(str);
 

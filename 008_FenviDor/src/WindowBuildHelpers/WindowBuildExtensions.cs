@@ -53,25 +53,25 @@ namespace WindowBuildHelpers
                 // TextLibID must name an existing library entry. When it doesn't, the build stops
                 // with InvalidOperationException instead of producing blank titles.
                 ITextLibraryItem item = ((IReadonlyTextLibraryService)GetTextLibrary(GetServices(buildContext))).Items.TryGetValue(GetTextLibId(titleSetting));
-                if ((object)item == null)
+                if (item == null)
                     throw new InvalidOperationException("找不到编码为：" + GetTextLibId(titleSetting).ToString() + "的文本库条目。");
 
                 foreach (TitleSettingContentModel content in titleSetting.TitleSettingContentInfos)
                 {
                     // Only the entry's first status text is used. The same status is read again on
                     // every pass of the loop.
-                    ITextLibraryStatusItem status = ((IEnumerable<ITextLibraryStatusItem>)item.StatusTexts).FirstOrDefault();
+                    ITextLibraryStatusItem status = item.StatusTexts.FirstOrDefault();
                     // An entry with no status texts still yields one item per content, with the
                     // content's font and an empty string, so the count always matches the content
                     // list.
-                    if ((object)status == null)
+                    if (status == null)
                     {
                         yield return new FontItems.FontText((IReadonlyFont)GetContentFont(content), string.Empty);
                         continue;
                     }
                     // A language the entry has no text for gets an empty string, not an error.
                     ITextLibraryLanguageTextItem text = status.LanguageTexts.TryGetValue(content.LanguageSN);
-                    yield return new FontItems.FontText((IReadonlyFont)GetContentFont(content), (object)text != null ? (string)text.Text : string.Empty);
+                    yield return new FontItems.FontText((IReadonlyFont)GetContentFont(content), text != null ? text.Text : string.Empty);
                 }
             }
             else if (type == TitleSettingType.Label)
@@ -79,7 +79,7 @@ namespace WindowBuildHelpers
                 // In plain Text mode each content item supplies its own label, and the text
                 // library is not consulted.
                 foreach (TitleSettingContentModel content in titleSetting.TitleSettingContentInfos)
-                    yield return new FontItems.FontText((IReadonlyFont)GetContentFont(content), (string)content.LabelContent);
+                    yield return new FontItems.FontText((IReadonlyFont)GetContentFont(content), content.LabelContent);
             }
         }
 
@@ -105,9 +105,9 @@ namespace WindowBuildHelpers
                 d._id = GetBuildIdV2(GetWindowRegistry(GetServices(b)), GetWindowType(a), GetWindowId3(a));
                 // The three cascaded-window slots hold build ids. An empty Guid is written as 0,
                 // so 0 in a slot means no window is cascaded there.
-                d._bottoms[0] = IsGuidEmpty(GetBottomCascadedWindow(a)) ? (uint)0 : GetWindowBuildId4(GetWindowRegistry(GetServices(b)), GetBottomCascadedWindow(a));
-                d._bottoms[1] = IsGuidEmpty(GetMiddleCascadedWindow(a)) ? (uint)0 : GetWindowBuildId4(GetWindowRegistry(GetServices(b)), GetMiddleCascadedWindow(a));
-                d._bottoms[2] = IsGuidEmpty(GetTopCascadedWindow(a)) ? (uint)0 : GetWindowBuildId4(GetWindowRegistry(GetServices(b)), GetTopCascadedWindow(a));
+                d._bottoms[0] = IsGuidEmpty(GetBottomCascadedWindow(a)) ? 0 : GetWindowBuildId4(GetWindowRegistry(GetServices(b)), GetBottomCascadedWindow(a));
+                d._bottoms[1] = IsGuidEmpty(GetMiddleCascadedWindow(a)) ? 0 : GetWindowBuildId4(GetWindowRegistry(GetServices(b)), GetMiddleCascadedWindow(a));
+                d._bottoms[2] = IsGuidEmpty(GetTopCascadedWindow(a)) ? 0 : GetWindowBuildId4(GetWindowRegistry(GetServices(b)), GetTopCascadedWindow(a));
                 // This is null for non-popup windows and for popups without a title bar.
                 d._caption = (Structs.Text)BuildTitleObject(a, b);
                 d._brh = (Structs.TBrush)CreateBackgroundBrush(GetWindowBackground(a), b);
@@ -187,7 +187,7 @@ namespace WindowBuildHelpers
 
             // The enumerator is walked by hand and disposed in the finally block, which matches a
             // foreach loop. Keep the dispose if this is changed.
-            IEnumerator<IReadonlyLanguageConfigItem> m = ((IEnumerable<IReadonlyLanguageConfigItem>)((IReadonlyLanguageConfigService)GetLanguageService(GetServices(b))).Languages).GetEnumerator();
+            IEnumerator<IReadonlyLanguageConfigItem> m = ((IReadonlyLanguageConfigService)GetLanguageService(GetServices(b))).Languages.GetEnumerator();
             try
             {
                 while (MoveNextEnumerator(m))
@@ -196,7 +196,7 @@ namespace WindowBuildHelpers
                     // A language with no matching title content falls back to the font configured
                     // for that language, so no language is skipped.
                     TitleSettingContentModel content = ((TitleSettingModel)GetTitleSettingInfo(a)).TitleSettingContentInfos.FirstOrDefault(t => t.LanguageSN == languageInfo.Id);
-                    c.Fonts.Add((Structs.TFont)((object)content == null ? FormatFont(GetLanguageItemFont(languageInfo), b) : FormatFont(GetContentFont(content), b)));
+                    c.Fonts.Add((Structs.TFont)(content == null ? FormatFont(GetLanguageItemFont(languageInfo), b) : FormatFont(GetContentFont(content), b)));
                     c.TxtPrms.Add((Structs.TxtPrm)CreateTxtPrm());
                 }
             }
@@ -285,7 +285,7 @@ namespace WindowBuildHelpers
         public static Structs.WgtActOffsTab BuildWindowActions(this object a, object b)
         {
             Structs.WgtActOffsTab c = new Structs.WgtActOffsTab();
-            List<IGrouping<HMIWindowActionType, HMIWindowActionModel>> j = ((IEnumerable<HMIWindowActionModel>)((HmiWindowModel)a).Actions).GroupBy(m => m.ActionType).ToList();
+            List<IGrouping<HMIWindowActionType, HMIWindowActionModel>> j = ((HmiWindowModel)a).Actions.GroupBy(m => m.ActionType).ToList();
             int k = j.Count();
             if (k < 1)
                 return null;
@@ -318,7 +318,7 @@ namespace WindowBuildHelpers
                         break;
                 }
                 l._ops = new Structs.OperGrps() { _ops = BuildOperTable(a, b, n) };
-                ((ReferenceList<Structs.WgtAct>)c).References.Add(l);
+                c.References.Add(l);
             }
 
             return c;
@@ -340,7 +340,7 @@ namespace WindowBuildHelpers
                 // Non-page-switch actions are always emitted.
                 if (n.ExecuteType != HMIWindowExecuteType.SwitchPage)
                 {
-                    ((ReferenceList<Structs.Oper>)i).References.Add((Structs.Oper)WindowActions.WindowActionDispatcher.ExecuteWindowAction(n, b, j));
+                    i.References.Add(WindowActions.WindowActionDispatcher.ExecuteWindowAction(n, b, j));
                 }
                 else if (((HmiWindowModel)a).Type == WindowType.Basic && ((BuildContexts.IBuildContext)b).Services.ExtendedPropertyService().IsDefaultSlidingAround)
                 {
@@ -416,9 +416,9 @@ namespace WindowBuildHelpers
                         Tuple<uint, StructBase> o = j.Current;
                         // Elements that build to a null struct are skipped rather than added as
                         // empty entries.
-                        if ((object)o.Item2 == null)
+                        if (o.Item2 == null)
                             continue;
-                        ((LibFrm<StructBase>)i).Items.Add(new LibFrmItem<StructBase>(o.Item1, o.Item2));
+                        i.Items.Add(new LibFrmItem<StructBase>(o.Item1, o.Item2));
                     }
                 }
                 finally
@@ -429,12 +429,12 @@ namespace WindowBuildHelpers
 
                 foreach (TimerItemModel e in ((TimerListModel)GetTimerList(a)).Timers)
                 {
-                    ((LibFrm<StructBase>)i).Items.Add(new LibFrmItem<StructBase>(2049u, (StructBase)CreateTimerItem(e, b)));
+                    i.Items.Add(new LibFrmItem<StructBase>(2049u, (StructBase)CreateTimerItem(e, b)));
                 }
 
                 foreach (DataTransmissionItemModel f in ((DataTransmissionListModel)GetDataTransmissionList(a)).DataTransmission)
                 {
-                    ((LibFrm<StructBase>)i).Items.Add(new LibFrmItem<StructBase>(2049u, (StructBase)CreateDataTransmissionItem(f, b)));
+                    i.Items.Add(new LibFrmItem<StructBase>(2049u, (StructBase)CreateDataTransmissionItem(f, b)));
                 }
 
                 return i;

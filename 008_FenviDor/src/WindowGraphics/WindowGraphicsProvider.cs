@@ -58,7 +58,7 @@ namespace WindowGraphics
             }
             // The picture is sized to the window's own width and height, not scaled by the
             // factors, and carries no color.
-            return new TaggedPicture(new GraphicImages.PictureInfo((byte[])image, default(Color?), ((HmiWindowModel)info).Width, ((HmiWindowModel)info).Height, (((background.GetPictureMetadata())).ImageType), false), info);
+            return new TaggedPicture(new GraphicImages.PictureInfo(image, default(Color?), ((HmiWindowModel)info).Width, ((HmiWindowModel)info).Height, (((background.GetPictureMetadata())).ImageType), false), info);
         }
     }
 }

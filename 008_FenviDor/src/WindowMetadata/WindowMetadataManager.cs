@@ -69,24 +69,22 @@ namespace WindowMetadata
         /// Points the manager at the context's bin path and then pushes each cached file into its
         /// service. _binPath must be assigned first, because every Get* call below builds its path
         /// from it. A file that is missing, unreadable or of the wrong type yields null, and null
-        /// is what the service receives. Each service is reached through a cast of the accessor's
-        /// result. If the object does not implement the expected interface, the cast throws
-        /// InvalidCastException, and this method does not catch it, unlike the file reads.
+        /// is what the service receives.
         /// </summary>
         public void ApplyMetadata([NotNull] IBuildContext buildContext)
         {
             _binPath = buildContext.ProjectDirectory;
-            ((IVariableTagService)buildContext.Services.SessionCache()).SetVariableTagsCache(GetVariableTagMetadata());
-            ((IRegisterTable)buildContext.Services.RegisterTableService()).SetRegisters(GetLibRegMetadata());
-            ((IHmiResourceService)buildContext.Services.DataLibraryService()).SetNameLists(GetLibFontMetadata("LibTtfMetadata.dat"), GetLibFontMetadata("LibPcfMetadata.dat"));
-            ((IUsedGraphService)buildContext.Services.MacroManager()).SetUsedGraphs(GetLibImgMetadata());
-            ((IPictureInfoService)buildContext.Services.LogService()).SetPictureInfos(GetLibPicMetadata());
-            ((ITextLibraryAccess)buildContext.Services.TextLibraryProvider()).SetTxtLibItms(GetLibTxtMetadata());
-            ((IAudioInfoService)buildContext.Services.AudioLibraryService()).SetAudios(GetLibAudMetadata());
-            ((IFormulaRegistry)buildContext.Services.ProjectSettingsService()).SetFormulas(GetLibRcpMetadata());
-            ((IDataSampleService)buildContext.Services.DataSampleService()).SetDataSamples(GetLibSmpMetadata());
-            ((IStringTable)buildContext.Services.ShutdownService()).SetStrings(GetStringTableMetadata());
-            ((IHistoryDataService)buildContext.Services.ProjectLoader()).SetHistoryData(GetHistoryDataMetadata());
+            buildContext.Services.SessionCache().SetVariableTagsCache(GetVariableTagMetadata());
+            buildContext.Services.RegisterTableService().SetRegisters(GetLibRegMetadata());
+            buildContext.Services.DataLibraryService().SetNameLists(GetLibFontMetadata("LibTtfMetadata.dat"), GetLibFontMetadata("LibPcfMetadata.dat"));
+            buildContext.Services.MacroManager().SetUsedGraphs(GetLibImgMetadata());
+            buildContext.Services.LogService().SetPictureInfos(GetLibPicMetadata());
+            buildContext.Services.TextLibraryProvider().SetTxtLibItms(GetLibTxtMetadata());
+            buildContext.Services.AudioLibraryService().SetAudios(GetLibAudMetadata());
+            buildContext.Services.ProjectSettingsService().SetFormulas(GetLibRcpMetadata());
+            buildContext.Services.DataSampleService().SetDataSamples(GetLibSmpMetadata());
+            buildContext.Services.ShutdownService().SetStrings(GetStringTableMetadata());
+            buildContext.Services.ProjectLoader().SetHistoryData(GetHistoryDataMetadata());
         }
 
         /// <summary>

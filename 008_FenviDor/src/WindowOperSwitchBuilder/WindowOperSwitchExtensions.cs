@@ -29,17 +29,17 @@ namespace WindowOperSwitchBuilder
                 // Popup, Hide and Switch all pass the button's own IsAutoPopupPasswordWindow
                 // setting to the factory.
                 case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Popup:
-                    return OperationFactory.BuildWindowOperation(((WindowOperSwitchActionData)selfValue).Window, ((HmiServiceContainer)((IBuildContext)applyParameter).Services).WindowManager(), ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow);
+                    return OperationFactory.BuildWindowOperation(((WindowOperSwitchActionData)selfValue).Window, ((IBuildContext)applyParameter).Services.WindowManager(), ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow);
                 case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Close:
                     return OperationFactory.BuildGuidBoolFlagOperation(((WindowOperSwitchActionData)selfValue).Window, ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow);
                 case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Switch:
-                    return OperationFactory.BuildGuidBoolOperation(((WindowOperSwitchActionData)selfValue).Window, ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow, ((HmiServiceContainer)((IBuildContext)applyParameter).Services).WindowManager());
+                    return OperationFactory.BuildGuidBoolOperation(((WindowOperSwitchActionData)selfValue).Window, ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow, ((IBuildContext)applyParameter).Services.WindowManager());
                 case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.ControlBar:
                     return OperationFactory.CreateFlag517Operation();
                 case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.BackHome:
                     // HomePage targets the home window set in the global configuration rather than
                     // the button's Window, and always passes true for the password flag.
-                    return OperationFactory.BuildGuidBoolOperation(((GlobalConfigModel)((IConfigRules)((HmiServiceContainer)((IBuildContext)applyParameter).Services).ConfigurationStore()).Global).HomeWindowId, true, ((HmiServiceContainer)((IBuildContext)applyParameter).Services).WindowManager());
+                    return OperationFactory.BuildGuidBoolOperation(((IBuildContext)applyParameter).Services.ConfigurationStore().Global.HomeWindowId, true, ((IBuildContext)applyParameter).Services.WindowManager());
 
                 // Any function type without a case fails the build with its name in the message,
                 // rather than emitting an empty operation.

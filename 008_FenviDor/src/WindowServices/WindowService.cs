@@ -263,7 +263,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
         List<Guid> webCameraWindows = new List<Guid>();
         foreach (HmiWindowModel window in allWindows)
         {
-            ((GraphicContainerBaseModel)window).Graphics.ForEach(g =>
+            window.Graphics.ForEach(g =>
             {
                 if (g is IComponentModel && g.GraphicType == GraphicTypes.WebCamera)
                 {
@@ -276,7 +276,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                 IGroupGraphicModel group = g as IGroupGraphicModel;
                 if (group != null && g.GraphicType == GraphicTypes.Group)
                 {
-                    CollectWebCameraWindows(window.UniqueId, ((IGraphicContainerModel)group).Graphics, webCameraWindows);
+                    CollectWebCameraWindows(window.UniqueId, group.Graphics, webCameraWindows);
                 }
             });
         }
@@ -284,7 +284,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
         // Setting the cache before the batches start means GetWindow stops returning null outright
         // from this point on.
         windowCache = new Dictionary<Guid, HmiWindowModel>();
-        ((HmiServiceContainer)buildContext.Services).LoadOperationRecords(buildContext);
+        buildContext.Services.LoadOperationRecords(buildContext);
         int interval;
         // If the setting is missing or not an integer, the batch size falls back to 5.
         if (!int.TryParse(ConfigurationManager.AppSettings["BuildWindowInertval"], out interval))
@@ -295,10 +295,10 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
         // Number of batches is the count divided by the batch size, rounded up. For example, 12
         // windows with an interval of 5 give 3 batches.
         int batchCount = Convert.ToInt32(Math.Ceiling(windowsInfoList.Count * 1d / interval));
-        ((IHmiResourceService)((HmiServiceContainer)buildContext.Services).DataLibraryService()).ClearCaches();
+        buildContext.Services.DataLibraryService().ClearCaches();
         if (hmiBuildContext != null)
         {
-            ((IHmiResourceService)((HmiServiceContainer)hmiBuildContext.Services).DataLibraryService()).ClearCaches();
+            hmiBuildContext.Services.DataLibraryService().ClearCaches();
         }
 
         for (int batch = 0; batch < batchCount; batch++)
@@ -328,7 +328,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
             webCameraCount = 0;
             foreach (HmiWindowModel window in windows.Where(x => x.Type == WindowType.Public))
             {
-                ((GraphicContainerBaseModel)window).Graphics.ForEach(g =>
+                window.Graphics.ForEach(g =>
                 {
                     if (g is IComponentModel && g.GraphicType == GraphicTypes.WebCamera)
                     {
@@ -338,7 +338,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                     IGroupGraphicModel group = g as IGroupGraphicModel;
                     if (group != null && g.GraphicType == GraphicTypes.Group)
                     {
-                        CountWebCameras(((IGraphicContainerModel)group).Graphics);
+                        CountWebCameras(group.Graphics);
                     }
                 });
             }
@@ -354,25 +354,25 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                 {
                     continue;
                 }
-                WindowLocationFrame locationFrame = HmiWindowHelper.GetLocationFrame((IHmiWindowModel)window);
+                WindowLocationFrame locationFrame = HmiWindowHelper.GetLocationFrame(window);
                 // One error is added for each cascade slot that points at a window which also
                 // holds a camera, so a window can get up to three errors.
                 if (window.BottomCascadedWindow != Guid.Empty
                     && webCameraWindows.FirstOrDefault(x => x == window.BottomCascadedWindow) != Guid.Empty)
                 {
-                    Location location = rootLocation.AppendNew((LocationFrame)locationFrame);
+                    Location location = rootLocation.AppendNew(locationFrame);
                     ruleContext.AddErrorResult(Fs.StringParser.Parse("${res:FenviDor.Camera.Note.The.current.window.can.only.useuptooncameracomponent.reference.window}"), location);
                 }
                 if (window.MiddleCascadedWindow != Guid.Empty
                     && webCameraWindows.FirstOrDefault(x => x == window.MiddleCascadedWindow) != Guid.Empty)
                 {
-                    Location location = rootLocation.AppendNew((LocationFrame)locationFrame);
+                    Location location = rootLocation.AppendNew(locationFrame);
                     ruleContext.AddErrorResult(Fs.StringParser.Parse("${res:FenviDor.Camera.Note.The.current.window.can.only.useuptooncameracomponent.reference.window}"), location);
                 }
                 if (window.TopCascadedWindow != Guid.Empty
                     && webCameraWindows.FirstOrDefault(x => x == window.TopCascadedWindow) != Guid.Empty)
                 {
-                    Location location = rootLocation.AppendNew((LocationFrame)locationFrame);
+                    Location location = rootLocation.AppendNew(locationFrame);
                     ruleContext.AddErrorResult(Fs.StringParser.Parse("${res:FenviDor.Camera.Note.The.current.window.can.only.useuptooncameracomponent.reference.window}"), location);
                 }
             }
@@ -383,13 +383,13 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                 // the current batch hold at least one camera, top-level or nested.
                 if (window.Type != WindowType.Public)
                 {
-                    ((GraphicContainerBaseModel)window).Graphics.ForEach(g =>
+                    window.Graphics.ForEach(g =>
                     {
                         if (g is IComponentModel && g.GraphicType == GraphicTypes.WebCamera)
                         {
                             if (commonWebCameraCount > 0)
                             {
-                                Location location = rootLocation.AppendNew((LocationFrame)HmiWindowHelper.GetLocationFrame((IHmiWindowModel)window));
+                                Location location = rootLocation.AppendNew(HmiWindowHelper.GetLocationFrame(window));
                                 ruleContext.AddErrorResult(Fs.StringParser.Parse("${res:FenviDor.Camera.16.bit.camera.component}"), location);
                             }
                             return;
@@ -397,7 +397,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                         IGroupGraphicModel group = g as IGroupGraphicModel;
                         if (group != null && g.GraphicType == GraphicTypes.Group)
                         {
-                            CheckCascadedWebCameras(commonWebCameraCount, rootLocation, window, ruleContext, ((IGraphicContainerModel)group).Graphics);
+                            CheckCascadedWebCameras(commonWebCameraCount, rootLocation, window, ruleContext, group.Graphics);
                         }
                     });
                 }
@@ -406,11 +406,11 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                 PerfLog.StartPerfLog(perfLogName, 0);
                 buildContext.ReportMessage(string.Format(Fs.StringParser.Parse("${res:Build_BuildingMessage}"), window.Name));
                 buildContext.CurrentWindow = window.UniqueId;
-                ((IHmiResourceService)((HmiServiceContainer)buildContext.Services).DataLibraryService()).ValidateWindow(window);
+                buildContext.Services.DataLibraryService().ValidateWindow(window);
                 if (hmiBuildContext != null)
                 {
                     hmiBuildContext.CurrentWindow = window.UniqueId;
-                    ((IHmiResourceService)((HmiServiceContainer)hmiBuildContext.Services).DataLibraryService()).ValidateWindow(window);
+                    hmiBuildContext.Services.DataLibraryService().ValidateWindow(window);
                 }
 
                 IEnumerable<TaggedPicture> pictures = GraphicStrategy.GetStrategy(window).GetGraphicElements(window, 1d, 1d);
@@ -461,7 +461,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                 IGroupGraphicModel group = graphic as IGroupGraphicModel;
                 if (group != null && graphic.GraphicType == GraphicTypes.Group)
                 {
-                    CountWebCameras(((IGraphicContainerModel)group).Graphics);
+                    CountWebCameras(group.Graphics);
                 }
             }
         }
@@ -480,12 +480,12 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
         HashSet<Guid> path = new HashSet<Guid>();
         foreach (HmiWindowModel window in windows)
         {
-            WindowLocationFrame locationFrame = HmiWindowHelper.GetLocationFrame((IHmiWindowModel)window);
+            WindowLocationFrame locationFrame = HmiWindowHelper.GetLocationFrame(window);
             // visited and path are shared across all start windows. The first window found in a
             // cycle gets the single error, and the method stops there.
             if (DetectCycle(window.UniqueId, windows, visited, path))
             {
-                Location location = ((Location)rootLocation).AppendNew((LocationFrame)locationFrame);
+                Location location = ((Location)rootLocation).AppendNew(locationFrame);
                 ((IRuleContext)ruleContext).AddErrorResult(Fs.StringParser.Parse("${res:FenviDor.Camera.Window.has.a.circular.reference.please.adjust.the.window.reference.relationship.first}"), location);
                 return true;
             }
@@ -538,7 +538,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                 IGroupGraphicModel group = graphic as IGroupGraphicModel;
                 if (group != null && graphic.GraphicType == GraphicTypes.Group)
                 {
-                    CollectWebCameraWindows(windowId, ((IGraphicContainerModel)group).Graphics, webCameraWindows);
+                    CollectWebCameraWindows(windowId, group.Graphics, webCameraWindows);
                 }
             }
         }
@@ -555,7 +555,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
             {
                 if (commonWebCameraCount > 0)
                 {
-                    Location location = rootLocation.AppendNew((LocationFrame)HmiWindowHelper.GetLocationFrame((IHmiWindowModel)window));
+                    Location location = rootLocation.AppendNew(HmiWindowHelper.GetLocationFrame(window));
                     ruleContext.AddErrorResult(Fs.StringParser.Parse("${res:FenviDor.Camera.16.bit.camera.component}"), location);
                 }
             }
@@ -564,7 +564,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                 IGroupGraphicModel group = graphic as IGroupGraphicModel;
                 if (group != null && graphic.GraphicType == GraphicTypes.Group)
                 {
-                    CheckCascadedWebCameras(commonWebCameraCount, rootLocation, window, ruleContext, ((IGraphicContainerModel)group).Graphics);
+                    CheckCascadedWebCameras(commonWebCameraCount, rootLocation, window, ruleContext, group.Graphics);
                 }
             }
         }
@@ -730,13 +730,13 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
         Location rootLocation = new Location().AppendNew(RootLocationTable.Windows);
         // When bCheck is true, the media player and camera color depth checks are skipped. The
         // general checker at 681 still runs.
-        if (!bCheck && ((GraphicContainerBaseModel)windowModel).Graphics.Count > 0)
+        if (!bCheck && windowModel.Graphics.Count > 0)
         {
-            ((GraphicContainerBaseModel)windowModel).Graphics.ForEach(g =>
+            windowModel.Graphics.ForEach(g =>
             {
                 if (g is IComponentModel && g.GraphicType == GraphicTypes.MediaPlayer)
                 {
-                    Location location = rootLocation.AppendNew((LocationFrame)HmiWindowHelper.GetLocationFrame((IHmiWindowModel)windowModel));
+                    Location location = rootLocation.AppendNew(HmiWindowHelper.GetLocationFrame(windowModel));
                     ruleContext.AddErrorResult(Fs.StringParser.Parse("${res:MediaPlayerNotSupport}"), location);
                     // The return only leaves this graphic, so each unsupported component adds its
                     // own error.
@@ -744,21 +744,21 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                 }
                 if (g is IComponentModel && g.GraphicType == GraphicTypes.WebCamera)
                 {
-                    Location location = rootLocation.AppendNew((LocationFrame)HmiWindowHelper.GetLocationFrame((IHmiWindowModel)windowModel));
+                    Location location = rootLocation.AppendNew(HmiWindowHelper.GetLocationFrame(windowModel));
                     ruleContext.AddErrorResult(Fs.StringParser.Parse("${res:FenviDor.Camera.16.bit.color.depth.does.not.support.cameras}"), location);
                     return;
                 }
                 IGroupGraphicModel group = g as IGroupGraphicModel;
                 if (group != null && g.GraphicType == GraphicTypes.Group)
                 {
-                    CheckColorDepthComponents(rootLocation, windowModel, ruleContext, ((IGraphicContainerModel)group).Graphics);
+                    CheckColorDepthComponents(rootLocation, windowModel, ruleContext, group.Graphics);
                 }
             });
         }
 
         // The window's build cache switch is deleted before checking, whatever the check result.
         BuildCacheDAL.DeleteBuildCacheWindowSwitch(windowModel.UniqueId.ToString());
-        checkerFactory.Create((IGraphicModel)windowModel).Check(ruleContext, rootLocation);
+        checkerFactory.Create(windowModel).Check(ruleContext, rootLocation);
         PerfLog.EndPerfLog(perfLogName);
     }
 
@@ -839,12 +839,12 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
         {
             if (graphic is IComponentModel && graphic.GraphicType == GraphicTypes.MediaPlayer)
             {
-                Location location = rootLocation.AppendNew((LocationFrame)HmiWindowHelper.GetLocationFrame((IHmiWindowModel)window));
+                Location location = rootLocation.AppendNew(HmiWindowHelper.GetLocationFrame(window));
                 ruleContext.AddErrorResult(Fs.StringParser.Parse("${res:MediaPlayerNotSupport}"), location);
             }
             else if (graphic is IComponentModel && graphic.GraphicType == GraphicTypes.WebCamera)
             {
-                Location location = rootLocation.AppendNew((LocationFrame)HmiWindowHelper.GetLocationFrame((IHmiWindowModel)window));
+                Location location = rootLocation.AppendNew(HmiWindowHelper.GetLocationFrame(window));
                 ruleContext.AddErrorResult(Fs.StringParser.Parse("${res:FenviDor.Camera.16.bit.color.depth.does.not.support.cameras}"), location);
             }
             else
@@ -852,7 +852,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                 IGroupGraphicModel group = graphic as IGroupGraphicModel;
                 if (group != null && graphic.GraphicType == GraphicTypes.Group)
                 {
-                    CheckColorDepthComponents(rootLocation, window, ruleContext, ((IGraphicContainerModel)group).Graphics);
+                    CheckColorDepthComponents(rootLocation, window, ruleContext, group.Graphics);
                 }
             }
         }

@@ -30,23 +30,23 @@ namespace XYChartBuilder
             {
                 // The perf log is closed only on success; an exception skips EndPerfLog.
                 PerfLog.StartPerfLog("XY图", 0);
-                var services = (HmiServiceContainer)((IBuildContext)cpurParser).Services;
+                var services = ((IBuildContext)cpurParser).Services;
                 var item = new TCmpXy()
                 {
                     _lst = BuildChartPart(nmodel, cpurParser, resolution),
                     _time = ModeBoxConverter.ToMilliseconds(((XYChartModel)nmodel).NormalInfo.ModeBoxInfo),
-                    _trig = (CondTrig)ModeBoxConverter.BuildCondTrig(((XYChartModel)nmodel).NormalInfo.ModeBoxInfo, cpurParser),
-                    _nSmps = (Var)DataValueConverter.ToVariable(((XYChartModel)nmodel).NormalInfo.DataPoint, DataType.Bool, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
+                    _trig = ModeBoxConverter.BuildCondTrig(((XYChartModel)nmodel).NormalInfo.ModeBoxInfo, cpurParser),
+                    _nSmps = DataValueConverter.ToVariable(((XYChartModel)nmodel).NormalInfo.DataPoint, DataType.Bool, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
                 };
                 // The clear variable is built only when the clean control is enabled; otherwise it
                 // is null, and the address is not converted at all.
-                item._clear = (Var)(((XYChartModel)nmodel).NormalInfo.UseCleanControl ? RegisterCompiler.BuildAddressValue(((XYChartModel)nmodel).NormalInfo.CleanControlAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null);
-                item._chReg = (ChartChnRegOffsTab)ChannelOffsetTableBuilder.BuildRegOffsetTable(((XYChartModel)nmodel).ChannelInfo, cpurParser);
-                item._chInf = (ChartChnPrmOffsTab)ChannelOffsetTableBuilder.BuildPrmOffsetTable(((XYChartModel)nmodel).ChannelInfo, cpurParser);
+                item._clear = ((XYChartModel)nmodel).NormalInfo.UseCleanControl ? RegisterCompiler.BuildAddressValue(((XYChartModel)nmodel).NormalInfo.CleanControlAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null;
+                item._chReg = ChannelOffsetTableBuilder.BuildRegOffsetTable(((XYChartModel)nmodel).ChannelInfo, cpurParser);
+                item._chInf = ChannelOffsetTableBuilder.BuildPrmOffsetTable(((XYChartModel)nmodel).ChannelInfo, cpurParser);
                 // Slot 0 of the scale array holds the X axis and slot 1 the Y axis, so this order
                 // must match how the runtime reads _sclDatas.
-                item._sclDatas[0] = (DataScaleInf)ChartStyleBuilder.BuildXAxisScale(((XYChartModel)nmodel).ScaleInfo, cpurParser);
-                item._sclDatas[1] = (DataScaleInf)ChartStyleBuilder.BuildYAxisScale(((XYChartModel)nmodel).ScaleInfo, cpurParser);
+                item._sclDatas[0] = ChartStyleBuilder.BuildXAxisScale(((XYChartModel)nmodel).ScaleInfo, cpurParser);
+                item._sclDatas[1] = ChartStyleBuilder.BuildYAxisScale(((XYChartModel)nmodel).ScaleInfo, cpurParser);
                 PerfLog.EndPerfLog("XY图");
                 return item;
             }
@@ -56,7 +56,7 @@ namespace XYChartBuilder
                 // must hold even when the XYChartModel cast is what failed.
                 var work = new LocationFrames()
                 {
-                    ComponentLocationFrame = (ComponentLocationFrame)((ComponentBaseModel)nmodel).GetLocationFrame(),
+                    ComponentLocationFrame = ((ComponentBaseModel)nmodel).GetLocationFrame(),
                     TabItemLocationFrame = XYChartLocationTable.NormalInfo
                 };
                 // Any failure during conversion is rethrown as the location frames, so the build
@@ -80,21 +80,21 @@ namespace XYChartBuilder
             }
             // The bounds are offset by the target resolution, which defaults to a zero vector when
             // none is given.
-            item._rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(((XYChartModel)nmodel).DisplaySettings.Position, resolution);
-            item._bkgrd = (ChartBkGrdInf)ChartStyleBuilder.BuildChartBackground(((XYChartModel)nmodel).ScaleInfo, cpurParser);
-            item._vernier = (VernierInf)VernierInfoFactory.ToVernierInfo(((XYChartModel)nmodel).NormalInfo, cpurParser);
-            var services = (HmiServiceContainer)((IBuildContext)cpurParser).Services;
+            item._rt = PositionExtensions.GetBoundsOffset(((XYChartModel)nmodel).DisplaySettings.Position, resolution);
+            item._bkgrd = ChartStyleBuilder.BuildChartBackground(((XYChartModel)nmodel).ScaleInfo, cpurParser);
+            item._vernier = VernierInfoFactory.ToVernierInfo(((XYChartModel)nmodel).NormalInfo, cpurParser);
+            var services = ((IBuildContext)cpurParser).Services;
             var settings = ((XYChartModel)nmodel).DisplaySettings.Settings;
-            item._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-            item._pause = (Var)(((XYChartModel)nmodel).NormalInfo.UsePauseControl ? RegisterCompiler.BuildAddressValue(((XYChartModel)nmodel).NormalInfo.PauseControlAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null);
+            item._dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            item._pause = ((XYChartModel)nmodel).NormalInfo.UsePauseControl ? RegisterCompiler.BuildAddressValue(((XYChartModel)nmodel).NormalInfo.PauseControlAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null;
             // Output is compiled only when output settings are allowed, present and switched on;
             // otherwise bit 30 stays clear and _output keeps its default.
             if (settings.CanOutputSettings
                 && settings.OutputSettings != null
-                && ((OutputSettingsData)settings.OutputSettings).UseOutput)
+                && settings.OutputSettings.UseOutput)
             {
                 Torvoto.BitHelper.SetBitOn(ref item._flag, 30);
-                item._output = OutputControlFactory.BuildOutputControl((OutputSettingsData)settings.OutputSettings, (IBuildContext)cpurParser);
+                item._output = OutputControlFactory.BuildOutputControl(settings.OutputSettings, (IBuildContext)cpurParser);
             }
             return item;
         }

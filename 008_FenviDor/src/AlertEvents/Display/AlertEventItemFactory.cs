@@ -97,7 +97,7 @@ namespace AlertEvents.Display
                 {
                     // The TitleDescription dictionary is resolved against the current language and
                     // the default language from the build services.
-                    listItem._str = (TStr)((ITextLibraryAccess)GetTextLibrary(GetServices(buildContext))).GetTStr(
+                    listItem._str = ((ITextLibraryAccess)GetTextLibrary(GetServices(buildContext))).GetTStr(
                         LocalizationTableBuilder.ToTextLibItem(((AlertAndEventItemModel)obj).TitleDescription,
                             GetLanguageId(GetServices(buildContext)), GetDefaultLanguageId(GetServices(buildContext))));
                 }
@@ -109,7 +109,7 @@ namespace AlertEvents.Display
             else if (!useTitleDescription)
             {
                 // Index 0 and false are passed as they stand, together with the build context.
-                listItem._str = (TStr)((ITextLibraryAccess)GetTextLibrary(GetServices(buildContext)))
+                listItem._str = ((ITextLibraryAccess)GetTextLibrary(GetServices(buildContext)))
                     .GetLanguageIndependentTStr(GetTitleDescriptionId(obj), 0, (IBuildContext)buildContext,
                         false);
             }
@@ -117,7 +117,7 @@ namespace AlertEvents.Display
             {
                 // The language value from the services is passed on as the second argument to
                 // BuildTitleLibItem.
-                listItem._str = (TStr)((ITextLibraryAccess)GetTextLibrary(GetServices(buildContext)))
+                listItem._str = ((ITextLibraryAccess)GetTextLibrary(GetServices(buildContext)))
                     .GetTStr((TxtLibItm)BuildTitleLibItem(obj, GetLanguageId(GetServices(buildContext))));
             }
 

@@ -100,7 +100,7 @@ namespace App.PictureLibrary
             }
 
             _context = buildContext ?? throw new ArgumentNullException(nameof(buildContext));
-            _picturePath = (string)(PathName)PathProvider.ImagesDirectory((string)(PathName)buildContext.ProjectDirectory);
+            _picturePath = (string)PathProvider.ImagesDirectory((string)buildContext.ProjectDirectory);
 
             System.IO.Directory.CreateDirectory(_picturePath);
 
@@ -125,7 +125,7 @@ namespace App.PictureLibrary
 
             var localDevice = _context.Services.HmiProjectService().GetLocalDevice();
 
-            var pictureInfoService = (IPictureInfoService)_context.Services.LogService();
+            var pictureInfoService = _context.Services.LogService();
 
             var usedFiles = new HashSet<string>();
 

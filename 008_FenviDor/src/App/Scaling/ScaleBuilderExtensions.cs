@@ -30,10 +30,10 @@ namespace App.Scaling
                 return new TCmpScale
                 {
                     _graph = BuildGraph(scale, context, offset),
-                    _minVal = (Var)ScaleModelExtensions.ToMinValueVar(normalInfo, context),
-                    _maxVal = (Var)ScaleModelExtensions.ToMaxValueVar(normalInfo, context),
-                    _arc = (Arc)ScaleModelExtensions.ToArc(normalInfo),
-                    _scl = (ScaleInf)ScaleModelExtensions.ToScaleInf(normalInfo, context),
+                    _minVal = ScaleModelExtensions.ToMinValueVar(normalInfo, context),
+                    _maxVal = ScaleModelExtensions.ToMaxValueVar(normalInfo, context),
+                    _arc = ScaleModelExtensions.ToArc(normalInfo),
+                    _scl = ScaleModelExtensions.ToScaleInf(normalInfo, context),
                 };
             }
             catch (Exception)
@@ -50,15 +50,15 @@ namespace App.Scaling
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static TCmpGraph BuildGraph(this object scale, object context, Vector offset)
         {
-            // context must be an IBuildContext and scale a ScaleModel; any other type makes these
+            // context must be an IBuildContext and scale a ScaleModel; any other type makes the
             // casts throw.
             HmiServiceContainer services = ((IBuildContext)context).Services;
             return new TCmpGraph
             {
-                _rt = (Rect)PositionExtensions.GetBoundsOffset(((ScaleModel)scale).NormalInfo.Position, offset),
+                _rt = PositionExtensions.GetBoundsOffset(((ScaleModel)scale).NormalInfo.Position, offset),
                 _pen = new TPen(),
                 _rot = new TRotate(),
-                _dsp = (CondCtrl)ConditionControlExtensions.GetVisibilityCondition(
+                _dsp = ConditionControlExtensions.GetVisibilityCondition(
                     ((ScaleModel)scale).DisplaySetting,
                     services.RegisterTableService(),
                     services.HmiProjectService(),

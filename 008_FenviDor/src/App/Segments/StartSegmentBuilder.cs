@@ -85,7 +85,7 @@ namespace App.Segments
             PerfLog.StartPerfLog("LangSegBuilder_5_2", 1);
             var langSegBuilder = _resolver.Resolve<LangSegBuilder>();
             segTable._lang =
-                langSegBuilder.Build((ILanguageDefaults)buildContext.Services.LanguageService());
+                langSegBuilder.Build(buildContext.Services.LanguageService());
             PerfLog.EndPerfLog("LangSegBuilder_5_2");
 
             buildContext.CurrentItemKind = BuildItemType.PlcControl;
@@ -104,7 +104,7 @@ namespace App.Segments
             // The alarm segment is rebuilt only when the alert items changed; otherwise the stored
             // segment is reused, and rebuilt and stored again if none was saved. Storage is keyed
             // by whether a sub-CPU index is set, so main and sub-CPU builds keep separate copies.
-            if (ProjectChangeDetector.HasAlertChanges(((AlertAndEventConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).AlertAndEventConfig).AlertAndEventItems))
+            if (ProjectChangeDetector.HasAlertChanges(buildContext.Services.ConfigurationStore().AlertAndEventConfig.AlertAndEventItems))
             {
                 segTableEvt = _resolver.Resolve<AlertEventBuilder>().Build(buildContext);
                 WindowMetadataManager.GetInstance().SaveEvtSet(segTableEvt, buildContext.CurrentSubCPUIndex.HasValue);
@@ -121,7 +121,7 @@ namespace App.Segments
             segTable._evt = segTableEvt;
             // The alert item count is recorded on every build, including when the stored segment
             // is reused.
-            UsageInfoHelper.UpdateUsageInfoResCount(1, ((AlertAndEventConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).AlertAndEventConfig).AlertAndEventItems.Count);
+            UsageInfoHelper.UpdateUsageInfoResCount(1, buildContext.Services.ConfigurationStore().AlertAndEventConfig.AlertAndEventItems.Count);
             PerfLog.EndPerfLog("EvtSegBuilder_5_4");
 
             buildContext.CurrentItemKind = BuildItemType.PlanTask;
@@ -199,13 +199,13 @@ namespace App.Segments
                 PerfLog.EndPerfLog("LibSegBuilder_5_12");
             }
 
-            ((IStringTable)buildContext.Services.ShutdownService()).Clear();
+            buildContext.Services.ShutdownService().Clear();
 
             // Clearing the string table and running the system segment check come last, after
             // every builder has run.
             buildContext.CurrentItemKind = BuildItemType.Launch;
 
-            ((IConfigRules)buildContext.Services.ConfigurationStore()).CheckSystemSegment(segTable._sys);
+            buildContext.Services.ConfigurationStore().CheckSystemSegment(segTable._sys);
         }
     }
 }

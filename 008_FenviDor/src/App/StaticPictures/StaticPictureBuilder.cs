@@ -32,13 +32,13 @@ namespace App.StaticPictures
                 case PictureOriginType.File:
                     // File pictures are sized to the element's position, so BuildPicture
                     // receives that size as well as the offset.
-                    yield return new Tuple<uint, StructBase>(270u, (StructBase)PictureBuildHelpers.BuildPicture(pictureModel, buildContext, 
+                    yield return new Tuple<uint, StructBase>(270u, PictureBuildHelpers.BuildPicture(pictureModel, buildContext, 
                         pictureModel.NormalInfo.Position.GetSize(), offset));
                     break;
                 case PictureOriginType.GraphicsLibrary:
                     // Graphics-library pictures carry no size here and are placed purely at the given
                     // offset.
-                    yield return new Tuple<uint, StructBase>(271u, (StructBase)PictureBuildHelpers.BuildGallery(pictureModel, buildContext, 
+                    yield return new Tuple<uint, StructBase>(271u, PictureBuildHelpers.BuildGallery(pictureModel, buildContext, 
                         offset));
                     break;
             }

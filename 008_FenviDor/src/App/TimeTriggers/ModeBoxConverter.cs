@@ -51,14 +51,14 @@ namespace App.TimeTriggers
 				return null;
 			// The bit or word address given to the trigger builder is chosen by the condition's
 			// address type; any other type throws.
-			switch (((TriggerConditionModel)model.TriggerConditionInfo).Condition)
+			switch (model.TriggerConditionInfo.Condition)
 			{
 				case A.Bit:
-					return (CondTrig)TriggerConditionBuilder.BuildTriggerCondition(model.TriggerConditionInfo, model.BitSmartAddress, parentArea);
+					return TriggerConditionBuilder.BuildTriggerCondition(model.TriggerConditionInfo, model.BitSmartAddress, parentArea);
 				case A.Word:
-					return (CondTrig)TriggerConditionBuilder.BuildTriggerCondition(model.TriggerConditionInfo, model.WordSmartAddress, parentArea);
+					return TriggerConditionBuilder.BuildTriggerCondition(model.TriggerConditionInfo, model.WordSmartAddress, parentArea);
 				default:
-					throw new InvalidOperationException("未知的触发类型:" + ((TriggerConditionModel)model.TriggerConditionInfo).Condition.ToString());
+					throw new InvalidOperationException("未知的触发类型:" + model.TriggerConditionInfo.Condition.ToString());
 			}
 		}
 	}
@@ -73,7 +73,7 @@ namespace App.Metering
 			MeterScaleAndMarkModel model = (MeterScaleAndMarkModel)_;
 			// The local device's colour depth decides how each colour string is encoded, so needle
 			// and axis colours always match the target panel.
-			ILocalDevice local = ((IReadonlyDeviceService)((HmiServiceContainer)((IBuildContext)fs).Services).HmiProjectService()).GetLocalDevice();
+			ILocalDevice local = ((IBuildContext)fs).Services.HmiProjectService().GetLocalDevice();
 			// The needle pen, needle brush background and pattern all use NeedleColor; the axis
 			// pen and brush all use NeedleAxisColor.
 			return new MeterShape
@@ -86,25 +86,25 @@ namespace App.Metering
 				{
 					_flag = 1,
 					_width = 1,
-					_c = ColorHelper.ToColor((string)model.NeedleColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
+					_c = ColorHelper.ToColor(model.NeedleColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
 				},
 				_meterBrh = new TBrush
 				{
 					_flag = 1u,
-					_bk = ColorHelper.ToColor((string)model.NeedleColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
-					_pat = ColorHelper.ToColor((string)model.NeedleColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
+					_bk = ColorHelper.ToColor(model.NeedleColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+					_pat = ColorHelper.ToColor(model.NeedleColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
 				},
 				_axisPen = new TPen
 				{
 					_flag = 1,
 					_width = 1,
-					_c = ColorHelper.ToColor((string)model.NeedleAxisColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
+					_c = ColorHelper.ToColor(model.NeedleAxisColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
 				},
 				_axisBrh = new TBrush
 				{
 					_flag = 1u,
-					_bk = ColorHelper.ToColor((string)model.NeedleAxisColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
-					_pat = ColorHelper.ToColor((string)model.NeedleAxisColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
+					_bk = ColorHelper.ToColor(model.NeedleAxisColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+					_pat = ColorHelper.ToColor(model.NeedleAxisColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
 				}
 			};
 		}

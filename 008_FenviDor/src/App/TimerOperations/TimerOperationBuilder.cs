@@ -24,9 +24,9 @@ namespace App.TimerOperations
 			{
 				_ops = new OperOffsTab()
 			};
-			// The list is reached through the ReferenceList<Oper> cast; operations are added in
+			// Operations are added in
 			// the order they should appear, so the macro comes before any bit or word action.
-			var references = ((ReferenceList<Oper>)tempGroup._ops).References;
+			var references = tempGroup._ops.References;
 
 			// タイママクロの設定
 			if (model.RunMacro)

@@ -55,9 +55,9 @@ namespace App.TrendChart
                 // own failures also end up in the located error below.
                 result._lst = BuildChartData(component, context, offset);
                 TrendChartModel model = (TrendChartModel)component;
-                TrendChartNormalModel normal = (TrendChartNormalModel)model.TrendChartNormalInfo;
-                SamplingChannelData samplingChannel = (SamplingChannelData)model.SamplingChannel;
-                HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)context).Services;
+                TrendChartNormalModel normal = model.TrendChartNormalInfo;
+                SamplingChannelData samplingChannel = model.SamplingChannel;
+                HmiServiceContainer services = ((IBuildContext)context).Services;
 
                 // The trend flags start from the direction bits, and the optional features below
                 // add bits 5, 7, 8 and 10 on top of them.
@@ -65,15 +65,15 @@ namespace App.TrendChart
                 Guid? sampleId = samplingChannel.SampleId;
                 if (sampleId.HasValue)
                 {
-                    result._id = ((IDataSampleService)services.DataSampleService()).GetBuildId(sampleId.Value);
+                    result._id = services.DataSampleService().GetBuildId(sampleId.Value);
                 }
                 // A channel with no sample id has no channels to map, so it gets an empty table.
                 result._chInf = sampleId.HasValue ? SamplingChannelMapper.BuildChartChannelParams(samplingChannel, context, sampleId.Value, false) : new ChartChnPrmOffsTab();
 
-                TrendChartScaleModel trendChartScaleModel = (TrendChartScaleModel)model.TrendChartScaleInfo;
-                result._sclTime = (TimeScaleInf)TrendChartScaleBuilder.MakeTimeScaleInf(trendChartScaleModel, context, normal.Direction);
-                result._sclData = (DataScaleInf)TrendChartScaleBuilder.MakeDataScaleInf(trendChartScaleModel, context, normal.Direction);
-                result._sch = (SerchCtrl)HistoryQueryBuilder.BuildSearchControl(model.HistoryDataQueryInfo, (BuildContexts.IBuildContext)context);
+                TrendChartScaleModel trendChartScaleModel = model.TrendChartScaleInfo;
+                result._sclTime = TrendChartScaleBuilder.MakeTimeScaleInf(trendChartScaleModel, context, normal.Direction);
+                result._sclData = TrendChartScaleBuilder.MakeDataScaleInf(trendChartScaleModel, context, normal.Direction);
+                result._sch = HistoryQueryBuilder.BuildSearchControl(model.HistoryDataQueryInfo, (BuildContexts.IBuildContext)context);
 
                 // The span is either a fixed integer or a value read at run time from the compiled
                 // address, depending on TimeSpanType.
@@ -81,11 +81,11 @@ namespace App.TrendChart
                 {
                     if (normal.TimeSpanType == ValuesType.Constant)
                     {
-                        result._timeSpan = (Var)VarFactory.IntToVar(normal.TimeSpan);
+                        result._timeSpan = VarFactory.IntToVar(normal.TimeSpan);
                     }
                     else
                     {
-                        result._timeSpan = (Var)RegisterCompiler.BuildAddressValue(normal.TimeSpanAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                        result._timeSpan = RegisterCompiler.BuildAddressValue(normal.TimeSpanAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     }
                 }
 
@@ -96,7 +96,7 @@ namespace App.TrendChart
                     Torvoto.BitHelper.SetBitOn(ref result._trdFlg, 5);
                     result._nowClock = new ClockDisp()
                     {
-                        _ft = (TFont)FontMapper.BuildTFont(trendChartScaleModel.LiveFontInfo, context),
+                        _ft = FontMapper.BuildTFont(trendChartScaleModel.LiveFontInfo, context),
                         _time = BuildTimeFormat(trendChartScaleModel.LiveShowTime, trendChartScaleModel.LiveTimeFormat, trendChartScaleModel.LiveShowDate, trendChartScaleModel.LiveDateFormat, trendChartScaleModel.LiveDateSeparator),
                         _prm = TxtPrm.DefaultLeftTop(),
                     };
@@ -107,7 +107,7 @@ namespace App.TrendChart
                 if (normal.IsTimeSpan && normal.UseBrowserReg)
                 {
                     Torvoto.BitHelper.SetBitOn(ref result._trdFlg, 7);
-                    result._brws = (Var)RegisterCompiler.BuildAddressValue(normal.BrowserAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    result._brws = RegisterCompiler.BuildAddressValue(normal.BrowserAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
 
                 if (normal.DisplayType == TrendChartDisplayType.History)
@@ -124,15 +124,15 @@ namespace App.TrendChart
                 if (normal.IsRollBack && !normal.IsTimeSpan)
                 {
                     Torvoto.BitHelper.SetBitOn(ref result._trdFlg, 10);
-                    result._rollback = (Var)VarFactory.IntToVar(normal.RollBackPoint);
+                    result._rollback = VarFactory.IntToVar(normal.RollBackPoint);
                 }
                 return result;
             }
             catch (Exception)
             {
                 LocationFrames error = new LocationFrames();
-                error.ComponentLocationFrame = (ComponentLocationFrame)((ComponentBaseModel)component).GetLocationFrame();
-                error.TabItemLocationFrame = (TabItemLocationFrame)TrendChartLocationTable.NormalInfo;
+                error.ComponentLocationFrame = ((ComponentBaseModel)component).GetLocationFrame();
+                error.TabItemLocationFrame = TrendChartLocationTable.NormalInfo;
                 throw error;
             }
         }
@@ -254,11 +254,11 @@ namespace App.TrendChart
         public static TCmpChart BuildChartData(this object component, object context, System.Windows.Vector offset = default(System.Windows.Vector))
         {
             TrendChartModel model = (TrendChartModel)component;
-            TrendChartNormalModel normal = (TrendChartNormalModel)model.TrendChartNormalInfo;
-            SamplingChannelData samplingChannel = (SamplingChannelData)model.SamplingChannel;
-            HistoryDataQueryModel historyQuery = (HistoryDataQueryModel)model.HistoryDataQueryInfo;
-            DisplaySettingsWithConditionModel displaySettings = (DisplaySettingsWithConditionModel)model.DisplaySettings;
-            HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)context).Services;
+            TrendChartNormalModel normal = model.TrendChartNormalInfo;
+            SamplingChannelData samplingChannel = model.SamplingChannel;
+            HistoryDataQueryModel historyQuery = model.HistoryDataQueryInfo;
+            DisplaySettingsWithConditionModel displaySettings = model.DisplaySettings;
+            HmiServiceContainer services = ((IBuildContext)context).Services;
 
             TCmpChart result = new TCmpChart();
             if (normal.IsScrollBar)
@@ -271,7 +271,7 @@ namespace App.TrendChart
             }
             // Bit 262144 is always set, whatever the options are.
             result._flag |= 262144u;
-            result._rt = (Rect)PositionExtensions.GetBoundsOffset(displaySettings.Position, offset);
+            result._rt = PositionExtensions.GetBoundsOffset(displaySettings.Position, offset);
             // The scroll bar's width is taken off the bottom edge so the plot area does not cover
             // it. Convert.ToInt16 throws if the width does not fit in a short.
             if (normal.IsScrollBar)
@@ -286,11 +286,11 @@ namespace App.TrendChart
             {
                 result._nDsps = (uint)normal.MaxSamples;
             }
-            result._bkgrd = (ChartBkGrdInf)TrendChartScaleBuilder.MakeBkGround(model.TrendChartScaleInfo, context);
+            result._bkgrd = TrendChartScaleBuilder.MakeBkGround(model.TrendChartScaleInfo, context);
             result._vernier = CursorWindowBuilder.BuildVernierWindowInfo(model.TrendChartCursorWindow, context, displaySettings.Position, offset);
-            result._zoom = (ZoomCtrl)CursorWindowBuilder.BuildZoomInfo(normal, context);
-            result._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(displaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-            result._pause = (Var)RegisterCompiler.BuildAddressValue(normal.PauseAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            result._zoom = CursorWindowBuilder.BuildZoomInfo(normal, context);
+            result._dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(displaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            result._pause = RegisterCompiler.BuildAddressValue(normal.PauseAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
             if (samplingChannel.UseHiddenReg)
             {
@@ -300,26 +300,26 @@ namespace App.TrendChart
                 Torvoto.BitHelper.SetBits(ref result._hideChn._flag, 12, 4, 0);
             }
 
-            if (((ExportCSVModel)historyQuery.ExportCSVInfo).IsExportCSV)
+            if (historyQuery.ExportCSVInfo.IsExportCSV)
             {
                 result._flag |= 524288u;
-                result._loadCsv = (Db2Csv)CsvExportBuilder2.BuildCsvExportConfig(historyQuery.ExportCSVInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                result._loadCsv = CsvExportBuilder2.BuildCsvExportConfig(historyQuery.ExportCSVInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
 
-            if (((ExportPDFModel)historyQuery.ExportPDFInfo).IsExportPDF)
+            if (historyQuery.ExportPDFInfo.IsExportPDF)
             {
                 result._flag |= 4194304u;
                 // The PDF settings are stored in the same Db2Csv type as the CSV settings.
-                result._loadPdf = (Db2Csv)PdfExportSettingsBuilder.BuildPdfExportSettings(historyQuery.ExportPDFInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                result._loadPdf = PdfExportSettingsBuilder.BuildPdfExportSettings(historyQuery.ExportPDFInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
 
             if (normal.IsRefresh)
             {
                 result._flag |= 2097152u;
-                result._autoRecoverTm = (Var)VarFactory.IntToVar(normal.AutoRecoverTime);
+                result._autoRecoverTm = VarFactory.IntToVar(normal.AutoRecoverTime);
             }
 
-            DisplaySettingsWithoutPositionData settings = (DisplaySettingsWithoutPositionData)displaySettings.Settings;
+            DisplaySettingsWithoutPositionData settings = displaySettings.Settings;
             // Output is only built when the settings allow it, an output object exists and
             // UseOutput is on. A null OutputSettings is skipped and does not fail.
             if (settings.CanOutputSettings)

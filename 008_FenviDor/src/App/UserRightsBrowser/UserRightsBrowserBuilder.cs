@@ -35,7 +35,7 @@ namespace App.UserRightsBrowser
 						{
 							// Only enabled right items give title texts, in the label and language
 							// chosen on the component.
-							yield return new FontText(fontItem.Value, (string)UserRightsItemBuilder.GetLanguageText(userRightsItem, model.UserRightsNormalPropertyInfo.UseLabel, model.UserRightsNormalPropertyInfo.DisplayLanguage, buildContext));
+							yield return new FontText(fontItem.Value, UserRightsItemBuilder.GetLanguageText(userRightsItem, model.UserRightsNormalPropertyInfo.UseLabel, model.UserRightsNormalPropertyInfo.DisplayLanguage, buildContext));
 						}
 					}
 

@@ -64,7 +64,7 @@ namespace FenviDor.Build
             }
 
             var arrays = Directory.GetFiles(this.GetProjectPath(AddrMapService.FileName));
-            var projectModel = (HMIProjectModel)((IDeviceModelService)((HmiServiceContainer)buildContext.Services).HmiProjectService()).Model;
+            var projectModel = buildContext.Services.HmiProjectService().Model;
             var services = projectModel.ServiceInfo != null ? projectModel.ServiceInfo.EthernetServiceInfos : null;
             var usedPorts = projectModel.LocalConnectionInfo != null ? projectModel.LocalConnectionInfo.UsedPorts : null;
 
@@ -93,7 +93,7 @@ namespace FenviDor.Build
                                         ?? PLCConfigManager.EthernetSlavePLCConfigs.First();
 
                         var str = "Ethernet" + service.DeviceId.ToString() + ".cfg";
-                        str = Path.Combine((string)(Torvoto.PathName)projectDirectory, AddrMapService.FileName, str);
+                        str = Path.Combine((string)projectDirectory, AddrMapService.FileName, str);
                         // Only devices whose slave PLC config has AddrMap equal to 1 are added.
                         // Others are left out here, and if a file for them already exists,
                         // ExportAddrMapFile deletes it.
@@ -120,7 +120,7 @@ namespace FenviDor.Build
                                         ?? PLCConfigManager.SerialSlavePLCConfigs.First();
 
                         var str = "Serial" + usedPort.DeviceId.ToString() + ".cfg";
-                        str = Path.Combine((string)(Torvoto.PathName)projectDirectory, AddrMapService.FileName, str);
+                        str = Path.Combine((string)projectDirectory, AddrMapService.FileName, str);
                         if (plcConfig.AddrMap != 1)
                         {
                             continue;
@@ -262,7 +262,7 @@ namespace FenviDor.Build
             }
             else
             {
-                addressMapSettingDataList = new AddressMapSettingDataList((IEnumerable<AddressMapSettingDto>)new List<AddressMapSettingDto>());
+                addressMapSettingDataList = new AddressMapSettingDataList(new List<AddressMapSettingDto>());
             }
 
             // The head comes first and records the entry count as MapPcs. It must match the number
@@ -278,14 +278,14 @@ namespace FenviDor.Build
         internal void Export()
         {
             var build = Torvoto.Infrastructure.IoC.Resolve<ProjectBuildContext>();
-            build.AttachProject((Torvoto.FileName)FsProjectService.CurrentProject.FileName);
+            build.AttachProject(FsProjectService.CurrentProject.FileName);
             this.Export(build);
         }
 
         private void WriteOpcUaMapList(OPCUANodeModel nodeModel, ProjectBuildContext buildContext, Guid deviceId)
         {
-            var services = (HmiServiceContainer)buildContext.Services;
-            var plcId = ((IReadonlyDeviceService)services.HmiProjectService()).GetPLCIdByDeviceId(deviceId);
+            var services = buildContext.Services;
+            var plcId = services.HmiProjectService().GetPLCIdByDeviceId(deviceId);
             // With no PLC bound to the device, no map list is written, but the head and item files
             // are still written.
             if (!plcId.HasValue)
@@ -310,8 +310,8 @@ namespace FenviDor.Build
                         continue;
                     }
 
-                    var dto = JsonConvert.DeserializeObject<OPCUAAddressInfoDto>((string)node.AddressInfo);
-                    var selectorInfo = (OPCUAAddressSelectorInfo)OPCUAAddressSelectorInfo.CreateAsChild();
+                    var dto = JsonConvert.DeserializeObject<OPCUAAddressInfoDto>(node.AddressInfo);
+                    var selectorInfo = OPCUAAddressSelectorInfo.CreateAsChild();
                     selectorInfo.LoadFromDto(dto);
 
                     object address;
@@ -326,10 +326,10 @@ namespace FenviDor.Build
 
                     var deviceAddress = new DeviceAddress(
                         (IAddress)address,
-                        (IReadonlyDeviceService)services.HmiProjectService(),
-                        (IReadonlyAddressLabelService)services.AddressLabelService(),
-                        (IDeviceTagService)services.DeviceTagLibraryService(),
-                        (IVariableTagService)services.SessionCache(),
+                        services.HmiProjectService(),
+                        services.AddressLabelService(),
+                        services.DeviceTagLibraryService(),
+                        services.SessionCache(),
                         default(int?),
                         false,
                         false,
@@ -406,7 +406,7 @@ namespace FenviDor.Build
 
         private ComPrm[] BuildComParams(IBuildContext buildContext)
         {
-            return ((ComAndPlcSeg<ComPrm>)new SegmentBuilder().Build(buildContext)).References.ToArray();
+            return new SegmentBuilder().Build(buildContext).References.ToArray();
         }
 
         private void WriteAddrMapList(AddressMapSettingDataList settings, AddrMapType addrMapType, ProjectBuildContext buildContext, Guid deviceId)
@@ -414,7 +414,7 @@ namespace FenviDor.Build
             // Any failure is raised to the caller, while the head file has already been written.
             try
             {
-                var plcId = ((IReadonlyDeviceService)((HmiServiceContainer)buildContext.Services).HmiProjectService()).GetPLCIdByDeviceId(deviceId);
+                var plcId = buildContext.Services.HmiProjectService().GetPLCIdByDeviceId(deviceId);
                 if (!plcId.HasValue)
                 {
                     return;
@@ -433,17 +433,17 @@ namespace FenviDor.Build
                     addrMap.Width = Convert.ToUInt16(info.Length);
                     addrMap.Addr = Convert.ToUInt16(info.MainAddress);
 
-                    var deviceService = (IDeviceService)((FsServiceContainer)HmiServices.ProjectService.CurrentProject.Services).DeviceService;
+                    var deviceService = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
                     // The register is looked up by RegId among the slave registers of the device's
-                    // PLC. If no register matches, regInfo is null and the cast and access below
+                    // PLC. If no register matches, regInfo is null and the access below
                     // throw, which the catch passes on.
                     var regInfo = deviceService.GetSlaveRegInfosByDeviceId(plcId.Value).FirstOrDefault(p => p.Id == info.RegId);
 
-                    addrMap.RegType = GetRegType((IRegister)regInfo);
-                    addrMap.RegId = Convert.ToUInt16(((IRegister)regInfo).RegisterId);
+                    addrMap.RegType = GetRegType(regInfo);
+                    addrMap.RegId = Convert.ToUInt16(regInfo.RegisterId);
                     addrMap.DataTypeW = Convert.ToByte(info.WordByteOrder);
                     addrMap.DataTypeDw = Convert.ToByte(info.DWordByteOrder);
-                    addrMap.ReadWrite = Convert.ToByte((object)info.ReadWriteType);
+                    addrMap.ReadWrite = Convert.ToByte(info.ReadWriteType);
                     addrMap.PlcReg = BuildPlcReg(buildContext, info.MapAddress);
                     mapList.Maps[index] = addrMap;
                     index++;
@@ -519,14 +519,14 @@ namespace FenviDor.Build
         /// </summary>
         private static FenviDor.Build.AddrMap.Reg BuildPlcReg(ProjectBuildContext buildContext, object mapAddress)
         {
-            var services = (HmiServiceContainer)buildContext.Services;
+            var services = buildContext.Services;
             bool flag;
             var viewModel = new AddressViewModel(
                 (INewAddress)mapAddress,
-                (IReadonlyDeviceService)services.HmiProjectService(),
-                (IReadonlyAddressLabelService)services.AddressLabelService(),
-                (IDeviceTagService)services.DeviceTagLibraryService(),
-                (IVariableTagService)services.SessionCache(),
+                services.HmiProjectService(),
+                services.AddressLabelService(),
+                services.DeviceTagLibraryService(),
+                services.SessionCache(),
                 out flag,
                 false,
                 default(MultiBitCombineDataType?),
@@ -540,7 +540,7 @@ namespace FenviDor.Build
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),
                 services.SessionCache(),
-                ((AddressInfos.IAddressInfo)viewModel.MainView()).IsReadOnly());
+                viewModel.MainView().IsReadOnly());
 
             return new FenviDor.Build.AddrMap.Reg
             {
@@ -564,7 +564,7 @@ namespace FenviDor.Build
         /// </summary>
         private bool IsAddrMapEnabled(Guid deviceId, ProjectBuildContext buildContext, AddrMapType addrMapType)
         {
-            var projectModel = (HMIProjectModel)((IDeviceModelService)((HmiServiceContainer)buildContext.Services).HmiProjectService()).Model;
+            var projectModel = buildContext.Services.HmiProjectService().Model;
 
             if (addrMapType == AddrMapType.Ethernet)
             {
@@ -594,22 +594,22 @@ namespace FenviDor.Build
 
         private Guid GetAddressDeviceId(AddressData address)
         {
-            var serviceContainer = (FsServiceContainer)HmiServices.ProjectService.CurrentProject.Services;
+            var serviceContainer = HmiServices.ProjectService.CurrentProject.Services;
             var deviceId = Guid.Empty;
 
             if (address.IsLabelAddress)
             {
                 var labelId = address.AddressLabelId;
                 if (labelId.HasValue
-                    && ((IReadonlyAddressLabelService)serviceContainer.AddressLabelService).Labels.Contains(labelId.Value))
+                    && serviceContainer.AddressLabelService.Labels.Contains(labelId.Value))
                 {
-                    var labelAddress = ((IAddressLabelService)serviceContainer.AddressLabelService).GetAddressLabelIdByLableId(labelId.Value);
-                    deviceId = ((IAddress)labelAddress).DeviceId;
+                    var labelAddress = serviceContainer.AddressLabelService.GetAddressLabelIdByLableId(labelId.Value);
+                    deviceId = labelAddress.DeviceId;
                 }
             }
             else
             {
-                var rawDeviceId = ((AddressRawData)address.Raw).DeviceId;
+                var rawDeviceId = address.Raw.DeviceId;
                 if (rawDeviceId.HasValue)
                 {
                     deviceId = rawDeviceId.Value;
@@ -622,14 +622,14 @@ namespace FenviDor.Build
         private string GetProjectPath(string relativePath)
         {
             var projectDirectory = HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
-            return Path.Combine((string)(Torvoto.PathName)projectDirectory, relativePath);
+            return Path.Combine((string)projectDirectory, relativePath);
         }
 
         private string GetBinFilePath(string fileNameFormat, ProjectBuildContext buildContext, Guid deviceId)
         {
-            var binDirectory = PathProvider.BinDirectory((string)(Torvoto.PathName)buildContext.GetProjectDirectory());
-            var portId = ((IDeviceModelService)((HmiServiceContainer)buildContext.Services).HmiProjectService()).GetPortId(deviceId);
-            return Path.Combine((string)(Torvoto.PathName)binDirectory, string.Format(fileNameFormat, portId));
+            var binDirectory = PathProvider.BinDirectory((string)buildContext.GetProjectDirectory());
+            var portId = buildContext.Services.HmiProjectService().GetPortId(deviceId);
+            return Path.Combine((string)binDirectory, string.Format(fileNameFormat, portId));
         }
     }
 }

@@ -138,13 +138,13 @@ namespace FenviDor.Build
 
             if (useSubCpuConfiguration || IsBuildingForSubCPU)
             {
-                var subConfig = (IHmiConfiguration)((IReadonlyDeviceService)GetSubCpuContext().Services.HmiProjectService()).GetLocalDevice().TryGetConfiguration();
+                var subConfig = GetSubCpuContext().Services.HmiProjectService().GetLocalDevice().TryGetConfiguration();
                 // Only the first sub-CPU entry decides the BGR setting; an empty SubCPUs list
                 // throws here.
-                return ((ISubCPUConfiguration)subConfig.SubCPUs[0]).UseBgrFor16;
+                return subConfig.SubCPUs[0].UseBgrFor16;
             }
 
-            var config = (IHmiConfiguration)((IReadonlyDeviceService)GetHmiContext().Services.HmiProjectService()).GetLocalDevice().TryGetConfiguration();
+            var config = GetHmiContext().Services.HmiProjectService().GetLocalDevice().TryGetConfiguration();
             return config.UseBgrFor16;
         }
 
@@ -170,7 +170,7 @@ namespace FenviDor.Build
             GetModuleErrors().Initialize(GetHmiContext());
 
             var info = FsProjectService.GetCurrentHMIInfo();
-            var config = info != null ? (HMIConfig)info.HMIConfig : null;
+            var config = info != null ? info.HMIConfig : null;
 
             //SubCPU
             if (config is not null && config.SubCPUs is not null && config.SubCPUs.Count > 0)
@@ -410,7 +410,7 @@ namespace FenviDor.Build
         {
             // The metadata folder sits next to the project file; a failed delete is logged and the
             // build carries on.
-            var metadatasDirectory = (DirectoryName)PathProvider.MetadatasDirectory((string)_projectFileName.GetParentDirectory());
+            var metadatasDirectory = PathProvider.MetadatasDirectory((string)_projectFileName.GetParentDirectory());
             if (!Directory.Exists((string)metadatasDirectory))
             {
                 return;
@@ -455,7 +455,7 @@ namespace FenviDor.Build
             // ones.
             Reset();
             MarkContexts(BuildItemType.ConnectInfo, Guid.Empty);
-            ((IDeviceModelService)GetHmiContext().Services.HmiProjectService()).Check(GetModuleErrors());
+            GetHmiContext().Services.HmiProjectService().Check(GetModuleErrors());
         }
 
         private void WindowUpdateBuildHandler(Guid windowId)

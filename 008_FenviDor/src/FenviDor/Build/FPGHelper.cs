@@ -71,7 +71,7 @@ namespace FenviDor.Build
                         }
 
                         var files = Path.Combine(subFpgPath, "bin/fshmi.bin");
-                        var rootNode = (StructTree.Generate(files) as GenerateContext).RootNode;
+                        var rootNode = StructTree.Generate(files).RootNode;
                         // Header fields sit on the first child of the first child of the root. Bit
                         // positions count from 0; for example a _flag of 0x00000800 sets bit 11
                         // only, which enables just the upload password.
@@ -199,7 +199,7 @@ namespace FenviDor.Build
                                 // These defaults stay in place when a sub header lacks the field.
                                 bool reverseColor = false;
                                 int pid = 0;
-                                var subRootNode = (StructTree.Generate(Path.Combine(path.FullName, "fshmi.bin")) as GenerateContext).RootNode;
+                                var subRootNode = StructTree.Generate(Path.Combine(path.FullName, "fshmi.bin")).RootNode;
 
                                 foreach (var field in subRootNode.Children[0].Children[0].Fields)
                                 {

@@ -160,8 +160,8 @@ namespace FenviDor.Build
         {
             var services = context.Services;
             bool addressFlag;
-            AddressViewModel addressView = new AddressViewModel(bitAddress, (IReadonlyDeviceService)services.HmiProjectService(), (IReadonlyAddressLabelService)services.AddressLabelService(), (IDeviceTagService)services.DeviceTagLibraryService(), (IVariableTagService)services.SessionCache(), out addressFlag, false, null, null, false);
-            var res = RegisterCompiler.BuildRegPrm(addressView.MainView(), services.HmiProjectService(), services.ProjectSettingsService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), ((AddressInfos.IAddressInfo)addressView.MainView()).IsReadOnly());
+            AddressViewModel addressView = new AddressViewModel(bitAddress, services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), out addressFlag, false, null, null, false);
+            var res = RegisterCompiler.BuildRegPrm(addressView.MainView(), services.HmiProjectService(), services.ProjectSettingsService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), addressView.MainView().IsReadOnly());
             return GetReg(
                 res);
         }

@@ -87,7 +87,7 @@ namespace Graphics.EllipseBuilder
 				{
 					// Uses the same five build services as the visibility condition.
 					result._graph._graph._dyna = (DynaGraphCtrl)CreateDynaGraphCtrl(GetDynamicGraph(ellipse), GetSourceAddress(GetServices(buildContext)), GetDeviceHandle(GetServices(buildContext)), GetAddressLabelService(GetServices(buildContext)), GetTertiaryAddress(GetServices(buildContext)), GetQuaternaryAddress(GetServices(buildContext)));
-					if ((object)result._graph._graph._dyna != null)
+					if (result._graph._graph._dyna != null)
 					{
 						// Rotation position is encoded into the animation flag only when an
 						// animation control was built; a null result from the dynamic graph
@@ -134,7 +134,7 @@ namespace Graphics.EllipseBuilder
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Tuple<GraphicsType, IGraphParamGenerator> CreateGalleryItem(this object info, Vector offset, object stateInfo)
 		{
-			return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.Ellipse, new RectGraphItem(FenviDor.Build.Shapes.GalleryService.CreateDrawPrm(((EllipseInfo)info).NormalInfo.Fill, ((EllipseInfo)info).NormalInfo.BorderStyle, ((EllipseInfo)info).NormalInfo.Shadow, null, ((EllipseInfo)info).NormalInfo.Rotate, null, (GraphStateInfo)stateInfo, ((GraphicsDashStyleBase<GraphicsDashStyle>)((EllipseInfo)info).NormalInfo.BorderStyle).LineCanChanged, ((EllipseInfo)info).NormalInfo.Fill.FillCanChanged), GraphicsLayout.PositionExtensions.GetNativeRectOffset(((EllipseInfo)info).NormalInfo.Position, offset)));
+			return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.Ellipse, new RectGraphItem(FenviDor.Build.Shapes.GalleryService.CreateDrawPrm(((EllipseInfo)info).NormalInfo.Fill, ((EllipseInfo)info).NormalInfo.BorderStyle, ((EllipseInfo)info).NormalInfo.Shadow, null, ((EllipseInfo)info).NormalInfo.Rotate, null, (GraphStateInfo)stateInfo, ((EllipseInfo)info).NormalInfo.BorderStyle.LineCanChanged, ((EllipseInfo)info).NormalInfo.Fill.FillCanChanged), GraphicsLayout.PositionExtensions.GetNativeRectOffset(((EllipseInfo)info).NormalInfo.Position, offset)));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -39,10 +39,10 @@ namespace HistoryChannels.Mapping
             // addresses keep their defaults.
             if (o.UseStatistics)
             {
-                var services = (HmiServiceContainer)((IBuildContext)context).Services;
-                value._min = (Var)RegisterCompiler.BuildAddressValue(o.MinAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                value._avg = (Var)RegisterCompiler.BuildAddressValue(o.AvgAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                value._max = (Var)RegisterCompiler.BuildAddressValue(o.MaxAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                var services = ((IBuildContext)context).Services;
+                value._min = RegisterCompiler.BuildAddressValue(o.MinAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                value._avg = RegisterCompiler.BuildAddressValue(o.AvgAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                value._max = RegisterCompiler.BuildAddressValue(o.MaxAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
             return value;
         }
@@ -50,19 +50,19 @@ namespace HistoryChannels.Mapping
         public static DataCalc MapDataCalc(this object obj, object context)
         {
             var o = (SimpleHistoryDataChannelModel)obj;
-            var services = (HmiServiceContainer)((IBuildContext)context).Services;
+            var services = ((IBuildContext)context).Services;
             // Slot 0 holds the gain and slot 1 the offset, both built as doubles from either a
             // constant or an address.
             var value = new DataCalc() { _flag = 1 };
-            value._prm[0] = (Var)NumericCharBuilder.ConvertNumericCharVar(o.ZoomGainValueType, NumericCharDataType.Double, o.ZoomGainConstant, o.ZoomGainAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-            value._prm[1] = (Var)NumericCharBuilder.ConvertNumericCharVar(o.ZoomOffsetValueType, NumericCharDataType.Double, o.ZoomOffsetConstant, o.ZoomOffsetAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            value._prm[0] = NumericCharBuilder.ConvertNumericCharVar(o.ZoomGainValueType, NumericCharDataType.Double, o.ZoomGainConstant, o.ZoomGainAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            value._prm[1] = NumericCharBuilder.ConvertNumericCharVar(o.ZoomOffsetValueType, NumericCharDataType.Double, o.ZoomOffsetConstant, o.ZoomOffsetAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             return value;
         }
 
         public static AlarmRange MapAlarmRange(this object obj, object context)
         {
             var o = (SimpleHistoryDataChannelModel)obj;
-            var services = (HmiServiceContainer)((IBuildContext)context).Services;
+            var services = ((IBuildContext)context).Services;
             var value = new AlarmRange();
             // Bits 0 and 1 are always cleared; bit 2 enables the lower-limit alarm and bit 3 the
             // upper-limit alarm, each set only when that limit is enabled.
@@ -83,13 +83,13 @@ namespace HistoryChannels.Mapping
             // limits are built in the channel's own data type.
             if (o.DataType != DataType.Bool)
             {
-                value._lower = (Var)NumericCharBuilder.ConvertDataTypeVar(o.MinValueType, o.DataType, o.MinValueConstant, o.MinValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                value._upper = (Var)NumericCharBuilder.ConvertDataTypeVar(o.MaxValueType, o.DataType, o.MaxValueConstant, o.MaxValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                value._lower = NumericCharBuilder.ConvertDataTypeVar(o.MinValueType, o.DataType, o.MinValueConstant, o.MinValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                value._upper = NumericCharBuilder.ConvertDataTypeVar(o.MaxValueType, o.DataType, o.MaxValueConstant, o.MaxValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
 
             // The device's colour depth is read here, so each limit colour below is converted to
             // match the panel it is built for.
-            var device = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+            var device = services.HmiProjectService().GetLocalDevice();
             if (o.IsLowerLowerLimit)
             {
                 // The lower brush is built only when the lower limit is enabled; background and

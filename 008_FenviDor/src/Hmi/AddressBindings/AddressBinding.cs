@@ -60,37 +60,37 @@ namespace Hmi.AddressBindings
                 throw new ArgumentNullException(nameof(addressLabelService));
 
             // Getters cast this object back to IAddress, so it must stay an AddressWrapper.
-            this.wrappedAddress = new FenviDor.Hmi.Address.AddressWrapper((FenviDor.Hmi.Address.IAddress)address, addressLabelService, deviceService, true, wrapFlag);
+            this.wrappedAddress = new FenviDor.Hmi.Address.AddressWrapper(address, addressLabelService, deviceService, true, wrapFlag);
 
             this.mainView = new AddressWrapping.DeviceAddress(address, deviceService, addressLabelService, deviceTagService, variableTagService, new int?(), wrapFlag, useRegisterId, registerId, addressWidthType);
             // Station and address-reference views are null unless the matching Use flag is set, so
             // callers must handle null.
-            this.stationView = address.UseStationReference ? new AddressWrapping.DeviceAddress((FenviDor.Hmi.Address.IAddress)((FenviDor.Hmi.Address.IAddress)address).StationAddress, deviceService, addressLabelService, deviceTagService, variableTagService, new int?(), false, false, 0U, FenviDor.Hmi.Device.Configuration.AddressWidthType.Auto) : null;
-            this.addressReferenceView = ((FenviDor.Hmi.Address.IAddress)address).UseAddressReference ? new AddressWrapping.DeviceAddress((FenviDor.Hmi.Address.IAddress)((FenviDor.Hmi.Address.IAddress)address).AddressReference, deviceService, addressLabelService, deviceTagService, variableTagService, new int?(), false, false, 0U, FenviDor.Hmi.Device.Configuration.AddressWidthType.Auto) : null;
+            this.stationView = address.UseStationReference ? new AddressWrapping.DeviceAddress(address.StationAddress, deviceService, addressLabelService, deviceTagService, variableTagService, new int?(), false, false, 0U, FenviDor.Hmi.Device.Configuration.AddressWidthType.Auto) : null;
+            this.addressReferenceView = address.UseAddressReference ? new AddressWrapping.DeviceAddress(address.AddressReference, deviceService, addressLabelService, deviceTagService, variableTagService, new int?(), false, false, 0U, FenviDor.Hmi.Device.Configuration.AddressWidthType.Auto) : null;
 
             // Register lookup order: explicit register id first, then the label's own address for
             // label addresses, then the address itself.
             FenviDor.Hmi.Device.Configuration.IRegister register;
             if (useRegisterId)
             {
-                register = FenviDor.Hmi.Address.AddressHelper.GetRegisterRegid((FenviDor.Hmi.Address.IAddress)address, deviceService, registerId, addressWidthType);
+                register = FenviDor.Hmi.Address.AddressHelper.GetRegisterRegid(address, deviceService, registerId, addressWidthType);
             }
             else if (address.IsLabelAddress)
             {
                 FenviDor.Hmi.AddressLabel.IAddressLabel addressLabel = addressLabelService.Labels.TryGetValue(address.AddressLabelId);
                 // An unknown label id yields no register rather than an exception, which in turn
                 // suppresses the sub-index view.
-                register = addressLabel != null ? FenviDor.Hmi.Address.AddressHelper.GetRegister((FenviDor.Hmi.Address.IAddress)addressLabel.Address, deviceService) : null;
+                register = addressLabel != null ? FenviDor.Hmi.Address.AddressHelper.GetRegister(addressLabel.Address, deviceService) : null;
             }
             else
             {
-                register = FenviDor.Hmi.Address.AddressHelper.GetRegister((FenviDor.Hmi.Address.IAddress)address, deviceService);
+                register = FenviDor.Hmi.Address.AddressHelper.GetRegister(address, deviceService);
             }
 
             // Sub-index view exists only when a register was resolved, that register has a
             // sub-index, the address carries a sub-address index, and the index type is Variable;
             // any other index type leaves it null.
-            this.subIndexView = register != null && register.HasSubIndex && ((FenviDor.Hmi.Address.IAddress)address).NewSubAddressIndex != null && address.NewSubAddressIndexType == FenviDor.Hmi.NumberType.Variable ? new AddressWrapping.DeviceAddress((FenviDor.Hmi.Address.IAddress)((FenviDor.Hmi.Address.IAddress)address).NewSubAddressIndex, deviceService, addressLabelService, deviceTagService, variableTagService, new int?(), wrapFlag, useRegisterId, registerId, addressWidthType) : null;
+            this.subIndexView = register != null && register.HasSubIndex && address.NewSubAddressIndex != null && address.NewSubAddressIndexType == FenviDor.Hmi.NumberType.Variable ? new AddressWrapping.DeviceAddress(address.NewSubAddressIndex, deviceService, addressLabelService, deviceTagService, variableTagService, new int?(), wrapFlag, useRegisterId, registerId, addressWidthType) : null;
         }
     }
 }

@@ -111,7 +111,7 @@ namespace Hmi.Interop {
 
 				// The work is done on a clone. In the 0 branch this lets the entry's address be
 				// shifted without changing the recipe's stored data.
-				FormulaDataInfo formulaData = ((Csla.BusinessBase<FormulaDataInfo>) data).Clone();
+				FormulaDataInfo formulaData = data.Clone();
 				if (IsDataGroup(formulaData)) {
 					// A group expands into GroupLength elements. A length of 0 or less adds
 					// nothing.
@@ -124,7 +124,7 @@ namespace Hmi.Interop {
 						SetUnionKey(element, ConcatStringArray(new string[] { GetFormulaDataId(formulaData).ToString(), "_", index.ToString(), "_", serialNumber.ToString() }).ToString());
 						SetAddressNum(element, GetAddressNum(formulaData));
 						SetSerialNumber(element, serialNumber);
-						SetName(element, ConcatStrings(GetName(formulaData), FormatString("[{0}]", (object) index)));
+						SetName(element, ConcatStrings(GetName(formulaData), FormatString("[{0}]", index)));
 						SetDisContinNumber(element, GetFormulaDisContinNumber(formulaData));
 						SetIndexAddress(element, GetIndexAddress(formulaData));
 						SetIsDataGroup(element, true);

@@ -53,12 +53,12 @@ namespace UserRightsBrowser.Builders
                     throw new InvalidOperationException("用户权限类型异常:" + @this.UserRightsType);
             }
 
-            ITextLibraryAccess textLibrary = (ITextLibraryAccess)buildContext.Services.TextLibraryService();
+            ITextLibraryAccess textLibrary = buildContext.Services.TextLibraryService();
             // With labels, the per-language titles are first turned into a localization table;
             // otherwise the item points at an existing text-library entry by its id.
             listItmInf._str = withlable
-                ? (TStr)textLibrary.GetTStr(LocalizationTableBuilder.ToTextLibItem(@this.TitleDescribeCollection, buildContext.Services.TextLibraryContext(), buildContext.Services.LanguageService()))
-                : (TStr)textLibrary.GetTStr(@this.TitleDescriptionId);
+                ? textLibrary.GetTStr(LocalizationTableBuilder.ToTextLibItem(@this.TitleDescribeCollection, buildContext.Services.TextLibraryContext(), buildContext.Services.LanguageService()))
+                : textLibrary.GetTStr(@this.TitleDescriptionId);
 
             return listItmInf;
         }
@@ -81,7 +81,7 @@ namespace UserRightsBrowser.Builders
                 return @this.TitleDescribeCollection[languageId];
             }
 
-            ITextLibraryItem textItem = ((IReadonlyTextLibraryService)buildContext.Services.TextLibraryService()).Items.TryGetValue(@this.TitleDescriptionId);
+            ITextLibraryItem textItem = buildContext.Services.TextLibraryService().Items.TryGetValue(@this.TitleDescriptionId);
             if (textItem == null)
             {
                 return string.Empty;

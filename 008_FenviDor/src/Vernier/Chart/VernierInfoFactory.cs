@@ -27,10 +27,10 @@ namespace Vernier.Chart
             // accept a null result.
             if (m.UseCursor)
 			{
-                var services = (HmiServiceContainer)((IBuildContext)context).Services;
-                var device = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+                var services = ((IBuildContext)context).Services;
+                var device = services.HmiProjectService().GetLocalDevice();
                 inf = new VernierInf();
-                inf._dspCtrl = (Var)RegisterCompiler.BuildAddressValue(m.CursorVisibilityAddress,
+                inf._dspCtrl = RegisterCompiler.BuildAddressValue(m.CursorVisibilityAddress,
                                      services.RegisterTableService(),
                                      services.HmiProjectService(),
                                      services.AddressLabelService(),
@@ -38,7 +38,7 @@ namespace Vernier.Chart
                                      services.SessionCache());
 				// The compiled coordinate address becomes the cursor's output value; it is
 				// compiled with the same services as the visibility address.
-				inf._output = (Var)RegisterCompiler.BuildAddressValue(m.CursorCoordinateAddress,
+				inf._output = RegisterCompiler.BuildAddressValue(m.CursorCoordinateAddress,
 									 services.RegisterTableService(),
 									 services.HmiProjectService(),
 									 services.AddressLabelService(),

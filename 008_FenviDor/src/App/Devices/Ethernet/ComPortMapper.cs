@@ -34,9 +34,9 @@ namespace App.Devices.Ethernet
             if (plc.UseBroadCast)
                 comPrm._broadNo = (byte)plc.BoradCastNO;
 
-            var ipInput = (IPAddressInputModel)plc.IPAddressInputInfo;
+            var ipInput = plc.IPAddressInputInfo;
             if (ipInput.Type == IPAddressInputType.Fixed)
-                comPrm._baud = UsefulExtension.GetIpValue((string)ipInput.Fixed);
+                comPrm._baud = UsefulExtension.GetIpValue(ipInput.Fixed);
             else
                 comPrm._tcpIp = CreateVar(ipInput.Variable, context);
 
@@ -45,7 +45,7 @@ namespace App.Devices.Ethernet
             {
                 // ushort.Parse throws on text outside 0..65535. The port is split little-endian,
                 // low byte then high byte, e.g. 502 gives _datBits 246 and _checkBits 1.
-                ushort portValue = ushort.Parse((string)ipPort.Constant);
+                ushort portValue = ushort.Parse(ipPort.Constant);
                 comPrm._datBits = Convert.ToByte(portValue & 255);
                 comPrm._checkBits = Convert.ToByte((portValue & 65280) >> 8);
             }
@@ -57,7 +57,7 @@ namespace App.Devices.Ethernet
             comPrm._hardware = 2;
             // A missing PLCID is looked up as 0, and a missing configuration aborts the build with
             // an exception.
-            var config = (EthernetPLCConfig)PLCConfigManager.GetEthernetPLCConfig(plc.PLCID.GetValueOrDefault());
+            var config = PLCConfigManager.GetEthernetPLCConfig(plc.PLCID.GetValueOrDefault());
             if (config == null)
                 throw new InvalidOperationException("找不到指定的网络plc信息:" + plc.PLCID.GetValueOrDefault().ToString());
 
@@ -65,7 +65,7 @@ namespace App.Devices.Ethernet
             if (config.EthernetSetting != null)
             {
                 protocol = (uint)config.EthernetSetting.ListRead;
-                var tagService = (IVariableTagService)GetServices(context).SessionCache();
+                var tagService = GetServices(context).SessionCache();
                 // Bit 7 of the list-read option is cleared when the device has fewer tags than
                 // GenerateMapThreshold.
                 if (tagService.GetVariableTagCount(plc.DeviceId) < config.GenerateMapThreshold)
@@ -82,13 +82,13 @@ namespace App.Devices.Ethernet
 
         private static HmiServiceContainer GetServices(object context)
         {
-            return (HmiServiceContainer)((IBuildContext)context).Services;
+            return ((IBuildContext)context).Services;
         }
 
         private static Var CreateVar(object variable, object context)
         {
             var services = GetServices(context);
-            return (Var)RegisterCompiler.BuildAddressValue(
+            return RegisterCompiler.BuildAddressValue(
                 variable,
                 services.RegisterTableService(),
                 services.HmiProjectService(),

@@ -21,9 +21,9 @@ namespace App.Devices.Variables
 
             // Any other input type returns the default Var created above.
             if (type == IPAddressInputType.Fixed)
-                result = (Var)VarFactory.UIntToVar(UsefulExtension.GetIpValue((string)ipInput.Fixed));
+                result = VarFactory.UIntToVar(UsefulExtension.GetIpValue(ipInput.Fixed));
             else if (type == IPAddressInputType.Variable)
-                result = (Var)RegisterCompiler.BuildAddressValue(ipInput.Variable, deviceBlock, projectService, addressLabelService, tagLibraryService, sessionCache);
+                result = RegisterCompiler.BuildAddressValue(ipInput.Variable, deviceBlock, projectService, addressLabelService, tagLibraryService, sessionCache);
 
             return result;
         }

@@ -43,9 +43,8 @@ namespace App.SwitchChange.Build
         /// <param name="buildContext">创建上下文。</param>
         public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems(System.Windows.Vector offset, IBuildContext buildContext)
         {
-            // The cast throws InvalidCastException if the normal info is some other model type.
             // Modes other than Normal and Unipolar yield no record at all.
-            switch (((SwitchChangeNormalModel)FModel.SwitchChangeNormalInfo).SwitchChangeType)
+            switch (FModel.SwitchChangeNormalInfo.SwitchChangeType)
             {
                 // Normal mode builds a bit switch, record type 517.
                 case SwitchChangeType.Bit:

@@ -28,7 +28,7 @@ namespace FenviDor.Build.Commands
         {
             // Execute relies on CanExecute having seen a current project; a project that is not an
             // FsProject gives null and fails on the next line.
-            var project = FsProjectService.CurrentProject as FsProject;
+            var project = FsProjectService.CurrentProject;
 
             var buildOperation = project.ProjectContext.Services.GetRequiredService<ISimulateOperation>();
             // Flag is set before saving, so it is already true while SaveCurrentProject runs.
@@ -48,7 +48,7 @@ namespace FenviDor.Build.Commands
         /// <returns></returns>
         public bool CanExecute(object parameter)
         {
-            var project = (HmiServices.ProjectService.CurrentProject as IHmiProject);
+            var project = HmiServices.ProjectService.CurrentProject;
             if (project == null)
                 return false;
             // Disabled while a simulation is running; WPF re-queries this through

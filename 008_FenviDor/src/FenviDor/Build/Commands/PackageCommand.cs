@@ -21,8 +21,8 @@ namespace FenviDor.Build.Commands
         public void Execute(object parameter)
         {
             // Assumes a current FsProject; CanExecute returning false when there is no project is
-            // the only check before this cast is dereferenced.
-            var project = FsProjectService.CurrentProject as FsProject;
+            // the only check before the project is dereferenced.
+            var project = FsProjectService.CurrentProject;
 
             var buildOperation = project.ProjectContext.Services.GetRequiredService<Operations.IPackageOperation>();
             // Set before saving, as in the online simulation command.
@@ -43,7 +43,7 @@ namespace FenviDor.Build.Commands
             // Enabled only when a project is open and none of build, download, rebuild, package,
             // simulation or remote download is running, so no two of these overlap from this
             // command.
-            var hmiProject = (HmiServices.ProjectService.CurrentProject as IHmiProject);
+            var hmiProject = HmiServices.ProjectService.CurrentProject;
             if (hmiProject == null)
                 return false;
 

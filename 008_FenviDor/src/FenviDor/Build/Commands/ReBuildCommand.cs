@@ -29,7 +29,7 @@ namespace FenviDor.Build.Commands
                 return;
             }
 
-            FsProject fsProject = (FsProject)FsProjectService.CurrentProject;
+            FsProject fsProject = FsProjectService.CurrentProject;
             if (DiskSpaceHelper.CheckDiskSpace(fsProject.FileName.ToString()))
             {
                 IRebuildOperation operation = fsProject.ProjectContext.Services.GetRequiredService<IRebuildOperation>();

@@ -10,7 +10,7 @@ namespace FenviDor.Build.Commands
     {
         public void Execute(object parameter)
         {
-            FsProject fsProject = (FsProject)FsProjectService.CurrentProject;
+            FsProject fsProject = FsProjectService.CurrentProject;
             // Upload starts only when the check for an "ValneNix" process returns false. The
             // CloseToolsBeforeOperation text is handed to that check.
             if (!ProcessChecker.IsProcessExsits("ValneNix", FenviDor.Services.Fs.StringParser.Parse("${res:CloseToolsBeforeOperation}")))

@@ -157,7 +157,7 @@ namespace FenviDor.Build.Metadata
             }
         }
 
-        protected FileMetadata GetFileMetadata(FileName fileName) => (FileMetadata)AddressMapper.CreateFileMetadata(ProjectDirectory, fileName);
+        protected FileMetadata GetFileMetadata(FileName fileName) => AddressMapper.CreateFileMetadata(ProjectDirectory, fileName);
 
         /// <summary>
         /// Every failure returns null, which Initialize treats as a first build rather than an

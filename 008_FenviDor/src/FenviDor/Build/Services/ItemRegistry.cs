@@ -55,7 +55,7 @@ namespace FenviDor.Build.Services
                 _frameIdToAddrMaps.Clear();
                 for (var i = 0; i < frames.Count; i++)
                 {
-                    _frameAddrToBuildIdMaps.Add((IAddressInfo)frames[i].GetOwnerKey(), i);
+                    _frameAddrToBuildIdMaps.Add(frames[i].GetOwnerKey(), i);
                     _frameIdToAddrMaps.Add(i, frames[i].GetFrmItem()); 
                 }
             }
@@ -95,8 +95,8 @@ namespace FenviDor.Build.Services
             // Finds the address by a linear scan over the values. This relies on each stored id
             // appearing only once.
             var pair = _frameAddrToBuildIdMaps.FirstOrDefault(addr => addr.Value == addressBuildId - 1);
-            var descriptor = (RegisterDescriptor)AddressMapper.MapAddress(pair.Key);
-            var services = (HmiServiceContainer)context.Services;
+            var descriptor = AddressMapper.MapAddress(pair.Key);
+            var services = context.Services;
             return RegisterCompiler.BuildRegPrm(descriptor, services.HmiProjectService(), services.ProjectSettingsService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), descriptor.IsReadOnly());
         }
 

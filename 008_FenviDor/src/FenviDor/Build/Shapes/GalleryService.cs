@@ -31,8 +31,8 @@ namespace FenviDor.Build.Shapes {
             Vector offset = default(Vector);
             // The strategy is picked from the shape's own status, and the status object is then
             // passed on as the graphic itself.
-            GalleryStrategies.GraphicParamStrategy strategy = (GalleryStrategies.GraphicParamStrategy)GalleryStrategies.GraphicParamStrategy.ForGraphic(graphStatusInfo);
-            foreach (var item in strategy.CreateParamGenerators((IGraphic)graphStatusInfo, offset, stateInfo)) {
+            GalleryStrategies.GraphicParamStrategy strategy = GalleryStrategies.GraphicParamStrategy.ForGraphic(graphStatusInfo);
+            foreach (var item in strategy.CreateParamGenerators(graphStatusInfo, offset, stateInfo)) {
                 galleryParam.GraphItems.Add(item);
             }
             return galleryParam;

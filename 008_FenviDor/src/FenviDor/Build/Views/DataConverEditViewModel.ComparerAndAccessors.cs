@@ -97,49 +97,49 @@ namespace FenviDor.Build.Views {
         #endregion
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetOverwritePrompt(object a, bool b) {
-            ((SaveFileDialog)((object)a)).OverwritePrompt = b;
+            ((SaveFileDialog)(a)).OverwritePrompt = b;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetCheckPathExists(object a, bool b) {
-            ((FileDialog)((object)a)).CheckPathExists = b;
+            ((FileDialog)(a)).CheckPathExists = b;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetColumnAt(object a, int b) {
-            return ((DataColumnCollection)((object)a))[b];
+            return ((DataColumnCollection)(a))[b];
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetColumnReadOnly2(object a, bool b) {
-            ((DataColumn)((object)a)).ReadOnly = b;
+            ((DataColumn)(a)).ReadOnly = b;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetRowCount(object a) {
-            return ((List<DataRow>)((object)a)).Count;
+            return ((List<DataRow>)(a)).Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static ulong ParseUInt64(object a) {
             // Convert.ToUInt64 throws on text that is not a number or does not fit in 64 bits, and
             // returns 0 for null.
-            return Convert.ToUInt64((string)((string)a));
+            return Convert.ToUInt64((string)a);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetViewRowCount(object a) {
-            return ((List<DataRowView>)((object)a)).Count;
+            return ((List<DataRowView>)(a)).Count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static MessageBoxResult ShowMessage(object a, object b, MessageBoxButton c, MessageBoxImage f, MessageBoxResult g, bool i) {
-            return MessageService.Show((string)((string)a), (string)((string)b), c, f, g, i);
+            return MessageService.Show((string)a, (string)b, c, f, g, i);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetRowViewAt(object a, int b) {
-            return ((DataRowView)((object)a))[b];
+            return ((DataRowView)(a))[b];
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -149,29 +149,29 @@ namespace FenviDor.Build.Views {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void ClearRows(object a) {
-            ((DataRowCollection)((object)a)).Clear();
+            ((DataRowCollection)(a)).Clear();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object ToDataView(object a) {
             // The view filters the table in place. ToDataTable copies only the rows that pass the
             // filter into a new table.
-            return DataTableExtensions.AsDataView((DataTable)((object)a));
+            return DataTableExtensions.AsDataView((DataTable)(a));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetRowFilter(object a, object b) {
-            ((DataView)((object)a)).RowFilter = (string)((string)b);
+            ((DataView)(a)).RowFilter = (string)b;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object ToDataTable(object a) {
-            return ((DataView)((object)a)).ToTable();
+            return ((DataView)(a)).ToTable();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool IsBlank(object a) {
-            return string.IsNullOrWhiteSpace((string)((string)a));
+            return string.IsNullOrWhiteSpace((string)a);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -181,12 +181,12 @@ namespace FenviDor.Build.Views {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object ToPathString(object a) {
-            return (string)((Torvoto.PathName)((object)a));
+            return (string)((Torvoto.PathName)(a));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetFormulaIndex(object a) {
-            return ((RecipeDataTypeInfo)((object)a)).Index;
+            return ((RecipeDataTypeInfo)(a)).Index;
         }
     }
 }

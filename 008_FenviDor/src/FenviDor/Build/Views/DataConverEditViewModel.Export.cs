@@ -41,7 +41,7 @@ public partial class DataConverEditViewModel : Screen
                 SerialNumber = "";
                 GroupName = "";
                 string directory = Path.Combine(
-                    (string)FsProjectService.CurrentProject.HMIConfigInfo.ProjectDirectory,
+                    FsProjectService.CurrentProject.HMIConfigInfo.ProjectDirectory,
                     "ExportzipedFolder");
                 // The staging folder is cleared first so folders left over from an earlier export
                 // do not end up in the new archive.

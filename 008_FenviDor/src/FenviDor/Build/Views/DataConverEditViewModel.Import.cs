@@ -41,7 +41,7 @@ namespace FenviDor.Build.Views
                     editView.RecipeDataDataGrid.ItemsSource = null;
                     // The extraction folder is emptied and then created again, so folders from an
                     // earlier import cannot be read as recipes.
-                    var DirectoryPath = Path.Combine((string)FsProjectService.CurrentProject.HMIConfigInfo.ProjectDirectory, "ImportzipedFolder");
+                    var DirectoryPath = Path.Combine(FsProjectService.CurrentProject.HMIConfigInfo.ProjectDirectory, "ImportzipedFolder");
                     if (Directory.Exists(DirectoryPath))
                     {
                         // 清空文件夹
@@ -206,7 +206,7 @@ namespace FenviDor.Build.Views
                                                         readValue = reader.PeekChar() == -1 ? (object)0 : reader.ReadUInt32();
                                                         break;
                                                     case DataType.Int32:
-                                                        readValue = reader.PeekChar() == -1 ? (object)0 : reader.ReadInt32();
+                                                        readValue = reader.PeekChar() == -1 ? 0 : reader.ReadInt32();
                                                         break;
                                                     case DataType.Int64:
                                                         readValue = reader.PeekChar() == -1 ? (object)0 : reader.ReadInt64();
@@ -360,7 +360,7 @@ namespace FenviDor.Build.Views
                         }
                     }
                     // 读取配方数据集合
-                    RecipeDataTable = (DataTable)RecipeDataSet.Tables[0];
+                    RecipeDataTable = RecipeDataSet.Tables[0];
                     this.RenumberRows();
                     editView.RecipeDataDataGrid.ItemsSource = null;
                     editView.RecipeDataDataGrid.ItemsSource = RecipeDataTable.DefaultView;

@@ -42,7 +42,7 @@ namespace FenviDor.Build.Views
                     // ToTable copies the filtered rows, so edits in the grid do not reach
                     // RecipeDataTable directly.
                     dataTable = view.ToTable();
-                    (editView.RecipeDataDataGrid as ItemsControl).ItemsSource = dataTable.DefaultView;
+                    editView.RecipeDataDataGrid.ItemsSource = dataTable.DefaultView;
                     editView.RecipeDataDataGrid.Columns[0].IsReadOnly = true;
                     if (dataTable.Rows.Count > 0)
                     {

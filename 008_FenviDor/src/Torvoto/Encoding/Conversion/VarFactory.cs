@@ -28,7 +28,7 @@ namespace Torvoto.Encoding.Conversion
                 // One uint per two UTF-16 chars, rounded up, plus one for the count field.
                 // Example: "abc" gives 3/2=1, remainder adds 1, plus 1, so 3, and _val gets 2
                 // words.
-                num = (uint)(((Convert.ToUInt32(((string)data).Length) / 2u) + ((((Convert.ToUInt32(((string)data).Length) % 2u) > 0u) ? 1u : 0u))) + 1u);
+                num = ((Convert.ToUInt32(((string)data).Length) / 2u) + ((((Convert.ToUInt32(((string)data).Length) % 2u) > 0u) ? 1u : 0u))) + 1u;
                 result._flag |= num;
                 result._val = new uint[num - 1u];
                 // Copies Length*2 bytes of the char array, so for odd lengths the last word keeps
@@ -61,7 +61,7 @@ namespace Torvoto.Encoding.Conversion
             }
             // One uint per four bytes, rounded up, plus one. Example: 5 bytes padded to 6 gives
             // 6/4=1, remainder adds 1, plus 1, so 3, and _val gets 2 words.
-            size = (uint)(((Convert.ToUInt32(paddedBytes.Length) / 4u) + (((Convert.ToUInt32(paddedBytes.Length) % 4u) > 0u) ? 1u : 0u)) + 1u);
+            size = ((Convert.ToUInt32(paddedBytes.Length) / 4u) + (((Convert.ToUInt32(paddedBytes.Length) % 4u) > 0u) ? 1u : 0u)) + 1u;
             result._flag |= size;
             result._val = new uint[size - 1u];
             Buffer.BlockCopy(paddedBytes , 0 , result._val , 0 , paddedBytes.Length);

@@ -43,8 +43,8 @@ namespace Torvoto.Pie.Graphics
             {
                 throw new ArgumentNullException("buildContext");
             }
-            HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)b).Services;
-            ILocalDevice g = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+            HmiServiceContainer services = ((IBuildContext)b).Services;
+            ILocalDevice g = services.HmiProjectService().GetLocalDevice();
             try
             {
                 SectorModel sector = (SectorModel)a;
@@ -57,65 +57,65 @@ namespace Torvoto.Pie.Graphics
                     {
                         _graph = new TCmpGraph
                         {
-                            _rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(normal.Position, c),
+                            _rt = PositionExtensions.GetBoundsOffset(normal.Position, c),
                             _pen = PenExtensions.BuildBorderPen(normal.BorderStyle, g.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), f),
-                            _rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(normal.Rotate)
+                            _rot = RotateFlagsExtensions.ToRotateStruct(normal.Rotate)
                         }
                     }
                 };
                 if (sector.DisplayInfo != null)
                 {
-                    DisplaySettingModel display = (DisplaySettingModel)sector.DisplayInfo;
+                    DisplaySettingModel display = sector.DisplayInfo;
                     // Visibility type None leaves the condition null, so the runtime treats the
                     // shape as always visible.
-                    i._graph._graph._dsp = (CondCtrl)(display.VisibilityType == FenviDor.Hmi.Components.Graphicses.VisibilityType.Always
+                    i._graph._graph._dsp = display.VisibilityType == FenviDor.Hmi.Components.Graphicses.VisibilityType.Always
                         ? null
-                        : ConditionControlBuilder.BuildVisibilityCondition(display.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
+                        : ConditionControlBuilder.BuildVisibilityCondition(display.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
                 if (sector.LampInfo != null)
                 {
-                    i._graph._graph._led = (LedCtrl)LampDrawingHelper.BuildLedCtrl(sector.LampInfo, b);
-                    LampForClosedGraphModel lamp = (LampForClosedGraphModel)sector.LampInfo;
+                    i._graph._graph._led = LampDrawingHelper.BuildLedCtrl(sector.LampInfo, b);
+                    LampForClosedGraphModel lamp = sector.LampInfo;
                     if (lamp.UseWordAsLamp)
                     {
                         // Bit 256 marks that the lamp is driven by a word; it is set before the
                         // word lamp items are built so both always appear together.
                         i._graph._graph._flag |= 256u;
-                        i._graph._graph._wordLed = LampDrawingHelper.BuildWordLedItems(sector.LampInfo, b, ((AddressModel)lamp.ControlWordAddress).DataType);
+                        i._graph._graph._wordLed = LampDrawingHelper.BuildWordLedItems(sector.LampInfo, b, lamp.ControlWordAddress.DataType);
                     }
                 }
                 if (sector.DynamicGraphInfo != null)
                 {
-                    i._graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(sector.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    i._graph._graph._dyna = DynaGraphBuilder.BuildDynaGraph(sector.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     // Rotation bits are written into the animation flags only when an animation
                     // record was actually built.
-                    if ((object)i._graph._graph._dyna != null)
+                    if (i._graph._graph._dyna != null)
                     {
-                        RotateBits.RotatePositionWriter.WriteRotatePosition(((GraphicsRotateModel)normal.Rotate).RotatePosition, ref i._graph._graph._dyna._flag);
+                        RotateBits.RotatePositionWriter.WriteRotatePosition(normal.Rotate.RotatePosition, ref i._graph._graph._dyna._flag);
                     }
                 }
                 i._graph._brh = BrushConverter.CreateBuildBrush(normal.Fill, g.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), f);
                 // A shadow record is produced only when fill is enabled; the brush itself is built
                 // either way.
-                if (((GraphicsFillModel)normal.Fill).UseFill)
+                if (normal.Fill.UseFill)
                 {
-                    i._graph._shd = (TShadow)ShadowExtensions.ToShadowStruct(normal.Shadow, g.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
+                    i._graph._shd = ShadowExtensions.ToShadowStruct(normal.Shadow, g.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
                 }
                 // Convert.ToUInt16 throws OverflowException for a start angle below 0 or above
                 // 65535 (and for a fractional one after rounding out of range); the catch below
                 // turns that into a located error.
-                i._arc._ang1 = Convert.ToUInt16(((GraphicsAngleModel)normal.Angle).StartAngle);
+                i._arc._ang1 = Convert.ToUInt16(normal.Angle.StartAngle);
                 // Same range rule as the start angle; no ordering between start and end is
                 // enforced here.
-                i._arc._ang2 = Convert.ToUInt16(((GraphicsAngleModel)normal.Angle).EndAngle);
+                i._arc._ang2 = Convert.ToUInt16(normal.Angle.EndAngle);
                 i._scale = 0;
                 return i;
             }
             catch (Exception)
             {
                 LocationFrames xe = new LocationFrames();
-                xe.ComponentLocationFrame = (ComponentLocationFrame)((ComponentBaseModel)a).GetLocationFrame();
-                xe.TabItemLocationFrame = (TabItemLocationFrame)SectorLocationTable.NormalInfo;
+                xe.ComponentLocationFrame = ((ComponentBaseModel)a).GetLocationFrame();
+                xe.TabItemLocationFrame = SectorLocationTable.NormalInfo;
                 throw xe;
             }
         }
@@ -134,7 +134,7 @@ namespace Torvoto.Pie.Graphics
             };
             return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.SectorOrSectorRing,
                 new PieGraphItem(GalleryService.CreateDrawPrm(((SectorInfo)a).NormalInfo.Fill, ((SectorInfo)a).NormalInfo.BorderStyle, ((SectorInfo)a).NormalInfo.Shadow, null,
-                    ((SectorInfo)a).NormalInfo.Rotate, null, (GraphStateInfo)c, ((FenviDor.Components.GraphicsDashStyleBase<FenviDor.Components.GraphicsDashStyle>)((SectorInfo)a).NormalInfo.BorderStyle).LineCanChanged, ((SectorInfo)a).NormalInfo.Fill.FillCanChanged), PositionExtensions.GetNativeRectOffset(((SectorInfo)a).NormalInfo.Position, b), f, 0));
+                    ((SectorInfo)a).NormalInfo.Rotate, null, (GraphStateInfo)c, ((SectorInfo)a).NormalInfo.BorderStyle.LineCanChanged, ((SectorInfo)a).NormalInfo.Fill.FillCanChanged), PositionExtensions.GetNativeRectOffset(((SectorInfo)a).NormalInfo.Position, b), f, 0));
         }
     }
 }

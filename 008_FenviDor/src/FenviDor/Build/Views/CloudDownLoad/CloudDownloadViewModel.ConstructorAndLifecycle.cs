@@ -61,7 +61,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 ? null
                 : GetDeviceConfiguration(GetLocalDevice3(GetDeviceService(GetServices(currentProject))));
             int? deviceHardwareVersion = deviceConfiguration == null
-                ? (int?)null
+                ? null
                 : GetHmiConfigId(deviceConfiguration);
 
             if (deviceHardwareVersion.HasValue)

@@ -73,7 +73,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         // not yet handled, and skips saving recent devices.
                         return;
                     }
-                    int? projectPID = hmiProjectInfo == null ? (int?)null : hmiProjectInfo.ID;
+                    int? projectPID = hmiProjectInfo == null ? null : hmiProjectInfo.ID;
 
                     int projectModelId = 0;
                     int projectSeriesId = 0;

@@ -18,7 +18,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
         {
             get
             {
-                return Path.Combine((string)((IHmiProject)HmiServices.ProjectService.CurrentProject).ProjectInformation.ProjectDirectory, "Settings\\SnapSettings.xml");
+                return Path.Combine((string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory, "Settings\\SnapSettings.xml");
             }
         }
 
