@@ -272,11 +272,11 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             {
                 if (!isDiskCurve)
                 {
-                    refChnDspPrm._flag |= (uint)(0x1 << 2); //在横上投影
+                    refChnDspPrm._flag |= 0x1 << 2; //在横上投影
                 }
                 else
                 {
-                    refChnDspPrm._flag |= (uint)(0x1 << 4); //在横上投影[圆盘]
+                    refChnDspPrm._flag |= 0x1 << 4; //在横上投影[圆盘]
                 }
             }
             //设置标记点类型
@@ -287,43 +287,43 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 switch (this.DotType)
                 {
                     case PointType.Triangle:
-                        refChnDspPrm._flag |= (uint)0x0100;
+                        refChnDspPrm._flag |= 0x0100;
                         break;
                     case PointType.空心五边形:
-                        refChnDspPrm._flag |= (uint)0x0500;
+                        refChnDspPrm._flag |= 0x0500;
                         break;
                     case PointType.Rectangle:
-                        refChnDspPrm._flag |= (uint)0x0200;
+                        refChnDspPrm._flag |= 0x0200;
                         break;
                     case PointType.Round:
-                        refChnDspPrm._flag |= (uint)0x0000;
+                        refChnDspPrm._flag |= 0x0000;
                         break;
                     case PointType.空心星形:
-                        refChnDspPrm._flag |= (uint)0x0600;
+                        refChnDspPrm._flag |= 0x0600;
                         break;
                     case PointType.空心六边形:
-                        refChnDspPrm._flag |= (uint)0x0400;
+                        refChnDspPrm._flag |= 0x0400;
                         break;
                     case PointType.SolidTriangle:
-                        refChnDspPrm._flag |= (uint)0x0300;
+                        refChnDspPrm._flag |= 0x0300;
                         break;
                     case PointType.实心醒目三角形:
-                        refChnDspPrm._flag |= (uint)(0x0900);
+                        refChnDspPrm._flag |= 0x0900;
                         break;
                     case PointType.实心醒目圆形:
-                        refChnDspPrm._flag |= (uint)(0x0A00);
+                        refChnDspPrm._flag |= 0x0A00;
                         break;
                     case PointType.实心醒目星形:
-                        refChnDspPrm._flag |= (uint)(0x0B00);
+                        refChnDspPrm._flag |= 0x0B00;
                         break;
                     case PointType.实心醒目五边:
-                        refChnDspPrm._flag |= (uint)(0x0C00);
+                        refChnDspPrm._flag |= 0x0C00;
                         break;
                     case PointType.实心时钟指针:
-                        refChnDspPrm._flag |= (uint)(0x0700);
+                        refChnDspPrm._flag |= 0x0700;
                         break;
                     case PointType.实心醒目六边:
-                        refChnDspPrm._flag |= (uint)(0x0800);
+                        refChnDspPrm._flag |= 0x0800;
                         break;
                     // Throws here so that an unmapped shape does not silently fall back to code 0,
                     // which would draw a hollow circle.

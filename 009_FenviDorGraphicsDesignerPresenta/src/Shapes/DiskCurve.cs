@@ -650,7 +650,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             "ScaleParameterX", 
             typeof(ScaleParameter),
             typeof(DiskCurve),
-            new FrameworkPropertyMetadata((object)null, OnScaleParameterXPropertyChanged));
+            new FrameworkPropertyMetadata(null, OnScaleParameterXPropertyChanged));
 
         /// <summary>
         /// Identifies the <see cref="ScaleParameterY"/> dependency property.
@@ -660,7 +660,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             "ScaleParameterY", 
             typeof(ScaleParameter),
             typeof(DiskCurve),
-            new FrameworkPropertyMetadata((object)null, OnScaleParameterYPropertyChanged));
+            new FrameworkPropertyMetadata(null, OnScaleParameterYPropertyChanged));
 
         /// <summary>
         /// Identifies the <see cref="Scale"/> dependency property.

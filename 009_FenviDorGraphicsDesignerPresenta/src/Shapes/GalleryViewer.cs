@@ -64,7 +64,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 
         private TShadow? GetShadow()
         {
-            return ShapeShadow.GetUseShadow(this) ? MediaHelper.GetTShadow(this, ColorBits) : (TShadow?)null;
+            return ShapeShadow.GetUseShadow(this) ? MediaHelper.GetTShadow(this, ColorBits) : null;
         }
     }
 }

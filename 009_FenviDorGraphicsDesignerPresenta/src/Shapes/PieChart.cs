@@ -302,7 +302,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 typeof(string),
                 typeof(PieChart),
                 new FrameworkPropertyMetadata(
-                    (string)null,
+                    null,
                     FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             "GalleryParam",
             typeof(GalleryParam),
             typeof(PieChart),
-            new FrameworkPropertyMetadata((GalleryParam)null,
+            new FrameworkPropertyMetadata(null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
@@ -636,7 +636,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         private static readonly DependencyProperty ChannelFontInfoProperty =
             DependencyProperty.Register("ChannelFontInfo", typeof(FontParameter),
                 typeof(PieChart),
-                new FrameworkPropertyMetadata((FontParameter)null, FrameworkPropertyMetadataOptions.AffectsRender));
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
         /// Font parameters.
@@ -687,7 +687,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         private static readonly DependencyProperty TitleFontInfoProperty =
             DependencyProperty.Register("TitleFontInfo", typeof(FontParameter),
                 typeof(PieChart),
-                new FrameworkPropertyMetadata((FontParameter)null, FrameworkPropertyMetadataOptions.AffectsRender));
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
         /// Title font.

@@ -461,7 +461,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
 		/// Returns null when the element has no shadow enabled.
 		/// </summary>
 		private TShadow? GetExtendedShadow() {
-			return ShapeShadow.GetUseShadow(this) ? (TShadow?)MediaHelper.GetTShadow(this, ColorBits) : null;
+			return ShapeShadow.GetUseShadow(this) ? MediaHelper.GetTShadow(this, ColorBits) : null;
 		}
 
 		private void DrawListingAndCheckBox(SingleSelectorState[] states, DspBuf dsp, FGLGalleryFuncParam param) {
