@@ -203,7 +203,7 @@ namespace FenviDor.HMIWizard.Configurations
                 }).ToList();
                 int dot = fullName.LastIndexOf('.');
                 var tag = new VariableTagNode(dot < 0 ? fullName : fullName.Substring(dot + 1), NullIfEmpty(Cell(1)),
-                    length.Length == 0 ? (int?)null : int.Parse(length), dims.Count == 0 ? null : dims, Cell(4))
+                    length.Length == 0 ? null : int.Parse(length), dims.Count == 0 ? null : dims, Cell(4))
                 {
                     OPCUAId = NullIfEmpty(Cell(5)),
                     IsImport = true,

@@ -148,7 +148,7 @@ namespace FenviDor.HMIWizard.Configurations
                 var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
                 if (device != null)
                 {
-                    var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                    var deviceConfiguration = device.GetConfiguration();
                     if (device != null && deviceConfiguration is PLCConfig)
                     {
                         driverId = (deviceConfiguration as PLCConfig).ID;
@@ -524,7 +524,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -542,7 +542,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -564,7 +564,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig && deviceConfiguration is EthernetPLCConfig && (deviceConfiguration as EthernetPLCConfig).GcodePath == 0)
                 {
                     driverId = true;
@@ -585,7 +585,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -608,7 +608,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -651,7 +651,7 @@ namespace FenviDor.HMIWizard.Configurations
                 var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
                 if (device != null)
                 {
-                    var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                    var deviceConfiguration = device.GetConfiguration();
                     if (device != null && deviceConfiguration is PLCConfig)
                     {
                         driverId = (deviceConfiguration as PLCConfig).ID;
@@ -1889,7 +1889,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -1907,7 +1907,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId((Guid)deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -1931,7 +1931,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId((Guid)deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -1959,7 +1959,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -1977,7 +1977,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -1995,7 +1995,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -2013,7 +2013,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -2030,7 +2030,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
@@ -2048,7 +2048,7 @@ namespace FenviDor.HMIWizard.Configurations
             var device = currentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (device != null)
             {
-                var deviceConfiguration = device.GetConfiguration() as IDeviceConfiguration;
+                var deviceConfiguration = device.GetConfiguration();
                 if (device != null && deviceConfiguration is PLCConfig)
                 {
                     driverId = (deviceConfiguration as PLCConfig).ID;
