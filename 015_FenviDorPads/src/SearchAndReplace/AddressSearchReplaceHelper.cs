@@ -56,7 +56,7 @@ namespace FenviDor.Pads.SearchAndReplace
             options.DeviceTagService = services.DeviceTagLibraryService;
             options.VariableTagService = services.VariableTagLibraryService;
             options.DeviceId = model.DeviceId;
-            options.RegisterId = model.RegisterId.HasValue ? RegisterIdentity.FromCombinedRegisterId(model.RegisterId.Value) : (RegisterIdentity?)null;
+            options.RegisterId = model.RegisterId.HasValue ? RegisterIdentity.FromCombinedRegisterId(model.RegisterId.Value) : null;
             options.FormulaRegisterId = model.FormulaRegisterId;
         }
     }

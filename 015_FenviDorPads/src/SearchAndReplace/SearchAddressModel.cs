@@ -231,7 +231,7 @@ namespace FenviDor.Pads.SearchAndReplace
                         // Widening to long keeps the difference signed, so a lower value above the
                         // upper one gives a negative number instead of wrapping around as a uint
                         // would.
-                        var mainAddressOfUpper = (long)model.MainAddressOfUpper - (int)model.MainAddressOfLower;
+                        var mainAddressOfUpper = model.MainAddressOfUpper - (int)model.MainAddressOfLower;
 
                         // Recipe addresses are looked up among the current project's formula
                         // registers by key; all other devices ask the device manager, with a
@@ -253,7 +253,7 @@ namespace FenviDor.Pads.SearchAndReplace
                         // when the register has a sub address. Otherwise equal main addresses are
                         // a valid range, whatever the sub values are.
                         var hasSubAddr = model.AddressType == AddressType.Bit && (model.UseByteReference || (!model.UseByteReference && registerInfo != null && registerInfo.HasSubAddr));
-                        var subAddressOfUpper = (long)model.SubAddressOfUpper - (int)model.SubAddressOfLower;
+                        var subAddressOfUpper = model.SubAddressOfUpper - (int)model.SubAddressOfLower;
 
                         if (mainAddressOfUpper < 0 || ((hasSubAddr && mainAddressOfUpper == 0) && subAddressOfUpper < 0))
                         {
