@@ -320,7 +320,7 @@ namespace FenviDor.Hmi.Address
                     // The index address is kept in a field before it is cleared, so switching back
                     // to Variable restores the same object instead of building a new default one.
                     target._preNewSubAddressIndex = target.NewSubAddressIndex; //保留之前的主索引，如果再次切换为值，则直接返回该值
-                    target.AddOutValueAndSyncData(context, NewSubAddressIndexProperty, (NewAddressInfo)null);
+                    target.AddOutValueAndSyncData(context, NewSubAddressIndexProperty, null);
                 }
                 else
                 {
@@ -350,7 +350,7 @@ namespace FenviDor.Hmi.Address
                     {
                         info.AddOutValueAndSyncData(context, StationNoProperty, hasDefaultStation.StationId);
                         info.AddOutValueAndSyncData(context, UseStationAddressProperty, false);
-                        info.AddOutValueAndSyncData(context, StationAddressProperty, (NewAddressInfo)null);
+                        info.AddOutValueAndSyncData(context, StationAddressProperty, null);
                     }
                     else
                     {
@@ -372,7 +372,7 @@ namespace FenviDor.Hmi.Address
                 {
                     info.AddOutValueAndSyncData(context, StationNoProperty, 0);
                     info.AddOutValueAndSyncData(context, UseStationAddressProperty, false);
-                    info.AddOutValueAndSyncData(context, StationAddressProperty, (NewAddressInfo)null);
+                    info.AddOutValueAndSyncData(context, StationAddressProperty, null);
                 }
             }
         }
@@ -430,8 +430,8 @@ namespace FenviDor.Hmi.Address
                 // a device id is set whenever it runs.
                 var device = target.DeviceService.Devices.GetValue(target.DeviceId.Value);
                 ResetStation(context, device, target);
-                target.AddOutValueAndSyncData(context, RegisterIdProperty, (RegisterIdentity?)null);
-                target.AddOutValueAndSyncData(context, FormulaRegisterIdProperty, (FormulaRegisterKey?)null);
+                target.AddOutValueAndSyncData(context, RegisterIdProperty, null);
+                target.AddOutValueAndSyncData(context, FormulaRegisterIdProperty, null);
                 // Device and Register are pushed with plain AddOutValue because they live in
                 // private fields and are not part of the persisted data.
                 context.AddOutValue(RegisterInstanceProperty, null);
@@ -459,7 +459,7 @@ namespace FenviDor.Hmi.Address
                     {
                         info.AddOutValueAndSyncData(context, StationNoProperty, hasDefaultStation.StationId);
                         info.AddOutValueAndSyncData(context, UseStationAddressProperty, false);
-                        info.AddOutValueAndSyncData(context, StationAddressProperty, (NewAddressInfo)null);
+                        info.AddOutValueAndSyncData(context, StationAddressProperty, null);
                     }
                     else
                     {
@@ -477,7 +477,7 @@ namespace FenviDor.Hmi.Address
                 {
                     info.AddOutValueAndSyncData(context, StationNoProperty, 0);
                     info.AddOutValueAndSyncData(context, UseStationAddressProperty, false);
-                    info.AddOutValueAndSyncData(context, StationAddressProperty, (NewAddressInfo)null);
+                    info.AddOutValueAndSyncData(context, StationAddressProperty, null);
                 }
             }
         }
@@ -528,7 +528,7 @@ namespace FenviDor.Hmi.Address
                     // When station addressing is turned off, a fixed station device returns to its
                     // default StationId and a variable one to 0.
                     target.AddOutValueAndSyncData(context, StationNoProperty, hasDefaultStation == null || hasDefaultStation.IsVariableStation ? 0 : hasDefaultStation.StationId);
-                    target.AddOutValueAndSyncData(context, StationAddressProperty, (NewAddressInfo)null);
+                    target.AddOutValueAndSyncData(context, StationAddressProperty, null);
                 }
             }
         }

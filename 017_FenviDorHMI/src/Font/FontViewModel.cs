@@ -252,7 +252,7 @@ namespace FenviDor.Hmi.Font
         /// </summary>
         private static void GetProjectFonts(List<FontFamily> list)
         {
-            string path = Path.Combine((Torvoto.PathName)FenviDor.PathManager.LibDirectory, "Fonts");
+            string path = Path.Combine(FenviDor.PathManager.LibDirectory, "Fonts");
             PrivateFontCollection privateFontCollection = new PrivateFontCollection();
             string[] files = Directory.GetFiles(path);
             foreach (var item in files)

@@ -199,8 +199,8 @@ namespace FenviDor.Hmi.Address.Editor
                 this.Model.DeviceId = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetLocalDevice().Id;
                 this.Model.RegisterId = new RegisterIdentity(selectedSysReg.RegId,
                     AddressHelper.GetAddressWidthType(selectedSysReg.RegId));
-                this.Model.MainAddress = (uint) selectedSysReg.MainAddress;
-                this.Model.SubAddress = (uint) selectedSysReg.SubAddress;
+                this.Model.MainAddress = selectedSysReg.MainAddress;
+                this.Model.SubAddress = selectedSysReg.SubAddress;
             }
         }
 

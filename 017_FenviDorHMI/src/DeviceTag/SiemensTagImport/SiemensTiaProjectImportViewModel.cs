@@ -132,7 +132,7 @@ namespace FenviDor.Hmi.DeviceTag.SiemensTagImport
                             var node = new SiemensTiaProjectTreeNode(addrItem, addrItem.Id);
                             treeData.SubNodes.Add(node);
                         }
-                        view._tree.Model = treeData as Torvoto.Controls.TreeList.ITreeModel;
+                        view._tree.Model = treeData;
                     }
                 }
             }

@@ -141,7 +141,7 @@ namespace FenviDor.Hmi.Components.Common.ConditionControl
             /// <inheritdoc />
             protected override void Execute(RuleContext context)
             {
-                var target = (ConditionControlInfo)(object)context.Target;
+                var target = (ConditionControlInfo)context.Target;
 
                 // Zero is the Always value here. The current condition is saved, then the property
                 // is set to null.
@@ -173,7 +173,7 @@ namespace FenviDor.Hmi.Components.Common.ConditionControl
             /// <inheritdoc />
             protected override void Execute(RuleContext context)
             {
-                var target = (ConditionControlInfo)(object)context.Target;
+                var target = (ConditionControlInfo)context.Target;
 
                 // Always, or no condition yet, has nothing to check.
                 if (target.EffectiveType == 0 || target.EffectiveCondition == null)

@@ -232,9 +232,9 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                         // A fresh Bit child is built only the first time Bit mode is entered;
                         // later switches back reuse the stashed instance with its settings.
                         target.AddOutValueAndSyncData(context, BitProperty, target._preBit ?? target._resolver.Resolve<IndicatorBitInfo>().Load(new IndicatorBitData(target.DeviceService), target.DeviceService, target.AddressLabelService, target.EventAggregator, target._IsSameAsSwitchAddressShow));
-                        target.AddOutValueAndSyncData(context, WordProperty, (IndicatorWordInfo)null);
-                        target.AddOutValueAndSyncData(context, CombinedProperty, (IndicatorCombinedInfo)null);
-                        target.AddOutValueAndSyncData(context, RecipeSelectionInfoProperty, (RecipeIndicatorInfo)null);
+                        target.AddOutValueAndSyncData(context, WordProperty, null);
+                        target.AddOutValueAndSyncData(context, CombinedProperty, null);
+                        target.AddOutValueAndSyncData(context, RecipeSelectionInfoProperty, null);
                         break;
                     case RegisterControlType.WordRegister:
                         target._preBit = target.Bit ?? target._preBit;
@@ -242,18 +242,18 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                         target._recipeIndicator = target.RecipeSelectionInfo ?? target._recipeIndicator;
                         // A new Word child defaults to DataType.Int16.
                         target.AddOutValueAndSyncData(context, WordProperty, target._preWord ?? target._resolver.Resolve<IndicatorWordInfo>().Load(new IndicatorWordData(target.DeviceService, DataType.Int16), target.DeviceService, target.AddressLabelService, target.EventAggregator, target._IsSameAsSwitchAddressShow));
-                        target.AddOutValueAndSyncData(context, BitProperty, (IndicatorBitInfo)null);
-                        target.AddOutValueAndSyncData(context, CombinedProperty, (IndicatorCombinedInfo)null);
-                        target.AddOutValueAndSyncData(context, RecipeSelectionInfoProperty, (RecipeIndicatorInfo)null);
+                        target.AddOutValueAndSyncData(context, BitProperty, null);
+                        target.AddOutValueAndSyncData(context, CombinedProperty, null);
+                        target.AddOutValueAndSyncData(context, RecipeSelectionInfoProperty, null);
                         break;
                     case RegisterControlType.MultiBitCombine:
                         target._preBit = target.Bit ?? target._preBit;
                         target._preWord = target.Word ?? target._preWord;
                         target._recipeIndicator = target.RecipeSelectionInfo ?? target._recipeIndicator;
                         target.AddOutValueAndSyncData(context, CombinedProperty, target._preCombined ?? target._resolver.Resolve<IndicatorCombinedInfo>().Load(new IndicatorCombinedData(target.DeviceService), target.DeviceService, target.AddressLabelService, target.EventAggregator, target._IsSameAsSwitchAddressShow));
-                        target.AddOutValueAndSyncData(context, BitProperty, (IndicatorBitInfo)null);
-                        target.AddOutValueAndSyncData(context, WordProperty, (IndicatorWordInfo)null);
-                        target.AddOutValueAndSyncData(context, RecipeSelectionInfoProperty, (RecipeIndicatorInfo)null);
+                        target.AddOutValueAndSyncData(context, BitProperty, null);
+                        target.AddOutValueAndSyncData(context, WordProperty, null);
+                        target.AddOutValueAndSyncData(context, RecipeSelectionInfoProperty, null);
                         break;
                     case RegisterControlType.RecipeIndex:
                         target._preBit = target.Bit ?? target._preBit;
@@ -262,9 +262,9 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                         // Unlike the other modes, the recipe child is loaded without the
                         // same-as-switch-address flag.
                         target.AddOutValueAndSyncData(context, RecipeSelectionInfoProperty, target._recipeIndicator ?? target._resolver.Resolve<RecipeIndicatorInfo>().Load(new RecipeIndicatorData(target.DeviceService, DataType.Int16), target.DeviceService, target.AddressLabelService, target.EventAggregator));
-                        target.AddOutValueAndSyncData(context, BitProperty, (IndicatorBitInfo)null);
-                        target.AddOutValueAndSyncData(context, WordProperty, (IndicatorWordInfo)null);
-                        target.AddOutValueAndSyncData(context, CombinedProperty, (IndicatorCombinedInfo)null);
+                        target.AddOutValueAndSyncData(context, BitProperty, null);
+                        target.AddOutValueAndSyncData(context, WordProperty, null);
+                        target.AddOutValueAndSyncData(context, CombinedProperty, null);
                         break;
                 }
             }

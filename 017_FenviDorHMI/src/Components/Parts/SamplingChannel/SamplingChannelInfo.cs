@@ -380,7 +380,7 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
         public void CheckRule(IPropertyInfo property)
         {
             // Runs the rules of a single property on demand.
-            BusinessRules.CheckRules(property as IPropertyInfo);
+            BusinessRules.CheckRules(property);
         }
 
         protected override void PropertyHasChanged(IPropertyInfo property)

@@ -301,7 +301,7 @@ namespace FenviDor.Hmi.DeviceTag.ABCompactImport.ABCompactHelp
         public int? StringLength
         {
             get { return GetProperty(StringLengthProperty); }
-            set { SetProperty<int?>((Csla.Core.IPropertyInfo)StringLengthProperty, value); }
+            set { SetProperty<int?>(StringLengthProperty, value); }
         }
 
         /// <summary>

@@ -452,14 +452,14 @@ namespace FenviDor.Hmi.DeviceTag
                     // DWord or Float.
                     if (addressType == AddressType.Angle)
                     {
-                        if (registerInfos.Any(t => ((IRegister)t).AddressWidth == AddressWidthType.Word && ((IRegister)t).Name.Equals(basicDataType, StringComparison.OrdinalIgnoreCase)))
+                        if (registerInfos.Any(t => t.AddressWidth == AddressWidthType.Word && t.Name.Equals(basicDataType, StringComparison.OrdinalIgnoreCase)))
                         {
                             destList.Add(x);
                         }
                     }
                     else
                     {
-                        if (registerInfos.Any(t => (((IRegister)t).AddressWidth == AddressWidthType.DWord || ((IRegister)t).AddressWidth == AddressWidthType.Float) && ((IRegister)t).Name.Equals(basicDataType, StringComparison.OrdinalIgnoreCase)))
+                        if (registerInfos.Any(t => (t.AddressWidth == AddressWidthType.DWord || t.AddressWidth == AddressWidthType.Float) && t.Name.Equals(basicDataType, StringComparison.OrdinalIgnoreCase)))
                         {
                             destList.Add(x);
                         }

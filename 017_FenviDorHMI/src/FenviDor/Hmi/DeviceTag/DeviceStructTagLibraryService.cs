@@ -145,7 +145,7 @@ namespace FenviDor.Hmi.DeviceTag
             }
             int? plcId = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetPLCIdByDeviceId(deviceId);
             return HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetRegInfosByDeviceId(
-                plcId.Value).First(t => ((IRegister)t).Name == dataMemberType).AddressWidth;
+                plcId.Value).First(t => t.Name == dataMemberType).AddressWidth;
         }
 
         /// <summary>

@@ -234,7 +234,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.DataTransferSwitchAction
             // abbreviation, or nothing if no variable is set.
             var count = TransferCapacity.VariableType != VariableType.Constant
                 ? TransferCapacity.Variable?.GetAbbreviation(DeviceService, AddressLabelService)
-                : (object)TransferCapacity.Constant;
+                : TransferCapacity.Constant;
 
             // Any TransferDataType other than Word or Bit leaves the type text empty.
             switch (TransferDataType)

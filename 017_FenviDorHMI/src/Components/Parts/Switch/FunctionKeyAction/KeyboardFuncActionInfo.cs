@@ -98,10 +98,10 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction
       base.AddBusinessRules();
       // A change of the function type re-runs the rules of Key, because whether Key is required
       // depends on the type.
-      BusinessRules.AddRule((IBusinessRule) new Dependency((IPropertyInfo) KeyboardFuncTypeProperty, new IPropertyInfo[1]{
-        (IPropertyInfo) KeyProperty
+      BusinessRules.AddRule(new Dependency(KeyboardFuncTypeProperty, new IPropertyInfo[1]{
+        KeyProperty
         }));
-      BusinessRules.AddRule((IBusinessRule) new KeyRule());
+      BusinessRules.AddRule(new KeyRule());
     }
 
     /// <summary>
@@ -111,7 +111,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction
     private class KeyRule : PropertyRule
     {
       public KeyRule()
-        : base((IPropertyInfo) KeyboardFuncActionInfo.KeyProperty)
+        : base(KeyboardFuncActionInfo.KeyProperty)
       {
         // Lets the rule run when KeyboardFuncType changes through the dependency above, and during
         // CheckRules in Load.
