@@ -523,7 +523,7 @@ namespace FenviDor.Components.Graphicses
         {
             // The bounds come from Position with the rotation parameters taken from
             // NormalInfo.Rotate, so NormalInfo must be set before this is called.
-            return NativeMethods.FGLGetDstRect(((IReadonlyGraphicPosition)this.Position).GetBounds(), ComponentUtils.GetDrawPrm(this.NormalInfo.Rotate));
+            return NativeMethods.FGLGetDstRect(this.Position.GetBounds(), ComponentUtils.GetDrawPrm(this.NormalInfo.Rotate));
         }
     }
 }

@@ -357,7 +357,7 @@ namespace FenviDor.Components.Graphicses
         {
             // Imported images are copied into HMI/Lib/ImportImage under the project directory, so
             // the project keeps working if the source file is moved or deleted.
-            var imagePath = Path.Combine((string)(Torvoto.PathName)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory,
+            var imagePath = Path.Combine((string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory,
                 "HMI", "Lib", "ImportImage");
 
             // CreateDirectory also creates any missing parent folders, so HMI and Lib need not

@@ -55,7 +55,7 @@ namespace FenviDor.Components.Graphicses
             {
                 foreach (var languageInfo in languageInfos)
                 {
-                    Add(StaticTextContentInfo.CreateAsChild(languageInfo.Id, (IReadonlyFont)languageInfo.Font.Clone()));
+                    Add(StaticTextContentInfo.CreateAsChild(languageInfo.Id, languageInfo.Font.Clone()));
                 }
             }
         }

@@ -158,27 +158,26 @@ namespace FenviDor.Components.Graphicses
         public override void SetUIPropertyValue(UIPropertyRelation relation, object value)
         {
             // Values come from the design surface as objects and are parsed through their string
-            // form. A value that does not parse throws FormatException. Position must be a
-            // GraphicsPosition, or the cast fails.
+            // form. A value that does not parse throws FormatException.
             if (relation.ModelProperty == GraphicsPosition.WidthProperty)
             {
-                ((GraphicsPosition) NormalInfo.Position).Width = double.Parse(value.ToString());
+                NormalInfo.Position.Width = double.Parse(value.ToString());
             }
             else if (relation.ModelProperty == GraphicsPosition.HeightProperty)
             {
-                ((GraphicsPosition) NormalInfo.Position).Height = double.Parse(value.ToString());
+                NormalInfo.Position.Height = double.Parse(value.ToString());
             }
             else if (relation.ModelProperty == GraphicsPosition.XProperty)
             {
-                ((GraphicsPosition) NormalInfo.Position).X = double.Parse(value.ToString());
+                NormalInfo.Position.X = double.Parse(value.ToString());
             }
             else if (relation.ModelProperty == GraphicsPosition.YProperty)
             {
-                ((GraphicsPosition) NormalInfo.Position).Y = double.Parse(value.ToString());
+                NormalInfo.Position.Y = double.Parse(value.ToString());
             }
             else if (relation.UIProperty == DesignTimeProperties.IsLockedProperty)
             {
-                ((GraphicsPosition) NormalInfo.Position).IsLocked = Boolean.Parse(value.ToString());
+                NormalInfo.Position.IsLocked = Boolean.Parse(value.ToString());
             }
             else
             {
@@ -189,16 +188,16 @@ namespace FenviDor.Components.Graphicses
         public override object GetUIPropertyValue(UIPropertyRelation relation)
         {
             if (relation.ModelProperty == GraphicsPosition.WidthProperty)
-                return ((GraphicsPosition) NormalInfo.Position).Width;
+                return NormalInfo.Position.Width;
             if (relation.ModelProperty == GraphicsPosition.HeightProperty)
-                return ((GraphicsPosition) NormalInfo.Position).Height;
+                return NormalInfo.Position.Height;
             if (relation.ModelProperty == GraphicsPosition.XProperty)
-                return ((GraphicsPosition) NormalInfo.Position).X;
+                return NormalInfo.Position.X;
             if (relation.ModelProperty == GraphicsPosition.YProperty)
-                return ((GraphicsPosition) NormalInfo.Position).Y;
+                return NormalInfo.Position.Y;
             // The lock relation is again matched by its UI property, mirroring SetUIPropertyValue.
             if (relation.UIProperty == DesignTimeProperties.IsLockedProperty)
-                return ((GraphicsPosition) NormalInfo.Position).IsLocked;
+                return NormalInfo.Position.IsLocked;
             else
                 return base.GetUIPropertyValue(relation);
         }

@@ -525,7 +525,7 @@ namespace FenviDor.Components.Parts.DiskCurvePart
                 // two-word-wide register gives 6 / 2 = 3. Integer division drops any remainder.
                 TimeOriginAddress.SetWordCount(
                     (TimeOriginAddress.DataType.GetWordCount() * 6) /
-                    ((IRegister)TimeOriginAddress.RegInfo).AddressWidth.GetWordCount());
+                    TimeOriginAddress.RegInfo.AddressWidth.GetWordCount());
             }
         }
 

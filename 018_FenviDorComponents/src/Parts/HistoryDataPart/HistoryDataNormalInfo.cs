@@ -1023,7 +1023,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                             // column must fit within the maximum figures of its data type. Bool
                             // columns are skipped.
                             if ((historyDataTable.Integer + historyDataTable.Decimal) >
-                                (long)historyDataTable.DataType.GetTypeMaxFigures())
+                                historyDataTable.DataType.GetTypeMaxFigures())
                             {
                                 t.AddErrorResult(StringParser.Parse(HistoryDataNormalChecker.ChannelFigureError()));
                             }

@@ -274,8 +274,8 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                     // words, totalAddress is 24 and address is 22, so the hint reads from offset 0
                     // to offset 22, covering twelve width-sized slots. When the configured
                     // WordCount is larger than 24, that larger count is shown instead.
-                    var totalAddress = ((IRegister) SearchRegisterAddress.RegInfo).AddressWidth.GetWordCount()*12;
-                    var address = (((IRegister) SearchRegisterAddress.RegInfo).AddressWidth.GetWordCount()*11);
+                    var totalAddress = SearchRegisterAddress.RegInfo.AddressWidth.GetWordCount()*12;
+                    var address = (SearchRegisterAddress.RegInfo.AddressWidth.GetWordCount()*11);
                     // Only the count shown in the hint is raised to WordCount. The end offset of
                     // the range stays at eleven slots.
                     if (totalAddress < SearchRegisterAddress.WordCount)

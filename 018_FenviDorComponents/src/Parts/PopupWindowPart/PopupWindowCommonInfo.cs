@@ -545,7 +545,7 @@ namespace FenviDor.Components.Parts.PopupWindowPart
             // show-title switches.
             referenceRelations.Add(new ReferenceRelationInfo(TitleProperty,
                 new IPropertyInfo[] { IsWithWindowControlBarProperty, IsShowTitleProperty },
-                (ReferenceType)null));
+                null));
         }
 
         /// <summary>

@@ -225,10 +225,10 @@ namespace FenviDor.Components.Parts.SwitchChangePart
         /// </summary>
         private void Init()
         {
-            ((BindableBase)ReadWordAddress).PropertyChanged += ReadWordAddress_PropertyChanged;
-            ((BindableBase)WriteWordAddress).PropertyChanged += WriteWordAddress_PropertyChanged;
-            ((BindableBase)ReadBitAddress).PropertyChanged += ReadBitAddress_PropertyChanged;
-            ((BindableBase)WriteBitAddress).PropertyChanged += WriteBitAddress_PropertyChanged;
+            ReadWordAddress.PropertyChanged += ReadWordAddress_PropertyChanged;
+            WriteWordAddress.PropertyChanged += WriteWordAddress_PropertyChanged;
+            ReadBitAddress.PropertyChanged += ReadBitAddress_PropertyChanged;
+            WriteBitAddress.PropertyChanged += WriteBitAddress_PropertyChanged;
         }
 
         /// <summary>
@@ -298,17 +298,17 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                 switch (SwitchChangeType)
                 {
                     case Hmi.Components.Parts.SwitchChangePart.SwitchChangeType.Bit:
-                        isValid = ((BusinessBase<AddressInfo>)ReadBitAddress).IsValid;
+                        isValid = ReadBitAddress.IsValid;
                         if (IsReadAndWriteAddressDifferent)
                         {
-                            isValid = isValid && ((BusinessBase<AddressInfo>)WriteBitAddress).IsValid;
+                            isValid = isValid && WriteBitAddress.IsValid;
                         }
                         break;
                     case Hmi.Components.Parts.SwitchChangePart.SwitchChangeType.Word:
-                        isValid = ((BusinessBase<AddressInfo>)ReadWordAddress).IsValid;
+                        isValid = ReadWordAddress.IsValid;
                         if (IsReadAndWriteAddressDifferent)
                         {
-                            isValid = isValid && ((BusinessBase<AddressInfo>)WriteWordAddress).IsValid;
+                            isValid = isValid && WriteWordAddress.IsValid;
                         }
                         break;
                 }

@@ -276,7 +276,7 @@ namespace FenviDor.Components.Parts.SwitchPart
      AddressInfo.RefreshRegisters(clone.Address.DeviceInfo, clone.Address.SpecifiedRegisterId, clone.Address.RegisterCollection, false);
      break;
    }
-   AddressInfo.RefreshWordCounts(clone.Address.WordCountCollection, clone.Address.DataType, ((IRegister)clone.Address.RegInfo).AddressWidth);
+   AddressInfo.RefreshWordCounts(clone.Address.WordCountCollection, clone.Address.DataType, clone.Address.RegInfo.AddressWidth);
 
    return clone;
   }

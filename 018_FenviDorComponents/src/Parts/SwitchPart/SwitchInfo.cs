@@ -700,7 +700,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                             }
                             // The transfer amount shows either the variable's abbreviation or the
                             // constant, depending on the capacity type.
-                            object opearationAdress = info.TransferCapacity.VariableType != Hmi.Components.Common.VariableType.Constant ? (object)info.TransferCapacity.Variable?.GetAbbreviation(ProjectContext.Services.DeviceService, ProjectContext.Services.AddressLabelService, 0u, false, "") : info.TransferCapacity.Constant;
+                            object opearationAdress = info.TransferCapacity.VariableType != Hmi.Components.Common.VariableType.Constant ? info.TransferCapacity.Variable?.GetAbbreviation(ProjectContext.Services.DeviceService, ProjectContext.Services.AddressLabelService, 0u, false, "") : info.TransferCapacity.Constant;
 
                             strValue.Add(string.Format("[{0},{1},{2}]", sourceAddress, targetAddress, opearationAdress));
                             strKeyValue.Add(ResourceEnumTextConverter.Instance.Convert(action.Function).ToString());
