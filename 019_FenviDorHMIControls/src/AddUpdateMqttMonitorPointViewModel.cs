@@ -203,7 +203,7 @@ namespace FenviDor.HMI.Controls
                 // UseAddressReference; only the address type and the data type handling differ.
                 if (Model.AddressType == AddressType.Word)
                 {
-                    Model.VariableAddress.AddressType = (AddressType)AddressType.Word;
+                    Model.VariableAddress.AddressType = AddressType.Word;
                     Model.VariableAddress.DataTypeIsVisible = false;
                     Model.VariableAddress.WordCountIsVisible = false;
                     Model.VariableAddress.SpeedIsVisible = false;
@@ -220,7 +220,7 @@ namespace FenviDor.HMI.Controls
                 }
                 else
                 {
-                    Model.VariableAddress.AddressType = (AddressType)AddressType.Bit;
+                    Model.VariableAddress.AddressType = AddressType.Bit;
                     Model.VariableAddress.DataTypeIsVisible = false;
                     Model.VariableAddress.WordCountIsVisible = false;
                     Model.VariableAddress.SpeedIsVisible = false;
@@ -451,7 +451,7 @@ namespace FenviDor.HMI.Controls
                 if (IsOkEnabled)
                 {
                     if (HmiServices.ProjectService.CurrentProject.Services.AddressLabelService
-                        .IsAddressLabelNeedSkip((IAddress)Model.VariableAddress))
+                        .IsAddressLabelNeedSkip(Model.VariableAddress))
                     {
                         string caption = StringParser.Parse("${res:FenviDor.HMIControls.AddressLabel.Tip}");
                         MessageBox.Show(StringParser.Parse("${res:Variable.labels.are.not.currently.supported}"), caption);

@@ -200,7 +200,7 @@ namespace FenviDor.HMI.Controls
 			var services = HmiServices.ProjectService.CurrentProject?.Services;
 			var plcID = services?.DeviceService.GetPLCIdByDeviceId(address.DeviceId);
 
-			if (plcID != null && (services.DeviceTagLibraryService as IReadonlyDeviceTagService).IsTagDevice(plcID.Value))
+			if (plcID != null && services.DeviceTagLibraryService.IsTagDevice(plcID.Value))
 			{
 				return true;
 			}

@@ -450,9 +450,9 @@ namespace FenviDor.HMI.Controls
             // 相同设备下获取原来的符号表
             foreach (var origin in sourceList)
             {
-                // The cast assumes every existing label carries a register; a null RegInfo would
+                // Assumes every existing label carries a register; a null RegInfo would
                 // fail here before the try block.
-                string regName = ((IRegister)origin.AddressInfo.RegInfo).Name;
+                string regName = origin.AddressInfo.RegInfo.Name;
                 // 原来存在的DbBlock块
                 if (regName != null && dbBlockRegs.Contains(regName))
                 {

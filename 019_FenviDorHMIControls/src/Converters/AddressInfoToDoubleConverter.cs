@@ -187,7 +187,7 @@ namespace FenviDor.HMI.Controls.Converters
                 case DataType.BCD16:
                     if (type == "Max")
                     {
-                        return (int)9999;
+                        return 9999;
                     }
                     else if (type == "Min")
                     {
@@ -212,7 +212,7 @@ namespace FenviDor.HMI.Controls.Converters
                 case DataType.BCD32:
                     if (type == "Max")
                     {
-                        return (int)99999999;
+                        return 99999999;
                     }
                     else if (type == "Min")
                     {

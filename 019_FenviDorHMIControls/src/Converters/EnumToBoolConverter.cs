@@ -18,7 +18,7 @@ namespace FenviDor.HMI.Controls.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is bool && (bool)value ? (object)ToEnum(parameter) : DependencyProperty.UnsetValue;
+            return value is bool && (bool)value ? ToEnum(parameter) : DependencyProperty.UnsetValue;
         }
 
         private static TEnum ToEnum(object parameter)

@@ -161,7 +161,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                 var count = enumerable.Length;
                 foreach (var srcItem in enumerable)
                 {
-                    if (((IReadonlyDeviceService)services.DeviceService).Devices.FirstOrDefault(t => t.Id == srcItem.AddressInfo.DeviceId)
+                    if (services.DeviceService.Devices.FirstOrDefault(t => t.Id == srcItem.AddressInfo.DeviceId)
                         .DeviceType == DeviceType.Modbus)
                     {
                         ignore++;
@@ -285,7 +285,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             var plcId = services.DeviceService.GetPLCIdByDeviceId(rawAddress.DeviceId);
             var registerId = AddressHelper.GetRealRegisterId(rawAddress.RegisterId);
             var device = services.DeviceService.GetDeviceByDeviceId(rawAddress.DeviceId);
-            var localDevice = ((IReadonlyDeviceService)services.DeviceService).GetLocalDevice();
+            var localDevice = services.DeviceService.GetLocalDevice();
             var regType = rawAddress.RegisterId.GetAddressWidthType();
             return Tuple.Create(plcId, registerId, device, localDevice, regType);
         }
@@ -305,7 +305,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
 
             foreach (var item in srcItems)
             {
-                var device = ((IReadonlyDeviceService)devices).Devices.FirstOrDefault(t => t.Id == item.AddressInfo.DeviceId);
+                var device = devices.Devices.FirstOrDefault(t => t.Id == item.AddressInfo.DeviceId);
                 if (device == null)
                 {
                     MessageService.Show("${res:AddressLabelExport_DeviceAliasNotExist}".Parse().FormatWith(item.Name));
@@ -868,8 +868,8 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             {
                 //是否有 SubIndex
                 var regInfo = services.DeviceService.GetRegInfosByDeviceId(int.Parse(srcInfo.PlcId)).FirstOrDefault(p =>
-                    string.Equals(((IRegister)p).Name, srcInfo.RegName, StringComparison.OrdinalIgnoreCase));
-                if (regInfo != null && !((IRegister)regInfo).HasSubIndex && Convert.ToBoolean(srcInfo.IsUseBlockAddressIndex))
+                    string.Equals(p.Name, srcInfo.RegName, StringComparison.OrdinalIgnoreCase));
+                if (regInfo != null && !regInfo.HasSubIndex && Convert.ToBoolean(srcInfo.IsUseBlockAddressIndex))
                 {
                     return false;
                 }

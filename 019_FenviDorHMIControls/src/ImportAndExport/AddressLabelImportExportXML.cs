@@ -470,7 +470,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                                 // Example: base 100, member offset 4, element 2 of an INT (size 2)
                                 // array, struct index 1 with struct size 20 gives 4+100+4+20 =
                                 // 128.
-                                model.XMLNumber = Convert.ToUInt32(item.ByteOffset) + offSize + us1i * (uint)length + itemCount * lengthUs;
+                                model.XMLNumber = Convert.ToUInt32(item.ByteOffset) + offSize + us1i * length + itemCount * lengthUs;
                                 xmlFileDates.Add(model);
                             }
                         }
@@ -531,7 +531,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                                     model.XMLDataType = type;
                                     // Example: base 40, a REAL (size 4) array element 3 gives 40 +
                                     // 12 = 52.
-                                    model.XMLNumber = tagAddress + i * (uint)length;
+                                    model.XMLNumber = tagAddress + i * length;
                                     xmlFileDates.Add(model);
                                 }
                             }

@@ -242,7 +242,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
                 // The device is first matched by its stored id; if the project no longer has that
                 // id, the first current device with the same DeviceId and the same device type is
                 // used instead.
-                var curCoreInfo = (IDeviceCoreInfo)coreInfos.FirstOrDefault(t => t.Id == lastCoreInfo.Id);
+                var curCoreInfo = coreInfos.FirstOrDefault(t => t.Id == lastCoreInfo.Id);
                 if (curCoreInfo == null)
                 {
                     curCoreInfo = coreInfos.Where(t => t.DeviceId == lastCoreInfo.DeviceId)

@@ -229,7 +229,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             var local = services.DeviceService?.GetLocalDevice();
             var regType = AddressHelper.GetAddressWidthType(addressInfo.RegisterId);
             //设备信息
-            tagInfo.TagId = ((MqttMonitorPointeExCommt)srcInfo).TagId.ToString();
+            tagInfo.TagId = srcInfo.TagId.ToString();
             tagInfo.Name = srcInfo.Name.Trim();
             tagInfo.DeviceAlias = services.DeviceService.GetDeviceAliasByDeviceId(addressInfo.DeviceId);
 
@@ -240,7 +240,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
                 // one, both id and address width must match, because a device can define the same
                 // id at several widths.
                 tagInfo.RegName = !plcId.HasValue
-                    ? ((IHasRegisters)local.GetConfiguration()).Registers.First(t => t.RegisterId == realRegId).Name
+                    ? local.GetConfiguration().Registers.First(t => t.RegisterId == realRegId).Name
                     : configuration.Registers.First(t => t.RegisterId == realRegId && t.AddressWidth == regType).Name;
             }
             
@@ -348,7 +348,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             Tuple<int?, uint, IDevice, ILocalDevice, AddressWidthType> info = GetAddressInfo(services, address);
             // No PLC id means the local register area, written as the StrLocal alias.
             tagInfo.StationAddressDeviceAlias = info.Item1 != null ? services.DeviceService.GetDeviceAliasByDeviceId(address.DeviceId) : StrLocal;
-            tagInfo.StationAddressRegName = info.Item1 != null ? (info.Item3.GetConfiguration() as IHasRegisters)?.Registers.First(t => t.RegisterId == info.Item2 && t.AddressWidth == info.Item5).Name : ((IHasRegisters)info.Item4.GetConfiguration()).Registers.First(t => t.RegisterId == info.Item2).Name;
+            tagInfo.StationAddressRegName = info.Item1 != null ? (info.Item3.GetConfiguration() as IHasRegisters)?.Registers.First(t => t.RegisterId == info.Item2 && t.AddressWidth == info.Item5).Name : info.Item4.GetConfiguration().Registers.First(t => t.RegisterId == info.Item2).Name;
             tagInfo.StationAddressRegisterTypes = info.Item5.ToString();
             tagInfo.StationAddressStationNo = address.StationNo.ToString();
             tagInfo.StationAddressMainAddress = address.MainAddress.ToString();
@@ -371,7 +371,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
 
             Tuple<int?, uint, IDevice, ILocalDevice, AddressWidthType> info = GetAddressInfo(services, address);
             tagInfo.BlockAddressDeviceAlias = info.Item1 != null ? services.DeviceService.GetDeviceAliasByDeviceId(address.DeviceId) : StrLocal;
-            tagInfo.BlockAddressRegName = info.Item1 != null ? (info.Item3.GetConfiguration() as IHasRegisters)?.Registers.First(t => t.RegisterId == info.Item2 && t.AddressWidth == info.Item5).Name : ((IHasRegisters)info.Item4.GetConfiguration()).Registers.First(t => t.RegisterId == info.Item2).Name;
+            tagInfo.BlockAddressRegName = info.Item1 != null ? (info.Item3.GetConfiguration() as IHasRegisters)?.Registers.First(t => t.RegisterId == info.Item2 && t.AddressWidth == info.Item5).Name : info.Item4.GetConfiguration().Registers.First(t => t.RegisterId == info.Item2).Name;
             tagInfo.BlockAddressRegisterTypes = info.Item5.ToString();
             tagInfo.BlockAddressStationNo = address.StationNo.ToString();
             tagInfo.BlockAddressMainAddress = address.MainAddress.ToString();
@@ -832,7 +832,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             // that into a row error.
             if (string.IsNullOrEmpty(srcInfo.TagId))
                 srcInfo.TagId = "0";
-            ((MqttMonitorPointeExCommt)tagInfo).TagId = Convert.ToInt32(srcInfo.TagId);
+            tagInfo.TagId = Convert.ToInt32(srcInfo.TagId);
             tagInfo.Name = srcInfo.Name.Trim();
             tagInfo.GroupName = srcInfo.GroupName.Trim();
             // Any value other than exactly "Bit" becomes Word, including empty or different-case
