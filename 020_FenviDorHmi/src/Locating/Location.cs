@@ -86,7 +86,7 @@ namespace FenviDor.Locating
 
         public bool Equals(Location other)
         {
-            if ((object)other == null)
+            if (other == null)
                 return false;
             if (ReferenceEquals(this, other))
                 return true;

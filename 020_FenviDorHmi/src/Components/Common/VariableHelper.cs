@@ -18,7 +18,7 @@ namespace FenviDor.Hmi.Components.Common
 		/// <summary>
 		/// BCD16的最大的数
 		/// </summary>
-		public static ushort MaximumBCD16 = (ushort)9999;
+		public static ushort MaximumBCD16 = 9999;
 		/// <summary>
 		/// BCD32的最大的数
 		/// </summary>

@@ -23,7 +23,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case StateConditionType.OnLine:
                 return FenviDor.Components.Parts.SwitchPart.StateConditionTypeDto.OnLine;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)stateConditionType).GetType()?.ToString() + "." + stateConditionType.ToString());
+            throw new System.InvalidCastException("unknown type:" + stateConditionType.GetType()?.ToString() + "." + stateConditionType.ToString());
         }
         /// <summary>
         /// Stored values other than Bit or Range throw InvalidCastException on load.
@@ -39,7 +39,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case FenviDor.Components.Parts.SwitchPart.StateConditionTypeDto.OnLine:
                 return StateConditionType.OnLine;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)stateConditionTypeDto).GetType()?.ToString() + "." + stateConditionTypeDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + stateConditionTypeDto.GetType()?.ToString() + "." + stateConditionTypeDto.ToString());
         }
     }
 }

@@ -41,7 +41,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             }
             // Reached only for values with no case, such as a new gesture added without a mapping
             // or an integer cast to the enum.
-            throw new System.InvalidCastException("unknown type:" + ((object)switchActionType).GetType()?.ToString() + "." + switchActionType.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchActionType.GetType()?.ToString() + "." + switchActionType.ToString());
         }
         /// <summary>
         /// Inverse of ToDto with the same cases; a stored value outside them throws instead of
@@ -74,7 +74,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto.Quit:
                 return SwitchActionType.Quit;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchActionTypeDto).GetType()?.ToString() + "." + switchActionTypeDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchActionTypeDto.GetType()?.ToString() + "." + switchActionTypeDto.ToString());
         }
     }
 }

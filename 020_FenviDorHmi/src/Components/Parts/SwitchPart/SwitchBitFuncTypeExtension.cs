@@ -31,7 +31,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 			case SwitchBitFuncType.Const:
 				return FenviDor.Components.Parts.SwitchPart.SwitchBitFuncTypeDto.Const;
 			}
-			throw new System.InvalidCastException("unknown type:" + ((object)switchBitFuncType).GetType()?.ToString() + "." + switchBitFuncType.ToString());
+			throw new System.InvalidCastException("unknown type:" + switchBitFuncType.GetType()?.ToString() + "." + switchBitFuncType.ToString());
 		}
 		/// <summary>
 		/// Stored values outside the known operations fail to load with InvalidCastException.
@@ -55,7 +55,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 			case FenviDor.Components.Parts.SwitchPart.SwitchBitFuncTypeDto.Const:
 				return SwitchBitFuncType.Const;
 			}
-			throw new System.InvalidCastException("unknown type:" + ((object)switchBitFuncTypeDto).GetType()?.ToString() + "." + switchBitFuncTypeDto.ToString());
+			throw new System.InvalidCastException("unknown type:" + switchBitFuncTypeDto.GetType()?.ToString() + "." + switchBitFuncTypeDto.ToString());
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case SwitchExtendedMemoryType.None:
                 return FenviDor.Components.Parts.SwitchPart.SwitchExtendedMemoryTypeDto.None;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchExtendedMemoryType).GetType()?.ToString() + "." + switchExtendedMemoryType.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchExtendedMemoryType.GetType()?.ToString() + "." + switchExtendedMemoryType.ToString());
         }
         /// <summary>
         /// Stored values outside the three targets throw InvalidCastException on load.
@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case FenviDor.Components.Parts.SwitchPart.SwitchExtendedMemoryTypeDto.None:
                 return SwitchExtendedMemoryType.None;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchExtendedMemoryTypeDto).GetType()?.ToString() + "." + switchExtendedMemoryTypeDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchExtendedMemoryTypeDto.GetType()?.ToString() + "." + switchExtendedMemoryTypeDto.ToString());
         }
     }
 }

@@ -24,7 +24,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case TransferDataType.String:
                 return FenviDor.Components.Parts.SwitchPart.TransferDataTypeDto.String;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)transferDataType).GetType()?.ToString() + "." + transferDataType.ToString());
+            throw new System.InvalidCastException("unknown type:" + transferDataType.GetType()?.ToString() + "." + transferDataType.ToString());
         }
         /// <summary>
         /// Stored values outside the three types throw InvalidCastException.
@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case FenviDor.Components.Parts.SwitchPart.TransferDataTypeDto.String:
                 return TransferDataType.String;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)transferDataTypeDto).GetType()?.ToString() + "." + transferDataTypeDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + transferDataTypeDto.GetType()?.ToString() + "." + transferDataTypeDto.ToString());
         }
     }
 }
