@@ -42,7 +42,7 @@ namespace FenviDor.Components.Converter
             string currentAbbreviation = null;
             if (addressInfo != null && addressInfo.RegInfo != null)
             {
-                if (((IRegister)addressInfo.RegInfo).AddressWidth == AddressWidthType.Word)
+                if (addressInfo.RegInfo.AddressWidth == AddressWidthType.Word)
                 {
                     // The state Id is split into a word offset and a bit within the word. Id 35 on
                     // a 16-bit register gives word 2, bit 3.
@@ -51,7 +51,7 @@ namespace FenviDor.Components.Converter
                     currentAbbreviation = addressInfo.GetRegAbbreviation(currentNumber, 13, false, 1);
                 }
 
-                if (((IRegister)addressInfo.RegInfo).AddressWidth == AddressWidthType.DWord)
+                if (addressInfo.RegInfo.AddressWidth == AddressWidthType.DWord)
                 {
                     // On a 32-bit register, Id 35 gives word 1, bit 3. The final argument passed
                     // here is 2, while the 16-bit branch passes 1.

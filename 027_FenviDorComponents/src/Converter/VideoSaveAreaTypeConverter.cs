@@ -26,7 +26,7 @@ namespace FenviDor.Components.Converter
             {
                 // Comparison is done on the underlying integers, so any value with the same number
                 // counts as a match.
-                if ((int)btnValue == (int)VideoSaveAreaType.SD)
+                if (btnValue == (int)VideoSaveAreaType.SD)
                 {
                     return true;
                 }

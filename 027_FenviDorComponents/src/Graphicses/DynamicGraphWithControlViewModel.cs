@@ -59,7 +59,7 @@ namespace FenviDor.Components.Graphicses
         /// </summary>
         private void ControlAddress_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            this.Model.CheckRulesAndNotifyChanged((Csla.Core.IPropertyInfo)DynamicGraphWithControlInfo.ControlAddressProperty);
+            this.Model.CheckRulesAndNotifyChanged(DynamicGraphWithControlInfo.ControlAddressProperty);
             this.NotifyOfPropertyChange(() => this.PostionInfo);
             this.NotifyOfPropertyChange(() => this.SizeInfo);
             this.NotifyOfPropertyChange(() => this.RotateInfo);

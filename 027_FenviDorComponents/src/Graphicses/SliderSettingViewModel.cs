@@ -13,7 +13,7 @@ namespace FenviDor.Components.Graphicses
             : base(item)
         {
             this.Items.Add(new SliderSettingNormalViewModel(this.Model.NormalInfo, this));
-            this.Items.Add(new ControlSettingsPropertyViewModel(this.Model.ControlSettingInfo, ControlSettings.All, (object)null));
+            this.Items.Add(new ControlSettingsPropertyViewModel(this.Model.ControlSettingInfo, ControlSettings.All, null));
             this.Items.Add(new DisplaySettingsWithConditionViewModel(this.Model.DisplaySettingModelInfo, false));
         }
 

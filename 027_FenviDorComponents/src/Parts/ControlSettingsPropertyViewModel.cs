@@ -264,7 +264,7 @@ namespace FenviDor.Components.Parts
                 {
                     ShowTitleSettingView(propertyViewModel);
                 });
-                return ((ScreenBase<TitleSettingInfo>)propertyViewModel).Locate(locatingContext, token, errorCallback);
+                return propertyViewModel.Locate(locatingContext, token, errorCallback);
             }
 
             return base.Locate(locatingContext, token, errorCallback);

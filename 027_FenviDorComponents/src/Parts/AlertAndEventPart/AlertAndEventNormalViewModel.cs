@@ -308,7 +308,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
             {
                 item = listLocalizedFonts.GetItemByKey(Model.DisplayLanguage);
                 if (fontInfo != null)
-                    item.Value = (FontInfo)fontInfo.Clone();
+                    item.Value = fontInfo.Clone();
             }
             else
             {
@@ -382,7 +382,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                     {
                         // The language font is cloned so that setting the size to 12 does not
                         // alter the project's own FontInfo.
-                        var fontInfo = (FontInfo)languageInfo.FontInfo.Clone();
+                        var fontInfo = languageInfo.FontInfo.Clone();
                         fontInfo.FontSize = 12;
                         ((ILocalizedList<P, FontInfo>)list).Add(languageInfo.SN, fontInfo);
                     }

@@ -39,7 +39,7 @@ namespace FenviDor.Components.Parts.BarPart
         /// </summary>
         public object ScalePositionCollection
         {
-            get { return UpDowm ? (object)ScaleHorizontalCollection : LeftRight ? ScaleVerticalCollection : ScaleCircleCollection; }
+            get { return UpDowm ? ScaleHorizontalCollection : LeftRight ? ScaleVerticalCollection : ScaleCircleCollection; }
         }
 
         /// <summary>

@@ -143,8 +143,8 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
         protected override void OnViewOpened()
         {
             base.OnViewOpened();
-            ((Csla.Core.BindableBase)Model).PropertyChanged += Model_PropertyChanged;
-            ((Csla.Core.BindableBase)this.Model.DirectionControlAddress).PropertyChanged += DirectionControlAddress_PropertyChanged;
+            Model.PropertyChanged += Model_PropertyChanged;
+            this.Model.DirectionControlAddress.PropertyChanged += DirectionControlAddress_PropertyChanged;
         }
 
         /// <summary>
@@ -154,8 +154,8 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
         protected override void OnViewClosed()
         {
             base.OnViewClosed();
-            ((Csla.Core.BindableBase)Model).PropertyChanged -= Model_PropertyChanged;
-            ((Csla.Core.BindableBase)this.Model.DirectionControlAddress).PropertyChanged -= DirectionControlAddress_PropertyChanged;
+            Model.PropertyChanged -= Model_PropertyChanged;
+            this.Model.DirectionControlAddress.PropertyChanged -= DirectionControlAddress_PropertyChanged;
         }
         public string HelpContextKey
         {

@@ -544,7 +544,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 }
                 else
                 {
-                  ((FontInfo)Model.NumericCharFont).FontName=  FontModel.GetFontName();
+                  Model.NumericCharFont.FontName=  FontModel.GetFontName();
                     FontNameIsEnabled = false;
 
                 }

@@ -53,13 +53,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
 		protected override void OnViewOpened()
 		{
 			base.OnViewOpened();
-			((Csla.Core.BindableBase)base.Model).PropertyChanged += OnModelPropertyChanged;
+			base.Model.PropertyChanged += OnModelPropertyChanged;
 		}
 
 		protected override void OnViewClosed()
 		{
 			base.OnViewClosed();
-			((Csla.Core.BindableBase)base.Model).PropertyChanged -= OnModelPropertyChanged;
+			base.Model.PropertyChanged -= OnModelPropertyChanged;
 		}
 
 		private void OnModelPropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -78,9 +78,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 new KeyValuePair<Guid, string>(Guid.Empty, FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.Components.Parts.TrendChartPart.TrendChartChannelView.NoUse}"))
             }.AsReadOnly();
-            // The cast assumes GetMacros returns an ObservableCollection. Otherwise it throws
-            // InvalidCastException.
-            var list = ((ObservableCollection<MacroInfo>)MacroService.GetMacros()).Where(t => t.MacroType == FenviDor.Hmi.Macro.MacroType.SubMacro)
+            var list = MacroService.GetMacros().Where(t => t.MacroType == FenviDor.Hmi.Macro.MacroType.SubMacro)
                 .Select(t => new KeyValuePair<Guid, string>(t.UniqueId, t.Name));
             SubMacros = newSource.Concat(list);
         }

@@ -375,8 +375,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
         protected override void OnViewClosed()
         {
             base.OnViewClosed();
-            ((BindableBase)Model.NormalData).PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(NormalData_PropertyChanged);
-            ((BindableBase)Model.CharSettingData.Encoding).PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(Encoding_PropertyChanged);
+            Model.NormalData.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(NormalData_PropertyChanged);
+            Model.CharSettingData.Encoding.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(Encoding_PropertyChanged);
         }
 
         protected override void OnViewLoaded(object view)

@@ -112,7 +112,7 @@ namespace FenviDor.Components.Parts.NumericCharPart {
       var v = middle < 0 ? Math.Ceiling(middle) : Math.Floor(middle);
 
       // The fractional part is rounded to the configured number of decimal places.
-      double i = Math.Round(middle - v, (int)NumberFormat.DecimalValue);
+      double i = Math.Round(middle - v, NumberFormat.DecimalValue);
 
       int iLength;
       if (NumberFormat.DataType == NumericCharDataType.Double || NumberFormat.DataType == NumericCharDataType.Float ||
@@ -137,7 +137,7 @@ namespace FenviDor.Components.Parts.NumericCharPart {
         {
           text += "0";
         }
-        HmiValue = NumberFormat.DecimalValue == 0 ? Math.Round(middle,(int)NumberFormat.DecimalValue).ToString(CultureInfo.InvariantCulture) : v.ToString() + text;
+        HmiValue = NumberFormat.DecimalValue == 0 ? Math.Round(middle,NumberFormat.DecimalValue).ToString(CultureInfo.InvariantCulture) : v.ToString() + text;
         return;
       }
       HmiValue = (v + i).ToString(CultureInfo.InvariantCulture);

@@ -176,7 +176,7 @@ namespace FenviDor.Components.Parts.RecipePart
                     _recipeDataSettingsView.Model.RecipeItemSettingList = IoC.Resolve<RecipeItemSettingInfoList>().Load(
                         Model.RecipeSetting.RecipeItemSettingList,
                         project.Services.LanguageConfigurationService, project.Services.TextLibraryService,
-                        project.Services.DeviceService, project.Services.AddressLabelService, (ushort)1);
+                        project.Services.DeviceService, project.Services.AddressLabelService, 1);
                 }
                 // Other views listening for the format change are told after the column list has
                 // been rebuilt.
@@ -294,7 +294,7 @@ namespace FenviDor.Components.Parts.RecipePart
                                     // A single formula item gets one row with index 0, which sets
                                     // it apart from group rows that start at 1.
                                     RecipeItemSettingData recipeItemSetting = new RecipeItemSettingData(RecipeItemSettingDto.Default(item.Id, item.Name,
-                                        Hmi.DataTypeExtension.ToDto(item.DataType), (ushort) 0, count,
+                                        Hmi.DataTypeExtension.ToDto(item.DataType), 0, count,
                                         (sbyte) item.IntergerPlace,
                                         (byte) item.DecimalPlace, item.IsLeadZero, maxLimit, minLimit,true
                                     ))

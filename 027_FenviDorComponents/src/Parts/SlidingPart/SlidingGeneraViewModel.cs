@@ -219,7 +219,7 @@ namespace FenviDor.Components.Parts.SlidingPart
         {
             // Does nothing when the model is not owned by a SlidingInfo, since the scale lives on
             // that parent.
-            if (((BusinessBase)Model).Parent is SlidingInfo)
+            if (Model.Parent is SlidingInfo)
             {
                 switch (Model.Type)
                 {
@@ -232,11 +232,11 @@ namespace FenviDor.Components.Parts.SlidingPart
                             // Top and Left reverse the scale, as the build compiles them; Right and
                             // Bottom keep it forward.
                             case GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left:
-                                ((SlidingInfo)((BusinessBase)Model).Parent).SlidingScale.ScalePropertyInfo.IsReverse = true;
+                                ((SlidingInfo)Model.Parent).SlidingScale.ScalePropertyInfo.IsReverse = true;
                                 break;
                             case GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right:
                             case GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Bottom:
-                                ((SlidingInfo)((BusinessBase)Model).Parent).SlidingScale.ScalePropertyInfo.IsReverse = false;
+                                ((SlidingInfo)Model.Parent).SlidingScale.ScalePropertyInfo.IsReverse = false;
                                 break;
                             default:
                                 // A direction value not listed here throws instead of leaving
@@ -249,11 +249,11 @@ namespace FenviDor.Components.Parts.SlidingPart
                         switch (Model.ShuttleDirection)
                         {
                             case GraphicsDesigner.Presentation.Shapes.SlidingShuttleDirection.Clockwise:
-                                ((SlidingInfo)((BusinessBase)Model).Parent).SlidingScale.ScalePropertyInfo.IsReverse = false;
+                                ((SlidingInfo)Model.Parent).SlidingScale.ScalePropertyInfo.IsReverse = false;
                                 break;
                             // Anticlockwise shuttles draw the (arc) scale reversed, clockwise ones forward.
                             case GraphicsDesigner.Presentation.Shapes.SlidingShuttleDirection.Anticlockwise:
-                                ((SlidingInfo)((BusinessBase)Model).Parent).SlidingScale.ScalePropertyInfo.IsReverse = true;
+                                ((SlidingInfo)Model.Parent).SlidingScale.ScalePropertyInfo.IsReverse = true;
                                 break;
                             default:
                                 throw new ArgumentOutOfRangeException();

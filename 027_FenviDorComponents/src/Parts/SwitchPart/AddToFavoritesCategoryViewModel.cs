@@ -124,7 +124,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             parentWindow.ShowInTaskbar = false;
 
             //获取焦点
-            var textBox = control.txtName as TextBox;
+            var textBox = control.txtName;
             // Focusing at Background priority waits until layout finishes, so the name text is
             // selected when the dialog appears.
             textBox.Dispatcher.BeginInvoke(DispatcherPriority.Background,
@@ -246,7 +246,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         /// <summary>
         /// 是否可以确定操作
         /// </summary>
-        public bool CanOK => ((Csla.Core.BusinessBase)Model).IsValid;
+        public bool CanOK => Model.IsValid;
 
         #region Fields
         //favorites模块绝对路径

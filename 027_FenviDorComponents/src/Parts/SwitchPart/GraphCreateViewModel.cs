@@ -66,11 +66,11 @@ namespace FenviDor.Components.Parts.SwitchPart
             parentWindow.ResizeMode = ResizeMode.NoResize;
             parentWindow.ShowInTaskbar = false;
             var textBox=temp.txtName;
-            textBox.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Action)(() =>
+            textBox.Dispatcher.BeginInvoke(DispatcherPriority.Background, () =>
             {
                 textBox.Focus();
                 textBox.SelectAll();
-            }));
+            });
         }
 
         public GraphInfo CategoryGraph

@@ -36,7 +36,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
 
 		public GraphPropertyViewModel(GraphPropertyInfo model, object view = null, bool isGraphNecessary = false,
 			string defaultGraphCategory = null)
-			: this(model, ((ModelBase<FsProject>) FsProjectService.CurrentProject).ProjectContext,
+			: this(model, FsProjectService.CurrentProject.ProjectContext,
 				Torvoto.Infrastructure.IoC.Resolve<IGraphLibraryViewService>(), HmiServices.ProjectOptions, view, defaultGraphCategory,
 				isGraphNecessary) {
 		}

@@ -311,37 +311,37 @@ namespace FenviDor.Components.Parts.SwitchPart
             if (item is SwitchBitFuncInfo)
             {
                 var tempItem = item as SwitchBitFuncInfo;
-                Model.ActionList.Add((ISwitchActionListItem)tempItem.Clone());
+                Model.ActionList.Add(tempItem.Clone());
                 SelectedIndex = Model.ActionList.Count - 1;
             }
             else if (item is SwitchWordFuncInfo)
             {
                 var tempItem = item as SwitchWordFuncInfo;
-                Model.ActionList.Add((ISwitchActionListItem)tempItem.Clone());
+                Model.ActionList.Add(tempItem.Clone());
                 SelectedIndex = Model.ActionList.Count - 1;
             }
             else if (item is SwitchWindowFuncInfo)
             {
                 var tempItem = item as SwitchWindowFuncInfo;
-                Model.ActionList.Add((ISwitchActionListItem)tempItem.Clone());
+                Model.ActionList.Add(tempItem.Clone());
                 SelectedIndex = Model.ActionList.Count - 1;
             }
             else if (item is SwitchFKeyFuncInfo)
             {
                 var tempItem = item as SwitchFKeyFuncInfo;
-                Model.ActionList.Add((ISwitchActionListItem)tempItem.Clone());
+                Model.ActionList.Add(tempItem.Clone());
                 SelectedIndex = Model.ActionList.Count - 1;
             }
             else if (item is SwitchDataTransferInfo)
             {
                 var tempItem = item as SwitchDataTransferInfo;
-                Model.ActionList.Add((ISwitchActionListItem)tempItem.Clone());
+                Model.ActionList.Add(tempItem.Clone());
                 SelectedIndex = Model.ActionList.Count - 1;
             }
             else if (item is SwitchFormulaTransferInfo)
             {
                 var tempItem = item as SwitchFormulaTransferInfo;
-                Model.ActionList.Add((ISwitchActionListItem)tempItem.Clone());
+                Model.ActionList.Add(tempItem.Clone());
                 SelectedIndex = Model.ActionList.Count - 1;
             }
         }

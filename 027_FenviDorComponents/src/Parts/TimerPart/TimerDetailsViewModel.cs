@@ -40,7 +40,7 @@ namespace FenviDor.Components.Parts.TimerPart
                 Model.TimerFunctionInfo.BitAddress.LocalDeviceInfo = localDeviceInfo;
                 Model.TimerFunctionInfo.WordAddress.LocalDeviceInfo = localDeviceInfo;
             }
-            ((BindableBase)Model.TimerTriggerAndBreakInfo).PropertyChanged += TriggerAndBreakInfo_PropertyChanged;
+            Model.TimerTriggerAndBreakInfo.PropertyChanged += TriggerAndBreakInfo_PropertyChanged;
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace FenviDor.Components.Parts.TimerPart
         protected override void OnViewClosed()
         {
             base.OnViewClosed();
-            ((BindableBase)Model.TimerTriggerAndBreakInfo).PropertyChanged -= TriggerAndBreakInfo_PropertyChanged;
+            Model.TimerTriggerAndBreakInfo.PropertyChanged -= TriggerAndBreakInfo_PropertyChanged;
         }
 
         #endregion

@@ -96,8 +96,8 @@ namespace FenviDor.Components.Parts.TrendChartPart
         protected override void OnViewOpened()
         {
             base.OnViewOpened();
-            ((BindableBase)Model).PropertyChanged += (Model_PropertyChanged);
-            ((BindableBase)_trendChartViewModel.Model.DisplaySettings.Position).PropertyChanged += (Position_PropertyChanged);
+            Model.PropertyChanged += (Model_PropertyChanged);
+            _trendChartViewModel.Model.DisplaySettings.Position.PropertyChanged += (Position_PropertyChanged);
         }
 
         /// <summary>
@@ -106,8 +106,8 @@ namespace FenviDor.Components.Parts.TrendChartPart
         protected override void OnViewClosed()
         {
             base.OnViewClosed();
-            ((BindableBase)Model).PropertyChanged -= (Model_PropertyChanged);
-            ((BindableBase)_trendChartViewModel.Model.DisplaySettings.Position).PropertyChanged -= (Position_PropertyChanged);
+            Model.PropertyChanged -= (Model_PropertyChanged);
+            _trendChartViewModel.Model.DisplaySettings.Position.PropertyChanged -= (Position_PropertyChanged);
         }
 
         /// <summary>

@@ -409,11 +409,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     // The TagId in the file may come from another project.
                                     // Matching on the id first and then on the name keeps a link
                                     // alive when only one of the two still matches.
-                                    var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId == mqttInfo.ConnectionConfigNormal.TagId));
+                                    var p = MonitorPointInfo.FirstOrDefault((x) => x.TagId == mqttInfo.ConnectionConfigNormal.TagId);
 
                                     if (p == null)
                                     {
-                                        p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.Name == mqttInfo.ConnectionConfigNormal.TagName));
+                                        p = MonitorPointInfo.FirstOrDefault((x) => x.Name == mqttInfo.ConnectionConfigNormal.TagName);
                                         if (p == null)
                                         {
                                             mqttInfo.ConnectionConfigNormal.TagId = 0;
@@ -624,11 +624,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         var connInfoValue = JsonConvert.SerializeObject(mqttInfo.ConnectionConfigNormal);
                                         if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                         {
-                                            var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId == mqttInfo.ConnectionConfigNormal.TagId));
+                                            var p = MonitorPointInfo.FirstOrDefault((x) => x.TagId == mqttInfo.ConnectionConfigNormal.TagId);
 
                                             if (p == null)
                                             {
-                                                p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.Name == mqttInfo.ConnectionConfigNormal.TagName));
+                                                p = MonitorPointInfo.FirstOrDefault((x) => x.Name == mqttInfo.ConnectionConfigNormal.TagName);
                                                 if (p == null)
                                                 {
                                                     mqttInfo.ConnectionConfigNormal.TagId = 0;
@@ -893,11 +893,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     var connInfoValue = JsonConvert.SerializeObject(mqttInfo.ConnectionConfigNormal);
                                     if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                     {
-                                        var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId == mqttInfo.ConnectionConfigNormal.TagId));
+                                        var p = MonitorPointInfo.FirstOrDefault((x) => x.TagId == mqttInfo.ConnectionConfigNormal.TagId);
 
                                         if (p == null)
                                         {
-                                            p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.Name == mqttInfo.ConnectionConfigNormal.TagName));
+                                            p = MonitorPointInfo.FirstOrDefault((x) => x.Name == mqttInfo.ConnectionConfigNormal.TagName);
                                             if (p == null)
                                             {
                                                 mqttInfo.ConnectionConfigNormal.TagId = 0;
@@ -1218,11 +1218,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
                                             if (item.ConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                             {
-                                                var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId == item.ConfigNormal.TagId));
+                                                var p = MonitorPointInfo.FirstOrDefault((x) => x.TagId == item.ConfigNormal.TagId);
 
                                                 if (p == null)
                                                 {
-                                                    p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.Name == item.ConfigNormal.TagName));
+                                                    p = MonitorPointInfo.FirstOrDefault((x) => x.Name == item.ConfigNormal.TagName);
                                                     if (p == null)
                                                     {
                                                         item.ConfigNormal.TagId = 0;
@@ -1437,11 +1437,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     if (itemPub.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                                                     {
                                                         //点关联数据统一
-                                                        var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId.ToString() == itemPub.VariableId));
+                                                        var p = MonitorPointInfo.FirstOrDefault((x) => x.TagId.ToString() == itemPub.VariableId);
 
                                                         if (p == null)
                                                         {
-                                                            p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.Name == itemPub.TagName));
+                                                            p = MonitorPointInfo.FirstOrDefault((x) => x.Name == itemPub.TagName);
                                                             if (p == null)
                                                             {
                                                                 itemPub.VariableId = "0";
@@ -1537,11 +1537,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                         if (itemPub.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                                                         {
                                                             //点关联数据统一
-                                                            var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId.ToString() == itemPub.VariableId));
+                                                            var p = MonitorPointInfo.FirstOrDefault((x) => x.TagId.ToString() == itemPub.VariableId);
 
                                                             if (p == null)
                                                             {
-                                                                p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.Name == itemPub.TagName));
+                                                                p = MonitorPointInfo.FirstOrDefault((x) => x.Name == itemPub.TagName);
                                                                 if (p == null)
                                                                 {
                                                                     itemPub.VariableId = "0";
@@ -1688,11 +1688,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     if (subscribeitem.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                                                     {
                                                         //点关联数据统一
-                                                        var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId.ToString() == subscribeitem.VariableId));
+                                                        var p = MonitorPointInfo.FirstOrDefault((x) => x.TagId.ToString() == subscribeitem.VariableId);
 
                                                         if (p == null)
                                                         {
-                                                            p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.Name == subscribeitem.TagName));
+                                                            p = MonitorPointInfo.FirstOrDefault((x) => x.Name == subscribeitem.TagName);
                                                             if (p == null)
                                                             {
                                                                 subscribeitem.VariableId = "0";
@@ -1778,11 +1778,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                         if (subscribeitem.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                                                         {
                                                             //点关联数据统一
-                                                            var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId.ToString() == subscribeitem.VariableId));
+                                                            var p = MonitorPointInfo.FirstOrDefault((x) => x.TagId.ToString() == subscribeitem.VariableId);
 
                                                             if (p == null)
                                                             {
-                                                                p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.Name == subscribeitem.TagName));
+                                                                p = MonitorPointInfo.FirstOrDefault((x) => x.Name == subscribeitem.TagName);
                                                                 if (p == null)
                                                                 {
                                                                     subscribeitem.VariableId = "0";

@@ -114,7 +114,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT {
             }
             foreach(DataRow row in dt.Rows) {
                 var data = new MqttAddressMonitorPointInfoModel();
-                ((MqttMonitorPointeExCommt)data).TagId = Convert.ToInt32(row["Id"].ToString());
+                data.TagId = Convert.ToInt32(row["Id"].ToString());
                 // Any tag type other than exactly "Monitor" or "Internal" is treated as Monitor.
                 switch(row["MonitorInternalTagType"].ToString()) {
                     case "Monitor":

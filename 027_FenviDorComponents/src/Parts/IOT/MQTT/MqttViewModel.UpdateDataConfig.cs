@@ -216,17 +216,17 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
                                     if (addressVariableInfo != null)
                                     {
-                                        if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Bit)
+                                        if (addressVariableInfo.AddressType == FenviDor.Hmi.Address.AddressType.Bit)
                                         {
                                             if (item.AttributeData != AttributeDataType.Boolean && item.AttributeData != AttributeDataType.String)
                                             {
-                                                item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
+                                                item.AttributeData = GetDataTypeSync((addressVariableInfo.DataType));
                                             }
                                         }
-                                        else if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Word)
+                                        else if (addressVariableInfo.AddressType == FenviDor.Hmi.Address.AddressType.Word)
                                         {
                                             if (item.AttributeData == AttributeDataType.Boolean || item.AttributeData == AttributeDataType.String || item.AttributeData == AttributeDataType.Condition || item.AttributeData == AttributeDataType.Int)
-                                                item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
+                                                item.AttributeData = GetDataTypeSync((addressVariableInfo.DataType));
                                         }
                                     }
                                     break;
@@ -382,17 +382,17 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
                                     if (addressVariableInfo != null)
                                     {
-                                        if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Bit)
+                                        if (addressVariableInfo.AddressType == FenviDor.Hmi.Address.AddressType.Bit)
                                         {
                                             if (item.AttributeData != AttributeDataType.Boolean && item.AttributeData != AttributeDataType.String)
                                             {
-                                                item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
+                                                item.AttributeData = GetDataTypeSync((addressVariableInfo.DataType));
                                             }
                                         }
-                                        else if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Word)
+                                        else if (addressVariableInfo.AddressType == FenviDor.Hmi.Address.AddressType.Word)
                                         {
                                             if (item.AttributeData == AttributeDataType.Boolean || item.AttributeData == AttributeDataType.String || item.AttributeData == AttributeDataType.Condition || item.AttributeData == AttributeDataType.Int)
-                                                item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
+                                                item.AttributeData = GetDataTypeSync((addressVariableInfo.DataType));
                                         }
                                     }
                                     break;
@@ -535,17 +535,17 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                 MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
                             if (addressVariableInfo != null)
                             {
-                                if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Bit)
+                                if (addressVariableInfo.AddressType == FenviDor.Hmi.Address.AddressType.Bit)
                                 {
                                     if (item.AttributeData != AttributeDataType.Boolean && item.AttributeData != AttributeDataType.String)
                                     {
-                                        item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
+                                        item.AttributeData = GetDataTypeSync((addressVariableInfo.DataType));
                                     }
                                 }
-                                else if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Word)
+                                else if (addressVariableInfo.AddressType == FenviDor.Hmi.Address.AddressType.Word)
                                 {
                                     if (item.AttributeData == AttributeDataType.Boolean || item.AttributeData == AttributeDataType.String || item.AttributeData == AttributeDataType.Condition || item.AttributeData == AttributeDataType.Int)
-                                        item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
+                                        item.AttributeData = GetDataTypeSync((addressVariableInfo.DataType));
                                 }
                             }
                             break;

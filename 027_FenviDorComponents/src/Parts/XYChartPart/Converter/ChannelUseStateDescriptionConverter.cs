@@ -82,15 +82,15 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 											var delta = GetAddressDelta(xAbb, nextXAbb);
 											var offset = string.Empty;
 
-											// The cast to long keeps the comparison signed;
+											// uint minus int is worked out in long, so the comparison is signed;
 											// MainAddress minus delta/2 may be negative and the
 											// sign decides whether "+" is prepended. A result of
 											// zero adds no offset text.
-											if(((long)xAddressInfo.MainAddress - delta / 2) > 0)
+											if((xAddressInfo.MainAddress - delta / 2) > 0)
 											{
 												offset = @"+" + (xAddressInfo.MainAddress - delta / 2);
 											}
-											else if (((long)xAddressInfo.MainAddress - delta / 2) < 0)
+											else if ((xAddressInfo.MainAddress - delta / 2) < 0)
 											{
 												offset += (xAddressInfo.MainAddress - delta / 2);
 											}
@@ -137,11 +137,11 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 
 											// Unlike the non-following case, the full deltaX is
 											// subtracted, not half of it.
-											if (((long)xAddressInfo.MainAddress - deltaX) > 0)
+											if ((xAddressInfo.MainAddress - deltaX) > 0)
 											{
 												offsetX = "+" + (xAddressInfo.MainAddress - deltaX);
 											}
-											else if (((long)xAddressInfo.MainAddress - deltaX) < 0)
+											else if ((xAddressInfo.MainAddress - deltaX) < 0)
 											{
 												offsetX += (xAddressInfo.MainAddress - deltaX);
 											}
@@ -158,11 +158,11 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 											var deltaY = GetAddressDelta(yAbb, nextYAbb);
 											var offsetY = string.Empty;
 
-											if (((long)yAddressInfo.MainAddress - deltaY) > 0)
+											if ((yAddressInfo.MainAddress - deltaY) > 0)
 											{
 												offsetY = "+" + (yAddressInfo.MainAddress - deltaY);
 											}
-											else if (((long)yAddressInfo.MainAddress - deltaY) < 0)
+											else if ((yAddressInfo.MainAddress - deltaY) < 0)
 											{
 												offsetY += (yAddressInfo.MainAddress - deltaY);
 											}

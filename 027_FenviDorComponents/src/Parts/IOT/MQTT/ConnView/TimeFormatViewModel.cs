@@ -198,7 +198,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.ConnView
 			{
 				var now = DateTime.Now;
 
-				var unixTimestamp = (TimeSpan)(DateTimeOffset.UtcNow - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero));
+				var unixTimestamp = DateTimeOffset.UtcNow - new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero);
 				var unixTotalMilliseconds = (long)unixTimestamp.TotalMilliseconds;
 
 				// Order matters: longer tokens are replaced before their prefixes, e.g. "yyyy"

@@ -235,10 +235,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
             BasicDataInit();
 
-            ((BindableBase)this.Model).PropertyChanged -= this.Model_PropertyChanged;
-            ((BindableBase)this.Model).PropertyChanged += this.Model_PropertyChanged;
-            ((Csla.Core.BusinessBase)this.Model).ChildChanged -= this.Model_ChildChanged;
-            ((Csla.Core.BusinessBase)this.Model).ChildChanged += this.Model_ChildChanged;
+            this.Model.PropertyChanged -= this.Model_PropertyChanged;
+            this.Model.PropertyChanged += this.Model_PropertyChanged;
+            this.Model.ChildChanged -= this.Model_ChildChanged;
+            this.Model.ChildChanged += this.Model_ChildChanged;
 
             // The button states depend on the freshly assigned Model, so their bindings are
             // refreshed here rather than left at their defaults.

@@ -36,9 +36,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
                 Model.DataConfigureNormalInfo.TagId += 1;
                 Model.DataConfigureNormalInfo.TagId = tagid;
                 Model.DataConfigureNormalInfo.AddressMonitor = AddressMonitorInternalType.Variable;
-                // MqttAddressMonitorPoint must be a MqttMonitorPointeExCommt here, or the cast
-                // throws.
-                Model.DataConfigureNormalInfo.TagId = Convert.ToInt32(((MqttMonitorPointeExCommt)viewModel.MqttAddressMonitorPoint).TagId);
+                Model.DataConfigureNormalInfo.TagId = Convert.ToInt32(viewModel.MqttAddressMonitorPoint.TagId);
                 Model.DataConfigureNormalInfo.TagName = viewModel.MqttAddressMonitorPoint.Name;
             }
             // This runs whether or not the dialog was accepted. TagId is moved off its value and

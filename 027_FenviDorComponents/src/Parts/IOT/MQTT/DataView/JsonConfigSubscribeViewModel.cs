@@ -234,7 +234,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         variableArrInfo.MQTTName = variableInfo.MQTTName + string.Format("_{0}", 0);
                         variableArrInfo.AttributeData = AttributeDataType.Object;
                         variableArrInfo.ConfigSubscribeArrarData = new ObservableCollection<ConfigSubscribeVariableInfo>();
-                        int count = ((System.Collections.Generic.IEnumerable<JToken>)value).Count<JToken>();
+                        int count = value.Count<JToken>();
                         for (int m = 0; m < count; m++)
                         {
                             // An object element is parsed as an object; any other element is
@@ -331,7 +331,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         var variableArrr = new ObservableCollection<ConfigSubscribeVariableInfo>();
                         // Array children are named by index. For example, key "p" with two
                         // elements gives "p_0" and "p_1".
-                        int count = ((System.Collections.Generic.IEnumerable<JToken>)jArray).Count<JToken>();
+                        int count = jArray.Count<JToken>();
                         for (int m = 0; m < count; m++)
                         {
                             variableArrr.AddRange(jsonObjectAndArray(jArray[m], key + "_" + m.ToString()));
@@ -391,7 +391,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     variableInfo.AttributeData = AttributeDataType.Array;
                     variableInfo.MQTTName = key;
                     var variableArrr = new ObservableCollection<ConfigSubscribeVariableInfo>();
-                    int count = ((System.Collections.Generic.IEnumerable<JToken>)jArray).Count<JToken>();
+                    int count = jArray.Count<JToken>();
                     for (int m = 0; m < count; m++)
                     {
                         // Elements of nested arrays are named "<key>_<index>" the same way as at
