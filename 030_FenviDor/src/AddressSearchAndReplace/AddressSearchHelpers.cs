@@ -14,15 +14,15 @@ namespace AddressSearchAndReplace
         {
             // The arguments are checked before the task is created, so a null argument throws to
             // the caller synchronously instead of faulting the returned task.
-            if ((object)project == null)
+            if (project == null)
             {
                 throw new global::System.ArgumentNullException("project");
             }
-            if ((object)options == null)
+            if (options == null)
             {
                 throw new global::System.ArgumentNullException("options");
             }
-            if ((object)monitor == null)
+            if (monitor == null)
             {
                 throw new global::System.ArgumentNullException("monitor");
             }
@@ -65,15 +65,15 @@ namespace AddressSearchAndReplace
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static global::System.Threading.Tasks.Task FindAddressesAsync([global::Torvoto.Annotations.NotNullAttribute()] global::FenviDor.Hmi.Project.IHmiProject project, [global::Torvoto.Annotations.NotNullAttribute()] global::FenviDor.Hmi.SearchAndReplace.Address.AddressSearchOptions options, [global::Torvoto.Annotations.NotNullAttribute()] global::FenviDor.Asynchronous.IProgressMonitor monitor, [global::Torvoto.Annotations.NotNullAttribute()] global::System.Action<global::FenviDor.Hmi.SearchAndReplace.Address.AddressSearchResult> callback, global::System.Guid? uniqueId)
         {
-            if ((object)project == null)
+            if (project == null)
             {
                 throw new global::System.ArgumentNullException("project");
             }
-            if ((object)options == null)
+            if (options == null)
             {
                 throw new global::System.ArgumentNullException("options");
             }
-            if ((object)monitor == null)
+            if (monitor == null)
             {
                 throw new global::System.ArgumentNullException("monitor");
             }
@@ -103,15 +103,15 @@ namespace AddressSearchAndReplace
         {
             // Replace runs synchronously on the caller's thread and returns whatever address the
             // chosen service reports.
-            if ((object)project == null)
+            if (project == null)
             {
                 throw new global::System.ArgumentNullException("project");
             }
-            if ((object)location == null)
+            if (location == null)
             {
                 throw new global::System.ArgumentNullException("location");
             }
-            if ((object)options == null)
+            if (options == null)
             {
                 throw new global::System.ArgumentNullException("options");
             }
@@ -166,7 +166,7 @@ namespace AddressSearchAndReplace
         {
             // ReplaceAll is synchronous. replacedAction is not checked and is passed through
             // unchanged to every service.
-            if ((object)project == null)
+            if (project == null)
             {
                 throw new global::System.ArgumentNullException("project");
             }

@@ -65,9 +65,7 @@ namespace HmiAddressSearchAndReplace
 
             return FenviDor.TaskExtensions.Run(() =>
             {
-                // This throws InvalidCastException if the project's service container is not an
-                // FsServiceContainer.
-                var services = (FsServiceContainer)project.Services;
+                var services = project.Services;
 
                 var location = new Location();
 
@@ -127,7 +125,7 @@ namespace HmiAddressSearchAndReplace
 
             return FenviDor.TaskExtensions.Run(() =>
             {
-                var services = (FsServiceContainer)project.Services;
+                var services = project.Services;
 
                 var location = new Location();
 
@@ -172,7 +170,7 @@ namespace HmiAddressSearchAndReplace
             // Dequeue consumes the root frame, so the chosen service gets the context positioned
             // past it.
             var rootFrame = context.Dequeue<IdentityLocationFrame>();
-            var services = (FsServiceContainer) project.Services;
+            var services = project.Services;
 
             if (rootFrame == RootLocationTable.Windows)
             {

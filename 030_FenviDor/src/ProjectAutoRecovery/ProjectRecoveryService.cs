@@ -127,7 +127,7 @@ namespace ProjectAutoRecovery
             RecoverInformation information = projectRecover.Config;
             RecoveringInformationViewModel recoverViewModel = new RecoveringInformationViewModel(information.ProjectName, information.ProjectLocation, information.SavedTime);
             recoverViewModel.DisplayName = this._stringParser.Parse("${res:AutoRecover_RecoverViewTitle}");
-            _windowManager.ShowDialog(recoverViewModel, null, (IDictionary<string, object>)WindowManagerSettings.GetNoResizeFixedWidthDialogSettings(400.0));
+            _windowManager.ShowDialog(recoverViewModel, null, WindowManagerSettings.GetNoResizeFixedWidthDialogSettings(400.0));
             bool? doRecover = recoverViewModel.DoRecover;
             // Only an explicit decline archives the data. A null result from closing the dialog is
             // treated the same as accepting, and the project is restored.

@@ -100,10 +100,9 @@ namespace FenviDor.Hmi.AutoRecover
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void OnProjectsClosed(object sender, HmiProjectEventArgs e)
         {
-            // The casts assume every closed project holds an FsServiceContainer whose
-            // AutoRecoverService is an HmiAutoRecoverService; any other type throws
-            // InvalidCastException.
-            var serviceContainer = (FsServiceContainer)e.Project.Services;
+            // The cast assumes every closed project's AutoRecoverService is an
+            // HmiAutoRecoverService; any other type throws InvalidCastException.
+            var serviceContainer = e.Project.Services;
             var autoRecoverService = (HmiAutoRecoverService)serviceContainer.AutoRecoverService;
             autoRecoverService.Dettach();
         }

@@ -128,12 +128,11 @@ namespace FenviDor.Hmi.SearchAndReplace
                     return;
                 }
                 // The old view is unsubscribed before it is disposed, so it can no longer push
-                // results into this dialog. The cast throws if a view does not implement
-                // IDisposable.
+                // results into this dialog.
                 if (currentView != null)
                 {
                     CurrentView.RequestRefreshResults -= CurrentView_RequestRefreshResults;
-                    ((IDisposable)CurrentView).Dispose();
+                    CurrentView.Dispose();
                 }
                 currentView = value;
                 if (currentView != null)
@@ -594,7 +593,7 @@ namespace FenviDor.Hmi.SearchAndReplace
 
                         // The project is read afresh each time, and this throws if the project has
                         // been closed since the dialog opened.
-                        var serviceContainer = (FsServiceContainer)HmiServices.ProjectService.CurrentProject.Services;
+                        var serviceContainer = HmiServices.ProjectService.CurrentProject.Services;
                         var device = serviceContainer.DeviceService.Devices.GetValue(item.Address.DeviceId);
 
                         if (!serviceContainer.VariableTagLibraryService.IsVariableTagNameExists(item.AddressText, device.Id))
@@ -688,7 +687,7 @@ namespace FenviDor.Hmi.SearchAndReplace
             item.Message = "";
             if (item.Address.IsTagDevice)
             {
-                var serviceContainer = (FsServiceContainer)HmiServices.ProjectService.CurrentProject.Services;
+                var serviceContainer = HmiServices.ProjectService.CurrentProject.Services;
                 var device = serviceContainer.DeviceService.Devices.GetValue(item.Address.DeviceId);
                 // Rows that are not on a tag device are not validated, and their TagName is left
                 // unchanged.
@@ -735,7 +734,7 @@ namespace FenviDor.Hmi.SearchAndReplace
             var item = obj as SearchResultItem;
             if (item != null)
             {
-                var serviceContainer = (FsServiceContainer)HmiServices.ProjectService.CurrentProject.Services;
+                var serviceContainer = HmiServices.ProjectService.CurrentProject.Services;
                 if (serviceContainer.DeviceService.IsVariableTagDevice(item.Address.DeviceId))
                 {
                     // This is the reverse of AddressTextChange. It keeps the text box in step when
@@ -787,7 +786,7 @@ namespace FenviDor.Hmi.SearchAndReplace
             IDependencyResolver resolver = IoC.Resolve<IDependencyResolver>();
             var project = HmiServices.ProjectService.CurrentProject;
             // Select mode puts the graphic behind this row into focus in the designer.
-            resolver.Resolve<LocatingManager>().Locate(((FsServiceContainer)project.Services).LocatingService, result.Location, LocatingOption.Select);
+            resolver.Resolve<LocatingManager>().Locate(project.Services.LocatingService, result.Location, LocatingOption.Select);
         }
 
         /// <summary>

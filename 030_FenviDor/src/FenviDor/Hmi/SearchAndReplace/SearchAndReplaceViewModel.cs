@@ -544,7 +544,7 @@ namespace FenviDor.Hmi.SearchAndReplace
 					// example, not every change.
 					if (isFirstItem == true)
 					{
-						oldTarget = (string)Results[parameter.Index].Target;
+						oldTarget = Results[parameter.Index].Target;
 						newTarget = target;
 						isFirstItem = false;
 					}
@@ -584,13 +584,13 @@ namespace FenviDor.Hmi.SearchAndReplace
 
 		private void LocateAction(SearchResultItem result)
 		{
-			var projcet = (IHmiProject)_projectService.CurrentProject;
+			var projcet = _projectService.CurrentProject;
 			_resolver.Resolve<LocatingManager>().Locate(projcet.Services.LocatingService, result.Location, LocatingOption.None);
 		}
 
 		private void SingleLocateAction(SearchResultItem result) 
 		{
-			var projcet = (IHmiProject)_projectService.CurrentProject;
+			var projcet = _projectService.CurrentProject;
 			_resolver.Resolve<LocatingManager>().Locate(projcet.Services.LocatingService, result.Location, LocatingOption.Selected);
 		}
 
@@ -618,8 +618,8 @@ namespace FenviDor.Hmi.SearchAndReplace
 					return;
 				}
 
-				var project = (IHmiProject)HmiServices.ProjectService.CurrentProject;
-				var service = project != null ? (FsServiceContainer)project.Services : null;//当前项目的服务集
+				var project = HmiServices.ProjectService.CurrentProject;
+				var service = project != null ? project.Services : null;//当前项目的服务集
 
 				var searchDeviceId = searchchModel.Model.Search.DeviceId.Value;
 				var plcId = service != null ? service.DeviceService.GetPLCIdByDeviceId(searchDeviceId) : null;

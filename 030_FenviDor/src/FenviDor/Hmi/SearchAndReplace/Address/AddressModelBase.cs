@@ -297,7 +297,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
         /// </summary>
         private void UpdateDevice()
         {
-            Device = DeviceId == null ? null : ((IReadonlyDeviceService)deviceService).Devices.TryGetValue(DeviceId.Value);
+            Device = DeviceId == null ? null : deviceService.Devices.TryGetValue(DeviceId.Value);
             FillRegisters();
             FillRegister();
 
@@ -429,7 +429,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                     return;
                 }
 
-                if (!((IReadonlyDeviceService)address.deviceService).Devices.Contains(address.DeviceId.Value))
+                if (!address.deviceService.Devices.Contains(address.DeviceId.Value))
                     t.AddErrorResult(AddressChecker.GetDeviceNotExistsMessage());
             }));
 

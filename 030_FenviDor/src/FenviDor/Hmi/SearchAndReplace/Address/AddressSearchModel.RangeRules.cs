@@ -37,7 +37,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address {
 
                 var size = address.MainAddressOfUpper - (int)address.MainAddressOfLower;
                 var hasSubAddr = address.AddressType == FenviDor.Hmi.Address.AddressType.Bit
-                    && (address.UseWordRegisterAsBit || ((FenviDor.Hmi.Device.Configuration.IRegister)address.Register).HasSubAddr);
+                    && (address.UseWordRegisterAsBit || address.Register.HasSubAddr);
                 var subSize = address.SubAddressOfUpper - (int)address.SubAddressOfLower;
 
                 // A lower main address above the upper one fails; sub-addresses only break ties,

@@ -178,7 +178,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 			options.MainAddressOfUpper = this.MainAddressOfUpper;
 			options.SubAddressOfLower = this.SubAddressOfLower;
 			options.SubAddressOfUpper = this.SubAddressOfUpper;
-			((AddressSearchOptionsBase)options).TagName = this.TagName;
+			options.TagName = this.TagName;
 			options.SearchRange = searchRange;
 			options.SelectedComponent = selected;
 			return options;
@@ -194,13 +194,13 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 			// model's own properties are read.
 			var options = new AddressSearchOptions();
 			options.AddressType = writableAddress.AddressType;
-			((AddressSearchOptionsBase)options).DeviceId = writableAddress.DeviceId;
+			options.DeviceId = writableAddress.DeviceId;
 			// The stored register id is split into its real id and width type, then rebuilt as a
 			// RegisterIdentity.
 			var realRegisterId = AddressHelper.GetRealRegisterId( writableAddress.RegisterId );
 			var addressWidthType = AddressHelper.GetAddressWidthType( writableAddress.RegisterId );
-			((AddressSearchOptionsBase)options).RegisterId = new RegisterIdentity( realRegisterId, addressWidthType );
-			((AddressSearchOptionsBase)options).FormulaRegisterId = writableAddress.FormulaRegisterId;
+			options.RegisterId = new RegisterIdentity( realRegisterId, addressWidthType );
+			options.FormulaRegisterId = writableAddress.FormulaRegisterId;
 			options.UseWordRegisterAsBit = writableAddress.UseByteReference;
 
 			options.ByRegister = true;
@@ -216,7 +216,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 			options.VariableTagService = HmiServices.ProjectService.CurrentProject.Services.VariableTagLibraryService;
 			options.NewSubAddressIndexType = writableAddress.NewSubAddressIndexType;
 
-			((AddressSearchOptionsBase)options).TagName = writableAddress.TagName;
+			options.TagName = writableAddress.TagName;
 			// Lower and upper are both set to the one address, so the range holds a single
 			// address. For example, main 100 and sub 3 give both bounds as (100, 3).
 			options.ByRange = true;
@@ -242,12 +242,12 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 			AddressReplaceOptions options = new AddressReplaceOptions();
 
 			options.AddressType = writableAddress.AddressType;
-			((AddressSearchOptionsBase)options).DeviceId = writableAddress.DeviceId;
+			options.DeviceId = writableAddress.DeviceId;
 
 			var realRegisterId = AddressHelper.GetRealRegisterId( writableAddress.RegisterId );
 			var registerIdType = AddressHelper.GetAddressWidthType( writableAddress.RegisterId );
-			((AddressSearchOptionsBase)options).RegisterId = new RegisterIdentity( realRegisterId, registerIdType );
-			((AddressSearchOptionsBase)options).FormulaRegisterId = writableAddress.FormulaRegisterId;
+			options.RegisterId = new RegisterIdentity( realRegisterId, registerIdType );
+			options.FormulaRegisterId = writableAddress.FormulaRegisterId;
 			options.UseWordRegisterAsBit = writableAddress.UseByteReference;
 			options.ByRegister = true;
 			options.ByStation = false;
@@ -266,7 +266,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 			options.VariableTagService = HmiServices.ProjectService.CurrentProject.Services.VariableTagLibraryService;
 			options.NewSubAddressIndexType = writableAddress.NewSubAddressIndexType;
 
-			((AddressSearchOptionsBase)options).TagName = writableAddress.TagName;
+			options.TagName = writableAddress.TagName;
 			options.MainAddress = writableAddress.MainAddress;
 			options.SubAddress = writableAddress.SubAddress;
 
@@ -279,7 +279,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 
 			var deviceService = HmiServices.ProjectService.CurrentProject?.Services.DeviceService;
 			var SourceTagService = HmiServices.ProjectService.CurrentProject?.Services.VariableTagLibraryService;
-			var deviceId = deviceService.GetPLCIdByDeviceId( ((AddressSearchOptionsBase)options).DeviceId.Value );
+			var deviceId = deviceService.GetPLCIdByDeviceId( options.DeviceId.Value );
 			var isVariableTagDevice = deviceId.HasValue && SourceTagService.IsVariableTagDevice( deviceId.Value );
 
 			options.BatchModification = 1;

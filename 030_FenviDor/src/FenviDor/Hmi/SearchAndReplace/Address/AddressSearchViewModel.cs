@@ -244,8 +244,8 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
             var deviceService = currentProject?.Services.DeviceService;
             IVariableTagLibraryService serviceVariable = HmiServices.ProjectService.CurrentProject?.Services.VariableTagLibraryService;
             // With no current project or no search device, plcId stays null.
-            int? plcId = deviceService == null || !((AddressModelBase<AddressSearchModel>) Model.Search).DeviceId.HasValue ? null : deviceService
-                .GetPLCIdByDeviceId(((AddressModelBase<AddressSearchModel>) Model.Search).DeviceId.Value);
+            int? plcId = deviceService == null || !Model.Search.DeviceId.HasValue ? null : deviceService
+                .GetPLCIdByDeviceId(Model.Search.DeviceId.Value);
             bool isVariableTag = plcId.HasValue &&
                                  serviceVariable.IsVariableTagDevice(plcId.Value);
 
@@ -253,10 +253,10 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
             // replace step.
             if (isVariableTag)
             {
-                repModel.SourceTag = ((AddressModelBase<AddressSearchModel>) Model.Search).TagName;
+                repModel.SourceTag = Model.Search.TagName;
             }
 
-            var searchModel = (AddressSearchModel)Model.Search;
+            var searchModel = Model.Search;
             // Offset replacement is kept only when the search is both by range and by register and
             // the device is not a variable-tag device; any other case forces plain replacement.
             if (!searchModel.ByRange || !searchModel.ByRegister || isVariableTag)
@@ -370,7 +370,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 
             // Array tags are written back as FullName[Index], for example "Motor" with index 2
             // gives "Motor[2]"; other tags keep the bare name.
-            VariableTagLibViewModel viewModel = new VariableTagLibViewModel(HmiServices.ProjectService.CurrentProject, deviceId, tagAddressType, true, mainTagName, index >= 0 ? (int?) index : null);
+            VariableTagLibViewModel viewModel = new VariableTagLibViewModel(HmiServices.ProjectService.CurrentProject, deviceId, tagAddressType, true, mainTagName, index >= 0 ? index : null);
             bool? dialogResult = Torvoto.Infrastructure.IoC.Resolve<Caliburn.Micro.IWindowManager>().ShowDialog(viewModel, null, FenviDor.Services.Fs.ViewSettingsProvider.GetWindowSettings("StructTagLibrary"));
             // A null or false result means the dialog was cancelled and the model is left
             // unchanged.
