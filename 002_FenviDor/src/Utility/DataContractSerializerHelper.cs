@@ -64,8 +64,7 @@ namespace FenviDor.Utility
         public static TDto LoadDto<TDto>(TextReader textReader) where TDto : class
         {
             var serializer = new DataContractSerializer(typeof(TDto));
-            var dto = serializer.ReadObject(XmlReader.Create(textReader)) as TDto;
-            return dto;
+            return serializer.ReadObject(XmlReader.Create(textReader)) as TDto;
         }
 
         public static TDto LoadDto<TDto>(byte[] data) where TDto : class
