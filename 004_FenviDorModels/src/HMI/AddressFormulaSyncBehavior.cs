@@ -101,9 +101,8 @@ namespace FenviDor.Models.HMI
 		/// </summary>
 		private bool IsFormulaValid()
 		{
-			var result = ContinuousFormula != null
-			             && ContinuousFormula.CurrentValue != null;
-			return result;
+			return ContinuousFormula != null
+			       && ContinuousFormula.CurrentValue != null;
 		}
 	}
 }
