@@ -197,8 +197,7 @@ namespace FenviDor.PatchUpdate
                 var resultJson = await client.GetAsync(requestUrl.ToString());
                 if (resultJson.IsSuccessStatusCode)
                 {
-                    var model = JsonConvert.DeserializeObject<T>(await resultJson.Content.ReadAsStringAsync());
-                    return model;
+                    return JsonConvert.DeserializeObject<T>(await resultJson.Content.ReadAsStringAsync());
                 }
                 else
                 {
