@@ -325,8 +325,7 @@ namespace GraphicsFillBrushes
                 {
                     return 16;
                 }
-                int colorBits = projectInfo.ColorBits;
-                return colorBits;
+                return projectInfo.ColorBits;
             });
         }
     }

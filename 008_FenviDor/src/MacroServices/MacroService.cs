@@ -83,8 +83,7 @@ namespace MacroServices
 				throw new MacroNotExistsException(id.ToString());
 			}
 
-			var macInf = new MacInf {Id = id};
-			return macInf;
+			return new MacInf {Id = id};
 		}
 
 		/// <summary>
