@@ -712,8 +712,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             // below EndAngle, 360 is added to EndAngle, so equal angles give a full turn. For
             // example, Start 270 and End 0 give 270 + (360 - 270) * 0.3 = 297, and Start 0 and End
             // 0 give 108. Convert.ToInt32 rounds halves to even.
-            int ab = Convert.ToInt32(meter.StartAngle + (meter.EndAngle + (meter.StartAngle < meter.EndAngle ? 0 : 360) - meter.StartAngle) * 0.3);
-            return ab;
+            return Convert.ToInt32(meter.StartAngle + (meter.EndAngle + (meter.StartAngle < meter.EndAngle ? 0 : 360) - meter.StartAngle) * 0.3);
         }
 
         /// <summary>
