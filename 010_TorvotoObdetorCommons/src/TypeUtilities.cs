@@ -262,8 +262,7 @@ namespace Torvoto.Obdetor.Commons
 			// null.
 			string fullEnumTextLookup = string.Format("{0}.{1}", t.FullName, value.ToString());
 			string enumTextLookup = string.Format("{0}.{1}", t.Name, value.ToString());
-			string enumText = resMan.GetString(fullEnumTextLookup, culture) ?? (resMan.GetString(enumTextLookup, culture) ?? enumTextLookup);
-			return enumText;
+			return resMan.GetString(fullEnumTextLookup, culture) ?? (resMan.GetString(enumTextLookup, culture) ?? enumTextLookup);
 		}
 
 		/// <summary>
