@@ -468,8 +468,7 @@ namespace FenviDor.Pads.SearchAndReplace
             // change; e.g. 5 results with 3 changed gives 3.
             int replaceCount = CurrentSearchResults.OfType<AddressSearchResult>().Count(result =>
                 {
-                    bool candidate = addressReplacementContext.DoAddressReplacement(result.Address, CurrentReplacementAddress);
-                    return candidate;
+                    return addressReplacementContext.DoAddressReplacement(result.Address, CurrentReplacementAddress);
                 });
             // EndReplacement is skipped if a replacement throws.
             addressReplacementContext.EndReplacement();
