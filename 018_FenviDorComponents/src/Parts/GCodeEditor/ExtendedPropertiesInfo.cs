@@ -519,8 +519,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
     {
       // The data portal routes this call to Child_Create, so the object starts as a new child with
       // every default address already present.
-      ExtendedPropertiesInfo extendedPropertiesInfo = DataPortal.CreateChild<ExtendedPropertiesInfo>();
-      return extendedPropertiesInfo;
+      return DataPortal.CreateChild<ExtendedPropertiesInfo>();
     }
 
     /// <summary>
@@ -593,8 +592,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
     public static ExtendedPropertiesInfo FetchAsChild(ExtendedPropertiesInfoDto extendedPropertiesInfoDto)
     {
       // The data portal routes this call to Child_Fetch with the DTO passed in.
-      ExtendedPropertiesInfo childModel = DataPortal.FetchChild<ExtendedPropertiesInfo>(extendedPropertiesInfoDto);
-      return childModel;
+      return DataPortal.FetchChild<ExtendedPropertiesInfo>(extendedPropertiesInfoDto);
     }
 
     /// <summary>

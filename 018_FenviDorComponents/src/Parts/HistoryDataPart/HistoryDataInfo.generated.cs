@@ -540,10 +540,9 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 
       private FenviDor.HMI.DataSampleInfo GetSelectedDataSampleInfo()
       {
-         var currentDataSample = AppService.Invoke<FenviDor.HMI.DataSampleInfo>(
+         return AppService.Invoke<FenviDor.HMI.DataSampleInfo>(
                      "FenviDor.HMI.GetDataSampleInfoById",
                      this.HistoryDataNormalInfo.DataSourceId);
-         return currentDataSample;
       }
 
       /// <summary>
