@@ -177,8 +177,7 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 
 										// The resource string must hold {0} for the X range and
 										// {1} for the Y range.
-										var xyAddressSetDescription = string.Format(StringParser.Parse("${res:FenviDor.Components.Parts.XYChartPart.XYAddressSetDescription}"), xFrom, yFrom);
-										return xyAddressSetDescription;
+										return string.Format(StringParser.Parse("${res:FenviDor.Components.Parts.XYChartPart.XYAddressSetDescription}"), xFrom, yFrom);
 									}
 								}
 							}
