@@ -249,7 +249,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
         async Task RunAsync()
         {
-            // After a 401 the stored session is cleared: sign in again (11.2).
+            // After a 401 the stored session is cleared: sign in again.
             await CheckLoginAsync();
         }
     }

@@ -166,20 +166,20 @@ namespace FenviDor.Build.Views.CloudDownLoad
         /// <returns></returns>
         public async Task BrowseFolderAsync()
         {
-            // The package (.fpg) to download is picked beside the FPG path box (13.2).
+            // The package (.fpg) to download is picked beside the FPG path box.
             await SelectFPGPackage();
         }
 
         public async Task Download()
         {
-            // Downloads the current project to the checked devices, one model at a time (14.2).
+            // Downloads the current project to the checked devices, one model at a time.
             StartCloudDownload();
             await Task.CompletedTask;
         }
 
         public async Task FPGDownload()
         {
-            // Downloads the picked package to the checked devices, one model at a time (15.2).
+            // Downloads the picked package to the checked devices, one model at a time.
             DownloadFpg();
             await Task.CompletedTask;
         }
