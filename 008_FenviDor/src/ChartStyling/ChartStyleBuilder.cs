@@ -104,11 +104,11 @@ namespace ChartStyling
             {
                 var services = (cfg as IBuildContext).Services;
                 // 最小值
-                info._lmts[0] = VariableConverter.ConvertNumberModel(model.CurrentMinimum, (DataType)3,
+                info._lmts[0] = VariableConverter.ConvertNumberModel(model.CurrentMinimum, DataType.Int32,
                     services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                     services.DeviceTagLibraryService(), services.SessionCache());
                 // 最大值
-                info._lmts[1] = VariableConverter.ConvertNumberModel(model.CurrentMaximum, (DataType)3,
+                info._lmts[1] = VariableConverter.ConvertNumberModel(model.CurrentMaximum, DataType.Int32,
                     services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                     services.DeviceTagLibraryService(), services.SessionCache());
             }

@@ -356,7 +356,7 @@ namespace ComponentAccessors
                 // is read through a property each time, so both checks see the value the register
                 // reports at that moment.
                 formulaRegisterKey = GetRegisterKey(x);
-                return formulaRegisterKey.RegisterType == (FenviDor.Hmi.FormulaLibrary.FormulaRegisterType)3;
+                return formulaRegisterKey.RegisterType == FenviDor.Hmi.FormulaLibrary.FormulaRegisterType.WordIndex;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -374,7 +374,7 @@ namespace ComponentAccessors
                 }
 
                 formulaRegisterKey = GetRegisterKey(x);
-                return formulaRegisterKey.RegisterType == (FenviDor.Hmi.FormulaLibrary.FormulaRegisterType)3;
+                return formulaRegisterKey.RegisterType == FenviDor.Hmi.FormulaLibrary.FormulaRegisterType.WordIndex;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -474,46 +474,46 @@ namespace ComponentAccessors
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal bool IsDeviceTypeSix1(FenviDor.Hmi.Device.IDevice x)
             {
-                // A device passes only when its DeviceType is exactly 6. The seven IsDeviceTypeSix
+                // A device passes only when its DeviceType is exactly Recipe (6). The seven IsDeviceTypeSix
                 // methods all use this same test, so a change to it has to be repeated in each of
                 // them.
-                return GetDeviceType(x) == (FenviDor.Hmi.Device.Configuration.DeviceType)6;
+                return GetDeviceType(x) == FenviDor.Hmi.Device.Configuration.DeviceType.Recipe;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal bool IsDeviceTypeSix2(FenviDor.Hmi.Device.IDevice x)
             {
-                return GetDeviceType(x) == (FenviDor.Hmi.Device.Configuration.DeviceType)6;
+                return GetDeviceType(x) == FenviDor.Hmi.Device.Configuration.DeviceType.Recipe;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal bool IsDeviceTypeSix3(FenviDor.Hmi.Device.IDevice x)
             {
-                return GetDeviceType(x) == (FenviDor.Hmi.Device.Configuration.DeviceType)6;
+                return GetDeviceType(x) == FenviDor.Hmi.Device.Configuration.DeviceType.Recipe;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal bool IsDeviceTypeSix4(FenviDor.Hmi.Device.IDevice x)
             {
-                return GetDeviceType(x) == (FenviDor.Hmi.Device.Configuration.DeviceType)6;
+                return GetDeviceType(x) == FenviDor.Hmi.Device.Configuration.DeviceType.Recipe;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal bool IsDeviceTypeSix5(FenviDor.Hmi.Device.IDevice x)
             {
-                return GetDeviceType(x) == (FenviDor.Hmi.Device.Configuration.DeviceType)6;
+                return GetDeviceType(x) == FenviDor.Hmi.Device.Configuration.DeviceType.Recipe;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal bool IsDeviceTypeSix6(FenviDor.Hmi.Device.IDevice x)
             {
-                return GetDeviceType(x) == (FenviDor.Hmi.Device.Configuration.DeviceType)6;
+                return GetDeviceType(x) == FenviDor.Hmi.Device.Configuration.DeviceType.Recipe;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal bool IsDeviceTypeSix7(FenviDor.Hmi.Device.IDevice x)
             {
-                return GetDeviceType(x) == (FenviDor.Hmi.Device.Configuration.DeviceType)6;
+                return GetDeviceType(x) == FenviDor.Hmi.Device.Configuration.DeviceType.Recipe;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -571,7 +571,7 @@ namespace ComponentAccessors
                 }
 
                 formulaRegisterKey = GetRegisterKey(x);
-                return formulaRegisterKey.RegisterType == (FenviDor.Hmi.FormulaLibrary.FormulaRegisterType)3;
+                return formulaRegisterKey.RegisterType == FenviDor.Hmi.FormulaLibrary.FormulaRegisterType.WordIndex;
             }
         }
     }

@@ -20,7 +20,7 @@ namespace ComponentAccessors
         /// The register type is a fixed enum value; every recipe register key built here uses it,
         /// so a register stored under another type is never matched.
         /// </summary>
-        private const FormulaRegisterType RecipeFormulaRegisterType = (FormulaRegisterType)3;
+        private const FormulaRegisterType RecipeFormulaRegisterType = FormulaRegisterType.WordIndex;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static Var ResolveRegisterVariable(object a, object b, NumericCharPart.OperationAttrib c)

@@ -75,18 +75,18 @@ namespace ComponentAccessors
                 r._trig = (CondTrig)EvaluatePair(a, b);
 
                 var operation = GetOperationAttrib(GetNormalData(a));
-                // Only operations 1 and 3 accept input, so only they get an input sequence. All
+                // Only NumericInput and CharInput accept input, so only they get an input sequence. All
                 // other operations leave it null.
-                r._seq = (InputSeq)(operation == (NumericCharPart.OperationAttrib)1 || operation == (NumericCharPart.OperationAttrib)3 ? ExtractValue(GetKeyBoardData(a)) : null);
-                // Operation 1 takes the number keyboard id and operation 3 the character keyboard
+                r._seq = (InputSeq)(operation == NumericCharPart.OperationAttrib.NumericInput || operation == NumericCharPart.OperationAttrib.CharInput ? ExtractValue(GetKeyBoardData(a)) : null);
+                // NumericInput takes the number keyboard id and CharInput the character keyboard
                 // id. Any other operation leaves _key unset even with the pop-up enabled.
-                if (GetPopKeySetting(GetKeyBoard(GetKeyBoardData(a))) == (NumericCharPart.SettingPopKey)1)
+                if (GetPopKeySetting(GetKeyBoard(GetKeyBoardData(a))) == NumericCharPart.SettingPopKey.Yes)
                 {
-                    if (operation == (NumericCharPart.OperationAttrib)1)
+                    if (operation == NumericCharPart.OperationAttrib.NumericInput)
                     {
                         r._key = (KeyBdCtr)ApplyKeyBoardId(GetKeyBoard(GetKeyBoardData(a)), b, GetNumberKeyBoardId(GetKeyBoardSetting(GetKeyBoard(GetKeyBoardData(a)))));
                     }
-                    else if (operation == (NumericCharPart.OperationAttrib)3)
+                    else if (operation == NumericCharPart.OperationAttrib.CharInput)
                     {
                         r._key = (KeyBdCtr)ApplyKeyBoardId(GetKeyBoard(GetKeyBoardData(a)), b, GetCharKeyBoardId(GetKeyBoardSetting(GetKeyBoard(GetKeyBoardData(a)))));
                     }
@@ -96,7 +96,7 @@ namespace ComponentAccessors
                 // empty table when the record texts are not populated.
                 sign = false;
                 refVar_oa = new TObjOffsTab();
-                if (operation == (NumericCharPart.OperationAttrib)1 || operation == (NumericCharPart.OperationAttrib)3)
+                if (operation == NumericCharPart.OperationAttrib.NumericInput || operation == NumericCharPart.OperationAttrib.CharInput)
                 {
                     // When the source disables operation recording, the element's own record
                     // setting is switched off rather than texts being gathered.
@@ -116,7 +116,7 @@ namespace ComponentAccessors
 
                 // An enable condition exists only for input operations. Display-only elements get
                 // null.
-                r._enbCtrl = (CondCtrl)(operation == (NumericCharPart.OperationAttrib)1 || operation == (NumericCharPart.OperationAttrib)3
+                r._enbCtrl = (CondCtrl)(operation == NumericCharPart.OperationAttrib.NumericInput || operation == NumericCharPart.OperationAttrib.CharInput
                     ? RunSixValueQuery(GetEnableControlSettings(GetControlSettingsData(a)), GetRecordSource(services), GetCachedItems(services), GetPendingItems(services), GetLookupTable(services), GetDefaultItems(services))
                     : null);
                 r._dspCtrl = (CondCtrl)ApplyConditionControl(GetDisplaySettings2(GetDisplaySettings(a)), GetRecordSource(services), GetCachedItems(services), GetPendingItems(services), GetLookupTable(services), GetDefaultItems(services));
@@ -126,20 +126,20 @@ namespace ComponentAccessors
                 }
 
                 var numericOperator = GetNumericOperator(GetNormalData(a));
-                // Conversion macros apply only to operations 0 and 1 with computation type 4. An
+                // Conversion macros apply only to NumericDisplay and NumericInput with SubMacro. An
                 // empty output GUID yields an empty MacInf. The input macro is filled only for
-                // operation 1, since only it writes back.
+                // NumericInput, since only it writes back.
                 if (GetOperatorValue(numericOperator) != null
-                    && (operation == (NumericCharPart.OperationAttrib)0 || operation == (NumericCharPart.OperationAttrib)1)
+                    && (operation == NumericCharPart.OperationAttrib.NumericDisplay || operation == NumericCharPart.OperationAttrib.NumericInput)
                     && GetUseNumericalOperator(numericOperator)
-                    && GetComputationType(GetOperatorValue(numericOperator)) == (NumericCharPart.NumericalComputationType)4
+                    && GetComputationType(GetOperatorValue(numericOperator)) == NumericCharPart.NumericalComputationType.SubMacro
                     && GetSubMicroConversion(GetOperatorValue(numericOperator)) != null)
                 {
                     var conversion = GetSubMicroConversion(GetOperatorValue(numericOperator));
                     ((object[])GetMac(r))[0] = conversion != null && IsEmptyGuid(GetOutputMacro(conversion))
                         ? new MacInf()
                         : GetMacInfo(GetRootItems(services), GetOutputMacro(conversion));
-                    ((object[])GetMac(r))[1] = operation == (NumericCharPart.OperationAttrib)1 && !IsEmptyGuid(GetInputMacro(conversion))
+                    ((object[])GetMac(r))[1] = operation == NumericCharPart.OperationAttrib.NumericInput && !IsEmptyGuid(GetInputMacro(conversion))
                         ? GetMacInfo(GetRootItems(services), GetInputMacro(conversion))
                         : new MacInf();
                 }
@@ -187,7 +187,7 @@ namespace ComponentAccessors
         private static uint ResolveId(object a, object b)
         {
             var operation = GetOperationAttrib(GetNormalData(a));
-            if (operation == (NumericCharPart.OperationAttrib)1 || operation == (NumericCharPart.OperationAttrib)3)
+            if (operation == NumericCharPart.OperationAttrib.NumericInput || operation == NumericCharPart.OperationAttrib.CharInput)
             {
                 if (GetUseKeyboard(GetControlSettingsData(a)) && GetKeyId(GetControlSettingsData(a)) != 0)
                 {

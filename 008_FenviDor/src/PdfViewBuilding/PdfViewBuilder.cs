@@ -22,9 +22,9 @@ namespace PdfViewBuilding {
                 // condition compile below, in the same order each time.
                 DeviceTagAccess.IDeviceTagService o = (DeviceTagAccess.IDeviceTagService)GetStyleSheet(GetServices(buildContext));
                 VariableTags.IVariableTagService p = (VariableTags.IVariableTagService)GetFontSet(GetServices(buildContext));
-                // Only document type value 1 writes anything to the low bits of _flag. Any other
+                // Only the Graph document type writes anything to the low bits of _flag. Any other
                 // type leaves them at zero, because b was freshly constructed.
-                if (GetDocumentType(GetNormalInfo(obj)) == (FenviDor.Hmi.Components.Parts.PDF.DocumentType)1) {
+                if (GetDocumentType(GetNormalInfo(obj)) == FenviDor.Hmi.Components.Parts.PDF.DocumentType.Graph) {
                     // Writes the value 1 into the bit field that starts at bit 0 of _flag. The
                     // scroll bar and sliding screen options use bits 4 and 5, and the dynamic
                     // graph uses bit 31.

@@ -107,18 +107,18 @@ namespace ScaleDrawing
 
             switch (GetScalePositionType(data))
             {
-                case (ScalePositionType)0:
-                case (ScalePositionType)2:
-                case (ScalePositionType)4:
+                case ScalePositionType.Up:
+                case ScalePositionType.Left:
+                case ScalePositionType.Inside:
                     break;
-                case (ScalePositionType)1:
-                case (ScalePositionType)3:
-                case (ScalePositionType)5:
-                    // Odd position values (1, 3, 5) all set bit 2048, while even values (0, 2, 4)
-                    // set no bit, so only parity matters for values up to 5.
+                case ScalePositionType.Down:
+                case ScalePositionType.Right:
+                case ScalePositionType.Outside:
+                    // Down, Right and Outside (1, 3, 5) all set bit 2048, while Up, Left and Inside
+                    // (0, 2, 4) set no bit, so only parity matters for values up to 5.
                     info._flag |= 2048u;
                     break;
-                case (ScalePositionType)6:
+                case ScalePositionType.Center:
                     info._flag |= 4096u;
                     break;
                 default:

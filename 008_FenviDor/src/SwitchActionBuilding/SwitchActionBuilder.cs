@@ -41,15 +41,15 @@ namespace SwitchActionBuilding
                 return null;
 
             WgtActOffsTab table = new WgtActOffsTab();
-            // Triggered actions (condition 1) are kept one by one, each becoming its own WgtAct
+            // Triggered actions (RegisterTrigger) are kept one by one, each becoming its own WgtAct
             // with its own trigger, so they are never merged by action type.
             IEnumerable<ISwitchActionBase> triggeredActions = ((SwitchSettingsData)switchSettings).ActionList
-                .Where(action => action.ExecutionCondition == (SwitchExecutionConditionType)1);
-            // Immediate actions (condition 0) are grouped by action type, giving one WgtAct per
+                .Where(action => action.ExecutionCondition == SwitchExecutionConditionType.RegisterTrigger);
+            // Immediate actions (Action) are grouped by action type, giving one WgtAct per
             // type that holds all of that type's operations in list order. Actions with any other
             // condition value fall into neither query and are dropped.
             IEnumerable<IGrouping<SwitchActionType, ISwitchActionBase>> actionGroups = ((SwitchSettingsData)switchSettings).ActionList
-                .Where(action => action.ExecutionCondition == (SwitchExecutionConditionType)0)
+                .Where(action => action.ExecutionCondition == SwitchExecutionConditionType.Action)
                 .GroupBy(action => action.Action);
 
             // Grouped entries are added to the table before triggered entries, so the table order
@@ -89,38 +89,38 @@ namespace SwitchActionBuilding
             // Only the first item is checked, which works because every item in a group shares one
             // condition. Groups come only from condition-0 actions, so this branch is never taken
             // from BuildOperationTable.
-            if (actionGroup.First().ExecutionCondition == (SwitchExecutionConditionType)1)
+            if (actionGroup.First().ExecutionCondition == SwitchExecutionConditionType.RegisterTrigger)
             {
                 groupAct._flag = 769u;
                 return;
             }
             switch (actionGroup.Key)
             {
-                case (SwitchActionType)2:
+                case SwitchActionType.DoubleClick:
                     groupAct._flag = 3u;
                     return;
-                case (SwitchActionType)0:
+                case SwitchActionType.KeyDown:
                     groupAct._flag = 1u;
                     return;
-                case (SwitchActionType)1:
+                case SwitchActionType.KeyUp:
                     groupAct._flag = 2u;
                     return;
-                case (SwitchActionType)8:
+                case SwitchActionType.SlideAnticlockwise:
                     groupAct._flag = 518u;
                     return;
-                case (SwitchActionType)7:
+                case SwitchActionType.SlideClockwise:
                     groupAct._flag = 517u;
                     return;
-                case (SwitchActionType)4:
+                case SwitchActionType.SlideDown:
                     groupAct._flag = 514u;
                     return;
-                case (SwitchActionType)5:
+                case SwitchActionType.SlideLeft:
                     groupAct._flag = 515u;
                     return;
-                case (SwitchActionType)6:
+                case SwitchActionType.SlideRight:
                     groupAct._flag = 516u;
                     return;
-                case (SwitchActionType)3:
+                case SwitchActionType.SlideUp:
                     groupAct._flag = 513u;
                     return;
                 default:
@@ -154,8 +154,8 @@ namespace SwitchActionBuilding
                     oper = global::Hmi.Interop.PropertyAccessors.ComputeBitSwitchActionOper(bitAction, context);
                     // This changes the action's own Address in place, so the settings object is
                     // altered by the build, and any later reader of this action sees type 1.
-                    if (bitAction.Address.DataType == (FenviDor.Hmi.DataType)15)
-                        bitAction.Address.DataType = (FenviDor.Hmi.DataType)1;
+                    if (bitAction.Address.DataType == FenviDor.Hmi.DataType.Bool)
+                        bitAction.Address.DataType = FenviDor.Hmi.DataType.Int16;
                     addressName = GetAddressAbbreviation(context, bitAction.Address);
                     actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(bitAction.FuncType);
                     infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(bitAction.FuncType);
@@ -175,8 +175,8 @@ namespace SwitchActionBuilding
                             // This assumes a device of type 6 exists. If FirstOrDefault returns
                             // null, reading recipeDevice.Id throws NullReferenceException.
                             IDevice recipeDevice = context.Services.HmiProjectService().Devices
-                                .FirstOrDefault(device => device.DeviceType == (FenviDor.Hmi.Device.Configuration.DeviceType)6);
-                            FormulaRegisterKey registerKey = new FormulaRegisterKey(wordAction.Address.RecipeId, (FormulaRegisterType)4);
+                                .FirstOrDefault(device => device.DeviceType == FenviDor.Hmi.Device.Configuration.DeviceType.Recipe);
+                            FormulaRegisterKey registerKey = new FormulaRegisterKey(wordAction.Address.RecipeId, FormulaRegisterType.BitIndex);
                             // The write counts as a recipe register only when both the device and
                             // the formula register match the register key of type 4 built from the
                             // address's own RecipeId.
@@ -188,7 +188,7 @@ namespace SwitchActionBuilding
                             // A write to this register is recorded under bit-function type 2
                             // instead of the word usage, so the operation record labels it by that
                             // fixed function.
-                            SwitchBitFuncType recipeFuncType = (SwitchBitFuncType)2;
+                            SwitchBitFuncType recipeFuncType = SwitchBitFuncType.Switch;
                             actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(recipeFuncType);
                             infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(recipeFuncType);
                         }
@@ -410,7 +410,7 @@ namespace SwitchActionBuilding
             {
                 // The condition is checked again because this method can be reached for any action
                 // passed to it, not only triggered ones.
-                if (action.ExecutionCondition != (SwitchExecutionConditionType)1)
+                if (action.ExecutionCondition != SwitchExecutionConditionType.RegisterTrigger)
                     return;
                 triggeredAct._trig = BuildCondTrigger(context, bitAction.RegisterTriggerSettings);
                 if (!bitAction.RegisterTriggerSettings.UseDelay)
@@ -424,7 +424,7 @@ namespace SwitchActionBuilding
             WordSwitchActionData wordAction = action as WordSwitchActionData;
             if (wordAction == null)
                 return;
-            if (action.ExecutionCondition != (SwitchExecutionConditionType)1)
+            if (action.ExecutionCondition != SwitchExecutionConditionType.RegisterTrigger)
                 return;
             triggeredAct._trig = BuildCondTrigger(context, wordAction.RegisterTriggerSettings);
             if (!wordAction.RegisterTriggerSettings.UseDelay)
@@ -442,7 +442,7 @@ namespace SwitchActionBuilding
             CondTrig trigger = new CondTrig();
             switch (settings.TriggerCondition)
             {
-                case (TriggerCondition)0:
+                case TriggerCondition.BitStatus:
                     switch (settings.TriggerMode)
                     {
                         case TriggerMode.OnOff:
@@ -464,16 +464,16 @@ namespace SwitchActionBuilding
                             throw new ArgumentOutOfRangeException();
                     }
                     break;
-                case (TriggerCondition)1:
+                case TriggerCondition.WordValue:
                     trigger._flag |= 1u;
                     break;
-                case (TriggerCondition)2:
+                case TriggerCondition.Condition:
                     trigger._flag |= 2u;
                     break;
-                case (TriggerCondition)3:
+                case TriggerCondition.WindowsOpened:
                     trigger._flag |= 3u;
                     break;
-                case (TriggerCondition)4:
+                case TriggerCondition.WindowsClosed:
                     trigger._flag |= 4u;
                     break;
                 default:
@@ -482,15 +482,15 @@ namespace SwitchActionBuilding
             // Condition 0 reads a bit address and condition 1 reads a word address, and both
             // compile into _x. Condition 2 instead builds a logic table, and conditions 3 and 4
             // carry only their flag with no address.
-            if (settings.TriggerCondition == (TriggerCondition)0)
+            if (settings.TriggerCondition == TriggerCondition.BitStatus)
             {
                 trigger._x = AddressCompiler.RegisterCompiler.tLFZMMXjVV(settings.TriggerBitAddress, context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache(), false);
             }
-            else if (settings.TriggerCondition == (TriggerCondition)1)
+            else if (settings.TriggerCondition == TriggerCondition.WordValue)
             {
                 trigger._x = AddressCompiler.RegisterCompiler.tLFZMMXjVV(settings.TriggerWordAddress, context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache(), false);
             }
-            if (settings.TriggerCondition == (TriggerCondition)2)
+            if (settings.TriggerCondition == TriggerCondition.Condition)
             {
                 trigger._logic = ConditionFactory.ConditionLogicExtensions.ToCondLogicOffsTabFromItems(settings.LogicControlCondition.LogicConditionItems, context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
             }

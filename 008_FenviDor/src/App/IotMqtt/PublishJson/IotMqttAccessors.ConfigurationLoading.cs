@@ -105,22 +105,22 @@ namespace App.IotMqtt.PublishJson
 
                 string addressType = item["AddressType"].ToString();
                 // As with the point type, an empty or unrecognised address type ends up as
-                // (AddressType)0, the same value as "Bit". Only "Word" gives (AddressType)1.
+                // AddressType.Bit. Only "Word" gives AddressType.Word.
                 if (addressType == null)
                 {
-                    builderInfo.AddressType = (AddressType)0;
+                    builderInfo.AddressType = AddressType.Bit;
                 }
                 else if (addressType.Equals("Bit"))
                 {
-                    builderInfo.AddressType = (AddressType)0;
+                    builderInfo.AddressType = AddressType.Bit;
                 }
                 else if (addressType.Equals("Word"))
                 {
-                    builderInfo.AddressType = (AddressType)1;
+                    builderInfo.AddressType = AddressType.Word;
                 }
                 else
                 {
-                    builderInfo.AddressType = (AddressType)0;
+                    builderInfo.AddressType = AddressType.Bit;
                 }
 
                 builderInfo.VariableAddress = item["VariableAddress"].ToString();
@@ -137,7 +137,7 @@ namespace App.IotMqtt.PublishJson
                 }
                 else
                 {
-                    builderInfo.DataType = (DataType)1;
+                    builderInfo.DataType = DataType.Int16;
                 }
 
                 // Convert.ToInt32 and Convert.ToBoolean on an empty string throw FormatException.
@@ -233,24 +233,24 @@ namespace App.IotMqtt.PublishJson
             switch (type)
             {
                 //word
-                case (DataType)0:
-                case (DataType)1:
-                case (DataType)4:
-                case (DataType)9:
-                case (DataType)11:
+                case DataType.UInt16:
+                case DataType.Int16:
+                case DataType.BCD16:
+                case DataType.Hex16:
+                case DataType.Binary16:
                     return 2;
                 //dword
-                case (DataType)2:
-                case (DataType)3:
-                case (DataType)5:
-                case (DataType)6:
-                case (DataType)10:
-                case (DataType)12:
+                case DataType.UInt32:
+                case DataType.Int32:
+                case DataType.BCD32:
+                case DataType.Single:
+                case DataType.Hex32:
+                case DataType.Binary32:
                     return 4;
                 //qword
-                case (DataType)7:
-                case (DataType)13:
-                case (DataType)14:
+                case DataType.Double:
+                case DataType.UInt64:
+                case DataType.Int64:
                     return 8;
                 default:
                     return 1;
