@@ -28,7 +28,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     typeof(ContentOverflowActions),
                     typeof(AlertAndEvent),
                     new FrameworkPropertyMetadata(
-                        (ContentOverflowActions)0,
+                        ContentOverflowActions.Cutoff,
                         FrameworkPropertyMetadataOptions.AffectsRender));
     }
 }
