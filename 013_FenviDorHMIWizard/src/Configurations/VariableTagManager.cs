@@ -1556,8 +1556,8 @@ namespace FenviDor.HMIWizard.Configurations
                                         typeNameDic.Add(x, VariableTagManager.AddressBit);
                                     }
                                 });
-                            regInfoList.Where(t => t.AddressWidth == (AddressWidthType)1 || t.AddressWidth == (AddressWidthType)2 ||
-                                           t.AddressWidth == (AddressWidthType)3).Select(x => x.Name)
+                            regInfoList.Where(t => t.AddressWidth == AddressWidthType.Word || t.AddressWidth == AddressWidthType.DWord ||
+                                           t.AddressWidth == AddressWidthType.QWord).Select(x => x.Name)
                                 .ToList()?.ForEach(x =>
                                 {
                                     if (!typeNameDic.ContainsKey(x))
