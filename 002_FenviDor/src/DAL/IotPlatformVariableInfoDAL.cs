@@ -177,12 +177,12 @@ namespace FenviDor.DAL
                             variableTagItemData.Index_Z = row.IsNull("Index_Z") ? string.Empty : row["Index_Z"].ToString();
                             variableTagItemData.BitOffset = row.IsNull("BitOffset") ? string.Empty : row["BitOffset"].ToString();
                             variableTagItemData.Offset = row.IsNull("Offset") ? string.Empty : row["Offset"].ToString();
-                            bool bresult2;
+                            bool isSafety;
                             // IsSafety follows the same rule as IsArray: it is stored as bool text
                             // and falls back to false when the text cannot be parsed.
-                            bool.TryParse(row["IsSafety"].ToString(), out bresult2);
+                            bool.TryParse(row["IsSafety"].ToString(), out isSafety);
 
-                            variableTagItemData.IsSafety = bresult2;
+                            variableTagItemData.IsSafety = isSafety;
 
                             variableTagItemData.Comment = row.IsNull("Comment") ? string.Empty : row["Comment"].ToString();
                             //访问权限、属性类型为整型，读取时进行转换。
@@ -445,10 +445,10 @@ namespace FenviDor.DAL
                             variableTagItemData.Index_Z = row.IsNull("Index_Z") ? string.Empty : row["Index_Z"].ToString();
                             variableTagItemData.BitOffset = row.IsNull("BitOffset") ? string.Empty : row["BitOffset"].ToString();
                             variableTagItemData.Offset = row.IsNull("Offset") ? string.Empty : row["Offset"].ToString();
-                            bool bresult2;
-                            bool.TryParse(row["IsSafety"].ToString(), out bresult2);
+                            bool isSafety;
+                            bool.TryParse(row["IsSafety"].ToString(), out isSafety);
 
-                            variableTagItemData.IsSafety = bresult2;
+                            variableTagItemData.IsSafety = isSafety;
 
                             variableTagItemData.Comment = row.IsNull("Comment") ? string.Empty : row["Comment"].ToString();
                             variableTagItemData.AccessRight = row.IsNull("AccessRight") ? 0 : int.Parse(row["AccessRight"].ToString());

@@ -90,7 +90,7 @@ namespace FenviDor.Locating
         {
             if (getMaps == null) throw new ArgumentNullException("getMaps");
             return LocateOnViewLoaded(locatingContext, token, errorCallback, view,
-                (context, cancellationToken, arg3) => DoLocate(context, cancellationToken, errorCallback, view, getMaps));
+                (context, cancellationToken, onError) => DoLocate(context, cancellationToken, errorCallback, view, getMaps));
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace FenviDor.Locating
             }
 
             return LocateOnViewAttached(locatingContext, token, errorCallback, viewAware,
-                (context, cancellationToken, arg3, view) =>
+                (context, cancellationToken, onError, view) =>
                 {
                     if (view == null)
                     {

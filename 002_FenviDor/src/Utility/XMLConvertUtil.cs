@@ -42,11 +42,11 @@ namespace FenviDor.Utility
                 using (var reader = new StreamReader(stream))
                 {
                     string Xmlstr = reader.ReadToEnd();
-                    XmlDocument xml1 = new XmlDocument();
-                    xml1.LoadXml(Xmlstr);
+                    XmlDocument document = new XmlDocument();
+                    document.LoadXml(Xmlstr);
                     // The text is reloaded into an XmlDocument so the file is written by
                     // XmlDocument.Save, which takes its encoding from the XML declaration.
-                    xml1.Save(filePath);
+                    document.Save(filePath);
                 }
             }
         }

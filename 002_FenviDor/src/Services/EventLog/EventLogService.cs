@@ -313,9 +313,9 @@ namespace FenviDor.Services.EventLog
 					{
 						if (httpWebResponse.StatusCode == HttpStatusCode.OK)
 						{
-							using (StreamReader streamReader2 = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.GetEncoding("UTF-8")))
+							using (StreamReader streamReader = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.GetEncoding("UTF-8")))
 							{
-								string value = streamReader2.ReadToEnd();
+								string value = streamReader.ReadToEnd();
 								serverTokenModel = JsonConvert.DeserializeObject<ServerTokenModel>(value);
 							}
 						}
