@@ -140,14 +140,14 @@ namespace FenviDor.Macro
                 int pos;
                 int offset;
                 int endPos;
-                var pos1 = CodeBox.GetPositionFromPoint(e.GetPosition(CodeBox));
+                var clickPosition = CodeBox.GetPositionFromPoint(e.GetPosition(CodeBox));
                 // Null when the click falls outside any text position.
-                if (pos1 == null)
+                if (clickPosition == null)
                 {
                     return;
                 }
-                var line = CodeBox.Document.GetLineByNumber(pos1.Value.Line);
-                pos = CodeBox.Document.GetOffset(pos1.Value.Line, pos1.Value.Column);//选中的位置
+                var line = CodeBox.Document.GetLineByNumber(clickPosition.Value.Line);
+                pos = CodeBox.Document.GetOffset(clickPosition.Value.Line, clickPosition.Value.Column);//选中的位置
                 var lineText = CodeBox.Document.GetText(line.Offset, line.Length);
                 // The document offset becomes an index within the line text. For example, line
                 // offset 120 and click offset 127 give index 7.

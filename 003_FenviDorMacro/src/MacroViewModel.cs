@@ -1928,7 +1928,7 @@ namespace FenviDor.Macro
             var successContent = "${res:编译成功}".Translate();
             var warningContent = "${res:编译成功，但存在警告}".Translate();
             var failureContent = "${res:编译失败}".Translate();
-            var failureContent2 = "${res:编译失败，出现未知错误。请到以下路径查看编译日志：}".Translate();
+            var unknownFailureContent = "${res:编译失败，出现未知错误。请到以下路径查看编译日志：}".Translate();
 
             if (!isCompilingSucceeded)
             {
@@ -1940,7 +1940,7 @@ namespace FenviDor.Macro
                 // directory.
                 if (TaskList.All(x => x.Type != TaskItemType.Error))
                 {
-                    messageBoxContent = string.Format(failureContent2, compiler.OutputDir);
+                    messageBoxContent = string.Format(unknownFailureContent, compiler.OutputDir);
                 }
 
                 PresentationMessageService.Show(messageBoxContent, title, MessageBoxButton.OK, MessageBoxImage.Information);
