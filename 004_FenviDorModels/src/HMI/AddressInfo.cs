@@ -948,11 +948,11 @@ namespace FenviDor.Models.HMI
                 }
             });
             BusinessRules.AddRule(rule);//WordOffsetProperty
-            var rule1 = new Lambda(UseTagByteReferenceProperty, t =>
+            var byteReferenceRule = new Lambda(UseTagByteReferenceProperty, t =>
              {
                  var add = t.Target as AddressInfo;
              });
-            BusinessRules.AddRule(rule1);
+            BusinessRules.AddRule(byteReferenceRule);
         }
         /// <summary>
         /// 获取变量类型和标签变量标签类型地址值一一对应关系，变量类型最大对应字数
@@ -2089,8 +2089,8 @@ namespace FenviDor.Models.HMI
         public static int GetWordCount(AddressWidthType addrWidth, DataType dataType)
         {
             var count = addrWidth.GetWordCount();
-            var count1 = dataType.GetWordCount();
-            return count1 >= count ? count1 / count : 1;
+            var dataWordCount = dataType.GetWordCount();
+            return dataWordCount >= count ? dataWordCount / count : 1;
         }
 
         public int GetRegisterCount()
@@ -2247,41 +2247,41 @@ namespace FenviDor.Models.HMI
                                 }
                                 break;
                             case AddressWidthType.Word:
-                                var tempMainAddress1 = MainAddress;
-                                var tempSubAddress1 = SubAddress + n;
+                                var wordMainAddress = MainAddress;
+                                var wordSubAddress = SubAddress + n;
                                 // Word registers have 16 bit positions, so the bit index wraps at
                                 // 16. For example, SubAddress 14 plus n 3 gives 17, which becomes
                                 // sub-address 1 on MainAddress + 1.
-                                var subAddrModulus1 = 16u;
+                                var wordSubAddrModulus = 16u;
                                 {
-                                    while (tempSubAddress1 >= subAddrModulus1)
+                                    while (wordSubAddress >= wordSubAddrModulus)
                                     {
-                                        tempSubAddress1 -= subAddrModulus1;
-                                        tempMainAddress1++;
+                                        wordSubAddress -= wordSubAddrModulus;
+                                        wordMainAddress++;
                                     }
 
-                                    sb.Append(AddressHelper.GetAddressHexValue(tempMainAddress1, RegInfo.MainType));
+                                    sb.Append(AddressHelper.GetAddressHexValue(wordMainAddress, RegInfo.MainType));
                                     sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
-                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(tempSubAddress1, RegInfo.SubType) : string.Empty);
+                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(wordSubAddress, RegInfo.SubType) : string.Empty);
                                 }
                                 break;
                             case AddressWidthType.DWord:
-                                var tempMainAddress2 = MainAddress;
-                                var tempSubAddress2 = SubAddress + n;
+                                var dwordMainAddress = MainAddress;
+                                var dwordSubAddress = SubAddress + n;
                                 // DWord registers wrap the bit index at 32 in the same way. For
                                 // example, SubAddress 30 plus n 5 gives 35, which becomes
                                 // sub-address 3 on MainAddress + 1.
-                                var subAddrModulus2 = 32u;
+                                var dwordSubAddrModulus = 32u;
                                 {
-                                    while (tempSubAddress2 >= subAddrModulus2)
+                                    while (dwordSubAddress >= dwordSubAddrModulus)
                                     {
-                                        tempSubAddress2 -= subAddrModulus2;
-                                        tempMainAddress2++;
+                                        dwordSubAddress -= dwordSubAddrModulus;
+                                        dwordMainAddress++;
                                     }
 
-                                    sb.Append(AddressHelper.GetAddressHexValue(tempMainAddress2, RegInfo.MainType));
+                                    sb.Append(AddressHelper.GetAddressHexValue(dwordMainAddress, RegInfo.MainType));
                                     sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
-                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(tempSubAddress2, RegInfo.SubType) : string.Empty);
+                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(dwordSubAddress, RegInfo.SubType) : string.Empty);
                                 }
                                 break;
                             default:
@@ -2399,38 +2399,38 @@ namespace FenviDor.Models.HMI
                                 }
                                 break;
                             case AddressWidthType.Word:
-                                var tempMainAddress1 = MainAddress;
-                                var tempSubAddress1 = SubAddress + n;
-                                var subAddrModulus1 = 16u;
+                                var wordMainAddress = MainAddress;
+                                var wordSubAddress = SubAddress + n;
+                                var wordSubAddrModulus = 16u;
                                 {
-                                    while (tempSubAddress1 >= subAddrModulus1)
+                                    while (wordSubAddress >= wordSubAddrModulus)
                                     {
-                                        tempSubAddress1 -= subAddrModulus1;
-                                        tempMainAddress1++;
+                                        wordSubAddress -= wordSubAddrModulus;
+                                        wordMainAddress++;
                                     }
 
-                                    addr.MainAddress = tempMainAddress1;
+                                    addr.MainAddress = wordMainAddress;
                                     if (AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr)
                                     {
-                                        addr.SubAddress = tempSubAddress1;
+                                        addr.SubAddress = wordSubAddress;
                                     }
                                 }
                                 break;
                             case AddressWidthType.DWord:
-                                var tempMainAddress2 = MainAddress;
-                                var tempSubAddress2 = SubAddress + n;
-                                var subAddrModulus2 = 32u;
+                                var dwordMainAddress = MainAddress;
+                                var dwordSubAddress = SubAddress + n;
+                                var dwordSubAddrModulus = 32u;
                                 {
-                                    while (tempSubAddress2 >= subAddrModulus2)
+                                    while (dwordSubAddress >= dwordSubAddrModulus)
                                     {
-                                        tempSubAddress2 -= subAddrModulus2;
-                                        tempMainAddress2++;
+                                        dwordSubAddress -= dwordSubAddrModulus;
+                                        dwordMainAddress++;
                                     }
 
-                                    addr.MainAddress = tempMainAddress2;
+                                    addr.MainAddress = dwordMainAddress;
                                     if (AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr)
                                     {
-                                        addr.SubAddress = tempSubAddress2;
+                                        addr.SubAddress = dwordSubAddress;
                                     }
                                 }
                                 break;

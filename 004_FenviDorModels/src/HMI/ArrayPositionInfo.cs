@@ -117,11 +117,11 @@ namespace FenviDor.Models.HMI
 									if (length - sum == mc[j].Index + mc[j].Length)
 									{
 										sum += mc[j].Length;
-										var names1 = info.TagName.Split('.');
+										var incrementedNames = info.TagName.Split('.');
 										if (mc[j].Value.Contains(":"))
 										{
-											var tagnames = names1[i].Remove(mc[j].Index);
-											var surplusStr = names1[i].Substring(mc[j].Index + mc[j].Length);
+											var tagnames = incrementedNames[i].Remove(mc[j].Index);
+											var surplusStr = incrementedNames[i].Substring(mc[j].Index + mc[j].Length);
 
 											var indexs = mc[j].Value.Substring(1, mc[j].Length - 2);
 											// A multi-dimension bracket gives one entry per
@@ -132,15 +132,15 @@ namespace FenviDor.Models.HMI
 												var indexSplits = indexs.Split(':');
 												indexSplits[k] = indexSplits[k] + " + 1";
 
-												names1[i] = $"{tagnames}[{string.Join(":", indexSplits)}]{surplusStr}";
-												Items.Add(new NameValuePair(index, string.Join(".", names1)));
+												incrementedNames[i] = $"{tagnames}[{string.Join(":", indexSplits)}]{surplusStr}";
+												Items.Add(new NameValuePair(index, string.Join(".", incrementedNames)));
 												++index;
 											}
 										}
 										else
 										{
-											names1[i] = names1[i].Insert(mc[j].Index + mc[j].Length - 1, " + 1");
-											Items.Add(new NameValuePair(index, string.Join(".", names1)));
+											incrementedNames[i] = incrementedNames[i].Insert(mc[j].Index + mc[j].Length - 1, " + 1");
+											Items.Add(new NameValuePair(index, string.Join(".", incrementedNames)));
 											++index;
 										}
 									}
