@@ -56,12 +56,12 @@ namespace FenviDor.About
                 var vEntity = GetSplashVersion();
                 using (System.Drawing.Font font = new System.Drawing.Font(vEntity.FontName, vEntity.FontSize))
                 {
-                    using (System.Drawing.Graphics g1 = System.Drawing.Graphics.FromImage(bmp))
+                    using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bmp))
                     {
                         var size = System.Windows.Forms.TextRenderer.MeasureText(FullVersion, font);
                         // The version is burned into the bitmap pixels at the configured X and Y,
                         // so it scales with the image.
-                        g1.DrawString(FullVersion, font, vEntity.Bursh, vEntity.X, vEntity.Y);
+                        graphics.DrawString(FullVersion, font, vEntity.Bursh, vEntity.X, vEntity.Y);
                     }
                 }
 

@@ -814,10 +814,10 @@ namespace FenviDor.PatchUpdate
                 // Both strings must parse as a Version with at least three parts: "1.2" makes
                 // ToString(3) throw, and nothing here catches it.
                 Version version = new Version(oldV);
-                Version version2 = new Version(newV);
+                Version newVersion = new Version(newV);
 
                 string vStr1 = version.ToString(3);
-                string vStr2 = version2.ToString(3);
+                string vStr2 = newVersion.ToString(3);
 
                 if (string.Compare(vStr1, vStr2) == 0)
                 {

@@ -225,8 +225,8 @@ namespace FenviDor.PatchUpdate
                 }
 
                 //判断当前补丁版本是否小于或者是等于本地补丁版本
-                var res1 = EqualPatchVersions();
-                if (!res1)
+                var resLocal = EqualPatchVersions();
+                if (!resLocal)
                 {
                     MessageService.ShowWarning(StringParser.Parse("${res:XML.MainMenu.StudioHelp.Firmware.Update.Version.Lower}"));
                     return;

@@ -504,7 +504,7 @@ namespace FenviDor.Project
                 XmlFileModelBase<WatchAddressTableInfo>.TryLoadAsChild(GetFileNameRelativeProject(@"HMI\System\WatchAddressTable.cfg"));
         }
 
-        private void LoadDeviceTagLibrary(IProgressMonitor arg1, double arg2)
+        private void LoadDeviceTagLibrary(IProgressMonitor progressMonitor, double itemCount)
         {
             var filePath = GetFileNameRelativeProject(@"HMI\System\DeviceTagLibrary.cfg");
             // A project without a device tag file gets an empty library rather than a null one.
@@ -518,7 +518,7 @@ namespace FenviDor.Project
             }
         }
 
-        private void LoadFontStyleLibrary(IProgressMonitor arg1, double arg2)
+        private void LoadFontStyleLibrary(IProgressMonitor progressMonitor, double itemCount)
         {
             var filePath = GetFileNameRelativeProject(@"Global\FontStyleLibInfo.cfg");
             // Unlike the device tag library, this part does not check whether the file exists. The

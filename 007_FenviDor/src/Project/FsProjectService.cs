@@ -645,8 +645,8 @@ namespace FenviDor.Project
                             {
                                 var realException = (FsDuplicateDriverException)initException.InnerException;
                                 MessageService.ShowMessage(StringParser.Parse("${res:SoftwareLoading_DuplicateDriver}").FormatWith(realException.OriginalDriver, realException.DuplicateDriver));
-                                Process pro2 = Process.GetCurrentProcess();
-                                pro2.Kill();
+                                Process currentProcess = Process.GetCurrentProcess();
+                                currentProcess.Kill();
                                 return;
                             }
                         }
@@ -654,12 +654,12 @@ namespace FenviDor.Project
 
                     if (businessException.BusinessException is DeviceConfigurationMissingException)
                     {
-                        var businessException2 = (DeviceConfigurationMissingException)businessException.BusinessException;
+                        var missingConfigException = (DeviceConfigurationMissingException)businessException.BusinessException;
                         CurrentProject = null;
                         SetProjectState(ProjectState.ProjectNotLoaded);
                         _projectLock.ReleaseLock();
 
-                        MessageService.ShowMessage(businessException2.Message);
+                        MessageService.ShowMessage(missingConfigException.Message);
                         return;
                     }
                 }
@@ -679,8 +679,8 @@ namespace FenviDor.Project
                     {
                         var realException = (FsDuplicateDriverException)innerException.InnerException;
                         MessageService.ShowMessage(StringParser.Parse("${res:SoftwareLoading_DuplicateDriver}").FormatWith(realException.OriginalDriver, realException.DuplicateDriver));
-                        Process pro3 = Process.GetCurrentProcess();
-                        pro3.Kill();
+                        Process currentProcess = Process.GetCurrentProcess();
+                        currentProcess.Kill();
                         return;
                     }
                 }

@@ -485,12 +485,12 @@ namespace FenviDor.UserInputInfo
         private long GetMemoryTotal()
         {
             long _totalMemory = 0;
-            ManagementClass cimobject1 = new ManagementClass("Win32_PhysicalMemory");
-            ManagementObjectCollection moc1 = cimobject1.GetInstances();
+            ManagementClass memoryClass = new ManagementClass("Win32_PhysicalMemory");
+            ManagementObjectCollection memoryModules = memoryClass.GetInstances();
             double capacity = 0;
             // iCount is incremented but never read. The total does not depend on it.
             int iCount = 0;
-            foreach (ManagementObject mo in moc1)
+            foreach (ManagementObject mo in memoryModules)
             {
                 iCount++;
                 // Capacity is bytes per module. Dividing by 1.0 and rounding to one decimal does
@@ -499,8 +499,8 @@ namespace FenviDor.UserInputInfo
                 capacity = Math.Round(long.Parse(mo.Properties["Capacity"].Value.ToString()) / 1.0, 1);
                 _totalMemory += Convert.ToInt64(capacity);
             }
-            moc1.Dispose();
-            cimobject1.Dispose();
+            memoryModules.Dispose();
+            memoryClass.Dispose();
             return _totalMemory;
         }
 
