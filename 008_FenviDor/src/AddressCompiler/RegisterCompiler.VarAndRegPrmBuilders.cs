@@ -168,49 +168,49 @@ namespace AddressCompiler
             object f, bool g)
         {
             var settings = (IAddressSettings)a;
-            var v0 = new Var();
+            var addressVar = new Var();
             uint nCntVal = 2;
 
-            v0._flag |= 1u << 8;
-            v0._flag |= 1u << 9; // 基础地址
+            addressVar._flag |= 1u << 8;
+            addressVar._flag |= 1u << 9; // 基础地址
 
             if (settings.IsBitAddress())
             {
                 nCntVal++;
-                v0._flag |= 1u << 10;
+                addressVar._flag |= 1u << 10;
             }
             if (settings.IsMultiBit())
             {
                 nCntVal++;
-                v0._flag |= 1u << 11;
+                addressVar._flag |= 1u << 11;
 
                 if (settings.IsSwapped())
                 {
                     nCntVal++;
-                    v0._flag |= 1u << 27;
+                    addressVar._flag |= 1u << 27;
                 }
             }
             if (g && settings.NumberKind() == NumberType.Variable)
             {
                 nCntVal++;
-                v0._flag |= 1u << 28; // 下标地址
+                addressVar._flag |= 1u << 28; // 下标地址
             }
             // The low bits of the flag carry the record count; ORing works only because bits 0 to
             // 7 were still clear. nCntVal reaches at most 6 here.
-            v0._flag |= nCntVal;
+            addressVar._flag |= nCntVal;
 
             if (!settings.IsBcd())
             {
                 AddressType addressType = settings.AddressType;
                 if (addressType == AddressType.Bit)
                 {
-                    v0._flag |= 1u << 13;
-                    v0._flag |= 1u << 16;
+                    addressVar._flag |= 1u << 13;
+                    addressVar._flag |= 1u << 16;
                 }
                 else if (addressType == AddressType.Word)
                 {
-                    ApplyDataKindFlags(settings.DataType.Value, v0);
-                    ApplyDataWidthFlags(settings.DataType.Value, v0);
+                    ApplyDataKindFlags(settings.DataType.Value, addressVar);
+                    ApplyDataWidthFlags(settings.DataType.Value, addressVar);
                 }
             }
             else
@@ -218,31 +218,31 @@ namespace AddressCompiler
                 MultiBitCombineDataType? combine = settings.MultiBitCombine();
                 // BitCombine is encoded as 2 in the kind field at bit 12, any other combine value
                 // as 1; the bit count is placed from bit 16.
-                v0._flag |= (uint)((combine == MultiBitCombineDataType.BitCombine ? 2 : 1) << 12);
-                v0._flag |= (uint)(settings.BitCount().Value << 16);
+                addressVar._flag |= (uint)((combine == MultiBitCombineDataType.BitCombine ? 2 : 1) << 12);
+                addressVar._flag |= (uint)(settings.BitCount().Value << 16);
             }
             if (settings.IsReadOnly())
             {
                 // Index and priority share the field from bit 22; if both flags hold they are ORed
                 // together, not replaced.
-                v0._flag |= settings.Index() << 22;
+                addressVar._flag |= settings.Index() << 22;
             }
             if (settings.IsVisible())
             {
                 uint priority = (uint)settings.Priority();
-                v0._flag |= priority << 22;
+                addressVar._flag |= priority << 22;
             }
 
             // The value array holds one slot fewer than nCntVal, since nCntVal starts at 2 for the
             // base address flags. Example: bit address plus multi-bit gives nCntVal 4, so three
             // slots: main, station, index.
-            v0._val = new uint[(int)nCntVal - 1];
-            v0._val[0] = Convert.ToUInt32(b(settings.MainView())); // 基础地址
+            addressVar._val = new uint[(int)nCntVal - 1];
+            addressVar._val[0] = Convert.ToUInt32(b(settings.MainView())); // 基础地址
             int j = 0;
             if (settings.IsBitAddress())
             {
                 j = 1;
-                v0._val[j] = Convert.ToUInt32(b(settings.StationView()));
+                addressVar._val[j] = Convert.ToUInt32(b(settings.StationView()));
             }
             int k = j + 1;
             if (settings.IsMultiBit())
@@ -254,21 +254,21 @@ namespace AddressCompiler
                     // With swap on, the index view and the precision take the last two of the
                     // slots reserved by the multi-bit and swap counts, so k is advanced twice
                     // before writing.
-                    v0._val[k - 2] = Convert.ToUInt32(b(settings.IndexView()));
-                    v0._val[k - 1] = VarFactory.IntToVar(settings.Precision())._val[0];
+                    addressVar._val[k - 2] = Convert.ToUInt32(b(settings.IndexView()));
+                    addressVar._val[k - 1] = VarFactory.IntToVar(settings.Precision())._val[0];
                 }
                 else
                 {
-                    v0._val[k - 1] = Convert.ToUInt32(b(settings.IndexView()));
+                    addressVar._val[k - 1] = Convert.ToUInt32(b(settings.IndexView()));
                 }
             }
             if (g && settings.NumberKind() == NumberType.Variable)
             {
                 // The sub-index always goes in the last slot, matching bit 28 counted above; both
                 // checks must stay identical or the array size and writes disagree.
-                v0._val[v0._val.Length - 1] = Convert.ToUInt32(b(settings.SubIndexView())); // 下标
+                addressVar._val[addressVar._val.Length - 1] = Convert.ToUInt32(b(settings.SubIndexView())); // 下标
             }
-            return v0;
+            return addressVar;
         }
 
         /// <summary>

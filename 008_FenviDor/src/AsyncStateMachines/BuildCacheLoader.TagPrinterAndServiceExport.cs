@@ -57,13 +57,13 @@ namespace AsyncStateMachines
                 }
 
                 // The .ag file is optional. When it is missing, only the CSV is produced.
-                FileName sourceFile2 = new FileName((string)CombinePathsThree(ToPathString(buildDirectory), agFileDirectory, FormatText("{0}.ag", GetDeviceId2(item))));
-                if (InvokeFileExists(fileService, sourceFile2))
+                FileName agSourceFile = new FileName((string)CombinePathsThree(ToPathString(buildDirectory), agFileDirectory, FormatText("{0}.ag", GetDeviceId2(item))));
+                if (InvokeFileExists(fileService, agSourceFile))
                 {
-                    CopyFileWithParser(fileService, sourceFile2, new FileName((string)CombinePaths(ToPathString(driverDirectory), FormatText("drv_{0}.ag", portId))), configTemplate, false);
+                    CopyFileWithParser(fileService, agSourceFile, new FileName((string)CombinePaths(ToPathString(driverDirectory), FormatText("drv_{0}.ag", portId))), configTemplate, false);
                     if (!IsNullOrEmptyString(ToPathString(targetDirectory)) && InvokeDirectoryExists(fileService, targetDirectory))
                     {
-                        InvokeCopyFile(fileService, sourceFile2, new FileName((string)CombinePaths(ToPathString(targetDirectory), FormatText("drv_{0}.ag", portId))), false);
+                        InvokeCopyFile(fileService, agSourceFile, new FileName((string)CombinePaths(ToPathString(targetDirectory), FormatText("drv_{0}.ag", portId))), false);
                     }
                 }
 

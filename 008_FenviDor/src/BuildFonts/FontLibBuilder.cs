@@ -143,14 +143,14 @@ namespace BuildFonts
 			{
 				// Width and height are cast to ushort, so images wider or taller than 65535 pixels
 				// would wrap.
-				PicFontPrm picFontPrm2 = new PicFontPrm
+				PicFontPrm picFontPrm = new PicFontPrm
 				{
 					_flag = 2048u,
 					_wd = (ushort)bitmapSource.PixelWidth,
 					_ht = (ushort)bitmapSource.PixelHeight
 				};
-				picFontPrm2.Data = ImageHelper.GetAlphaPixels(bitmapSource);
-				return picFontPrm2;
+				picFontPrm.Data = ImageHelper.GetAlphaPixels(bitmapSource);
+				return picFontPrm;
 			}
 			catch
 			{
@@ -172,27 +172,27 @@ namespace BuildFonts
 						cachedPicFontPrm.Data = imageLibData.ByteImage;
 						return cachedPicFontPrm;
 					}
-					PicFontPrm picFontPrm3 = new PicFontPrm
+					PicFontPrm picFontPrm = new PicFontPrm
 					{
 						_flag = 2048u
 					};
 					ImageFontData imageFontData = TextHelper.GetImageFont(imageFontKey.Character, imageFontKey.FontName, imageFontKey.ToNativeFont());
-					picFontPrm3.Data = imageFontData.Data;
-					picFontPrm3.Infos = imageFontData.Infos;
-					return picFontPrm3;
+					picFontPrm.Data = imageFontData.Data;
+					picFontPrm.Infos = imageFontData.Infos;
+					return picFontPrm;
 				}
 				catch
 				{
 					// If the cache lookup or the first redraw throws, the character is redrawn
 					// once more; an exception here is not caught and reaches the caller of Build.
-					PicFontPrm picFontPrm4 = new PicFontPrm
+					PicFontPrm picFontPrm = new PicFontPrm
 					{
 						_flag = 2048u
 					};
 					ImageFontData imageFontData = TextHelper.GetImageFont(imageFontKey.Character, imageFontKey.FontName, imageFontKey.ToNativeFont());
-					picFontPrm4.Data = imageFontData.Data;
-					picFontPrm4.Infos = imageFontData.Infos;
-					return picFontPrm4;
+					picFontPrm.Data = imageFontData.Data;
+					picFontPrm.Infos = imageFontData.Infos;
+					return picFontPrm;
 				}
 			}
 		}

@@ -38,10 +38,10 @@ namespace BuildSegments
 
             // Parameters are added in a fixed order: local ports, networked controllers, Ethernet
             // services, then the keypad.
-            foreach (PortModel current3 in hMIProjectModel.LocalConnectionInfo.UsedPorts)
+            foreach (PortModel port in hMIProjectModel.LocalConnectionInfo.UsedPorts)
             {
-                stringBuilder.Append(current3.PLCID).Append(";");
-                ComPrm item = PortModelExtensions.BuildComParams(current3, buildContext);
+                stringBuilder.Append(port.PLCID).Append(";");
+                ComPrm item = PortModelExtensions.BuildComParams(port, buildContext);
                 comSeg.References.Add(item);
             }
 

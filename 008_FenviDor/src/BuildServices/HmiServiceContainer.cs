@@ -733,17 +733,17 @@ namespace BuildServices
                         num = watchAddressItems.Count + 1;
                     }
 
-                    var operationRecordModel2 = new OperationRecordModel();
+                    var operationRecord = new OperationRecordModel();
 
-                    operationRecordModel2.windowId = windowId;
+                    operationRecord.windowId = windowId;
 
-                    operationRecordModel2.Name = name;
+                    operationRecord.Name = name;
 
-                    operationRecordModel2.Id = num;
+                    operationRecord.Id = num;
 
-                    operationRecordModel2.ComponentId = selectId;
+                    operationRecord.ComponentId = selectId;
 
-                    this.OperationRecords().Add(operationRecordModel2);
+                    this.OperationRecords().Add(operationRecord);
 
                     num++;
                 }

@@ -381,19 +381,19 @@ namespace FontCache
 
             foreach (KeyValuePair<string, string> item in fonts)
             {
-                string fileName2 = Path.GetFileName(item.Key);
-                if (fileName2 == null)
+                string fontFileName = Path.GetFileName(item.Key);
+                if (fontFileName == null)
                     throw new ArgumentNullException("relativeFileName");
 
-                string destFileName = Path.Combine((string)m_fontsFolder, fileName2);
+                string destFileName = Path.Combine((string)m_fontsFolder, fontFileName);
                 // The default font file and "msyh.ttf" are neither copied nor trimmed. They are
                 // still registered below and so still get an id.
-                if (new FileName(item.Key) != fileName && fileName2 != "msyh.ttf")
+                if (new FileName(item.Key) != fileName && fontFileName != "msyh.ttf")
                 {
                     // The marker means that the whole file is needed, so the file is copied
                     // unchanged. A destination file that already exists is left as it is, so each
                     // file is copied at most once per build.
-                    if (item.Value == AllTextMarker && fileName2 != "puhui-regular.ttf") // 全部文本
+                    if (item.Value == AllTextMarker && fontFileName != "puhui-regular.ttf") // 全部文本
                     {
                         if (!File.Exists(destFileName))
                         {
@@ -425,9 +425,9 @@ namespace FontCache
 
                 // The id is keyed by file name only. Two source paths with the same file name
                 // share one id.
-                if (!m_ttfFontFileAndId.ContainsKey(fileName2))
+                if (!m_ttfFontFileAndId.ContainsKey(fontFileName))
                 {
-                    RegisterFontFile(fileName2);
+                    RegisterFontFile(fontFileName);
                 }
             }
         }
@@ -442,11 +442,11 @@ namespace FontCache
         {
             Dictionary<string, string> result = new Dictionary<string, string>();
 
-            var iEnumerable2 = from t in texts
+            var vectorTexts = from t in texts
                                where t.GetFont().FontType == FontType.Vector
                                select t;
 
-            foreach (var item in iEnumerable2)
+            foreach (var item in vectorTexts)
             {
                 // Font names map to file paths through a per-builder cache, so the font file
                 // service is asked at most once per name.

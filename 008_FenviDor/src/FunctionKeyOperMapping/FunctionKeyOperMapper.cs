@@ -211,8 +211,8 @@ namespace FunctionKeyOperMapping
                     // The ExtendedMemory selector is the top byte, as with the other choices. For
                     // example, USB2 gives 1284 | 0x02000000 = 0x02000504.
                     x._flag = 1284;
-                    var x1 = system.ExtendedMemoryPath;
-                    switch (x1)
+                    var memoryPath = system.ExtendedMemoryPath;
+                    switch (memoryPath)
                     {
                         case SwitchExtendedMemoryType.USB1:
                             x._flag |= 0x01000000;

@@ -342,7 +342,7 @@ namespace IndicatorBuilder
         private static StateItmOffsTab StateOffsBuilder4HardCode(ITagPropertyModel tagInfo, GraphPropertyModel graphInfo, IBuildContext context, int length, string readOnlyGraphicsID = null)
         {
             StateItmOffsTab stateItmOffsTab = new StateItmOffsTab();
-            int length2 = tagInfo.TagStateInfos.Count();
+            int stateCount = tagInfo.TagStateInfos.Count();
             for (int i = 0; i < length; i++)
             {
                 StateItm stateItm = new StateItm();
@@ -350,7 +350,7 @@ namespace IndicatorBuilder
                 if (GraphShadowExtensions.HasMatchingState(graphInfo, i))
                     stateItm._flag |= 4u;
 
-                if (i < length2)
+                if (i < stateCount)
                     stateItm._txt = TagTextResolver.GetText(tagInfo, i, context, readOnlyGraphicsID);
 
                 stateItm._shd = GraphShadowExtensions.ComputeShadow(graphInfo, i, context);

@@ -156,8 +156,8 @@ namespace Packaging
 						// step did not fail; IsPackaging is cleared either way.
 						if (!hasErrors && _buildSucceeded)
 						{
-							var viewModel2 = new OpenFileFoderViewModel(viewModel.Model.FolderPath, _stringParser.Parse("${res:Build.PackageToDisk.Finish}"));
-							_windowManager.ShowDialog(viewModel2, null, WindowManagerSettings.DefaultShowDialogSettings);
+							var openFolderViewModel = new OpenFileFoderViewModel(viewModel.Model.FolderPath, _stringParser.Parse("${res:Build.PackageToDisk.Finish}"));
+							_windowManager.ShowDialog(openFolderViewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
 						}
 						IsPackaging = false;
 					}), true);
@@ -388,64 +388,64 @@ namespace Packaging
 							// Each listed image is copied under a fixed name, so the runtime
 							// folder layout stays the same whatever file hwindex.cfg points to;
 							// files listed but absent are skipped silently.
-							string path0 = Path.Combine(binFolder, hwIndex.Fcs);
-							if (File.Exists(path0))
+							string fcsPath = Path.Combine(binFolder, hwIndex.Fcs);
+							if (File.Exists(fcsPath))
 							{
-								File.Copy(path0, Path.Combine(rtFolder, "fcs"), true);
+								File.Copy(fcsPath, Path.Combine(rtFolder, "fcs"), true);
 							}
 						}
 
 						if (hwIndex.Fds != null)
 						{
-							string path1 = Path.Combine(binFolder, hwIndex.Fds);
-							if (File.Exists(path1))
+							string fdsPath = Path.Combine(binFolder, hwIndex.Fds);
+							if (File.Exists(fdsPath))
 							{
-								File.Copy(path1, Path.Combine(rtFolder, "fds"), true);
+								File.Copy(fdsPath, Path.Combine(rtFolder, "fds"), true);
 							}
 						}
 
 						if (hwIndex.Fgui != null)
 						{
-							string path2 = Path.Combine(binFolder, hwIndex.Fgui);
-							if (File.Exists(path2))
+							string fguiPath = Path.Combine(binFolder, hwIndex.Fgui);
+							if (File.Exists(fguiPath))
 							{
-								File.Copy(path2, Path.Combine(rtFolder, "fgui"), true);
+								File.Copy(fguiPath, Path.Combine(rtFolder, "fgui"), true);
 							}
 						}
 
 						if (hwIndex.Floader != null)
 						{
-							string path3 = Path.Combine(binFolder, hwIndex.Floader);
-							if (File.Exists(path3))
+							string floaderPath = Path.Combine(binFolder, hwIndex.Floader);
+							if (File.Exists(floaderPath))
 							{
-								File.Copy(path3, Path.Combine(rtFolder, "floader"), true);
+								File.Copy(floaderPath, Path.Combine(rtFolder, "floader"), true);
 							}
 						}
 
 						if (hwIndex.Fupg != null)
 						{
-							string path4 = Path.Combine(binFolder, hwIndex.Fupg);
-							if (File.Exists(path4))
+							string fupgPath = Path.Combine(binFolder, hwIndex.Fupg);
+							if (File.Exists(fupgPath))
 							{
-								File.Copy(path4, Path.Combine(rtFolder, "fupg"), true);
+								File.Copy(fupgPath, Path.Combine(rtFolder, "fupg"), true);
 							}
 						}
 
 						if (hwIndex.Fble != null)
 						{
-							string path5 = Path.Combine(binFolder, hwIndex.Fble);
-							if (File.Exists(path5))
+							string fblePath = Path.Combine(binFolder, hwIndex.Fble);
+							if (File.Exists(fblePath))
 							{
-								File.Copy(path5, Path.Combine(rtFolder, "fble"), true);
+								File.Copy(fblePath, Path.Combine(rtFolder, "fble"), true);
 							}
 						}
 
 						if (hwIndex.Realfplayerdemo != null)
 						{
-							string path6 = Path.Combine(binFolder, hwIndex.Realfplayerdemo);
-							if (File.Exists(path6))
+							string realfplayerdemoPath = Path.Combine(binFolder, hwIndex.Realfplayerdemo);
+							if (File.Exists(realfplayerdemoPath))
 							{
-								File.Copy(path6, Path.Combine(rtFolder, "realfplayerdemo"), true);
+								File.Copy(realfplayerdemoPath, Path.Combine(rtFolder, "realfplayerdemo"), true);
 							}
 						}
 					}

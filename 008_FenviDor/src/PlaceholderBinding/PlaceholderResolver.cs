@@ -89,7 +89,7 @@ namespace PlaceholderBinding
             out string isEvtItem)
         {
             IEnumerable<IWatchAddressItemModel>
-                wa3 = ((IBuildContext)commandParam).Services.WatchAddressTableBuilder().WatchAddressItems;
+                watchAddressItems = ((IBuildContext)commandParam).Services.WatchAddressTableBuilder().WatchAddressItems;
 
             isEvtItem = "";
 
@@ -103,7 +103,7 @@ namespace PlaceholderBinding
                 foreach (var item in watchAddressItem)
                 {
                     string watchName = item;
-                    if (wa3.FirstOrDefault(x => x.Name == watchName) != null)
+                    if (watchAddressItems.FirstOrDefault(x => x.Name == watchName) != null)
                     {
                         // IndexOf finds the first remaining occurrence, so a name that appears
                         // twice is matched once per listing in the match list, each time at the

@@ -270,8 +270,8 @@ namespace ProjectPacking
             var fileInfo = directoryInfo.GetFiles();
             for (int i = 0; i < fileInfo.Length; i++)
             {
-                var info1 = fileInfo[i];
-                builder.Append(" \"").Append(info1.FullName).Append("\"");
+                var file = fileInfo[i];
+                builder.Append(" \"").Append(file.FullName).Append("\"");
             }
 
             var path = projectDirectory.CombineFile("pack.tar");

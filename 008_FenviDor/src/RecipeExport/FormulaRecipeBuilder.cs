@@ -247,18 +247,18 @@ namespace RecipeExport
                                     // display width.
                                     DataTypeHelper.GetMinMaxValue(out var min, out var max, formulaData.IntergerPlace, formulaData.DecimalPlace, formulaData.DataType.FromDto());
                                     limitData.UseLimit = false;
-                                    var min1 = new VariableData(new VariableDto()
+                                    var minLimitData = new VariableData(new VariableDto()
                                     {
                                         VariableType = VariableTypeDto.Constant,
                                         Constant = min
                                     });
-                                    var max1 = new VariableData(new VariableDto()
+                                    var maxLimitData = new VariableData(new VariableDto()
                                     {
                                         VariableType = VariableTypeDto.Constant,
                                         Constant = max
                                     });
-                                    limitData.MinLimit = min1;
-                                    limitData.MaxLimit = max1;
+                                    limitData.MinLimit = minLimitData;
+                                    limitData.MaxLimit = maxLimitData;
                                 }
 
                                 BitHelper.SetBitOn(ref ip.chnPrm._flag, 13);
@@ -297,33 +297,33 @@ namespace RecipeExport
                                         // The stored project item is matched by the group's Id.
                                         // Every member of the group reads the same stored address
                                         // and is then shifted by its index j.
-                                        var formulaDataInfo1 = formula.FormulaDataInfos.FirstOrDefault(info => info.Id == formulaDataInfo.Id);
+                                        var storedDataInfo = formula.FormulaDataInfos.FirstOrDefault(info => info.Id == formulaDataInfo.Id);
 
-                                        if (formulaDataInfo1 != null)
+                                        if (storedDataInfo != null)
                                         {
-                                            if (formulaDataInfo1.Address != null && formulaDataInfo1.Address.DeviceId != Guid.Empty)
+                                            if (storedDataInfo.Address != null && storedDataInfo.Address.DeviceId != Guid.Empty)
                                             {
                                                 int nOneWords = 0;
                                                 //获取单个数据类型字节
-                                                if (formulaDataInfo1.IsDataGroup)
+                                                if (storedDataInfo.IsDataGroup)
                                                 {
-                                                    nOneWords += formulaDataInfo1.StringLength * formulaDataInfo1.GroupLength;
+                                                    nOneWords += storedDataInfo.StringLength * storedDataInfo.GroupLength;
                                                 }
                                                 else
                                                 {
-                                                    nOneWords += formulaDataInfo1.StringLength;
+                                                    nOneWords += storedDataInfo.StringLength;
                                                 }
                                                 // nOneWords is forced to 1 here, overriding the
                                                 // length computed just above. A string member in a
                                                 // group therefore always uses a one-word address.
                                                 nOneWords = 1;
-                                                if (formulaDataInfo1.IsEnterAddress)
+                                                if (storedDataInfo.IsEnterAddress)
                                                 {
-                                                    var address = formulaDataInfo1.Address.Clone();
+                                                    var address = storedDataInfo.Address.Clone();
 
                                                     #region 设置选择的数据源
 
-                                                    address.DataType = formulaDataInfo1.DataType;
+                                                    address.DataType = storedDataInfo.DataType;
 
                                                     #endregion
                                                     #region 判断位置
@@ -389,7 +389,7 @@ namespace RecipeExport
                                                                     nUseDataCount = 4;
                                                                     break;
                                                                 case DataType.String:
-                                                                    nUseDataCount = formulaDataInfo1.StringLength;
+                                                                    nUseDataCount = storedDataInfo.StringLength;
                                                                     break;
                                                                 case DataType.SByte:
                                                                     nUseDataCount = 1;
@@ -441,7 +441,7 @@ namespace RecipeExport
                                                     else
                                                     {
                                                         #region 2020/01/05  如果在变量标签中没找到 , 地址已断开,错误信息修正
-                                                        address.DataType = formulaDataInfo1.DataType;
+                                                        address.DataType = storedDataInfo.DataType;
                                                         uint nu = Convert.ToUInt32(formulaDataInfo.DataType.GetWordCount() * j);
                                                         address.MainAddress = address.MainAddress + nu;
 
@@ -604,18 +604,18 @@ namespace RecipeExport
                             // branch.
                             DataTypeHelper.GetMinMaxValue(out var min, out var max, formulaDataInfo.IntergerPlace, formulaDataInfo.DecimalPlace, formulaDataInfo.DataType);
                             limitData.UseLimit = false;
-                            var min1 = new VariableData(new VariableDto()
+                            var minLimitData = new VariableData(new VariableDto()
                             {
                                 VariableType = VariableTypeDto.Constant,
                                 Constant = min
                             });
-                            var max1 = new VariableData(new VariableDto()
+                            var maxLimitData = new VariableData(new VariableDto()
                             {
                                 VariableType = VariableTypeDto.Constant,
                                 Constant = max
                             });
-                            limitData.MinLimit = min1;
-                            limitData.MaxLimit = max1;
+                            limitData.MinLimit = minLimitData;
+                            limitData.MaxLimit = maxLimitData;
                         }
 
                         BitHelper.SetBitOn(ref itemPrm.chnPrm._flag, 13);
@@ -661,31 +661,31 @@ namespace RecipeExport
                             var formula = formulaInfo.DataProperty as FormulaDataPropertyInfo;
                             if (formula != null && formula.DisContinNumber == 0)
                             {
-                                var formulaDataInfo1 = formula.FormulaDataInfos.FirstOrDefault(info => info.Id == formulaDataInfo.Id);
+                                var storedDataInfo = formula.FormulaDataInfos.FirstOrDefault(info => info.Id == formulaDataInfo.Id);
 
-                                if (formulaDataInfo1 != null)
+                                if (storedDataInfo != null)
                                 {
-                                    if (formulaDataInfo1.Address != null && formulaDataInfo1.Address.DeviceId != Guid.Empty)
+                                    if (storedDataInfo.Address != null && storedDataInfo.Address.DeviceId != Guid.Empty)
                                     {
                                         int nOneWords = 0;
                                         //获取单个数据类型字节
-                                        if (formulaDataInfo1.IsDataGroup)
+                                        if (storedDataInfo.IsDataGroup)
                                         {
                                             // For a string item the address spans StringLength
                                             // words, or StringLength*GroupLength for a group.
-                                            nOneWords += formulaDataInfo1.StringLength * formulaDataInfo1.GroupLength;
+                                            nOneWords += storedDataInfo.StringLength * storedDataInfo.GroupLength;
                                         }
                                         else
                                         {
-                                            nOneWords += formulaDataInfo1.StringLength;
+                                            nOneWords += storedDataInfo.StringLength;
                                         }
-                                        if (formulaDataInfo1.IsEnterAddress)
+                                        if (storedDataInfo.IsEnterAddress)
                                         {
-                                            var address = formulaDataInfo1.Address.Clone();
+                                            var address = storedDataInfo.Address.Clone();
 
                                             #region 设置选择的数据源
 
-                                            address.DataType = formulaDataInfo1.DataType;
+                                            address.DataType = storedDataInfo.DataType;
 
                                             #endregion
                                             if (formulaDataInfo.DataType == DataType.String)
@@ -837,14 +837,14 @@ namespace RecipeExport
 
                 var formulaId = (a as FormulaModel).Id;
                 var dt = BuildRecipeDataTable(formulaId.ToString(), (a as FormulaModel).FormulaDataInfo.FormulaDataInfos);
-                IFormulaService readonlyFormulaService2 = HmiServices.ProjectService.CurrentProject.Services.FormulaService;
-                Guid id2 = (a as FormulaModel).Id;
-                IFormulaInfo formulaInfo2 = readonlyFormulaService2.GetFormula(Guid.Parse(id2.ToString()));
+                IFormulaService nameFormulaService = HmiServices.ProjectService.CurrentProject.Services.FormulaService;
+                Guid nameFormulaId = (a as FormulaModel).Id;
+                IFormulaInfo nameFormulaInfo = nameFormulaService.GetFormula(Guid.Parse(nameFormulaId.ToString()));
 
                 int isSetRecipeName = 0;
-                if (formulaInfo2 is FormulaInfo f2)
+                if (nameFormulaInfo is FormulaInfo recipeFormula)
                 {
-                    var isSet = f2.FormulaDataInfo.IsSetRecipeName;
+                    var isSet = recipeFormula.FormulaDataInfo.IsSetRecipeName;
                     if (isSet)
                     {
                         isSetRecipeName = 1;
@@ -887,12 +887,12 @@ namespace RecipeExport
 
                 rcpPrm._vars = new VarOffsTab();
 
-                IFormulaService readonlyFormulaService1 = HmiServices.ProjectService.CurrentProject.Services.FormulaService;
-                Guid id1 = (a as FormulaModel).Id;
-                IFormulaInfo formulaInfo1 = readonlyFormulaService1.GetFormula(Guid.Parse(id1.ToString()));
-                if (formulaInfo1 != null)
+                IFormulaService varFormulaService = HmiServices.ProjectService.CurrentProject.Services.FormulaService;
+                Guid varFormulaId = (a as FormulaModel).Id;
+                IFormulaInfo varFormulaInfo = varFormulaService.GetFormula(Guid.Parse(varFormulaId.ToString()));
+                if (varFormulaInfo != null)
                 {
-                    var formula = formulaInfo1.DataProperty as FormulaDataPropertyInfo;
+                    var formula = varFormulaInfo.DataProperty as FormulaDataPropertyInfo;
                     if (formula != null)
                     {
                         // DisContinNumber 1 adds one command address whose word count is the sum
@@ -958,7 +958,7 @@ namespace RecipeExport
                 var titleSeqNo = "组号";
                 var titleGroupName = string.Empty;
                 rcpPrm._titleSeqNo = String.IsNullOrEmpty(titleSeqNo) ? 1 : (x as IBuildContext).Services.ShutdownService().GetStringIndex(titleSeqNo);
-                if (formulaInfo2 is FormulaInfo f3 && f3.FormulaDataInfo.IsSetRecipeName)
+                if (nameFormulaInfo is FormulaInfo titleFormula && titleFormula.FormulaDataInfo.IsSetRecipeName)
                 {
                     titleGroupName = "配方组名称";
                     rcpPrm._titleGroupName = String.IsNullOrEmpty(titleGroupName) ? 1 : (x as IBuildContext).Services.ShutdownService().GetStringIndex(titleGroupName);
@@ -978,7 +978,7 @@ namespace RecipeExport
                             // Each group member becomes its own JSON entry with the member's digit
                             // and limit settings and the group's type and string length.
                             var name = member.Name.TrimEnd(new char[] { }) ?? "";
-                            var info1 = new RecipeDataTypeInfo()
+                            var dataTypeInfo = new RecipeDataTypeInfo()
                             {
                                 Index = y.ToString(),
                                 DataId = member.Id.ToString(),
@@ -991,22 +991,22 @@ namespace RecipeExport
                                 DecimalPlace = member.DecimalPlace,
                                 IsNumericalLimit = member.IsNumericalLimit,
                             };
-                            if (info1.IsNumericalLimit)
+                            if (dataTypeInfo.IsNumericalLimit)
                             {
                                 // Only constant limits are exported. Address-bound limits leave
                                 // MinLimit and MaxLimit unset.
                                 if (member.MaxLimit.VariableType == VariableTypeExtension.ToDto(VariableType.Constant))
                                 {
-                                    info1.MaxIsConstant = true;
-                                    info1.MaxLimit = member.MaxLimit.Constant.ToString();
+                                    dataTypeInfo.MaxIsConstant = true;
+                                    dataTypeInfo.MaxLimit = member.MaxLimit.Constant.ToString();
                                 }
                                 if (member.MinLimit.VariableType == VariableTypeExtension.ToDto(VariableType.Constant))
                                 {
-                                    info1.MinIsConstant = true;
-                                    info1.MinLimit = member.MinLimit.Constant.ToString();
+                                    dataTypeInfo.MinIsConstant = true;
+                                    dataTypeInfo.MinLimit = member.MinLimit.Constant.ToString();
                                 }
                             }
-                            formulaDataInfos.Add(info1);
+                            formulaDataInfos.Add(dataTypeInfo);
                         }
                         continue;
                     }
@@ -1334,13 +1334,13 @@ namespace RecipeExport
                     {
                         var ch = serial;
                         var dataRow = dt.NewRow();
-                        foreach (var col1 in cols)
+                        foreach (var column in cols)
                         {
                             // colName is the item Name trimmed the same way as the column names,
                             // so cells are looked up under the name the column was added with.
-                            var colName = col1.Name.TrimEnd(new char[] { });
+                            var colName = column.Name.TrimEnd(new char[] { });
 
-                            if (col1.Id == "serialNo")
+                            if (column.Id == "serialNo")
                             {
                                 dataRow[serialNo] = serial.Key.AdressNum;
                                 continue;
@@ -1349,7 +1349,7 @@ namespace RecipeExport
                             // A cell is matched by comparing the record's RecipeId with the
                             // column's Id. The serial and recipe-name columns carry fixed Ids
                             // ("serialNo" and a literal), so item Ids must not collide with those.
-                            var recipeData = ch.FirstOrDefault(x => x.RecipeId.ToString() == col1.Id.ToString());
+                            var recipeData = ch.FirstOrDefault(x => x.RecipeId.ToString() == column.Id.ToString());
                             if (recipeData != null)
                             {
                                 try

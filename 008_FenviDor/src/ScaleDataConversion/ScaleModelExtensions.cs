@@ -93,8 +93,8 @@ namespace ScaleDataConversion
 
                 // Every valid path ends in a return inside the inner switch, so no case falls
                 // through to the next scale type.
-                ScaleType local2 = GetScaleType(a);
-                    switch (local2)
+                ScaleType scaleType = GetScaleType(a);
+                    switch (scaleType)
                     {
                         // Vertical leaves bits 8-9 at 0; the `0 << n` ORs change nothing and only
                         // document the zero encoding.

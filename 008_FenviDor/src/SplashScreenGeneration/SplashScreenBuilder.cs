@@ -448,9 +448,9 @@ namespace SplashScreenGeneration
 
                 if (string.IsNullOrEmpty(subRuntime))
                     {
-                    HMIProjectInfo info2 = FsProjectService.GetCurrentHMIInfo();
-                    HMIConfig exInfo2 = info2.HMIConfig;
-                    return exInfo2.Runtime;
+                    HMIProjectInfo projectInfo = FsProjectService.GetCurrentHMIInfo();
+                    HMIConfig hmiConfig = projectInfo.HMIConfig;
+                    return hmiConfig.Runtime;
                     }
                 else
                     {
@@ -466,9 +466,9 @@ namespace SplashScreenGeneration
                     }
                 else
                 {
-                    HMIProjectInfo info3 = FsProjectService.GetCurrentHMIInfo();
-                    HMIConfig exInfo3 = info3.HMIConfig;
-                    return exInfo3.Runtime;
+                    HMIProjectInfo projectInfo = FsProjectService.GetCurrentHMIInfo();
+                    HMIConfig hmiConfig = projectInfo.HMIConfig;
+                    return hmiConfig.Runtime;
                 }
                 }
             }

@@ -116,10 +116,10 @@ namespace SystemSegmentBuild
             }
             catch (Exception)
             {
-                var exception1 = new LocationFrames();
-                RegisterTabItemFrame(exception1, HmiConfigurationLocationTable.Email);
-                RegisterIdentityFrame(exception1, RootLocationTable.Configurations);
-                throw exception1;
+                var locationFrames = new LocationFrames();
+                RegisterTabItemFrame(locationFrames, HmiConfigurationLocationTable.Email);
+                RegisterIdentityFrame(locationFrames, RootLocationTable.Configurations);
+                throw locationFrames;
             }
             
         }

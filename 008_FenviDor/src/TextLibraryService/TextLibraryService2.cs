@@ -126,10 +126,10 @@ namespace TextLibraryService
                         var wordId = Guid.NewGuid();
                         _textLibItmGuids.Add(key, wordId);
 
-                        var id1 = TxtLibItmOffset(result);
-                        _textLibItmOffsets.Add(new ItemStatusKey(wordId, statusId), id1);
+                        var itemOffset = TxtLibItmOffset(result);
+                        _textLibItmOffsets.Add(new ItemStatusKey(wordId, statusId), itemOffset);
 
-                        return new TStr() { _txtId = id1 };
+                        return new TStr() { _txtId = itemOffset };
                     }
                 }
             }

@@ -283,14 +283,14 @@ namespace TrendChartCursorUi
                     result.TitleFonts.Add(new TFont());
 
                     //各言語のフォント取得
-                    var ff1 =
+                    var languageFont =
                         model.TableFontCollection.FirstOrDefault(
                             x => x.Key == languageInfo.Id);
 
                     result.ColumnFonts.Add(
-                        ff1.Value == null
+                        languageFont.Value == null
                         ? FontMapper.BuildTFont(languageInfo.Font, service)
-                        : FontMapper.BuildTFont(ff1.Value, service));
+                        : FontMapper.BuildTFont(languageFont.Value, service));
                 }
             }
 

@@ -156,10 +156,10 @@ namespace WindowBuildHelpers
                 // fresh LocationFrames that points at this window's Normal tab, so callers only
                 // ever see LocationFrames from this method.
                 LogError(GetLogSource(b), GetExceptionMessage(p), p);
-                LocationState.LocationFrames p1 = new LocationState.LocationFrames();
-                SetTabLocation(p1, WindowLocationTable.ProperitesTable.Normal);
-                SetLocationFrame(p1, GetLocationFrame(a));
-                throw p1;
+                LocationState.LocationFrames locationFrames = new LocationState.LocationFrames();
+                SetTabLocation(locationFrames, WindowLocationTable.ProperitesTable.Normal);
+                SetLocationFrame(locationFrames, GetLocationFrame(a));
+                throw locationFrames;
             }
         }
 

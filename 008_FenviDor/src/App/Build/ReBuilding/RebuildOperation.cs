@@ -107,8 +107,8 @@ namespace App.Build.ReBuilding
                                                                     monitor =>
                                                                     {
                                                                         Func<IProgressMonitor, Action<Error>, Task> func =
-                                                                          (monitor1, action) =>
-                                                                          ReBuild(projectFileName, monitor1, action);
+                                                                          (rebuildMonitor, action) =>
+                                                                          ReBuild(projectFileName, rebuildMonitor, action);
                                                                         // The task runs as an observable whose results come
                                                                         // back on the UI thread, so errors shown through the
                                                                         // message service and the IsReBuilding reset happen

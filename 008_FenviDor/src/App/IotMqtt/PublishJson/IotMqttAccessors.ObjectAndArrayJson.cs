@@ -311,7 +311,7 @@ namespace App.IotMqtt.PublishJson
         {
             string itemJson = "";
             StringBuilder stringBuilder = new StringBuilder();
-            string bodu333 = "\"" + xName + "\":[";
+            string arrayJsonPrefix = "\"" + xName + "\":[";
             foreach (var modelData in objList)
             {
                 ArrayItemContext filter = new ArrayItemContext();
@@ -566,9 +566,9 @@ namespace App.IotMqtt.PublishJson
             }
             // As in the object builder, every element carries a trailing comma that is trimmed
             // here. An empty objList gives "xName":[],.
-            bodu333 = bodu333 + stringBuilder.ToString().TrimEnd(',') + "],";
+            arrayJsonPrefix = arrayJsonPrefix + stringBuilder.ToString().TrimEnd(',') + "],";
 
-            return bodu333;
+            return arrayJsonPrefix;
         }
     }
 }

@@ -53,15 +53,15 @@ namespace FenviDor.Build.Commands
 			{
 				return false;
 			}
-			IDownloadOperation requiredService2 = ((ServiceProviderBase)currentProject.Services).GetRequiredService<IDownloadOperation>(null);
-			IBuildOperation requiredService = ((ServiceProviderBase)currentProject.Services).GetRequiredService<IBuildOperation>(null);
-			IRebuildOperation requiredService3 = ((ServiceProviderBase)currentProject.Services).GetRequiredService<IRebuildOperation>(null);
-			ICloudDownloadOperation requiredService4 = ((ServiceProviderBase)currentProject.Services).GetRequiredService<ICloudDownloadOperation>(null);
+			IDownloadOperation downloadOperation = ((ServiceProviderBase)currentProject.Services).GetRequiredService<IDownloadOperation>(null);
+			IBuildOperation buildOperation = ((ServiceProviderBase)currentProject.Services).GetRequiredService<IBuildOperation>(null);
+			IRebuildOperation rebuildOperation = ((ServiceProviderBase)currentProject.Services).GetRequiredService<IRebuildOperation>(null);
+			ICloudDownloadOperation cloudDownloadOperation = ((ServiceProviderBase)currentProject.Services).GetRequiredService<ICloudDownloadOperation>(null);
 			// Enabled only when no build, rebuild, download or cloud download is running, since
 			// any of these would conflict with a new download.
-			if (!requiredService.IsBuilding && !requiredService2.IsDownloading && !requiredService3.IsReBuilding)
+			if (!buildOperation.IsBuilding && !downloadOperation.IsDownloading && !rebuildOperation.IsReBuilding)
 			{
-				return !requiredService4.IsCloudDownloading;
+				return !cloudDownloadOperation.IsCloudDownloading;
 			}
 			return false;
 		}

@@ -62,9 +62,9 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 allBoxesView = allBoxes.Where(item => listSerialNumbers.Contains(item.Box.SerialNumber));
                 foreach (var optionalBoxInfo in allBoxesView)
                 {
-                    var optionalBoxInfo1 = optionalBoxInfo;
+                    var boxInfo = optionalBoxInfo;
                     optionalBoxInfo.Password =
-                        recentBoxes.First(a => a.SerialNumber.Equals(optionalBoxInfo1.Box.SerialNumber)).Password;
+                        recentBoxes.First(a => a.SerialNumber.Equals(boxInfo.Box.SerialNumber)).Password;
                 }
                 // Only boxes that require HMI verification are sent for a server password check.
                 var serverPasswordVerifyDtos = allBoxesView.Where(t => t.Box.HmiVerify).Select(CreateVerifyDto).ToList();

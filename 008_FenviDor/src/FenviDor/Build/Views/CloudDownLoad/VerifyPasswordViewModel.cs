@@ -101,7 +101,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
         {
             if (string.IsNullOrEmpty(pwd)) return string.Empty;
             var current = string.Empty;
-            return MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(pwd)).Aggregate(current, (current1, t) => current1 + t.ToString("X").PadLeft(2,'0'));
+            return MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(pwd)).Aggregate(current, (hex, t) => hex + t.ToString("X").PadLeft(2,'0'));
         }
     }
 }
