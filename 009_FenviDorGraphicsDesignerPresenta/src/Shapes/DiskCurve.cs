@@ -261,10 +261,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             // used.
             var ain = this.SetArc();
 
-            Rect rectcmp1 = rt;
+            Rect scaleImageRect = rt;
 
-            BitmapSource cmp1 = null;
-            Rect rectcmp2 = rt;
+            BitmapSource scaleImage = null;
+            Rect discImageRect = rt;
 
             // Index 0 holds the time scale and index 1 the data scale. An entry stays null when
             // its ScaleParameter is null, and the null is passed on to the layout and drawing
@@ -279,13 +279,13 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 this.SetTimeScaleDefaults();
                 scl[0] = this.ScaleParameterX.GetScalePrm(this.ColorBits);
 
-                // Only the time scale is drawn as a separate image. rectcmp1 receives where it
+                // Only the time scale is drawn as a separate image. scaleImageRect receives where it
                 // goes and stays rt when ScaleParameterX is null.
-                cmp1 = FenviDor.GraphicsDesigner.Presentation.Shapes.Scale.GetScaleBitmapSource(
+                scaleImage = FenviDor.GraphicsDesigner.Presentation.Shapes.Scale.GetScaleBitmapSource(
                     this.ScaleParameterX,
                     this.ColorBits,
                     rt,
-                    out rectcmp1,
+                    out scaleImageRect,
                     true,
                     this.TimeLegth == 1);
             }                
@@ -295,13 +295,13 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 this.SetDataScaleDefaults();
                 scl[1] = this.ScaleParameterY.GetScalePrm(this.ColorBits);
 
-                // The returned bitmap is not kept. Only rectcmp2 is used, to place the disc image,
+                // The returned bitmap is not kept. Only discImageRect is used, to place the disc image,
                 // and the data scale itself reaches FGLDrawDisc through scl[1].
                 FenviDor.GraphicsDesigner.Presentation.Shapes.Scale.GetScaleBitmapSource(
                     this.ScaleParameterY,
                     this.ColorBits,
                     rt,
-                    out rectcmp2,
+                    out discImageRect,
                     false,
                     false);
             }
@@ -310,9 +310,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             // 150 area becomes 200 x 200, so the image can extend past the control's height.
             var allRect = DrawBar.FGLGetRectCmp2LabelEx(rt, ain, scl[1]);
             allRect.Height = allRect.Width;
-            rectcmp2.Height = rectcmp2.Width;
+            discImageRect.Height = discImageRect.Width;
 
-            var cmp2 = BitmapHelper.GetBitmapSource(
+            var discImage = BitmapHelper.GetBitmapSource(
                 allRect.Width,
                 allRect.Height,
                 t =>
@@ -327,7 +327,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                                     };
                         // Width and height are clamped to at least 1, so a control not yet laid
                         // out (0 x 0) is drawn as 1 x 1 and the disc maths never gets a zero size.
-                        var rt1 = new Rect(
+                        var drawRect = new Rect(
                             rt.X, 
                             rt.Y, 
                             rt.Width < 1.0 ? 1.0 : rt.Width,
@@ -345,21 +345,21 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                         var pts = InitPts(chndspprm.Length);
 
                         // 初始化指针坐标
-                        DrawDisk.FGLLoadDiscPts("SIN", rt1, ain, this.Scale, 10, 1, 36, pts, chndspprm.Length);
+                        DrawDisk.FGLLoadDiscPts("SIN", drawRect, ain, this.Scale, 10, 1, 36, pts, chndspprm.Length);
 
                         // The pointer coordinates in pts must be loaded before this call reads
                         // them.
-                        DrawDisk.FGLDrawDisc(rt1, ain, this.Scale, cbg, chndspprm, chndspprm.Length, pts, 36, scl, channelLabels, dspBuf);
+                        DrawDisk.FGLDrawDisc(drawRect, ain, this.Scale, cbg, chndspprm, chndspprm.Length, pts, 36, scl, channelLabels, dspBuf);
                     });
 
             // The time scale is drawn first, so the disc image is painted over it where they
             // overlap.
-            if (cmp1 != null)
+            if (scaleImage != null)
             {
-                drawingContext.DrawImage(cmp1, rectcmp1);
+                drawingContext.DrawImage(scaleImage, scaleImageRect);
             }
 
-            drawingContext.DrawImage(cmp2, rectcmp2);
+            drawingContext.DrawImage(discImage, discImageRect);
         }
 
         /// <summary>

@@ -565,16 +565,16 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         /// </summary>
         private void OnScaleParameterPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
-            ScaleParameter s1 = e.OldValue as ScaleParameter;
-            if (s1 != null)
+            ScaleParameter oldScale = e.OldValue as ScaleParameter;
+            if (oldScale != null)
             {
-                s1.RequestInvalidateVisual -= ScaleParameterRequestInvalidateVisual;
+                oldScale.RequestInvalidateVisual -= ScaleParameterRequestInvalidateVisual;
             }
 
-            ScaleParameter s2 = e.NewValue as ScaleParameter;
-            if (s2 != null)
+            ScaleParameter newScale = e.NewValue as ScaleParameter;
+            if (newScale != null)
             {
-                s2.RequestInvalidateVisual += ScaleParameterRequestInvalidateVisual;
+                newScale.RequestInvalidateVisual += ScaleParameterRequestInvalidateVisual;
             }
 
             // A repaint is always requested here, because the scale is drawn whether or not
@@ -645,12 +645,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             met.AxisBackgroundColor = Colors.Red;
             met.StartAngle = 270;
 
-            Rect rect1 = new Rect(0, 0, 96, 96);
+            Rect previewRect = new Rect(0, 0, 96, 96);
             // In the preview, the axis is placed 25 pixels above the bottom edge rather than at
             // the centre, leaving room for the long needle.
-            TPoint axisPt = new TPoint((rect1.X + rect1.Width) / 2 - 1.0, (rect1.Y + rect1.Height) - 25);
+            TPoint axisPt = new TPoint((previewRect.X + previewRect.Width) / 2 - 1.0, (previewRect.Y + previewRect.Height) - 25);
             Rect r;
-            return GetMeterBitmapSource(met, axisPt, rect1, out r);
+            return GetMeterBitmapSource(met, axisPt, previewRect, out r);
         }
 
         /// <summary>

@@ -874,7 +874,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                                       pieChart.ActualWidth.SafeRoundToInt32(),
                                       pieChart.ActualHeight.SafeRoundToInt32()))
                                     {
-                                        var dsp2 = new DspBuf
+                                        var pictureDsp = new DspBuf
                                         {
                                             _rt = new TRect(0, 0, resizedBitmapData.Bitmap.Width,
                                                 resizedBitmapData.Bitmap.Height),
@@ -889,7 +889,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                                         },
                                             pieChart.ColorBits);
 
-                                        DrawPic.FGLDrawPic(TRect.ConvertFrom(rt), dsp2, param, dsp);
+                                        DrawPic.FGLDrawPic(TRect.ConvertFrom(rt), pictureDsp, param, dsp);
                                     }
                                 }
                             }

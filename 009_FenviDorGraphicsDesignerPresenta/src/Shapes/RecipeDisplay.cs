@@ -578,7 +578,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 			});
 			drawingContext.DrawImage(listImg, listRt);
 
-			int i1 = 0;
+			int placedCount = 0;
 			// The strip is 50 high for buttons only, 80 when the status line is added under
 			// buttons (buttons at y 2, status at y 52), and 30 for the status line alone. The 30
 			// case still lays out a 45-high status box, which overhangs this strip.
@@ -613,12 +613,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 				if (this.ButtonAdd)
 				{
 					isbuttonRt = true;
-					// i1 counts placed blocks. Below 6 the next button stays on the first row at y
+					// placedCount counts placed blocks. Below 6 the next button stays on the first row at y
 					// 2; the first placed button resets x to 0.
-					if (i1 < 6)
+					if (placedCount < 6)
 					{
 						y = 2;
-						if (i1 == 0)
+						if (placedCount == 0)
 						{
 							x = 0;
 						}
@@ -632,7 +632,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						x = 0;
 						y += 70;
 					}
-					i1++;
+					placedCount++;
 					var rectX = buttonRt.X + x;
 					var rectY = buttonRt.Y + y;
 					var rectWidth = 45;
@@ -683,10 +683,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 				if (this.ButtonDelete)
 				{
 					isbuttonRt = true;
-					if (i1 < 6)
+					if (placedCount < 6)
 					{
 						y = 2;
-						if (i1 == 0)
+						if (placedCount == 0)
 						{
 							x = 0;
 						}
@@ -700,7 +700,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						x = 0;
 						y += 70;
 					}
-					i1++;
+					placedCount++;
 					var rectX = buttonRt.X + x + 0;
 					var rectY = buttonRt.Y + y;
 					var rectWidth = 45;
@@ -740,10 +740,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 				if (this.ButtonCopy)
 				{
 					isbuttonRt = true;
-					if (i1 < 6)
+					if (placedCount < 6)
 					{
 						y = 2;
-						if (i1 == 0)
+						if (placedCount == 0)
 						{
 							x = 0;
 						}
@@ -757,7 +757,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						x = 0;
 						y += 70;
 					}
-					i1++;
+					placedCount++;
 					var rectX = buttonRt.X + x;
 					var rectY = buttonRt.Y + y;
 					var rectWidth = 45;
@@ -797,10 +797,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 				if (this.ButtonSave)
 				{
 					isbuttonRt = true;
-					if (i1 < 6)
+					if (placedCount < 6)
 					{
 						y = 2;
-						if (i1 == 0)
+						if (placedCount == 0)
 						{
 							x = 0;
 						}
@@ -814,7 +814,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						x = 0;
 						y += 70;
 					}
-					i1++;
+					placedCount++;
 					var rectX = buttonRt.X + x;
 					var rectY = buttonRt.Y + y;
 					var rectWidth = 45;
@@ -855,10 +855,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 				if (this.ButtonDownload)
 				{
 					isbuttonRt = true;
-					if (i1 < 6)
+					if (placedCount < 6)
 					{
 						y = 2;
-						if (i1 == 0)
+						if (placedCount == 0)
 						{
 							x = 0;
 						}
@@ -872,7 +872,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						x = 0;
 						y += 70;
 					}
-					i1++;
+					placedCount++;
 					var rectX = buttonRt.X + x;
 					var rectY = buttonRt.Y + y;
 					var rectWidth = 45;
@@ -913,10 +913,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 				if (this.ButtonUpload)
 				{
 					isbuttonRt = true;
-					if (i1 < 6)
+					if (placedCount < 6)
 					{
 						y = 2;
-						if (i1 == 0)
+						if (placedCount == 0)
 						{
 							x = 0;
 						}
@@ -930,7 +930,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						x = 0;
 						y += 70;
 					}
-					i1++;
+					placedCount++;
 					var rectX = buttonRt.X + x;
 					var rectY = buttonRt.Y + y;
 					var rectWidth = 45;
@@ -974,7 +974,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 				if (this.StatusPrompt)
 				{
 					isbuttonRt = true;
-					if (i1 > 0)
+					if (placedCount > 0)
 					{
 						x = 0;
 						y += 50;
@@ -984,7 +984,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						x = 0;
 						y = 0;
 					}
-					i1++;
+					placedCount++;
 					var rectX = buttonRt.X + x;
 					var rectY = buttonRt.Y + y;
 					var rectWidth = 130;
@@ -1153,17 +1153,17 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 		/// </summary>
 		private static DspBufSource GetTextDspBuf(string text, FontParameter font, Brush backgroundBrush, bool isTitle, bool isCustomColor, string columnColor, bool isAdditionalSpace = false, int additionalSpace = 0)
 		{
-			var font2 = FontParameter.GetCopy(font);
+			var fontCopy = FontParameter.GetCopy(font);
 			if (!isTitle && isCustomColor)
 			{
-				font2.FontColor = ColorHelper.GetColor(columnColor);
+				fontCopy.FontColor = ColorHelper.GetColor(columnColor);
 			}
 			// Mirror-script text is rendered through WPF formatted text and copied into a 32-bit
 			// buffer. Each row is widened by additionalSpace when isAdditionalSpace is set, and the
 			// buffer is allocated at the widened size so the copy fits.
 			if (text.ContainsMirrorTexts())
 			{
-				var bitmapSource = font2.GetFormattedText(text).GetTextImage(backgroundBrush);
+				var bitmapSource = fontCopy.GetFormattedText(text).GetTextImage(backgroundBrush);
 				var pixels = bitmapSource.GetPixels();
 				var width = isAdditionalSpace ? bitmapSource.PixelWidth + additionalSpace : bitmapSource.PixelWidth;
 				var buffer = new byte[width * 4 * bitmapSource.PixelHeight];
@@ -1175,7 +1175,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 				Marshal.Copy(buffer, 0, src.Pointer, buffer.Length);
 				return src;
 			}
-			return text.GetTextBitmap(font2, isAdditionalSpace, additionalSpace);
+			return text.GetTextBitmap(fontCopy, isAdditionalSpace, additionalSpace);
 		}
 
 		/// <summary>

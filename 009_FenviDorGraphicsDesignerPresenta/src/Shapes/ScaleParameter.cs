@@ -582,9 +582,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         /// </summary>
         public double[] GetLmt()
         {
-            var val1 = MinValueType == ScaleValueType.Constant ? IsFloat ? MinValue : MinValue / Math.Pow(10, MarkDecimalLength) : 0;
-            var val2 = MaxValueType == ScaleValueType.Constant ? IsFloat ? MaxValue : MaxValue / Math.Pow(10, MarkDecimalLength) : 0;
-            return new[] { val1, val2 };
+            var minLimit = MinValueType == ScaleValueType.Constant ? IsFloat ? MinValue : MinValue / Math.Pow(10, MarkDecimalLength) : 0;
+            var maxLimit = MaxValueType == ScaleValueType.Constant ? IsFloat ? MaxValue : MaxValue / Math.Pow(10, MarkDecimalLength) : 0;
+            return new[] { minLimit, maxLimit };
         }
 
         /// <summary>

@@ -523,17 +523,17 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
 			else {
 				//因此，如果上下按钮只有一个的话，滚动条的高度就要加上按钮的高度
 				if (selectedItemHeight > 0) {
-					var scrollButtonPrm1 = new ScrollButtonPrm();
-					BitHelper.SetBits(ref scrollButtonPrm1._flag, 0, 4, (int)ComboBitNo.Scroll__Double_None);
-					scrollButtonPrm1._rt = TRect.ConvertFrom(new Rect(startPointX, (scrollBarHeight + 1),
+					var scrollButtonPrm = new ScrollButtonPrm();
+					BitHelper.SetBits(ref scrollButtonPrm._flag, 0, 4, (int)ComboBitNo.Scroll__Double_None);
+					scrollButtonPrm._rt = TRect.ConvertFrom(new Rect(startPointX, (scrollBarHeight + 1),
 					                                            scrollBarWidth, selectedItemHeight - 2));
-					Win32.Functions.DrawScrollBar.FGLDrawScrollButton(scrollButtonPrm1, dsp);
+					Win32.Functions.DrawScrollBar.FGLDrawScrollButton(scrollButtonPrm, dsp);
 				}
-				var scrollBarPrm1 = new ScrollBarPrm();
-				BitHelper.SetBits(ref scrollBarPrm1._flag, 0, 4, (int)ComboBitNo.Scroll__Double);
-				scrollBarPrm1._rt = TRect.ConvertFrom(new Rect(startPointX, 0,
+				var scrollBarPrm = new ScrollBarPrm();
+				BitHelper.SetBits(ref scrollBarPrm._flag, 0, 4, (int)ComboBitNo.Scroll__Double);
+				scrollBarPrm._rt = TRect.ConvertFrom(new Rect(startPointX, 0,
 				                                         scrollBarWidth, scrollBarHeight));
-				Win32.Functions.DrawScrollBar.FGLDrawScrollBar(scrollBarPrm1, dsp);
+				Win32.Functions.DrawScrollBar.FGLDrawScrollBar(scrollBarPrm, dsp);
 			}
 		}
 

@@ -79,13 +79,13 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Functions
         public static void FGLDrawListEx(TLangStr[][] strs, int nRow, int nCol, TBrush[][] brhs, ListPrm prm, DspBuf dsp)
         {
             var intPtrs = new IntPtr[nRow];//m行
-            var intPtrs2 = new IntPtr[nRow];//m行
+            var brushPtrs = new IntPtr[nRow];//m行
             try
             {
                 GetStrings(strs, nCol, intPtrs);
                 // The strings and brushes go into separate row tables, so both must be freed.
-                GetBrushes(brhs, nCol, intPtrs2);
-                FGLDrawListEx(intPtrs, nRow, nCol, intPtrs2, ref prm, ref dsp);
+                GetBrushes(brhs, nCol, brushPtrs);
+                FGLDrawListEx(intPtrs, nRow, nCol, brushPtrs, ref prm, ref dsp);
             }
             catch (Exception e)
             {
@@ -98,7 +98,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Functions
             finally
             {
                 FreeIntPtrArray(intPtrs);
-                FreeIntPtrArray(intPtrs2);
+                FreeIntPtrArray(brushPtrs);
             }
         }
 

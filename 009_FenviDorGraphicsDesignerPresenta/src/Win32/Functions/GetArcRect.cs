@@ -21,10 +21,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Functions {
         /// </summary>
         public static Rect FGLGetArcRect(Rect rt, double startAngle, double endAngle, DrawPrm prm) {
             try {
-                var rt1 = TRect.ConvertFrom(rt);
+                var nativeRect = TRect.ConvertFrom(rt);
                 var arc = new TArc { _ang1 = startAngle.SafeRoundToInt16(), _ang2 = endAngle.SafeRoundToInt16() };
 
-                var retRt = FGLGetArcRect(rt1, arc, ref prm);
+                var retRt = FGLGetArcRect(nativeRect, arc, ref prm);
 
                 return retRt.ConvertTo();
             } catch (Exception ex) {

@@ -18,10 +18,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Functions {
 
         public static Rect FGLGetSectorRect(Rect rt, double startAngle, double endAngle, DrawPrm prm) {
             try {
-                var rt1 = TRect.ConvertFrom(rt);
+                var nativeRect = TRect.ConvertFrom(rt);
                 var arc = new TArc { _ang1 = startAngle.SafeRoundToInt16(), _ang2 = endAngle.SafeRoundToInt16() };
 
-                var retRt = FGLGetPieRect(rt1, arc, 0, ref prm);
+                var retRt = FGLGetPieRect(nativeRect, arc, 0, ref prm);
 
                 return retRt.ConvertTo();
             } catch (Exception ex) {
@@ -39,10 +39,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Functions {
         /// </summary>
         public static Rect FGLGetSectorRingRect(Rect rt, double startAngle, double endAngle, int sacle, DrawPrm prm) {
             try {
-                var rt1 = TRect.ConvertFrom(rt);
+                var nativeRect = TRect.ConvertFrom(rt);
                 var arc = new TArc { _ang1 = startAngle.SafeRoundToInt16(), _ang2 = endAngle.SafeRoundToInt16() };
 
-                var retRt = FGLGetPieRect(rt1, arc, sacle, ref prm);
+                var retRt = FGLGetPieRect(nativeRect, arc, sacle, ref prm);
 
                 return retRt.ConvertTo();
             } catch (Exception ex) {

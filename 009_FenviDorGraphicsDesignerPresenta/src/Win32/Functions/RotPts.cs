@@ -49,10 +49,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Functions {
                     tp[i] = TPoint.ConvertFrom(points[i]);
                 }
 
-                var tp1 = FGLRotPts(tp, prm);
+                var rotatedPts = FGLRotPts(tp, prm);
                 var retP = new Point[nPts];
                 for (var i = 0; i < nPts; i++) {
-                    retP[i] = tp1[i].ConvertTo();
+                    retP[i] = rotatedPts[i].ConvertTo();
                 }
 
                 return retP;
