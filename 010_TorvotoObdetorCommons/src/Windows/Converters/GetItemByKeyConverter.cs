@@ -18,7 +18,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Converters
 			{
 				return DependencyProperty.UnsetValue;
 			}
-			var targetType2 = target.GetType();
+			var targetObjectType = target.GetType();
 			var key = values[1];
 			if(key == null)
 			{
@@ -29,10 +29,10 @@ namespace Torvoto.Obdetor.Commons.Windows.Converters
 			if(methodName == null || methodName.EndsWith( "[]" ))
 			{
 				methodName = methodName == null ? "Item" : methodName.Substring( 0, methodName.Length - 2 );
-				return targetType2.GetProperty( methodName, null, new[] { keyType } ).GetGetMethod().Invoke( target, new[] { key } );
+				return targetObjectType.GetProperty( methodName, null, new[] { keyType } ).GetGetMethod().Invoke( target, new[] { key } );
 			}
 
-			return targetType2.GetMethod( methodName ).Invoke( target, new[] { key } );
+			return targetObjectType.GetMethod( methodName ).Invoke( target, new[] { key } );
 		}
 
 		public override object ProvideValue( IServiceProvider serviceProvider )
