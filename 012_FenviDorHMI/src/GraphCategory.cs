@@ -335,11 +335,11 @@ namespace FenviDor.HMI
             {
                 thumbnailDic.Clear();
                 var taskDir = HmiServices.ProjectService.CurrentProject?.ProjectInformation.ProjectDirectory;
-                var thumbnailDic1 = DataContractSerializerHelper.LoadDto<Dictionary<Guid, String>>(
+                var loadedThumbnails = DataContractSerializerHelper.LoadDto<Dictionary<Guid, String>>(
                     Path.Combine(Path.Combine(Path.Combine(
                     taskDir != null ? (string)taskDir : string.Empty, @"HMI\Lib\Graphics"), "Thumbnails")
                     , "ThumbnailConfigs.xml"));
-                return GetGraphCategoryByFileName(thumbnailDic1.ContainsKey(graphID) ? thumbnailDic1[graphID] : string.Empty);
+                return GetGraphCategoryByFileName(loadedThumbnails.ContainsKey(graphID) ? loadedThumbnails[graphID] : string.Empty);
             }
         }
 
