@@ -231,7 +231,7 @@ namespace FenviDor.HMIWizard
                 });
             BusinessRules.AddRule(rule);
 
-            var rule2 = new Lambda(PLCIDProperty, c =>
+            var plcIdRule = new Lambda(PLCIDProperty, c =>
                 {
                     var model = (EthernetServiceInfo)c.Target;
                     if(model.PLCID <= 0)
@@ -248,7 +248,7 @@ namespace FenviDor.HMIWizard
                         c.AddErrorResult(PLCIDProperty, ICSharpCode.Core.StringParser.Parse($"OPCUA服务已存在"));
                     }
                 });
-            BusinessRules.AddRule(rule2);
+            BusinessRules.AddRule(plcIdRule);
         }
 
         protected override void PropertyHasChanged(IPropertyInfo property)

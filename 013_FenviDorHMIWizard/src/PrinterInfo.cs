@@ -250,11 +250,11 @@ namespace FenviDor.HMIWizard
                 if (HmiServices.ProjectService.CurrentProject == null)
                     return;
                 IDeviceService ds = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
-                bool a1 = ds.ObservableDevices.Any(device => device.DeviceType == DeviceType.COM && device.Name.Contains(info.Tongxun));
-                bool a2 = ds.ObservableDevices.Any(keyboard => keyboard.DeviceType == DeviceType.Keyboard && keyboard.Name.Contains(info.Tongxun));
-                if (a1 && info.IsUsePrint)
+                bool hasComDevice = ds.ObservableDevices.Any(device => device.DeviceType == DeviceType.COM && device.Name.Contains(info.Tongxun));
+                bool hasKeyboardDevice = ds.ObservableDevices.Any(keyboard => keyboard.DeviceType == DeviceType.Keyboard && keyboard.Name.Contains(info.Tongxun));
+                if (hasComDevice && info.IsUsePrint)
                     t.AddErrorResult(StringParser.Parse("${res:PrinterServiceComUnused}").FormatWith(info.Tongxun));
-                else if (info.IsUsePrint && a2)
+                else if (info.IsUsePrint && hasKeyboardDevice)
                     t.AddErrorResult(StringParser.Parse("${res:EnsureKeyboardComPortUnused}").FormatWith(info.Tongxun));
             }));
             base.AddBusinessRules();

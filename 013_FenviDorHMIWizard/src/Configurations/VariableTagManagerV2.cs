@@ -1653,7 +1653,7 @@ namespace FenviDor.HMIWizard.Configurations
         {
             foreach (var item in tagListItemV2s)
             {
-                var parentFullName2 = parentId == Guid.Empty ? item.Name : parentFullName + "." + item.Name;
+                var itemFullName = parentId == Guid.Empty ? item.Name : parentFullName + "." + item.Name;
                 var itemId = Guid.Parse(item.Id);
                 item.Id = Guid.NewGuid().ToString();
                 var structVariable2s = new List<VariableTagListItemV2>();
@@ -1664,7 +1664,7 @@ namespace FenviDor.HMIWizard.Configurations
                         VariableTagListItemV2 copyItem = child.DeepCopy();
                         structVariable2s.Add(copyItem);
                     }
-                    this.UpdateStructTagIdPartId(Guid.Parse(item.Id), parentFullName2, ref structVariable2s, structVariableTagDic, additionalStorageModifiedTags);
+                    this.UpdateStructTagIdPartId(Guid.Parse(item.Id), itemFullName, ref structVariable2s, structVariableTagDic, additionalStorageModifiedTags);
                     additionalStorageModifiedTags.Add(Guid.Parse(item.Id), new List<VariableTagListItemV2>(structVariable2s));
                 }
                 else if (additionalStorageModifiedTags.ContainsKey(itemId))
@@ -1674,11 +1674,11 @@ namespace FenviDor.HMIWizard.Configurations
                         VariableTagListItemV2 copyItem = child.DeepCopy();
                         structVariable2s.Add(copyItem);
                     }
-                    this.UpdateStructTagIdPartId(Guid.Parse(item.Id), parentFullName2, ref structVariable2s, structVariableTagDic, additionalStorageModifiedTags);
+                    this.UpdateStructTagIdPartId(Guid.Parse(item.Id), itemFullName, ref structVariable2s, structVariableTagDic, additionalStorageModifiedTags);
                     additionalStorageModifiedTags.Add(Guid.Parse(item.Id), new List<VariableTagListItemV2>(structVariable2s));
                 }
                 item.ParentId = parentId.ToString();
-                item.FullName = parentFullName2;
+                item.FullName = itemFullName;
             }
         }
 
