@@ -232,9 +232,9 @@ namespace FenviDor.Pads.ReferenceList
 			IsInvalid = referenceKeys.Any ( x => x.IsInvalid ) ;
 			RefreshItems ( ) ;
 
-			foreach ( var referenceKey1 in enumerable )
+			foreach ( var key in enumerable )
 			{
-				SubscribeEvents ( referenceKey1 ) ;
+				SubscribeEvents ( key ) ;
 			}
 		}
 
@@ -1000,9 +1000,9 @@ namespace FenviDor.Pads.ReferenceList
 				case NotifyCollectionChangedAction.Remove :
 					for ( int i = 0 ; i < notifyCollectionChangedEventArgs.OldItems.Count ; i++ )
 					{
-						int i1 = notifyCollectionChangedEventArgs.OldStartingIndex ;
+						int oldStartingIndex = notifyCollectionChangedEventArgs.OldStartingIndex ;
 						// Removals at an index outside Items are ignored rather than throwing.
-						if ( i1 < Items.Count && i1 >= 0 )
+						if ( oldStartingIndex < Items.Count && oldStartingIndex >= 0 )
 						{
 							Items.RemoveAt ( notifyCollectionChangedEventArgs.OldStartingIndex ) ;
 						}

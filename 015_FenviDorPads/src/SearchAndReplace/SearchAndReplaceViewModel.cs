@@ -498,7 +498,7 @@ namespace FenviDor.Pads.SearchAndReplace
                 // Results are marshalled to the UI thread because they are added to a collection
                 // bound to the list.
                 var r = ReactiveExtensions.CreateObservable<TextSearchResult>(
-                    (monitor1, action) => SearchManager.SearchAsync(_project, searchOption, monitor1, action), monitor)
+                    (searchMonitor, action) => SearchManager.SearchAsync(_project, searchOption, searchMonitor, action), monitor)
                     .ObserveOnUiThread();
 
                 r.Subscribe(result => textSearchResults.Add(new TextSearchResultImpl(result)),
