@@ -811,37 +811,37 @@ namespace FenviDor.Hmi.Address
                                 for (int i = 0; i < item.GroupLength; i++)
                                 {
                                     sernumber++;
-                                    RecipeDataInfo re1 = new RecipeDataInfo();
-                                    re1.Id = attribute.Id;
+                                    RecipeDataInfo recipeDataInfo = new RecipeDataInfo();
+                                    recipeDataInfo.Id = attribute.Id;
                                     // Each group element gets a key of id, element index and
                                     // running serial number, so repeated ids stay distinct across
                                     // elements and across data items.
-                                    re1.UnionKey = attribute.Id.ToString() + "_" + i + "_" + sernumber; //唯一Key值，一般构成形式为：id_index
-                                    re1.AdressNum = attribute.AdressNum;
-                                    re1.SerialNumber = sernumber;
-                                    re1.Name = attribute.Name + string.Format("[{0}]", i);
-                                    re1.DisContinNumber = attribute.DisContinNumber;
+                                    recipeDataInfo.UnionKey = attribute.Id.ToString() + "_" + i + "_" + sernumber; //唯一Key值，一般构成形式为：id_index
+                                    recipeDataInfo.AdressNum = attribute.AdressNum;
+                                    recipeDataInfo.SerialNumber = sernumber;
+                                    recipeDataInfo.Name = attribute.Name + string.Format("[{0}]", i);
+                                    recipeDataInfo.DisContinNumber = attribute.DisContinNumber;
                                     // IndexAddress and RecipePath both end in the raw number, so
                                     // an item matched later by RecipePath keeps its running
                                     // position in the recipe.
-                                    re1.IndexAddress = string.Format("{0}_{1}_{2}", attribute.IndexAddress, i, Stringk + GroNumber);
+                                    recipeDataInfo.IndexAddress = string.Format("{0}_{1}_{2}", attribute.IndexAddress, i, Stringk + GroNumber);
                                     // The recipe address index is zero-based, one less than the
                                     // one-based serial number.
-                                    re1.RecipeAddress = string.Format("RPWI_{0}_{1}", formulaItem.DataProperty.FormulaName, sernumber - 1);
-                                    re1.RecipePath = string.Format("{0}_{1}_{2}", attribute.Id, i, Stringk + GroNumber);
-                                    re1.IsDataGroup = true;
+                                    recipeDataInfo.RecipeAddress = string.Format("RPWI_{0}_{1}", formulaItem.DataProperty.FormulaName, sernumber - 1);
+                                    recipeDataInfo.RecipePath = string.Format("{0}_{1}_{2}", attribute.Id, i, Stringk + GroNumber);
+                                    recipeDataInfo.IsDataGroup = true;
                                     // The raw number runs on from the previous entry: the previous
                                     // raw number plus the previous string length. Example: three
                                     // group elements with StringLength 2 get raw numbers 0, 2 and
                                     // 4.
-                                    re1.AddressRawNumber = Stringk + GroNumber;
+                                    recipeDataInfo.AddressRawNumber = Stringk + GroNumber;
                                     Stringk = stringLen / attribute.GroupLength;
-                                    GroNumber = re1.AddressRawNumber;
+                                    GroNumber = recipeDataInfo.AddressRawNumber;
                                     if (DisContinNumber == 0)
                                     {
                                         // With continuous addressing, each element is addressed by
                                         // its own index from the item's base address.
-                                        re1.AddressName = attribute.Address.GetRegAbbreviation(Convert.ToUInt32(i));
+                                        recipeDataInfo.AddressName = attribute.Address.GetRegAbbreviation(Convert.ToUInt32(i));
                                     }
                                     else
                                     {
@@ -850,10 +850,10 @@ namespace FenviDor.Hmi.Address
                                         // word count of its type times the element index. Example:
                                         // AdressNum 10, a two-word type and element 3 give offset
                                         // 16.
-                                        re1.AddressName = commandOperationAddress.GetRegAbbreviation(Convert.ToUInt32(attribute.AdressNum + (attribute.DataType.GetWordCount()) * i));
+                                        recipeDataInfo.AddressName = commandOperationAddress.GetRegAbbreviation(Convert.ToUInt32(attribute.AdressNum + (attribute.DataType.GetWordCount()) * i));
                                     }
-                                    re1.DataType = attribute.DataType;
-                                    FormulaDataInfos.Add(re1);
+                                    recipeDataInfo.DataType = attribute.DataType;
+                                    FormulaDataInfos.Add(recipeDataInfo);
                                 }
                             }
                             else

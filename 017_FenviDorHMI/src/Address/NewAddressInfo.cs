@@ -758,8 +758,8 @@ namespace FenviDor.Hmi.Address
                     // Scales the word count by the change in type size: OccupiedWord 6 going from
                     // a 2-word type to a 1-word type gives 6 * 1 / 2 = 3. A result of 0 (1 * 1 /
                     // 2) is raised to 1, so at least one word stays occupied.
-                    var count1 = info.OccupiedWord * curWordCount / preWordCount;
-                    info.AddOutValueAndSyncData(ctx, OccupiedWordProperty, count1 == 0 ? 1 : count1);
+                    var newOccupiedWords = info.OccupiedWord * curWordCount / preWordCount;
+                    info.AddOutValueAndSyncData(ctx, OccupiedWordProperty, newOccupiedWords == 0 ? 1 : newOccupiedWords);
                 }
                 // The new type is remembered only after the ratio is taken, because the next
                 // change must scale from this type and not from an older one.

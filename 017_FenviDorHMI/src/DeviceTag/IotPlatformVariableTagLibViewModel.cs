@@ -1179,7 +1179,7 @@ namespace FenviDor.Hmi.DeviceTag
                 // The path is resolved below the root's first child, not the root itself.
                 if (VariableTagTreeNodes.Children[0] is VariableTagTreeNode node)
                 {
-                    List<string> names2 = new List<string>();
+                    List<string> splitNames = new List<string>();
                     foreach (var tmpName in names)
                     {
                         var name = tmpName.Replace(VariableTagUtil.TempPrefixDot, "."); //处理字符串中".xxx" "."替换为VariableTagUtil.TempPrefixDot
@@ -1189,20 +1189,20 @@ namespace FenviDor.Hmi.DeviceTag
                         if (name.EndsWith("]"))
                         {
                             int splitIdx = name.IndexOf("[");
-                            var name1 = name.Substring(0, splitIdx);
+                            var baseName = name.Substring(0, splitIdx);
                             var nameIdx = name.Substring(splitIdx);
-                            names2.Add(name1);
-                            names2.Add(nameIdx);
+                            splitNames.Add(baseName);
+                            splitNames.Add(nameIdx);
                         }
                         else
                         {
-                            names2.Add(name);
+                            splitNames.Add(name);
                         }
                     }
                     var tmpNode = node;
                     // Each segment descends one level. When no child matches, the walk stays on
                     // the current node, so the deepest matched ancestor ends up selected.
-                    foreach (var name in names2)
+                    foreach (var name in splitNames)
                     {
                         tmpNode.Expand();
                         foreach (var item in tmpNode.Children)
@@ -1219,7 +1219,7 @@ namespace FenviDor.Hmi.DeviceTag
                                 // Matches children whose TagName carries the array suffix. Only
                                 // the last segment is tried as the suffix, e.g. "Arr" + "[2]"
                                 // matches a child named "Arr[2]".
-                                if (chds.TagName == name + names2[names2.Count - 1])
+                                if (chds.TagName == name + splitNames[splitNames.Count - 1])
                                 {
                                     tmpNode = chds;
                                     break;

@@ -139,16 +139,16 @@ namespace FenviDor.Hmi.Font
                 // NewFontWithPostionInfo, then its Data's parent. If any step has another type,
                 // the result is null and the rule does nothing.
                 var numericCharInfo = (info?.Parent as NewFontWithFontStyleInfo)?.Parent as NewFontWithPostionInfo;
-                var numericCharInfo2 = numericCharInfo?.Data?.Parent as NumericCharInfo;
-                if (info!=null && numericCharInfo2!=null)
+                var numericChar = numericCharInfo?.Data?.Parent as NumericCharInfo;
+                if (info!=null && numericChar!=null)
                 {
-                    if (numericCharInfo2.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.Const ||
-                        numericCharInfo2.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.Pointer)
+                    if (numericChar.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.Const ||
+                        numericChar.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.Pointer)
                     {
                         return;
                     }
 
-                    if (numericCharInfo2.CharSettingData.Encoding.IsUnicode && info.IsMonospaced)
+                    if (numericChar.CharSettingData.Encoding.IsUnicode && info.IsMonospaced)
                     {
                         
 
@@ -166,15 +166,15 @@ namespace FenviDor.Hmi.Font
             {
                 var info = t.Target as NewFontInfo;
                 var numericCharInfo = (info?.Parent as NewFontWithFontStyleInfo)?.Parent as NewFontWithPostionInfo;
-                var numericCharInfo2 = numericCharInfo?.Data?.Parent as NumericCharInfo;
-                if (info != null && numericCharInfo2 != null)
+                var numericChar = numericCharInfo?.Data?.Parent as NumericCharInfo;
+                if (info != null && numericChar != null)
                 {
-                    if (numericCharInfo2.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.Const ||
-                        numericCharInfo2.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.Pointer)
+                    if (numericChar.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.Const ||
+                        numericChar.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.Pointer)
                     {
                         return;
                     }
-                    if (!numericCharInfo2.CharSettingData.Encoding.IsOnlyAscii && info.FontType == FontType.Graphic)
+                    if (!numericChar.CharSettingData.Encoding.IsOnlyAscii && info.FontType == FontType.Graphic)
                     {
                         t.AddErrorResult(FenviDor.Services.Fs.StringParser.Parse("${res:NumericChar.NotSupportedGraphicFont}"));
                     }

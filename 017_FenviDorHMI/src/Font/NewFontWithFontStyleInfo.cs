@@ -95,10 +95,10 @@ namespace FenviDor.Hmi.Font
                 {
                     // Switching to the font mode restores the remembered font or, if there is
                     // none, a default font. The style name is remembered and then cleared.
-                    var out1 = (info._preNewFontInfo ?? info._resolver.Resolve<NewFontInfo>().Load(new NewFontData(NewFontDto.Default())));
+                    var newFont = (info._preNewFontInfo ?? info._resolver.Resolve<NewFontInfo>().Load(new NewFontData(NewFontDto.Default())));
 
                     info._preFontStyleName = info.FontStyleName;
-                    info.AddOutValueAndSyncData(context, FontProperty, out1);
+                    info.AddOutValueAndSyncData(context, FontProperty, newFont);
                     info.AddOutValueAndSyncData(context, FontStyleNameProperty, null);
                 }
             }

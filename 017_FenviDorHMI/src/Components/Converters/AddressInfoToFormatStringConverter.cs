@@ -50,18 +50,18 @@ namespace FenviDor.Hmi.Components.Converters
             }
             else if (availableParams.Length == 2)
             {
-                uint offset1 = 0;
-                uint offset2 = 0;
+                uint startOffset = 0;
+                uint length = 0;
 
-                uint.TryParse(availableParams[0], out offset1);
+                uint.TryParse(availableParams[0], out startOffset);
 
-                uint.TryParse(availableParams[1], out offset2);
+                uint.TryParse(availableParams[1], out length);
 
                 // The second offset is a length added to the first. For example, "4,2" shows
                 // offset 4 ~ offset 6.
-                var address2 = offset1 + offset2;
+                var endOffset = startOffset + length;
 
-                return string.Format("{0}~{1}", AddressHelper.GetAbbreviation(addressInfo, addressInfo.DeviceService, addressInfo.AddressLabelService, offset1), AddressHelper.GetAbbreviation(addressInfo, addressInfo.DeviceService, addressInfo.AddressLabelService, address2));
+                return string.Format("{0}~{1}", AddressHelper.GetAbbreviation(addressInfo, addressInfo.DeviceService, addressInfo.AddressLabelService, startOffset), AddressHelper.GetAbbreviation(addressInfo, addressInfo.DeviceService, addressInfo.AddressLabelService, endOffset));
             }
 
             throw new NotSupportedException();

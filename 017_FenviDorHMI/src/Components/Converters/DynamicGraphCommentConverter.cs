@@ -93,10 +93,10 @@ namespace FenviDor.Hmi.Components.Converters
                     uintOffset += 2;
                 }
 
-                var addressInfo1 = AddressHelper.GetAbbreviation(
+                var abbreviation = AddressHelper.GetAbbreviation(
                     addressInfo, services.DeviceService, services.AddressLabelService, uintOffset + 0);
 
-                return string.Format(ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Graphicses.DynamicGraphViewModel.RotateInfo}"), addressInfo1);
+                return string.Format(ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Graphicses.DynamicGraphViewModel.RotateInfo}"), abbreviation);
             }
             // A disabled or unknown feature shows no text.
             return string.Empty;

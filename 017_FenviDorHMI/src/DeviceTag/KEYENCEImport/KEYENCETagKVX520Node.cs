@@ -46,8 +46,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             var config = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
             if (config != null)
             {
-                var config1 = config.GetConfiguration();
-                if (config1 is EthernetPLCConfig ethernetPLCConfig)
+                var plcConfig = config.GetConfiguration();
+                if (plcConfig is EthernetPLCConfig ethernetPLCConfig)
                 {
                     // Only the keys are used later (ContainsKey). They are the distinct register
                     // names of the device. Every value is the name of the first register. With no
@@ -124,10 +124,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
         private void ProcessBatch(List<KEYENCETagModel> txtData, Dictionary<string, string> defaultDataType, Dictionary<string, List<VariableTagNode>> CacheModuleNameValuePairs)
         {
             CacheModuleNameValuePairs = new Dictionary<string, List<VariableTagNode>>();
-            string regexEx2 = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
-            string regexEx3 = @"^(?<char>\w+)\[(?<num>\d+)\]$";
-            string regexEx4 = @"^(?<char>\w+)\((\d+)\)$";
-            string regexEx5 = @"\[(\d+)\]";
+            string regExRangeMatch = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
+            string regExArrayMatch = @"^(?<char>\w+)\[(?<num>\d+)\]$";
+            string regExStringMatch = @"^(?<char>\w+)\((\d+)\)$";
+            string regExString = @"\[(\d+)\]";
             string regext = "^(?<char>\\w+)\\[(?<num1>\\d+).(?<num2>\\d+)\\]$";
             for (int i = 0; i < txtData.Count; i++)
             {
@@ -149,10 +149,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     // GetOmronTagInfo or GetVariableTagNode.
                     if (dataType.Contains(".."))
                     {
-                        MatchCollection matchesx2 = Regex.Matches(dataType, regexEx2);
-                        if (matchesx2.Count > 0)
+                        MatchCollection rangeMatches = Regex.Matches(dataType, regExRangeMatch);
+                        if (rangeMatches.Count > 0)
                         {
-                            foreach (Match match in matchesx2)
+                            foreach (Match match in rangeMatches)
                             {
                                 string dtype = match.Groups["char"].Value;
                                 omronTagInfoDataType = dtype;
@@ -160,22 +160,22 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         }
                         else if (Regex.IsMatch(dataType, @"\.{2}") && Regex.IsMatch(dataType, @"\.{2}"))
                         {
-                            MatchCollection matches2 = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
-                            for (int j = 0; j < matches2.Count; j++)
+                            MatchCollection typeAndBoundMatches = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
+                            for (int j = 0; j < typeAndBoundMatches.Count; j++)
                             {
                                 if (j == 0)
                                 {
-                                    omronTagInfoDataType = matches2[j].Value;
+                                    omronTagInfoDataType = typeAndBoundMatches[j].Value;
                                 }
                             }
                         }
                     }
                     else if (dataType.Contains("["))
                     {
-                        if (Regex.IsMatch(dataType, regexEx3))
+                        if (Regex.IsMatch(dataType, regExArrayMatch))
                         {
-                            MatchCollection matchesx3 = Regex.Matches(dataType, regexEx3);
-                            foreach (Match match in matchesx3)
+                            MatchCollection arrayMatches = Regex.Matches(dataType, regExArrayMatch);
+                            foreach (Match match in arrayMatches)
                             {
                                 string dtype = match.Groups["char"].Value;
                                 omronTagInfoDataType = dtype;
@@ -184,10 +184,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     }
                     else if (dataType.Contains("("))
                     {
-                        if (Regex.IsMatch(dataType, regexEx4))
+                        if (Regex.IsMatch(dataType, regExStringMatch))
                         {
-                            MatchCollection matchesx4 = Regex.Matches(dataType, regexEx4);
-                            foreach (Match match in matchesx4)
+                            MatchCollection stringMatches = Regex.Matches(dataType, regExStringMatch);
+                            foreach (Match match in stringMatches)
                             {
                                 string dtype = match.Groups["char"].Value;
                                 omronTagInfoDataType = dtype;
@@ -224,12 +224,12 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                                 // A "[n]" on the first segment is taken as a length. The last
                                 // bracket wins: "X[2][8]" yields 8. The tag gets a single
                                 // dimension 0..n.
-                                if (Regex.IsMatch(omronTagNames[j], regexEx5))
+                                if (Regex.IsMatch(omronTagNames[j], regExString))
                                 {
-                                    onlyName = Regex.Replace(omronTagNames[j], regexEx5, "");
-                                    Regex reg = new Regex(regexEx5);
-                                    MatchCollection matches1 = reg.Matches(omronTagNames[j]);
-                                    foreach (Match match in matches1)
+                                    onlyName = Regex.Replace(omronTagNames[j], regExString, "");
+                                    Regex reg = new Regex(regExString);
+                                    MatchCollection indexMatches = reg.Matches(omronTagNames[j]);
+                                    foreach (Match match in indexMatches)
                                     {
                                         byteSizeByStringLen = Convert.ToInt32(match.Groups[1].Value);
                                     }
@@ -248,20 +248,20 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                                 {
 
                                     arrayDimInfos = new List<ArrayDimInfo>();
-                                    MatchCollection matchesx3 = Regex.Matches(omronTagNames[j], regext);
-                                    if (matchesx3.Count > 0)
+                                    MatchCollection twoDimMatches = Regex.Matches(omronTagNames[j], regext);
+                                    if (twoDimMatches.Count > 0)
                                     {
-                                        foreach (Match match in matchesx3)
+                                        foreach (Match match in twoDimMatches)
                                         {
                                             onlyName = match.Groups["char"].Value;
-                                            ArrayDimInfo arrayDimInfo1 = new ArrayDimInfo();
-                                            arrayDimInfo1.ArrStart = 0;
-                                            arrayDimInfo1.ArrEnd = int.Parse(match.Groups["num1"].Value);
-                                            arrayDimInfos.Add(arrayDimInfo1);
-                                            arrayDimInfo1 = new ArrayDimInfo();
-                                            arrayDimInfo1.ArrStart = 0;
-                                            arrayDimInfo1.ArrEnd = arrayDimInfo1.ArrEnd = int.Parse(match.Groups["num2"].Value);
-                                            arrayDimInfos.Add(arrayDimInfo1);
+                                            ArrayDimInfo dimInfo = new ArrayDimInfo();
+                                            dimInfo.ArrStart = 0;
+                                            dimInfo.ArrEnd = int.Parse(match.Groups["num1"].Value);
+                                            arrayDimInfos.Add(dimInfo);
+                                            dimInfo = new ArrayDimInfo();
+                                            dimInfo.ArrStart = 0;
+                                            dimInfo.ArrEnd = dimInfo.ArrEnd = int.Parse(match.Groups["num2"].Value);
+                                            arrayDimInfos.Add(dimInfo);
                                             moreArr = true;
                                         }
                                         omronTagInfo.StringLength = -1;
@@ -346,8 +346,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     {
                         // A name without a dot becomes a standalone top-level tag. It is added
                         // even if a tag with the same name already exists.
-                        var data11 = GetOmronTagInfo(txtData[i].Name, txtData[i].Description, txtData[i].DataType, defaultDataType, txtData);
-                        omronTagInfos.Add(data11);
+                        var tagInfo = GetOmronTagInfo(txtData[i].Name, txtData[i].Description, txtData[i].DataType, defaultDataType, txtData);
+                        omronTagInfos.Add(tagInfo);
                     }
                 }
                 catch (Exception es)
@@ -371,9 +371,9 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             bool Arrayregex1 = false;
             List<ArrayDimInfo> arrayDimInfos = new List<ArrayDimInfo>();
             int byteSizeByStringLen = 0;
-            string regexEx2 = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
-            string regexEx3 = @"^(?<char>\w+)\[(?<num>\d+)\]$";
-            string regexEx4 = @"^(?<char>\w+)\((\d+)\)$";
+            string regExRangeMatch = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
+            string regExArrayMatch = @"^(?<char>\w+)\[(?<num>\d+)\]$";
+            string regExStringMatch = @"^(?<char>\w+)\((\d+)\)$";
             KEYENCETagInfo omronTagInfo = new KEYENCETagInfo();
             omronTagInfo.Name = name;
             omronTagInfo.Comment = comment;
@@ -394,10 +394,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 // token split below.
                 if (dataType.Contains(".."))
                 {
-                    MatchCollection matchesx2 = Regex.Matches(dataType, regexEx2);
-                    if (matchesx2.Count > 0)
+                    MatchCollection rangeMatches = Regex.Matches(dataType, regExRangeMatch);
+                    if (rangeMatches.Count > 0)
                     {
-                        foreach (Match match in matchesx2)
+                        foreach (Match match in rangeMatches)
                         {
                             string dtype = match.Groups["char"].Value;
                             string num1 = match.Groups["num1"].Value;
@@ -413,17 +413,17 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         // the numbers are read as start/end pairs: "INT[1..3,0..4]" tokenises to
                         // INT,1,3,0,4 and gives dimensions 1..3 and 0..4. An odd count of numbers
                         // throws when j + 1 is indexed.
-                        MatchCollection matches2 = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
+                        MatchCollection typeAndBoundMatches = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
                         string tempStr = "";
-                        for (int i = 0; i < matches2.Count; i++)
+                        for (int i = 0; i < typeAndBoundMatches.Count; i++)
                         {
                             if (i == 0)
                             {
-                                omronTagInfo.DataType = matches2[i].Value;
+                                omronTagInfo.DataType = typeAndBoundMatches[i].Value;
                             }
                             else
                             {
-                                tempStr = tempStr + $"{matches2[i]},";
+                                tempStr = tempStr + $"{typeAndBoundMatches[i]},";
                             }
                         }
                         tempStr = tempStr.TrimEnd(',');
@@ -444,10 +444,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     // "T[n]": for STRING, n is the buffer size and the length becomes n-1, so
                     // "STRING[21]" gives 20 with no dimension. For other types the tag becomes an
                     // array 0..n.
-                    if (Regex.IsMatch(dataType, regexEx3))
+                    if (Regex.IsMatch(dataType, regExArrayMatch))
                     {
-                        MatchCollection matchesx3 = Regex.Matches(dataType, regexEx3);
-                        foreach (Match match in matchesx3)
+                        MatchCollection arrayMatches = Regex.Matches(dataType, regExArrayMatch);
+                        foreach (Match match in arrayMatches)
                         {
                             string dtype = match.Groups["char"].Value;
                             omronTagInfo.StringLength = byteSizeByStringLen = int.Parse(match.Groups["num"].Value);
@@ -466,10 +466,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 }
                 else if (dataType.Contains("("))
                 {
-                    if (Regex.IsMatch(dataType, regexEx4))
+                    if (Regex.IsMatch(dataType, regExStringMatch))
                     {
-                        MatchCollection matchesx4 = Regex.Matches(dataType, regexEx4);
-                        foreach (Match match in matchesx4)
+                        MatchCollection stringMatches = Regex.Matches(dataType, regExStringMatch);
+                        foreach (Match match in stringMatches)
                         {
                             string dtype = match.Groups["char"].Value; //其他类型
                             omronTagInfo.DataType = dtype;
@@ -544,9 +544,9 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
         /// </summary>
         private static List<VariableTagNode> ProcessData(List<KEYENCETagModel> txtData, Dictionary<string, string> defaultDataType, string dataType)
         {
-            string regexEx2 = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
-            string regexEx3 = @"^(?<char>\w+)\[(?<num>\d+)\]$";
-            string regexEx4 = @"^(?<char>\w+)\((\d+)\)$";
+            string regExRangeMatch = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
+            string regExArrayMatch = @"^(?<char>\w+)\[(?<num>\d+)\]$";
+            string regExStringMatch = @"^(?<char>\w+)\((\d+)\)$";
 
             var temList = txtData.Where(x => x.Name == dataType).ToList();
             List<VariableTagNode> variableTags = new List<VariableTagNode>();
@@ -575,10 +575,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         }
                         if (dataTypes.Contains(".."))
                         {
-                            MatchCollection matchesx2 = Regex.Matches(dataTypes, regexEx2);
-                            if (matchesx2.Count > 0)
+                            MatchCollection rangeMatches = Regex.Matches(dataTypes, regExRangeMatch);
+                            if (rangeMatches.Count > 0)
                             {
-                                foreach (Match match in matchesx2)
+                                foreach (Match match in rangeMatches)
                                 {
                                     string dtype = match.Groups["char"].Value;
                                     string num1 = match.Groups["num1"].Value;
@@ -590,17 +590,17 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                             }
                             else if (Regex.IsMatch(dataTypes, @"\.{2}"))
                             {
-                                MatchCollection matches2 = Regex.Matches(dataTypes, @"([a-zA-Z]+)|(\d+)");
+                                MatchCollection typeAndBoundMatches = Regex.Matches(dataTypes, @"([a-zA-Z]+)|(\d+)");
                                 string tempStr = "";
-                                for (int i = 0; i < matches2.Count; i++)
+                                for (int i = 0; i < typeAndBoundMatches.Count; i++)
                                 {
                                     if (i == 0)
                                     {
-                                        variableTag.DataType = matches2[i].Value;
+                                        variableTag.DataType = typeAndBoundMatches[i].Value;
                                     }
                                     else
                                     {
-                                        tempStr = tempStr + $"{matches2[i]},";
+                                        tempStr = tempStr + $"{typeAndBoundMatches[i]},";
                                     }
                                 }
                                 tempStr = tempStr.TrimEnd(',');
@@ -618,10 +618,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         }
                         else if (dataTypes.Contains("["))
                         {
-                            if (Regex.IsMatch(dataTypes, regexEx3))
+                            if (Regex.IsMatch(dataTypes, regExArrayMatch))
                             {
-                                MatchCollection matchesx3 = Regex.Matches(dataTypes, regexEx3);
-                                foreach (Match match in matchesx3)
+                                MatchCollection arrayMatches = Regex.Matches(dataTypes, regExArrayMatch);
+                                foreach (Match match in arrayMatches)
                                 {
                                     string dtype = match.Groups["char"].Value;
                                     byteSizeByStringLen = int.Parse(match.Groups["num"].Value);
@@ -639,10 +639,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         }
                         else if (dataTypes.Contains("("))
                         {
-                            if (Regex.IsMatch(dataTypes, regexEx4))
+                            if (Regex.IsMatch(dataTypes, regExStringMatch))
                             {
-                                MatchCollection matchesx4 = Regex.Matches(dataTypes, regexEx4);
-                                foreach (Match match in matchesx4)
+                                MatchCollection stringMatches = Regex.Matches(dataTypes, regExStringMatch);
+                                foreach (Match match in stringMatches)
                                 {
                                     string dtype = match.Groups["char"].Value;
                                     byteSizeByStringLen = Convert.ToInt32(match.Groups[1].Value);
@@ -719,22 +719,22 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 bool ArrayregexRm = false;
                 bool Arrayregex1 = false;
                 List<ArrayDimInfo> arrayDimInfos = new List<ArrayDimInfo>();
-                string regexEx2 = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
-                string regexEx3 = @"^(?<char>\w+)\[(?<num>\d+)\]$";
-                string regexEx4 = @"^(?<char>\w+)\((\d+)\)$";
-                string regexEx5 = @"\[(\d+)\]";
+                string regExRangeMatch = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
+                string regExArrayMatch = @"^(?<char>\w+)\[(?<num>\d+)\]$";
+                string regExStringMatch = @"^(?<char>\w+)\((\d+)\)$";
+                string regExString = @"\[(\d+)\]";
                 VariableTagNode variableTag = new VariableTagNode();
                 variableTag.Name = name;
                 variableTag.DataType = dataType;
                 variableTag.Comment = comment;
                 // "[n]" in a segment name is stripped from the name and taken as an upper bound
                 // (the last bracket wins). For STRING it is reduced by one, as in the type forms.
-                if (Regex.IsMatch(name, regexEx5))
+                if (Regex.IsMatch(name, regExString))
                 {
-                    variableTag.Name = Regex.Replace(name, regexEx5, "");
-                    Regex reg = new Regex(regexEx5);
-                    MatchCollection matches1 = reg.Matches(name);
-                    foreach (Match match in matches1)
+                    variableTag.Name = Regex.Replace(name, regExString, "");
+                    Regex reg = new Regex(regExString);
+                    MatchCollection indexMatches = reg.Matches(name);
+                    foreach (Match match in indexMatches)
                     {
                         byteSizeByStringLenRm = Convert.ToInt32(match.Groups[1].Value);
                     }
@@ -751,12 +751,12 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 {
                     // Unescaped dot again: "M[2,3]" yields dimensions 0..2 and 0..3 under the name
                     // "M".
-                    var regexex1 = @"^(?<char>\w+)\[(?<num1>\d+).(?<num2>\d+)\]$";
-                    if (Regex.IsMatch(name, regexex1))
+                    var regExTwoDimMatch = @"^(?<char>\w+)\[(?<num1>\d+).(?<num2>\d+)\]$";
+                    if (Regex.IsMatch(name, regExTwoDimMatch))
                     {
-                        Regex reg = new Regex(regexex1);
-                        MatchCollection matches1 = reg.Matches(name);
-                        foreach (Match match in matches1)
+                        Regex reg = new Regex(regExTwoDimMatch);
+                        MatchCollection twoDimMatches = reg.Matches(name);
+                        foreach (Match match in twoDimMatches)
                         {
                             var dtype = match.Groups["char"].Value;
                             var num1 = int.Parse(match.Groups["num1"].Value);
@@ -777,12 +777,12 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
 
                     // Three comma-separated bounds give three dimensions, each starting at 0. Only
                     // this exact form with three numbers is recognised.
-                    var regexex2 = @"^(?<char>\w+)\[(?<num1>\d+),(?<num2>\d+),(?<num3>\d+)\]$";
-                    if (Regex.IsMatch(name, regexex2))
+                    var regExThreeDimMatch = @"^(?<char>\w+)\[(?<num1>\d+),(?<num2>\d+),(?<num3>\d+)\]$";
+                    if (Regex.IsMatch(name, regExThreeDimMatch))
                     {
-                        Regex reg = new Regex(regexex2);
-                        MatchCollection matches1 = reg.Matches(name);
-                        foreach (Match match in matches1)
+                        Regex reg = new Regex(regExThreeDimMatch);
+                        MatchCollection threeDimMatches = reg.Matches(name);
+                        foreach (Match match in threeDimMatches)
                         {
                             var dtype = match.Groups["char"].Value;
                             var num1 = int.Parse(match.Groups["num1"].Value);
@@ -869,8 +869,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 {
                     if (dataType.Contains(".."))
                     {
-                        MatchCollection matchesx2 = Regex.Matches(dataType, regexEx2);
-                        foreach (Match match in matchesx2)
+                        MatchCollection rangeMatches = Regex.Matches(dataType, regExRangeMatch);
+                        foreach (Match match in rangeMatches)
                         {
                             var dtype = match.Groups["char"].Value;
                             var num1 = int.Parse(match.Groups["num1"].Value);
@@ -881,12 +881,12 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     }
                     else if (dataType.Contains("["))
                     {
-                        if (Regex.IsMatch(dataType, regexEx3))
+                        if (Regex.IsMatch(dataType, regExArrayMatch))
                         {
-                            MatchCollection matchesx3 = Regex.Matches(dataType, regexEx3);
-                            if (matchesx3.Count > 0)
+                            MatchCollection arrayMatches = Regex.Matches(dataType, regExArrayMatch);
+                            if (arrayMatches.Count > 0)
                             {
-                                foreach (Match match in matchesx3)
+                                foreach (Match match in arrayMatches)
                                 {
                                     var dtype = match.Groups["char"].Value;
                                     var num1 = int.Parse(match.Groups["num"].Value);
@@ -904,17 +904,17 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                             }
                             else if (Regex.IsMatch(dataType, @"\.{2}") && Regex.IsMatch(dataType, @"\.{2}"))
                             {
-                                MatchCollection matches2 = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
+                                MatchCollection typeAndBoundMatches = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
                                 string tempStr = "";
-                                for (int i = 0; i < matches2.Count; i++)
+                                for (int i = 0; i < typeAndBoundMatches.Count; i++)
                                 {
                                     if (i == 0)
                                     {
-                                        variableTag.DataType = matches2[i].Value;
+                                        variableTag.DataType = typeAndBoundMatches[i].Value;
                                     }
                                     else
                                     {
-                                        tempStr = tempStr + $"{matches2[i]},";
+                                        tempStr = tempStr + $"{typeAndBoundMatches[i]},";
                                     }
                                 }
                                 tempStr = tempStr.TrimEnd(',');
@@ -932,10 +932,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     }
                     else if (dataType.Contains("("))
                     {
-                        if (Regex.IsMatch(dataType, regexEx4))
+                        if (Regex.IsMatch(dataType, regExStringMatch))
                         {
-                            MatchCollection matchesx4 = Regex.Matches(dataType, regexEx4);
-                            foreach (Match match in matchesx4)
+                            MatchCollection stringMatches = Regex.Matches(dataType, regExStringMatch);
+                            foreach (Match match in stringMatches)
                             {
                                 var dtype = match.Groups["char"].Value;
                                 byteSizeByStringLenRm = Convert.ToInt32(match.Groups[1].Value);
@@ -1027,8 +1027,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             {
                 variableTagNodeZ.Name = Regex.Replace(name, regexEx5Z, "");
                 Regex reg = new Regex(regexEx5Z);
-                MatchCollection matches1 = reg.Matches(name);
-                foreach (Match match in matches1)
+                MatchCollection indexMatches = reg.Matches(name);
+                foreach (Match match in indexMatches)
                 {
                     byteSizeByStringLen = Convert.ToInt32(match.Groups[1].Value);
                 }
@@ -1151,10 +1151,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             int byteSizeByStringLen = 0;
             bool Arrayregex1 = false;
             List<ArrayDimInfo> arrayDimInfos = new List<ArrayDimInfo>();
-            string regexEx2 = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
-            string regexEx3 = @"^(?<char>\w+)\[(?<num>\d+)\]$";
-            string regexEx4 = @"^(?<char>\w+)\((\d+)\)$";
-            string regexEx5 = @"\[(\d+)\]";
+            string regExRangeMatch = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
+            string regExArrayMatch = @"^(?<char>\w+)\[(?<num>\d+)\]$";
+            string regExStringMatch = @"^(?<char>\w+)\((\d+)\)$";
+            string regExString = @"\[(\d+)\]";
 
 
             VariableTagNode variableTag = new VariableTagNode();
@@ -1162,12 +1162,12 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             variableTag.DataType = dataType;
             variableTag.Comment = comment;
 
-            if (Regex.IsMatch(name, regexEx5))
+            if (Regex.IsMatch(name, regExString))
             {
-                variableTag.Name = Regex.Replace(name, regexEx5, "");
-                Regex reg = new Regex(regexEx5);
-                MatchCollection matches1 = reg.Matches(name);
-                foreach (Match match in matches1)
+                variableTag.Name = Regex.Replace(name, regExString, "");
+                Regex reg = new Regex(regExString);
+                MatchCollection indexMatches = reg.Matches(name);
+                foreach (Match match in indexMatches)
                 {
                     byteSizeByStringLen = Convert.ToInt32(match.Groups[1].Value);
                 }
@@ -1185,8 +1185,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             {
                 if (dataType.Contains(".."))
                 {
-                    MatchCollection matchesx2 = Regex.Matches(dataType, regexEx2);
-                    foreach (Match match in matchesx2)
+                    MatchCollection rangeMatches = Regex.Matches(dataType, regExRangeMatch);
+                    foreach (Match match in rangeMatches)
                     {
                         var dtype = match.Groups["char"].Value;
                         var num1 = int.Parse(match.Groups["num1"].Value);
@@ -1197,12 +1197,12 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 }
                 else if (dataType.Contains("["))
                 {
-                    if (Regex.IsMatch(dataType, regexEx3))
+                    if (Regex.IsMatch(dataType, regExArrayMatch))
                     {
-                        MatchCollection matchesx3 = Regex.Matches(dataType, regexEx3);
-                        if (matchesx3.Count > 0)
+                        MatchCollection arrayMatches = Regex.Matches(dataType, regExArrayMatch);
+                        if (arrayMatches.Count > 0)
                         {
-                            foreach (Match match in matchesx3)
+                            foreach (Match match in arrayMatches)
                             {
                                 var dtype = match.Groups["char"].Value;
                                 var num1 = int.Parse(match.Groups["num"].Value);
@@ -1220,17 +1220,17 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         }
                         else if (Regex.IsMatch(dataType, @"\.{2}") && Regex.IsMatch(dataType, @"\.{2}"))
                         {
-                            MatchCollection matches2 = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
+                            MatchCollection typeAndBoundMatches = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
                             string tempStr = "";
-                            for (int i = 0; i < matches2.Count; i++)
+                            for (int i = 0; i < typeAndBoundMatches.Count; i++)
                             {
                                 if (i == 0)
                                 {
-                                    variableTag.DataType = matches2[i].Value;
+                                    variableTag.DataType = typeAndBoundMatches[i].Value;
                                 }
                                 else
                                 {
-                                    tempStr = tempStr + $"{matches2[i]},";
+                                    tempStr = tempStr + $"{typeAndBoundMatches[i]},";
                                 }
                             }
                             tempStr = tempStr.TrimEnd(',');
@@ -1248,10 +1248,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 }
                 else if (dataType.Contains("("))
                 {
-                    if (Regex.IsMatch(dataType, regexEx4))
+                    if (Regex.IsMatch(dataType, regExStringMatch))
                     {
-                        MatchCollection matchesx4 = Regex.Matches(dataType, regexEx4);
-                        foreach (Match match in matchesx4)
+                        MatchCollection stringMatches = Regex.Matches(dataType, regExStringMatch);
+                        foreach (Match match in stringMatches)
                         {
                             var dtype = match.Groups["char"].Value;
                             byteSizeByStringLen = Convert.ToInt32(match.Groups[1].Value);
@@ -1349,10 +1349,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             bool Arrayregex = false;
             int byteSizeByStringLen = 0;
             List<ArrayDimInfo> arrayDimInfos = new List<ArrayDimInfo>();
-            string regexEx2 = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
-            string regexEx3 = @"^(?<char>\w+)\[(?<num>\d+)\]$";
-            string regexEx4 = @"^(?<char>\w+)\((\d+)\)$";
-            string regexEx5 = @"\[(\d+)\]";
+            string regExRangeMatch = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
+            string regExArrayMatch = @"^(?<char>\w+)\[(?<num>\d+)\]$";
+            string regExStringMatch = @"^(?<char>\w+)\((\d+)\)$";
+            string regExString = @"\[(\d+)\]";
             VariableTagNode variableTag = new VariableTagNode();
             variableTag.Name = name;
             variableTag.DataType = dataType;
@@ -1360,12 +1360,12 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             variableTag.SubVariableTags = new List<VariableTagNode>();
             // "[n]" in the member name becomes an upper bound, reduced by one for STRING, and the
             // name is stored without the bracket.
-            if (Regex.IsMatch(name, regexEx5))
+            if (Regex.IsMatch(name, regExString))
             {
-                variableTag.Name = Regex.Replace(name, regexEx5, "");
-                Regex reg = new Regex(regexEx5);
-                MatchCollection matches1 = reg.Matches(name);
-                foreach (Match match in matches1)
+                variableTag.Name = Regex.Replace(name, regExString, "");
+                Regex reg = new Regex(regExString);
+                MatchCollection indexMatches = reg.Matches(name);
+                foreach (Match match in indexMatches)
                 {
                     byteSizeByStringLen = Convert.ToInt32(match.Groups[1].Value);
                 }
@@ -1386,12 +1386,12 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     string firstTagsNames = "";
                     if (j == 0)
                     {
-                        if (Regex.IsMatch(omronTagNames[j], regexEx5))
+                        if (Regex.IsMatch(omronTagNames[j], regExString))
                         {
-                            firstTagsNames = Regex.Replace(omronTagNames[j], regexEx5, "");
-                            Regex reg = new Regex(regexEx5);
-                            MatchCollection matches1 = reg.Matches(omronTagNames[j]);
-                            foreach (Match match in matches1)
+                            firstTagsNames = Regex.Replace(omronTagNames[j], regExString, "");
+                            Regex reg = new Regex(regExString);
+                            MatchCollection indexMatches = reg.Matches(omronTagNames[j]);
+                            foreach (Match match in indexMatches)
                             {
                                 byteSizeByStringLen = Convert.ToInt32(match.Groups[1].Value);
                             }
@@ -1410,20 +1410,20 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         else if (Regex.IsMatch(omronTagNames[j], regext))
                         {
                             arrayDimInfos = new List<ArrayDimInfo>();
-                            MatchCollection matchesx3 = Regex.Matches(omronTagNames[j], regext);
-                            if (matchesx3.Count > 0)
+                            MatchCollection twoDimMatches = Regex.Matches(omronTagNames[j], regext);
+                            if (twoDimMatches.Count > 0)
                             {
-                                foreach (Match match in matchesx3)
+                                foreach (Match match in twoDimMatches)
                                 {
                                     firstTagsNames = match.Groups["char"].Value;
-                                    ArrayDimInfo arrayDimInfo1 = new ArrayDimInfo();
-                                    arrayDimInfo1.ArrStart = 0;
-                                    arrayDimInfo1.ArrEnd = int.Parse(match.Groups["num1"].Value);
-                                    arrayDimInfos.Add(arrayDimInfo1);
-                                    arrayDimInfo1 = new ArrayDimInfo();
-                                    arrayDimInfo1.ArrStart = 0;
-                                    arrayDimInfo1.ArrEnd = arrayDimInfo1.ArrEnd = int.Parse(match.Groups["num2"].Value);
-                                    arrayDimInfos.Add(arrayDimInfo1);
+                                    ArrayDimInfo dimInfo = new ArrayDimInfo();
+                                    dimInfo.ArrStart = 0;
+                                    dimInfo.ArrEnd = int.Parse(match.Groups["num1"].Value);
+                                    arrayDimInfos.Add(dimInfo);
+                                    dimInfo = new ArrayDimInfo();
+                                    dimInfo.ArrStart = 0;
+                                    dimInfo.ArrEnd = dimInfo.ArrEnd = int.Parse(match.Groups["num2"].Value);
+                                    arrayDimInfos.Add(dimInfo);
 
                                 }
                                 variableTag.StringLength = -1;
@@ -1542,8 +1542,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             {
                 if (dataType.Contains(".."))
                 {
-                    MatchCollection matchesx2 = Regex.Matches(dataType, regexEx2);
-                    foreach (Match match in matchesx2)
+                    MatchCollection rangeMatches = Regex.Matches(dataType, regExRangeMatch);
+                    foreach (Match match in rangeMatches)
                     {
                         var dtype = match.Groups["char"].Value;
                         var num1 = int.Parse(match.Groups["num1"].Value);
@@ -1554,12 +1554,12 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 }
                 else if (dataType.Contains("["))
                 {
-                    if (Regex.IsMatch(dataType, regexEx3))
+                    if (Regex.IsMatch(dataType, regExArrayMatch))
                     {
-                        MatchCollection matchesx3 = Regex.Matches(dataType, regexEx3);
-                        if (matchesx3.Count > 0)
+                        MatchCollection arrayMatches = Regex.Matches(dataType, regExArrayMatch);
+                        if (arrayMatches.Count > 0)
                         {
-                            foreach (Match match in matchesx3)
+                            foreach (Match match in arrayMatches)
                             {
                                 var dtype = match.Groups["char"].Value;
                                 var num1 = int.Parse(match.Groups["num"].Value);
@@ -1577,17 +1577,17 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         }
                         else if (Regex.IsMatch(dataType, @"\.{2}") && Regex.IsMatch(dataType, @"\.{2}"))
                         {
-                            MatchCollection matches2 = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
+                            MatchCollection typeAndBoundMatches = Regex.Matches(dataType, @"([a-zA-Z]+)|(\d+)");
                             string tempStr = "";
-                            for (int i = 0; i < matches2.Count; i++)
+                            for (int i = 0; i < typeAndBoundMatches.Count; i++)
                             {
                                 if (i == 0)
                                 {
-                                    variableTag.DataType = matches2[i].Value;
+                                    variableTag.DataType = typeAndBoundMatches[i].Value;
                                 }
                                 else
                                 {
-                                    tempStr = tempStr + $"{matches2[i]},";
+                                    tempStr = tempStr + $"{typeAndBoundMatches[i]},";
                                 }
                             }
                             tempStr = tempStr.TrimEnd(',');
@@ -1604,10 +1604,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 }
                 else if (dataType.Contains("("))
                 {
-                    if (Regex.IsMatch(dataType, regexEx4))
+                    if (Regex.IsMatch(dataType, regExStringMatch))
                     {
-                        MatchCollection matchesx4 = Regex.Matches(dataType, regexEx4);
-                        foreach (Match match in matchesx4)
+                        MatchCollection stringMatches = Regex.Matches(dataType, regExStringMatch);
+                        foreach (Match match in stringMatches)
                         {
                             var dtype = match.Groups["char"].Value;
                             byteSizeByStringLen = Convert.ToInt32(match.Groups[1].Value);

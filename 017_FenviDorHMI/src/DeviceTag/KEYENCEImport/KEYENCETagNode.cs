@@ -44,7 +44,7 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             string regExStringMatch = @"^(?<char>\w+)\((\d+)\)$";
             //匹配字母中的数字字母
             string regExString = @"\[(\d+)\]";
-            string strR3 = @"^(?<char>\w+)\[(?<num1>\d+).(?<num2>\d+)\]$";
+            string regExTwoDimMatch = @"^(?<char>\w+)\[(?<num1>\d+).(?<num2>\d+)\]$";
             #endregion
 
             var deviceInfo = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceByDeviceId(deviceId);
@@ -94,10 +94,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         var _DataType123 = omronTagInfoDataType;
                         if (_DataType123.Contains(".."))
                         {
-                            MatchCollection mc3 = Regex.Matches(_DataType123, regExRangeMatch);
-                            if (mc3.Count > 0)
+                            MatchCollection rangeMatches = Regex.Matches(_DataType123, regExRangeMatch);
+                            if (rangeMatches.Count > 0)
                             {
-                                foreach (Match ma in mc3)
+                                foreach (Match ma in rangeMatches)
                                 {
                                     string strDataType = ma.Groups["char"].Value;
                                     omronTagInfoDataType = strDataType;
@@ -128,8 +128,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         {
                             if (Regex.IsMatch(_DataType123, regExArrayMatch))
                             {
-                                MatchCollection mc2 = Regex.Matches(_DataType123, regExArrayMatch);
-                                foreach (Match ma in mc2)
+                                MatchCollection arrayMatches = Regex.Matches(_DataType123, regExArrayMatch);
+                                foreach (Match ma in arrayMatches)
                                 {
                                     string strDataType = ma.Groups["char"].Value;
                                     omronTagInfoDataType = strDataType;
@@ -142,8 +142,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         {
                             if (Regex.IsMatch(_DataType123, regExStringMatch))
                             {
-                                MatchCollection mc2 = Regex.Matches(_DataType123, regExStringMatch);
-                                foreach (Match ma in mc2)
+                                MatchCollection stringMatches = Regex.Matches(_DataType123, regExStringMatch);
+                                foreach (Match ma in stringMatches)
                                 {
                                     string strDataType = ma.Groups["char"].Value;
                                     omronTagInfoDataType = strDataType;
@@ -204,23 +204,23 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                                         //当第一个名称含有数组[2]时，将该数组类型固定死
                                         //先判断是否超过了声明的上限，超过了修改声明上限
                                     }
-                                    else if (Regex.IsMatch(omNames[j], strR3))
+                                    else if (Regex.IsMatch(omNames[j], regExTwoDimMatch))
                                     {
                                         arrayDims = new List<ArrayDimInfo>();
-                                        MatchCollection mc3 = Regex.Matches(omNames[j], strR3);
-                                        if (mc3.Count > 0)
+                                        MatchCollection twoDimMatches = Regex.Matches(omNames[j], regExTwoDimMatch);
+                                        if (twoDimMatches.Count > 0)
                                         {
-                                            foreach (Match m in mc3)
+                                            foreach (Match m in twoDimMatches)
                                             {
                                                 firstTagsNames = m.Groups["char"].Value;
-                                                var arrayDimInfo1 = new ArrayDimInfo();
-                                                arrayDimInfo1.ArrStart = 0;
-                                                arrayDimInfo1.ArrEnd = int.Parse(m.Groups["num1"].Value);
-                                                arrayDims.Add(arrayDimInfo1);
-                                                arrayDimInfo1 = new ArrayDimInfo();
-                                                arrayDimInfo1.ArrStart = 0;
-                                                arrayDimInfo1.ArrEnd = int.Parse(m.Groups["num2"].Value);
-                                                arrayDims.Add(arrayDimInfo1);
+                                                var dimInfo = new ArrayDimInfo();
+                                                dimInfo.ArrStart = 0;
+                                                dimInfo.ArrEnd = int.Parse(m.Groups["num1"].Value);
+                                                arrayDims.Add(dimInfo);
+                                                dimInfo = new ArrayDimInfo();
+                                                dimInfo.ArrStart = 0;
+                                                dimInfo.ArrEnd = int.Parse(m.Groups["num2"].Value);
+                                                arrayDims.Add(dimInfo);
                                                 IsArray = true;
                                             }
                                             omronTagInfo.StringLength = -1;
@@ -364,10 +364,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 if (dataType.Contains(".."))
                 {
 
-                    MatchCollection mc3 = Regex.Matches(dataType, regExRangeMatch);
-                    if (mc3.Count > 0)
+                    MatchCollection rangeMatches = Regex.Matches(dataType, regExRangeMatch);
+                    if (rangeMatches.Count > 0)
                     {
-                        foreach (Match ma in mc3)
+                        foreach (Match ma in rangeMatches)
                         {
                             string strDataType = ma.Groups["char"].Value;
                             // The range start is parsed only to make a non-numeric value throw;
@@ -417,8 +417,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 {
                     if (Regex.IsMatch(dataType, regExArrayMatch))
                     {
-                        MatchCollection mc2 = Regex.Matches(dataType, regExArrayMatch);
-                        foreach (Match ma in mc2)
+                        MatchCollection arrayMatches = Regex.Matches(dataType, regExArrayMatch);
+                        foreach (Match ma in arrayMatches)
                         {
                             string strDataType = ma.Groups["char"].Value;
                             stringLen = int.Parse(ma.Groups["num"].Value);
@@ -442,8 +442,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 {
                     if (Regex.IsMatch(dataType, regExStringMatch))
                     {
-                        MatchCollection mc2 = Regex.Matches(dataType, regExStringMatch);
-                        foreach (Match ma in mc2)
+                        MatchCollection stringMatches = Regex.Matches(dataType, regExStringMatch);
+                        foreach (Match ma in stringMatches)
                         {
                             string strDataType = ma.Groups["char"].Value;
                             stringLen = Convert.ToInt32(ma.Groups[1].Value);
@@ -555,10 +555,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         if (dataTypes.Contains(".."))
                         {
 
-                            MatchCollection mc3 = Regex.Matches(dataTypes, regExRangeMatch);
-                            if (mc3.Count > 0)
+                            MatchCollection rangeMatches = Regex.Matches(dataTypes, regExRangeMatch);
+                            if (rangeMatches.Count > 0)
                             {
-                                foreach (Match ma in mc3)
+                                foreach (Match ma in rangeMatches)
                                 {
                                     string strDataType = ma.Groups["char"].Value;
                                     int.Parse(ma.Groups["num1"].Value);
@@ -603,8 +603,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         {
                             if (Regex.IsMatch(dataTypes, regExArrayMatch))
                             {
-                                MatchCollection mc2 = Regex.Matches(dataTypes, regExArrayMatch);
-                                foreach (Match ma in mc2)
+                                MatchCollection arrayMatches = Regex.Matches(dataTypes, regExArrayMatch);
+                                foreach (Match ma in arrayMatches)
                                 {
                                     string strDataType = ma.Groups["char"].Value;
                                     stringLen = int.Parse(ma.Groups["num"].Value);
@@ -626,8 +626,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         {
                             if (Regex.IsMatch(dataTypes, regExStringMatch))
                             {
-                                MatchCollection mc2 = Regex.Matches(dataTypes, regExStringMatch);
-                                foreach (Match ma in mc2)
+                                MatchCollection stringMatches = Regex.Matches(dataTypes, regExStringMatch);
+                                foreach (Match ma in stringMatches)
                                 {
                                     string strDataType = ma.Groups["char"].Value;
                                     stringLen = Convert.ToInt32(ma.Groups[1].Value);
@@ -667,11 +667,11 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     else if (IsArray1)
                     {
                         variableTag.ArrayDims = new List<ArrayDimInfo>();
-                        ArrayDimInfo arrayDimInfo1 = new ArrayDimInfo();
-                        arrayDimInfo1.ArrStart = 0;
-                        arrayDimInfo1.ArrEnd = stringLen;
+                        ArrayDimInfo dimInfo = new ArrayDimInfo();
+                        dimInfo.ArrStart = 0;
+                        dimInfo.ArrEnd = stringLen;
                         variableTag.ArrayDims = new List<ArrayDimInfo>();
-                        variableTag.ArrayDims.Add(arrayDimInfo1);
+                        variableTag.ArrayDims.Add(dimInfo);
                     }
 
                     // Unlike GetOmronTagInfo no cache is used here, so each nested type is rebuilt
@@ -744,10 +744,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 {
                     // The unescaped '.' lets this also match "ab[2,3]"; it is tried only when no
                     // plain "[n]" group was found.
-                    string regExRangeMatch1 = @"^(?<char>\w+)\[(?<num1>\d+).(?<num2>\d+)\]$";
-                    if (Regex.IsMatch(name, regExRangeMatch1))
+                    string regExTwoDimMatch = @"^(?<char>\w+)\[(?<num1>\d+).(?<num2>\d+)\]$";
+                    if (Regex.IsMatch(name, regExTwoDimMatch))
                     {
-                        Regex r = new Regex(regExRangeMatch1);
+                        Regex r = new Regex(regExTwoDimMatch);
                         MatchCollection m = r.Matches(name);
                         foreach (Match ma in m)
                         {
@@ -770,10 +770,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     }
                     // Three-dimension names are checked separately; a name matching both patterns
                     // gets five dimensions, two then three.
-                    string regExRangeMatch2 = @"^(?<char>\w+)\[(?<num1>\d+),(?<num2>\d+),(?<num3>\d+)\]$";
-                    if (Regex.IsMatch(name, regExRangeMatch2))
+                    string regExThreeDimMatch = @"^(?<char>\w+)\[(?<num1>\d+),(?<num2>\d+),(?<num3>\d+)\]$";
+                    if (Regex.IsMatch(name, regExThreeDimMatch))
                     {
-                        Regex r = new Regex(regExRangeMatch2);
+                        Regex r = new Regex(regExThreeDimMatch);
                         MatchCollection m = r.Matches(name);
                         foreach (Match ma in m)
                         {
@@ -816,11 +816,11 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                             // 0..stringLen dimension remains.
                             variableTag.ArrayDims = new List<ArrayDimInfo>();
 
-                            ArrayDimInfo arrayDimInfo1 = new ArrayDimInfo();
-                            arrayDimInfo1.ArrStart = 0;
-                            arrayDimInfo1.ArrEnd = stringLen;
+                            ArrayDimInfo dimInfo = new ArrayDimInfo();
+                            dimInfo.ArrStart = 0;
+                            dimInfo.ArrEnd = stringLen;
                             variableTag.ArrayDims = new List<ArrayDimInfo>();
-                            variableTag.ArrayDims.Add(arrayDimInfo1);
+                            variableTag.ArrayDims.Add(dimInfo);
                         }
                         else
                         {
@@ -886,10 +886,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     {
                         if (Regex.IsMatch(dataType2, regExArrayMatch))
                         {
-                            MatchCollection mc2 = Regex.Matches(dataType2, regExArrayMatch);
-                            if (mc2.Count > 0)
+                            MatchCollection arrayMatches = Regex.Matches(dataType2, regExArrayMatch);
+                            if (arrayMatches.Count > 0)
                             {
-                                foreach (Match ma in mc2)
+                                foreach (Match ma in arrayMatches)
                                 {
                                     string strDataType = ma.Groups["char"].Value;
                                     int.Parse(ma.Groups["num"].Value);
@@ -941,8 +941,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                     {
                         if (Regex.IsMatch(dataType2, regExStringMatch))
                         {
-                            MatchCollection mc2 = Regex.Matches(dataType2, regExStringMatch);
-                            foreach (Match ma in mc2)
+                            MatchCollection stringMatches = Regex.Matches(dataType2, regExStringMatch);
+                            foreach (Match ma in stringMatches)
                             {
                                 string strDataType = ma.Groups["char"].Value;
                                 stringLen = Convert.ToInt32(ma.Groups[1].Value);
@@ -1054,11 +1054,11 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         variableTag1.ArrayDims = new List<ArrayDimInfo>();
                         variableTag1.ArrayDims = arrayDims;
                         variableTag1.ArrayDims = new List<ArrayDimInfo>();
-                        ArrayDimInfo arrayDimInfo1 = new ArrayDimInfo();
-                        arrayDimInfo1.ArrStart = 0;
-                        arrayDimInfo1.ArrEnd = stringLen;
+                        ArrayDimInfo dimInfo = new ArrayDimInfo();
+                        dimInfo.ArrStart = 0;
+                        dimInfo.ArrEnd = stringLen;
                         variableTag1.ArrayDims = new List<ArrayDimInfo>();
-                        variableTag1.ArrayDims.Add(arrayDimInfo1);
+                        variableTag1.ArrayDims.Add(dimInfo);
                         variableTagNodes.Add(variableTag1);
 
                     }
@@ -1217,10 +1217,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 {
                     if (Regex.IsMatch(dataType, regExArrayMatch))
                     {
-                        MatchCollection mc2 = Regex.Matches(dataType, regExArrayMatch);
-                        if (mc2.Count > 0)
+                        MatchCollection arrayMatches = Regex.Matches(dataType, regExArrayMatch);
+                        if (arrayMatches.Count > 0)
                         {
-                            foreach (Match ma in mc2)
+                            foreach (Match ma in arrayMatches)
                             {
                                 string strDataType = ma.Groups["char"].Value;
                                 int.Parse(ma.Groups["num"].Value);
@@ -1272,8 +1272,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 {
                     if (Regex.IsMatch(dataType, regExStringMatch))
                     {
-                        MatchCollection mc2 = Regex.Matches(dataType, regExStringMatch);
-                        foreach (Match ma in mc2)
+                        MatchCollection stringMatches = Regex.Matches(dataType, regExStringMatch);
+                        foreach (Match ma in stringMatches)
                         {
                             string strDataType = ma.Groups["char"].Value;
                             stringLen = Convert.ToInt32(ma.Groups[1].Value);
@@ -1374,7 +1374,7 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
             //匹配区间 128 .. 149
             string regExRangeMatch = @"^(?<char>\w+)\[(?<num1>\d+)..(?<num2>\d+)\]$";
             //匹配字符:128 .. 149
-            string strR3 = @"^(?<char>\w+)\[(?<num1>\d+).(?<num2>\d+)\]$";
+            string regExTwoDimMatch = @"^(?<char>\w+)\[(?<num1>\d+).(?<num2>\d+)\]$";
             //匹配字符数组[128]
             string regExArrayMatch = @"^(?<char>\w+)\[(?<num>\d+)\]$";
             //匹配字符串CHAR(31)
@@ -1438,31 +1438,31 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                             variableTag.StringLength = stringLen;
                             if (IsArray)
                             {
-                                var arrayDimInfo1 = new ArrayDimInfo();
-                                arrayDimInfo1.ArrStart = 0;
-                                arrayDimInfo1.ArrEnd = stringLen;
+                                var dimInfo = new ArrayDimInfo();
+                                dimInfo.ArrStart = 0;
+                                dimInfo.ArrEnd = stringLen;
                                 variableTag.ArrayDims = new List<ArrayDimInfo>();
-                                variableTag.ArrayDims.Add(arrayDimInfo1);
+                                variableTag.ArrayDims.Add(dimInfo);
                             }
 
                         }
-                        else if (Regex.IsMatch(omNames[i], strR3))
+                        else if (Regex.IsMatch(omNames[i], regExTwoDimMatch))
                         {
                             arrayDims = new List<ArrayDimInfo>();
-                            MatchCollection mc3 = Regex.Matches(omNames[i], strR3);
-                            if (mc3.Count > 0)
+                            MatchCollection twoDimMatches = Regex.Matches(omNames[i], regExTwoDimMatch);
+                            if (twoDimMatches.Count > 0)
                             {
-                                foreach (Match m in mc3)
+                                foreach (Match m in twoDimMatches)
                                 {
                                     firstTagsNames = m.Groups["char"].Value;
-                                    var arrayDimInfo1 = new ArrayDimInfo();
-                                    arrayDimInfo1.ArrStart = 0;
-                                    arrayDimInfo1.ArrEnd = int.Parse(m.Groups["num1"].Value);
-                                    arrayDims.Add(arrayDimInfo1);
-                                    arrayDimInfo1 = new ArrayDimInfo();
-                                    arrayDimInfo1.ArrStart = 0;
-                                    arrayDimInfo1.ArrEnd = int.Parse(m.Groups["num2"].Value);
-                                    arrayDims.Add(arrayDimInfo1);
+                                    var dimInfo = new ArrayDimInfo();
+                                    dimInfo.ArrStart = 0;
+                                    dimInfo.ArrEnd = int.Parse(m.Groups["num1"].Value);
+                                    arrayDims.Add(dimInfo);
+                                    dimInfo = new ArrayDimInfo();
+                                    dimInfo.ArrStart = 0;
+                                    dimInfo.ArrEnd = int.Parse(m.Groups["num2"].Value);
+                                    arrayDims.Add(dimInfo);
                                 }
                                 variableTag.StringLength = -1;
                             }
@@ -1568,11 +1568,11 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
 
                     variableTag.ArrayDims = new List<ArrayDimInfo>();
 
-                    ArrayDimInfo arrayDimInfo1 = new ArrayDimInfo();
-                    arrayDimInfo1.ArrStart = 0;
-                    arrayDimInfo1.ArrEnd = stringLen;
+                    ArrayDimInfo dimInfo = new ArrayDimInfo();
+                    dimInfo.ArrStart = 0;
+                    dimInfo.ArrEnd = stringLen;
                     variableTag.ArrayDims = new List<ArrayDimInfo>();
-                    variableTag.ArrayDims.Add(arrayDimInfo1);
+                    variableTag.ArrayDims.Add(dimInfo);
                   
                 }
                 else
@@ -1622,10 +1622,10 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 {
                     if (Regex.IsMatch(dataType2, regExArrayMatch))
                     {
-                        MatchCollection mc2 = Regex.Matches(dataType2, regExArrayMatch);
-                        if (mc2.Count > 0)
+                        MatchCollection arrayMatches = Regex.Matches(dataType2, regExArrayMatch);
+                        if (arrayMatches.Count > 0)
                         {
-                            foreach (Match ma in mc2)
+                            foreach (Match ma in arrayMatches)
                             {
                                 string strDataType = ma.Groups["char"].Value;
                                 int.Parse(ma.Groups["num"].Value);
@@ -1677,8 +1677,8 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                 {
                     if (Regex.IsMatch(dataType2, regExStringMatch))
                     {
-                        MatchCollection mc2 = Regex.Matches(dataType2, regExStringMatch);
-                        foreach (Match ma in mc2)
+                        MatchCollection stringMatches = Regex.Matches(dataType2, regExStringMatch);
+                        foreach (Match ma in stringMatches)
                         {
                             string strDataType = ma.Groups["char"].Value;
                             stringLen = Convert.ToInt32(ma.Groups[1].Value);

@@ -328,8 +328,8 @@ namespace FenviDor.Hmi.DeviceTag.SiemensTagImport
 
 		private void ParseDataBlockNumber(IntPtr p_node, SiemensSymbolItem item)
 		{
-			Int32 out1 = 0;
-			Int32 l_status = AGL4.Symbolic_DatablockGetNumber(p_node, out out1);
+			Int32 dataBlockNumber = 0;
+			Int32 l_status = AGL4.Symbolic_DatablockGetNumber(p_node, out dataBlockNumber);
 			if (l_status != 0)
 			{
 				// The error label says GetLocalOffset, though the failing call reads the data
@@ -337,7 +337,7 @@ namespace FenviDor.Hmi.DeviceTag.SiemensTagImport
 				ErrorHelper.ShowError(l_status, "Symbolic_GetLocalOffset");
 				return;
 			}
-			item.DataBlockNumber = out1;
+			item.DataBlockNumber = dataBlockNumber;
 		}
 
 		//解析注释信息

@@ -66,7 +66,7 @@ namespace FenviDor.Hmi.DeviceTag.ABCompactImport.ABCompactHelp
             SetConvertDataTypes(rockwellABDataTypes);
             // SetConvertDataTypes above must run before this loop. ABCompact relies on DATA
             // members having already been retyped to STRING and flagged IsDatd.
-            foreach (var privalixTagModel1 in rockwellABTagModels)
+            foreach (var abTagModel in rockwellABTagModels)
             {
 
                 try
@@ -82,26 +82,26 @@ namespace FenviDor.Hmi.DeviceTag.ABCompactImport.ABCompactHelp
                     {
                         #region STEP-2:Save Variable INFO
                         //Step-2:Save Variable INFO
-                        privalixVarTagModel.Name = privalixTagModel1.Name;
+                        privalixVarTagModel.Name = abTagModel.Name;
                         // A user structure type gets an empty DataType here. Its content is
                         // carried by SubVariableTags instead.
-                        if (!simpleDataTypes.Contains(privalixTagModel1.DataType) && rockwellABDataTypeDic.ContainsKey(privalixTagModel1.DataType))
+                        if (!simpleDataTypes.Contains(abTagModel.DataType) && rockwellABDataTypeDic.ContainsKey(abTagModel.DataType))
                         {
                             privalixVarTagModel.DataType = "";
                         }
                         else
                         {
-                            privalixVarTagModel.DataType = privalixTagModel1.DataType;
+                            privalixVarTagModel.DataType = abTagModel.DataType;
 
                         }
 
-                        if (!string.IsNullOrEmpty(privalixTagModel1.Dimensions))
+                        if (!string.IsNullOrEmpty(abTagModel.Dimensions))
                         {
                             // Dimensions are space-separated. For example, "10 5" gives ranges
                             // 0..9 and 0..4 and a StringLength of 10, taken from the first
                             // dimension. A non-numeric part makes Convert throw, and the tag is
                             // dropped by the catch.
-                            var strDimensions = privalixTagModel1.Dimensions.Split(new char[] { ' ' });
+                            var strDimensions = abTagModel.Dimensions.Split(new char[] { ' ' });
 
                             for (int i = 0; i < strDimensions.Length; i++)
                             {
@@ -122,17 +122,17 @@ namespace FenviDor.Hmi.DeviceTag.ABCompactImport.ABCompactHelp
 
 
                         privalixVarTagModel.SubVariableTags = new List<VariableTagNode>();
-                        if (!simpleDataTypes.Contains(privalixTagModel1.DataType) && rockwellABDataTypeDic.ContainsKey(privalixTagModel1.DataType))
+                        if (!simpleDataTypes.Contains(abTagModel.DataType) && rockwellABDataTypeDic.ContainsKey(abTagModel.DataType))
                         {
-                            var keyValuePairs = rockwellABDataTypeDic[privalixTagModel1.DataType];
-                            List<VariableTagNode> variableTagNodes = ABCompact(privalixTagModel1.DataType, rockwellABDataTypeDic);
+                            var keyValuePairs = rockwellABDataTypeDic[abTagModel.DataType];
+                            List<VariableTagNode> variableTagNodes = ABCompact(abTagModel.DataType, rockwellABDataTypeDic);
                             privalixVarTagModel.SubVariableTags = variableTagNodes;
                         }
                         else
                         {
                             // A type that is neither basic nor known is skipped, so the tag never
                             // reaches the result.
-                            if (!simpleDataTypes.Contains(privalixTagModel1.DataType) && !rockwellABDataTypeDic.ContainsKey(privalixTagModel1.DataType))
+                            if (!simpleDataTypes.Contains(abTagModel.DataType) && !rockwellABDataTypeDic.ContainsKey(abTagModel.DataType))
                                 continue;
                         }
                         variables.Add(privalixVarTagModel);

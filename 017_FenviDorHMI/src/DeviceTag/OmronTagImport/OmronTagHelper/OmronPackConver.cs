@@ -127,19 +127,19 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport.OmronTagHelper
                                         MatchCollection mcs = Regex.Matches(splitVariable[j], patternArrDimSecond);
                                         if (mcs.Count > 0)
                                         {
-                                            foreach (Match m1 in mcs)
+                                            foreach (Match rangeMatch in mcs)
                                             {
-                                                newVarName = m1.Groups["char"].Value;
+                                                newVarName = rangeMatch.Groups["char"].Value;
                                                 ArrayDimInfo arrayDim = new ArrayDimInfo
                                                 {
                                                     ArrStart = 0,
-                                                    ArrEnd = int.Parse(m1.Groups["num1"].Value)
+                                                    ArrEnd = int.Parse(rangeMatch.Groups["num1"].Value)
                                                 };
                                                 arrayDims.Add(arrayDim);
                                                 arrayDim = new ArrayDimInfo
                                                 {
                                                     ArrStart = 0,
-                                                    ArrEnd = int.Parse(m1.Groups["num2"].Value)
+                                                    ArrEnd = int.Parse(rangeMatch.Groups["num2"].Value)
                                                 };
                                                 arrayDims.Add(arrayDim);
                                                 hasArrDims = true;
@@ -683,20 +683,20 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport.OmronTagHelper
                             foreach (Match m in mdcs)
                             {
                                 string newDataType = m.Groups["char"].Value;
-                                int a1 = int.Parse(m.Groups["num1"].Value);
-                                int a2 = int.Parse(m.Groups["num2"].Value);
+                                int firstStart = int.Parse(m.Groups["num1"].Value);
+                                int firstEnd = int.Parse(m.Groups["num2"].Value);
                                 ArrayDimInfo arrayDim = new ArrayDimInfo
                                 {
-                                    ArrStart = a1,
-                                    ArrEnd = a2,
+                                    ArrStart = firstStart,
+                                    ArrEnd = firstEnd,
                                 };
                                 arrayDims.Add(arrayDim);
-                                int b1 = int.Parse(m.Groups["num3"].Value);
-                                int b2 = int.Parse(m.Groups["num4"].Value);
+                                int secondStart = int.Parse(m.Groups["num3"].Value);
+                                int secondEnd = int.Parse(m.Groups["num4"].Value);
                                 arrayDim = new ArrayDimInfo
                                 {
-                                    ArrStart = b1,
-                                    ArrEnd = b2,
+                                    ArrStart = secondStart,
+                                    ArrEnd = secondEnd,
                                 };
                                 arrayDims.Add(arrayDim);
                                 variableTag.DataType = newDataType;

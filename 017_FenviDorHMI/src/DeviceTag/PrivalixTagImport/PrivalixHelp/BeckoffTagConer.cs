@@ -720,11 +720,11 @@ namespace FenviDor.Hmi.DeviceTag.PrivalixTagImport.PrivalixHelp
                             // The bounds text is turned into two numbers: "0..9" becomes "0.9" and
                             // splits into "0" and "9". Parts that do not give exactly two
                             // integers, such as decimals, are skipped.
-                            string[] ss1 = s.Trim().Replace(KeywordDotDot, KeywordDot).Split(KeywordDot.ToCharArray());
+                            string[] rangeParts = s.Trim().Replace(KeywordDotDot, KeywordDot).Split(KeywordDot.ToCharArray());
 
-                            if (ss1.Length == 2
-                                && int.TryParse(ss1[0], out int start)
-                                && int.TryParse(ss1[1], out int end))
+                            if (rangeParts.Length == 2
+                                && int.TryParse(rangeParts[0], out int start)
+                                && int.TryParse(rangeParts[1], out int end))
                             {
                                 arrayDimInfoList.Add(new ArrayDimInfo() { ArrStart = start, ArrEnd = end });
                             }

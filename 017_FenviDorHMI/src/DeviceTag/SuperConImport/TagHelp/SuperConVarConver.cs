@@ -129,7 +129,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                                 // below throws and ConvertVariables returns null.
                                 var findArrayModel = (from x1 in privalixTagModel.DataTypeList.Arrays where x1.Name == item.DataType
                                                       select x1).FirstOrDefault();
-                                HMIWizard.Configurations.VariableTag.VariableTagNode variableTagNode2;
+                                HMIWizard.Configurations.VariableTag.VariableTagNode arrayTagNode;
                                 if (findArrayModel.ElementDataType.ToUpper() == "BOOL")
                                 {
                                     // Row 0 starts at j * elementSize. Every later row uses (j +
@@ -177,8 +177,8 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
 
                                 
-                                 variableTagNode2 = VariableTagNodepattern2DArray(elementName, findArrayModel.ElementDataType, findArrayModel.ElementNum, privalixTagModel.ProInfo, modChnlSubVarTable.Index, bitoffset, offset, findArrayModel.Size, findArrayModel.Name, false, arrZ, modChnlSubVarTable.AccessRight, modChnlSubVarTable.Name, x,y);
-                                modChnlSubVarTable.SubVariableTags.Add(variableTagNode2);
+                                 arrayTagNode = VariableTagNodepattern2DArray(elementName, findArrayModel.ElementDataType, findArrayModel.ElementNum, privalixTagModel.ProInfo, modChnlSubVarTable.Index, bitoffset, offset, findArrayModel.Size, findArrayModel.Name, false, arrZ, modChnlSubVarTable.AccessRight, modChnlSubVarTable.Name, x,y);
+                                modChnlSubVarTable.SubVariableTags.Add(arrayTagNode);
 
                                 arrZ++;
                             }
@@ -238,30 +238,30 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                 {
                     foreach (var itemSafe in privalixTagModel.TagListSafety)
                     {
-                        SuperConInfo modChnlSubVarTable3 = new SuperConInfo();
-                        modChnlSubVarTable3.CfgUUID = privalixTagModel.ProInfo.CfgUUID;
-                        modChnlSubVarTable3.IPAddrA = privalixTagModel.ProInfo.IPAddrA;
-                        modChnlSubVarTable3.IPAaddrB = privalixTagModel.ProInfo.IPAaddrB;
-                        modChnlSubVarTable3.ReduFlag = privalixTagModel.ProInfo.ReduFlag;
-                        modChnlSubVarTable3.Name = itemSafe.Name;
-                        modChnlSubVarTable3.Index = itemSafe.Index;
-                        modChnlSubVarTable3.BitOffset = itemSafe.BitOffset;
-                        modChnlSubVarTable3.Offset = itemSafe.Offset;
-                        modChnlSubVarTable3.DataType = itemSafe.DataType;
+                        SuperConInfo safetyInfo = new SuperConInfo();
+                        safetyInfo.CfgUUID = privalixTagModel.ProInfo.CfgUUID;
+                        safetyInfo.IPAddrA = privalixTagModel.ProInfo.IPAddrA;
+                        safetyInfo.IPAaddrB = privalixTagModel.ProInfo.IPAaddrB;
+                        safetyInfo.ReduFlag = privalixTagModel.ProInfo.ReduFlag;
+                        safetyInfo.Name = itemSafe.Name;
+                        safetyInfo.Index = itemSafe.Index;
+                        safetyInfo.BitOffset = itemSafe.BitOffset;
+                        safetyInfo.Offset = itemSafe.Offset;
+                        safetyInfo.DataType = itemSafe.DataType;
                         // Safety tags take the same path as plain tags except for the IsSafety
                         // flag, which is passed down so every child is marked too. Two-dimensional
                         // types are not expanded for safety tags.
-                        modChnlSubVarTable3.IsSafety = true;
-                        modChnlSubVarTable3.StringLength = -1;
+                        safetyInfo.IsSafety = true;
+                        safetyInfo.StringLength = -1;
 
                         if (itemSafe.AccessRight == "ReadOnly")
                         {
-                            modChnlSubVarTable3.AccessRight = 1;
+                            safetyInfo.AccessRight = 1;
                         } 
 
 
 
-                        modChnlSubVarTable3.SubVariableTags = new List<HMIWizard.Configurations.VariableTag.VariableTagNode>();
+                        safetyInfo.SubVariableTags = new List<HMIWizard.Configurations.VariableTag.VariableTagNode>();
                         if (privalixTagModel.DataTypeList.Arrays != null)
                         {
                             var ArrayModel = (from x in privalixTagModel.DataTypeList.Arrays
@@ -269,9 +269,9 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                                               select x).FirstOrDefault();
                             if (ArrayModel != null)
                             {
-                                modChnlSubVarTable3.SubVariableTags = ArrayMethod(modChnlSubVarTable3.Name, 
-                                    ArrayModel.ElementDataType, ArrayModel.ElementNum, privalixTagModel.ProInfo, modChnlSubVarTable3.Index,
-                                    modChnlSubVarTable3.BitOffset, modChnlSubVarTable3.Offset, ArrayModel.Size, ArrayModel.Name, true, modChnlSubVarTable3.AccessRight, modChnlSubVarTable3.Name);
+                                safetyInfo.SubVariableTags = ArrayMethod(safetyInfo.Name, 
+                                    ArrayModel.ElementDataType, ArrayModel.ElementNum, privalixTagModel.ProInfo, safetyInfo.Index,
+                                    safetyInfo.BitOffset, safetyInfo.Offset, ArrayModel.Size, ArrayModel.Name, true, safetyInfo.AccessRight, safetyInfo.Name);
                             }
 
                         }
@@ -284,11 +284,11 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
                             if (StructModel != null)
                             {
-                                modChnlSubVarTable3.SubVariableTags = StructMethod(StructModel.Elements, privalixTagModel.ProInfo, modChnlSubVarTable3.Index, modChnlSubVarTable3.Offset, StructModel.Size, true, itemSafe.Name, modChnlSubVarTable3.AccessRight, modChnlSubVarTable3.Name);
+                                safetyInfo.SubVariableTags = StructMethod(StructModel.Elements, privalixTagModel.ProInfo, safetyInfo.Index, safetyInfo.Offset, StructModel.Size, true, itemSafe.Name, safetyInfo.AccessRight, safetyInfo.Name);
 
                             }
                         }
-                        modChnlSubVarTables.Add(modChnlSubVarTable3);
+                        modChnlSubVarTables.Add(safetyInfo);
 
                     }
                 }
@@ -399,8 +399,8 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
         private List<VariableTagNode> StructMethod(Element[] elements, ProjectInfo proInfo,
             string Index, string Offset, string size, bool isSafe ,string name ="", int AccessRight = 0 ,string titleNmae = "")
         {
-            string name2 = "";
-            name2 = titleNmae + "&";
+            string namePrefix = "";
+            namePrefix = titleNmae + "&";
             List<VariableTagNode> variableTagNodes = new List<VariableTagNode>();
             if (elements != null)
             {
@@ -409,7 +409,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
                     VariableTagNode variableTagNode = new VariableTagNode();
                     variableTagNode.CfgUUID = proInfo.CfgUUID;
-                    variableTagNode.Name = name2 + element.Name;
+                    variableTagNode.Name = namePrefix + element.Name;
                     variableTagNode.Comment = element.Desc;
                     variableTagNode.DataType = element.DataType;
                     variableTagNode.StringLength = -1;
@@ -452,7 +452,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                                 var findArrayModel = (from x1 in _privalixTagModel.DataTypeList.Arrays
                                                       where x1.Name == element.DataType
                                                       select x1).FirstOrDefault();
-                                HMIWizard.Configurations.VariableTag.VariableTagNode variableTagNode2;
+                                HMIWizard.Configurations.VariableTag.VariableTagNode arrayTagNode;
                                 if (findArrayModel.ElementDataType.ToUpper() == "BOOL")
                                 {
                                     int tempIindex = 1;
@@ -485,8 +485,8 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
                                
 
-                                variableTagNode2 = VariableTagNodepattern2DArray(elementName, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variableTagNode.Index, bitoffset, offset, findArrayModel.Size, findArrayModel.Name, isSafe, arrZ, AccessRight, titleNmae,x,y);
-                                variableTagNode.SubVariableTags.Add(variableTagNode2);
+                                arrayTagNode = VariableTagNodepattern2DArray(elementName, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variableTagNode.Index, bitoffset, offset, findArrayModel.Size, findArrayModel.Name, isSafe, arrZ, AccessRight, titleNmae,x,y);
+                                variableTagNode.SubVariableTags.Add(arrayTagNode);
 
                                 arrZ++;
                             }
@@ -662,7 +662,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
                         var findArrayModel = (from x1 in _privalixTagModel.DataTypeList.Arrays
                                               where x1.Name == variable.DataType
                                               select x1).FirstOrDefault();
-                        HMIWizard.Configurations.VariableTag.VariableTagNode variableTagNode2;
+                        HMIWizard.Configurations.VariableTag.VariableTagNode arrayTagNode;
                         if (findArrayModel.ElementDataType.ToUpper() == "BOOL")
                         {
                             int tempIindex = 1;
@@ -699,8 +699,8 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport.TagHelp
 
                         // The recursion passes x and y as yy and ii, but this method never reads
                         // them.
-                        variableTagNode2 = VariableTagNodepattern2DArray(elementName, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variable.Index, bitoffset, offset2, findArrayModel.Size, findArrayModel.Name, isSafe, arrZ2, accessRight, titleNmae, x, y);
-                        variable.SubVariableTags.Add(variableTagNode2);
+                        arrayTagNode = VariableTagNodepattern2DArray(elementName, findArrayModel.ElementDataType, findArrayModel.ElementNum, proInfo, variable.Index, bitoffset, offset2, findArrayModel.Size, findArrayModel.Name, isSafe, arrZ2, accessRight, titleNmae, x, y);
+                        variable.SubVariableTags.Add(arrayTagNode);
 
                         arrZ2++;
                     }

@@ -538,11 +538,11 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
                 occupiedWord = (parent.CharSettingData.CharCount * parent.CharSettingData.TotalRowCount +1) / 2;
             }
             // 读取地址为变量标签且不为数组则设置读取地址数据类型可选
-            var raw1 = this.ReadAddress.Raw;
+            var readRaw = this.ReadAddress.Raw;
             // When the address is a non-array variable tag, its data type comes from the register
             // that matches the tag's type, and the user may edit the data type. Otherwise the
             // current type is kept and editing stays locked.
-            if (raw1?.DeviceId != null)
+            if (readRaw?.DeviceId != null)
             {
                 var variabletag = addresslabel.GetVariableTagByName(this.ReadAddress.Raw.TagName, this.ReadAddress.Raw.DeviceId.Value);
                 if (variabletag != null && !variabletag.IsArray)

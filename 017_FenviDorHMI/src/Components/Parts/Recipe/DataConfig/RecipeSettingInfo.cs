@@ -532,8 +532,8 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
                                                                                                      minLimit,
                                                                                                      true
                                                                                                      ));
-                                            var recipeItem1 = _resolver.Resolve<RecipeItemSettingInfo>().Load(recipeSetData, LanguageConfigurationService, TextLibraryService, DeviceService, AddressLabelService);
-                                            _RecipeItemSettingList.Add(recipeItem1);
+                                            var recipeItemSetting = _resolver.Resolve<RecipeItemSettingInfo>().Load(recipeSetData, LanguageConfigurationService, TextLibraryService, DeviceService, AddressLabelService);
+                                            _RecipeItemSettingList.Add(recipeItemSetting);
                                         }
                                     }
                                 }
@@ -603,8 +603,8 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
                                                                                                  minLimit,
                                                                                                  true
                                                                                                  ));
-                                        var recipeItem1 = _resolver.Resolve<RecipeItemSettingInfo>().Load(recipeSetData, LanguageConfigurationService, TextLibraryService, DeviceService, AddressLabelService);
-                                        _RecipeItemSettingList.Add(recipeItem1);
+                                        var recipeItemSetting = _resolver.Resolve<RecipeItemSettingInfo>().Load(recipeSetData, LanguageConfigurationService, TextLibraryService, DeviceService, AddressLabelService);
+                                        _RecipeItemSettingList.Add(recipeItemSetting);
                                     }
                                 }
 

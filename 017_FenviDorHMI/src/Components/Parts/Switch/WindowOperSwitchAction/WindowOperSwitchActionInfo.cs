@@ -161,8 +161,8 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction
                     // The home window id comes from the project configuration, not from this
                     // model's Window.
                     var homeId = HmiServices.ProjectService.CurrentProject.Services.GlobalConfigurationService.HomeWindowId;
-                    var windowName2 = WindowsNumberCollection.Fetch().FirstOrDefault(p => p.Key == homeId)?.Value;
-                    content += $" {windowName2}";
+                    var homeWindowName = WindowsNumberCollection.Fetch().FirstOrDefault(p => p.Key == homeId)?.Value;
+                    content += $" {homeWindowName}";
                     break;
 
             }

@@ -157,10 +157,10 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                         int j = 0;
                         int k = 0;
                         string s = Model.ConstSet.Constant.ToString();
-                        for (int i1 = 0; i1 < s.Length; i1++)
+                        for (int charIndex = 0; charIndex < s.Length; charIndex++)
                         {
                             var regex=new Regex("^[\u4e00-\u9fa5]$");
-                            if (regex.IsMatch(s.Substring(i1, 1)))
+                            if (regex.IsMatch(s.Substring(charIndex, 1)))
                             {
                                 k++;
                             }

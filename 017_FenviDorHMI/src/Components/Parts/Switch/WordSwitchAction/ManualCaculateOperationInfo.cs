@@ -224,11 +224,11 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
         {
             var rule = new Lambda(UpperLimitProperty, t =>
             {
-                var t1 = t.Target as ManualCaculateOperationInfo;
-                if (t1.LoopDirection == LoopDirectionType.None) return;
-                if (t1.UpperLimit?.VariableType == VariableType.Constant && t1.LowerLimit?.VariableType == VariableType.Constant)
+                var operationInfo = t.Target as ManualCaculateOperationInfo;
+                if (operationInfo.LoopDirection == LoopDirectionType.None) return;
+                if (operationInfo.UpperLimit?.VariableType == VariableType.Constant && operationInfo.LowerLimit?.VariableType == VariableType.Constant)
                 {
-                    if (Convert.ToDecimal(t1.LowerLimit.Constant) >= Convert.ToDecimal(t1.UpperLimit.Constant))
+                    if (Convert.ToDecimal(operationInfo.LowerLimit.Constant) >= Convert.ToDecimal(operationInfo.UpperLimit.Constant))
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.NumericCharNumberFormat.MaxThanMin}"));
                 }
             });

@@ -238,8 +238,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Zoom
             }
 
             // Ten to the power of zero is 1, so scaling only applies gain and offset.
-            var hmiValue1 = ((this.PlcValue * (decimal)this.GainValue) + (decimal)this.OffsetValue) *(decimal) Math.Pow(10.0, 0);
-            this.HmiValue = hmiValue1.ToString("F" + 0);
+            var scaledValue = ((this.PlcValue * (decimal)this.GainValue) + (decimal)this.OffsetValue) *(decimal) Math.Pow(10.0, 0);
+            this.HmiValue = scaledValue.ToString("F" + 0);
         }
 
         public void Ok()
