@@ -672,8 +672,8 @@ namespace FenviDor.Components.Graphicses
                         if (!File.Exists(ImageImportPath) || !ImageImportPath.Contains(tempPath))
                         {
                             var fileName = Path.GetFileName(ImageImportPath);
-                            var path1 = tempPath;
-                            ImageImportPath = Path.Combine(path1, "HMI", "Lib", "ImportImage", fileName);
+                            var basePath = tempPath;
+                            ImageImportPath = Path.Combine(basePath, "HMI", "Lib", "ImportImage", fileName);
                         }
 
                         // If the rebuilt path does not exist either, ImageData stays unset. The

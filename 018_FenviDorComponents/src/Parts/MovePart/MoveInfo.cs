@@ -711,9 +711,9 @@ namespace FenviDor.Components.Parts.MovePart
                 if (moveInfoDto.Tag.UsingType == FenviDor.Components.Text.TextUsingTypeDto.Tag)
                 {
                     int count = 1;
-                    foreach (TagStatusLanguageDto temp2 in tempStatus.Items.OrderBy(t => t.LanguageId).ToList())
+                    foreach (TagStatusLanguageDto languageItem in tempStatus.Items.OrderBy(t => t.LanguageId).ToList())
                     {
-                        temp2.LanguageId = count;
+                        languageItem.LanguageId = count;
                         count++;
                     }
                 }

@@ -229,11 +229,11 @@ namespace FenviDor.Components.Parts.SwitchPart
             var regIndex = Convert.ToInt32(addrMainAddress);
             var k = 1;
             var regIndexCollectionBind = new int[count];
-            var i1 = regIndex;
+            var currentRegIndex = regIndex;
             for (var i = 0; i < count; i++)
             {
-                regIndexCollectionBind[i] = i1;
-                i1 = i1 + k;
+                regIndexCollectionBind[i] = currentRegIndex;
+                currentRegIndex = currentRegIndex + k;
             }
             return regIndexCollectionBind;
         }

@@ -237,13 +237,13 @@ namespace FenviDor.Components.Parts.SwitchPart
             var dependencyRule = new Dependency(ConditionTypeProperty, BitConditionInfoProperty, RangeConditionInfoProperty);
             BusinessRules.AddRule(dependencyRule);
             //属性改变时重新检查
-            var dependencyRule1 = new Dependency(ConditionTypeProperty, ConditionStrProperty);
-            BusinessRules.AddRule(dependencyRule1);
-            var dependencyRule2 = new Dependency(RangeConditionInfoProperty, ConditionStrProperty);
-            BusinessRules.AddRule(dependencyRule2);
+            var conditionTypeDependency = new Dependency(ConditionTypeProperty, ConditionStrProperty);
+            BusinessRules.AddRule(conditionTypeDependency);
+            var rangeConditionDependency = new Dependency(RangeConditionInfoProperty, ConditionStrProperty);
+            BusinessRules.AddRule(rangeConditionDependency);
             //RegisterTypeRule改变时重新检查ConditionStr
-            var dependencyRule4 = new Dependency(RegisterTypeProperty, ConditionStrProperty);
-            BusinessRules.AddRule(dependencyRule4);
+            var registerTypeDependency = new Dependency(RegisterTypeProperty, ConditionStrProperty);
+            BusinessRules.AddRule(registerTypeDependency);
             AddConditionStrRule();
             AddRegisterTypeRules();
         }

@@ -689,31 +689,31 @@ namespace FenviDor.Components.Parts.SwitchPart
                     switch (KeyboardFuncType)
                     {
                         case SwitchKeyboardFuncType.Return:
-                            var sb0 = new StringBuilder();
-                            sb0.Append(String.Format("{0} {1}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Keyboard}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchKeyboardFuncType.Return}")));
-                            Content = sb0.ToString();
+                            var returnText = new StringBuilder();
+                            returnText.Append(String.Format("{0} {1}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Keyboard}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchKeyboardFuncType.Return}")));
+                            Content = returnText.ToString();
                             break;
                         case SwitchKeyboardFuncType.Backspace:
-                            var sb1 = new StringBuilder();
-                            sb1.Append(String.Format("{0} {1}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Keyboard}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchKeyboardFuncType.Backspace}")));
-                            Content = sb1.ToString();
+                            var backspaceText = new StringBuilder();
+                            backspaceText.Append(String.Format("{0} {1}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Keyboard}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchKeyboardFuncType.Backspace}")));
+                            Content = backspaceText.ToString();
                             break;
                         case SwitchKeyboardFuncType.Clear:
-                            var sb2 = new StringBuilder();
-                            sb2.Append(String.Format("{0} {1}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Keyboard}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchKeyboardFuncType.Clear}")));
-                            Content = sb2.ToString();
+                            var clearText = new StringBuilder();
+                            clearText.Append(String.Format("{0} {1}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Keyboard}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchKeyboardFuncType.Clear}")));
+                            Content = clearText.ToString();
                             break;
                         case SwitchKeyboardFuncType.Cancel:
-                            var sb3 = new StringBuilder();
-                            sb3.Append(String.Format("{0} {1}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Keyboard}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchKeyboardFuncType.Cancel}")));
-                            Content = sb3.ToString();
+                            var cancelText = new StringBuilder();
+                            cancelText.Append(String.Format("{0} {1}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Keyboard}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchKeyboardFuncType.Cancel}")));
+                            Content = cancelText.ToString();
                             break;
                         case SwitchKeyboardFuncType.Unicode:
-                            var sb4 = new StringBuilder();
+                            var unicodeText = new StringBuilder();
                             // This is the only keyboard type that shows user data. With Key "F1"
                             // the text is the Keyboard label, the Unicode label and "F1".
-                            sb4.Append(String.Format("{0} {1} {2}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Keyboard}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchKeyboardFuncType.Unicode}"), Key));
-                            Content = sb4.ToString();
+                            unicodeText.Append(String.Format("{0} {1} {2}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Keyboard}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchKeyboardFuncType.Unicode}"), Key));
+                            Content = unicodeText.ToString();
                             break;
                         case SwitchKeyboardFuncType.MoveCursor:
                             var sb = new StringBuilder();
@@ -924,21 +924,21 @@ namespace FenviDor.Components.Parts.SwitchPart
                     }
                     break;
                 case SwitchFunctionType.Print:
-                    var sb5 = new StringBuilder();
+                    var printText = new StringBuilder();
                     // The Print text starts with the bare label. The orientation label below
                     // brings its own leading space, so an unlisted orientation gives just the
                     // label.
-                    sb5.Append(String.Format("{0}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Print}")));
+                    printText.Append(String.Format("{0}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Print}")));
                     switch (this.PrintOrientation)
                     {
                         case SwitchPrintOrientation.Horizontal:
-                            sb5.Append(String.Format(" {0}", StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.PrintHorizontal}")));
+                            printText.Append(String.Format(" {0}", StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.PrintHorizontal}")));
                             break;
                         case SwitchPrintOrientation.Vertical:
-                            sb5.Append(String.Format(" {0}", StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.PrintVertical}")));
+                            printText.Append(String.Format(" {0}", StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.PrintVertical}")));
                             break;
                     }
-                    this.Content = sb5.ToString();
+                    this.Content = printText.ToString();
                     break;
             }
             // ShortContent always mirrors the freshly built Content. Any branch that leaves

@@ -747,8 +747,8 @@ namespace FenviDor.Components.Parts.SwitchPart
                     }
                     break;
                 case SwitchFormulaTransferType.PLCToFormula:
-                    FormulaInfo formulaInfo2 = AppService.Invoke<FormulaInfo>("HMI.GetFormulaById", new object[] { FormulaAddress });
-                    if (formulaInfo2 != null && message.Name == formulaInfo2.NormalInfo.Name)
+                    FormulaInfo targetFormulaInfo = AppService.Invoke<FormulaInfo>("HMI.GetFormulaById", new object[] { FormulaAddress });
+                    if (targetFormulaInfo != null && message.Name == targetFormulaInfo.NormalInfo.Name)
                     {
                         oldName = message.Name;
                     }
@@ -783,10 +783,10 @@ namespace FenviDor.Components.Parts.SwitchPart
                         }
                         break;
                     case SwitchFormulaTransferType.PLCToFormula:
-                        FormulaInfo formulaInfo2 = AppService.Invoke<FormulaInfo>("HMI.GetFormulaById", new object[] { FormulaAddress });
-                        if (formulaInfo2 != null && oldName == formulaInfo2.NormalInfo.Name)
+                        FormulaInfo targetFormulaInfo = AppService.Invoke<FormulaInfo>("HMI.GetFormulaById", new object[] { FormulaAddress });
+                        if (targetFormulaInfo != null && oldName == targetFormulaInfo.NormalInfo.Name)
                         {
-                            formulaInfo2.NormalInfo.Name = message.Name;
+                            targetFormulaInfo.NormalInfo.Name = message.Name;
                             SetContent();
                         }
                         break;

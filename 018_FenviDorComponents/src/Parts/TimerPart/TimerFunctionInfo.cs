@@ -422,11 +422,11 @@ namespace FenviDor.Components.Parts.TimerPart
         /// </summary>
         void MinusMaxValue_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            double number;
-            double.TryParse(MinusMaxValue.Constant, out number);
-            double number2;
-            double.TryParse(MinusMinValue.Constant, out number2);
-            if (number <= number2)
+            double maxNumber;
+            double.TryParse(MinusMaxValue.Constant, out maxNumber);
+            double minNumber;
+            double.TryParse(MinusMinValue.Constant, out minNumber);
+            if (maxNumber <= minNumber)
             {
                 // Registers the maximum-versus-minimum rule for MinusMaxValue. The rule itself
                 // raises an error only when max < min strictly and the timer writes a Word in
@@ -443,11 +443,11 @@ namespace FenviDor.Components.Parts.TimerPart
         /// </summary>
         void MinusMinValue_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            double number;
-            double.TryParse(MinusMaxValue.Constant, out number);
-            double number2;
-            double.TryParse(MinusMinValue.Constant, out number2);
-            if(number <= number2)
+            double maxNumber;
+            double.TryParse(MinusMaxValue.Constant, out maxNumber);
+            double minNumber;
+            double.TryParse(MinusMinValue.Constant, out minNumber);
+            if(maxNumber <= minNumber)
             {
                 AddMinusMinValueConstant();
             }
@@ -463,11 +463,11 @@ namespace FenviDor.Components.Parts.TimerPart
         /// </summary>
         void MaxValue_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            double number;
-            double.TryParse(MaxValue.Constant, out number);
-            double number2;
-            double.TryParse(MinValue.Constant, out number2);
-            if (number <= number2)
+            double maxNumber;
+            double.TryParse(MaxValue.Constant, out maxNumber);
+            double minNumber;
+            double.TryParse(MinValue.Constant, out minNumber);
+            if (maxNumber <= minNumber)
             {
                 AddMaxValueConstant();
             }
@@ -481,11 +481,11 @@ namespace FenviDor.Components.Parts.TimerPart
         /// </summary>
         void MinValue_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            double number;
-            double.TryParse(MaxValue.Constant, out number);
-            double number2;
-            double.TryParse(MinValue.Constant, out number2);
-            if (number <= number2)
+            double maxNumber;
+            double.TryParse(MaxValue.Constant, out maxNumber);
+            double minNumber;
+            double.TryParse(MinValue.Constant, out minNumber);
+            if (maxNumber <= minNumber)
             {
                 AddMinValueConstant();
             }

@@ -82,10 +82,10 @@ namespace FenviDor.Components.Parts.TimerPart
             // The view element sits in the vendor presentation namespace under the "fsSharps"
             // prefix, while the default namespace stays the standard WPF one so unprefixed
             // children resolve to WPF types.
-            var xn1 = XNamespace.Get("http://schemas.hmi-vendor.example/xaml/presentation");
+            var hmiNamespace = XNamespace.Get("http://schemas.hmi-vendor.example/xaml/presentation");
             // The element name comes from ViewType.Name, so renaming the view class changes the
             // emitted XAML tag.
-            return new XElement(xn1 + ViewType.Name, new XAttribute(XNamespace.Xmlns + "fsSharps", "http://schemas.hmi-vendor.example/xaml/presentation"), new XAttribute("xmlns", "http://schemas.microsoft.com/winfx/2006/xaml/presentation"));
+            return new XElement(hmiNamespace + ViewType.Name, new XAttribute(XNamespace.Xmlns + "fsSharps", "http://schemas.hmi-vendor.example/xaml/presentation"), new XAttribute("xmlns", "http://schemas.microsoft.com/winfx/2006/xaml/presentation"));
         }
 
         public static TimerInfo CreateAsChild(int componentId)

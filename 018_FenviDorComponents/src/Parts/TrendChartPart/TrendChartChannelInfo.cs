@@ -184,7 +184,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
             base.AddBusinessRules();
 
             //趋势图数据源
-            var rule1 = new Lambda(DataSourceIdProperty, delegate(RuleContext t)
+            var dataSourceRule = new Lambda(DataSourceIdProperty, delegate(RuleContext t)
                 {
                     var info = t.Target as TrendChartChannelInfo;
                     if (info == null)
@@ -201,9 +201,9 @@ namespace FenviDor.Components.Parts.TrendChartPart
                         t.AddErrorResult(TrendChartChannelChecker.DataSourceNotExist());
                 });
 
-            BusinessRules.AddRule(rule1);
+            BusinessRules.AddRule(dataSourceRule);
 
-            var rule2 = new Lambda(DataSourceSeqIdProperty, delegate(RuleContext t)
+            var dataSourceSeqRule = new Lambda(DataSourceSeqIdProperty, delegate(RuleContext t)
                 {
                     var info = t.Target as TrendChartChannelInfo;
 
@@ -226,14 +226,14 @@ namespace FenviDor.Components.Parts.TrendChartPart
                         }
                     }
                 });
-            BusinessRules.AddRule(rule2);
+            BusinessRules.AddRule(dataSourceSeqRule);
 
             // Address validity is judged together with UseHiddenReg, which is passed as a
             // dependency.
-            var rule3 = new CheckAddressValidRule(ChannelHiddenAddressProperty,
+            var hiddenAddressRule = new CheckAddressValidRule(ChannelHiddenAddressProperty,
                 new[] { UseHiddenRegProperty });
 
-            BusinessRules.AddRule(rule3);
+            BusinessRules.AddRule(hiddenAddressRule);
         }
         #endregion 引用
 

@@ -450,7 +450,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
             });
             BusinessRules.AddRule(lambda);
             // The JSON rule runs on every check, whatever the VariableType.
-            Lambda lambda2 = new Lambda(JsonConfigProperty, delegate (RuleContext t)
+            Lambda jsonConfigRule = new Lambda(JsonConfigProperty, delegate (RuleContext t)
             {
                 ConfigPublishInfo configPublishInfo = (ConfigPublishInfo)t.Target;
                 // No return follows this error, so the parse below still runs. Empty text also
@@ -470,7 +470,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                     t.AddErrorResult(StringParser.Parse("${res:iotmqtt.data.configuration.Please.fill.in.a.valid.Json.format}"));
                 }
             });
-            BusinessRules.AddRule(lambda2);
+            BusinessRules.AddRule(jsonConfigRule);
         }
 
         protected override void OnPropertyChanging(string propertyName)

@@ -178,7 +178,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
         private void PublishTopicInfoRule()
         {
             //发布MQTT名称
-            var busRule1 = new Csla.Rules.CommonRules.Lambda(MQTTNameProperty, rule =>
+            var mqttNameRule = new Csla.Rules.CommonRules.Lambda(MQTTNameProperty, rule =>
             {
                 // This rule runs whenever MQTTName changes; besides flagging a blank name, it
                 // always publishes an IotPublishMessage with PubSub 0, so the editor hears of
@@ -199,10 +199,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                     PubSub = 0
                 });
             });
-            BusinessRules.AddRule(busRule1);
+            BusinessRules.AddRule(mqttNameRule);
 
             //组合类型ID
-            var busRule2 = new Csla.Rules.CommonRules.Lambda(BinationTypeIdProperty, rule =>
+            var binationTypeIdRule = new Csla.Rules.CommonRules.Lambda(BinationTypeIdProperty, rule =>
             {
                 if (((ConfigPublishVariableInfo)rule.Target).BinationTypeId == 0)
                 {
@@ -210,10 +210,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                 }
 
             });
-            BusinessRules.AddRule(busRule2);
+            BusinessRules.AddRule(binationTypeIdRule);
 
             //类型转换属性规则
-            var busRule3 = new Csla.Rules.CommonRules.Lambda(AttributeDataProperty, rule =>
+            var attributeDataRule = new Csla.Rules.CommonRules.Lambda(AttributeDataProperty, rule =>
             {
                 // Changing the data type first resets the digit counts to one integer digit and no
                 // decimals, then keeps the default value only if it still parses for the new type.
@@ -314,9 +314,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                 }
 
             });
-            BusinessRules.AddRule(busRule3);
+            BusinessRules.AddRule(attributeDataRule);
             //组合类型转换
-            var busRule4 = new Csla.Rules.CommonRules.Lambda(BinationTypeIdProperty, rule =>
+            var binationTypeConvertRule = new Csla.Rules.CommonRules.Lambda(BinationTypeIdProperty, rule =>
             {
                 ConfigPublishVariableInfo configPublish = (ConfigPublishVariableInfo)rule.Target;
                 //发送消息
@@ -327,10 +327,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                     PubSub = 0
                 });
             });
-            BusinessRules.AddRule(busRule4);
+            BusinessRules.AddRule(binationTypeConvertRule);
 
             //整数位数
-            var busRule5 = new Csla.Rules.CommonRules.Lambda(IntergerPlaceProperty, rule =>
+            var integerPlaceRule = new Csla.Rules.CommonRules.Lambda(IntergerPlaceProperty, rule =>
             {
                 // Checks the integer digit count against a range that depends on the data type and
                 // the current decimal count, and fills in blanks with one integer digit and no
@@ -507,10 +507,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                         break;
                 }
             });
-            BusinessRules.AddRule(busRule5);
+            BusinessRules.AddRule(integerPlaceRule);
 
             //小数位数
-            var busRule6 = new Csla.Rules.CommonRules.Lambda(DecimalPlaceProperty, rule =>
+            var decimalPlaceRule = new Csla.Rules.CommonRules.Lambda(DecimalPlaceProperty, rule =>
             {
                 // Mirrors the integer rule: the decimal count is checked against a range derived
                 // from the integer count, so the two counts together stay within the type's total.
@@ -679,7 +679,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                 }
 
             });
-            BusinessRules.AddRule(busRule6);
+            BusinessRules.AddRule(decimalPlaceRule);
 
             //默认值
             var busRuleDefaultVal = new Csla.Rules.CommonRules.Lambda(DefaultValueProperty, rule =>
@@ -1121,9 +1121,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                 foreach (var configPublish in ConfigPublishArrarData)
                 {
                     // Each child gets a fresh DTO, so children do not share saved data.
-                    var configPublishVariableDto2 = new ConfigPublishVariableDto();
-                    configPublish.Save(configPublishVariableDto2);
-                    configPublishVariableDto.ConfigPublishArrarDataDto.Add(configPublishVariableDto2);
+                    var childDto = new ConfigPublishVariableDto();
+                    configPublish.Save(childDto);
+                    configPublishVariableDto.ConfigPublishArrarDataDto.Add(childDto);
                 }
             }
 

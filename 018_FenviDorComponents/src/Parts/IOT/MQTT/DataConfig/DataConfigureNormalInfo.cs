@@ -257,7 +257,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
 
              // Push-cycle rule: the text must parse as a whole number from 1 to 65535. Every
              // failure path reports the same message, whatever the reason.
-             var info1 = new Lambda(PushCycleTimeProperty, t =>
+             var pushCycleRule = new Lambda(PushCycleTimeProperty, t =>
              {
                  var model = (DataConfigureNormalInfo)t.Target;
                  if (string.IsNullOrWhiteSpace(model.PushCycleTime.Trim()))
@@ -290,12 +290,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                      t.AddErrorResult(StringParser.Parse("${res:iotmqtt.Push.pure.numberswitha.cycle.rangeof0to65535}"));
                  }
              });
-             BusinessRules.AddRule(info1);
+             BusinessRules.AddRule(pushCycleRule);
 
              // Changing PushMethod re-runs the TagId rules, so the monitoring-point requirement is
              // re-evaluated when the push mode changes, not only when TagId is edited.
              BusinessRules.AddRule(new Dependency(PushCycleProperty, TagIdProperty));
-            var info2 = new Lambda(TagIdProperty, t =>
+            var tagIdRule = new Lambda(TagIdProperty, t =>
             {
                 var model = (DataConfigureNormalInfo)t.Target;
                 // TagId 0 means no monitoring point is selected. It is an error only for
@@ -306,7 +306,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                 }
 
             });
-            BusinessRules.AddRule(info2);
+            BusinessRules.AddRule(tagIdRule);
         }
 
         /// <summary>
