@@ -442,7 +442,7 @@ namespace FenviDor.HMI.Controls
             // IsModelModify is set.
             using (var m = AsynchronousWaitDialog.ShowWaitDialog("${res:FileSaving}".Parse(), false, false))
             {
-                using (var m1 = m.CreateSubTask(1))
+                using (var subTask = m.CreateSubTask(1))
                 {
                     if (IsModelModify)
                     {
@@ -769,7 +769,7 @@ namespace FenviDor.HMI.Controls
             {
                 using (var m = AsynchronousWaitDialog.ShowWaitDialog("${res:ItemsDeleting}".Parse(), false, false))
                 {
-                    using (var m1 = m.CreateSubTask(1))
+                    using (var subTask = m.CreateSubTask(1))
                     {
                         var scount = cacheAddressLabels.Count;
                         foreach (var cache in cacheAddressLabels)
@@ -779,7 +779,7 @@ namespace FenviDor.HMI.Controls
                         for (int i = 0; i < scount; i++)
                         {
                             cacheAddressLabels.RemoveAt(0);
-                            m1.Progress = (double)i / scount;
+                            subTask.Progress = (double)i / scount;
                         }
                         IsSelectAll = false;
                         UpdateSelectedDevice();
@@ -2382,7 +2382,7 @@ namespace FenviDor.HMI.Controls
             if (addressLabelInfos == null || !addressLabelInfos.Any()) return;
             using (var m = AsynchronousWaitDialog.ShowWaitDialog("${res:FileSaving}".Parse(), false, false))
             {
-                using (var m1 = m.CreateSubTask(1))
+                using (var subTask = m.CreateSubTask(1))
                 {
                     if (addressLabelInfos == null || !addressLabelInfos.Any()) return;
                     try
@@ -2396,7 +2396,7 @@ namespace FenviDor.HMI.Controls
                         for (int i = 0; i < count; i++)
                         {
                             cacheAddressLabels.Add(AddressLabelInfo.FetchAsChild(addressLabelInfos[i]));
-                            m1.Progress = (double)i / count;
+                            subTask.Progress = (double)i / count;
                         }
                         IsModelModify = true;
 

@@ -423,23 +423,23 @@ namespace FenviDor.HMI.Controls
             };
             _tgLeft.SetBinding(ToggleButton.IsCheckedProperty, alignmentBinding);
 
-            var alignmentBinding2 = new Binding
+            var centerAlignmentBinding = new Binding
             {
                 Path = new PropertyPath(FontInfo.AlignmentProperty.Name),
                 Mode = BindingMode.TwoWay,
                 Converter = new FontAlignmentToBoolConverter(),
                 ConverterParameter = "Center"
             };
-            _tgCenter.SetBinding(ToggleButton.IsCheckedProperty, alignmentBinding2);
+            _tgCenter.SetBinding(ToggleButton.IsCheckedProperty, centerAlignmentBinding);
 
-            var alignmentBinding3 = new Binding
+            var rightAlignmentBinding = new Binding
             {
                 Path = new PropertyPath(FontInfo.AlignmentProperty.Name),
                 Mode = BindingMode.TwoWay,
                 Converter = new FontAlignmentToBoolConverter(),
                 ConverterParameter = "Right"
             };
-            _tgRight.SetBinding(ToggleButton.IsCheckedProperty, alignmentBinding3);
+            _tgRight.SetBinding(ToggleButton.IsCheckedProperty, rightAlignmentBinding);
 
             //Preview TextBlock's Properties Binding
             Binding binding = null;

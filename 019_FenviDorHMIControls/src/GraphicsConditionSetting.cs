@@ -70,14 +70,14 @@ namespace FenviDor.HMI.Controls
         /// </summary>
         private void DataBind()
         {
-            var converter1 = new AddressTypeToRaidoButtonCheckedConverter();
+            var addressTypeConverter = new AddressTypeToRaidoButtonCheckedConverter();
             var radBitMode = GetTemplateChild("radBitMode") as RadioButton;
             // Both mode radio buttons bind to the same ConditionModel. The converter parameter
             // "Bit" or "Word" decides which one shows as checked.
-            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.ConditionModel", radBitMode, RadioButton.IsCheckedProperty, BindingMode.TwoWay, converter1, "Bit");
+            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.ConditionModel", radBitMode, RadioButton.IsCheckedProperty, BindingMode.TwoWay, addressTypeConverter, "Bit");
 
             var radWordMode = GetTemplateChild("radWordMode") as RadioButton;
-            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.ConditionModel", radWordMode, RadioButton.IsCheckedProperty, BindingMode.TwoWay, converter1, "Word");
+            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.ConditionModel", radWordMode, RadioButton.IsCheckedProperty, BindingMode.TwoWay, addressTypeConverter, "Word");
 
             // The address selectors and the word condition box are kept in fields because the
             // offset handler and Locate use them after binding.
@@ -93,29 +93,29 @@ namespace FenviDor.HMI.Controls
             var conditionOn = GetTemplateChild("conditionOn") as RadioButton;
             this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.IsConditionOn", conditionOn, RadioButton.IsCheckedProperty, BindingMode.TwoWay);
 
-            var converter2 = new BitModeConditionOffToRadioButtonCheckedConverter();
+            var conditionOffConverter = new BitModeConditionOffToRadioButtonCheckedConverter();
             var conditionOff = GetTemplateChild("conditionOff") as RadioButton;
             
             // conditionOff is bound one way, so IsConditionOn is written only through
             // conditionOn's two-way binding.
-            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.IsConditionOn", conditionOff, RadioButton.IsCheckedProperty, BindingMode.OneWay, converter2);
+            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.IsConditionOn", conditionOff, RadioButton.IsCheckedProperty, BindingMode.OneWay, conditionOffConverter);
 
-            var converter3 = new AddressRangeRaidoButtonCheckedConverter();
+            var addressRangeConverter = new AddressRangeRaidoButtonCheckedConverter();
             var rbRangeRange = GetTemplateChild("rbRangeRange") as RadioButton;
-            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.ConditionType", rbRangeRange, RadioButton.IsCheckedProperty, BindingMode.TwoWay, converter3, "Range");
+            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.ConditionType", rbRangeRange, RadioButton.IsCheckedProperty, BindingMode.TwoWay, addressRangeConverter, "Range");
 
             var rbBitRange = GetTemplateChild("rbBitRange") as RadioButton;
-            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.ConditionType", rbBitRange, RadioButton.IsCheckedProperty, BindingMode.TwoWay, converter3, "Bit");
+            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.ConditionType", rbBitRange, RadioButton.IsCheckedProperty, BindingMode.TwoWay, addressRangeConverter, "Bit");
 
             rangeBitOffset = GetTemplateChild("RangeBitOffset") as IntegerUpDown;
             this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.BitOffset", rangeBitOffset, IntegerUpDown.ValueProperty, BindingMode.TwoWay);
             
 
-            var converter4 = new InverseBooleanConverter();
+            var inverseConverter = new InverseBooleanConverter();
             var posLogic = GetTemplateChild("posLogic") as RadioButton;
             // posLogic only mirrors the inverse of IsNegativeLogic. negLogic's two-way binding is
             // the one that writes the value.
-            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.IsNegativeLogic", posLogic, RadioButton.IsCheckedProperty, BindingMode.OneWay, converter4);
+            this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.IsNegativeLogic", posLogic, RadioButton.IsCheckedProperty, BindingMode.OneWay, inverseConverter);
 
             var negLogic = GetTemplateChild("negLogic") as RadioButton;
             this.BindingDataSourceAndUiElement(this, "GraphicsVisibilityConditionInfo.IsNegativeLogic", negLogic, RadioButton.IsCheckedProperty, BindingMode.TwoWay);

@@ -54,11 +54,11 @@ namespace FenviDor.HMI.Controls
 
             LanguageInfoCollection = FsProjectService.CurrentProject.HMIConfigInfo.LanguageConfigInfo.LanguageInfos;
 
-            LanguageInfo info2 = AppService.Invoke<LanguageInfo>("GetCurrentLanguageInfo");
+            LanguageInfo currentLanguage = AppService.Invoke<LanguageInfo>("GetCurrentLanguageInfo");
             // Setting the field and raising the LanguageSn change notification runs through the
             // NotifyOfPropertyChange override and loads the current content row and library text
             // for this language.
-            _languageSn = info2.SN;
+            _languageSn = currentLanguage.SN;
             NotifyOfPropertyChange(() => LanguageSn);
 
             // Runs after LanguageSn is set, so any row that the LanguageSn notification added for
