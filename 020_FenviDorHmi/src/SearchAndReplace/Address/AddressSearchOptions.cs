@@ -238,8 +238,8 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 return true;
             }
 
-            RegisterIdentity? registerId0 = null;
-            FormulaRegisterKey? formulaRegisterId0 = null;
+            RegisterIdentity? registerId = null;
+            FormulaRegisterKey? formulaRegisterId = null;
             // Recipe devices identify registers by FormulaRegisterId. All other devices use
             // RegisterId, whose id and width type must both match.
             if (device.DeviceType == DeviceType.Recipe)
@@ -254,7 +254,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                     return false;
                 }
 
-                formulaRegisterId0 = FormulaRegisterId.Value;
+                formulaRegisterId = FormulaRegisterId.Value;
             }
             else
             {
@@ -263,20 +263,20 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                     throw new InvalidOperationException("The RegisterId can not be null.");
                 }
 
-                registerId0 = RegisterId.Value;
+                registerId = RegisterId.Value;
 
                 // address.RegisterId packs the real register id together with its width type. Both
                 // parts are compared against the search register.
                 var realRegisterId = AddressHelper.GetRealRegisterId(address.RegisterId);
                 var addressWidthType = AddressHelper.GetAddressWidthType(address.RegisterId);
 
-                if ((registerId0.Value.Id != realRegisterId) || (registerId0.Value.AddressWidthType != addressWidthType))
+                if ((registerId.Value.Id != realRegisterId) || (registerId.Value.AddressWidthType != addressWidthType))
                 {
                     return false;
                 }
             }
 
-            var register = AddressHelper.GetRegister(device, registerId0, formulaRegisterId0);
+            var register = AddressHelper.GetRegister(device, registerId, formulaRegisterId);
 
             // A register with a sub-index rejects any address whose SubAddressIndex differs,
             // before the address range is checked at all.
@@ -393,8 +393,8 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 return true;
             }
 
-            RegisterIdentity? registerId0 = null;
-            FormulaRegisterKey? formulaRegisterId0 = null;
+            RegisterIdentity? registerId = null;
+            FormulaRegisterKey? formulaRegisterId = null;
             if (device.DeviceType == DeviceType.Recipe)
             {
                 if (!FormulaRegisterId.HasValue)
@@ -407,7 +407,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                     return false;
                 }
 
-                formulaRegisterId0 = FormulaRegisterId.Value;
+                formulaRegisterId = FormulaRegisterId.Value;
             }
             else
             {
@@ -416,20 +416,20 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                     throw new InvalidOperationException("The RegisterId can not be null.");
                 }
 
-                registerId0 = RegisterId.Value;
+                registerId = RegisterId.Value;
 
                 // Raw.RegisterId is read with .Value, so this path requires a register id on the
                 // raw address for non-recipe devices.
                 var realRegisterId = AddressHelper.GetRealRegisterId(address.Raw.RegisterId.Value.Id);
                 var addressWidthType = address.Raw.RegisterId.Value.AddressWidthType;
 
-                if ((registerId0.Value.Id != realRegisterId) || (registerId0.Value.AddressWidthType != addressWidthType))
+                if ((registerId.Value.Id != realRegisterId) || (registerId.Value.AddressWidthType != addressWidthType))
                 {
                     return false;
                 }
             }
 
-            var register = AddressHelper.GetRegister(device, registerId0, formulaRegisterId0);
+            var register = AddressHelper.GetRegister(device, registerId, formulaRegisterId);
 
             if (register.HasSubIndex && address.Raw.SubAddressIndex != SubAddressIndex)
             {
