@@ -235,10 +235,10 @@ namespace FenviDor.Components
                 object typeMaximun = Convert(values[0], targetType, parameter, culture);
                 // A type with no cap of its own, or a missing type, counts as int.MaxValue, so
                 // only RadiusMaximun limits the value.
-                int maximun1 = typeMaximun is int ? (int)typeMaximun : int.MaxValue;
-                int maximun2 = (int)values[1];
+                int typeLimit = typeMaximun is int ? (int)typeMaximun : int.MaxValue;
+                int radiusLimit = (int)values[1];
 
-                return Math.Min(maximun1, maximun2);
+                return Math.Min(typeLimit, radiusLimit);
             }
 
             public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)

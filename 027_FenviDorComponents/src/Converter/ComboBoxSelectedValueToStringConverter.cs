@@ -28,22 +28,22 @@ namespace FenviDor.Components.Converter
             // An unset address (empty Id) shows no caption at all, whatever the selection type.
             if (addressInfo == null || addressInfo.Id == Guid.Empty)
                 return "";
-            var r0 = addressInfo.GetRegAbbreviation(0);
-            var r1 = addressInfo.GetRegAbbreviation(1);
+            var rowAbbreviation = addressInfo.GetRegAbbreviation(0);
+            var columnAbbreviation = addressInfo.GetRegAbbreviation(1);
             var str = "";
             switch (tag)
             {
                 case TableSelectedType.SelectedRow:
-                    str = $"{r0}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneRow}")}";
+                    str = $"{rowAbbreviation}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneRow}")}";
                     break;
                 case TableSelectedType.SelectedColumn:
-                    str = $"{r0}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneColumn}")}";
+                    str = $"{rowAbbreviation}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneColumn}")}";
                     break;
                 // Row and column use two registers, index 0 for the row and index 1 for the
                 // column, one per line.
                 case TableSelectedType.SelectedUnit:
-                    str = $"{r0}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneRow}")}" + "\r\n" +
-                          $"{r1}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneColumn}")}";
+                    str = $"{rowAbbreviation}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneRow}")}" + "\r\n" +
+                          $"{columnAbbreviation}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneColumn}")}";
                     break;
             }
             return str;

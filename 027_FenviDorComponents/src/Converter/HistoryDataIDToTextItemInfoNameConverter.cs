@@ -16,18 +16,18 @@ namespace FenviDor.Components.Converter
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            var v0 = (Guid)values[0];
-            var v1 = (int)values[1];
-            if (v0 == Guid.Empty || v1 <= 0)
+            var textItemId = (Guid)values[0];
+            var languageSn = (int)values[1];
+            if (textItemId == Guid.Empty || languageSn <= 0)
                 return parameter != null ? parameter.ToString() : string.Empty;
 
-            var stausInfo = AppService.Invoke<TextItemInfo>("HMI.GetTextItemInfoById", v0);
+            var stausInfo = AppService.Invoke<TextItemInfo>("HMI.GetTextItemInfoById", textItemId);
             if (stausInfo == null) return parameter != null ? parameter.ToString() : string.Empty;
 
             // Only the first status of the text item is read; an item with no statuses throws
             // here.
             var tsInfo = stausInfo.TextStatusInfos[0];
-            var linfo = from li in tsInfo.LanguageTextInfos where li.LanguageSN == v1 select li;
+            var linfo = from li in tsInfo.LanguageTextInfos where li.LanguageSN == languageSn select li;
 
             if (linfo.FirstOrDefault() != null)
                 return linfo.FirstOrDefault().LanguageText;

@@ -63,17 +63,17 @@ namespace FenviDor.Components.Converter
                 {
                     int width = tempImage.Width;
                     int height = tempImage.Height;
-                    using (Bitmap bitmap2 = document.Draw(width, height))
+                    using (Bitmap bitmap = document.Draw(width, height))
                     {
-                        bitmap2.MakeTransparent();
-                        bitmap2.SetResolution(bitmap2.HorizontalResolution, bitmap2.VerticalResolution);
-                        using (Graphics graphics = Graphics.FromImage(bitmap2))
+                        bitmap.MakeTransparent();
+                        bitmap.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
+                        using (Graphics graphics = Graphics.FromImage(bitmap))
                         {
                             graphics.Clear(Color.White);
                             graphics.DrawImageUnscaled(tempImage, 0, 0);
                         }
                         // The path is returned whether or not rendering succeeded.
-                        bitmap2.Save(filepath, image);
+                        bitmap.Save(filepath, image);
                     }
                 }
             }

@@ -46,11 +46,11 @@ namespace FenviDor.Components.Parts.LocusPart
         {
             get
             {
-                var view1 = CollectionViewSource.GetDefaultView(this.Model.LocusPositionItemInfos);
+                var view = CollectionViewSource.GetDefaultView(this.Model.LocusPositionItemInfos);
                 // The list is shown sorted by serial number, whatever order the items are stored
                 // in.
-                view1.SortDescriptions.Add(new SortDescription("SerialNumber", ListSortDirection.Ascending));
-                return view1;
+                view.SortDescriptions.Add(new SortDescription("SerialNumber", ListSortDirection.Ascending));
+                return view;
             }
         }
 

@@ -223,18 +223,18 @@ namespace FenviDor.Components.Parts.NumericCharPart
                    && Model.DisplaySettings.Settings.ConditionControl.EffectiveCondition.IsUserPermission == false
                    && Model.DisplaySettings.Settings.ConditionControl.EffectiveCondition.IsLogicControl == false)
                 {
-                    string s1 = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
-                    string s2 = StringParser.Parse("${res:请至少选择一种控制条件。}");
-                    MessageService.ShowMessage(s1 + s2);
+                    string incorrectMessage = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
+                    string hintMessage = StringParser.Parse("${res:请至少选择一种控制条件。}");
+                    MessageService.ShowMessage(incorrectMessage + hintMessage);
                     return;
                 }
                 if (Model.DisplaySettings.Settings.ConditionControl.EffectiveCondition.IsUserLevel)
                 {
                     if (Model.DisplaySettings.Settings.ConditionControl.EffectiveCondition.UserLevelCondition == null)
                     {
-                        string s3 = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
-                        string s4 = StringParser.Parse("${res:UserLevel_SelectUserLevel}");
-                        MessageService.ShowMessage(s3 + s4);
+                        string incorrectMessage = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
+                        string hintMessage = StringParser.Parse("${res:UserLevel_SelectUserLevel}");
+                        MessageService.ShowMessage(incorrectMessage + hintMessage);
                         return;
                     }
 
@@ -242,9 +242,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     // message as a missing condition.
                     if (Model.DisplaySettings.Settings.ConditionControl.EffectiveCondition.UserLevelCondition.MinLevel < 0)
                     {
-                        string s5 = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
-                        string s6 = StringParser.Parse("${res:UserLevel_SelectUserLevel}");
-                        MessageService.ShowMessage(s5 + s6);
+                        string incorrectMessage = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
+                        string hintMessage = StringParser.Parse("${res:UserLevel_SelectUserLevel}");
+                        MessageService.ShowMessage(incorrectMessage + hintMessage);
                         return;
                     }
                 }
@@ -254,9 +254,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     if (Model.DisplaySettings.Settings.ConditionControl.EffectiveCondition.UserPermissionCondition == null
                        || Model.DisplaySettings.Settings.ConditionControl.EffectiveCondition.UserPermissionCondition.PermissionId < 0)
                     {
-                        string s7 = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
-                        string s8 = FSStringParser.Parse("${res:FenviDor.Components.GraphicsVisibilityInfo.SelectUserPermissions}");
-                        MessageService.ShowMessage(s7 + s8);
+                        string incorrectMessage = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
+                        string hintMessage = FSStringParser.Parse("${res:FenviDor.Components.GraphicsVisibilityInfo.SelectUserPermissions}");
+                        MessageService.ShowMessage(incorrectMessage + hintMessage);
                         return;
                     }
                 }
@@ -265,18 +265,18 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 {
                     if (Model.DisplaySettings.Settings.ConditionControl.EffectiveCondition.LogicControlCondition == null)
                     {
-                        string s9 = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
-                        string s10 = FSStringParser.Parse("${res:FenviDor.Components.GraphicsVisibilityInfo.LeastOneCondition}");
-                        MessageService.ShowMessage(s9 + s10);
+                        string incorrectMessage = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
+                        string hintMessage = FSStringParser.Parse("${res:FenviDor.Components.GraphicsVisibilityInfo.LeastOneCondition}");
+                        MessageService.ShowMessage(incorrectMessage + hintMessage);
                         return;
                     }
                     // A logic condition must hold at least one item; zero is rejected the same way
                     // as a missing condition.
                     if (Model.DisplaySettings.Settings.ConditionControl.EffectiveCondition.LogicControlCondition.LogicConditionItems.Count <= 0)
                     {
-                        string s9 = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
-                        string s10 = FSStringParser.Parse("${res:FenviDor.Components.GraphicsVisibilityInfo.LeastOneCondition}");
-                        MessageService.ShowMessage(s9 + s10);
+                        string incorrectMessage = StringParser.Parse("${res:FenviDor.Global.UserInfo.Display.settings.incorrect}");
+                        string hintMessage = FSStringParser.Parse("${res:FenviDor.Components.GraphicsVisibilityInfo.LeastOneCondition}");
+                        MessageService.ShowMessage(incorrectMessage + hintMessage);
                         return;
                     }
                 }

@@ -307,10 +307,10 @@ namespace FenviDor.Components.Parts.RecipePart
                     }
 
                     string  GroupNumberGroup  =StringParser.Parse("${res:Hmi.Main.RecipeDataSetting.GroupNumber}");
-                    RecipeItemSettingData  groupNumber1 = data.RecipeItemSettingList.FirstOrDefault(x => x.Id==Guid.Empty && x.DataItemName ==GroupNumberGroup);
-                    if (groupNumber1!=null)
+                    RecipeItemSettingData  groupNumberSetting = data.RecipeItemSettingList.FirstOrDefault(x => x.Id==Guid.Empty && x.DataItemName ==GroupNumberGroup);
+                    if (groupNumberSetting!=null)
                     {
-                        data.RecipeItemSettingList.Remove(groupNumber1);
+                        data.RecipeItemSettingList.Remove(groupNumberSetting);
                     }
                     
                     string RecipeName=StringParser.Parse("${res:FenviDor.HMI.Formula.FenviDor.HMI.Formula.FormulaDataViewModel.Recipe.Name}");

@@ -61,13 +61,13 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             // Ids are matched as strings, so VariableId must hold the exact
                             // ToString form of TagId; any other formatting of the same number
                             // finds nothing.
-                            MqttAddressMonitorPointInfoModel monitorPointInfo1 = MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == subs.VariableId);
-                            if (monitorPointInfo1 == null)
+                            MqttAddressMonitorPointInfoModel monitorPoint = MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == subs.VariableId);
+                            if (monitorPoint == null)
                             {
                                 continue;
                             }
 
-                            subs.TagName = monitorPointInfo1.Name;
+                            subs.TagName = monitorPoint.Name;
 
                             break;
                         //如果是内部变量

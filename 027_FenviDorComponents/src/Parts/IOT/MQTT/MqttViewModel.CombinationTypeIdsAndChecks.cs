@@ -57,8 +57,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT
             // For tag "T1" with value 5 this gives {"T1":{"value":"5"}}.
             defaultTypeInfo = "{\"%name%\":{\"value\":\"%value%\"}}";
             userName = "System";
-            var dt1 = IotMqttDAL.GetMqttBinationTypeByName(typeName, conneId, 0);
-            if (dt1.Rows.Count <= 0)
+            var nestedTypeRows = IotMqttDAL.GetMqttBinationTypeByName(typeName, conneId, 0);
+            if (nestedTypeRows.Rows.Count <= 0)
             {
                 IotMqttDAL.AddBinationType(conneId, typeName, defaultTypeInfo, userName, true);
             }
@@ -68,8 +68,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT
             // {"name":"T1","value":"5"}.
             defaultTypeInfo = "{\"name\":\"%name%\",\"value\":\"%value%\"}";
             userName = "System";
-            var dt2 = IotMqttDAL.GetMqttBinationTypeByName(typeName, conneId, 0);
-            if (dt2.Rows.Count <= 0)
+            var nameValueTypeRows = IotMqttDAL.GetMqttBinationTypeByName(typeName, conneId, 0);
+            if (nameValueTypeRows.Rows.Count <= 0)
             {
                 IotMqttDAL.AddBinationType(conneId, typeName, defaultTypeInfo, userName, true);
             }
@@ -78,8 +78,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT
             // Flattest form; for tag "T1" with value 5 this gives {"T1":"5"}.
             defaultTypeInfo = "{\"%name%\":\"%value%\"}";
             userName = "System";
-            var dt3 = IotMqttDAL.GetMqttBinationTypeByName(typeName, conneId, 0);
-            if (dt3.Rows.Count <= 0)
+            var flatTypeRows = IotMqttDAL.GetMqttBinationTypeByName(typeName, conneId, 0);
+            if (flatTypeRows.Rows.Count <= 0)
             {
                 IotMqttDAL.AddBinationType(conneId, typeName, defaultTypeInfo, userName, true);
             }

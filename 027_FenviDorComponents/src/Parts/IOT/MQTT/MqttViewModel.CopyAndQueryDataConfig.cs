@@ -434,8 +434,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         // Binding and variable links below use it as the publish
                                         // id, with 0 or -1 in the subscribe slot.
                                         binationMaxId = IotMqttDAL.GetIotMqttDataPublishMaxId();
-                                        DataTable dt1 = IotMqttDAL.GetPublishIdBinationTypeByDataId(OldDataCfgId, id);
-                                        foreach (DataRow item in dt1.Rows)
+                                        DataTable binationTypeRows = IotMqttDAL.GetPublishIdBinationTypeByDataId(OldDataCfgId, id);
+                                        foreach (DataRow item in binationTypeRows.Rows)
                                         {
                                             int tagid = Convert.ToInt32(item["BinationTypeId"].ToString());
                                             // A BinationTypeId of 0 marks a row without a bound
@@ -446,8 +446,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             }
                                         }
 
-                                        DataTable dt2 = IotMqttDAL.GetPublishIdMonitorPointByDataId(OldDataCfgId, id);
-                                        foreach (DataRow item in dt2.Rows)
+                                        DataTable monitorPointRows = IotMqttDAL.GetPublishIdMonitorPointByDataId(OldDataCfgId, id);
+                                        foreach (DataRow item in monitorPointRows.Rows)
                                         {
                                             string tagid = item["MonitorPointId"].ToString();
                                             // Rows with an empty MonitorPointId are skipped.
@@ -589,8 +589,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         // The new subscribe row's id is read as the table maximum
                                         // and used as the subscribe id for the links below.
                                         subscribeMaxId = IotMqttDAL.GetIotMqttDataSubscribeMaxId();
-                                        DataTable dt1 = IotMqttDAL.GetSubscribeBinationTypeByDataId(OldDataCfgId, id);
-                                        foreach (DataRow item in dt1.Rows)
+                                        DataTable binationTypeRows = IotMqttDAL.GetSubscribeBinationTypeByDataId(OldDataCfgId, id);
+                                        foreach (DataRow item in binationTypeRows.Rows)
                                         {
                                             int tagid = Convert.ToInt32(item["BinationTypeId"].ToString());
                                             if (tagid != 0)
@@ -601,8 +601,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             }
                                         }
 
-                                        DataTable dt2 = IotMqttDAL.GetSubscribeMonitorPointByDataId(OldDataCfgId, id);
-                                        foreach (DataRow item in dt2.Rows)
+                                        DataTable monitorPointRows = IotMqttDAL.GetSubscribeMonitorPointByDataId(OldDataCfgId, id);
+                                        foreach (DataRow item in monitorPointRows.Rows)
                                         {
                                             string tagid = item["MonitorPointId"].ToString();
                                             if (!string.IsNullOrEmpty(tagid))
@@ -689,15 +689,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
                         int countPublish = 0;
                         int countSubscribe = 0;
-                        DataTable dt1 = IotMqttDAL.GetPublishByDataConfigId(IotMqtt.Id);
-                        if (dt1.Rows.Count > 0)
+                        DataTable publishRows = IotMqttDAL.GetPublishByDataConfigId(IotMqtt.Id);
+                        if (publishRows.Rows.Count > 0)
                         {
-                            countPublish = Convert.ToInt32(dt1.Rows[0]["VariablesCount"]);
+                            countPublish = Convert.ToInt32(publishRows.Rows[0]["VariablesCount"]);
                         }
-                        DataTable dt2 = IotMqttDAL.GetSubscribeByDataConfigId(IotMqtt.Id);
-                        if (dt2.Rows.Count > 0)
+                        DataTable subscribeRows = IotMqttDAL.GetSubscribeByDataConfigId(IotMqtt.Id);
+                        if (subscribeRows.Rows.Count > 0)
                         {
-                            countSubscribe = Convert.ToInt32(dt2.Rows[0]["VariablesCount"]);
+                            countSubscribe = Convert.ToInt32(subscribeRows.Rows[0]["VariablesCount"]);
                         }
                         // The displayed count is the sum of the first publish row's and the first
                         // subscribe row's variable counts. A missing side counts as 0.

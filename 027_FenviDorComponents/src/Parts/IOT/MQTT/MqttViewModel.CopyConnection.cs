@@ -353,7 +353,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     // The helper fills this list with binding-type Ids gathered
                                     // from the variables, and those Ids are linked to the new
                                     // publish row after it exists.
-                                    var digits111 = new List<int>();
+                                    var binationTypeIds = new List<int>();
                                     if (!string.IsNullOrWhiteSpace(ConfigPublishDatapublish))
                                     {
                                         var configPublishData = JsonConvert.DeserializeObject<List<ConfigPublishVariableDto>>(ConfigPublishDatapublish);
@@ -361,7 +361,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         // The variable list is rewritten in place for the new
                                         // connection, then serialized again so the stored JSON
                                         // carries the updated values.
-                                        UpdateSetPublishBinTypeId(configPublishData, colorDic, digits111, ConnectionConfigNormal.Id);
+                                        UpdateSetPublishBinTypeId(configPublishData, colorDic, binationTypeIds, ConnectionConfigNormal.Id);
                                         ConfigPublishDatapublish = JsonConvert.SerializeObject(configPublishData);
                                     }
 
@@ -439,12 +439,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         // This fetches the source's binding types for the old
                                         // entry and old publish row.
                                         var tdata = IotMqttDAL.GetPublishIdBinationTypeByDataId(oldIotMqtDataId, oldDataConfigId).Rows;
-                                        foreach (var digit111 in digits111)
+                                        foreach (var binationTypeId in binationTypeIds)
                                         {
                                               
                                                 // For a publish row, the publish Id is set and the
                                                 // subscribe slot is 0.
-                                                IotMqttDAL.AddBinationTypeUse(digit111, newIotMqttDataSubscribeId, OldPublishId, 0);
+                                                IotMqttDAL.AddBinationTypeUse(binationTypeId, newIotMqttDataSubscribeId, OldPublishId, 0);
                                      
                                         }
 
@@ -532,14 +532,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     // The helper fills this list with binding-type Ids from the
                                     // subscribe variables, and they are linked once the new
                                     // subscribe row exists.
-                                    var digits111 = new List<int>();
+                                    var binationTypeIds = new List<int>();
                                     if (!string.IsNullOrWhiteSpace(ConfigSubscribeData))
                                     {
                                         var configSubscribeData = JsonConvert.DeserializeObject<List<ConfigSubscribeVariableDto>>(ConfigSubscribeData);
 
                                         // The subscribe variables are updated for the new
                                         // connection and written back as JSON before the insert.
-                                        UpdateSetSubscribeBinTypeId(configSubscribeData, colorDic, digits111, ConnectionConfigNormal.Id);
+                                        UpdateSetSubscribeBinTypeId(configSubscribeData, colorDic, binationTypeIds, ConnectionConfigNormal.Id);
                                         ConfigSubscribeData = JsonConvert.SerializeObject(configSubscribeData);
                                     }
 
@@ -573,7 +573,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
                                     // The address stored with the subscribe row is
                                     // model.VariableTypeAddress as it stands here.
-                                    var messageVariableTypeAddres21 = JsonConvert.SerializeObject(model.VariableTypeAddress);
+                                    var variableTypeAddressJson = JsonConvert.SerializeObject(model.VariableTypeAddress);
                                     model.JsonConfig = dtsub.Rows[0]["JsonConfig"].ToString();
                                     model.CacheTopic = dtsub.Rows[0]["CacheTopic"].ToString();
                                     if (dtsub.Rows[0]["CacheVariableType"].ToString() == "Constant")
@@ -606,7 +606,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     var CacheVariableTypeAddres22 = JsonConvert.SerializeObject(model.CacheVariableTypeAddress);
                                     // Its result gates the binding and monitor-point links for the
                                     // new subscribe row.
-                                    addconnectionresult = IotMqttDAL.AddDataSubscribe(model.DataConfigId, model.ConfigId.ToString(), model.ConnId.ToString(), model.Topic, model.VariablesCount, ConfigSubscribeData, model.JsonConfig, model.VariableType.ToString(), model.MaxStringLength, messageVariableTypeAddres21, model.CacheTopic, model.CacheVariableType.ToString(), model.CacheMaxStringLength, CacheVariableTypeAddres22);
+                                    addconnectionresult = IotMqttDAL.AddDataSubscribe(model.DataConfigId, model.ConfigId.ToString(), model.ConnId.ToString(), model.Topic, model.VariablesCount, ConfigSubscribeData, model.JsonConfig, model.VariableType.ToString(), model.MaxStringLength, variableTypeAddressJson, model.CacheTopic, model.CacheVariableType.ToString(), model.CacheMaxStringLength, CacheVariableTypeAddres22);
                                     if (addconnectionresult)
                                     {
                                         // The new subscribe row's Id is taken as the table's
@@ -614,12 +614,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         int newIotDataConfigSubscribeId = IotMqttDAL.GetIotMqttDataSubscribeMaxId();
 
                                    
-                                        foreach (var digit111 in digits111)
+                                        foreach (var binationTypeId in binationTypeIds)
                                         {
                                           
                                                 // This mirrors the publish case: the publish slot is
                                                 // 0 and the subscribe Id is set.
-                                                IotMqttDAL.AddBinationTypeUse(digit111, newIotMqttDataSubscribeId, 0, newIotDataConfigSubscribeId);
+                                                IotMqttDAL.AddBinationTypeUse(binationTypeId, newIotMqttDataSubscribeId, 0, newIotDataConfigSubscribeId);
                                             
                                         }
 
@@ -759,11 +759,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     
                 }
             }
-            var s1 = StringParser.Parse("${res:FenviDor.HMIControls.AddressLabel.Tip}");
+            var tipCaption = StringParser.Parse("${res:FenviDor.HMIControls.AddressLabel.Tip}");
 
             // The closing message is shown on every path that gets past the two checks at the top,
             // including when some inserts returned false.
-            MessageBox.Show(FenviDor.Services.Fs.StringParser.Parse("${res:iotmqtt.Mqtt.Success.copy.device.ID.is.random.character.modify.it}"), s1);
+            MessageBox.Show(FenviDor.Services.Fs.StringParser.Parse("${res:iotmqtt.Mqtt.Success.copy.device.ID.is.random.character.modify.it}"), tipCaption);
         }
     }
 }

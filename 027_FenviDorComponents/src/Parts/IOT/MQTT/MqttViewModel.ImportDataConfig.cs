@@ -531,9 +531,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     }
                                                 }
                                             }
-                                            catch (Exception eg1)
+                                            catch (Exception deleteError)
                                             {
-                                                System.Console.WriteLine("【证书路径：" + earPath + "删除失败：" + eg1.Message + "】");
+                                                System.Console.WriteLine("【证书路径：" + earPath + "删除失败：" + deleteError.Message + "】");
                                             }
                                         }
 
@@ -1505,10 +1505,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     dtoAddress.Save(configPublishDto.CacheVariableTypeAddress);
                                                 }
 
-                                                var addressDeviceSub1 = Infrastructure.IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfo();
-                                                if (addressDeviceSub1.DeviceId != configPublishDto.CacheVariableTypeAddress.DeviceId)
+                                                var localDeviceInfo = Infrastructure.IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfo();
+                                                if (localDeviceInfo.DeviceId != configPublishDto.CacheVariableTypeAddress.DeviceId)
                                                 {
-                                                    configPublishDto.CacheVariableTypeAddress.DeviceId = addressDeviceSub1.DeviceId;
+                                                    configPublishDto.CacheVariableTypeAddress.DeviceId = localDeviceInfo.DeviceId;
                                                 }
 
                                                 var cacheVariableTypeAddressValue = JsonConvert.SerializeObject(configPublishDto.CacheVariableTypeAddress);
@@ -1746,10 +1746,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     dtoAddress.Save(configSubscribeDto.CacheVariableTypeAddress);
                                                 }
 
-                                                var addressDeviceSub1 = Infrastructure.IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfo();
-                                                if (addressDeviceSub1.DeviceId != configSubscribeDto.CacheVariableTypeAddress.DeviceId)
+                                                var localDeviceInfo = Infrastructure.IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfo();
+                                                if (localDeviceInfo.DeviceId != configSubscribeDto.CacheVariableTypeAddress.DeviceId)
                                                 {
-                                                    configSubscribeDto.CacheVariableTypeAddress.DeviceId = addressDeviceSub1.DeviceId;
+                                                    configSubscribeDto.CacheVariableTypeAddress.DeviceId = localDeviceInfo.DeviceId;
                                                 }
                                                 var cacheVariableTypeAddressValue = JsonConvert.SerializeObject(configSubscribeDto.CacheVariableTypeAddress);
 
@@ -1920,12 +1920,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 }
                 #endregion
             }
-            catch (Exception e1)
+            catch (Exception error)
             {
                 // Failures before the file is read, such as seeding defaults or opening the
                 // dialog, are reported here.
                 string captionsex = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMIControls.AddressLabel.Tip}");
-                MessageBox.Show(Fs.StringParser.Parse("${res:iotmqtt.System.error.please.try.again.later}") + e1.Message, captionsex);
+                MessageBox.Show(Fs.StringParser.Parse("${res:iotmqtt.System.error.please.try.again.later}") + error.Message, captionsex);
                 return;
             }
         }

@@ -98,8 +98,8 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 										if (matchCol.Count > 0)
 										{
 											var str = matchCol[matchCol.Count - 1].Value;
-											var i1 = str.Trim('[', ']');
-											var genreratedStr = $"[{uint.Parse(i1) + (i * 2)}]";
+											var indexText = str.Trim('[', ']');
+											var genreratedStr = $"[{uint.Parse(indexText) + (i * 2)}]";
 
 											xItem = xAddressInfo.TagName.Replace(str, genreratedStr);
 										}
@@ -127,8 +127,8 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 										if (matchCol.Count > 0)
 										{
 											var str = matchCol[matchCol.Count - 1].Value;
-											var i1 = str.Trim('[', ']');
-											var genreratedStr = $"[{uint.Parse(i1) + (i * 2 + 1)}]";
+											var indexText = str.Trim('[', ']');
+											var genreratedStr = $"[{uint.Parse(indexText) + (i * 2 + 1)}]";
 
 											yItem = xAddressInfo.TagName.Replace(str, genreratedStr);
 										}
@@ -164,8 +164,8 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 										if (matchCol.Count > 0)
 										{
 											var str = matchCol[matchCol.Count - 1].Value;
-											var i1 = str.Trim('[', ']');
-											var genreratedStr = $"[{uint.Parse(i1) + j}]";
+											var indexText = str.Trim('[', ']');
+											var genreratedStr = $"[{uint.Parse(indexText) + j}]";
 
 											xItem = xAddressInfo.TagName.Replace(str, genreratedStr);
 										}
@@ -191,8 +191,8 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 										if (matchCol.Count > 0)
 										{
 											var str = matchCol[matchCol.Count - 1].Value;
-											var i1 = str.Trim('[', ']');
-											var genreratedStr = $"[{uint.Parse(i1) + j}]";
+											var indexText = str.Trim('[', ']');
+											var genreratedStr = $"[{uint.Parse(indexText) + j}]";
 
 											yItem = yAddressInfo.TagName.Replace(str, genreratedStr);
 										}
@@ -231,8 +231,8 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 										if (matchCol.Count > 0)
 										{
 											var str = matchCol[matchCol.Count - 1].Value;
-											var i1 = str.Trim('[', ']');
-											var genreratedStr = $"[{uint.Parse(i1) + (i * 2)}]";
+											var indexText = str.Trim('[', ']');
+											var genreratedStr = $"[{uint.Parse(indexText) + (i * 2)}]";
 
 											xItem = xAddressInfo.TagName.Replace(str, genreratedStr);
 										}
@@ -257,8 +257,8 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 										if (matchCol.Count > 0)
 										{
 											var str = matchCol[matchCol.Count - 1].Value;
-											var i1 = str.Trim('[', ']');
-											var genreratedStr = $"[{uint.Parse(i1) + (i * 2 + 1)}]";
+											var indexText = str.Trim('[', ']');
+											var genreratedStr = $"[{uint.Parse(indexText) + (i * 2 + 1)}]";
 
 											yItem = xAddressInfo.TagName.Replace(str, genreratedStr);
 										}
@@ -294,8 +294,8 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 										if (matchCol.Count > 0)
 										{
 											var str = matchCol[matchCol.Count - 1].Value;
-											var i1 = str.Trim('[', ']');
-											var genreratedStr = $"[{uint.Parse(i1) + j}]";
+											var indexText = str.Trim('[', ']');
+											var genreratedStr = $"[{uint.Parse(indexText) + j}]";
 
 											xItem = xAddressInfo.TagName.Replace(str, genreratedStr);
 										}
@@ -321,8 +321,8 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 										if (matchCol.Count > 0)
 										{
 											var str = matchCol[matchCol.Count - 1].Value;
-											var i1 = str.Trim('[', ']');
-											var genreratedStr = $"[{uint.Parse(i1) + j}]";
+											var indexText = str.Trim('[', ']');
+											var genreratedStr = $"[{uint.Parse(indexText) + j}]";
 
 											yItem = yAddressInfo.TagName.Replace(str, genreratedStr);
 										}

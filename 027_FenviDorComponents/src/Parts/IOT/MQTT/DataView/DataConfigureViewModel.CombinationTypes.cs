@@ -136,11 +136,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     // changes the item itself, not only the collected value.
                     if (string.IsNullOrEmpty(item.VariableId))
                         item.VariableId = "0";
-                    var mqttAttbult1 = new MqttAttbultKeyValues();
-                    mqttAttbult1.PubsubId = pubId;
-                    mqttAttbult1.PubSubType = 1;
-                    mqttAttbult1.ValueId = item.VariableId;
-                    varTagId.Add(mqttAttbult1);
+                    var attributeKeyValues = new MqttAttbultKeyValues();
+                    attributeKeyValues.PubsubId = pubId;
+                    attributeKeyValues.PubSubType = 1;
+                    attributeKeyValues.ValueId = item.VariableId;
+                    varTagId.Add(attributeKeyValues);
                 }
                 // Recursion keeps the same pubId, so nested rows are recorded under their
                 // top-level publish entry.
@@ -169,11 +169,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 {
                     if (string.IsNullOrEmpty(item.VariableId))
                         item.VariableId = "0";
-                    var mqttAttbult1 = new MqttAttbultKeyValues();
-                    mqttAttbult1.PubsubId = subId;
-                    mqttAttbult1.PubSubType = 2;
-                    mqttAttbult1.ValueId = item.VariableId;
-                    varTagId.Add(mqttAttbult1);
+                    var attributeKeyValues = new MqttAttbultKeyValues();
+                    attributeKeyValues.PubsubId = subId;
+                    attributeKeyValues.PubSubType = 2;
+                    attributeKeyValues.ValueId = item.VariableId;
+                    varTagId.Add(attributeKeyValues);
                 }
                 if (item.ConfigSubscribeArrarData.Count > 0)
                     GetSubscribeBinationTypeId(item.ConfigSubscribeArrarData, binTypeId, varTagId, subId);

@@ -610,15 +610,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 case AttributeDataType.REAL:
                     if (string.IsNullOrWhiteSpace(decimalPlace)) { decimalPlace = "0"; }
                     if (string.IsNullOrWhiteSpace(intergerPlace)) { intergerPlace = "1"; }
-                    var min1 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
-                    var max1 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
-                    if (Convert.ToInt32(intergerPlace) < min1 || Convert.ToInt32(intergerPlace) > max1)
+                    var realMinLength = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
+                    var realMaxLength = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
+                    if (Convert.ToInt32(intergerPlace) < realMinLength || Convert.ToInt32(intergerPlace) > realMaxLength)
                     {
                         return false;
                     }
-                    min1 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
-                    max1 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
-                    if (Convert.ToInt32(decimalPlace) < min1 || Convert.ToInt32(decimalPlace) > max1)
+                    realMinLength = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
+                    realMaxLength = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
+                    if (Convert.ToInt32(decimalPlace) < realMinLength || Convert.ToInt32(decimalPlace) > realMaxLength)
                     {
                         return false;
                     }
@@ -626,15 +626,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 case AttributeDataType.UInt16:
                     if (string.IsNullOrWhiteSpace(decimalPlace)) { decimalPlace = "0"; }
                     if (string.IsNullOrWhiteSpace(intergerPlace)) { intergerPlace = "1"; }
-                    var min2 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
-                    var max2 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
-                    if (Convert.ToInt32(intergerPlace) < min2 || Convert.ToInt32(intergerPlace) > max2)
+                    var uint16MinLength = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
+                    var uint16MaxLength = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
+                    if (Convert.ToInt32(intergerPlace) < uint16MinLength || Convert.ToInt32(intergerPlace) > uint16MaxLength)
                     {
                         return false;
                     }
-                    min2 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
-                    max2 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
-                    if (Convert.ToInt32(decimalPlace) < min2 || Convert.ToInt32(decimalPlace) > max2)
+                    uint16MinLength = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
+                    uint16MaxLength = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
+                    if (Convert.ToInt32(decimalPlace) < uint16MinLength || Convert.ToInt32(decimalPlace) > uint16MaxLength)
                     {
                         return false;
                     }
@@ -642,15 +642,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 case AttributeDataType.Uint:
                     if (string.IsNullOrWhiteSpace(decimalPlace)) { decimalPlace = "0"; }
                     if (string.IsNullOrWhiteSpace(intergerPlace)) { intergerPlace = "1"; }
-                    var min3 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
-                    var max3 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
-                    if (Convert.ToInt32(intergerPlace) < min3 || Convert.ToInt32(intergerPlace) > max3)
+                    var uintMinLength = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
+                    var uintMaxLength = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
+                    if (Convert.ToInt32(intergerPlace) < uintMinLength || Convert.ToInt32(intergerPlace) > uintMaxLength)
                     {
                         return false;
                     }
-                    min3 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
-                    max3 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
-                    if (Convert.ToInt32(decimalPlace) < min3 || Convert.ToInt32(decimalPlace) > max3)
+                    uintMinLength = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
+                    uintMaxLength = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
+                    if (Convert.ToInt32(decimalPlace) < uintMinLength || Convert.ToInt32(decimalPlace) > uintMaxLength)
                     {
                         return false;
                     }
@@ -658,15 +658,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 case AttributeDataType.Int:
                     if (string.IsNullOrWhiteSpace(decimalPlace)) { decimalPlace = "0"; }
                     if (string.IsNullOrWhiteSpace(intergerPlace)) { intergerPlace = "1"; }
-                    var min5 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
-                    var max5 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
-                    if (Convert.ToInt32(intergerPlace) < min5 || Convert.ToInt32(intergerPlace) > max5)
+                    var intMinLength = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
+                    var intMaxLength = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
+                    if (Convert.ToInt32(intergerPlace) < intMinLength || Convert.ToInt32(intergerPlace) > intMaxLength)
                     {
                         return false;
                     }
-                    min5 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
-                    max5 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
-                    if (Convert.ToInt32(decimalPlace) < min5 || Convert.ToInt32(decimalPlace) > max5)
+                    intMinLength = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
+                    intMaxLength = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
+                    if (Convert.ToInt32(decimalPlace) < intMinLength || Convert.ToInt32(decimalPlace) > intMaxLength)
                     {
                         return false;
                     }

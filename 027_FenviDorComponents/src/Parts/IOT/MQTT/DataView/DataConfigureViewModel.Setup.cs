@@ -451,8 +451,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // Nested object form: name T1 and value 5 give {"T1":{"value":"5"}}.
             content = "{\"%name%\":{\"value\":\"%value%\"}}";
             user = "System";
-            DataTable dataTable1 = IotMqttDAL.GetMqttBinationTypeByName(name, conneId, 0);
-            if (dataTable1.Rows.Count <= 0)
+            DataTable nestedTypeRows = IotMqttDAL.GetMqttBinationTypeByName(name, conneId, 0);
+            if (nestedTypeRows.Rows.Count <= 0)
             {
                 IotMqttDAL.AddBinationType(conneId, name, content, user, true);
             }
@@ -461,8 +461,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // The name and value go in separate fields: {"name":"T1","value":"5"}.
             content = "{\"name\":\"%name%\",\"value\":\"%value%\"}";
             user = "System";
-            DataTable dataTable2 = IotMqttDAL.GetMqttBinationTypeByName(name, conneId, 0);
-            if (dataTable2.Rows.Count <= 0)
+            DataTable nameValueTypeRows = IotMqttDAL.GetMqttBinationTypeByName(name, conneId, 0);
+            if (nameValueTypeRows.Rows.Count <= 0)
             {
                 IotMqttDAL.AddBinationType(conneId, name, content, user, true);
             }
@@ -471,8 +471,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // The flattest form, one key per variable: {"T1":"5"}.
             content = "{\"%name%\":\"%value%\"}";
             user = "System";
-            DataTable dataTable3 = IotMqttDAL.GetMqttBinationTypeByName(name, conneId, 0);
-            if (dataTable3.Rows.Count <= 0)
+            DataTable flatTypeRows = IotMqttDAL.GetMqttBinationTypeByName(name, conneId, 0);
+            if (flatTypeRows.Rows.Count <= 0)
             {
                 IotMqttDAL.AddBinationType(conneId, name, content, user, true);
             }

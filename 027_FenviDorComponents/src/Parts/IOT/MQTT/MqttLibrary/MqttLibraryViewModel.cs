@@ -1047,8 +1047,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
                 //先判断id
                 if (item.Id != 0)
                 {
-                    var dt1 = IotMqttDAL.GetMqttLibraryMonitorPointById(item.Id);
-                    if (dt1.Rows.Count <= 0)
+                    var monitorPointRows = IotMqttDAL.GetMqttLibraryMonitorPointById(item.Id);
+                    if (monitorPointRows.Rows.Count <= 0)
                     {
                         item.Id = 0;
                     }
