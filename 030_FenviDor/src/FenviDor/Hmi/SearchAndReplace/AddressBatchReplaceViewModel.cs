@@ -331,47 +331,47 @@ namespace FenviDor.Hmi.SearchAndReplace
                             item.IWritableAddress.Add(authorized);
                             break;
                         case DataSourceRootType.Recipe:
-                            var readAddress1 = pSelectorInfo.NormalInfo.ReadAddress;
-                            readAddress1.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
-                            item.IWritableAddress.Add(readAddress1);
+                            var recipeReadAddress = pSelectorInfo.NormalInfo.ReadAddress;
+                            recipeReadAddress.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
+                            item.IWritableAddress.Add(recipeReadAddress);
                             break;
                         case DataSourceRootType.Crafts:
-                            var readAddress2 = pSelectorInfo.NormalInfo.ReadAddress;
-                            readAddress2.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
-                            item.IWritableAddress.Add(readAddress2);
+                            var craftsReadAddress = pSelectorInfo.NormalInfo.ReadAddress;
+                            craftsReadAddress.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
+                            item.IWritableAddress.Add(craftsReadAddress);
                             break;
                         case DataSourceRootType.RecipeAddresses:
                             if (pSelectorInfo.NormalInfo.IsReadAndWriteAddressDifferent)
                             {
-                                var readAddress3 = pSelectorInfo.NormalInfo.ReadAddress;
-                                readAddress3.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
-                                item.IWritableAddress.Add(readAddress3);
-                                var writeAddress4 = pSelectorInfo.NormalInfo.WriteAddress;
-                                writeAddress4.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:写地址}");
-                                item.IWritableAddress.Add(writeAddress4);
+                                var readAddress = pSelectorInfo.NormalInfo.ReadAddress;
+                                readAddress.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
+                                item.IWritableAddress.Add(readAddress);
+                                var writeAddress = pSelectorInfo.NormalInfo.WriteAddress;
+                                writeAddress.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:写地址}");
+                                item.IWritableAddress.Add(writeAddress);
                             }
                             else
                             {
-                                var readAddress3 = pSelectorInfo.NormalInfo.ReadAddress;
-                                readAddress3.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
-                                item.IWritableAddress.Add(readAddress3);
+                                var readAddress = pSelectorInfo.NormalInfo.ReadAddress;
+                                readAddress.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
+                                item.IWritableAddress.Add(readAddress);
                             }
                             break;
                         case DataSourceRootType.ControlSetValue:
                             if (pSelectorInfo.NormalInfo.IsReadAndWriteAddressDifferent)
                             {
-                                var readAddress5 = pSelectorInfo.NormalInfo.ReadAddress;
-                                readAddress5.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
-                                item.IWritableAddress.Add(readAddress5);
-                                var writeAddress5 = pSelectorInfo.NormalInfo.WriteAddress;
-                                writeAddress5.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:写地址}");
-                                item.IWritableAddress.Add(writeAddress5);
+                                var readAddress = pSelectorInfo.NormalInfo.ReadAddress;
+                                readAddress.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
+                                item.IWritableAddress.Add(readAddress);
+                                var writeAddress = pSelectorInfo.NormalInfo.WriteAddress;
+                                writeAddress.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:写地址}");
+                                item.IWritableAddress.Add(writeAddress);
                             }
                             else
                             {
-                                var readAddress5 = pSelectorInfo.NormalInfo.ReadAddress;
-                                readAddress5.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
-                                item.IWritableAddress.Add(readAddress5);
+                                var readAddress = pSelectorInfo.NormalInfo.ReadAddress;
+                                readAddress.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
+                                item.IWritableAddress.Add(readAddress);
                             }
                             break;
                         case DataSourceRootType.Local:

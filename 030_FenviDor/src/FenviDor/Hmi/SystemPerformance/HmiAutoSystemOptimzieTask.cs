@@ -42,28 +42,28 @@ namespace FenviDor.Hmi.SystemPerformance
         /// Closing the main window does not raise ProjectClosed here, so the current project's
         /// service is detached directly; with no open project this does nothing.
         /// </summary>
-        private void OnMainWindowClosed(object ingnore, EventArgs ignore2)
+        private void OnMainWindowClosed(object ingnore, EventArgs e)
         {
-            var service2 = HmiServices.ProjectService.CurrentProject?.Services
+            var service = HmiServices.ProjectService.CurrentProject?.Services
                 .AutoSystemOptimzieService;
-            service2?.Dettach();
+            service?.Dettach();
         }
 
-        private void HmiProjectLoaded(object ingnore, HmiProjectEventArgs ignore2)
+        private void HmiProjectLoaded(object ingnore, HmiProjectEventArgs e)
         {
             // Each load resolves its own service instance, which is attached before it is
             // registered on that project.
             var service = container.Resolve<HmiAutoSystemOptimzieService>();
             service.Attach();
-            ignore2.Project.Services.AddService(typeof(IHmiAutoSystemOptimzieService), service);
+            e.Project.Services.AddService(typeof(IHmiAutoSystemOptimzieService), service);
         }
 
         /// <summary>
         /// Assumes the closing project registered a service at load; otherwise this throws.
         /// </summary>
-        private void HmiProjectClosed(object ingnore, HmiProjectEventArgs ignore2)
+        private void HmiProjectClosed(object ingnore, HmiProjectEventArgs e)
         {
-            var service = ignore2.Project.Services.AutoSystemOptimzieService;
+            var service = e.Project.Services.AutoSystemOptimzieService;
             service.Dettach();
         }
     }
