@@ -85,8 +85,8 @@ namespace Torvoto.Core
 				{
 					for (int i = 0; i < v; ++i)
 					{
-						var v2 = a_archive.ReadIArchivable();
-						a_list.Add(v2);
+						var item = a_archive.ReadIArchivable();
+						a_list.Add(item);
 					}
 				}
 			}
@@ -137,10 +137,10 @@ namespace Torvoto.Core
 			{
 				for (int i = 0; i < v; ++i)
 				{
-					var v2 = s.ReadIArchivable();
+					var item = s.ReadIArchivable();
 					// The cast throws if the stored object is not a T, leaving the items read so
 					// far in the collection.
-					o.Add((T)v2);
+					o.Add((T)item);
 				}
 			}
 		}
