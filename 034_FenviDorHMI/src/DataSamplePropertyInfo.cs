@@ -269,11 +269,11 @@ namespace FenviDor.HMI
         {
             // This rule has an empty body. It exists so that toggling IsPauseControl also re-runs
             // the PauseAddress rule through AffectedProperties.
-            var lambda1 = new Lambda(IsPauseControlProperty, t => { });
+            var pauseToggleRule = new Lambda(IsPauseControlProperty, t => { });
 
-            lambda1.AffectedProperties.Add(PauseAddressProperty);
+            pauseToggleRule.AffectedProperties.Add(PauseAddressProperty);
 
-            var lambda2 = new Lambda(PauseAddressProperty, t =>
+            var pauseAddressRule = new Lambda(PauseAddressProperty, t =>
             {
                 var dataSamplePropertyInfo = t.Target as DataSamplePropertyInfo;
                 // The address is required only while pause control is enabled. An empty
@@ -287,19 +287,19 @@ namespace FenviDor.HMI
             });
 
 
-            BusinessRules.AddRule(lambda1);
-            BusinessRules.AddRule(lambda2);
+            BusinessRules.AddRule(pauseToggleRule);
+            BusinessRules.AddRule(pauseAddressRule);
         }
 
         private void AddClearAddressValidation()
         {
             // Same pattern as the pause rule: toggling IsClearControl re-runs the ClearAddress
             // check.
-            var lambda1 = new Lambda(IsClearControlProperty, t => { });
+            var clearToggleRule = new Lambda(IsClearControlProperty, t => { });
 
-            lambda1.AffectedProperties.Add(ClearAddressProperty);
+            clearToggleRule.AffectedProperties.Add(ClearAddressProperty);
 
-            var lambda2 = new Lambda(ClearAddressProperty, t =>
+            var clearAddressRule = new Lambda(ClearAddressProperty, t =>
             {
                 var dataSamplePropertyInfo = t.Target as DataSamplePropertyInfo;
                 if (dataSamplePropertyInfo.IsClearControl
@@ -311,8 +311,8 @@ namespace FenviDor.HMI
             });
 
 
-            BusinessRules.AddRule(lambda1);
-            BusinessRules.AddRule(lambda2);
+            BusinessRules.AddRule(clearToggleRule);
+            BusinessRules.AddRule(clearAddressRule);
         }
 
         private void AddSmartAddressValidation()
@@ -359,11 +359,11 @@ namespace FenviDor.HMI
         private void AddEffectiveWindowsIdValidation()
         {
             // Empty rule so that toggling IsValidOnOpenWindow re-runs the window check below.
-            var lambda1 = new Lambda(IsValidOnOpenWindowProperty, t => { });
+            var windowToggleRule = new Lambda(IsValidOnOpenWindowProperty, t => { });
 
-            lambda1.AffectedProperties.Add(EffectiveWindowsIdProperty);
+            windowToggleRule.AffectedProperties.Add(EffectiveWindowsIdProperty);
 
-            var lambda2 = new Lambda(EffectiveWindowsIdProperty, t =>
+            var effectiveWindowsRule = new Lambda(EffectiveWindowsIdProperty, t =>
             {
                 string windowGuidEmpty = DataSamplePropertyChecker.WindowGuidEmpty;
                 if (!(t.Target is DataSamplePropertyInfo info)) throw new ArgumentNullException(nameof(info));
@@ -384,8 +384,8 @@ namespace FenviDor.HMI
                 }
             });
 
-            BusinessRules.AddRule(lambda1);
-            BusinessRules.AddRule(lambda2);
+            BusinessRules.AddRule(windowToggleRule);
+            BusinessRules.AddRule(effectiveWindowsRule);
         }
 
         #region Add子数据检查规则

@@ -697,7 +697,7 @@ namespace FenviDor.HMI
             businessRule.AffectedProperties.Add(EffectiveWindowsIdProperty);
 
             // 仅打开窗口有效下的生效窗口Id
-            var businessRule1 = new Lambda(EffectiveWindowsIdProperty, t =>
+            var effectiveWindowsRule = new Lambda(EffectiveWindowsIdProperty, t =>
             {
                 var info = t.Target as PLCControlInfo;
                 if (info == null)
@@ -723,7 +723,7 @@ namespace FenviDor.HMI
                 }
             });
             BusinessRules.AddRule(businessRule);
-            BusinessRules.AddRule(businessRule1);
+            BusinessRules.AddRule(effectiveWindowsRule);
         }
 
         /// <summary>

@@ -360,7 +360,7 @@ namespace FenviDor.HMI
         /// </summary>
         public string GetText(Guid id, int status, int languageSn)
         {
-            var t =  this.FirstOrDefault(t1 => t1.Id == id);
+            var t =  this.FirstOrDefault(textItem => textItem.Id == id);
             var v = t == null || t.TextStatusInfos == null ? null : t.TextStatusInfos.SingleOrDefault(item => item.SN == status);
             var s = v == null ? null : v.LanguageTextInfos.SingleOrDefault(item => item.LanguageSN == languageSn);
             return s == null ? null : s.LanguageText;
