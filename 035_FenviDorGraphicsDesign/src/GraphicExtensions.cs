@@ -52,9 +52,9 @@ namespace FenviDor.GraphicsDesign
                 // Without IHasPosition the stored width is returned unconstrained.
                 return graphic.Position.Width;
             }
-            var pos2 = pos.GetPosition();
+            var position = pos.GetPosition();
             // Width is kept within MinWidth..MaxWidth, e.g. 250 with limits 20..200 gives 200.
-            return pos2.Width.ConstrainToRange(pos2.MinWidth, pos2.MaxWidth);
+            return position.Width.ConstrainToRange(position.MinWidth, position.MaxWidth);
         }
 
         public static double GetActualHeight([NotNull] this IGraphic graphic)
@@ -67,8 +67,8 @@ namespace FenviDor.GraphicsDesign
             {
                 return graphic.Position.Height;
             }
-            var pos2 = pos.GetPosition();
-            return pos2.Height.ConstrainToRange(pos2.MinHeight, pos2.MaxHeight);
+            var position = pos.GetPosition();
+            return position.Height.ConstrainToRange(position.MinHeight, position.MaxHeight);
         }
     }
 }
