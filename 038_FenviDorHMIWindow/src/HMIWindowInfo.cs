@@ -1525,17 +1525,17 @@ namespace FenviDor.HMI.Window
                 var buildHmiWindowModels = CacheManager.Instance.GetCache("BuildWindowModelInfos") as CacheObject<Dictionary<Guid, HmiWindowModel>>;
                 if (buildHmiWindowModels != null)
                 {
-                    Dictionary<Guid, HmiWindowModel> buildHmiWindowModels2 = buildHmiWindowModels.GetCacheObject();
-                    if (buildHmiWindowModels2 != null)
+                    Dictionary<Guid, HmiWindowModel> cachedWindowModels = buildHmiWindowModels.GetCacheObject();
+                    if (cachedWindowModels != null)
                     {
 
                         // An existing build-cache entry is replaced by the fresh model, keeping
                         // its FileName.
-                        if (buildHmiWindowModels2.ContainsKey(UniqueId))
+                        if (cachedWindowModels.ContainsKey(UniqueId))
                         {
-                            windowModelTemp.FileName = buildHmiWindowModels2[UniqueId].FileName;
-                            buildHmiWindowModels2.Remove(UniqueId);
-                            buildHmiWindowModels2.Add(UniqueId, windowModelTemp);
+                            windowModelTemp.FileName = cachedWindowModels[UniqueId].FileName;
+                            cachedWindowModels.Remove(UniqueId);
+                            cachedWindowModels.Add(UniqueId, windowModelTemp);
                         }
                         else
                         {
@@ -1545,7 +1545,7 @@ namespace FenviDor.HMI.Window
                             var windowDirectory = windowModelTemp.Type == WindowType.Public ? "Common" : windowModelTemp.Type.ToString();
                             var entryPoint = new FileName(Path.Combine(windowRootDirectory, windowDirectory, string.Format("{0}.wcfg", UniqueId)));
                             windowModelTemp.FileName = entryPoint;
-                            buildHmiWindowModels2.Add(UniqueId, windowModelTemp);
+                            cachedWindowModels.Add(UniqueId, windowModelTemp);
                         }
 
                     }
