@@ -433,10 +433,10 @@ namespace FenviDor.HMI.Window
                         GraphCategory.isOpenWindowShow = true;
                         try
                         {
-                            HMIWindowViewContent window1 = new HMIWindowViewContent(window, project);
+                            HMIWindowViewContent viewContent = new HMIWindowViewContent(window, project);
 
-                            WorkbenchSingleton.Workbench.ShowView(window1);
-                            content = window1;
+                            WorkbenchSingleton.Workbench.ShowView(viewContent);
+                            content = viewContent;
                         }
                         finally
                         {
