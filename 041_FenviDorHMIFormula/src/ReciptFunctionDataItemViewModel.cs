@@ -577,8 +577,8 @@ namespace FenviDor.HMI.Formula
                 var updataItem = listRecipeTitleModel.FirstOrDefault();
                 if (updataItem == null)
                 {
-                    RecipeTitleModel recipeTitleModel2 = new RecipeTitleModel() { RecipeId = item.Id.ToString(), RecipeTitle = item.Name, AdressNum = item.AdressNum, FormulaId = (FormulaId).ToString() };
-                    RecipeFunctionDAL.InsertRecipeTitle(recipeTitleModel2);
+                    RecipeTitleModel newRecipeTitle = new RecipeTitleModel() { RecipeId = item.Id.ToString(), RecipeTitle = item.Name, AdressNum = item.AdressNum, FormulaId = (FormulaId).ToString() };
+                    RecipeFunctionDAL.InsertRecipeTitle(newRecipeTitle);
                 }
             }
         }
@@ -1236,7 +1236,7 @@ namespace FenviDor.HMI.Formula
         /// </summary>
         private void InsertItem(FormulaDataInfo formulaDataInfo)
         {
-            FormulaDataInfo formulaDataInfo2 = FormulaDataInfo.CreateAsChild();
+            FormulaDataInfo newDataInfo = FormulaDataInfo.CreateAsChild();
 
             int index = Model.FormulaDataInfos.IndexOf(formulaDataInfo);
             if (index != -1)
@@ -1260,22 +1260,22 @@ namespace FenviDor.HMI.Formula
             // added to the collection.
             if (formulaDataInfo == null || Model.FormulaDataInfos.Count == 0)
             {
-                formulaDataInfo2.AdressNum = 0;
+                newDataInfo.AdressNum = 0;
             }
             else
             {
                 int insertIndex = Model.FormulaDataInfos.IndexOf(formulaDataInfo);
 
                 var Id = Model.FormulaDataInfos[Model.FormulaDataInfos.Count - 1].AdressNum;
-                formulaDataInfo2.AdressNum = formulaDataInfo.AdressNum;
+                newDataInfo.AdressNum = formulaDataInfo.AdressNum;
 
-                formulaDataInfo2.Name = "";
+                newDataInfo.Name = "";
                 var windowManager = Caliburn.Micro.IoC.Get<IWindowManager>();
-                formulaDataInfo2.DisContinNumber = Model.DisContinNumber;
-                var viewmodel = new ReciptFunctionDataSetViewModel(formulaDataInfo2, Model.IsRecipe, Model.DisContinNumber, true);
+                newDataInfo.DisContinNumber = Model.DisContinNumber;
+                var viewmodel = new ReciptFunctionDataSetViewModel(newDataInfo, Model.IsRecipe, Model.DisContinNumber, true);
                 // The new item is inserted before the dialog opens and stays there even on Cancel.
                 // The later items shift by its block size only after OK.
-                Model.FormulaDataInfos.Insert(insertIndex, formulaDataInfo2);
+                Model.FormulaDataInfos.Insert(insertIndex, newDataInfo);
                 if (windowManager.ShowDialog(viewmodel) == true)
                 {
                     // The shift starts at insertIndex + 1, the old selected item, and goes to the end.
@@ -1283,16 +1283,16 @@ namespace FenviDor.HMI.Formula
                     // and 8.
                     for (int i = insertIndex + 1; i < Model.FormulaDataInfos.Count; i++)
                     {
-                        if (formulaDataInfo2.IsDataGroup)
+                        if (newDataInfo.IsDataGroup)
                         {
-                            Model.FormulaDataInfos[i].AdressNum += formulaDataInfo2.GroupLength * formulaDataInfo2.StringLength;
+                            Model.FormulaDataInfos[i].AdressNum += newDataInfo.GroupLength * newDataInfo.StringLength;
                         }
                         else
                         {
-                            Model.FormulaDataInfos[i].AdressNum += formulaDataInfo2.StringLength;
+                            Model.FormulaDataInfos[i].AdressNum += newDataInfo.StringLength;
                         }
                     }
-                    SelectedItem = formulaDataInfo2;
+                    SelectedItem = newDataInfo;
                 }
                 UpdateFormulaData();
             }

@@ -765,10 +765,10 @@ namespace FenviDor.HMI.Formula
                             DataTable.Rows.RemoveAt(index + 1);
                             DataTable.Rows.InsertAt(newrow, index + 1);
 
-                            DataRow row00 = DataTable.Rows[index + 1];
+                            DataRow copiedRow = DataTable.Rows[index + 1];
                             // Starts at 1 so the serial number is not incremented; UpdateData
                             // renumbers it afterwards.
-                            for (int col_index = 1; col_index < row00.ItemArray.Length; col_index++)
+                            for (int col_index = 1; col_index < copiedRow.ItemArray.Length; col_index++)
                             {
                                 var colName = DataTable.Columns[col_index].ToString();
                                 // Every column after the serial number must have an entry in
@@ -779,7 +779,7 @@ namespace FenviDor.HMI.Formula
                                 // Columns with no matching template are still incremented but are
                                 // never clamped or truncated.
                                 IEnumerable<FormulaDataInfo> firstFormula = FormulaDataInfos.Where(x => x.Id.ToString() == modelId.ToString());
-                                var datavalue = row00.ItemArray[col_index].ToString();
+                                var datavalue = copiedRow.ItemArray[col_index].ToString();
                                 // Finds the trailing number of the copied text: "Recipe9" matches
                                 // "9" and "2.50" matches "2.50"; a leading "-" is never part of
                                 // the match.

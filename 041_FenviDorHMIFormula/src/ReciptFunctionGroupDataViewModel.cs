@@ -245,8 +245,8 @@ namespace FenviDor.HMI.Formula
                         return;
                     }
                 }
-                var temp2 = SetDecimalBit(temp);
-                ModelGroupDataInfo.InputMinValue = temp2;
+                var decimalValue = SetDecimalBit(temp);
+                ModelGroupDataInfo.InputMinValue = decimalValue;
             }
             else
             {
@@ -334,8 +334,8 @@ namespace FenviDor.HMI.Formula
                         return;
                     }
                 }
-                var temp2 = SetDecimalBit(temp);
-                ModelGroupDataInfo.InputMaxValue = temp2;
+                var decimalValue = SetDecimalBit(temp);
+                ModelGroupDataInfo.InputMaxValue = decimalValue;
             }
             else
             {
