@@ -122,20 +122,20 @@ namespace FenviDor.Build.Common.Structs
         private static void ExplanBits(FieldItem<byte> db, FieldItem<byte> cb, FieldItem<ushort> mode)
         {
             // ReSharper disable once PossibleInvalidOperationException
-            var db1 = db.Value;
-            var cb1 = cb.Value;
-            var mode1 = mode.Value;
+            var dbValue = db.Value;
+            var cbValue = cb.Value;
+            var modeValue = mode.Value;
             var sb = new StringBuilder();
             // Example: _checkBits 0x1F and _datBits 0x90 give port 0x1F90, that is 8080.
-            var port = (uint)(cb1 << 8 | db1);
+            var port = (uint)(cbValue << 8 | dbValue);
             // The combined port is attached to the _datBits item only; _checkBits never gets an
             // explanation here.
-            if (mode1 == 0x10)
+            if (modeValue == 0x10)
             {
-                sb.AppendLine("CAN硬件端口号:" + db1.ToString(CultureInfo.InvariantCulture));
+                sb.AppendLine("CAN硬件端口号:" + dbValue.ToString(CultureInfo.InvariantCulture));
                 db.Explanation = sb.ToString();
             }
-            if (mode1 == 0x55)
+            if (modeValue == 0x55)
             {
                 sb.AppendLine("TCP端口号:" + port.ToString(CultureInfo.InvariantCulture));
                 db.Explanation = sb.ToString();

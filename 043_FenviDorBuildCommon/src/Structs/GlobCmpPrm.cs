@@ -34,10 +34,10 @@ namespace FenviDor.Build.Common.Structs
 			// eight _pos bytes after them.
 			for (int i = 0; i < 8; i++)
 			{
-                FieldItem<uint> idf_3 = reader.ReadUInt32(node, $"_id[{i}]", "图片资源库条目ID号","图片资源库条目ID号",null, parentId);
+                FieldItem<uint> picId = reader.ReadUInt32(node, $"_id[{i}]", "图片资源库条目ID号","图片资源库条目ID号",null, parentId);
                 if (string.IsNullOrEmpty(parentId))
                 {
-                    SearchHelper.InitSearchPicInfo(idf_3);
+                    SearchHelper.InitSearchPicInfo(picId);
                 }
             }
             // Each of the eight bytes holds one icon position, with horizontal in bits 0 to 2 and

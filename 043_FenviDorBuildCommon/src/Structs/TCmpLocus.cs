@@ -51,9 +51,9 @@ namespace FenviDor.Build.Common.Structs
                  {
                      // Copied into a local so the callback builds its child id from the caller's
                      // parent id.
-                     string parentId2 = parentId;
+                     string callerParentId = parentId;
                      //轨迹点数据 
-                     var parentId3 = CommonUtil.GenerateNewParentId(parentId2, currentId++);
+                     var pointsParentId = CommonUtil.GenerateNewParentId(callerParentId, currentId++);
                      // Reads exactly _nPts points; a count of zero yields an empty list, and a
                      // large count reads that many 8-byte points, e.g. 3 points take 24 bytes.
                      for (int i = 0; i < nPts.Value; i++)
@@ -63,7 +63,7 @@ namespace FenviDor.Build.Common.Structs
                          string name = string.Format("轨迹点_{0}", pointNumber);
                          string @explain = string.Format("轨迹点_{0}", pointNumber);
                          reader.ReadBaseData(t, context, () => new Point(), name, @explain, "->Point[]",
-                             parentId: parentId3, currentId: i);
+                             parentId: pointsParentId, currentId: i);
                      }
                  }, "_pts", "轨迹点", "->Point[]", "轨迹点", parentId: parentId);
 

@@ -44,13 +44,13 @@ namespace FenviDor.Build.Common.Structs
             reader.ReadInt32(node, "_mults", "_mults", "每次点击增加最小刻度的倍数(0表示不使用)", parentId, false);
             // The two gallery ids are read inline, background first and then the slider, matching
             // the two array slots.
-            FieldItem<uint> gid0 = reader.ReadUInt32(node, "_gId[0]", "图库ID号", "图库(位图,向量图) ID号,[0]-背景", null, parentId, false, false);
-            FieldItem<uint> gid1 = reader.ReadUInt32(node, "_gId[1]", "图库ID号", "图库(位图,向量图) ID号,[1]-滑块", null, parentId, false, false);
+            FieldItem<uint> backgroundGid = reader.ReadUInt32(node, "_gId[0]", "图库ID号", "图库(位图,向量图) ID号,[0]-背景", null, parentId, false, false);
+            FieldItem<uint> sliderGid = reader.ReadUInt32(node, "_gId[1]", "图库ID号", "图库(位图,向量图) ID号,[1]-滑块", null, parentId, false, false);
             // Gallery search information is set up only for top-level records.
             if (string.IsNullOrEmpty(parentId))
             {
-                SearchHelper.InitSearchGalleryInfo(gid0);
-                SearchHelper.InitSearchGalleryInfo(gid1);
+                SearchHelper.InitSearchGalleryInfo(backgroundGid);
+                SearchHelper.InitSearchGalleryInfo(sliderGid);
             }
 
             // Both shadows are read inline in the same order as the gallery ids, background before
