@@ -108,12 +108,12 @@ namespace DesignerGestures
 
         private static ICollection<DesignItem> HitTestAllVisible(object container, object geometry)
         {
-            DesignItem container1 = (DesignItem)container;
+            DesignItem containerItem = (DesignItem)container;
 
             // A HashSet keeps an item reached through several visuals from being added more than
             // once.
             var resultItems = new HashSet<DesignItem>();
-            var viewService = container1.Services.View;
+            var viewService = containerItem.Services.View;
 
             HitTestFilterCallback filterCallback = delegate (DependencyObject potentialHitTestTarget)
             {
@@ -130,7 +130,7 @@ namespace DesignerGestures
                     DesignItem model = viewService.GetModel(fe);
                     if (GroupElementsCommand.IsGroupRootChild(model))
                     {
-                        Rect groupBounds = fe.TransformToAncestor(container1.View).TransformBounds(new Rect(0, 0, fe.ActualWidth, fe.ActualHeight));
+                        Rect groupBounds = fe.TransformToAncestor(containerItem.View).TransformBounds(new Rect(0, 0, fe.ActualWidth, fe.ActualHeight));
                         if (((Geometry)geometry).Bounds.Contains(groupBounds))
                             resultItems.Add(model);
                         return HitTestFilterBehavior.ContinueSkipChildren;
@@ -153,7 +153,7 @@ namespace DesignerGestures
                     p = VisualTreeHelper.GetParent(p);
                 }
                 // The container itself is never collected; traversal continues into its children.
-                if (currentModel == container1)
+                if (currentModel == containerItem)
                 {
                     return HitTestFilterBehavior.Continue;
                 }
@@ -179,7 +179,7 @@ namespace DesignerGestures
                         p = VisualTreeHelper.GetParent(p);
                     }
                     // add the parent node of the visual
-                    if (currentModel != container1)
+                    if (currentModel != containerItem)
                     {
                         resultItems.Add(currentModel);
                     }
@@ -187,7 +187,7 @@ namespace DesignerGestures
                 return HitTestResultBehavior.Continue;
             };
 
-            VisualTreeHelper.HitTest(container1.View,
+            VisualTreeHelper.HitTest(containerItem.View,
                 filterCallback, resultCallback,
                 new GeometryHitTestParameters((System.Windows.Media.Geometry)geometry));
             return resultItems;

@@ -51,7 +51,7 @@ namespace GraphicsCopy
 
         private static IEnumerable<IGraphic> Clone(IEnumerable<IGraphic> graphics)
         {
-            return graphics.Select(graphics1 => graphics1 != null ? ((ICloneable)graphics1).Clone() as IGraphic : null);
+            return graphics.Select(graphic => graphic != null ? ((ICloneable)graphic).Clone() as IGraphic : null);
         }
 
         public CopyGraphicsCommand(ICollection<DesignItem> designItems, [NotNull] IEnumerable<AdditionalData> additionalDatas, [NotNull] IMessageService messageService, [NotNull] IStringParser stringParser)

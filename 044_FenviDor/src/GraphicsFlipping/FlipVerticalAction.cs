@@ -553,8 +553,8 @@ namespace GraphicsFlipping
                     continue;
                 }
 
-                var offset2 = vcurPoint.Y - c0.Y;
-                vcurPoint.Y = c0.Y - offset2;
+                var yOffset = vcurPoint.Y - c0.Y;
+                vcurPoint.Y = c0.Y - yOffset;
                 pStr[i] = vcurPoint;
             }
         }

@@ -119,16 +119,16 @@ namespace GroupGraphicsCommands
 			Rect totalBound = DesignLayout.LayoutExtensions.GetUnionBounds(AffectedElements2());
 			// group the IGraphicContainer
 			GroupCanvas groupCanvas = new GroupCanvas();
-			ICSharpCode.WpfDesign.DesignItem designItem2 = services.Component.RegisterComponentForDesigner(groupCanvas);
+			ICSharpCode.WpfDesign.DesignItem groupDesignItem = services.Component.RegisterComponentForDesigner(groupCanvas);
 			GroupGraphicInfo groupGraphicInfo = GroupGraphicInfo.CreateAsChild(ServiceContainerExtension.GetComponentIdGenerator(services).GenerateId(typeof(GroupGraphicInfo)));
 			var rootProvider = graphicsProvider.GetGraphic(Context().RootItem) as IGraphicContainer;
 			if(rootProvider == null)
 			{
 				throw new System.ArgumentNullException("rootInfo");
 			}
-			rootGraphicRegistry.RegisterRootGraphic(groupGraphicInfo, designItem2);
+			rootGraphicRegistry.RegisterRootGraphic(groupGraphicInfo, groupDesignItem);
 			// adjust the new parent IGraphicContainer's bounds
-			DesignModel.SelectionHelper.InsertComponent(Context().RootItem, designItem2, totalBound);
+			DesignModel.SelectionHelper.InsertComponent(Context().RootItem, groupDesignItem, totalBound);
 			List<Rect> list = DesignLayout.LayoutExtensions.SelectItemBounds(AffectedElements2()).ToList<Rect>();
 			// get each IGraphicContainer's new base point
 			var relativeBounds = new List<Rect>(list.Count);
@@ -152,9 +152,9 @@ namespace GroupGraphicsCommands
 			}
 			// relativeBounds is in the same order as the elements, so each member gets its own relative
 			// rectangle inside the new group.
-			DesignModel.SelectionHelper.InsertComponents(designItem2, AffectedElements2().ToList<ICSharpCode.WpfDesign.DesignItem>(), relativeBounds);
+			DesignModel.SelectionHelper.InsertComponents(groupDesignItem, AffectedElements2().ToList<ICSharpCode.WpfDesign.DesignItem>(), relativeBounds);
 			// Undo & Redo
-			RegisterUndo(designItem2);
+			RegisterUndo(groupDesignItem);
 		}
 
 		protected override string GetTitleKey()

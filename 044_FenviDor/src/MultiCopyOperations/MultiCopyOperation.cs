@@ -1129,11 +1129,11 @@ namespace MultiCopyOperations
                                                     // index shifted, from the last dimension to the
                                                     // first. Example: "[1:2]" with a shift of 1 adds
                                                     // "[1:3]" and then "[2:2]".
-                                                    for (int j1 = array.Split(':').Length - 1; j1 >= 0; j1--)
+                                                    for (int partIndex = array.Split(':').Length - 1; partIndex >= 0; partIndex--)
                                                     {                                                                                            
                                                         var strArrs = array.Split(':');
-                                                        var number1 = Convert.ToInt32(strArrs[j1]) + multiple;                                                   
-                                                        strArrs[j1] = number1.ToString();
+                                                        var shifted = Convert.ToInt32(strArrs[partIndex]) + multiple;                                                   
+                                                        strArrs[partIndex] = shifted.ToString();
                                                         strsStr[i] = head + "[" + string.Join(":", strArrs) + "]" + tail;
                                                         VaribaleList.Add(string.Join(".", strsStr));
                                                     }

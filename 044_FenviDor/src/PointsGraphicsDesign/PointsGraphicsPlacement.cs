@@ -79,8 +79,8 @@ namespace PointsGraphicsDesign
             // The screen delta is turned into the shape's local frame before it is added to the
             // start point.
             Vector offset = DesignItemExtension.RotateVector(this.designItem, e);
-            Point p2 = new Point(this.startPoint.X + offset.X, this.startPoint.Y + offset.Y);
-            this.points[this.pointIndex] = p2;
+            Point newPoint = new Point(this.startPoint.X + offset.X, this.startPoint.Y + offset.Y);
+            this.points[this.pointIndex] = newPoint;
             // The invariant culture keeps the decimal separator fixed, so the stored point string
             // parses the same under any locale.
             lineBase.PointCollectionString = this.points.ToString(CultureInfo.InvariantCulture);

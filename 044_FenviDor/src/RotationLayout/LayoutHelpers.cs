@@ -238,14 +238,14 @@ namespace RotationLayout
         {
             var vertexWillRotate = new Point[4];
 
-            // Matrix is a value type, so matrix2 is a copy. The untouched matrix is passed on to
+            // Matrix is a value type, so translatedMatrix is a copy. The untouched matrix is passed on to
             // ComputeTransformedBounds below.
-            var matrix2 = matrix;
-            matrix2.Translate(rect.Left, rect.Top);
-            vertexWillRotate[0] = matrix2.Transform(new Point());
-            vertexWillRotate[1] = matrix2.Transform(new Point(rect.Width, 0));
-            vertexWillRotate[2] = matrix2.Transform(new Point(rect.Width, rect.Height));
-            vertexWillRotate[3] = matrix2.Transform(new Point(0, rect.Height));
+            var translatedMatrix = matrix;
+            translatedMatrix.Translate(rect.Left, rect.Top);
+            vertexWillRotate[0] = translatedMatrix.Transform(new Point());
+            vertexWillRotate[1] = translatedMatrix.Transform(new Point(rect.Width, 0));
+            vertexWillRotate[2] = translatedMatrix.Transform(new Point(rect.Width, rect.Height));
+            vertexWillRotate[3] = translatedMatrix.Transform(new Point(0, rect.Height));
 
             int indexOfMinX;
             int indexOfMinY;

@@ -95,12 +95,12 @@ namespace RubberBandSelection
 
         private static ICollection<DesignItem> HitTestSelectedObjects(DesignItem container, Geometry geo)
         {
-            DesignItem container2 = container;
+            DesignItem containerItem = container;
             // A set, because several visuals of one item may be hit and the item must appear once.
             HashSet<DesignItem> resultItems = new HashSet<DesignItem>();
-            ViewService viewService = container2.Services.View;
+            ViewService viewService = containerItem.Services.View;
             VisualTreeHelper.HitTest(
-                container2.View,
+                containerItem.View,
                 delegate(DependencyObject potentialHitTestTarget)
                 {
                     FrameworkElement el = potentialHitTestTarget as FrameworkElement;
@@ -115,7 +115,7 @@ namespace RubberBandSelection
                         DesignItem groupItem = viewService.GetModel(el);
                         if (GroupElementsCommand.IsGroupRootChild(groupItem))
                         {
-                            Rect groupBounds = el.TransformToAncestor(container2.View).TransformBounds(new Rect(0, 0, el.ActualWidth, el.ActualHeight));
+                            Rect groupBounds = el.TransformToAncestor(containerItem.View).TransformBounds(new Rect(0, 0, el.ActualWidth, el.ActualHeight));
                             if (geo.Bounds.Contains(groupBounds))
                                 resultItems.Add(groupItem);
                             return HitTestFilterBehavior.ContinueSkipChildren;
@@ -139,7 +139,7 @@ namespace RubberBandSelection
 
                         // If the owner is the container itself, nothing is added and the search
                         // goes on into the children.
-                        if (d == container2)
+                        if (d == containerItem)
                             return HitTestFilterBehavior.Continue;
 
                         resultItems.Add(d);
@@ -167,7 +167,7 @@ namespace RubberBandSelection
                             el = VisualTreeHelper.GetParent(el);
                         }
 
-                        if (model != container2)
+                        if (model != containerItem)
                             resultItems.Add(model);
                     }
                     return HitTestResultBehavior.Continue;

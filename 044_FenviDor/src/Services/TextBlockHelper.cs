@@ -896,7 +896,7 @@ namespace Services
 
             double top = thickness.Top;
             double bottom = thickness.Bottom;
-            VerticalAlignment verticalAlignment1 = verticalAlignment;
+            VerticalAlignment newVerticalAlignment = verticalAlignment;
             switch (verticalAlignment)
             {
                 case System.Windows.VerticalAlignment.Top:
@@ -921,14 +921,14 @@ namespace Services
                         top = 0;
                     }
 
-                    verticalAlignment1 = System.Windows.VerticalAlignment.Top;
+                    newVerticalAlignment = System.Windows.VerticalAlignment.Top;
 
                     break;
             }
 
             return new Tuple<Thickness, VerticalAlignment>(
                 new Thickness(left, top, right, bottom),
-                verticalAlignment1);
+                newVerticalAlignment);
         }
 
         /// <summary>
@@ -944,7 +944,7 @@ namespace Services
             double top = thickness.Top;
             double bottom = thickness.Bottom;
 
-            VerticalAlignment verticalAlignment1 = verticalAlignment;
+            VerticalAlignment newVerticalAlignment = verticalAlignment;
             switch (verticalAlignment)
             {
                 case System.Windows.VerticalAlignment.Top:
@@ -967,13 +967,13 @@ namespace Services
                     {
                         top = 0;
                     }
-                    verticalAlignment1 = System.Windows.VerticalAlignment.Top;
+                    newVerticalAlignment = System.Windows.VerticalAlignment.Top;
                     break;
             }
 
             return new Tuple<Thickness, VerticalAlignment>(
                 new Thickness(left, top, right, bottom),
-                verticalAlignment1);
+                newVerticalAlignment);
         }
 
         /// <summary>
@@ -991,7 +991,7 @@ namespace Services
 
             double top = thickness.Top;
             double bottom = thickness.Bottom;
-            HorizontalAlignment horizontalAlignment1 = horizontalAlignment;
+            HorizontalAlignment newHorizontalAlignment = horizontalAlignment;
             switch (horizontalAlignment)
             {
                 case HorizontalAlignment.Left:
@@ -1012,13 +1012,13 @@ namespace Services
                     {
                         left = 0;
                     }
-                    horizontalAlignment1 = HorizontalAlignment.Left;
+                    newHorizontalAlignment = HorizontalAlignment.Left;
                     break;
             }
 
             return new Tuple<Thickness, HorizontalAlignment>(
                 new Thickness(left, top, right, bottom),
-                horizontalAlignment1);
+                newHorizontalAlignment);
 
         }
 
@@ -1037,7 +1037,7 @@ namespace Services
 
             double top = thickness.Top;
             double bottom = thickness.Bottom;
-            HorizontalAlignment horizontalAlignment1 = horizontalAlignment;
+            HorizontalAlignment newHorizontalAlignment = horizontalAlignment;
             switch (horizontalAlignment)
             {
                 case HorizontalAlignment.Left:
@@ -1058,13 +1058,13 @@ namespace Services
                     {
                         left = 0;
                     }
-                    horizontalAlignment1 = HorizontalAlignment.Left;
+                    newHorizontalAlignment = HorizontalAlignment.Left;
                     break;
             }
 
             return new Tuple<Thickness, HorizontalAlignment>(
                 new Thickness(left, top, right, bottom),
-                horizontalAlignment1);
+                newHorizontalAlignment);
         }
     }
 }

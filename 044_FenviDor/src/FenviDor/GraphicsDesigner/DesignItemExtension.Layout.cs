@@ -485,11 +485,11 @@ namespace FenviDor.GraphicsDesigner
             Matrix matrix = item.GetRotateMatrix(elementActualSize.Width, elementActualSize.Height);
             // The relative anchor is scaled to the size, then transformed. Example: a 100x50 size
             // with anchor (0.5, 0.5) and an identity matrix gives (50, 25).
-            Point point2 = matrix.Transform(new Point(anchorPoint.X * elementActualSize.Width, anchorPoint.Y * elementActualSize.Height));
+            Point transformedAnchor = matrix.Transform(new Point(anchorPoint.X * elementActualSize.Width, anchorPoint.Y * elementActualSize.Height));
             // The rect is shifted so that the transformed anchor lands on the given point.
             // Example: point (300, 200) minus (50, 25) gives left 250 and top 175.
-            var newLeft = point.X - point2.X;
-            var newTop = point.Y - point2.Y;
+            var newLeft = point.X - transformedAnchor.X;
+            var newTop = point.Y - transformedAnchor.Y;
             // The size is passed through unchanged; only the position is computed.
             return new Rect(newLeft, newTop, elementActualSize.Width, elementActualSize.Height);
         }

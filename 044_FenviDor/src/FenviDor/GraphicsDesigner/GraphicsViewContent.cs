@@ -621,9 +621,9 @@ namespace FenviDor.GraphicsDesigner
 
             #region 检测是否用Webcamera控件数量超过限制
 
-            var graphicsProvider1 = ServiceContainerExtension.GetGraphicsProvider(ActiveGraphicsViewHelper.GetActiveDesignContext().Services);
+            var cameraGraphicsProvider = ServiceContainerExtension.GetGraphicsProvider(ActiveGraphicsViewHelper.GetActiveDesignContext().Services);
             var webCameraCount = 0;
-            foreach (var item in graphicsProvider1.Graphics)
+            foreach (var item in cameraGraphicsProvider.Graphics)
             {
                 if (item is WebCameraInfo)
                 {

@@ -52,8 +52,8 @@ namespace Placement.Move
                 if (this.operation != null)
                 {
                     // Apply changes
-                    var op3 = (PlacementOperation)operation;
-                    op3.Commit();
+                    var placementOperation = (PlacementOperation)operation;
+                    placementOperation.Commit();
                     // Clearing the field turns later Commit, Abort or Dispose calls into no-ops.
                     this.operation = null;
                 }
@@ -66,8 +66,8 @@ namespace Placement.Move
             {
                 if (this.operation != null)
                 {
-                    var op3 = (PlacementOperation)operation;
-                    op3.Abort();
+                    var placementOperation = (PlacementOperation)operation;
+                    placementOperation.Abort();
                     this.operation = null;
                 }
             }

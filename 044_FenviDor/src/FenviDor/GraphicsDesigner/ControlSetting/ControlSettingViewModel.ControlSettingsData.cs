@@ -210,35 +210,35 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             SetTriggerMacro(notificationSettingsDto, GetTriggerMacroBeforeEnabled(propertyInfo));
             notificationSettingsDto.MacroId = GetTriggerMacroBeforeId(propertyInfo);
 
-            FenviDor.Components.Common.NotificationSettings.NotificationSettingsDto notificationSettingsDto2 = new FenviDor.Components.Common.NotificationSettings.NotificationSettingsDto();
-            SetTriggerBit(notificationSettingsDto2, GetNoticeBitAddressAfter2(propertyInfo));
-            SetTriggerBit(notificationSettingsDto2, GetNoticeBitAddressAfter2(propertyInfo));
-            SetBitNotification(notificationSettingsDto2, new FenviDor.Components.Common.NotificationSettings.BitNotificationDto());
+            FenviDor.Components.Common.NotificationSettings.NotificationSettingsDto afterNotificationSettingsDto = new FenviDor.Components.Common.NotificationSettings.NotificationSettingsDto();
+            SetTriggerBit(afterNotificationSettingsDto, GetNoticeBitAddressAfter2(propertyInfo));
+            SetTriggerBit(afterNotificationSettingsDto, GetNoticeBitAddressAfter2(propertyInfo));
+            SetBitNotification(afterNotificationSettingsDto, new FenviDor.Components.Common.NotificationSettings.BitNotificationDto());
             if (GetAfterBitAddress(propertyInfo) == null)
             {
                 SetAfterBitAddress(propertyInfo, new FenviDor.Models.HMI.AddressInfoDto());
             }
-            SetBitNotificationAddress(GetBitNotification(notificationSettingsDto2), ConvertToNewAddress(GetAfterBitAddress(propertyInfo)));
+            SetBitNotificationAddress(GetBitNotification(afterNotificationSettingsDto), ConvertToNewAddress(GetAfterBitAddress(propertyInfo)));
             // This applies the same mapping as the before-write switch. Unlisted actions leave the
             // default of a new BitNotificationDto.
             switch (GetBitNotifyActionAfter(propertyInfo))
             {
                 case FenviDor.Components.Parts.BitNotifyActionTypeDto.On:
-                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto2), FenviDor.Components.Parts.BitNotifyActionTypeDto.On);
+                    SetBitNotifyAction(GetBitNotification(afterNotificationSettingsDto), FenviDor.Components.Parts.BitNotifyActionTypeDto.On);
                     break;
                 case FenviDor.Components.Parts.BitNotifyActionTypeDto.Off:
-                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto2), FenviDor.Components.Parts.BitNotifyActionTypeDto.Off);
+                    SetBitNotifyAction(GetBitNotification(afterNotificationSettingsDto), FenviDor.Components.Parts.BitNotifyActionTypeDto.Off);
                     break;
                 case FenviDor.Components.Parts.BitNotifyActionTypeDto.OffPulse:
-                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto2), FenviDor.Components.Parts.BitNotifyActionTypeDto.OffPulse);
+                    SetBitNotifyAction(GetBitNotification(afterNotificationSettingsDto), FenviDor.Components.Parts.BitNotifyActionTypeDto.OffPulse);
                     break;
                 case FenviDor.Components.Parts.BitNotifyActionTypeDto.OnPulse:
-                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto2), FenviDor.Components.Parts.BitNotifyActionTypeDto.OnPulse);
+                    SetBitNotifyAction(GetBitNotification(afterNotificationSettingsDto), FenviDor.Components.Parts.BitNotifyActionTypeDto.OnPulse);
                     break;
             }
-            SetPulseInterval(GetBitNotification(notificationSettingsDto2), ToInt32Value(GetPulseWidthAfter(propertyInfo)));
-            SetTriggerWord(notificationSettingsDto2, GetNoticeWordAddressAfter(propertyInfo));
-            SetWordNotification(notificationSettingsDto2, new FenviDor.Components.Common.NotificationSettings.WordNotificationDto());
+            SetPulseInterval(GetBitNotification(afterNotificationSettingsDto), ToInt32Value(GetPulseWidthAfter(propertyInfo)));
+            SetTriggerWord(afterNotificationSettingsDto, GetNoticeWordAddressAfter(propertyInfo));
+            SetWordNotification(afterNotificationSettingsDto, new FenviDor.Components.Common.NotificationSettings.WordNotificationDto());
             if (GetAfterWordAddress2(propertyInfo) == null)
             {
                 SetAfterWordAddress(propertyInfo, new FenviDor.Models.HMI.AddressInfoDto());
@@ -246,10 +246,10 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             }
             // Here only a newly created placeholder is typed Word, at the line above; an existing
             // after-write word address keeps whatever type ConvertToNewAddress gives it.
-            SetWordNotificationAddress(GetWordNotification(notificationSettingsDto2), ConvertToNewAddress(GetAfterWordAddress2(propertyInfo)));
-            SetWordValue(GetWordNotification(notificationSettingsDto2), GetWriteValueAfter(propertyInfo));
-            SetTriggerMacro(notificationSettingsDto2, GetTriggerMacroAfterEnabled(propertyInfo));
-            notificationSettingsDto2.MacroId = GetTriggerMacroAfterId(propertyInfo);
+            SetWordNotificationAddress(GetWordNotification(afterNotificationSettingsDto), ConvertToNewAddress(GetAfterWordAddress2(propertyInfo)));
+            SetWordValue(GetWordNotification(afterNotificationSettingsDto), GetWriteValueAfter(propertyInfo));
+            SetTriggerMacro(afterNotificationSettingsDto, GetTriggerMacroAfterEnabled(propertyInfo));
+            afterNotificationSettingsDto.MacroId = GetTriggerMacroAfterId(propertyInfo);
 
             FenviDor.Components.Parts.ControlSettingsNew.ControlSettingsDto controlSettingsDataNew = new FenviDor.Components.Parts.ControlSettingsNew.ControlSettingsDto();
             SetEnableControlSettings(controlSettingsDataNew, enableControlSettingsDto);
@@ -260,7 +260,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             // The before-write notification becomes WrittenBeforeAction, and the after-write
             // notification becomes WrittenAfterAction.
             SetWrittenBeforeAction(controlSettingsDataNew, notificationSettingsDto);
-            SetWrittenAfterAction(controlSettingsDataNew, notificationSettingsDto2);
+            SetWrittenAfterAction(controlSettingsDataNew, afterNotificationSettingsDto);
             SetUseKeyboard(controlSettingsDataNew, GetUseKeyboard(propertyInfo));
             SetKeyId(controlSettingsDataNew, GetKeyId(propertyInfo));
             // LostFocusForever maps to FocusAlwaysInvalid, and LostFocusWhenNotMatch maps to

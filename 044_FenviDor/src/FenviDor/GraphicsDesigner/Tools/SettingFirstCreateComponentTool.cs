@@ -115,9 +115,9 @@ namespace FenviDor.GraphicsDesigner.Tools
             var defaultSize = ModelTools.GetDefaultSize(item);
             // Position is always the origin here, so the rectangle spans from (0,0) to the item's
             // default size.
-            var r1 = new Rect(pos, defaultSize).Round();
-            var r2 = new[] {r1};
-            var op = PlacementOperation.TryStartInsertNewComponents(contextRoot, new[] {item}, r2, PlacementType.AddItem);
+            var insertRect = new Rect(pos, defaultSize).Round();
+            var insertRects = new[] {insertRect};
+            var op = PlacementOperation.TryStartInsertNewComponents(contextRoot, new[] {item}, insertRects, PlacementType.AddItem);
             // Null means the root refused the insertion, and nothing is registered or selected.
             if (op == null)
                 return false;

@@ -98,18 +98,18 @@ namespace Hmi.Designer.TextFormatting
                     // so its text blocks are written directly.
                     if (textOperation is null)
                     {
-                        foreach (var textBlock1 in TextBlockHelper.CollectTextBlocksOf(item))
+                        foreach (var targetTextBlock in TextBlockHelper.CollectTextBlocksOf(item))
                         {
                             // SetCurrentValue keeps any existing bindings on the target
                             // properties, where a plain setter would replace them.
-                            textBlock1.SetCurrentValue(TextBlock.FontFamilyProperty, textBlock.FontFamily);
-                            textBlock1.SetCurrentValue(TextBlock.FontSizeProperty, textBlock.FontSize);
-                            textBlock1.SetCurrentValue(TextBlock.FontStretchProperty, textBlock.FontStretch);
-                            textBlock1.SetCurrentValue(TextBlock.FontStyleProperty, textBlock.FontStyle);
-                            textBlock1.SetCurrentValue(TextBlock.FontWeightProperty, textBlock.FontWeight);
-                            textBlock1.SetCurrentValue(TextBlock.ForegroundProperty, textBlock.Foreground);
-                            textBlock1.SetCurrentValue(TextBlock.TextDecorationsProperty, textBlock.TextDecorations);
-                            textBlock1.SetCurrentValue(TextBlock.TextAlignmentProperty, textBlock.TextAlignment);
+                            targetTextBlock.SetCurrentValue(TextBlock.FontFamilyProperty, textBlock.FontFamily);
+                            targetTextBlock.SetCurrentValue(TextBlock.FontSizeProperty, textBlock.FontSize);
+                            targetTextBlock.SetCurrentValue(TextBlock.FontStretchProperty, textBlock.FontStretch);
+                            targetTextBlock.SetCurrentValue(TextBlock.FontStyleProperty, textBlock.FontStyle);
+                            targetTextBlock.SetCurrentValue(TextBlock.FontWeightProperty, textBlock.FontWeight);
+                            targetTextBlock.SetCurrentValue(TextBlock.ForegroundProperty, textBlock.Foreground);
+                            targetTextBlock.SetCurrentValue(TextBlock.TextDecorationsProperty, textBlock.TextDecorations);
+                            targetTextBlock.SetCurrentValue(TextBlock.TextAlignmentProperty, textBlock.TextAlignment);
                         }
                     }
                     else

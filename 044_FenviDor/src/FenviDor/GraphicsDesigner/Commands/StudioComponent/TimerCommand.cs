@@ -25,10 +25,10 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
             var wb = WorkbenchSingleton.Workbench;
             // Reads whichever view is active when the menu item is clicked, so the settings opened
             // follow the focused screen.
-            var cv1 = wb.ActiveViewContent;
+            var activeView = wb.ActiveViewContent;
             // The active view and the tab index 3 are passed on unchanged to the window info
             // editor.
-            AppService.Invoke("HMI.HMIWindowInfoEditTabItem", cv1, 3);
+            AppService.Invoke("HMI.HMIWindowInfoEditTabItem", activeView, 3);
         }
 
         #endregion

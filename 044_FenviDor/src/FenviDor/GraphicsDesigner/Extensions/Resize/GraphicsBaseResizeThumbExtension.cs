@@ -243,10 +243,10 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 			// 自定义属性关闭编辑处理
 			foreach (var extension in ExtendedItem.Extensions)
 			{
-				var extension1 = extension as InPlaceEditorExtension;
-				if (extension1 != null)
+				var inPlaceEditor = extension as InPlaceEditorExtension;
+				if (inPlaceEditor != null)
 				{
-					extension1.AbortEdit();
+					inPlaceEditor.AbortEdit();
 				}
 			}
 
