@@ -37,16 +37,16 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
 		    if (AlertAndEventConfigLocationTable.AlertAndEventGlobalSet == next)
 		    {
 			    // Under the global set the next frame must be a tab frame naming the section.
-			    var next2 = locatingContext.Dequeue<TabItemLocationFrame>();
-			    if (AlertAndEventConfigLocationTable.HisDataSaveSet == next2)
+			    var tabFrame = locatingContext.Dequeue<TabItemLocationFrame>();
+			    if (AlertAndEventConfigLocationTable.HisDataSaveSet == tabFrame)
 			    {
 				    return new HistoryDataSaveLocationManager(_model.AlertAndEventGlobalSet.HisDataSaveSet).TryGetData(locatingContext, getData);
 			    }
-			    if (AlertAndEventConfigLocationTable.EventCounterSet == next2)
+			    if (AlertAndEventConfigLocationTable.EventCounterSet == tabFrame)
 			    {
 				    return new AlertAndEventCounterSetLocationManager(_model.AlertAndEventGlobalSet.EventCounterSet).TryGetData(locatingContext, getData);
 			    }
-			    if (AlertAndEventConfigLocationTable.EventPrintSet == next2)
+			    if (AlertAndEventConfigLocationTable.EventPrintSet == tabFrame)
 			    {
 				    return new AlertAndEventPrintSetLocationManager(_model.AlertAndEventGlobalSet.EventPrintSet).TryGetData(locatingContext, getData);
 			    }

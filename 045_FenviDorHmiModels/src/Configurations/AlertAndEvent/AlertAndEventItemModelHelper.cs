@@ -193,34 +193,34 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 if (locatingContext != null && locatingContext.Location?.Frames?.Count == 7)
                 {
                     //MessageSystem Action Address,for example:FirstMessageSystem\Actions Guid.IdentityLocationFrame.BitAddress
-                    var mainFrame1 = locatingContext.Location.Frames[3] as GuidIdentityLocationFrame;
-                    var typeFrame1 = locatingContext.Location.Frames[4] as IdentityLocationFrame;
-                    var tabFrame1 = locatingContext.Location.Frames[5] as TabItemLocationFrame;
-                    var configFrame1 = locatingContext.Location.Frames[6] as IdentityLocationFrame;
-                    if (mainFrame1 != null && typeFrame1 != null && tabFrame1 != null && configFrame1 != null
-                        && mainFrame1.Id != Guid.Empty && typeFrame1 == AlertAndEventConfigLocationTable.Actions)
+                    var mainFrame = locatingContext.Location.Frames[3] as GuidIdentityLocationFrame;
+                    var typeFrame = locatingContext.Location.Frames[4] as IdentityLocationFrame;
+                    var tabFrame = locatingContext.Location.Frames[5] as TabItemLocationFrame;
+                    var configFrame = locatingContext.Location.Frames[6] as IdentityLocationFrame;
+                    if (mainFrame != null && typeFrame != null && tabFrame != null && configFrame != null
+                        && mainFrame.Id != Guid.Empty && typeFrame == AlertAndEventConfigLocationTable.Actions)
                     {
-                        itemId = mainFrame1.Id;
+                        itemId = mainFrame.Id;
                         var tabPath = "";
                         // The tab names map to the stored column prefixes. BeforeAction becomes
                         // Trigger, AfterAction becomes Confirm, and RestoreAction becomes Recover.
                         // For example, the AfterAction tab with a word address gives
                         // ConfirmWordMainAddress and ConfirmWordSubAddress.
-                        if (tabFrame1 == AlertAndEventConfigLocationTable.BeforeAction)
+                        if (tabFrame == AlertAndEventConfigLocationTable.BeforeAction)
                         {
                             tabPath = "Trigger";
                         }
-                        else if (tabFrame1 == AlertAndEventConfigLocationTable.AfterAction)
+                        else if (tabFrame == AlertAndEventConfigLocationTable.AfterAction)
                         {
                             tabPath = "Confirm";
                         }
-                        else if (tabFrame1 == AlertAndEventConfigLocationTable.RestoreAction)
+                        else if (tabFrame == AlertAndEventConfigLocationTable.RestoreAction)
                         {
                             tabPath = "Recover";
                         }
                         // Anything that is not the bit-address frame is treated as the word
                         // address.
-                        if (configFrame1 == AlertAndEventConfigLocationTable.BitAddress)
+                        if (configFrame == AlertAndEventConfigLocationTable.BitAddress)
                         {
                             tabPath += "Bit";
                         }
@@ -241,26 +241,26 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                     var id = "";
                     // Frames[5] holds the condition's position in TriggerConditionCollection. Only
                     // indexes 0 to 2 have columns, named First, Second and Third.
-                    var mainFrame2 = locatingContext.Location.Frames[3] as GuidIdentityLocationFrame;
-                    var typeFrame2 = locatingContext.Location.Frames[4] as IdentityLocationFrame;
-                    var indexFrame2 = locatingContext.Location.Frames[5] as IndexLocationFrame;
-                    var configFrame2 = locatingContext.Location.Frames[6] as IdentityLocationFrame;
-                    if (mainFrame2 != null && typeFrame2 != null && typeFrame2 != null && indexFrame2 != null
-                        && mainFrame2.Id != Guid.Empty
-                        && typeFrame2 == AlertAndEventConfigLocationTable.TriggerConditionCollection
-                        && configFrame2 == GraphicsConditionLocationTable.GraphicsConditionSetting)
+                    var mainFrame = locatingContext.Location.Frames[3] as GuidIdentityLocationFrame;
+                    var typeFrame = locatingContext.Location.Frames[4] as IdentityLocationFrame;
+                    var indexFrame = locatingContext.Location.Frames[5] as IndexLocationFrame;
+                    var configFrame = locatingContext.Location.Frames[6] as IdentityLocationFrame;
+                    if (mainFrame != null && typeFrame != null && typeFrame != null && indexFrame != null
+                        && mainFrame.Id != Guid.Empty
+                        && typeFrame == AlertAndEventConfigLocationTable.TriggerConditionCollection
+                        && configFrame == GraphicsConditionLocationTable.GraphicsConditionSetting)
                     {
-                        itemId = mainFrame2.Id;
+                        itemId = mainFrame.Id;
 
-                        if (indexFrame2.Index == 0)
+                        if (indexFrame.Index == 0)
                         {
                             id = "First";
                         }
-                        else if (indexFrame2.Index == 1)
+                        else if (indexFrame.Index == 1)
                         {
                             id = "Second";
                         }
-                        else if (indexFrame2.Index == 2)
+                        else if (indexFrame.Index == 2)
                         {
                             id = "Third";
                         }
@@ -331,10 +331,10 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         var dic = GetAlarmAndEventInfoAddrByDevice(new List<string> { deviceName }, AddrFieldList);
                         if (dic?.Count > 0)
                         {
-                            var dic2 = new Dictionary<Guid, Dictionary<string, string>>();
+                            var newDic = new Dictionary<Guid, Dictionary<string, string>>();
                             foreach (var kv in dic)
                             {
-                                var addrDic2 = new Dictionary<string, string>();
+                                var newAddrDic = new Dictionary<string, string>();
                                 foreach (var item in kv.Value)
                                 {
                                     if (!string.IsNullOrEmpty(item.Value))
@@ -347,16 +347,16 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                                         if (dinfos.Length > 3)
                                         {
                                             dinfos[2] = newStationNo.ToString();
-                                            addrDic2.Add(item.Key, string.Join("#", dinfos));
+                                            newAddrDic.Add(item.Key, string.Join("#", dinfos));
                                         }
                                     }
                                 }
                                 // Every matched row is passed on, even when it has no rewritten
                                 // columns. This leaves the row-level handling to
                                 // BulkUpdateAddrColumns.
-                                dic2.Add(kv.Key, addrDic2);
+                                newDic.Add(kv.Key, newAddrDic);
                             }
-                            AlarmAndEventInfoDAL.BulkUpdateAddrColumns(dic2);
+                            AlarmAndEventInfoDAL.BulkUpdateAddrColumns(newDic);
                         }
                     }
                 }
@@ -385,10 +385,10 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 var dic = GetAlarmAndEventInfoAddrByDevice(oldNames, AddrFieldList);
                 if (dic?.Count > 0)
                 {
-                    var dic2 = new Dictionary<Guid, Dictionary<string, string>>();
+                    var newDic = new Dictionary<Guid, Dictionary<string, string>>();
                     foreach (var kv in dic)
                     {
-                        var addrDic2 = new Dictionary<string, string>();
+                        var newAddrDic = new Dictionary<string, string>();
                         foreach (var item in kv.Value)
                         {
                             if (!string.IsNullOrEmpty(item.Value))
@@ -400,13 +400,13 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                                     && deviceAliasDic.ContainsKey(dinfos[0]))
                                 {
                                     dinfos[0] = deviceAliasDic[dinfos[0]];
-                                    addrDic2.Add(item.Key, string.Join("#", dinfos));
+                                    newAddrDic.Add(item.Key, string.Join("#", dinfos));
                                 }
                             }
                         }
-                        dic2.Add(kv.Key, addrDic2);
+                        newDic.Add(kv.Key, newAddrDic);
                     }
-                    AlarmAndEventInfoDAL.BulkUpdateAddrColumns(dic2);
+                    AlarmAndEventInfoDAL.BulkUpdateAddrColumns(newDic);
                 }
             }
         }
@@ -1836,15 +1836,15 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         /// </summary>
         private static void SetMainSubAddress(string addressStr, AddressModel address)
         {
-            var temp2 = addressStr.Split('.');
-            if (temp2.Length > 1)
+            var parts = addressStr.Split('.');
+            if (parts.Length > 1)
             {
-                address.MainAddress = Convert.ToUInt32(temp2[0]);
-                address.SubAddress = Convert.ToUInt32(temp2[1]);
+                address.MainAddress = Convert.ToUInt32(parts[0]);
+                address.SubAddress = Convert.ToUInt32(parts[1]);
             }
-            else if (temp2.Length == 1)
+            else if (parts.Length == 1)
             {
-                address.MainAddress = Convert.ToUInt32(temp2[0]);
+                address.MainAddress = Convert.ToUInt32(parts[0]);
             }
             else
             {

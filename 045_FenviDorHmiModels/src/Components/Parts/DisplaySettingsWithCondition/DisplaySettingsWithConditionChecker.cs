@@ -72,14 +72,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition
                 }
                 if (conditionControlModel.EffectiveCondition.IsUserPermission)
                 {
-                    int? nullable2 = conditionControlModel.EffectiveCondition.UserPermissionCondition.PermissionId;
+                    int? permissionId = conditionControlModel.EffectiveCondition.UserPermissionCondition.PermissionId;
                     // Same split as user level: an unselected permission and a deleted permission
                     // give different messages at the same location.
-                    if (!nullable2.HasValue)
+                    if (!permissionId.HasValue)
                     {
                         ruleContext.AddErrorResult(StringParser.Parse("${res:UserPermission_SelectUserPermission}"), parentLocation.AppendNew(DisplaySettingsWithoutPositionLocationTable.ConditionControl).AppendNew(ConditionControlLocationTable.UserPermissionCondition));
                     }
-                    else if (!ruleContext.Services.UserPermissionService.Exists(nullable2.Value))
+                    else if (!ruleContext.Services.UserPermissionService.Exists(permissionId.Value))
                     {
                         ruleContext.AddErrorResult(StringParser.Parse("${res:UserPermission_PermissionNotExsit}"), parentLocation.AppendNew(DisplaySettingsWithoutPositionLocationTable.ConditionControl).AppendNew(ConditionControlLocationTable.UserPermissionCondition));
                     }

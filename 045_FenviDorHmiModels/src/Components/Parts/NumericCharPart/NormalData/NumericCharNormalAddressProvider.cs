@@ -51,11 +51,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData
             // GetAddresses.
             if (_model.IsReadAndWriteAddressDifferent)
             {
-                var newAddressToWriteable2 = new NewAddressToWriteableAddressAdapter(_model.WriteAddress);
-                var addressData2 = (_model.WriteAddress as AddressData);
-                if(addressData2!=null && !string.IsNullOrEmpty(addressData2.CharInputAddressLength))
-                   newAddressToWriteable2.IgnoreAddressLengthCheck = true;
-                addressSearchResults.AddRange(AddressUtils.FindAddress(newAddressToWriteable2, parentLocation.AppendNew(
+                var writeAddressAdapter = new NewAddressToWriteableAddressAdapter(_model.WriteAddress);
+                var writeAddressData = (_model.WriteAddress as AddressData);
+                if(writeAddressData!=null && !string.IsNullOrEmpty(writeAddressData.CharInputAddressLength))
+                   writeAddressAdapter.IgnoreAddressLengthCheck = true;
+                addressSearchResults.AddRange(AddressUtils.FindAddress(writeAddressAdapter, parentLocation.AppendNew(
                     NumericCharNormalLocationTable.WriteAddress), filter));
             }
             return addressSearchResults;

@@ -92,8 +92,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.DataConfig
                     ?.FormulaService?.GetFormula(Guid.Parse(_model.RecipeId.ToString()));
                 if (formula != null)
                 {
-                    var f2 = formula;
-                    var isSetRecipeName = f2.DataProperty.IsSetRecipeName;
+                    var formulaInfo = formula;
+                    var isSetRecipeName = formulaInfo.DataProperty.IsSetRecipeName;
                     var recipe = _model as RecipeSettingData;
                     var recipeName = StringParser.Parse("${res:FenviDor.HMI.Formula.FenviDor.HMI.Formula.FormulaDataViewModel.Recipe.Name}");
                     var existItem = (recipe.RecipeItemSettingList).FirstOrDefault(x => x.DataItemName == recipeName);
@@ -108,10 +108,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.DataConfig
                             // The error points at the formula's initialization page, where the
                             // name option is set.
                             location = location.AppendNew(RootLocationTable.Formula)
-                                .AppendNew(new FormulaLocationFrame(f2.Id, f2.Normal.Name))
+                                .AppendNew(new FormulaLocationFrame(formulaInfo.Id, formulaInfo.Normal.Name))
                                 .AppendNew(FormulaLocationTable.Normal)
                                 .AppendNew(FormulaNormalLocationTable.Initialization);
-                            var msg = string.Format(StringParser.Parse("${res:The.recipe.group.must.be.checked.in.the.drop.down.list}"), f2.Normal.Name);
+                            var msg = string.Format(StringParser.Parse("${res:The.recipe.group.must.be.checked.in.the.drop.down.list}"), formulaInfo.Normal.Name);
                             ruleContext.AddErrorResult(msg, location);
                         }
                     }
@@ -137,15 +137,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.DataConfig
                     {
                         if (null != f)
                         {
-                            IFormulaInfo f2 = f;
-                            if (!f2.DataProperty.IsSetRecipeName)
+                            IFormulaInfo formulaInfo = f;
+                            if (!formulaInfo.DataProperty.IsSetRecipeName)
                             {
                                 var location = new Location();
                                 location = location.AppendNew(RootLocationTable.Formula)
                                     .AppendNew(new FormulaLocationFrame(f.Id, f.Normal.Name))
                                     .AppendNew(FormulaLocationTable.Normal)
                                     .AppendNew(FormulaNormalLocationTable.Initialization);
-                                var msg = string.Format(StringParser.Parse("${res:The.recipe.group.must.be.checked.in.the.drop.down.list}"), f2.Normal.Name);
+                                var msg = string.Format(StringParser.Parse("${res:The.recipe.group.must.be.checked.in.the.drop.down.list}"), formulaInfo.Normal.Name);
                                 ruleContext.AddErrorResult(msg, location);
                             }
                         }

@@ -57,13 +57,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.RecipeTransferSwitchAct
             // offered for replacement.
             if (_model.IsNotifyAddress)
             {
-                using (var addressEnumerator1 = new NewAddressToWriteableAddressAdapter(_model.NotifyAddress)
+                using (var notifyAddressEnumerator = new NewAddressToWriteableAddressAdapter(_model.NotifyAddress)
                     .FindAddress(parentLocation.AppendNew(SwitchSettingsLocationTable.NotifyAddress), filter)
                     .GetEnumerator())
                 {
-                    while (addressEnumerator1.MoveNext())
+                    while (notifyAddressEnumerator.MoveNext())
                     {
-                        yield return addressEnumerator1.Current;
+                        yield return notifyAddressEnumerator.Current;
                     }
                 }
             }
