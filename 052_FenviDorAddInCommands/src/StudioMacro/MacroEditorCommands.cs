@@ -76,11 +76,11 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                 param["tokenValidDays"] =ConfigurationManager.AppSettings["tokenExpirationTime"].ToString();
                 // The AI platform request is authorised with the account token that SetLoginState
                 // has just stored, so the SetLoginState call above must run before this line.
-                var task1 = Task.Run(() => HttpClientHelper.TryPostAsyncByToken<MockLoginResult>(@"/api/ai/platform/account/ai/login/mock", param, AccountInformation.AccessToken));
-                // If the AI request fails, task1.Result throws an AggregateException, which the
+                var loginTask = Task.Run(() => HttpClientHelper.TryPostAsyncByToken<MockLoginResult>(@"/api/ai/platform/account/ai/login/mock", param, AccountInformation.AccessToken));
+                // If the AI request fails, loginTask.Result throws an AggregateException, which the
                 // catch below turns into the permission error. A non-zero code does nothing at
                 // all: no message is shown and the editor is not opened.
-                if (task1.Result.code == 0)
+                if (loginTask.Result.code == 0)
                 {
                     // The tokenExpirationTime app setting is read twice: once as the day count
                     // sent to the server and once as a local expiry. For example, a value of "7"
@@ -90,10 +90,10 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                     DateTime expirationTime = DateTime.Now.AddDays(tokenExpirationTime);
                     string stringValue = expirationTime.ToString("yyyy-MM-dd HH:mm:ss");
                     AITokenModel token = new AITokenModel();
-                    token.AIToken=task1.Result.data;
+                    token.AIToken=loginTask.Result.data;
                     // ProjectName is set to the token itself. SaveAIToken copies only AIToken and
                     // ExpiresTime, so ProjectName never reaches the file.
-                    token.ProjectName = task1.Result.data;
+                    token.ProjectName = loginTask.Result.data;
                     token.ExpiresTime = stringValue;
                     SaveAIToken(token);
                     DoOpenWithAIEditor(MacroType.SubMacro);
@@ -474,8 +474,8 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                 var param = new Dictionary<string, string>();
                 param["company"] = "";
                 param["tokenValidDays"] = ConfigurationManager.AppSettings["tokenExpirationTime"].ToString();
-                var task1 = Task.Run(() => HttpClientHelper.TryPostAsyncByToken<MockLoginResult>(@"/api/ai/platform/account/ai/login/mock", param, AccountInformation.AccessToken));
-                var result = task1.Result;
+                var loginTask = Task.Run(() => HttpClientHelper.TryPostAsyncByToken<MockLoginResult>(@"/api/ai/platform/account/ai/login/mock", param, AccountInformation.AccessToken));
+                var result = loginTask.Result;
 
                 // Unlike the command above, a null result is checked here, and a non-zero code
                 // also shows the error.
