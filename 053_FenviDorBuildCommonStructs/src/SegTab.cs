@@ -154,14 +154,14 @@ namespace FenviDor.Build.Common.Structs
             int index = 0;
             foreach (var key in UsefulExtension.UsedStringTableDic.Keys)
             {
-                var key2 = key;
+                var tableKey = key;
                 foreach (var stringId in UsefulExtension.UsedStringTableDic[key])
                 {
-                    string keyWithIndex = key2 + "#" + stringId.StringContentId.ToString();
-                    string keyWithIndex2 = key2 + "#" + stringId.StringDispersedId.ToString();
+                    string keyWithIndex = tableKey + "#" + stringId.StringContentId.ToString();
+                    string dispersedKeyWithIndex = tableKey + "#" + stringId.StringDispersedId.ToString();
 
                     var offsetPosision = startPosition + index * 4;
-                    var offsetPosision2 = arrayLongCount + index * 4;
+                    var arrayOffsetPosision = arrayLongCount + index * 4;
 
                     // Only the first offset for a key is kept; a repeated key keeps its earlier
                     // offset.
@@ -170,9 +170,9 @@ namespace FenviDor.Build.Common.Structs
                         UsefulExtension.OffsetValueDic.Add(keyWithIndex, (uint)offsetPosision);
                     }
 
-                    if (!UsefulExtension.OffsetValueDic2.ContainsKey(keyWithIndex2))
+                    if (!UsefulExtension.OffsetValueDic2.ContainsKey(dispersedKeyWithIndex))
                     {
-                        UsefulExtension.OffsetValueDic2.Add(keyWithIndex2, (uint)offsetPosision2);
+                        UsefulExtension.OffsetValueDic2.Add(dispersedKeyWithIndex, (uint)arrayOffsetPosision);
                     }
 
                     index++;
@@ -192,23 +192,23 @@ namespace FenviDor.Build.Common.Structs
             int index = 0;
             foreach (var key in UsefulExtension.UsedStringTableDic.Keys)
             {
-                var key2 = key;
+                var tableKey = key;
                 foreach (var stringId in UsefulExtension.UsedStringTableDic[key])
                 {
-                    string keyWithIndex = key2 + "#" + stringId.StringContentId.ToString();
-                    string keyWithIndex2 = key2 + "#" + stringId.StringDispersedId.ToString();
+                    string keyWithIndex = tableKey + "#" + stringId.StringContentId.ToString();
+                    string dispersedKeyWithIndex = tableKey + "#" + stringId.StringDispersedId.ToString();
 
                     var offsetPosision = startPosition + index * 4;
-                    var offsetPosision2 = arrayLongCount + index * 4;
+                    var arrayOffsetPosision = arrayLongCount + index * 4;
 
                     if (!UsefulExtension.OffsetValueDic.ContainsKey(keyWithIndex))
                     {
                         UsefulExtension.OffsetValueDic.Add(keyWithIndex, (uint)offsetPosision);
                     }
 
-                    if (!UsefulExtension.OffsetValueDic2.ContainsKey(keyWithIndex2))
+                    if (!UsefulExtension.OffsetValueDic2.ContainsKey(dispersedKeyWithIndex))
                     {
-                        UsefulExtension.OffsetValueDic2.Add(keyWithIndex2, (uint)offsetPosision2);
+                        UsefulExtension.OffsetValueDic2.Add(dispersedKeyWithIndex, (uint)arrayOffsetPosision);
                     }
 
                     index++;

@@ -46,10 +46,10 @@ namespace FenviDor.Build.Common.Structs
                 _strs = UsefulExtension.OffsetValueDic[key];
             }
 
-            var key2 = _stringTableKey + "#" + _ids.ToString();
-            if (UsefulExtension.OffsetValueDic2.ContainsKey(key2))
+            var cacheKey = _stringTableKey + "#" + _ids.ToString();
+            if (UsefulExtension.OffsetValueDic2.ContainsKey(cacheKey))
             {
-                _ids = UsefulExtension.OffsetValueDic2[key2];
+                _ids = UsefulExtension.OffsetValueDic2[cacheKey];
             }
         }
 

@@ -71,11 +71,11 @@ namespace FenviDor.Build.Common {
         /// Computes SHA-256 over the ASCII bytes of input; characters outside ASCII become '?'.
         /// </summary>
         public static byte[] Sha256Encrypt(this string input) {
-            var md5 = new SHA256Managed();
+            var sha256 = new SHA256Managed();
 
             var bytes = new ASCIIEncoding().GetBytes(input);
-            var result = md5.ComputeHash(bytes);
-            md5.Clear();
+            var result = sha256.ComputeHash(bytes);
+            sha256.Clear();
             return result;
         }
 
