@@ -179,9 +179,9 @@ namespace FenviDor.HMI.HMISetting
                 var comDevice = _deviceService.GetDeviceByDeviceId(SourceDevice.Id);
                 if (comDevice != null)
                 {
-                    var check1 = MessageService.AskQuestion(StringParser.Parse("${res:PlcReplace_Finished}")
+                    var answer = MessageService.AskQuestion(StringParser.Parse("${res:PlcReplace_Finished}")
                         .FormatWith(localPlc), StringParser.Parse("${res:TextLib.View.DeleteTextItem.Hint}"));
-                    if (check1)
+                    if (answer)
                     {
                         // Variable-tag data is deleted through whichever manager owns the device's
                         // driver before the device itself is removed.

@@ -177,45 +177,45 @@ namespace FenviDor.HMI.HMISetting
 			{
 				yield return new DeviceCoreInfo(observable.Id, observable.Name, -1, DeviceType.Local);
 			}
-			foreach (IObservableDevice observable2 in this.GetSerialDevices())
+			foreach (IObservableDevice serialDevice in this.GetSerialDevices())
 			{
-				IPlcConfiguration configuration = observable2.TryGetConfiguration() as IPlcConfiguration;
+				IPlcConfiguration configuration = serialDevice.TryGetConfiguration() as IPlcConfiguration;
 				if (configuration == null)
 				{
 					continue;
 				}
-				yield return new DeviceCoreInfo(observable2.Id, observable2.Name, configuration.Id, DeviceType.COM, observable2.Name);
+				yield return new DeviceCoreInfo(serialDevice.Id, serialDevice.Name, configuration.Id, DeviceType.COM, serialDevice.Name);
 			}
-			foreach (IObservableDevice observable3 in this.GetEthernetHmiDevices())
+			foreach (IObservableDevice ethernetHmiDevice in this.GetEthernetHmiDevices())
 			{
-				IHmiConfiguration configuration2 = observable3.TryGetConfiguration() as IHmiConfiguration;
-				if (configuration2 == null)
+				IHmiConfiguration hmiConfiguration = ethernetHmiDevice.TryGetConfiguration() as IHmiConfiguration;
+				if (hmiConfiguration == null)
 				{
 					continue;
 				}
-				yield return new DeviceCoreInfo(observable3.Id, observable3.Name, configuration2.Id, DeviceType.EthernetHMI, observable3.Name);
+				yield return new DeviceCoreInfo(ethernetHmiDevice.Id, ethernetHmiDevice.Name, hmiConfiguration.Id, DeviceType.EthernetHMI, ethernetHmiDevice.Name);
 			}
-			foreach (IObservableDevice observable4 in this.GetEthernetPlcDevices())
+			foreach (IObservableDevice ethernetPlcDevice in this.GetEthernetPlcDevices())
 			{
-				IPlcConfiguration configuration3 = observable4.TryGetConfiguration() as IPlcConfiguration;
-				if (configuration3 == null)
+				IPlcConfiguration ethernetPlcConfiguration = ethernetPlcDevice.TryGetConfiguration() as IPlcConfiguration;
+				if (ethernetPlcConfiguration == null)
 				{
 					continue;
 				}
-				yield return new DeviceCoreInfo(observable4.Id, observable4.Name, configuration3.Id, DeviceType.EthernetPLC, observable4.Name);
+				yield return new DeviceCoreInfo(ethernetPlcDevice.Id, ethernetPlcDevice.Name, ethernetPlcConfiguration.Id, DeviceType.EthernetPLC, ethernetPlcDevice.Name);
 			}
-			foreach (IObservableDevice observable5 in this.GetInternetPlcDevices())
+			foreach (IObservableDevice internetPlcDevice in this.GetInternetPlcDevices())
 			{
-				IPlcConfiguration configuration4 = observable5.TryGetConfiguration() as IPlcConfiguration;
-				if (configuration4 == null)
+				IPlcConfiguration internetPlcConfiguration = internetPlcDevice.TryGetConfiguration() as IPlcConfiguration;
+				if (internetPlcConfiguration == null)
 				{
 					continue;
 				}
-				yield return new DeviceCoreInfo(observable5.Id, observable5.Name, configuration4.Id, DeviceType.InternetPLC, observable5.Name);
+				yield return new DeviceCoreInfo(internetPlcDevice.Id, internetPlcDevice.Name, internetPlcConfiguration.Id, DeviceType.InternetPLC, internetPlcDevice.Name);
 			}
-			foreach (IObservableDevice observable6 in this.GetRecipeDevices())
+			foreach (IObservableDevice recipeDevice in this.GetRecipeDevices())
 			{
-				yield return new DeviceCoreInfo(observable6.Id, observable6.Name, -1, DeviceType.Recipe);
+				yield return new DeviceCoreInfo(recipeDevice.Id, recipeDevice.Name, -1, DeviceType.Recipe);
 			}
 		}
 
@@ -225,16 +225,16 @@ namespace FenviDor.HMI.HMISetting
 		/// </summary>
 		public IEnumerable<IRegisterInfo> GetRegInfosByDeviceId(int deviceId)
 		{
-			var collection = HMIWizard.Configurations.PLCConfigManager.GetSerialPLCConfig(deviceId)?.Registers;
-			var collection2 = HMIWizard.Configurations.PLCConfigManager.GetEthernetPLCConfig(deviceId)?.Registers;
-			return collection ?? collection2;
+			var serialRegisters = HMIWizard.Configurations.PLCConfigManager.GetSerialPLCConfig(deviceId)?.Registers;
+			var ethernetRegisters = HMIWizard.Configurations.PLCConfigManager.GetEthernetPLCConfig(deviceId)?.Registers;
+			return serialRegisters ?? ethernetRegisters;
 		}
 
 		public IEnumerable<IRegisterInfo> GetSlaveRegInfosByDeviceId(int deviceId)
 		{
-			var collection = HMIWizard.Configurations.PLCConfigManager.GetSerialSlavePLCConfig(deviceId)?.Registers;
-			var collection2 = HMIWizard.Configurations.PLCConfigManager.GetEthernetSlavePLCConfig(deviceId)?.Registers;
-			return collection ?? collection2;
+			var serialRegisters = HMIWizard.Configurations.PLCConfigManager.GetSerialSlavePLCConfig(deviceId)?.Registers;
+			var ethernetRegisters = HMIWizard.Configurations.PLCConfigManager.GetEthernetSlavePLCConfig(deviceId)?.Registers;
+			return serialRegisters ?? ethernetRegisters;
 		}
 
 		public IDevice GetDeviceByDeviceId(Guid deviceId)
@@ -418,9 +418,9 @@ namespace FenviDor.HMI.HMISetting
 			// Same idea as above: the two lists that do not hold the device give 0, so the sum is
 			// that device's own base address, e.g. 0 + 100 + 0 = 100.
 			int baseAddressNo = this._hmiProjectInfo.LocalConnectionInfo.Ports.FirstOrDefault((PortInfo t) => t.DeviceId == id)?.BaseAddressNo ?? 0;
-			int baseAddressNo2 = this._hmiProjectInfo.EthernetConnectionInfo.InternetPLCInfos.FirstOrDefault((HMIWizard.InternetPLCInfo t) => t.DeviceId == id)?.AdvanceSetting.BaseAddressNo ?? 0;
-			int baseAddressNo3 = this._hmiProjectInfo.EthernetConnectionInfo.EthernetPLCInfos.FirstOrDefault((HMIWizard.EthernetPLCInfo t) => t.DeviceId == id)?.AdvanceSetting.BaseAddressNo ?? 0;
-			return baseAddressNo + baseAddressNo2 + baseAddressNo3;
+			int internetBaseAddressNo = this._hmiProjectInfo.EthernetConnectionInfo.InternetPLCInfos.FirstOrDefault((HMIWizard.InternetPLCInfo t) => t.DeviceId == id)?.AdvanceSetting.BaseAddressNo ?? 0;
+			int ethernetBaseAddressNo = this._hmiProjectInfo.EthernetConnectionInfo.EthernetPLCInfos.FirstOrDefault((HMIWizard.EthernetPLCInfo t) => t.DeviceId == id)?.AdvanceSetting.BaseAddressNo ?? 0;
+			return baseAddressNo + internetBaseAddressNo + ethernetBaseAddressNo;
 		}
 
 		public IDevice GetDevice(Guid id)

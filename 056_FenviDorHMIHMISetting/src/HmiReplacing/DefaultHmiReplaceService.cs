@@ -1037,73 +1037,73 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                             {
                                 foreach (var test in switchModel.SwitchSettings.ActionList)
                                 {
-                                    var test1 = test as BitSwitchActionData;
-                                    if (test1 != null)
+                                    var bitAction = test as BitSwitchActionData;
+                                    if (bitAction != null)
                                     {
-                                        if (test1.Address?.Raw != null)
+                                        if (bitAction.Address?.Raw != null)
                                         {
                                             // DeviceId.Value throws if Raw has no device id set.
-                                            if (!devicesId.Contains(test1.Address.Raw.DeviceId.Value))
+                                            if (!devicesId.Contains(bitAction.Address.Raw.DeviceId.Value))
                                             {
-                                                test1.Address.Raw.DeviceId = deviceLocalInfo.Id;
+                                                bitAction.Address.Raw.DeviceId = deviceLocalInfo.Id;
                                             }
                                         }
                                     }
-                                    var test11 = test as WordSwitchActionData;
-                                    if (test11 != null)
+                                    var wordAction = test as WordSwitchActionData;
+                                    if (wordAction != null)
                                     {
-                                        if (test11.Address?.Raw != null)
+                                        if (wordAction.Address?.Raw != null)
                                         {
-                                            if (!devicesId.Contains(test11.Address.Raw.DeviceId.Value))
+                                            if (!devicesId.Contains(wordAction.Address.Raw.DeviceId.Value))
                                             {
-                                                test11.Address.Raw.DeviceId = deviceLocalInfo.Id;
+                                                wordAction.Address.Raw.DeviceId = deviceLocalInfo.Id;
                                             }
                                         }
 
                                     }
-                                    var test2 = test as DataTransferSwitchActionData;
-                                    if (test2 != null)
+                                    var dataTransferAction = test as DataTransferSwitchActionData;
+                                    if (dataTransferAction != null)
                                     {
-                                        if (test2?.SourceAddress.Raw != null)
+                                        if (dataTransferAction?.SourceAddress.Raw != null)
                                         {
-                                            if (!devicesId.Contains(test2.SourceAddress.Raw.DeviceId.Value))
+                                            if (!devicesId.Contains(dataTransferAction.SourceAddress.Raw.DeviceId.Value))
                                             {
-                                                test2.SourceAddress.Raw.DeviceId = deviceLocalInfo.Id;
+                                                dataTransferAction.SourceAddress.Raw.DeviceId = deviceLocalInfo.Id;
                                             }
                                         }
-                                        if (test2?.TargetAddress.Raw != null)
+                                        if (dataTransferAction?.TargetAddress.Raw != null)
                                         {
-                                            if (!devicesId.Contains(test2.TargetAddress.Raw.DeviceId.Value))
+                                            if (!devicesId.Contains(dataTransferAction.TargetAddress.Raw.DeviceId.Value))
                                             {
-                                                test2.TargetAddress.Raw.DeviceId = deviceLocalInfo.Id;
+                                                dataTransferAction.TargetAddress.Raw.DeviceId = deviceLocalInfo.Id;
                                             }
                                         }
                                     }
 
 
-                                    var test3 = test as RecipeTransferSwitchActionData;
-                                    if (test3 != null)
+                                    var recipeTransferAction = test as RecipeTransferSwitchActionData;
+                                    if (recipeTransferAction != null)
                                     {
-                                        if (test3?.Address.Raw != null)
+                                        if (recipeTransferAction?.Address.Raw != null)
                                         {
-                                            if (!devicesId.Contains(test3.Address.Raw.DeviceId.Value))
+                                            if (!devicesId.Contains(recipeTransferAction.Address.Raw.DeviceId.Value))
                                             {
-                                                test3.Address.Raw.DeviceId = deviceLocalInfo.Id;
+                                                recipeTransferAction.Address.Raw.DeviceId = deviceLocalInfo.Id;
                                             }
                                         }
-                                        if (test3.IsNotifyAddress)
+                                        if (recipeTransferAction.IsNotifyAddress)
                                         {
-                                            if (test3?.NotifyAddress.Raw != null)
+                                            if (recipeTransferAction?.NotifyAddress.Raw != null)
                                             {
-                                                if (!devicesId.Contains(test3.NotifyAddress.Raw.DeviceId.Value))
+                                                if (!devicesId.Contains(recipeTransferAction.NotifyAddress.Raw.DeviceId.Value))
                                                 {
-                                                    test3.NotifyAddress.Raw.DeviceId = deviceLocalInfo.Id;
+                                                    recipeTransferAction.NotifyAddress.Raw.DeviceId = deviceLocalInfo.Id;
                                                 }
                                             }
                                         }
                                     }
-                                    var test4 = test as WindowOperSwitchActionData;
-                                    if (test4 != null)
+                                    var windowOperAction = test as WindowOperSwitchActionData;
+                                    if (windowOperAction != null)
                                     {
 
                                         // In drop-down and right-down windows, a JumpBack switch
@@ -1115,7 +1115,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                             currentWindowType == WindowType.RightDown))
                                         {
                                             //下拉窗和右下角弹出窗中的跳转指向设置画面
-                                            if (test4.FuncType == SwitchWindowFuncType.Return)
+                                            if (windowOperAction.FuncType == SwitchWindowFuncType.Return)
                                             {
                                                 string settingPage;
                                                 if (Utility.PIDUtils.HMI73Series.Contains(targetHmiID))
@@ -1131,11 +1131,11 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                     settingPage = "B_29020:";
                                                 }
                                                 KeyValuePair<Guid, string> kv = allWindowskeyValuePairs.ToList().FirstOrDefault(x => x.Value.Contains(settingPage));
-                                                test4.Window = kv.Key;
+                                                windowOperAction.Window = kv.Key;
                                             }
                                             else
                                             {
-                                                switch (test4.FuncType)
+                                                switch (windowOperAction.FuncType)
                                                 {
                                                     case SwitchWindowFuncType.Return:
                                                     case SwitchWindowFuncType.Close:
@@ -1143,9 +1143,9 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                         // Jump, exit and start-up actions whose target is
                                                         // empty or not a basic window are sent to the first
                                                         // basic window.
-                                                        if (!basicWins.ContainsKey(test4.Window) || test4.Window == Guid.Empty)
+                                                        if (!basicWins.ContainsKey(windowOperAction.Window) || windowOperAction.Window == Guid.Empty)
                                                         {
-                                                            test4.Window = basicWins[0].Key;
+                                                            windowOperAction.Window = basicWins[0].Key;
                                                         }
                                                         break;
                                                 }
@@ -1153,14 +1153,14 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                         }
                                         else
                                         {
-                                            switch (test4.FuncType)
+                                            switch (windowOperAction.FuncType)
                                             {
                                                 case SwitchWindowFuncType.Return:
                                                 case SwitchWindowFuncType.Close:
                                                 case SwitchWindowFuncType.BackHome:
-                                                    if (!basicWins.ContainsKey(test4.Window) || test4.Window == Guid.Empty)
+                                                    if (!basicWins.ContainsKey(windowOperAction.Window) || windowOperAction.Window == Guid.Empty)
                                                     {
-                                                        test4.Window = basicWins[0].Key;
+                                                        windowOperAction.Window = basicWins[0].Key;
                                                     }
                                                     break;
                                             }
@@ -2067,25 +2067,25 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                 double w = g.Position.Width *= _xratio;
                 double h = g.Position.Height *= _yratio;
 
-                var width_1 = w / width;
+                var widthRatio = w / width;
                 var obj = TypeDescriptor.GetConverter(
                 typeof(DoubleCollection)).ConvertFromString(table.NormalInfo.CustomColumnWidths);
-                var v1 = obj as DoubleCollection;
-                for (int i = 0; i < v1.Count; i++)
+                var columnWidths = obj as DoubleCollection;
+                for (int i = 0; i < columnWidths.Count; i++)
                 {
-                    v1[i] = v1[i] * width_1;
+                    columnWidths[i] = columnWidths[i] * widthRatio;
                 }
                 table.NormalInfo.CustomColumnWidths = TypeDescriptor.GetConverter(
-                typeof(DoubleCollection)).ConvertToInvariantString(v1);
-                var height_1 = h / height;
-                var obj_1 = TypeDescriptor.GetConverter(typeof(DoubleCollection)).ConvertFromString(table.NormalInfo.CustomRowHeights);
-                var v2 = obj_1 as DoubleCollection;
-                for (int i = 0; i < v2.Count; i++)
+                typeof(DoubleCollection)).ConvertToInvariantString(columnWidths);
+                var heightRatio = h / height;
+                var rowHeightsValue = TypeDescriptor.GetConverter(typeof(DoubleCollection)).ConvertFromString(table.NormalInfo.CustomRowHeights);
+                var rowHeights = rowHeightsValue as DoubleCollection;
+                for (int i = 0; i < rowHeights.Count; i++)
                 {
-                    v2[i] = v2[i] * height_1;
+                    rowHeights[i] = rowHeights[i] * heightRatio;
                 }
                 table.NormalInfo.CustomRowHeights = TypeDescriptor.GetConverter(
-                typeof(DoubleCollection)).ConvertToInvariantString(v2);
+                typeof(DoubleCollection)).ConvertToInvariantString(rowHeights);
                 g.Position.Width = w;
                 g.Position.Height = h;
                 return;
@@ -2143,9 +2143,9 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                         {
                             if (singleSelectModel.SettingInfo?.FontModel != null)
                             {
-                                var fontData1 = singleSelectModel.SettingInfo.FontModel;
-                                var tempFontSize1 = fontData1.FontSize * 0.5 * (xratio + yratio);
-                                fontData1.FontSize = SetSize(tempFontSize1);
+                                var fontModel = singleSelectModel.SettingInfo.FontModel;
+                                var tempFontSize = fontModel.FontSize * 0.5 * (xratio + yratio);
+                                fontModel.FontSize = SetSize(tempFontSize);
                             }
                         }
                         var items = hasTextStatus.GetWritableTextModels();

@@ -391,9 +391,9 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
             FormulaLibAddressProvider provider = new FormulaLibAddressProvider(formulaModels);
             // Formula addresses of this version carry no device-filter readings (the value types
             // another version excluded here), so every address on the old device is remapped.
-            var addresses1 = provider.GetAddresses().Where(t => t != null && !t.IsNull && (t.DeviceId == sourceDevice.Id || t.IsLabelAddress));
+            var formulaAddresses = provider.GetAddresses().Where(t => t != null && !t.IsNull && (t.DeviceId == sourceDevice.Id || t.IsLabelAddress));
 
-            foreach (var address in addresses1)
+            foreach (var address in formulaAddresses)
             {
                 ReplacePlcCoreNew(project, mappings, sourceDevice, address, targetDevice);
                 if (address.UseAddressReference && address.AddressReference != null && address.AddressReference.DeviceId == sourceDevice.Id)
