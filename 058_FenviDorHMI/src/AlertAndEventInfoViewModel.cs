@@ -970,22 +970,22 @@ namespace FenviDor.HMI
 
         public string FileBrowse()
         {
-            OpenFileDialog openFileDialog1;
+            OpenFileDialog openFileDialog;
             switch (FileType)
             {
                 case FileType.Excel:
-                    openFileDialog1 = FileDialogHelper.OpenFileDialog("*.xls", "excel files|*.xls;*.xlsx");
+                    openFileDialog = FileDialogHelper.OpenFileDialog("*.xls", "excel files|*.xls;*.xlsx");
                     break;
                 case FileType.Cfg:
-                    openFileDialog1 = FileDialogHelper.OpenFileDialog("*.cfg", "cfg files|*.cfg");
+                    openFileDialog = FileDialogHelper.OpenFileDialog("*.cfg", "cfg files|*.cfg");
                     break;
                 default:
                     return string.Empty;
             }
             //如果选择了文件名
-            if (openFileDialog1.ShowDialog() == true && !string.IsNullOrEmpty(openFileDialog1.FileName) && System.IO.File.Exists(openFileDialog1.FileName))
+            if (openFileDialog.ShowDialog() == true && !string.IsNullOrEmpty(openFileDialog.FileName) && System.IO.File.Exists(openFileDialog.FileName))
             {
-                return openFileDialog1.FileName;
+                return openFileDialog.FileName;
             }
             return string.Empty;
         }

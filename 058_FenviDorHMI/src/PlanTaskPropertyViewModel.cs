@@ -122,25 +122,25 @@ namespace FenviDor.HMI
         {
             get
             {
-                var temp1 = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_StartAddressInfo1}");
+                var startAddressInfo1 = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_StartAddressInfo1}");
                 // The second line reads resource StartAddressInfo3 and the third line reads
                 // StartAddressInfo2. The placeholder counts used below follow this order.
-                var temp2 = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_StartAddressInfo3}");
-                var temp3 = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_StartAddressInfo2}");
-                var temp4 = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_StartAddressInfo4}");
-                var temp5 = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_StartAddressInfo5}");
+                var startAddressInfo3 = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_StartAddressInfo3}");
+                var startAddressInfo2 = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_StartAddressInfo2}");
+                var startAddressInfo4 = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_StartAddressInfo4}");
+                var startAddressInfo5 = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_StartAddressInfo5}");
 
 
                 // Each resource string must have at least as many placeholders as the arguments
                 // passed here: one, three, one, three and one for the five lines, using register
                 // indexes 0 to 8 in order. If a string refers to a placeholder index that has no
                 // argument, string.Format throws a FormatException.
-                temp1 = string.Format(temp1, Model.StartAddress.GetRegAbbreviation(0u));
-                temp2 = string.Format(temp2, Model.StartAddress.GetRegAbbreviation(1u), Model.StartAddress.GetRegAbbreviation(2u), Model.StartAddress.GetRegAbbreviation(3u));
-                temp3 = string.Format(temp3, Model.StartAddress.GetRegAbbreviation(4u));
-                temp4 = string.Format(temp4, Model.StartAddress.GetRegAbbreviation(5u), Model.StartAddress.GetRegAbbreviation(6u), Model.StartAddress.GetRegAbbreviation(7u));
-                temp5 = string.Format(temp5, Model.StartAddress.GetRegAbbreviation(8u));
-                return temp1 + "\r\n" + temp2 + "\r\n" + temp3 + "\r\n" + temp4 + "\r\n" + temp5;
+                startAddressInfo1 = string.Format(startAddressInfo1, Model.StartAddress.GetRegAbbreviation(0u));
+                startAddressInfo3 = string.Format(startAddressInfo3, Model.StartAddress.GetRegAbbreviation(1u), Model.StartAddress.GetRegAbbreviation(2u), Model.StartAddress.GetRegAbbreviation(3u));
+                startAddressInfo2 = string.Format(startAddressInfo2, Model.StartAddress.GetRegAbbreviation(4u));
+                startAddressInfo4 = string.Format(startAddressInfo4, Model.StartAddress.GetRegAbbreviation(5u), Model.StartAddress.GetRegAbbreviation(6u), Model.StartAddress.GetRegAbbreviation(7u));
+                startAddressInfo5 = string.Format(startAddressInfo5, Model.StartAddress.GetRegAbbreviation(8u));
+                return startAddressInfo1 + "\r\n" + startAddressInfo3 + "\r\n" + startAddressInfo2 + "\r\n" + startAddressInfo4 + "\r\n" + startAddressInfo5;
             }
         }
 

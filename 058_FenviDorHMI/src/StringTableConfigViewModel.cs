@@ -1049,9 +1049,9 @@ namespace FenviDor.HMI
 
                     // Create a Workbook and sheet.
                     HSSFWorkbook hssfworkbook = new HSSFWorkbook();
-                    ISheet sheet1 = hssfworkbook.CreateSheet();
+                    ISheet sheet = hssfworkbook.CreateSheet();
 
-                    var firstRow = sheet1.CreateRow(0);
+                    var firstRow = sheet.CreateRow(0);
                     firstRow.CreateCell(0).SetCellValue(StringParser.Parse("${res:StringTable.StringID2}"));
 
                     //Languages choiced
@@ -1071,7 +1071,7 @@ namespace FenviDor.HMI
                     //Rows Fill
                     for (int rowIndex = 0; rowIndex < stringTableInfoData.Count; rowIndex++)
                     {
-                        var tempRow = sheet1.CreateRow(rowIndex + 1);
+                        var tempRow = sheet.CreateRow(rowIndex + 1);
 
                         var itemInfo = stringTableInfoData[rowIndex];
 

@@ -160,10 +160,10 @@ namespace FenviDor.HMI
             
             model.ViewAttached += (sender, e) =>
             {
-                var model1 = e.View as UserPermissionConfigViewDetail;
-                if (model1 == null)
+                var detailView = e.View as UserPermissionConfigViewDetail;
+                if (detailView == null)
                     return;
-                var modelItem = model1.Parent as System.Windows.Window;
+                var modelItem = detailView.Parent as System.Windows.Window;
                 if (modelItem != null)
                     modelItem.ResizeMode = ResizeMode.NoResize;
             };

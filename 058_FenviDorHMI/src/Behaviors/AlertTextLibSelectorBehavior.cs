@@ -146,11 +146,11 @@ namespace FenviDor.HMI.Behaviors
                 // The inner TextBox is looked up again after the items and text are replaced, then
                 // the caret is put back at the end of the filter text.
                 this.GetChildObject<TextBox>(combobox);
-                var textBox1 = this._obj as TextBox;
+                var refreshedTextBox = this._obj as TextBox;
 
-                if (textBox1 != null)
+                if (refreshedTextBox != null)
                 {
-                    textBox1.SelectionStart = strInput.Length;
+                    refreshedTextBox.SelectionStart = strInput.Length;
                 }
             }
         }

@@ -185,42 +185,42 @@ namespace FenviDor.HMI.ImportExport {
                     // bar.
                     switch (sheetName) {
                         case "Group":
-                            var items1 = GroupSheetToModuleInfo(o);
-                            _dicInfo.Add("Group", items1);
+                            var groupItems = GroupSheetToModuleInfo(o);
+                            _dicInfo.Add("Group", groupItems);
                             break;
                         case "TriggerCondition1":
                             // Only the first condition sheet requires a logic type. The other two
                             // may leave it empty.
-                            var items2 = TriggerConditionSheetToModuleInfo(o, true);
-                            _dicInfo.Add("TriggerCondition1", items2);
+                            var condition1Items = TriggerConditionSheetToModuleInfo(o, true);
+                            _dicInfo.Add("TriggerCondition1", condition1Items);
                             break;
                         case "TriggerCondition2":
-                            var items3 = TriggerConditionSheetToModuleInfo(o);
-                            _dicInfo.Add("TriggerCondition2", items3);
+                            var condition2Items = TriggerConditionSheetToModuleInfo(o);
+                            _dicInfo.Add("TriggerCondition2", condition2Items);
                             break;
                         case "TriggerCondition3":
-                            var items4 = TriggerConditionSheetToModuleInfo(o);
-                            _dicInfo.Add("TriggerCondition3", items4);
+                            var condition3Items = TriggerConditionSheetToModuleInfo(o);
+                            _dicInfo.Add("TriggerCondition3", condition3Items);
                             break;
                         case "WordAndRecord":
-                            var items5 = WordAndRecordSheetToModuleInfo(o);
-                            _dicInfo.Add("WordAndRecord", items5);
+                            var wordAndRecordItems = WordAndRecordSheetToModuleInfo(o);
+                            _dicInfo.Add("WordAndRecord", wordAndRecordItems);
                             break;
                         case "Voice":
-                            var items6 = VoiceSheetToModuleInfo(o);
-                            _dicInfo.Add("Voice", items6);
+                            var voiceItems = VoiceSheetToModuleInfo(o);
+                            _dicInfo.Add("Voice", voiceItems);
                             break;
                         case "Triggering":
-                            var items7 = ActionSheetToModuleInfo(o);
-                            _dicInfo.Add("Triggering", items7);
+                            var triggeringItems = ActionSheetToModuleInfo(o);
+                            _dicInfo.Add("Triggering", triggeringItems);
                             break;
                         case "Confirming":
-                            var items8 = ActionSheetToModuleInfo(o);
-                            _dicInfo.Add("Confirming", items8);
+                            var confirmingItems = ActionSheetToModuleInfo(o);
+                            _dicInfo.Add("Confirming", confirmingItems);
                             break;
                         case "Recovering":
-                            var items9 = ActionSheetToModuleInfo(o);
-                            _dicInfo.Add("Recovering", items9);
+                            var recoveringItems = ActionSheetToModuleInfo(o);
+                            _dicInfo.Add("Recovering", recoveringItems);
                             break;
                     }
                     nowCount++;
@@ -246,10 +246,10 @@ namespace FenviDor.HMI.ImportExport {
             }
             var idList = list[0].Select(p => p.Id).ToList();
             for (var i = 1; i < list.Count; i++) {
-                var i1 = i;
+                var listIndex = i;
                 // Copies the loop variable so the lambda in the deferred query captures a fixed
                 // index. The ToList also evaluates the query immediately.
-                idList = idList.Where(t => list[i1].Any(p => p.Id == t)).ToList();
+                idList = idList.Where(t => list[listIndex].Any(p => p.Id == t)).ToList();
             }
             foreach (var key in _dicInfo.Keys) {
                 for (var i = 0; i < _dicInfo[key].Count; i++) {

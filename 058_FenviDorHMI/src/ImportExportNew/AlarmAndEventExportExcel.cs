@@ -167,13 +167,13 @@ namespace FenviDor.HMI.ImportExportNew
                 // The importer maps column 1 to column 2 with Dictionary.Add, so two devices whose
                 // names share that prefix make the import reject the file.
                 var deviceName = device.Name.Split(new[] { ':' })[0];
-                var cell1 = deviceRow.CreateCell(1);
-                cell1.SetCellValue(deviceName);
-                cell1.CellStyle = _excelHelper.GetCenterTextStyle(sheet);
+                var deviceNameCell = deviceRow.CreateCell(1);
+                deviceNameCell.SetCellValue(deviceName);
+                deviceNameCell.CellStyle = _excelHelper.GetCenterTextStyle(sheet);
 
-                var cell2 = deviceRow.CreateCell(2);
-                cell2.SetCellValue(device.Name);
-                cell2.CellStyle = _excelHelper.GetCenterTextStyle(sheet);
+                var fullNameCell = deviceRow.CreateCell(2);
+                fullNameCell.SetCellValue(device.Name);
+                fullNameCell.CellStyle = _excelHelper.GetCenterTextStyle(sheet);
                 // Register lookup can throw, for example when the device is not started. The
                 // device row is still written, just with empty register cells.
                 try
@@ -182,12 +182,12 @@ namespace FenviDor.HMI.ImportExportNew
                     var bits = from p in registers where p.AddressWidth == AddressWidthType.Bit select p.Name;
                     var words = from p in registers where p.AddressWidth != AddressWidthType.Bit select p.Name;
 
-                    var cell3 = deviceRow.CreateCell(3);
-                    cell3.SetCellValue(string.Join(", ", bits));
-                    cell3.CellStyle = _excelHelper.GetWrapTextStyle(sheet);
-                    var cell4 = deviceRow.CreateCell(4);
-                    cell4.SetCellValue(string.Join(", ", words));
-                    cell4.CellStyle = _excelHelper.GetWrapTextStyle(sheet);
+                    var bitRegistersCell = deviceRow.CreateCell(3);
+                    bitRegistersCell.SetCellValue(string.Join(", ", bits));
+                    bitRegistersCell.CellStyle = _excelHelper.GetWrapTextStyle(sheet);
+                    var wordRegistersCell = deviceRow.CreateCell(4);
+                    wordRegistersCell.SetCellValue(string.Join(", ", words));
+                    wordRegistersCell.CellStyle = _excelHelper.GetWrapTextStyle(sheet);
                 }
                 catch (Exception)
                 {
