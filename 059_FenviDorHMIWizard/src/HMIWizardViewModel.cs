@@ -762,12 +762,12 @@ namespace FenviDor.HMIWizard
                         items[0].Children.Add(servTreeItem);
                         // Every service port node gets Id 101. These Ids are not unique among
                         // siblings and only feed display.
-                        var childIndex1 = 100;
+                        var portChildIndex = 100;
                         foreach (var portInfo in _dataModel.LocalConnectionInfo.Ports)
                         {
                             if (portInfo.IsUsed && portInfo.Mode == ModeType.Slave)
                             {
-                                servTreeItem.Children.Add(new TreeItem { Id = childIndex1 + 1, Name = portInfo.PortName + ":" + portInfo.DeviceAlias + ":" + portInfo.PLCName, BindingObject = portInfo, Children = new List<TreeItem>() });
+                                servTreeItem.Children.Add(new TreeItem { Id = portChildIndex + 1, Name = portInfo.PortName + ":" + portInfo.DeviceAlias + ":" + portInfo.PLCName, BindingObject = portInfo, Children = new List<TreeItem>() });
                             }
                         }
                         if (servInfo.EthernetServiceInfos.Count > 0)

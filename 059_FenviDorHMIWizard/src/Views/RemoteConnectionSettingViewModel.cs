@@ -1450,11 +1450,11 @@ namespace FenviDor.HMIWizard.Views
                     }
                 }
                 //互联网PLC
-                foreach (var newInterPcl2 in hmiPrjInfo.EthernetConnectionInfo.InternetPLCInfos)
+                foreach (var internetPlc in hmiPrjInfo.EthernetConnectionInfo.InternetPLCInfos)
                 {
-                    if (newInterPcl == null || newInterPcl2.DeviceId != newInterPcl.DeviceId)
+                    if (newInterPcl == null || internetPlc.DeviceId != newInterPcl.DeviceId)
                     {
-                        if (newInterPcl2.DeviceAlias == deviceAlias)
+                        if (internetPlc.DeviceAlias == deviceAlias)
                         {
                             return true;
                         }
