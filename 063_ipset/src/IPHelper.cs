@@ -22,11 +22,11 @@ namespace ipset
 
             IPAddress ipaddr = System.Net.IPAddress.Parse(IPAddress);
             IPAddress subnet = System.Net.IPAddress.Parse(SubnetMask);
-            int ctx1 = 0;
-            int ctx2 = 0;
+            int contextValue = 0;
+            int instanceValue = 0;
 
-            IntPtr NTEContext = new IntPtr(ctx1);
-            IntPtr NTEInstance = new IntPtr(ctx2);
+            IntPtr NTEContext = new IntPtr(contextValue);
+            IntPtr NTEInstance = new IntPtr(instanceValue);
 
             // IPAddress.Address keeps the bytes in network order, and the low 32 bits are passed
             // unchanged. The result is a Win32 status code, where 0 means success. The address is
