@@ -302,9 +302,9 @@ namespace FSPatchUpdateService
             PatchUpdateHelper.WriteLog("OldFSPatchVersion:" + oldVersion);
             if (!string.IsNullOrEmpty(oldVersion))
             {
-                Version ver1 = new Version(selectnewVersion);
-                Version ver2 = new Version(oldVersion);
-                if (ver1 > ver2)
+                Version selectedVersion = new Version(selectnewVersion);
+                Version currentVersion = new Version(oldVersion);
+                if (selectedVersion > currentVersion)
                 {
                     IsUpdate = true;
                 }
