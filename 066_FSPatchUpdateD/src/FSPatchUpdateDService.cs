@@ -1014,13 +1014,13 @@ namespace FSPatchUpdateD
                         }
                         if (File.Exists(BackupNewzhLogPath))
                         {
-                            var xmlSerializer1 = new XmlSerializer(typeof(List<FSPatchUpdateLog>));
-                            using (var streamReader1 = new StreamReader(BackupNewzhLogPath))
+                            var backupSerializer = new XmlSerializer(typeof(List<FSPatchUpdateLog>));
+                            using (var backupReader = new StreamReader(BackupNewzhLogPath))
                             {
-                                var logs1 = (List<FSPatchUpdateLog>)xmlSerializer1.Deserialize(streamReader1);
-                                if (logs1.Count > 0)
+                                var backupLogs = (List<FSPatchUpdateLog>)backupSerializer.Deserialize(backupReader);
+                                if (backupLogs.Count > 0)
                                 {
-                                    foreach (var item in logs1)
+                                    foreach (var item in backupLogs)
                                     {
                                         zhNewLogInfo.Add(item);
                                     }
@@ -1030,17 +1030,17 @@ namespace FSPatchUpdateD
 
                         }
 
-                        var xmlSerializer2 = new XmlSerializer(typeof(List<FSPatchUpdateLog>));
+                        var writeSerializer = new XmlSerializer(typeof(List<FSPatchUpdateLog>));
                         using (var streamWrite = new StreamWriter(BackupNewzhLogPath))
                         {
-                            xmlSerializer2.Serialize(streamWrite, zhNewLogInfo);
+                            writeSerializer.Serialize(streamWrite, zhNewLogInfo);
                         }
                     }
                     List<FSPatchUpdateLog> enNewLogInfo = new List<FSPatchUpdateLog>();
-                    var xmlSerializer3 = new XmlSerializer(typeof(List<FSPatchUpdateLog>));
+                    var enLogSerializer = new XmlSerializer(typeof(List<FSPatchUpdateLog>));
                     using (var streamReader = new StreamReader(CurrentenLogPath))
                     {
-                        var logs = (List<FSPatchUpdateLog>)xmlSerializer3.Deserialize(streamReader);
+                        var logs = (List<FSPatchUpdateLog>)enLogSerializer.Deserialize(streamReader);
                         if (logs.Count > 0)
                         {
                             foreach (var item in logs)
@@ -1054,13 +1054,13 @@ namespace FSPatchUpdateD
 
                         if (File.Exists(BackupNewenLogPath))
                         {
-                            var xmlSerializer4 = new XmlSerializer(typeof(List<FSPatchUpdateLog>));
-                            using (var streamReader1 = new StreamReader(BackupNewenLogPath))
+                            var backupSerializer = new XmlSerializer(typeof(List<FSPatchUpdateLog>));
+                            using (var backupReader = new StreamReader(BackupNewenLogPath))
                             {
-                                var logs1 = (List<FSPatchUpdateLog>)xmlSerializer4.Deserialize(streamReader1);
-                                if (logs1.Count > 0)
+                                var backupLogs = (List<FSPatchUpdateLog>)backupSerializer.Deserialize(backupReader);
+                                if (backupLogs.Count > 0)
                                 {
-                                    foreach (var item in logs1)
+                                    foreach (var item in backupLogs)
                                     {
                                         enNewLogInfo.Add(item);
                                     }
@@ -1070,10 +1070,10 @@ namespace FSPatchUpdateD
 
                         }
 
-                        XmlSerializer xmlSerializer5 = new XmlSerializer(typeof(List<FSPatchUpdateLog>));
+                        XmlSerializer writeSerializer = new XmlSerializer(typeof(List<FSPatchUpdateLog>));
                         using (var streamWrite = new StreamWriter(BackupNewenLogPath))
                         {
-                            xmlSerializer5.Serialize(streamWrite, enNewLogInfo);
+                            writeSerializer.Serialize(streamWrite, enNewLogInfo);
                         }
                     }
 
