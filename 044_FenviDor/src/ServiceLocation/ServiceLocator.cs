@@ -26,7 +26,7 @@ namespace ServiceLocation
             {typeof(FenviDor.Components.Parts.HistoryDataPart.HistoryDataInfo),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
         };
 
-        static readonly Lazy<IAddressExtractor> Default = new Lazy<IAddressExtractor>(()=>new DZODScXCHeS68HcbcwY.SpecialService());
+        static readonly Lazy<IAddressExtractor> Default = new Lazy<IAddressExtractor>(()=>new SpecialService());
 
         /// <summary>
         /// A null type throws ArgumentNullException from TryGetValue.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using DZODScXCHeS68HcbcwY;
+using AddressExtractorProviders;
 using FenviDor.Hmi.Models.Address;
 
 namespace FenviDor.GraphicsDesigner.Operations.AddressExtractors

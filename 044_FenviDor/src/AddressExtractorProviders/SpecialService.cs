@@ -5,7 +5,7 @@ using AddressExtraction;
 using FenviDor.GraphicsDesigner.Operations.AddressExtractors;
 using FenviDor.Locating;
 
-namespace DZODScXCHeS68HcbcwY
+namespace AddressExtractorProviders
 {
     // 重复元素过滤
     class SpecialService : IAddressExtractor
