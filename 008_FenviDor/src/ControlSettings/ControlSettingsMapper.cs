@@ -92,13 +92,13 @@ namespace ControlSettingMapping
             return group;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static BNHuiguTJHpXd7Lr98F.ControlEvent ResolveControlEvent(this object control, object owner, object designer, object context, object state)
+        public static Protocol.Heartbeat.ControlEvent ResolveControlEvent(this object control, object owner, object designer, object context, object state)
         {
             // Any enable type other than the enum's default value produces a visibility event. The
             // default value means the control has no enable rule, and then null is returned and no
             // event is attached.
             if (ReadEnableType(control) != default(FenviDor.Hmi.Components.Parts.ControlSettingsEnableType))
-                return (BNHuiguTJHpXd7Lr98F.ControlEvent)InvokeControlEvent(ReadVisibilityInfo(control), owner, designer, context, state);
+                return (Protocol.Heartbeat.ControlEvent)InvokeControlEvent(ReadVisibilityInfo(control), owner, designer, context, state);
 
             return null;
         }

@@ -27,7 +27,7 @@ using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale;
 using FenviDor.Locating;
 using FontRecords;
 using HistoryQueryConversion;
-using iUGIbvGRWByUHNeglHY;
+using TrendChartScaleBuild;
 using OutputBuilding;
 using PdfExport;
 using RectHelpers;

@@ -6,7 +6,7 @@ namespace VisibilityInfoFactories
     internal static class VisibilityInfoBuilder
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static BNHuiguTJHpXd7Lr98F.VisibilityViewData BuildVisibilityInfo
+        public static Protocol.Heartbeat.VisibilityViewData BuildVisibilityInfo
                         (
                             this object a,
                             object displayTransScDic,
@@ -17,7 +17,7 @@ namespace VisibilityInfoFactories
         {
 			// 设置显示效果
             var model = (FenviDor.Hmi.Models.Components.GraphicsVisibilityModel)a;
-			var ret = new BNHuiguTJHpXd7Lr98F.VisibilityViewData();
+			var ret = new Protocol.Heartbeat.VisibilityViewData();
             
             // Bit 256 of MajorVersion marks the user-level check, and MinorVersion holds the
             // minimum level. Convert.ToUInt16 throws if the level is outside 0–65535.

@@ -1,4 +1,4 @@
-namespace WS5RjG0LxLKSDXHlcp
+namespace FenviDor.Hmi.Transform
 {
     using System.Threading.Tasks;
     using Torvoto.Annotations;

@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace NcBR0RT1358BZdOisOv
+namespace LayoutRecords
 {
     /// <summary>
     /// Unlike the other records, this one opens no record writer and writes its two values

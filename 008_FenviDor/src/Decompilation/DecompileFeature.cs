@@ -12,7 +12,7 @@ using Microsoft.Threading.Tasks;
 using Mrsp8t2QLRPfivFNG4k;
 
 
-namespace CI2YrJUOlmtpA4XTNy
+namespace Decompilation
 {
     internal class DecompileFeature
     {

@@ -5,7 +5,7 @@ using Ke9L3b7qNrSdrLeYZPd;
 using Mg3voJuKR3rYP74Ss0Y;
 using nhvQ81us2p5fd9A7fjj;
 
-namespace BNHuiguTJHpXd7Lr98F
+namespace Protocol.Heartbeat
 {
     internal class HeartbeatMessage : MessageBase
     {

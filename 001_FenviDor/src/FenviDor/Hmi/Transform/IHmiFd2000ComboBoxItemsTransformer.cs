@@ -2,7 +2,7 @@ using Torvoto.Annotations;
 using FenviDor.Hmi.Transform.Fd2000.Data;
 using FenviDor.Asynchronous;
 
-namespace MdCsW2UwyaOuFqSVyM
+namespace FenviDor.Hmi.Transform
 {
     internal interface IHmiFd2000ComboBoxItemsTransformer
     {

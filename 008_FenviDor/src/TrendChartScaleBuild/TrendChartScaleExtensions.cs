@@ -12,7 +12,7 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale;
 using FontRecords;
 
-namespace iUGIbvGRWByUHNeglHY
+namespace TrendChartScaleBuild
 {
 	internal static class TrendChartScaleExtensions
 	{

@@ -1,6 +1,6 @@
 using System;
 
-namespace FJS8Dl8JuCMRdcxieec {
+namespace PacketIds {
 	/// <summary>
 	/// Four-part identifier. It is ordered by one 64-bit key in which Segment3 is the most
 	/// significant part and Segment0 the least.
