@@ -39,7 +39,7 @@ namespace HitTesting
         IEnumerable<Tuple<uint, eJA32X7M2Xh5A7F7rL8.SerializerBase>> HitTest(System.Windows.Vector nextVector, [Torvoto.Annotations.NotNull] Options.BuildContext buildContext);
     }
 }
-namespace yH5IkKyOjGGLUpqfB7
+namespace BlockBuilders
 {
     internal interface IBlockBuilder
     {

@@ -23,7 +23,7 @@ namespace PolygonExtensions
 	}
 }
 
-namespace vgMGdMflQoxbicvt8XW
+namespace SectorExtensions
 {
     /// <summary>
     /// Replaces the default framework element selection handler for Sector.

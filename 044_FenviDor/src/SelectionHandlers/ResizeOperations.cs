@@ -54,7 +54,7 @@ namespace PointsEditing
 	}
 }
 
-namespace R3vL3YbCppJCUHps2Dr
+namespace SectorRingEditing
 {
 	/// <summary>
 	/// Provides the edit operation for sector rings.
