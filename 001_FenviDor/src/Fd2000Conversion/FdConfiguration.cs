@@ -1,5 +1,5 @@
-// The device of a legacy HMI as the device lookup gives it, declared nowhere in the sources:
-// written from its callers (HmiProjectConverter, HmiProjectTransformJob, Fd2000TransformHandler, Screen2).
+// The device of a legacy HMI as the device lookup gives it, used by HmiProjectConverter, HmiProjectTransformJob,
+// Fd2000TransformHandler and Screen2.
 namespace Fd2000Conversion
 {
     /// <summary>

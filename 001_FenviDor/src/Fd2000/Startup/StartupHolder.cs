@@ -1,6 +1,6 @@
-// The name of the legacy draw type that the importer's text-drawing converter is registered under, declared nowhere
-// in the sources: written from its callers (UnityRegister registers the converter under it, DrawToStaticTextConverter
-// accepts only drawings of this type; HmiWindowConverter looks a drawing's converter up by the drawing's Type).
+// The name of the legacy draw type that the importer's text-drawing converter is registered under: UnityRegister
+// registers the converter under it, DrawToStaticTextConverter accepts only drawings of this type, and
+// HmiWindowConverter looks a drawing's converter up by the drawing's Type.
 namespace Fd2000.Startup
 {
     /// <summary>

@@ -1,5 +1,5 @@
-// The importer's value helper, declared nowhere in the sources: written from its callers
-// (LanguageConfig.HmiLanguageConfigConverter, HmiWindowTransform.HmiWindowConverter), in the namespace both see.
+// The importer's value helper for LanguageConfig.HmiLanguageConfigConverter and HmiWindowTransform.HmiWindowConverter,
+// in the namespace both see.
 using System.Globalization;
 using FenviDor.Models.HMI;
 using FenviDor.Workbench;

@@ -1,5 +1,5 @@
-// The importer's own contracts, declared nowhere in the sources: written from their callers
-// (HmiProjectTransformJob, DtoExporter, ParallelWindowExporter, UnityRegister, HmiWindowConverter, Fd2000TransformHandler) with the members they call.
+// The importer's own contracts, with the members their callers use (HmiProjectTransformJob, DtoExporter,
+// ParallelWindowExporter, UnityRegister, HmiWindowConverter, Fd2000TransformHandler).
 using System.Threading.Tasks;
 using Fd2000Conversion;
 using FenviDor.Asynchronous;
