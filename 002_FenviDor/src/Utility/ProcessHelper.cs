@@ -3,8 +3,8 @@ using System.Linq;
 
 namespace FenviDor.Utility
 {
-    // Declared nowhere; written from 056's HMISettingViewModel, which closes the running simulator
-    // (FSGUI, then every fds) before the settings are saved.
+    // Used by 056's HMISettingViewModel, which closes the running simulator (FSGUI, then every fds)
+    // before the settings are saved.
     public static class ProcessHelper
     {
         /// <summary>
