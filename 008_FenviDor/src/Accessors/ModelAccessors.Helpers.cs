@@ -18,10 +18,9 @@ using FormulaRegistries;
 namespace Accessors
 {
     /// <summary>
-    /// The helpers the recipe group's builders call and no half of the class declares, written from
-    /// their callers. Each reads or calls what the other rendering of the recipe builder
-    /// (ComponentAccessors.BindingAccessors) reads or calls at the same place; the build services are this
-    /// rendering's HmiServiceContainer, in the order the condition builders take them, and the
+    /// The helpers the recipe group's builders call. Each reads or calls what the recipe builder kept
+    /// out of the build (ComponentAccessors.BindingAccessors) reads or calls at the same place; the build
+    /// services are the HmiServiceContainer, in the order the condition builders take them, and the
     /// display condition is built as the HmiServiceContainer builders beside it build theirs
     /// (ConditionControlExtensions).
     /// </summary>
@@ -105,7 +104,7 @@ namespace Accessors
         internal static ushort ParseUInt16WithBase(object text, int radix) => Convert.ToUInt16((string)text, radix);
 
         // The function buttons' switch template (BuildSwitchModel): the DTO and model accessors
-        // the other rendering declares in BindingAccessors.Designer.cs under the same names, and
+        // ComponentAccessors/BindingAccessors.Designer.cs (out of the build) declares under the same names, and
         // the ones it calls under other names.
         internal static object GetAValue(object a) => ((global::FenviDor.Models.HMI.WordConditionInfoDto) a).AValue;
         internal static object GetBValue(object a) => ((global::FenviDor.Models.HMI.WordConditionInfoDto) a).BValue;

@@ -18,10 +18,9 @@ using Rect = FenviDor.Build.Common.Structs.Rect;
 namespace Accessors
 {
     /// <summary>
-    /// The recipe table of the recipe group (BuildRecipeGroup's first item) and its list, which
-    /// no half of this class declares. Written from the other rendering of the recipe builder
-    /// (ComponentAccessors.BindingAccessors.ToCompiledRecipe/ToCompiledList) step by step, on this
-    /// rendering's helpers and the IBuildContext builders the parts beside it call.
+    /// The recipe table of the recipe group (BuildRecipeGroup's first item) and its list. They take the
+    /// steps of the recipe builder kept out of the build (ComponentAccessors.BindingAccessors.ToCompiledRecipe/
+    /// ToCompiledList) one by one, on this class's helpers and the IBuildContext builders the parts beside it call.
     /// </summary>
     internal static partial class ModelAccessors
     {

@@ -12,9 +12,9 @@ using RegisterTables;
 namespace AddressCompiler
 {
     /// <summary>
-    /// The members of RegisterCompiler that its callers use and that are declared nowhere, written from the callers:
-    /// they hand an address, the build's register table (HmiServiceContainer.RegisterTableService(), as PortModelExtensions
-    /// passes it) and the device, label, device-tag and variable-tag services, in the order CreateVarFromAddress takes them.
+    /// The members of RegisterCompiler that its callers use: they hand an address, the build's register table
+    /// (HmiServiceContainer.RegisterTableService(), as PortModelExtensions passes it) and the device, label, device-tag
+    /// and variable-tag services, in the order CreateVarFromAddress takes them.
     /// </summary>
     internal static partial class RegisterCompiler
     {
