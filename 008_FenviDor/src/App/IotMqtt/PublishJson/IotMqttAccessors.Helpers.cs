@@ -1,6 +1,6 @@
-// The accessors' object-typed helpers that its partial halves call and none declares, taken from the helper of the
-// same name in Accessors/PropertyAccessors (the BuildContext rendering of this IoT/MQTT JSON build, which declares them
-// and stays out with the rest of that version).
+// The accessors' object-typed helpers that its partial halves call, each doing what the helper of the same name in
+// Accessors/PropertyAccessors does (the BuildContext version of this IoT/MQTT JSON build, which declares them and stays
+// out of the build with the rest of that version).
 namespace App.IotMqtt.PublishJson
 {
     internal partial class IotMqttAccessors
@@ -52,14 +52,14 @@ namespace App.IotMqtt.PublishJson
         internal static void SetServerConfigVariable(object a, object b) { ((FenviDor.Build.IotMqttBuilder.Server_config)a).variable = (string)b; }
         internal static void SetStore(object a, object b) { ((FenviDor.Build.IotMqttBuilder.Server_config)a).store = (string)b; }
         internal static void SetTimeFormat(object a, object b) { ((FenviDor.Build.IotMqttBuilder.Timestamp_format)a).time_format = (string)b; }
-        // PropertyAccessors' SetTimeZone takes a TimeFormatInfo; both renderings call it with the timestamp format and a zone name.
+        // PropertyAccessors' SetTimeZone takes a TimeFormatInfo; both versions call it with the timestamp format and a zone name.
         internal static void SetTimeZone(object a, object b) { ((FenviDor.Build.IotMqttBuilder.Timestamp_format)a).time_zone = (string)b; }
         internal static void SetTimestampFormat(object a, object b) { ((FenviDor.Build.IotMqttBuilder.IotMqttConfiguration)a).timestamp_format = (FenviDor.Build.IotMqttBuilder.Timestamp_format)b; }
         internal static object ToLowerText(object a) { return ((string)a).ToLower(); }
         internal static object TrimEndChars(object a, object b) { return ((string)a).TrimEnd((char[])b); }
 
-        // Called here under other names; each is the PropertyAccessors helper named after it (the same call in its
-        // rendering of the same line).
+        // Called here under other names; each is the PropertyAccessors helper named after it (the same call at the
+        // same line of that version).
         internal static object EnsureDirectory(object a) { return System.IO.Directory.CreateDirectory((string)a); } // CreateDirectory
         internal static object GetAddressRegName(object a) { return ((FenviDor.Models.HMI.AddressInfo)a).RegName; } // GetRegName
         internal static System.Guid GetConnectionCaSecure(object a) { return ((FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto)a).CASecure; } // GetCaSecure
@@ -161,8 +161,8 @@ namespace App.IotMqtt.PublishJson
         internal static void SetSerialStopBits(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.Serial)a).stopBits = value; }
         internal static void WriteTextLine(object a, object b) { ((System.IO.TextWriter)a).WriteLine((string)b); } // WriteLine2
 
-        // The predicate holders the halves construct and pass to FirstOrDefault, declared nowhere: each keeps the value
-        // its predicates compare, and matches as the written lambdas of .3 do (monitor points by the database id the dialogs store, internal
+        // The predicate holders the halves construct and pass to FirstOrDefault: each keeps the value its predicates
+        // compare, and matches as the lambdas of .PublishFields.cs do (monitor points by the database id the dialogs store, internal
         // variables by id, a trigger tag by its tag id).
         private sealed class MqttServerEntry
         {
@@ -220,7 +220,7 @@ namespace App.IotMqtt.PublishJson
         }
     }
 
-    // NullToEmpty, which .7 calls on a row's text, is declared nowhere: the text, or "" for null.
+    // NullToEmpty, which .ConfigurationLoading.cs calls on a row's text: the text, or "" for null.
     internal static class IotMqttStringExtensions
     {
         internal static string NullToEmpty(this string value) { return value ?? string.Empty; }
