@@ -1,6 +1,6 @@
-// The loader's object-typed helpers that its partial halves call and none declares, written from
-// their calls; DriverPackaging/DriverPackager, the other rendering of this class, does the same steps
-// with the same helpers (most under other names, e.g. GetManufacturerDirectory, GetLoginCredentialInfo).
+// The loader's object-typed helpers that its partial halves call; DriverPackaging/DriverPackager, a version
+// of this class kept out of the build, does the same steps with the same helpers (most under other names,
+// e.g. GetManufacturerDirectory, GetLoginCredentialInfo).
 namespace AsyncStateMachines
 {
     using System;
@@ -108,9 +108,9 @@ namespace AsyncStateMachines
         internal static bool HasChangedMetadataFiles(object a) { return ((ProjectMetadata.ProjectMetadataManager)a).AnyFileChanged; }
         internal static bool IsConnectInfoMetadataChanged(object a) { return ((ProjectMetadata.ProjectMetadataManager)a).IsConnectInfoMetadatChanged; }
         internal static void SaveStepTracker(object a) { ((ProjectMetadata.ProjectMetadataManager)a).SaveMetadatas(); }
-        // The last output step before the tracker is saved. It is declared in neither rendering (DriverPackager calls
-        // its FinalizeBuildOutput at the same place), and nothing beside the call says what work is left after the bin
-        // and sub-CPU copies, so it does nothing.
+        // The last output step before the tracker is saved. Neither this class nor DriverPackager (which calls its
+        // FinalizeBuildOutput at the same place) has a body for it, and nothing beside the call says what work is left
+        // after the bin and sub-CPU copies, so it does nothing.
         internal static void FinalizeBuild() { }
         internal static bool HasErrors(object a) { return ((ErrorReporting.RuleContext)a).HasErrors; }
         internal static bool GetHasErrors(object a) { return ((ErrorReporting.RuleContext)a).HasErrors; }
@@ -235,7 +235,7 @@ namespace AsyncStateMachines
         internal static object GetServiceInstance() { return ConfigurationCache.ProjectConfigCache.GetInstance(); }
         internal static void ResetService(object a) { ((ConfigurationCache.ProjectConfigCache)a).Reset(); }
 
-        // Before the rules run (DriverPackager: metadataManager.Process(), declared nowhere): the change detector that
+        // Before the rules run (DriverPackager: metadataManager.Process(), which no class has): the change detector that
         // the window build and the alarm checks read (IsMetadataChanged, ShouldRebuildWindow, HasAlertChanges) takes
         // the changed files of this build's metadata manager; its Initialize is called nowhere else.
         internal static void ReportStatus(object a) { BuildMetadataChanges.ProjectChangeDetector.Initialize(a); }
@@ -246,7 +246,7 @@ namespace AsyncStateMachines
         // initializers (InitializeStaticState) do.
         internal static void RunStaticInitializer() { EmbeddedResources.EmbeddedResourceLoader.EnsureHooked(); }
         // The start-up hook the bin step calls (001's AddressInfoMapper.RunInitialization is its start-up hook too; DriverPackager
-        // calls InvokePackageStart there, declared nowhere): the builders' readable one, which does nothing.
+        // calls InvokePackageStart there, which no class has): StartupHelper.Warmup, which does nothing.
         internal static void RunInitialization() { Startup.StartupHelper.Warmup(); }
 
         // The bin step (DriverPackager: the project directory from the build context, as a path): the image is
@@ -264,7 +264,7 @@ namespace AsyncStateMachines
         internal static void AddEntry(object a, object b) { ((HistoryDataExport.IHistoryDataService)a).Export((string)b); }
 
         /// <summary>
-        /// PrepareBuildAsync's machine, declared nowhere. DriverPackager's CleanBinPathAsync, the step at the same
+        /// PrepareBuildAsync's machine. DriverPackager's CleanBinPathAsync, the step at the same
         /// place (0.1 of the progress, before the project check), only posts two progress texts and returns, also
         /// when the build is cancelled; those texts go through monitor members that this IProgressMonitor does not
         /// declare, so the machine completes at once.

@@ -68,7 +68,7 @@ namespace AsyncStateMachines
       [NotNull] IProgressMonitor progressMonitor,
       [NotNull] Action<Error> errorCallback)
     {
-      // The body is BuildAsync (the readable rendering of this entry's state machine).
+      // The body is BuildAsync (this entry's state machine as a plain async method).
       return this.BuildAsync(projectFileName, progressMonitor, errorCallback);
     }
 
@@ -158,7 +158,7 @@ namespace AsyncStateMachines
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private Task<bool> BuildProjectInternalAsync(ProjectBuildContext buildContext, RuleContext ruleContext, IProgressMonitor progressMonitor, [NotNull] Action<Error> errorCallback, bool isHmiGimped = false)
     {
-      // The body is Build (the readable rendering of this state machine).
+      // The body is Build (this state machine as a plain async method).
       return this.Build(buildContext, progressMonitor, ruleContext, isHmiGimped);
     }
 
