@@ -121,7 +121,7 @@ namespace CalendarTimeBuilder
         }
 
         /// <summary>
-        /// The dial clock's path (declared nowhere; written from its one caller). The clock record holds only
+        /// The dial clock's path, for its one caller. The clock record holds only
         /// the digital clock's text edit, zone and format, and no field of a dial, so the dial clock leaves
         /// them at the record's defaults; its time source and dynamic graph are filled by the caller.
         /// </summary>
@@ -153,8 +153,8 @@ namespace CalendarTimeBuilder
                 BitHelper.SetBitOn(ref txtEdit._flag, 31);
                 txtEdit._dyna = DynaGraphBuilder.BuildDynaGraph(((CalendarAndTimeModel)model).DynamicGraphInfo, ((IBuildContext)buildContext).Services.RegisterTableService(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
             }
-            // A calendar without a picture has no graph id (0), as the other rendering of this record
-            // (CalendarTimeExtensions, through SwitchShadowExtensions) gives it.
+            // A calendar without a picture has no graph id (0), as CalendarTimeExtensions (out of the build),
+            // which builds the same record through SwitchShadowExtensions, gives it.
             txtEdit._gId = ((CalendarAndTimeModel)model).GraphProperty.UseGraph
                 ? GraphShadowExtensions.ResolveBuildId(((CalendarAndTimeModel)model).GraphProperty,
                     ((CalendarAndTimeModel)model).DisplaySettings.Position.GetSize(),

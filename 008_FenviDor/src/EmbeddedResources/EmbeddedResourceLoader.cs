@@ -1,9 +1,9 @@
 namespace EmbeddedResources
 {
     /// <summary>
-    /// The start-up hook that the builders call before they read the program's embedded resources
-    /// (declared nowhere; written from its 15 callers). The hook that would make the program's hidden
-    /// resources readable is not written (owner's rule: nothing hidden is decoded), so it does nothing.
+    /// The start-up hook that the builders (15 callers) call before they read the program's embedded
+    /// resources. The hook that would make the program's hidden resources readable is left out (nothing
+    /// hidden is decoded), so it does nothing.
     /// </summary>
     internal static class EmbeddedResourceLoader
     {

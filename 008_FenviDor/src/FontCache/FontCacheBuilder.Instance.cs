@@ -3,7 +3,7 @@ using FenviDor.DAL;
 namespace FontCache
 {
     /// <summary>
-    /// The half of the partial FontCacheBuilder that its constructor calls into (declared nowhere in the sources).
+    /// The half of the partial FontCacheBuilder that its constructor calls into.
     /// </summary>
     internal partial class FontCacheBuilder
     {

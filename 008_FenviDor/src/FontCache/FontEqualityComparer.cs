@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace FenviDor.Hmi.Font
 {
     /// <summary>
-    /// Groups the texts of the build by font (declared nowhere; FontCacheBuilder and the two FontAtlasBuilders group by it):
+    /// Groups the texts of the build by font (FontCacheBuilder and the two FontAtlasBuilders group by it):
     /// fonts are equal when the settings their glyph records carry are equal (name, size, italic, bold, underline and
     /// horizontal scaling), so equal settings share one glyph set.
     /// </summary>

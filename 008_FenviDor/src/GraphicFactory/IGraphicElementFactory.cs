@@ -4,8 +4,8 @@ using LayoutBuild;
 namespace GraphicFactories
 {
     /// <summary>
-    /// The factory that wraps a graphic in the builder of its build output (declared nowhere; GraphicElementFactory
-    /// implements it, the window and group builders hold it and call CreateElement through it).
+    /// The factory that wraps a graphic in the builder of its build output (GraphicElementFactory implements it,
+    /// the window and group builders hold it and call CreateElement through it).
     /// </summary>
     internal interface IGraphicElementFactory
     {

@@ -229,8 +229,8 @@ namespace App.TrendChart
         {
             uint flags = 0u;
             TrendChartDirectionType direction = ((TrendChartNormalModel)normalInfo).Direction;
-            // The scale builder and the direction list name the same two members Vertical and Horizontal (its other
-            // rendering, TrendChartScaleMapper, has left-to-right where this one has Vertical).
+            // The scale builder and the direction list name the same two members Vertical and Horizontal (TrendChartScaleMapper,
+            // a version of the scale builder kept out of the build, has left-to-right where this one has Vertical).
             if (direction == TrendChartDirectionType.LeftToRight || direction == TrendChartDirectionType.Vertical)
             {
                 flags |= 3u;

@@ -1,5 +1,5 @@
-// The OPC UA server's nodes as the address-map export reads them, and the item list it writes to
-// opcua_item.json (declared nowhere; written from AddrMapService's calls).
+// The OPC UA server's nodes as the address-map export (AddrMapService) reads them, and the item list it
+// writes to opcua_item.json.
 namespace FenviDor.Build
 {
     using System.Collections.Generic;

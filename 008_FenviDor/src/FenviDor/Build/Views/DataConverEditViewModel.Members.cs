@@ -1,5 +1,5 @@
-// The data-convert dialog's matchers that its partial halves make and none declares, written from their uses (the
-// other rendering, out for good, has them as ColumnDataMatcher, DataConverHelpers and its row filter): a recipe's
+// The data-convert dialog's matchers that its partial halves make (DataConverEditViewModel.8.cs, out of the build,
+// has them as ColumnDataMatcher, DataConverHelpers and its row filter): a recipe's
 // tables are named by the recipe index less one, its fields carry that index and their column header as Name.
 namespace FenviDor.Build.Views
 {

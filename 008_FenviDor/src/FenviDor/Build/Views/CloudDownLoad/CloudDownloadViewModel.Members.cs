@@ -7,7 +7,7 @@ using FenviDor.HMIWizard.Configurations;
 namespace FenviDor.Build.Views.CloudDownLoad
 {
     /// <summary>
-    /// Members the other halves call and no rendering declares, written from their callers.
+    /// Members the other halves of the view model call.
     /// </summary>
     public sealed partial class CloudDownloadViewModel : Screen
     {
