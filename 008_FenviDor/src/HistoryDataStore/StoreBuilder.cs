@@ -160,7 +160,7 @@ namespace HistoryDataStore
                 case HistoryDataSaveTarget.UnSave:
                     break;
                 // The medium in bits 0-3, as the image reader names it: 1 HMI, 2 SD card, 3 USB1,
-                // 4 USB2. The sources give USB3 no code, so it is reported as unknown.
+                // 4 USB2. USB3 has no code, so it is reported as unknown.
                 case HistoryDataSaveTarget.HMI:
                     flag |= 1u;
                     break;

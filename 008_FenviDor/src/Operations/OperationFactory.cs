@@ -22,8 +22,8 @@ namespace Operations
     /// <summary>
     /// Turns an action's settings into an Oper record, for the builders that hand it the build's own services
     /// (HmiServiceContainer: register table, device model, address labels, device tags, variable tags, in that
-    /// order, as RegisterCompiler.BuildAddressValue takes them). Written from its callers; each operation code is
-    /// the one InstructionFactory writes for the same action: _flag holds the code, _obj the target address and
+    /// order, as RegisterCompiler.BuildAddressValue takes them). Each operation code is the one InstructionFactory
+    /// writes for the same action: _flag holds the code, _obj the target address and
     /// _prm the operands.
     /// </summary>
     internal static class OperationFactory

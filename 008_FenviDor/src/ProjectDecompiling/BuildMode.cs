@@ -1,4 +1,4 @@
-// Written for the build: BuildMode is declared nowhere in the sources. DecompileService compares
+// The build mode ids for DecompileService, which compares
 // FsProjectService.ProjectBuildModeId with (int)BuildMode.Release where the other version of the service
 // (Decompilation/DecompileService.cs) compares it with 0, the id of the project's own build.
 namespace ProjectDecompiling

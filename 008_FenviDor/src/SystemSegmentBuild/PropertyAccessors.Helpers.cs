@@ -1,5 +1,5 @@
-// Helpers the SystemSegmentBuild rendering of the system-segment builder calls and declares nowhere, matched to the
-// same-named helpers of its twins (CompiledAccessors.PropertyAccessors and the other renderings named beside each).
+// Helpers the SystemSegmentBuild version of the system-segment builder calls, matched to the same-named helpers
+// of its twins (CompiledAccessors.PropertyAccessors and the other versions named beside each).
 using BuildServices;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build.Common;
@@ -478,9 +478,8 @@ namespace SystemSegmentBuild
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void WriteTooltip(object a, object b) { ((Instalment)a).Tooltip = (string)b; }
 
-        // Readable service getters for the calls whose names were hidden; each returns the service the
-        // result is used as (the macro, audio, picture and device-configuration services, the extended
-        // property service), as the twin renderings' getters do.
+        // Service getters; each returns the service the result is used as (the macro, audio, picture
+        // and device-configuration services, the extended property service), as the twins' getters do.
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetMacroService(object container) { return ((HmiServiceContainer)container).MacroPasswordService(); }
 

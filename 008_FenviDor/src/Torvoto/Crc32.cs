@@ -1,6 +1,5 @@
-// Written for the build: Torvoto.Crc32 is declared nowhere in the sources. 008 hashes picture data
-// and names with it (new Crc32().ComputeHash(bytes), printed as hex) to tell pictures apart; the
-// CRC-32 itself is the Crc32.NET package's.
+// Torvoto.Crc32, with which 008 hashes picture data and names (new Crc32().ComputeHash(bytes),
+// printed as hex) to tell pictures apart; the CRC-32 itself is the Crc32.NET package's.
 namespace Torvoto
 {
     /// <summary>

@@ -1,5 +1,5 @@
-// Written for the build: Torvoto.FastSerializer, its version attribute and the 7-bit reader/writer are declared
-// nowhere in the sources. 008's build caches (FenviDor.Build.Metadata.MetadataManager, WindowMetadataManager) write
+// Torvoto.FastSerializer, its version attribute and the 7-bit reader/writer, as 008's build caches use them:
+// FenviDor.Build.Metadata.MetadataManager and WindowMetadataManager write
 // [Serializable] object graphs (FilesMetadata, lists and dictionaries of build records) to .dat files through
 // BinaryWriterWith7BitEncodedInts and read them back, treating a SerializationException, InvalidCastException or
 // FormatException as "no usable cache".

@@ -59,7 +59,7 @@ namespace VariableTagBuildLibrary
         }
         #endregion
 
-        // The instance state its members read (declared nowhere): the tag cache, the devices whose CSVs are written,
+        // The instance state its members read: the tag cache, the devices whose CSVs are written,
         // and the logging service, resolved as BuildService resolves its own.
         public VariableTagBuildLibraryService()
         {
