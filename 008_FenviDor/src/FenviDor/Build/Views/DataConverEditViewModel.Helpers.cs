@@ -1,7 +1,7 @@
-// The dialog's object-typed readers of a recipe data field that its partial halves call and none declares, written
-// from their calls: each reads the RecipeDataTypeInfo property of its name (IntergerPlace, MinIsConstant and
-// MaxIsConstant as the model spells them); SetDecimalBit places a limit's decimal point (007's
-// HmiProject_SetDecimalBit) and IsDisplayGroup reads the recipe's flag.
+// The dialog's object-typed readers of a recipe data field that its partial halves call: each reads the
+// RecipeDataTypeInfo property of its name (IntergerPlace, MinIsConstant and MaxIsConstant as the model spells
+// them); SetDecimalBit places a limit's decimal point (007's HmiProject_SetDecimalBit) and IsDisplayGroup reads
+// the recipe's flag.
 namespace FenviDor.Build.Views
 {
     using FenviDor.HMI.Formula;
