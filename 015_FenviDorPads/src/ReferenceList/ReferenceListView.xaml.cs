@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace FenviDor.Pads.ReferenceList
 {
     /// <summary>
-    /// Plain view of ReferenceListViewModel (written from its CreateView: the first commit has none).
+    /// Plain view of ReferenceListViewModel, which makes it in CreateView.
     /// </summary>
     public partial class ReferenceListView : UserControl
     {

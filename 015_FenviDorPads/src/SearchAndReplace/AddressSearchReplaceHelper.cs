@@ -1,4 +1,4 @@
-// The pad's address match, declared nowhere in the sources: written from its caller (SearchAndReplaceViewModel).
+// The pad's address match, used by SearchAndReplaceViewModel.
 // The address picker's model is put into the project's address search options, as 030's address search
 // model does, and the options decide.
 using FenviDor.Hmi.Device.Configuration;

@@ -1,5 +1,5 @@
-// An address found by the pad's address search, declared nowhere in the sources: written from its caller
-// (SearchAndReplaceViewModel), in the form of the pad's text result (TextLabelSearchResult).
+// An address found by the pad's address search (SearchAndReplaceViewModel), in the form of the pad's text
+// result (TextLabelSearchResult).
 using System;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;

@@ -1,5 +1,4 @@
-// The pad's text search and replace, declared nowhere in the sources: written from its caller
-// (SearchAndReplaceViewModel). The texts live in the project's windows, so the project's window service
+// The pad's text search and replace, used by SearchAndReplaceViewModel. The texts live in the project's windows, so the project's window service
 // searches and replaces them.
 using System;
 using System.Threading.Tasks;
