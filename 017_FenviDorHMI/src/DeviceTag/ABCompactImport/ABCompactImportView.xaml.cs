@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.DeviceTag.ABCompactImport
 {
     /// <summary>
-    /// The view of the dialog that creates it (the plainest form: its view model uses none of its parts).
+    /// The view of the dialog that creates it; its view model uses none of its parts.
     /// </summary>
     public partial class ABCompactImportView
     {
