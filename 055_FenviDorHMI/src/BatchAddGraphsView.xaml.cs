@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace FenviDor.HMI
 {
     /// <summary>
-    /// Plain view of BatchAddGraphsViewModel (written with it: the first commit has neither).
+    /// Plain view of BatchAddGraphsViewModel.
     /// </summary>
     public partial class BatchAddGraphsView : UserControl
     {

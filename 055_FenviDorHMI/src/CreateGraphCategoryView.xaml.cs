@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace FenviDor.HMI
 {
     /// <summary>
-    /// Plain view of CreateGraphCategoryViewModel (written with it: the first commit has neither).
+    /// Plain view of CreateGraphCategoryViewModel.
     /// </summary>
     public partial class CreateGraphCategoryView : UserControl
     {

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace FenviDor.HMI
 {
     /// <summary>
-    /// Plain view of CreateGraphViewModel (the first commit names it and has none).
+    /// Plain view of CreateGraphViewModel.
     /// </summary>
     public partial class CreateGraphView : UserControl
     {

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace FenviDor.HMI.Window.CrossProjectCopy
 {
     /// <summary>
-    /// Plain view of CrossProjectCopyWindowViewModel (the first commit names it and has none).
+    /// Plain view of CrossProjectCopyWindowViewModel.
     /// </summary>
     public partial class CrossProjectCopyWindowView : UserControl
     {

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace FenviDor.Hmi.Components.Parts.MediaPlayerPart
 {
     /// <summary>
-    /// Plain view of MediaPlayerNormalViewModel (written with it: the first commit has neither).
+    /// Plain view of MediaPlayerNormalViewModel.
     /// </summary>
     public partial class MediaPlayerNormalView : UserControl
     {

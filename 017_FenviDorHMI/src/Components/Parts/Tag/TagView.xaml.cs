@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace FenviDor.Hmi.Components.Parts.Tag
 {
     /// <summary>
-    /// Plain view of TagViewModel (written with it: the first commit has neither).
+    /// Plain view of TagViewModel.
     /// </summary>
     public partial class TagView : UserControl
     {

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace FenviDor.Hmi.Components.Parts.NumericChar.CharSet
 {
     /// <summary>
-    /// Plain view of NumericCharCharSettingViewModel (written with it: the first commit has neither).
+    /// Plain view of NumericCharCharSettingViewModel.
     /// </summary>
     public partial class NumericCharCharSettingView : UserControl
     {
