@@ -14,7 +14,7 @@ namespace FenviDor.Hmi.Font
     /// <summary>
     /// The font page of a text (027's static text, and the inner page of NewFontWithPostionViewModel):
     /// a font style by name or a font of its own, edited by a FontViewModel over the model's Font.
-    /// Declared nowhere; written from its callers, which resolve it and then set Model.
+    /// Its callers resolve it and then set Model.
     /// </summary>
     public class NewFontWithFontStyleViewModel : ConductorWithModel<object, NewFontWithFontStyleInfo>, ILocator
     {

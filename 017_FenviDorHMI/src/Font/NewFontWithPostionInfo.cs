@@ -8,9 +8,9 @@ using FenviDor.Model;
 namespace FenviDor.Hmi.Font
 {
     /// <summary>
-    /// A font with its style and its position in the element (numeric/char parts); written from
-    /// its callers: NewFontInfo's rules walk NewFontInfo → NewFontWithFontStyleInfo → this → Data's
-    /// parent, and 027's numeric-char page loads it from the part's font data.
+    /// A font with its style and its position in the element (numeric/char parts): NewFontInfo's rules
+    /// walk NewFontInfo → NewFontWithFontStyleInfo → this → Data's parent, and 027's numeric-char page
+    /// loads it from the part's font data.
     /// </summary>
     public class NewFontWithPostionInfo : DataModelBase<NewFontWithPostionInfo, NewFontWithPostionData>, INewFontWithPostion
     {

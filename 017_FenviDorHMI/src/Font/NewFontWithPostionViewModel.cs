@@ -14,8 +14,8 @@ namespace FenviDor.Hmi.Font
 {
     /// <summary>
     /// The font page of the numeric/char, G-code editor and recipe function button parts: the font
-    /// with its style (a NewFontWithFontStyleViewModel over Model.FontWithStyle). Declared nowhere;
-    /// written from its callers, which resolve it, set Model, IsOnlyAscii and IsShowPositionStyle, and
+    /// with its style (a NewFontWithFontStyleViewModel over Model.FontWithStyle). Its callers resolve
+    /// it, set Model, IsOnlyAscii and IsShowPositionStyle, and
     /// call NotifyChange when the part's encoding or mode changes.
     /// </summary>
     public class NewFontWithPostionViewModel : ConductorWithModel<object, NewFontWithPostionInfo>, ILocator

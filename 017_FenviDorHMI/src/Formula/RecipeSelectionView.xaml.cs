@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.Formula
 {
     /// <summary>
-    /// View of RecipeSelectionViewModel (plainest form, written from the view model): the recipe
+    /// View of RecipeSelectionViewModel: the recipe
     /// library, the selected recipe's data, and OK/Cancel.
     /// </summary>
     public partial class RecipeSelectionView

@@ -7,8 +7,7 @@ namespace FenviDor.HMI.mqtt
     /// <summary>
     /// The connection page of the MQTT settings (<see cref="MqttConnectView"/>; MqttConfigViewModel shows
     /// it with the connection it loaded or imported): edits that connection in place, and its three
-    /// browse buttons pick the client certificate, server certificate and client key files
-    /// (declared nowhere; written from its callers and its view).
+    /// browse buttons pick the client certificate, server certificate and client key files.
     /// </summary>
     public sealed class MqttConnectViewModel : ScreenWithModel<MqttConnectInfo>
     {

@@ -13,8 +13,7 @@ namespace FenviDor.Hmi.Mqtt
 {
     /// <summary>
     /// The monitor point list of the MQTT settings (MqttConfigViewModel shows it with the list it loaded
-    /// or imported): adds, edits and removes points, each edited in <see cref="MqttMonitorPointViewModel"/>
-    /// (declared nowhere; written from its callers and the point dialog).
+    /// or imported): adds, edits and removes points, each edited in <see cref="MqttMonitorPointViewModel"/>.
     /// </summary>
     public sealed class MqttMonitorPointListViewModel : ScreenWithModel<MqttMonitorPointInfoList>
     {

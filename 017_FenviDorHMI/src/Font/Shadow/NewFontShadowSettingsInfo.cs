@@ -7,8 +7,8 @@ using FenviDor.Model;
 namespace FenviDor.Hmi.Font.Shadow
 {
     /// <summary>
-    /// Font shadow settings (colour and X/Y offset), the Shadow child of NewFontAdvancedSettingsInfo;
-    /// written from its callers over NewFontShadowSettingsData.
+    /// Font shadow settings (colour and X/Y offset), the Shadow child of NewFontAdvancedSettingsInfo,
+    /// over NewFontShadowSettingsData.
     /// </summary>
     public class NewFontShadowSettingsInfo : DataModelBase<NewFontShadowSettingsInfo, NewFontShadowSettingsData>, INewFontShadowSettingsInfo
     {

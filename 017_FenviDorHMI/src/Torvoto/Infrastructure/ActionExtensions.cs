@@ -4,7 +4,7 @@ namespace Torvoto.Infrastructure
 {
     /// <summary>
     /// Runs a set-up action on an object and hands the object on, as 017's indicator word-state
-    /// editor does with the condition editors it resolves (declared nowhere; written from that caller).
+    /// editor does with the condition editors it resolves.
     /// </summary>
     public static class ActionExtensions
     {

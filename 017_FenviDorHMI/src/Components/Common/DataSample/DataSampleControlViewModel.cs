@@ -9,8 +9,7 @@ namespace FenviDor.Hmi.Components.Common.DataSample
 {
     /// <summary>
     /// The data-sample picker of the sampling-channel and single-selector pages: holds the id of the
-    /// chosen data sample; the pages read it back when it changes (declared nowhere; written from
-    /// those callers).
+    /// chosen data sample; the pages read it back when it changes.
     /// </summary>
     public class DataSampleControlViewModel : Screen
     {

@@ -1,5 +1,5 @@
-// Written from its caller (027's MediaPlayerViewModel) and its data (045's MediaPlayerNormalData): the
-// settings-tab model of the media player. The first commit declares it nowhere.
+// The settings-tab model of the media player, used by 027's MediaPlayerViewModel, over 045's
+// MediaPlayerNormalData.
 using System;
 using Csla;
 using Torvoto.Annotations;

@@ -1,5 +1,4 @@
-// Written from its caller (027's MediaPlayerViewModel): the settings tab of the media player. The first
-// commit declares it nowhere.
+// The settings tab of the media player, shown by 027's MediaPlayerViewModel.
 using System;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;

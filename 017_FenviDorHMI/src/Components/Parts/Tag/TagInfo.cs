@@ -1,5 +1,5 @@
-// Written from its callers (027's SwitchViewModel and MoveViewModel: IoC.Resolve<TagInfo>().Load(tag data,
-// language configuration, text library)) and its data (045's TagData). The first commit declares it nowhere.
+// The tag model over 045's TagData, used by 027's SwitchViewModel and MoveViewModel: IoC.Resolve<TagInfo>().Load(tag
+// data, language configuration, text library).
 using System;
 using System.Windows;
 using Csla;

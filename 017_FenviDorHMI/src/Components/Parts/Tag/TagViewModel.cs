@@ -1,6 +1,5 @@
-// Written from its callers (027's SwitchViewModel and MoveViewModel: IoC.Resolve<TagViewModel>(), Model =
-// TagInfo, Handle(TagStatusCountChangedMessage) forwarded by the conductor). The first commit declares it
-// nowhere.
+// The tag page of 027's SwitchViewModel and MoveViewModel: IoC.Resolve<TagViewModel>(), Model = TagInfo,
+// Handle(TagStatusCountChangedMessage) forwarded by the conductor.
 using System;
 using Torvoto.Annotations;
 using Torvoto.Services;

@@ -1,6 +1,5 @@
-// Written from its callers (027's NumericCharViewModel, and the handlers of NumericCharCharSettingChangedMessage
-// in NumericCharNormalViewModel and FontViewModel): the text-settings page of the numeric/char element. The first
-// commit declares it nowhere.
+// The text-settings page of the numeric/char element, used by 027's NumericCharViewModel and by the handlers
+// of NumericCharCharSettingChangedMessage in NumericCharNormalViewModel and FontViewModel.
 using System;
 using System.ComponentModel;
 using Csla.Core;
