@@ -6,9 +6,9 @@ using FenviDor.Hmi;
 namespace FenviDor.HMI.Controls.Converters
 {
     /// <summary>
-    /// Declared nowhere; written from 058's alarm CSV import, which clamps a constant to its data
-    /// type's range: the parameter "Max" or "Min" picks the bound, taken from NumericState's table;
-    /// null where the type has no entry (no bound on that side).
+    /// Used by 058's alarm CSV import, which clamps a constant to its data type's range: the parameter
+    /// "Max" or "Min" picks the bound, taken from NumericState's table; null where the type has no entry
+    /// (no bound on that side).
     /// </summary>
     public class DataTypeToMinMaxConverter : IValueConverter
     {
