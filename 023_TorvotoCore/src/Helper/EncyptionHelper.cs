@@ -4,7 +4,7 @@ namespace Torvoto.Helper
 {
     /// <summary>
     /// Decrypts a Base64 RSA cipher text with a private key in the XML form of RSA.ToXmlString(true), through the
-    /// program's own RSA pair (042's MacroEncrypt). The sources name no key of the product: without one it throws,
+    /// program's own RSA pair (042's MacroEncrypt). The project holds no key of the product: without one it throws,
     /// and the callers take the saved password as plain text.
     /// </summary>
     public static class EncyptionHelper
