@@ -7,8 +7,7 @@ namespace FenviDor.Components.Converter
 {
     /// <summary>
     /// DataField's label margin from its ControlInterval (the gap between the label and its control):
-    /// the interval becomes the label's right margin. Declared nowhere; written from DataField, which
-    /// binds it one way only.
+    /// the interval becomes the label's right margin. DataField binds it one way only.
     /// </summary>
     public class DoubleToDataFieldIntervalConverter : IValueConverter
     {

@@ -1,8 +1,7 @@
-// Written from its caller (RecipeDisplayViewModel compares the recipe's int DisplayFormat with these names);
-// the first commit declares it nowhere. The display format is one bit (008's recipe builder writes it into
-// bit 0 of the recipe flags): 0 is the standard list, whose query tab, CSV import, search and export the
-// builder keeps; 1 is the double-word layout read through the data-source address, with group rows and no
-// query. Both names the caller uses stand for 1.
+// RecipeDisplayViewModel compares the recipe's int DisplayFormat with these names. The display format is one
+// bit (008's recipe builder writes it into bit 0 of the recipe flags): 0 is the standard list, whose query tab,
+// CSV import, search and export the builder keeps; 1 is the double-word layout read through the data-source
+// address, with group rows and no query. Both names the caller uses stand for 1.
 namespace FenviDor.Components.Parts.RecipePart
 {
     /// <summary>

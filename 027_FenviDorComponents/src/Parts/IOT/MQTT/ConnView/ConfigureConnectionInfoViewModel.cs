@@ -12,10 +12,10 @@ using Newtonsoft.Json;
 namespace FenviDor.Components.Parts.IOT.MQTT.ConnView
 {
 	/// <summary>
-	/// The dialog MqttViewModel opens to add a connection (id 0) or edit one (declared nowhere; written
-	/// from those two callers). Ok stores the connection's general and time-format settings as two JSON
-	/// columns of the project database, as the connection list's own update does, with the links the
-	/// copy command writes; the list reloads from there after the dialog closes.
+	/// The dialog MqttViewModel opens to add a connection (id 0) or edit one. Ok stores the connection's
+	/// general and time-format settings as two JSON columns of the project database, as the connection
+	/// list's own update does, with the links the copy command writes; the list reloads from there after
+	/// the dialog closes.
 	/// </summary>
 	public class ConfigureConnectionInfoViewModel : ScreenBase<ConfigureConnectionInfo>
 	{

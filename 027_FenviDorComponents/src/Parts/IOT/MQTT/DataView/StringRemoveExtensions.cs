@@ -2,7 +2,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 {
     /// <summary>
     /// Strips one leading or trailing piece of text, as the publish JSON builder unwraps a nested
-    /// object's braces (declared nowhere; written from that caller).
+    /// object's braces.
     /// </summary>
     internal static class StringRemoveExtensions
     {
