@@ -1,8 +1,7 @@
 namespace FenviDor.GraphicsDesign
 {
     /// <summary>
-    /// The half of the partial GrapiscModelExtension that its constructor calls into (declared nowhere in
-    /// the sources).
+    /// The half of the partial GrapiscModelExtension that its constructor calls into.
     /// </summary>
     public partial class GrapiscModelExtension
     {
