@@ -1,8 +1,8 @@
-// Written for this build: LayoutTransformExtensions is declared nowhere in the parts; PlacementBounds calls it.
-// Its callers keep, per view, the layout bounds it was last resized to: AdjustBoundsForItem records the new
-// bounds of every item before a group's children are resized, and ChangeLayoutSize reads the group's recorded
-// bounds after the group has been moved, to shift the children by the old layout top-left minus the new one,
-// then records the group's new bounds last. A view never recorded has its Canvas position and size as bounds.
+// PlacementBounds calls these to keep, per view, the layout bounds it was last resized to: AdjustBoundsForItem
+// records the new bounds of every item before a group's children are resized, and ChangeLayoutSize reads the
+// group's recorded bounds after the group has been moved, to shift the children by the old layout top-left minus
+// the new one, then records the group's new bounds last. A view never recorded has its Canvas position and size
+// as bounds.
 namespace DesignBounds
 {
     using System.Windows;

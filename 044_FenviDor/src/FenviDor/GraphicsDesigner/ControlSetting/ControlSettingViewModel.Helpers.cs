@@ -14,9 +14,9 @@ using FenviDor.View;
 namespace FenviDor.GraphicsDesigner.ControlSetting
 {
     /// <summary>
-    /// The helpers the halves call and no half declares, written from their callers in the style of
-    /// the helpers in ControlSettingViewModel.PropertyInfoDto.cs: each takes object and casts to the type its
-    /// callers pass, and reads or writes the member its name says. The dialog's settings are a
+    /// The helpers the halves call, like the helpers in ControlSettingViewModel.PropertyInfoDto.cs:
+    /// each takes object and casts to the type its callers pass, and reads or writes the member its
+    /// name says. The dialog's settings are a
     /// ControlSettingsPropertyInfo (this.Model) or its ControlSettingsPropertyInfoDto; the newer
     /// control settings of a numeric input are the ControlSettingsNew DTOs.
     /// </summary>

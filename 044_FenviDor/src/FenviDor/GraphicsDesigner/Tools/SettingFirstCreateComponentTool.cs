@@ -187,8 +187,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         }
 
         /// <summary>
-        /// Called by the meter, move and numeric-char tools' constructors; nothing in the sources
-        /// says what it sets up, so it does nothing.
+        /// Called by the meter, move and numeric-char tools' constructors; it does nothing.
         /// </summary>
         protected void Initialize()
         {

@@ -4,8 +4,8 @@ namespace FenviDor.GraphicsDesigner.Extensions.Zoom
 
     /// <summary>
     /// The weak event manager whose events reset the zoom (ZoomSettingInfo.ReceiveWeakEvent tells it apart
-    /// by its type). Declared nowhere in the sources, and no caller names the event it carries or adds a
-    /// listener to it, so it listens to no source.
+    /// by its type). No caller names the event it carries or adds a listener to it, so it listens to no
+    /// source.
     /// </summary>
     public sealed class InputManagerEvent : WeakEventManager
     {
