@@ -1,5 +1,5 @@
-// Declared nowhere in the sources: written from its callers (052's UnityRegistry registers it for 015's
-// IAddressReplacementContextFactory; 015's SearchAndReplaceViewModel creates one context per replace run).
+// 052's UnityRegistry registers this for 015's IAddressReplacementContextFactory; 015's SearchAndReplaceViewModel
+// creates one context per replace run.
 // The picked address is put into 020's AddressReplaceOptions, as 030's address replace model does, and the
 // options rewrite the address.
 using System;
