@@ -7,10 +7,9 @@ using FenviDor.View;
 namespace FenviDor.HMI
 {
     /// <summary>
-    /// Dialog of the "batch add graphs" menu command (HMIGraphLibraryLibService.BatchAddGraphs; written from its caller:
-    /// the first commit has none). It copies every graph file (*.fsvg) of a chosen folder into the current project's
-    /// graph library, one project shape category a graph, as CreateGraphViewModel adds a single new graph. A graph whose
-    /// name the project library already holds is skipped.
+    /// Dialog of the "batch add graphs" menu command (HMIGraphLibraryLibService.BatchAddGraphs). It copies every graph
+    /// file (*.fsvg) of a chosen folder into the current project's graph library, one project shape category a graph, as
+    /// CreateGraphViewModel adds a single new graph. A graph whose name the project library already holds is skipped.
     /// </summary>
     public sealed class BatchAddGraphsViewModel : ScreenBase<object>
     {

@@ -3,7 +3,7 @@ using FenviDor.View;
 namespace FenviDor.HMI
 {
     /// <summary>
-    /// Dialog that names a new graph category or renames one (written from its callers: the first commit has none).
+    /// Dialog that names a new graph category or renames one.
     /// It edits the category's Name in place; the caller creates or renames the folder when the dialog returns true,
     /// and a dialog closed any other way gives the category its old name back.
     /// </summary>
