@@ -12,9 +12,8 @@ using FenviDor.View;
 namespace FenviDor.HMI.HMISetting
 {
     /// <summary>
-    /// Declared nowhere; written from CommunicationSettingViewModel (its keyboard tab, made from the
-    /// project's KeyboardInfo) and KeyboardSettingView (its Reset default button), in the form of
-    /// the printer tab beside it.
+    /// The keyboard tab of CommunicationSettingViewModel, made from the project's KeyboardInfo, with
+    /// KeyboardSettingView's Reset default button; it has the form of the printer tab beside it.
     /// </summary>
     public class KeyboardSettingViewModel : ScreenBase<KeyboardInfo>
     {

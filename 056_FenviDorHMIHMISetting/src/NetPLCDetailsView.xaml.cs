@@ -3,8 +3,8 @@ using System.Windows.Controls;
 namespace FenviDor.HMI.HMISetting
 {
     /// <summary>
-    /// The network controller dialog's view, in its plainest form: the fields bind to the view
-    /// model, the buttons bind by name to its actions, and OK and Cancel to its commands.
+    /// The network controller dialog's view: the fields bind to the view model, the buttons bind by
+    /// name to its actions, and OK and Cancel to its commands.
     /// </summary>
     public partial class NetPLCDetailsView : UserControl
     {
