@@ -1,6 +1,6 @@
 // Stand-in for the IDE host's workbench layouts (ICSharpCode.SharpDevelop.Gui; the host is not rebuilt): the layout
-// files shipped in the host's data folder, which a user's copies in the config folder override. Written from the
-// add-in's "restore default view" command: it deletes the user's copies of the shipped layouts, then reloads.
+// files shipped in the host's data folder, which a user's copies in the config folder override. The add-in's
+// "restore default view" command uses it: it deletes the user's copies of the shipped layouts, then reloads.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
