@@ -144,7 +144,7 @@ namespace FenviDor.Tests.Build
                 var channel = SimpleHistoryDataChannelInfo.CreateAsChild(1, DataType.Int16, "CH1");
                 channel.IsDisplayDataType = true;
                 uint binary = Format(channel);
-                // Hex 32 caps the digits at 8 (the first commit's String).
+                // Hex 32 caps the digits at 8.
                 channel.IntgerValue = 20;
                 channel.DisplayDataType = NumericCharDataType.Hex32;
                 uint hex = Format(channel);

@@ -7,7 +7,7 @@ using Xunit;
 namespace FenviDor.Tests.Csla
 {
     /// <summary>
-    /// A model of the first commit on the Csla stand-in: 004's account of an internet PLC, fetched through the data
+    /// A project model on the Csla stand-in: 004's account of an internet PLC, fetched through the data
     /// portal from its record, its rule gated by the account switch, and undo.
     /// </summary>
     [Collection("IDE host")]
