@@ -3,7 +3,7 @@ using System.Windows.Controls;
 namespace FenviDor.HMI.HMISetting
 {
     /// <summary>
-    /// Plain view of ChangePLCNewViewModel (its view shipped nowhere).
+    /// Plain view of ChangePLCNewViewModel.
     /// </summary>
     public partial class ChangePLCNewView : UserControl
     {
