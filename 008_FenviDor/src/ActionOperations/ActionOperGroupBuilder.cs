@@ -33,26 +33,26 @@ namespace ActionOperations
 
             if (action.IsMacro)
             {
-                var oper = (Oper)OperationFactory.BuildGuidOperation(action.MacroID);
+                var oper = OperationFactory.BuildGuidOperation(action.MacroID);
                 opg._ops.References.Add(oper);
             }
 
             if (action.IsBitAddr)
             {
-                var bit = (Oper)OperationFactory.BuildSwitchOperation(action.BitAddress, action.BitValue, registerLibService, variables, dataToString, dateTimeToString, idToString);
+                var bit = OperationFactory.BuildSwitchOperation(action.BitAddress, action.BitValue, registerLibService, variables, dataToString, dateTimeToString, idToString);
                 opg._ops.References.Add(bit);
             }
 
             if (action.IsWordAddr)
             {
-                var word = (Oper)OperationFactory.BuildDataTypeOperation(action.WordAddress, action.WordValue, registerLibService, variables, dataToString, dateTimeToString, idToString);
+                var word = OperationFactory.BuildDataTypeOperation(action.WordAddress, action.WordValue, registerLibService, variables, dataToString, dateTimeToString, idToString);
                 opg._ops.References.Add(word);
             }
 
             if (action.IsPopupWindow)
             {
                 // The window operation is added last, after the register writes.
-                var window = (Oper)OperationFactory.BuildWindowOperation(action.WindowId, windowService, false);
+                var window = OperationFactory.BuildWindowOperation(action.WindowId, windowService, false);
                 opg._ops.References.Add(window);
             }
 

@@ -33,7 +33,7 @@ namespace AlertEventBuilders
         {
             // The iterator is lazy, so nothing is mapped until the caller enumerates it.
             yield return new Tuple<uint, StructBase>(0x601,
-                (StructBase)AlertAndEventMapper.BuildEventList(_model, buildContext, offset));
+                AlertAndEventMapper.BuildEventList(_model, buildContext, offset));
         }
     }
 }

@@ -31,7 +31,7 @@ namespace ArcBuilders
         {
             // The fully qualified call avoids confusion with this class's own name.
             yield return new Tuple<uint, StructBase>(0x105,
-                (StructBase) global::ArcGraphicsBuild.ArcBuilder.BuildArcComponent(_model, buildContext, offset, null));
+                global::ArcGraphicsBuild.ArcBuilder.BuildArcComponent(_model, buildContext, offset, null));
         }
     }
 }

@@ -35,7 +35,7 @@ namespace CalendarTimeViews
             // to its calendar type, which the constructor guarantees. The offset places the clock
             // at the element's screen position.
             yield return new Tuple<uint, StructBase>(771u,
-                                                         (StructBase)CalendarClockBuilder.CreateClockEdit(
+                                                         CalendarClockBuilder.CreateClockEdit(
                                                              (FenviDor.Hmi.Models.Components.Parts.HelpToolsPart.CalendarAndTimeModel)
                                                                     _model, buildContext,
                                                                                                    offset));

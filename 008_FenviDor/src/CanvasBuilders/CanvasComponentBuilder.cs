@@ -28,7 +28,7 @@ namespace CanvasBuilders
         /// </summary>
         public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems(Vector offset, IBuildContext buildContext)
         {
-            yield return Tuple.Create<uint, StructBase>(272, (StructBase) CanvasStructBuilder.BuildCanvas(
+            yield return Tuple.Create<uint, StructBase>(272, CanvasStructBuilder.BuildCanvas(
                 (CanvasComponentModel) component,
                 buildContext,
                 offset));

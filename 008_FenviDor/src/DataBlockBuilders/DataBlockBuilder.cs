@@ -25,7 +25,7 @@ namespace DataBlockBuilders
         
         public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems(Vector offset, IBuildContext buildContext)
         {
-            yield return Tuple.Create<uint, StructBase>(1795, (StructBase) DataBlockConversion.DataBlockChartMapper.ToChartDataBlock(
+            yield return Tuple.Create<uint, StructBase>(1795, DataBlockConversion.DataBlockChartMapper.ToChartDataBlock(
                 dataBlock,
                 buildContext,
                 offset));

@@ -26,10 +26,10 @@ namespace DataBlockScaleHelpers
             // An axis needs glyphs only when both its scale and its marks are on; otherwise
             // nothing is yielded for it, and with neither axis enabled the sequence is empty.
             if (scaleInfo.IsXAxisScale && scaleInfo.IsXMark)
-                yield return new FontText((IReadonlyFont)scaleInfo.XFontInfo, ScaleValueChars);
+                yield return new FontText(scaleInfo.XFontInfo, ScaleValueChars);
 
             if (scaleInfo.IsYAxisScale && scaleInfo.IsYMark)
-                yield return new FontText((IReadonlyFont)scaleInfo.YFontInfo, ScaleValueChars);
+                yield return new FontText(scaleInfo.YFontInfo, ScaleValueChars);
         }
     }
 }

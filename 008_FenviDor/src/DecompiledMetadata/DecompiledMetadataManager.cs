@@ -30,7 +30,7 @@ namespace DecompiledMetadata
         {
             // Uses the same metadatas directory as the project record, with a different file name
             // so the two records stay separate.
-            return PathProvider.MetadatasDirectory((string)(PathName)ProjectDirectory).CombineFile(decompileMetadataFileName);
+            return PathProvider.MetadatasDirectory((string)ProjectDirectory).CombineFile(decompileMetadataFileName);
         }
     }
 }

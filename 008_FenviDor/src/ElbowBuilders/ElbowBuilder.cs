@@ -32,7 +32,7 @@ namespace ElbowBuilders
         {
             // Type tag the layout stores beside this record.
             uint type = 271u;
-            yield return new Tuple<uint, StructBase>(type, (StructBase)ElbowGraphBuilder.BuildElbowGallery((ElbowComponentModel) _model, buildContext, offset));
+            yield return new Tuple<uint, StructBase>(type, ElbowGraphBuilder.BuildElbowGallery((ElbowComponentModel) _model, buildContext, offset));
         }
     }
 }

@@ -35,7 +35,7 @@ namespace HistoryDataBuilders
         public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems(Vector offset, IBuildContext buildContext)
         {
             yield return new Tuple<uint, StructBase>(0x602,
-                (StructBase)HistoryDataMapper.BuildDataList(_model, buildContext, offset));
+                HistoryDataMapper.BuildDataList(_model, buildContext, offset));
         }
 
         #endregion

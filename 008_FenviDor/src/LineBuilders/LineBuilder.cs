@@ -33,7 +33,7 @@ namespace LineBuilders
         public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems(Vector offset, IBuildContext buildContext)
         {
             yield return new Tuple<uint, StructBase>(0x101,
-                (StructBase)LineBuildHelpers.BuildLineStruct(_model, buildContext, offset, null));
+                LineBuildHelpers.BuildLineStruct(_model, buildContext, offset, null));
         }
 
         #endregion

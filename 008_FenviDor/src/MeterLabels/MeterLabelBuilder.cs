@@ -29,7 +29,7 @@ namespace MeterLabels
             {
                 // The character set covers the digits, hex letters in both cases and the signs a
                 // scale label may show, so every label can be drawn from it.
-                yield return new FontText((FenviDor.Hmi.Font.IReadonlyFont)graphicMeterPart.MeterScaleAndMarkInfo.ScalePropertyInfo.FontInfo, "0123456789ABCDEFabcdef+.-:/*%");
+                yield return new FontText(graphicMeterPart.MeterScaleAndMarkInfo.ScalePropertyInfo.FontInfo, "0123456789ABCDEFabcdef+.-:/*%");
             }
         }
     }

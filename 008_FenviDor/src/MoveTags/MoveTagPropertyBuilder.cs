@@ -37,7 +37,7 @@ namespace MoveTags
                 // Any failure becomes a build error that carries the component's location and
                 // points to its tag property page, so the designer can show where to fix it.
                 LocationFrames buildErrorInfo = new LocationFrames();
-                buildErrorInfo.ComponentLocationFrame = ((FenviDor.Hmi.Models.Components.ComponentBaseModel)moveTarget).GetLocationFrame();
+                buildErrorInfo.ComponentLocationFrame = moveTarget.GetLocationFrame();
                 buildErrorInfo.TabItemLocationFrame = MoveLocationTable.TagProperty;
 
                 throw buildErrorInfo;

@@ -18,7 +18,7 @@ namespace OperGroupBuilders
             // or the cast throws.
             var operGrps = new OperGrps { _ops = new OperOffsTab() };
             var oper = (Oper)CreateOperation(target, context);
-            ((ReferenceList<Oper>)operGrps._ops).References.Add(oper);
+            operGrps._ops.References.Add(oper);
             return operGrps;
         }
 
@@ -35,7 +35,7 @@ namespace OperGroupBuilders
             // with the trigger-and-break settings so the operation can use them.
             var operGrps = new OperGrps { _ops = new OperOffsTab() };
             var oper = (Oper)CreateTripleOperation(target, triggerAndBreakInfo, context);
-            ((ReferenceList<Oper>)operGrps._ops).References.Add(oper);
+            operGrps._ops.References.Add(oper);
             return operGrps;
         }
 

@@ -36,7 +36,7 @@ namespace PackageMetadata
         protected override FileName GetMetadataFileName()
         {
             // ReSharper disable once AssignNullToNotNullAttribute
-            return ((DirectoryName)PathProvider.MetadatasDirectory((string)ProjectDirectory))
+            return PathProvider.MetadatasDirectory((string)ProjectDirectory)
                 .CombineFile((string) MetadataFileName);
         }
 

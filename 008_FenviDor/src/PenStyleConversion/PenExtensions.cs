@@ -71,7 +71,7 @@ namespace PenStyleConversion
             // The state's border colour wins only when the line allows changes, a state was passed
             // and that state allows border changes; otherwise the element's own line colour is
             // used.
-            pen._c = ((IGraphicDashStyleModel)model).LineCanChanged && state != default(IGraphStateModel) && ((IGraphStateModel)state).CanChangeBorder ? ColorHelper.ToColor((string)((IGraphStateModel)state).BorderColor, colorMode, colorFlag) : ColorHelper.ToColor((string)((IGraphicDashStyleModel)model).LineColor, colorMode, colorFlag);
+            pen._c = ((IGraphicDashStyleModel)model).LineCanChanged && state != default(IGraphStateModel) && state.CanChangeBorder ? ColorHelper.ToColor(state.BorderColor, colorMode, colorFlag) : ColorHelper.ToColor(((IGraphicDashStyleModel)model).LineColor, colorMode, colorFlag);
 
             return pen;
         }
@@ -125,7 +125,7 @@ namespace PenStyleConversion
 
             pen._width = Convert.ToUInt16(((GraphicsDashStyleBaseModel)model).LineWidth);
 
-            pen._c = ColorHelper.ToColor((string)((GraphicsDashStyleBaseModel)model).LineColor, colorMode, colorFlag);
+            pen._c = ColorHelper.ToColor(((GraphicsDashStyleBaseModel)model).LineColor, colorMode, colorFlag);
 
             return pen;
         }
@@ -179,7 +179,7 @@ namespace PenStyleConversion
 
             pen._width = Convert.ToUInt16(((GraphicsDashStyleBaseModel)model).LineWidth);
 
-            pen._c = ColorHelper.ToColor((string)((GraphicsDashStyleBaseModel)model).LineColor, colorMode, colorFlag);
+            pen._c = ColorHelper.ToColor(((GraphicsDashStyleBaseModel)model).LineColor, colorMode, colorFlag);
 
             return pen;
         }

@@ -29,7 +29,7 @@ namespace PipelinePartGenerators
 		{
             // Runs only when the sequence is enumerated, so cast or builder errors surface at that
             // point, not at construction. Record type 273 marks a pipe record.
-            yield return new Tuple<uint, StructBase>(273, (StructBase) PipelineBuilder.BuildPipeStruct((PipelineModel)_model, buildContext, offset));
+            yield return new Tuple<uint, StructBase>(273, PipelineBuilder.BuildPipeStruct((PipelineModel)_model, buildContext, offset));
         }
 	}
 }

@@ -31,7 +31,7 @@ namespace PolyLineBuilding
             // errors surface at enumeration, not at call time.
             yield return
                 new Tuple<UInt32, StructBase>(257u,
-                    (StructBase)PolyLineBuilder.BuildCompiledLine(_model, buildContext, offset, null));
+                    PolyLineBuilder.BuildCompiledLine(_model, buildContext, offset, null));
         }
     }
 }

@@ -29,7 +29,7 @@ namespace PolygonGenerators
         {
             // Yields a single record of type 259; the model is passed as stored and the last
             // argument is always null. Nothing is built until the sequence is enumerated.
-            yield return new Tuple<uint, StructBase>(259, (StructBase) PolygonBuildExtensions.ToCmpPolygon(_model, buildContext, offset, null));
+            yield return new Tuple<uint, StructBase>(259, PolygonBuildExtensions.ToCmpPolygon(_model, buildContext, offset, null));
         }
     }
 }

@@ -31,7 +31,7 @@ namespace PopupWindowBuilding
             // one.
             yield return
                 new Tuple<uint, StructBase>(1281u,
-                    (StructBase)PopupWindowBuilder.BuildPopupWindow(_model, buildContext, offset));
+                    PopupWindowBuilder.BuildPopupWindow(_model, buildContext, offset));
         }
     }
 }

@@ -120,7 +120,7 @@ namespace ProjectMetadata
 
             // The record lives in the metadatas directory derived from the project path, not
             // beside the project files.
-            return PathProvider.MetadatasDirectory((string)(PathName)projectDirectory).CombineFile(filesMetadataFileName);
+            return PathProvider.MetadatasDirectory((string)projectDirectory).CombineFile(filesMetadataFileName);
         }
     }
 }

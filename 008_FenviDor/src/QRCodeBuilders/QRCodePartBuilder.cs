@@ -20,7 +20,7 @@ namespace QRCodeBuilders {
         public System.Collections.Generic.IEnumerable<System.Tuple<uint, FenviDor.Build.Common.StructBase>> CollectBuildItems(System.Windows.Vector offset, BuildContexts.IBuildContext buildContext) {
             // Exactly one item is yielded, lazily: the struct is built only when the sequence is
             // enumerated, at the given screen offset.
-            yield return new System.Tuple<uint, FenviDor.Build.Common.StructBase>(274u, ((FenviDor.Build.Common.StructBase)(QrCodeBuilding.QrCodeStructBuilder.ToBuildStruct(((FenviDor.Hmi.Models.Components.Parts.QRCodePart.QRCodeModel)(this.v_model)), buildContext, offset))));
+            yield return new System.Tuple<uint, FenviDor.Build.Common.StructBase>(274u, QrCodeBuilding.QrCodeStructBuilder.ToBuildStruct(((FenviDor.Hmi.Models.Components.Parts.QRCodePart.QRCodeModel)(this.v_model)), buildContext, offset));
         }
     }
 }

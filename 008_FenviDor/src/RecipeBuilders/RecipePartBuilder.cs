@@ -20,7 +20,7 @@ namespace RecipeBuilders {
         public System.Collections.Generic.IEnumerable<System.Tuple<uint, FenviDor.Build.Common.StructBase>> CollectBuildItems(System.Windows.Vector offset, BuildContexts.IBuildContext buildContext) {
             // Deferred by yield: nothing is built until enumeration, and enumerating twice builds
             // the recipe group list twice.
-            yield return new System.Tuple<uint, FenviDor.Build.Common.StructBase>(3843u, ((FenviDor.Build.Common.StructBase)(Accessors.ModelAccessors.BuildRecipeGroupList(((FenviDor.Hmi.Models.Components.Parts.RecipePart.RecipeDisplayModel)(this.v_model)), buildContext, offset))));
+            yield return new System.Tuple<uint, FenviDor.Build.Common.StructBase>(3843u, Accessors.ModelAccessors.BuildRecipeGroupList(((FenviDor.Hmi.Models.Components.Parts.RecipePart.RecipeDisplayModel)(this.v_model)), buildContext, offset));
         }
     }
 }

@@ -81,7 +81,7 @@ namespace RotateConversion
         {
             TRotate aa = default(TRotate);
             Win32.TRotate bb = default(Win32.TRotate);
-            aa = (TRotate)a.ToRotate();
+            aa = a.ToRotate();
             bb._flag = aa._flag;
             return bb;
         }

@@ -51,7 +51,7 @@ namespace RotateConverters
         /// </summary>
         public static FenviDor.GraphicsDesigner.Presentation.Win32.TRotate ToWin32RotateStruct(this object a)
         {
-            var source = (TRotate) ToRotateStruct(a);
+            var source = ToRotateStruct(a);
             var target = new FenviDor.GraphicsDesigner.Presentation.Win32.TRotate();
             target._flag = source._flag;
             return target;

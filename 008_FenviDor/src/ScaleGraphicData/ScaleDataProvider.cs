@@ -21,7 +21,7 @@ namespace ScaleGraphicData
 	        // Scale labels are numbers whose text is not fixed at build time, so a fixed set of
 	        // digits, hex letters and signs is packed instead of the label text. Nothing is
 	        // yielded when the flag is off.
-	        if (ScaleNormal.IsUseFlag) yield return new FontItems.FontText((FenviDor.Hmi.Font.IReadonlyFont)ScaleNormal.FontInfo, "0123456789ABCDEFabcdef+.-:/*%");
+	        if (ScaleNormal.IsUseFlag) yield return new FontItems.FontText(ScaleNormal.FontInfo, "0123456789ABCDEFabcdef+.-:/*%");
         }
     }
 }

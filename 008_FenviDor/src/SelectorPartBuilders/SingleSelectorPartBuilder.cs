@@ -38,7 +38,7 @@ namespace SelectorPartBuilders
         {
             // The body runs lazily, so nothing is built until the sequence is enumerated. Each
             // enumeration builds a new record at the given offset.
-            yield return new Tuple<uint, StructBase>(518U, (StructBase)SingleSelectorBuilder.CreateMenu(model, buildContext, offset));
+            yield return new Tuple<uint, StructBase>(518U, SingleSelectorBuilder.CreateMenu(model, buildContext, offset));
         }
     }
 }

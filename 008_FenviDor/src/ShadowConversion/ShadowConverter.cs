@@ -19,7 +19,7 @@ namespace ShadowConversion
             // Convert.ToInt16 throws OverflowException for values outside -32768..32767.
             r.Offset._x = Convert.ToInt16(model.ShadowX);
             r.Offset._y = Convert.ToInt16(model.ShadowY);
-            r._c = ColorHelper.ToColor((string)model.ShadowColor, aa, bb);
+            r._c = ColorHelper.ToColor(model.ShadowColor, aa, bb);
             return r;
         }
 
@@ -28,7 +28,7 @@ namespace ShadowConversion
             TShadow aa = default(TShadow);
             Win32.TShadow bb = default(Win32.TShadow);
             // This path always passes false as the second colour argument.
-            aa = (TShadow)a.ToShadow(a0, false);
+            aa = a.ToShadow(a0, false);
             bb = new Win32.TShadow();
             bb._c = aa._c;
             bb._offs = new Win32.TPoint(aa.Offset._x, aa.Offset._y);

@@ -40,6 +40,6 @@ namespace ShadowFactories
         static bool GetUseShadow(object a) => ((FenviDor.Hmi.Models.Components.IGraphicShadowModel)a).UseShadow;
         static double GetShadowX(object a) => ((FenviDor.Hmi.Models.Components.IGraphicShadowModel)a).ShadowX;
         static double GetShadowY(object a) => ((FenviDor.Hmi.Models.Components.IGraphicShadowModel)a).ShadowY;
-        static string GetShadowColor(object a) => (string)((FenviDor.Hmi.Models.Components.IGraphicShadowModel)a).ShadowColor;
+        static string GetShadowColor(object a) => ((FenviDor.Hmi.Models.Components.IGraphicShadowModel)a).ShadowColor;
     }
 }

@@ -19,7 +19,7 @@ namespace SlidingGraphicData
             SlidingModel Sliding = GraphicExtensions.GraphicModelExtensions.CastTo<SlidingModel>(graphicModel);
 	        // Both DisplayScale and IsUseFlag must be true before the scale font is packed; either
 	        // false yields nothing. The character set matches the scale element's.
-	        if(Sliding.SlidingScale.ScalePropertyInfo.DisplayScale) if(Sliding.SlidingScale.ScalePropertyInfo.IsUseFlag) yield return new FontItems.FontText((FenviDor.Hmi.Font.IReadonlyFont)Sliding.SlidingScale.ScalePropertyInfo.FontInfo, "0123456789ABCDEFabcdef+.-:/*%");
+	        if(Sliding.SlidingScale.ScalePropertyInfo.DisplayScale) if(Sliding.SlidingScale.ScalePropertyInfo.IsUseFlag) yield return new FontItems.FontText(Sliding.SlidingScale.ScalePropertyInfo.FontInfo, "0123456789ABCDEFabcdef+.-:/*%");
         }
     }
 }

@@ -22,7 +22,7 @@ namespace TitleLocalization
             // An empty collection gives an entry with no references.
             foreach (var title in (Collection<LocalizedTitleDescriptionItem>)titles)
             {
-                var langStr = TextStructBuilder.ToLangStr(((LocalizedItem<LocalizedTitleDescriptionItem, string>)title).Value, (MirrorCharMap)mirrorMap);
+                var langStr = TextStructBuilder.ToLangStr(title.Value, (MirrorCharMap)mirrorMap);
                 item._lang.References.Add(langStr);
             }
 

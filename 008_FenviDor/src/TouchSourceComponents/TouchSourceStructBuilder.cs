@@ -29,9 +29,8 @@ namespace TouchSourceComponents
 
         public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems(Vector offset, IBuildContext buildContext)
         {
-            // Yields exactly one record placed at the given offset; the cast throws if the result
-            // is not a StructBase.
-            yield return new Tuple<uint, StructBase>(2305, (StructBase)TouchSourceBuilder.BuildTouchSource(tableTouchButton, buildContext, offset));
+            // Yields exactly one record placed at the given offset.
+            yield return new Tuple<uint, StructBase>(2305, TouchSourceBuilder.BuildTouchSource(tableTouchButton, buildContext, offset));
         }
     }
 }

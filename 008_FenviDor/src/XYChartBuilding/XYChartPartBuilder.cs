@@ -28,7 +28,7 @@ namespace XYChartBuilding
 		{
 			// Tag 1794 is paired with the built chart struct; the build context and offset pass
 			// straight through.
-			yield return  new  Tuple<uint, StructBase>  ( 1794, (StructBase) XYChartBuilder.XYChartBuildExtensions.BuildCmpXy ( xyChartModel, buildContext , offset ) );
+			yield return  new  Tuple<uint, StructBase>  ( 1794, XYChartBuilder.XYChartBuildExtensions.BuildCmpXy ( xyChartModel, buildContext , offset ) );
 
 		}
 	}

@@ -27,18 +27,18 @@ namespace XYChartLabels {
             // The model must be an XYChartModel.
             var chart = GraphicModelExtensions.CastTo<XYChartModel>(graphic);
             if (chart.ScaleInfo.UseXAxisScale) {
-                var xAxisSetting = (ScaleSettingModel)chart.ScaleInfo.XAxisSetting;
+                var xAxisSetting = chart.ScaleInfo.XAxisSetting;
                 if (xAxisSetting.UseMark) {
                     yield return new FontText(
-                        (IReadonlyFont)xAxisSetting.Font,
+                        xAxisSetting.Font,
                         LabelCharacters);
                 }
             }
             if (chart.ScaleInfo.UseYAxisScale) {
-                var yAxisSetting = (ScaleSettingModel)chart.ScaleInfo.YAxisSetting;
+                var yAxisSetting = chart.ScaleInfo.YAxisSetting;
                 if (yAxisSetting.UseMark) {
                     yield return new FontText(
-                        (IReadonlyFont)yAxisSetting.Font,
+                        yAxisSetting.Font,
                         LabelCharacters);
                 }
             }

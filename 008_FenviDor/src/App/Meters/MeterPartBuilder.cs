@@ -27,7 +27,7 @@ namespace App.Meters
         {
             // Iterator body, so the mapping runs only when the sequence is enumerated, once per
             // enumeration.
-            yield return new Tuple<uint, StructBase>(1026u, (StructBase) MeterBuild.MeterMapping.ToTCmpMeter(_model, buildContext, offset));
+            yield return new Tuple<uint, StructBase>(1026u, MeterBuild.MeterMapping.ToTCmpMeter(_model, buildContext, offset));
         }
 
         private readonly object _model;

@@ -27,7 +27,7 @@ namespace App.Moves
         {
             // Deferred like any iterator: the command is created on enumeration, and again each
             // time the sequence is re-enumerated.
-            yield return new Tuple<uint, StructBase>(515u, (StructBase) MovePartBuilders.MovePartCompiler.CreateMoveCommand(_model, buildContext, offset));
+            yield return new Tuple<uint, StructBase>(515u, MovePartBuilders.MovePartCompiler.CreateMoveCommand(_model, buildContext, offset));
         }
 
         private readonly object _model;

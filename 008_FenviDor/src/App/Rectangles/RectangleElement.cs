@@ -29,7 +29,7 @@ namespace App.Rectangles
 			// null for its last argument.
 			yield return new System.Tuple<uint, StructBase>(
 				258u,
-				(StructBase)GraphicsConversionExtensions.CreateRectangleGraph(_target, buildContext, offset, null));
+				GraphicsConversionExtensions.CreateRectangleGraph(_target, buildContext, offset, null));
 		}
 	}
 }

@@ -31,7 +31,7 @@ namespace App.TrendCharts
         {
             // Yields exactly one record, type code 1793; the iterator body runs only when a caller
             // enumerates the result.
-            yield return new System.Tuple<uint, StructBase>(1793u, (StructBase)TrendChartHelper.BuildTrendData(_model, buildContext, offset));
+            yield return new System.Tuple<uint, StructBase>(1793u, TrendChartHelper.BuildTrendData(_model, buildContext, offset));
         }
     }
 }

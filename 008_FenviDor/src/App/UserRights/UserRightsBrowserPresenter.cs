@@ -32,7 +32,7 @@ namespace App.UserRights
         {
             // Yields exactly one record, type code 1540, placed at the given offset; nothing runs
             // until the sequence is enumerated.
-            yield return new System.Tuple<uint, StructBase>(1540u, (StructBase)UserRightsBrowserMapper.BuildUserRightsList(_model, buildContext, offset));
+            yield return new System.Tuple<uint, StructBase>(1540u, UserRightsBrowserMapper.BuildUserRightsList(_model, buildContext, offset));
         }
     }
 }

@@ -19,14 +19,14 @@ namespace App.LanguageText.Converters
             // Entries follow the order of the configured languages, one per language, so indexes
             // match across items. If a state has several texts for one language, only the first is
             // used.
-            foreach (var o in (from conf in ((HmiServiceContainer) ((IBuildContext) b).Services)
+            foreach (var o in (from conf in ((IBuildContext) b).Services
                     .LanguageService().Languages
                 let tj = obj.LanguageTextInfos.FirstOrDefault(t => t.LanguageSN == conf.Id)
                 select tj))
             {
                 // A language with no text still gets an empty string, which keeps the table's
                 // positions aligned.
-                f._lang.References.Add(o == null ? new TLangStr() {_str = string.Empty} : TextStructBuilder.ToLangStr(o.LanguageText, ((HmiServiceContainer) ((IBuildContext) b).Services).TextLibraryContext()));
+                f._lang.References.Add(o == null ? new TLangStr() {_str = string.Empty} : TextStructBuilder.ToLangStr(o.LanguageText, ((IBuildContext) b).Services.TextLibraryContext()));
             }
 
             return f;

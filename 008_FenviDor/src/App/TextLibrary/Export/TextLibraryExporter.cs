@@ -19,8 +19,7 @@ namespace App.TextLibrary.Export
                 orderby t.LanguageId
                 select t)
             {
-                // The text is cast to string before conversion.
-                b._lang.References.Add(TextStructBuilder.ToLangStr((string) f.Text, reCoderService));
+                b._lang.References.Add(TextStructBuilder.ToLangStr(f.Text, reCoderService));
             }
 
             return b;

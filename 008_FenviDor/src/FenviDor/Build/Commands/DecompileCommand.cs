@@ -24,10 +24,10 @@ namespace FenviDor.Build.Commands
 
 		public void Execute(object parameter)
 		{
-			FsProject currentProject = (FsProject)FsProjectService.CurrentProject;
+			FsProject currentProject = FsProjectService.CurrentProject;
 			if (!ProcessChecker.IsProcessExsits("ValneNix", Fs.StringParser.Parse("${res:CloseToolsBeforeOperation}")))
 			{
-				IDecompileOperation requiredService = ((ServiceProviderBase)((IHmiProject)currentProject.ProjectContext).Services).GetRequiredService<IDecompileOperation>(null);
+				IDecompileOperation requiredService = currentProject.ProjectContext.Services.GetRequiredService<IDecompileOperation>(null);
 				requiredService.Decompile();
 			}
 		}
@@ -39,7 +39,7 @@ namespace FenviDor.Build.Commands
 			{
 				return false;
 			}
-			IDecompileOperation requiredService = ((ServiceProviderBase)currentProject.Services).GetRequiredService<IDecompileOperation>(null);
+			IDecompileOperation requiredService = currentProject.Services.GetRequiredService<IDecompileOperation>(null);
 			return !requiredService.IsDecompiling;
 		}
 	}

@@ -28,8 +28,8 @@ namespace FenviDor.Build.Commands
 
 		public void Execute(object parameter)
 		{
-			FsProject currentProject = (FsProject)FsProjectService.CurrentProject;
-			ISimulateOperation requiredService = ((ServiceProviderBase)((IHmiProject)currentProject.ProjectContext).Services).GetRequiredService<ISimulateOperation>(null);
+			FsProject currentProject = FsProjectService.CurrentProject;
+			ISimulateOperation requiredService = currentProject.ProjectContext.Services.GetRequiredService<ISimulateOperation>(null);
 			HmiWindowHelper.isBuildTask = true;
 			FsProjectService.SaveCurrentProject();
 			// IsOnLine is cleared before Simulate so the simulation runs offline.
@@ -43,7 +43,7 @@ namespace FenviDor.Build.Commands
 			if (currentProject != null)
 			{
 				// Only a running simulation disables this; builds and downloads do not.
-				return !((ServiceProviderBase)currentProject.Services).GetRequiredService<ISimulateOperation>(null).IsSimulating;
+				return !currentProject.Services.GetRequiredService<ISimulateOperation>(null).IsSimulating;
 			}
 			return false;
 		}
