@@ -42,7 +42,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 // Clears bits 8 to 21 before placing the radius there, so an earlier radius cannot
                 // mix with the new one; the radius value is trusted to fit those bits.
                 prm._flag &= 0xFFC000FFu;
-                prm._flag |= (uint) MediaHelper.GetRadius(element);
+                prm._flag |= MediaHelper.GetRadius(element);
             }
 
             if (ShapeArrow.GetUseArrow(element))
@@ -50,7 +50,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 // Clears bits 21 to 26 before OR-ing in the arrow style, so the arrow bits are
                 // replaced rather than merged.
                 prm._flag &= 0xF81FFFFFu;
-                prm._flag |= (uint) MediaHelper.GetArrowStyle(element);
+                prm._flag |= MediaHelper.GetArrowStyle(element);
             }
 
             // Rotation is set unconditionally, so a default rotation still reaches the native
