@@ -77,7 +77,7 @@ namespace Torvoto.Obdetor.Commons.Windows
             {
                 return null;
             }
-            var parentDependencyObject = parent as DependencyObject;
+            var parentDependencyObject = parent;
             if (filter(parentDependencyObject))
             {
                 return parentDependencyObject;

@@ -39,7 +39,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
             // selection is laid out, so scrolling at once could target a row with no container
             // yet.
             grid.Dispatcher.BeginInvoke(
-                (Action) (() =>
+                () =>
                               {
                                   grid.UpdateLayout();
                                   // Selection can be cleared between the post and the callback, so
@@ -58,7 +58,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
                                   {
                                       (grid as DataGrid).ScrollIntoView(grid.SelectedItem);
                                   }
-                              }));
+                              });
         }
     }
 }
