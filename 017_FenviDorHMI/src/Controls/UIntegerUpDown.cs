@@ -41,8 +41,8 @@ namespace FenviDor.Hmi.Controls
         /// </summary>
         protected override UInt IncrementValue(UInt value, UInt increment)
         {
-            // The cast truncates, so a sum past MaxValue wraps around, e.g. MaxValue + 1 gives 0.
-            return (UInt)(value + increment);
+            // Unsigned addition wraps past MaxValue, e.g. MaxValue + 1 gives 0.
+            return value + increment;
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Controls
         protected override UInt DecrementValue(UInt value, UInt increment)
         {
             // Wraps below zero: 0 - 1 gives UInt32.MaxValue.
-            return (UInt)(value - increment);
+            return value - increment;
         }
         #endregion
     }

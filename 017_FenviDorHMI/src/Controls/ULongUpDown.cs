@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Controls
         protected override UInt IncrementValue(UInt value, UInt increment)
         {
             // Unsigned addition wraps past MaxValue, e.g. MaxValue + 1 gives 0.
-            return (UInt)(value + increment);
+            return value + increment;
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace FenviDor.Hmi.Controls
         protected override UInt DecrementValue(UInt value, UInt increment)
         {
             // Wraps below zero: 0 - 1 gives UInt64.MaxValue.
-            return (UInt)(value - increment);
+            return value - increment;
         }
         #endregion
     }

@@ -30,7 +30,7 @@ namespace FenviDor.Hmi.Components.Common.LocalizedLanguage
             {
                 if (localizedTextsViewModel != null)
                 {
-                    Caliburn.Micro.View.ExecuteOnLoad((FrameworkElement)this, (sender, e)=>
+                    Caliburn.Micro.View.ExecuteOnLoad(this, (sender, e)=>
                     {
                         localizedTextsViewModel.TextLibrarySelectorView.Locate(locatingContext, token, errorCallback);
                     });

@@ -109,24 +109,24 @@ namespace FenviDor.Hmi.Components.Parts.VNCClientPart
         {
             base.OnInitialize();
             StartAddressView = _resolver.Resolve<SmartAddressViewModel>();
-            ((ScreenWithModelBase<NewAddressInfo>)StartAddressView).Model = Model.StartAddress;
+            StartAddressView.Model = Model.StartAddress;
             StartAddressView.IsDataTypeVisibility = false;
             ActivateItem(StartAddressView);
 
             IpAddressInputView = _resolver.Resolve<SmartAddressViewModel>();
-            ((ScreenWithModelBase<NewAddressInfo>)IpAddressInputView).Model = Model.IPAddress;
+            IpAddressInputView.Model = Model.IPAddress;
             IpAddressInputView.IsDataTypeVisibility = false;
             ActivateItem(IpAddressInputView);
 
             PortAddressView = _resolver.Resolve<SmartAddressViewModel>();
-            ((ScreenWithModelBase<NewAddressInfo>)PortAddressView).Model = Model.PortAddress;
+            PortAddressView.Model = Model.PortAddress;
             // Only the port view shows its data type, since the other three addresses have their
             // data type locked in the model.
             PortAddressView.IsDataTypeVisibility = true;
             ActivateItem(PortAddressView);
             
             PasswordAddressView = _resolver.Resolve<SmartAddressViewModel>();
-            ((ScreenWithModelBase<NewAddressInfo>)PasswordAddressView).Model = Model.PasswordAddress;
+            PasswordAddressView.Model = Model.PasswordAddress;
             PasswordAddressView.IsDataTypeVisibility = false;
             ActivateItem(PasswordAddressView);
             

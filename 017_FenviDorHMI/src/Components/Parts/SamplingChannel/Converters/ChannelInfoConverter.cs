@@ -69,7 +69,7 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel.Converters
             switch (returnField)
             {
                 case "Address":
-                    return ((IAddress)channelItem.Address).Abbreviation;
+                    return channelItem.Address.Abbreviation;
                 case "Type":
                     return DataTypeCollection.GetDataTypeName(channelItem.ChannelType);
                 case "WordCount":
