@@ -37,7 +37,7 @@ namespace FenviDor.HMI.Controls
             {
                 // Progress is pushed to complete before disposing, so the dialog closes at full.
                 AddressLabelService.OpenLibWaitDialog.Progress = 1;
-                ((IDisposable)AddressLabelService.OpenLibWaitDialog).Dispose();
+                AddressLabelService.OpenLibWaitDialog.Dispose();
             }
         }
     }

@@ -39,7 +39,7 @@ namespace FenviDor.HMI.Controls.Converters
 
                         // The depth is the length of the offset vector. For example, X=3 and Y=4
                         // gives a depth of 5.
-                        ret.ShadowDepth = System.Math.Sqrt((double)(directionXPos * directionXPos + directionYPos * directionYPos));
+                        ret.ShadowDepth = System.Math.Sqrt(directionXPos * directionXPos + directionYPos * directionYPos);
                         // Y is negated because screen Y grows downward while the angle is
                         // counter-clockwise. For example, X=1 and Y=1 gives -45 degrees.
                         ret.Direction = System.Math.Atan2((double)(-1 * directionYPos), (double)(directionXPos)) * 180 / System.Math.PI;

@@ -15,7 +15,7 @@ namespace FenviDor.HMI.Controls.Converters.Address
         {
             // A value that is not an IRegister, including null, gives 0, so the bound collapses to
             // zero.
-            return (uint)(value is IRegister ? ((IRegister)value).MaxAddress : 0);
+            return value is IRegister ? ((IRegister)value).MaxAddress : 0;
         }
 
         /// <summary>

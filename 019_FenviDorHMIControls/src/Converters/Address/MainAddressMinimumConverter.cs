@@ -14,7 +14,7 @@ namespace FenviDor.HMI.Controls.Converters.Address
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // A value that is not an IRegister, including null, gives 0 as the minimum.
-            return (uint)(value is IRegister ? ((IRegister)value).MinAddress : 0);
+            return value is IRegister ? ((IRegister)value).MinAddress : 0;
         }
 
         /// <summary>

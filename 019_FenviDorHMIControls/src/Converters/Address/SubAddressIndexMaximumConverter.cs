@@ -15,7 +15,7 @@ namespace FenviDor.HMI.Controls.Converters.Address
         {
             // A value that is not an IRegister, including null, gives 0, which also hides a
             // missing register.
-            return (uint)(value is IRegister ? ((IRegister)value).SubIndexMax : 0);
+            return value is IRegister ? ((IRegister)value).SubIndexMax : 0;
         }
 
         /// <summary>

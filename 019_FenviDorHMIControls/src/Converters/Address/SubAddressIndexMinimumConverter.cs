@@ -14,7 +14,7 @@ namespace FenviDor.HMI.Controls.Converters.Address
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // A value that is not an IRegister, including null, gives a minimum of 0.
-            return (uint)(value is IRegister ? ((IRegister)value).SubIndexMin : 0);
+            return value is IRegister ? ((IRegister)value).SubIndexMin : 0;
         }
 
         /// <summary>
