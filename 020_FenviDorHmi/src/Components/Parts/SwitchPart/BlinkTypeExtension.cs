@@ -19,7 +19,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 			case BlinkType.Picture:
 				return FenviDor.Components.Parts.SwitchPart.BlinkTypeDto.Picture;
 			}
-			throw new System.InvalidCastException("unknown type:" + ((object)blinkType).GetType()?.ToString() + "." + blinkType.ToString());
+			throw new System.InvalidCastException("unknown type:" + blinkType.GetType()?.ToString() + "." + blinkType.ToString());
 		}
 		/// <summary>
 		/// Unknown stored blink values throw rather than falling back to None.
@@ -35,7 +35,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 			case FenviDor.Components.Parts.SwitchPart.BlinkTypeDto.Picture:
 				return BlinkType.Picture;
 			}
-			throw new System.InvalidCastException("unknown type:" + ((object)blinkTypeDto).GetType()?.ToString() + "." + blinkTypeDto.ToString());
+			throw new System.InvalidCastException("unknown type:" + blinkTypeDto.GetType()?.ToString() + "." + blinkTypeDto.ToString());
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case InvalidInputActions.KeepCurrentState:
                 return FenviDor.Components.Parts.SwitchPart.InvalidInputActionsDto.KeepCurrentState;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)invalidInputActions).GetType()?.ToString() + "." + invalidInputActions.ToString());
+            throw new System.InvalidCastException("unknown type:" + invalidInputActions.GetType()?.ToString() + "." + invalidInputActions.ToString());
         }
         /// <summary>
         /// Inverse mapping; a stored value outside the two cases throws instead of choosing one of
@@ -34,7 +34,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case FenviDor.Components.Parts.SwitchPart.InvalidInputActionsDto.KeepCurrentState:
                 return InvalidInputActions.KeepCurrentState;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)invalidInputActionsDto).GetType()?.ToString() + "." + invalidInputActionsDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + invalidInputActionsDto.GetType()?.ToString() + "." + invalidInputActionsDto.ToString());
         }
     }
 }

@@ -19,7 +19,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case SwitchBitwiseMode.Subtract:
                 return FenviDor.Components.Parts.SwitchPart.SwitchBitwiseModeDto.Subtract;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchBitwiseMode).GetType()?.ToString() + "." + switchBitwiseMode.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchBitwiseMode.GetType()?.ToString() + "." + switchBitwiseMode.ToString());
         }
         /// <summary>
         /// A stored value outside Add and Subtract throws rather than defaulting to one of them.
@@ -33,7 +33,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case FenviDor.Components.Parts.SwitchPart.SwitchBitwiseModeDto.Subtract:
                 return SwitchBitwiseMode.Subtract;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchBitwiseModeDto).GetType()?.ToString() + "." + switchBitwiseModeDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchBitwiseModeDto.GetType()?.ToString() + "." + switchBitwiseModeDto.ToString());
         }
     }
 }

@@ -35,7 +35,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 			}
 			// The message shows the enum type and value, numeric when undefined, to identify the
 			// value that failed.
-			throw new System.InvalidCastException("unknown type:" + ((object)switchCursorDirection).GetType()?.ToString() + "." + switchCursorDirection.ToString());
+			throw new System.InvalidCastException("unknown type:" + switchCursorDirection.GetType()?.ToString() + "." + switchCursorDirection.ToString());
 		}
 		/// <summary>
 		/// Inverse of ToDto; stored directions outside the eight cases throw InvalidCastException.
@@ -61,7 +61,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 			case FenviDor.Components.Parts.SwitchPart.SwitchCursorDirectionDto.Last:
 				return SwitchCursorDirection.Last;
 			}
-			throw new System.InvalidCastException("unknown type:" + ((object)switchCursorDirectionDto).GetType()?.ToString() + "." + switchCursorDirectionDto.ToString());
+			throw new System.InvalidCastException("unknown type:" + switchCursorDirectionDto.GetType()?.ToString() + "." + switchCursorDirectionDto.ToString());
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case SwitchDataTransferDataType.Bit:
                 return FenviDor.Components.Parts.SwitchPart.SwitchDataTransferDataTypeDto.Bit;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchDataTransferDataType).GetType()?.ToString() + "." + switchDataTransferDataType.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchDataTransferDataType.GetType()?.ToString() + "." + switchDataTransferDataType.ToString());
         }
         /// <summary>
         /// Stored values outside Word and Bit fail to load with InvalidCastException.
@@ -33,7 +33,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case FenviDor.Components.Parts.SwitchPart.SwitchDataTransferDataTypeDto.Bit:
                 return SwitchDataTransferDataType.Bit;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchDataTransferDataTypeDto).GetType()?.ToString() + "." + switchDataTransferDataTypeDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchDataTransferDataTypeDto.GetType()?.ToString() + "." + switchDataTransferDataTypeDto.ToString());
         }
     }
 }

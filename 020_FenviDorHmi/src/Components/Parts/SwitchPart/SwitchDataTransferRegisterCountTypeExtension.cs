@@ -19,7 +19,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case SwitchDataTransferRegisterCountType.Const:
                 return FenviDor.Components.Parts.SwitchPart.SwitchDataTransferRegisterCountTypeDto.Const;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchDataTransferRegisterCountType).GetType()?.ToString() + "." + switchDataTransferRegisterCountType.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchDataTransferRegisterCountType.GetType()?.ToString() + "." + switchDataTransferRegisterCountType.ToString());
         }
         /// <summary>
         /// Stored values outside the two kinds throw InvalidCastException on load.
@@ -33,7 +33,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case FenviDor.Components.Parts.SwitchPart.SwitchDataTransferRegisterCountTypeDto.Const:
                 return SwitchDataTransferRegisterCountType.Const;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchDataTransferRegisterCountTypeDto).GetType()?.ToString() + "." + switchDataTransferRegisterCountTypeDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchDataTransferRegisterCountTypeDto.GetType()?.ToString() + "." + switchDataTransferRegisterCountTypeDto.ToString());
         }
     }
 }

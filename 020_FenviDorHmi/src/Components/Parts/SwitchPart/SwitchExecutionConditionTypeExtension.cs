@@ -21,7 +21,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case SwitchExecutionConditionType.RegisterTrigger:
                 return FenviDor.Components.Parts.SwitchPart.SwitchExecutionConditionTypeDto.RegisterTrigger;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchExecutionConditionType).GetType()?.ToString() + "." + switchExecutionConditionType.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchExecutionConditionType.GetType()?.ToString() + "." + switchExecutionConditionType.ToString());
         }
         /// <summary>
         /// Stored values other than the two known kinds throw InvalidCastException.
@@ -35,7 +35,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case FenviDor.Components.Parts.SwitchPart.SwitchExecutionConditionTypeDto.RegisterTrigger:
                 return SwitchExecutionConditionType.RegisterTrigger;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchExecutionConditionTypeDto).GetType()?.ToString() + "." + switchExecutionConditionTypeDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchExecutionConditionTypeDto.GetType()?.ToString() + "." + switchExecutionConditionTypeDto.ToString());
         }
     }
 }

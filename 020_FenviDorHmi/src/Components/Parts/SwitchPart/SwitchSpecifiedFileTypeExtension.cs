@@ -25,7 +25,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
                 return FenviDor.Components.Parts.SwitchPart.SwitchSpecifiedFileTypeDto.HMI;
             }
             // Any value outside the four locations throws InvalidCastException.
-            throw new System.InvalidCastException("unknown type:" + ((object)switchSpecifiedFileType).GetType()?.ToString() + "." + switchSpecifiedFileType.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchSpecifiedFileType.GetType()?.ToString() + "." + switchSpecifiedFileType.ToString());
         }
         /// <summary>
         /// Stored locations outside USB1, USB2, SD and HMI throw on load.
@@ -43,7 +43,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             case FenviDor.Components.Parts.SwitchPart.SwitchSpecifiedFileTypeDto.HMI:
                 return SwitchSpecifiedFileType.HMI;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)switchSpecifiedFileTypeDto).GetType()?.ToString() + "." + switchSpecifiedFileTypeDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + switchSpecifiedFileTypeDto.GetType()?.ToString() + "." + switchSpecifiedFileTypeDto.ToString());
         }
     }
 }

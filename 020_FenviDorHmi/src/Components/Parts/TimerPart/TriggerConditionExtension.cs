@@ -29,7 +29,7 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart
             }
             // The message carries the enum type name and the value; an undefined value prints as
             // its number, so the message shows what was passed.
-            throw new System.InvalidCastException("unknown type:" + ((object)triggerCondition).GetType()?.ToString() + "." + triggerCondition.ToString());
+            throw new System.InvalidCastException("unknown type:" + triggerCondition.GetType()?.ToString() + "." + triggerCondition.ToString());
         }
         /// <summary>
         /// Inverse of ToDto; stored data holding a number no case covers fails here instead of
@@ -50,7 +50,7 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart
             case FenviDor.Components.Parts.TimerPart.TriggerConditionDto.WindowsClosed:
                 return TriggerCondition.WindowsClosed;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)triggerConditionDto).GetType()?.ToString() + "." + triggerConditionDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + triggerConditionDto.GetType()?.ToString() + "." + triggerConditionDto.ToString());
         }
     }
 }

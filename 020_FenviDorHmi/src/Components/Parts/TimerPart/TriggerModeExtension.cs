@@ -22,7 +22,7 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart
             case TriggerMode.OnOff:
                 return FenviDor.Components.Parts.TimerPart.TriggerModeDto.OnOff;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)triggerMode).GetType()?.ToString() + "." + triggerMode.ToString());
+            throw new System.InvalidCastException("unknown type:" + triggerMode.GetType()?.ToString() + "." + triggerMode.ToString());
         }
         /// <summary>
         /// Rejects stored values outside the three known modes with InvalidCastException.
@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart
             case FenviDor.Components.Parts.TimerPart.TriggerModeDto.OnOff:
                 return TriggerMode.OnOff;
             }
-            throw new System.InvalidCastException("unknown type:" + ((object)triggerModeDto).GetType()?.ToString() + "." + triggerModeDto.ToString());
+            throw new System.InvalidCastException("unknown type:" + triggerModeDto.GetType()?.ToString() + "." + triggerModeDto.ToString());
         }
     }
 }
