@@ -48,8 +48,7 @@ namespace FenviDor.Components.Converter
 
             // Get Text Item Status Language Text
             var itemLangText = language == null ? itemStatus.LanguageTextInfos.FirstOrDefault() : itemStatus.LanguageTextInfos.FirstOrDefault(x => x.LanguageSN==language);
-            // The cast to object lets UnsetValue and the string share one return type.
-            return itemLangText == null ? (object)DependencyProperty.UnsetValue : itemLangText.LanguageText;
+            return itemLangText == null ? DependencyProperty.UnsetValue : itemLangText.LanguageText;
         }
 
         /// <summary>

@@ -55,7 +55,7 @@ namespace FenviDor.Components.Parts.GCodeEditorPart
 
       var ignoreids= AddressHelper.NeedIgnoredDevice();
       var proj = HmiServices.ProjectService.CurrentProject.Services;
-      var v = ((IReadonlyDeviceService)proj.DeviceService).Devices;
+      var v = proj.DeviceService.Devices;
       // Only devices that VariableTagManager reports as Codesys are offered as the target
       // controller.
       foreach (var item in proj.DeviceService.GetDeviceItemsForAddress())

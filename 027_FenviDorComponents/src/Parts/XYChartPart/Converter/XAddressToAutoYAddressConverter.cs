@@ -21,7 +21,7 @@ namespace FenviDor.Components.Parts.XYChartPart.Converter
 			if (!(value is AddressInfo))
                 throw new ArgumentNullException("XAddress is Null Reference");
 
-            return XAdress.GetRegAbbreviation((uint)1);
+            return XAdress.GetRegAbbreviation(1);
 		}
 
 		public object ConvertBack(object value, Type targetType,

@@ -55,7 +55,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
         {
             int k = 0;
             var textbox = sender as TextBox;
-            string s = (string)textbox.Text;
+            string s = textbox.Text;
             for (int i = 0; i < s.Length; i++)
             {
                 if (s[i] == '.')
