@@ -21,7 +21,7 @@ namespace Torvoto.Controls
         public static readonly DependencyProperty CommandProperty =
             DependencyProperty.Register("Command",
             typeof(ICommand), typeof(ComboBoxWithCommand),
-            new PropertyMetadata((ICommand)null, new PropertyChangedCallback(CommandChanged)));
+            new PropertyMetadata(null, new PropertyChangedCallback(CommandChanged)));
         /// <summary>
         /// 命令的指向对戏
         /// </summary>
