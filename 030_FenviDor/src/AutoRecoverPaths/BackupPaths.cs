@@ -25,8 +25,8 @@ namespace AutoRecoverPaths
 			AutoRecoverDirectoryName = "AutoRecover";
 			BackupDirectoryName = "Backup Projects";
 			// Both roots are fixed once, when the type is first used.
-			ConfigAutoRecoverRoot = Path.Combine((String) (PathName) PathManager.ConfigDirectory, AutoRecoverDirectoryName);
-			DocumentBackupRoot = Path.Combine((String) (PathName) PathManager.DocumentDirectory, BackupDirectoryName);
+			ConfigAutoRecoverRoot = Path.Combine((String) PathManager.ConfigDirectory, AutoRecoverDirectoryName);
+			DocumentBackupRoot = Path.Combine((String) PathManager.DocumentDirectory, BackupDirectoryName);
 		}
 
 		public static String GetAutoRecoverPath(Object a)

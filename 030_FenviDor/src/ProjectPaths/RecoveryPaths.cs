@@ -25,9 +25,9 @@ namespace ProjectPaths
 
             // Recovery data lives under the config directory, while user-visible backups go under
             // the documents directory.
-            AutoRecoverDirectory = Path.Combine((string) (Torvoto.PathName) FenviDor.PathManager.ConfigDirectory,
+            AutoRecoverDirectory = Path.Combine((string) FenviDor.PathManager.ConfigDirectory,
                 (string) AutoRecoverPath);
-            BackupDirectory = Path.Combine((string) (Torvoto.PathName) FenviDor.PathManager.DocumentDirectory,
+            BackupDirectory = Path.Combine((string) FenviDor.PathManager.DocumentDirectory,
                 (string) BackUpPath);
         }
 

@@ -35,9 +35,9 @@ namespace FenviDor.Hmi.SearchAndReplace
     }
     public override bool Equals(object obj)
     {
-      if (ReferenceEquals((object) null, obj))
+      if (ReferenceEquals(null, obj))
         return false;
-      if (ReferenceEquals((object) this, obj))
+      if (ReferenceEquals(this, obj))
         return true;
       // Exact type match, so an instance of a subclass never equals a base instance here.
       if (obj.GetType() != this.GetType())

@@ -27,7 +27,7 @@ namespace FenviDor.Hmi.SplashScreen {
 				// The service is built from FsProjectService.CurrentProject, not from o.Project,
 				// so it relies on the current project already being the one just loaded when this
 				// event fires.
-				var service = new SplashScreenService((FsProject)FsProjectService.CurrentProject);
+				var service = new SplashScreenService(FsProjectService.CurrentProject);
 				// Runs on every load, so each loaded project gets its own service instance.
 				o.Project.Services.AddService(typeof(ISplashScreenService), service);
 			};

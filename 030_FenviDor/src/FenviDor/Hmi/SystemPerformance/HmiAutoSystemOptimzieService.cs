@@ -151,7 +151,7 @@ namespace FenviDor.Hmi.SystemPerformance
                 return false;
             }
 
-            IProgressMonitor status = (IProgressMonitor)Fs.AsynchronousWaitDialog.ShowWaitDialog(Fs.StringParser.Parse(Mess));
+            IProgressMonitor status = Fs.AsynchronousWaitDialog.ShowWaitDialog(Fs.StringParser.Parse(Mess));
             try
             {
                 status.Progress = double.NaN;
