@@ -144,7 +144,7 @@ namespace FenviDor.DBModel
         {
             // The clone keeps the same Id, so the copy and the original cannot be told apart by
             // id. The clone is always a plain VariableTagNodeInfo, never a derived type.
-            var copy = new VariableTagNodeInfo
+            return new VariableTagNodeInfo
             {
                 Id = Id,
                 ParentId = ParentId,
@@ -162,7 +162,6 @@ namespace FenviDor.DBModel
                 Comments = Comments,
                 IsLeafNode = IsLeafNode,
             };
-            return copy;
         }
 
 
