@@ -131,7 +131,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Converters
 				return GetValueText( value, resMan, suffix );
 			}
 			var lValue = System.Convert.ToUInt32( value );
-			var x = ( from flagValue in Enum.GetValues( value.GetType() ).Cast<object>()
+			return ( from flagValue in Enum.GetValues( value.GetType() ).Cast<object>()
 				select new
 					{
 						flagValue,
@@ -143,7 +143,6 @@ namespace Torvoto.Obdetor.Commons.Windows.Converters
 				select GetValueText( c.flagValue, resMan, suffix ) ).Aggregate( (string)null,
 				( current, valueText )
 				=> current == null ? valueText : string.Format( "{0}, {1}", current, valueText ) );
-			return x;
 		}
 
 		public override object ProvideValue( IServiceProvider serviceProvider )
