@@ -10,7 +10,7 @@ namespace FenviDor.Hmi.Common
         /// </summary>
         public static SaveFileDialog SaveFileDialog(string fileName, string defaultExt, string filter, bool overwritePrompt = true)
         {
-            var sfd = new SaveFileDialog
+            return new SaveFileDialog
             {
                 FileName = fileName,
                 DefaultExt = defaultExt,
@@ -19,8 +19,6 @@ namespace FenviDor.Hmi.Common
                 OverwritePrompt = overwritePrompt,
                 CheckPathExists = true
             };
-
-            return sfd;
         }
 
 
@@ -29,14 +27,13 @@ namespace FenviDor.Hmi.Common
         /// </summary>
         public static OpenFileDialog OpenFileDialog(string defaultExt,string filter)
         {
-            var ofd = new OpenFileDialog
+            return new OpenFileDialog
             {
                 DefaultExt = defaultExt,
                 AddExtension = true,
                 Filter = filter,
                 CheckPathExists = true
             };
-            return ofd;
         }
     }
 }

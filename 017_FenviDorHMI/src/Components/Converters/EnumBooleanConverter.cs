@@ -48,8 +48,7 @@ namespace FenviDor.Hmi.Components.Converters
             // member.
             if ((bool)value == true)
             {
-                var result = Enum.Parse(targetType, parameterValue);
-                return result;
+                return Enum.Parse(targetType, parameterValue);
             }
             else
             {

@@ -84,8 +84,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
         {
             // The address is not checked for null here, unlike AddressInfoToNewAddressInfo.
             var dto = AddressToNewAddressDto.AddressInfoToAddressDto(addressInfo);
-            var data = new AddressData(dto);
-            return data;
+            return new AddressData(dto);
         }
     }
 }
