@@ -94,9 +94,8 @@ namespace FenviDor.Components.Parts.HelpToolsPart
             XName xname = XNamespace.Get("http://schemas.torvoto.com/xaml/presentation") + ViewType.Name;
             // Declares the fsSharps prefix and the WPF default namespace on the element so the
             // node parses as XAML on its own.
-            XElement xElement = new XElement(xname, new XAttribute(XNamespace.Xmlns + "fsSharps",
+            return new XElement(xname, new XAttribute(XNamespace.Xmlns + "fsSharps",
                 "http://schemas.torvoto.com/xaml/presentation"), new XAttribute("xmlns", xmlns.NamespaceName));
-            return xElement;
         }
 
         /// <summary>

@@ -121,8 +121,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 			
 			// Single throws unless exactly one item has that language id, for example when the
 			// language is already present.
-			var textModelItem = Items.Single(t => t.LanguageId == languageConfig.Id);
-			return textModelItem;
+			return Items.Single(t => t.LanguageId == languageConfig.Id);
 		}
 		
 		[NotNull]
