@@ -11,17 +11,17 @@ namespace ArrowStyles {
 			}
 			ArrowStyleType s = GetModelArrowStyle(a);
 			switch (s) {
-				case (ArrowStyleType)0:
+				case ArrowStyleType.CommonLeft:
 					return 1u;
-				case (ArrowStyleType)1:
+				case ArrowStyleType.CommonRight:
 					return 16u;
-				case (ArrowStyleType)2:
+				case ArrowStyleType.CommonBoth:
 					return 17u;
-				case (ArrowStyleType)3:
+				case ArrowStyleType.SolidLeft:
 					return 2u;
-				case (ArrowStyleType)4:
+				case ArrowStyleType.SolidRight:
 					return 32u;
-				case (ArrowStyleType)5:
+				case ArrowStyleType.SolidBoth:
 					return 34u;
 			}
 			throw new InvalidOperationException("未知的数据类型：" + s.ToString());
@@ -33,17 +33,17 @@ namespace ArrowStyles {
 			}
 			ArrowStyleType s = GetArrowStyle(a);
 			switch (s) {
-				case (ArrowStyleType)0:
+				case ArrowStyleType.CommonLeft:
 					return 4194304u;
-				case (ArrowStyleType)1:
+				case ArrowStyleType.CommonRight:
 					return 33554432u;
-				case (ArrowStyleType)2:
+				case ArrowStyleType.CommonBoth:
 					return 4194304u | 33554432u;
-				case (ArrowStyleType)3:
+				case ArrowStyleType.SolidLeft:
 					return 8388608u;
-				case (ArrowStyleType)4:
+				case ArrowStyleType.SolidRight:
 					return 67108864u;
-				case (ArrowStyleType)5:
+				case ArrowStyleType.SolidBoth:
 					return 8388608u | 67108864u;
 			}
 			throw new InvalidOperationException("未知的数据类型：" + s.ToString());
