@@ -20,7 +20,7 @@ namespace FenviDor.AddressBrowser
             _viewModel = new AddressBrowserViewModel();
             // The view comes from the view model's CreateView, which also hooks the view's events,
             // so the view model must exist first.
-            _view = ((ViewAware)_viewModel).GetView() as AddressBrowserView;
+            _view = _viewModel.GetView() as AddressBrowserView;
 
             // Without an open project there is nothing to bind or load, so the panel content is
             // hidden until ProjectLoaded fires.
