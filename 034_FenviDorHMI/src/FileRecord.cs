@@ -14,7 +14,7 @@ namespace FenviDor.HMI
     {
         public static string GetProjectDirectory()
         {
-            return (string)(Torvoto.PathName)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
+            return (string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
         }
 
         public static string GetProjectInfoName()
