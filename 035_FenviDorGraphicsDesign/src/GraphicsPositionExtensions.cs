@@ -8,7 +8,7 @@ namespace FenviDor.GraphicsDesign
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Windows.Rect GetBounds([Torvoto.Annotations.NotNullAttribute] this FenviDor.Hmi.Components.IReadonlyGraphicPosition graphicsPosition)
         {
-            if ((object)graphicsPosition == null)
+            if (graphicsPosition == null)
             {
                 throw new System.ArgumentNullException("graphicsPosition");
             }
@@ -20,7 +20,7 @@ namespace FenviDor.GraphicsDesign
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Windows.Size GetSize([Torvoto.Annotations.NotNullAttribute] this FenviDor.Hmi.Components.IReadonlyGraphicPosition graphicsPosition)
         {
-            if ((object)graphicsPosition == null)
+            if (graphicsPosition == null)
             {
                 throw new System.ArgumentNullException("graphicsPosition");
             }

@@ -19,7 +19,7 @@ namespace FenviDor.GraphicsDesign
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void SetId(System.Windows.DependencyObject obj, System.Guid value)
         {
-            obj.SetValue(IdProperty, (object)value);
+            obj.SetValue(IdProperty, value);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -31,7 +31,7 @@ namespace FenviDor.GraphicsDesign
         static GrapiscModelExtension()
         {
             // The metadata has no change callback, so setting an Id has no side effects.
-            IdProperty = System.Windows.DependencyProperty.RegisterAttached("Id", typeof(System.Guid), typeof(GrapiscModelExtension), new System.Windows.UIPropertyMetadata((System.Windows.PropertyChangedCallback)null));
+            IdProperty = System.Windows.DependencyProperty.RegisterAttached("Id", typeof(System.Guid), typeof(GrapiscModelExtension), new System.Windows.UIPropertyMetadata(null));
         }
     }
 }
