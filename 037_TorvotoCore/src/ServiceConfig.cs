@@ -50,7 +50,7 @@ namespace Torvoto.Core
 			{
 				ar.ReadByte();
 				ServiceName=ar.ReadString();
-				ServiceTypeName=(string)ar.ReadString(true);
+				ServiceTypeName=ar.ReadString(true);
 				MethodName=ar.ReadString();
 			}
 		}

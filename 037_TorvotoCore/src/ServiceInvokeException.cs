@@ -77,7 +77,7 @@ namespace Torvoto.Core
 		{
 			// These keys must match the ones GetObjectData writes, or deserialization cannot find
 			// the values.
-			this.ServiceName=(string)info.GetString("ServiceName");
+			this.ServiceName=info.GetString("ServiceName");
 			this.Parameters=(object[])info.GetValue("Parameters",typeof(object[]));
 		}
 		
