@@ -19,7 +19,7 @@ namespace FenviDor.HMI.Formula
         /// <returns></returns>
         public static string GetProjectDirectory()
         {
-            return (string)(PathName)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
+            return (string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
         }
 
         /// <summary>
