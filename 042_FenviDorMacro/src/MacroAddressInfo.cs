@@ -225,7 +225,7 @@ namespace FenviDor.Macro
                 if (address.Parent != null)
                 {
                     var parent = address.Parent as MacroAddressCollection;
-                    if (parent.IsNameExist((MacroAddressInfo) address))
+                    if (parent.IsNameExist(address))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:HMI_Macro_AddressStatementExist}"));
                     }

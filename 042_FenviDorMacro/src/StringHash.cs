@@ -11,7 +11,7 @@ namespace FenviDor.Macro
 
                 for (int i = 0; i < s.Length; i++)
                 {
-                    hashCode = ((char)s[i] ^ hashCode) * 16777619;
+                    hashCode = (s[i] ^ hashCode) * 16777619;
                 }
             }
             return hashCode;
