@@ -17,7 +17,7 @@ namespace FenviDor.Build.Common
             {
                 throw new ArgumentNullException("fieldItem");
             }
-            ((ICollection<ISearchInfo>) fieldItem.SearchInfos).Add(new SearchInfo<uint>(SearchType.Gallery,
+            fieldItem.SearchInfos.Add(new SearchInfo<uint>(SearchType.Gallery,
                                                                                         fieldItem.Value));
         }
 
@@ -27,7 +27,7 @@ namespace FenviDor.Build.Common
             {
                 throw new ArgumentNullException("fieldItem");
             }
-            ((ICollection<ISearchInfo>) fieldItem.SearchInfos).Add(new SearchInfo<uint>(SearchType.Pic,
+            fieldItem.SearchInfos.Add(new SearchInfo<uint>(SearchType.Pic,
                                                                                         fieldItem.Value));
         }
 
@@ -41,7 +41,7 @@ namespace FenviDor.Build.Common
             {
                 throw new ArgumentNullException("fieldItem");
             }
-            ((ICollection<ISearchInfo>) fieldItem.SearchInfos).Add(new SearchInfo<uint>(SearchType.Audio,
+            fieldItem.SearchInfos.Add(new SearchInfo<uint>(SearchType.Audio,
                                                                                         fieldItem.Value));
         }
 
@@ -57,7 +57,7 @@ namespace FenviDor.Build.Common
             {
                 return;
             }
-            ((ICollection<ISearchInfo>) fieldItem.SearchInfos).Add(new SearchInfo<uint>(SearchType.Text,
+            fieldItem.SearchInfos.Add(new SearchInfo<uint>(SearchType.Text,
                                                                                         fieldItem.Value));
         }
 
@@ -70,7 +70,7 @@ namespace FenviDor.Build.Common
             {
                 throw new ArgumentNullException("fieldItem");
             }
-            ((ICollection<ISearchInfo>) fieldItem.SearchInfos).Add(new SearchInfo<uint>(SearchType.Address,
+            fieldItem.SearchInfos.Add(new SearchInfo<uint>(SearchType.Address,
                                                                                         fieldItem.Value));
         }
     }
