@@ -17,18 +17,18 @@ internal class DataBlockBinder
 
 	public DataBlockBinder(FenviDor.GraphicsDesigner.Presentation.Shapes.DataBlock view, FenviDor.Components.Parts.DataBlockPart.DataBlockInfo model)
 	{
-		if ((object) view == null)
+		if (view == null)
 		{
 			throw new ArgumentNullException("view");
 		}
-		if ((object) model == null)
+		if (model == null)
 		{
 			throw new ArgumentNullException("model");
 		}
 		this._view = view;
 		this._model = model;
-(view as FrameworkElement).Style = (view as FrameworkElement).FindResource(BinderResources.DataBlockStyleKey) as Style;
-(view as FrameworkElement).DataContext = model;
+view.Style = view.FindResource(BinderResources.DataBlockStyleKey) as Style;
+view.DataContext = model;
 	}
 }
 }

@@ -41,7 +41,7 @@ namespace DesignerGestures
                 throw new ArgumentNullException("clickedOn");
             // Mouse positions for click-or-drag detection are measured relative to the design
             // panel.
-            this.positionRelativeTo = (IInputElement)clickedOn.Services.DesignPanel;
+            this.positionRelativeTo = clickedOn.Services.DesignPanel;
             this._clickedOn = clickedOn;
             this._showSetting = showSetting;
             this._showAroundBox = showAroundBox;
@@ -89,7 +89,7 @@ namespace DesignerGestures
         {
             if (!_showAroundBox)
                 return;
-            var group = (DesignItem)GroupElementsCommand.FindGroupAncestor(_clickedOn);
+            var group = GroupElementsCommand.FindGroupAncestor(_clickedOn);
             var services = designPanel.Context.Services;
             // The clicked item joins the group selection only when its group ancestor is already
             // selected.

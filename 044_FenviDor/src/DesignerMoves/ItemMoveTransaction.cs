@@ -29,7 +29,7 @@ namespace DesignerMoves {
             get { return this.itemsToMove.First().Context; }
         }
         private IRectangleGesture draggingService {
-            get { return (IRectangleGesture)ServiceContainerExtension.GetPropertyService(this.Context.Services); }
+            get { return ServiceContainerExtension.GetPropertyService(this.Context.Services); }
         }
 
 		public ItemMoveTransaction(ICollection<DesignItem> itemsToMove) {

@@ -23,7 +23,7 @@ namespace DiskCurveExtensions
         /// </summary>
         protected override IResizeOperation CreateResizeOperation()
         {
-            var designItem = (DesignItem)ExtendedItem;
+            var designItem = ExtendedItem;
             
             return new RestrictedResizeOperation(designItem);
         }

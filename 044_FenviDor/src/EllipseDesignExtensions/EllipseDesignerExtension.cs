@@ -18,7 +18,7 @@ namespace EllipseDesignExtensions
         #region exactly first
         protected override IIndexedResizeOperation CreateEditOperation()
         {
-            return new EllipseArcHandle((DesignItem) ExtendedItem);
+            return new EllipseArcHandle(ExtendedItem);
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace GhostRectangles {
 
             // Registers the rectangle with the component service only when it has no design item
             // yet, so repeated calls reuse one item.
-            return (DesignItem) this.componentService.GetDesignItem(this.ghostRectangle) ?? this.componentService.RegisterComponentForDesigner(this.ghostRectangle);
+            return this.componentService.GetDesignItem(this.ghostRectangle) ?? this.componentService.RegisterComponentForDesigner(this.ghostRectangle);
         }
 
         private static Rectangle CreateGhostRectangle() {

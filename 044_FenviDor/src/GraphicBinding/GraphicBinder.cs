@@ -35,7 +35,7 @@ namespace GraphicBinding
 		{
 			foreach (IGraphic graphic in graphicsProvider.Graphics)
 			{
-				BindGraphic(graphic, (DesignItem)graphicsProvider.GetDesignItem(graphic));
+				BindGraphic(graphic, graphicsProvider.GetDesignItem(graphic));
 			}
 		}
 
@@ -43,7 +43,7 @@ namespace GraphicBinding
 		{
 			foreach (IGraphic graphic in graphicsProvider.Graphics)
 			{
-				UnbindGraphic(graphic, (DesignItem)graphicsProvider.GetDesignItem(graphic));
+				UnbindGraphic(graphic, graphicsProvider.GetDesignItem(graphic));
 			}
 		}
 
@@ -112,7 +112,7 @@ namespace GraphicBinding
 			// surfaces instead of silently losing the copy.
 			if (result == null)
 				throw new InvalidOperationException("未找到UI属性：" + dependencyProperty.Name);
-			return (DesignItemProperty)result;
+			return result;
 		}
 
 		void GraphicPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -124,7 +124,7 @@ namespace GraphicBinding
 			var graphic = sender as IGraphic;
 			if (graphic == null)
 				return;
-			var designItem = (DesignItem)graphicsProvider.GetDesignItem(graphic);
+			var designItem = graphicsProvider.GetDesignItem(graphic);
 			if (designItem == null)
 				return;
 

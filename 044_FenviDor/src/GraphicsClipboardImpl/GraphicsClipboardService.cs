@@ -33,7 +33,7 @@ namespace GraphicsClipboardImpl
 			{
 				try
 				{
-					IDataObject dataObject = (IDataObject) SafeClipboard.GetDataObject();
+					IDataObject dataObject = SafeClipboard.GetDataObject();
 
 					if (dataObject == null)
 					{
@@ -64,7 +64,7 @@ namespace GraphicsClipboardImpl
 			{
 				try
 				{
-					IDataObject dataObject = (IDataObject) SafeClipboard.GetDataObject();
+					IDataObject dataObject = SafeClipboard.GetDataObject();
 
 					if (dataObject == null)
 					{
@@ -174,7 +174,7 @@ namespace GraphicsClipboardImpl
 			
 			try
 			{
-                SafeClipboard.SetDataObject((object)dataObject);
+                SafeClipboard.SetDataObject(dataObject);
 			}
 			catch (System.Runtime.InteropServices.COMException exception)
 			{
@@ -284,7 +284,7 @@ namespace GraphicsClipboardImpl
 					// only one of them, so the order matters only for data placed by other code.
 					if (!ReferenceEquals(graphCloneDatas, null))
 					{
-						return graphCloneDatas.Select(x => (IGraphic)x.Graphic);
+						return graphCloneDatas.Select(x => x.Graphic);
 					}
 
 					VectorGraphicsCloneDataCollection vectorGraphCloneDatas =
@@ -292,7 +292,7 @@ namespace GraphicsClipboardImpl
 
 					if (!ReferenceEquals(vectorGraphCloneDatas, null))
 					{
-						return vectorGraphCloneDatas.Select(x => (IGraphic)x.Graphic);
+						return vectorGraphCloneDatas.Select(x => x.Graphic);
 					}
 				}
 
@@ -323,7 +323,7 @@ namespace GraphicsClipboardImpl
 
 			try
 			{
-				dataObject = (IDataObject)SafeClipboard.GetDataObject();
+				dataObject = SafeClipboard.GetDataObject();
 			}
 			catch (System.Runtime.InteropServices.COMException ex)
 			{

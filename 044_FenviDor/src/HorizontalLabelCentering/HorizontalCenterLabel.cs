@@ -66,7 +66,7 @@ namespace HorizontalLabelCentering
                 // Exceptions are swallowed, so partial changes within the group may remain.
                 TextBlockHelper.ApplyToTextItems(
                     AffectedElements2(),
-                    (DesignContext) Context(),
+                    Context(),
                     (item, context) => ResetTextBlocks(item),
                     (operation, context) => operation.MoveCenter());
             }

@@ -59,7 +59,7 @@ namespace HorizontalTextAlignment
                 // Plain text blocks go through HandleAlignItem and items exposing
                 // IHandleTextOperation go through HandleHandle; any exception is discarded, so the
                 // command ends quietly.
-                TextBlockHelper.ApplyToTextItems(AffectedElements2(), (DesignContext)Context(), HandleAlignItem, HandleHandle);
+                TextBlockHelper.ApplyToTextItems(AffectedElements2(), Context(), HandleAlignItem, HandleHandle);
             }
             catch
             {

@@ -23,7 +23,7 @@ namespace LineDesignExtensions
         /// </summary>
         protected override IIndexedResizeOperation CreateEditOperation()
         {
-            return new LineHandle((DesignItem) ExtendedItem);
+            return new LineHandle(ExtendedItem);
         }
 
         #endregion

@@ -23,7 +23,7 @@ namespace OffsetPlacement
         protected sealed override Rect ComputeBounds(PlacementInformation info)
         {
             Vector offset = ComputeOffset(info);
-            offset = OffsetFirstChild((DesignItem)info.Item, offset);
+            offset = OffsetFirstChild(info.Item, offset);
             var bounds = new Rect(info.Bounds.Location, info.Bounds.Size);
             bounds.Offset(offset);
             return bounds;

@@ -23,7 +23,7 @@ namespace PipelineExtensions
         /// </summary>
         protected override IResizeOperation CreateResizeOperation()
         {
-            var designItem = (DesignItem)ExtendedItem;
+            var designItem = ExtendedItem;
             
             return new ResizeInteraction(designItem);
         }

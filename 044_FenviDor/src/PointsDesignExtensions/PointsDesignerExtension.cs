@@ -21,7 +21,7 @@ namespace PointsDesignExtensions
         /// </summary>
         protected override IIndexedResizeOperation CreateEditOperation()
         {
-            return new PointsGraphicsPlacement((DesignItem) ExtendedItem);
+            return new PointsGraphicsPlacement(ExtendedItem);
         }
 
         #endregion

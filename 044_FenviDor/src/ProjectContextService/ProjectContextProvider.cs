@@ -21,7 +21,7 @@ namespace ProjectContextService {
           throw new InvalidOperationException("当前工程上下文为null。");
         }
 
-        return (ProjectModel)projectContext;
+        return projectContext;
       }
     }
 

@@ -29,7 +29,7 @@ namespace ResizeThumbLayout
 
             // Transform and arrange rectangle share size and alignment, so the rotation matches
             // the placed handle.
-            child.RenderTransform = (Transform)RotationHelper.CreateRotateTransform(panel.AdornedElement, size, 8, 8,
+            child.RenderTransform = RotationHelper.CreateRotateTransform(panel.AdornedElement, size, 8, 8,
                 2, 2,
                 thumb.Alignment.Horizontal, thumb.Alignment.Vertical);
             child.Arrange(RotationHelper.CalculateArrangeRect(size, 8, 8,

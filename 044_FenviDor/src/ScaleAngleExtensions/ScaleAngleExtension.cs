@@ -39,7 +39,7 @@ namespace ScaleAngleExtensions
         protected override IIndexedResizeOperation CreateEditOperation()
         {
             // A new scaler is made for each edit, bound to this design item.
-            return new EllipseScaler((DesignItem) ExtendedItem);
+            return new EllipseScaler(ExtendedItem);
         }
 
         /// <summary>

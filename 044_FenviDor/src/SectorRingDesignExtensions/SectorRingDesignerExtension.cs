@@ -21,7 +21,7 @@ namespace SectorRingDesignExtensions
         /// </summary>
         protected override IIndexedResizeOperation CreateEditOperation()
         {
-            return new SectorRingAdapter((DesignItem) ExtendedItem);
+            return new SectorRingAdapter(ExtendedItem);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace SelectionExtensions
 
             // The service is looked up and cast on every call; a null or wrong-typed result throws
             // instead of silently applying nothing.
-            var editSelectionService = Services.GetEditSelectionService() as IEditSelectionService;
+            var editSelectionService = Services.GetEditSelectionService();
             if (editSelectionService == null) throw new ArgumentNullException("service");
 			editSelectionService.SelectionChanged += new EventHandler<EditSelectionChangedEventArgs>(service_SelectionChanged);
 		}
@@ -42,7 +42,7 @@ namespace SelectionExtensions
 		/// </summary>
 		public override bool ShouldApplyExtensions(DesignItem item)
 		{
-            var editSelectionService = Services.GetEditSelectionService() as IEditSelectionService;
+            var editSelectionService = Services.GetEditSelectionService();
             if (editSelectionService == null) throw new ArgumentNullException("service");
 
             return editSelectionService.IsComponentSelected(item);

@@ -25,7 +25,7 @@ namespace SetFontUnderlineOps
 				throw new ArgumentNullException("context");
 			}
 			// The parameter must be a boxed bool, or the cast throws.
-			new UnderlineOperation(((SelectionHelper)ServiceContainerExtension.GetRootService(((DesignContext)context).Services)).GetUnlockedItems(), (bool)parameter).Execute4();
+			new UnderlineOperation(ServiceContainerExtension.GetRootService(((DesignContext)context).Services).GetUnlockedItems(), (bool)parameter).Execute4();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -28,7 +28,7 @@ namespace SetTextAlignmentOps
 			}
 			// The context must be a DesignContext and the parameter a boxed TextAlignment, or the
 			// casts throw.
-			new TextAlignmentOperation(((SelectionHelper)ServiceContainerExtension.GetRootService(((DesignContext)context).Services)).GetUnlockedItems(), (TextAlignment)parameter).Execute4();
+			new TextAlignmentOperation(ServiceContainerExtension.GetRootService(((DesignContext)context).Services).GetUnlockedItems(), (TextAlignment)parameter).Execute4();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -39,15 +39,15 @@ internal class StaticPictureViewModel : DisposableInfo
 
 	public StaticPictureViewModel([NotNull] StaticPictureInfo model, [NotNull] StaticPicture view, [NotNull] GraphLibInfo graphLibInfo)
 	{
-		if ((object) model == null)
+		if (model == null)
 		{
 			throw new ArgumentNullException("model");
 		}
-		if ((object) view == null)
+		if (view == null)
 		{
 			throw new ArgumentNullException("view");
 		}
-		if ((object) graphLibInfo == null)
+		if (graphLibInfo == null)
 		{
 			throw new ArgumentNullException("graphLibInfo");
 		}
@@ -57,8 +57,8 @@ internal class StaticPictureViewModel : DisposableInfo
 // Source is built once, from the model wrapper and the graphics library. It is never rebuilt if
 // either one changes later.
 this._source = new CombindedStaticPictureSource(new StaticPictureInfoWrapper(this.Model), (GraphLibInfo) this._graphLibInfo);
-(view as FrameworkElement).Style = (view as FrameworkElement).FindResource(BinderResources.StaticPictureStyleKey) as Style;
-(view as FrameworkElement).DataContext = this;
+view.Style = view.FindResource(BinderResources.StaticPictureStyleKey) as Style;
+view.DataContext = this;
 	}
 }
 }

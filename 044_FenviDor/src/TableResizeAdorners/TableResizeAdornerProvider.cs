@@ -395,7 +395,7 @@ namespace TableResizeAdorners
             // Clone from the snapshot taken when the drag started, not from the current value:
             // Delta is the total offset since the drag began, so building on the live collection
             // would add the offset again on every move event.
-            var columnWidths = (DoubleCollection)oldColumnWidths.Clone();
+            var columnWidths = oldColumnWidths.Clone();
 
             // The two neighbouring columns share a fixed total and each keeps at least 1 unit.
             // Example: widths 40 and 60 give a maximum of 99 for the left column, leaving at least
@@ -518,7 +518,7 @@ namespace TableResizeAdorners
 
             // This holds row heights, despite the name. It is cloned from the start-of-drag
             // snapshot so that the total Delta is applied only once.
-            var newColumnHeights = (DoubleCollection)oldRowHeights.Clone();
+            var newColumnHeights = oldRowHeights.Clone();
 
             // The row and the one below it share a fixed total, and each keeps at least 1 unit.
             // The same rule as for columns applies to heights.

@@ -33,7 +33,7 @@ namespace App.Arranging
         {
             if (context == null)
                 throw new ArgumentNullException("context");
-            return ((SelectionLockTracker)((DesignContext)context).Services.GetCoreService()).HasUnlocked();
+            return ((DesignContext)context).Services.GetCoreService().HasUnlocked();
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace DesignServices.Container
         {
             if (serviceContainer == null)
                 throw new ArgumentNullException("serviceContainer");
-            this._wrappedContainer = (object) serviceContainer;
+            this._wrappedContainer = serviceContainer;
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace DesignServices.Container
         public override object GetService(Type serviceType, string name)
         {
             if (name != null)
-                return (object) null;
+                return null;
             return ((ServiceContainer) this._wrappedContainer).GetService(serviceType);
         }
 

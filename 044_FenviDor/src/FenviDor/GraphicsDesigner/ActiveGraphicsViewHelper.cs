@@ -52,8 +52,8 @@ namespace FenviDor.GraphicsDesigner {
 		public static DesignContext GetActiveDesignContext() {
 			// Never returns null: GetActiveGraphicsViewContent throws rather than return null, so
 			// the cast below only fails if DesignContext is not a DesignContext.
-			var graphicsViewContent = GetActiveGraphicsViewContent() as IGraphicsViewContent;
-			return (DesignContext)graphicsViewContent.DesignContext;
+			var graphicsViewContent = GetActiveGraphicsViewContent();
+			return graphicsViewContent.DesignContext;
 		}
 
         /// <summary>

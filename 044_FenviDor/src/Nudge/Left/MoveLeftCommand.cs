@@ -26,7 +26,7 @@ namespace Nudge.Left
                 throw new ArgumentNullException("context");
             // Only unlocked items are moved, so locked elements in the selection keep their place.
             ICollection<DesignItem> items =
-                ((SelectionHelper)ServiceContainerExtension.GetRootService(((DesignContext)context).Services))
+                ServiceContainerExtension.GetRootService(((DesignContext)context).Services)
                 .GetUnlockedItems();
             new MoveLeftCommand(items).Execute4();
         }
@@ -37,7 +37,7 @@ namespace Nudge.Left
             if (context == null)
                 throw new ArgumentNullException("context");
             var selectionService = ServiceContainerExtension.GetCoreService(((DesignContext)context).Services);
-            return ((SelectionLockTracker)selectionService).HasUnlocked();
+            return selectionService.HasUnlocked();
         }
 
         public static bool CanExecuteNudge()

@@ -194,8 +194,8 @@ namespace TextFormatting.Operations
 		private IWritableFont GetCurrentFont()
 		{
 			var languageIndex = GetLanguageIndex();
-			var item = (object)GetTextModel().TryGetTextModelItem(languageIndex) ?? GetTextModel().AddItem((IReadonlyLanguageConfigItem)((IReadonlyLanguageConfigService)GetLanguageConfigService()).Languages.GetValue(languageIndex));
-			return (IWritableFont)((IWritableTextModelItem)item).Font;
+			var item = (object)GetTextModel().TryGetTextModelItem(languageIndex) ?? GetTextModel().AddItem(GetLanguageConfigService().Languages.GetValue(languageIndex));
+			return ((IWritableTextModelItem)item).Font;
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private List<IWritableFont> GetWritableFonts()
@@ -225,7 +225,7 @@ namespace TextFormatting.Operations
 			if (!GetTextModel().UsePositionSettingsOfItem)
 				return GetTextModel();
 			var languageIndex = GetLanguageIndex();
-			var item = (object)GetTextModel().TryGetTextModelItem(languageIndex) ?? GetTextModel().AddItem((IReadonlyLanguageConfigItem)((IReadonlyLanguageConfigService)GetLanguageConfigService()).Languages.GetValue(languageIndex));
+			var item = (object)GetTextModel().TryGetTextModelItem(languageIndex) ?? GetTextModel().AddItem(GetLanguageConfigService().Languages.GetValue(languageIndex));
 			return (IWritableTextPosition)item;
 		}
 		/// <summary>

@@ -11,7 +11,7 @@ namespace FenviDor.GraphicsDesigner.Binders
         /// 视图模型附加属性。
         /// </summary>
         public static readonly DependencyProperty ViewModelProperty =
-            DependencyProperty.RegisterAttached("ViewModel", typeof(object), typeof(ViewModelAttachedProperties), new FrameworkPropertyMetadata((PropertyChangedCallback)null));
+            DependencyProperty.RegisterAttached("ViewModel", typeof(object), typeof(ViewModelAttachedProperties), new FrameworkPropertyMetadata(null));
 
         /// <summary>
         /// 获取视图上的视图模型。

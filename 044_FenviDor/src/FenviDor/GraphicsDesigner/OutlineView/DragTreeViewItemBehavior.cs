@@ -40,7 +40,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView
       {
         DragTreeViewItem item = sender as DragTreeViewItem;
         // Setting the property on any other element type has no effect.
-        if ((object)item == null) {
+        if (item == null) {
           return;
         }
 
@@ -68,7 +68,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView
         }
 
         DragTreeViewItem item = GetOriginalSource(e) as DragTreeViewItem;
-        if ((object)item == null) {
+        if (item == null) {
           return;
         }
 

@@ -36,7 +36,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView {
 				if (Visual == null) {
 					return null;
 				}
-				return ((IVisual)(Visual)).Icon;
+				return Visual.Icon;
 			}
 		}
 	}

@@ -31,7 +31,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView {
 				if (Visual == null) {
 					return string.Empty;
 				}
-				return ((IVisual)(Visual)).Name;
+				return Visual.Name;
 			}
 		}
 	}

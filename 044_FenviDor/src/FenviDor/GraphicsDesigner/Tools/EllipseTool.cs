@@ -60,7 +60,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         {
             // The group name comes from the resource string table, so it follows the current UI
             // language.
-            get { return (string)StringParser.Parse("${res:绘制椭圆}"); }
+            get { return StringParser.Parse("${res:绘制椭圆}"); }
         }
     }
 }

@@ -53,7 +53,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// </summary>
         protected override string GroupName
         {
-            get { return (string)StringParser.Parse("${res:绘制直线}"); }
+            get { return StringParser.Parse("${res:绘制直线}"); }
         }
 
         /// <summary>

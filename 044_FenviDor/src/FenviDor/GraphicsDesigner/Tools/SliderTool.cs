@@ -20,7 +20,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 
 		protected override IGraphic CreateModel()
 		{
-			return (IGraphic)SliderInfo.CreateAsChild(this.GenerateComponentId(typeof(SliderInfo)));
+			return SliderInfo.CreateAsChild(this.GenerateComponentId(typeof(SliderInfo)));
 		}
 	}
 }

@@ -36,7 +36,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 			// Copies the currently selected sliding type onto the new model, so SlidingType must
 			// be set before the tool creates an element.
 			slidingInfo.SlidingGenera.Type = this.SlidingType;
-			return (IGraphic)slidingInfo;
+			return slidingInfo;
 		}
 
 		/// <summary>
@@ -53,8 +53,8 @@ namespace FenviDor.GraphicsDesigner.Tools
 				throw new ArgumentNullException("SlidingViewModel");
 			}
 			slidingViewModel.InitGraphHeightAndWidthIsEnabled = true;
-			((GraphPropertyViewModel)slidingViewModel.BackgroundGraphViewModel).InitDefaultGraph("SlidingBackground");
-			((GraphPropertyViewModel)slidingViewModel.SliderGraphViewModel).InitDefaultGraph("SlidingBar");
+			slidingViewModel.BackgroundGraphViewModel.InitDefaultGraph("SlidingBackground");
+			slidingViewModel.SliderGraphViewModel.InitDefaultGraph("SlidingBar");
 		}
 
 		/// <summary>

@@ -28,7 +28,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 			{
 				// Group label is looked up from the resource string each time, so it follows the
 				// current language.
-				string result = (string)ICSharpCode.Core.StringParser.Parse("${res:Torvoto.Tools.Draw.Static.Images}");
+				string result = ICSharpCode.Core.StringParser.Parse("${res:Torvoto.Tools.Draw.Static.Images}");
 				return result;
 			}
 		}
@@ -49,7 +49,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 			{
 				return VectorComponentBase<StaticPictureInfo>.CreateAsChildForGraphLib(num);
 			}
-			return (IGraphic)StaticPictureInfo.CreateAsChild(num);
+			return StaticPictureInfo.CreateAsChild(num);
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 
 		protected override IGraphic CreateModel()
 		{
-			return (IGraphic)StaticTextInfo.CreateAsChild(GenerateComponentId(typeof(StaticTextInfo)));
+			return StaticTextInfo.CreateAsChild(GenerateComponentId(typeof(StaticTextInfo)));
 		}
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// </summary>
         protected override object CreateViewModel(IGraphic graphic)
         {
-            return new StaticTextSettingViewModel((StaticTextInfo)(object)graphic, (IHmiProject)HmiServices.ProjectService.CurrentProject);
+            return new StaticTextSettingViewModel((StaticTextInfo)(object)graphic, HmiServices.ProjectService.CurrentProject);
         }
 	}
 }

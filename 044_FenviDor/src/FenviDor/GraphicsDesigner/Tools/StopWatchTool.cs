@@ -28,7 +28,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 		{
 			// Each call generates a new id for StopWatchInfo, so repeated placements never reuse
 			// an id.
-			return (IGraphic)StopWatchInfo.CreateAsChild(this.GenerateComponentId(typeof(StopWatchInfo)));
+			return StopWatchInfo.CreateAsChild(this.GenerateComponentId(typeof(StopWatchInfo)));
 		}
 	}
 }

@@ -51,7 +51,7 @@ namespace FenviDor.GraphicsDesigner.Tools
             // default.
             if (!IsIndicator)
             {
-                ((SwitchSettingViewModel)switchViewModel.SwitchSettingViewModel).FnctionType = FunctionType;
+                switchViewModel.SwitchSettingViewModel.FnctionType = FunctionType;
             }
             switchViewModel.PerformFirstShownAction();
             // Set after the first-shown action so the dialog opens straight onto the first switch
@@ -71,7 +71,7 @@ namespace FenviDor.GraphicsDesigner.Tools
             // Clears the one-off flags so they do not carry over to later edits of the same view
             // model.
             switchViewModel.AutoShowFirstSwitchActionSetting = false;
-            ((SwitchSettingViewModel)switchViewModel.SwitchSettingViewModel).FnctionType = null;
+            switchViewModel.SwitchSettingViewModel.FnctionType = null;
         }
     }
 }

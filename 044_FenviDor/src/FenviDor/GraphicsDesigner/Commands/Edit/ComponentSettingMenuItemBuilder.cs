@@ -46,7 +46,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
                     {
                         // A missing or unparsable value leaves the flag false, putting the
                         // separator last.
-                        bool.TryParse((string)codon["insertSeparatorFirst"], out inserSeparator);
+                        bool.TryParse(codon["insertSeparatorFirst"], out inserSeparator);
                         if (inserSeparator)
                         {
                             list.Insert(0, new Separator());
