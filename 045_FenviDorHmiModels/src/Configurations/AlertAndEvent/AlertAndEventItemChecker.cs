@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             // A missing or empty collection is reported at index 0. The location manager accepts
             // that path even with no conditions.
             if (this._model.TriggerConditionCollection == null || this._model.TriggerConditionCollection.Count<IGraphicsConditionModel>() == 0)
-                ruleContext.AddErrorResult(global::FenviDor.Services.Fs.StringParser.Parse("${res:SmartAddressView_InvalidAddress}"), parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.TriggerConditionCollection).AppendNew((FenviDor.Locating.LocationFrame) new IndexLocationFrame(0)));
+                ruleContext.AddErrorResult(global::FenviDor.Services.Fs.StringParser.Parse("${res:SmartAddressView_InvalidAddress}"), parentLocation.AppendNew(AlertAndEventConfigLocationTable.TriggerConditionCollection).AppendNew(new IndexLocationFrame(0)));
             // Addresses are checked with the locations built by the address provider, so each
             // error points at the condition or action holding it.
             foreach (FenviDor.Hmi.SearchAndReplace.Address.AddressSearchResult addressSearchResult in new AlertAndEventItemAddressProvider(this._model).GetAddresses(parentLocation))
@@ -48,29 +48,29 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             // Each present action is checked under Actions plus its tab frame. This is the same
             // path the address provider and location manager use.
             if (this._model.BeforeAction != null)
-                new AlertAndEventActionChecker(this._model.BeforeAction).Check(ruleContext, parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.Actions).AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.BeforeAction));
+                new AlertAndEventActionChecker(this._model.BeforeAction).Check(ruleContext, parentLocation.AppendNew(AlertAndEventConfigLocationTable.Actions).AppendNew(AlertAndEventConfigLocationTable.BeforeAction));
             if (this._model.AfterAction != null)
-                new AlertAndEventActionChecker(this._model.AfterAction).Check(ruleContext, parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.Actions).AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.AfterAction));
+                new AlertAndEventActionChecker(this._model.AfterAction).Check(ruleContext, parentLocation.AppendNew(AlertAndEventConfigLocationTable.Actions).AppendNew(AlertAndEventConfigLocationTable.AfterAction));
             if (this._model.RestoreAction != null)
-                new AlertAndEventActionChecker(this._model.RestoreAction).Check(ruleContext, parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.Actions).AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.RestoreAction));
+                new AlertAndEventActionChecker(this._model.RestoreAction).Check(ruleContext, parentLocation.AppendNew(AlertAndEventConfigLocationTable.Actions).AppendNew(AlertAndEventConfigLocationTable.RestoreAction));
             // An audio file is required only when IsSong is set.
             if (this._model.IsSong)
             {
                 // Guid.Empty means no file was chosen. This gives a different message from a
                 // chosen file that no longer exists.
                 if (this._model.AudioFileId == Guid.Empty)
-                    ruleContext.AddErrorResult(AlertAndEventItemChecker.AudioCannotBeEmpty, parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.AudioFileId));
+                    ruleContext.AddErrorResult(AlertAndEventItemChecker.AudioCannotBeEmpty, parentLocation.AppendNew(AlertAndEventConfigLocationTable.AudioFileId));
                 else if (!ruleContext.Services.AudioService.Exists(this._model.AudioFileId))
-                    ruleContext.AddErrorResult(AlertAndEventItemChecker.AudioNotExsit, parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.AudioFileId));
+                    ruleContext.AddErrorResult(AlertAndEventItemChecker.AudioNotExsit, parentLocation.AppendNew(AlertAndEventConfigLocationTable.AudioFileId));
             }
             // Only the source selected by UsingType is validated. Any other value adds no text
             // error.
             if (this._model.UsingType == FenviDor.Hmi.Components.Text.TextUsingType.TextLib)
             {
                 if (this._model.TextItemID == Guid.Empty)
-                    ruleContext.AddErrorResult(AlertAndEventItemChecker.TextItemCannotBeEmpty, parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.TextItemID));
-                else if (ruleContext.Services.TextLibraryService.Items.All<FenviDor.Hmi.TextLibrary.ITextLibraryItem>((Func<FenviDor.Hmi.TextLibrary.ITextLibraryItem, bool>) (t => t.Id != this._model.TextItemID)))
-                    ruleContext.AddErrorResult(AlertAndEventItemChecker.TextItemNotExsit, parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.TextItemID));
+                    ruleContext.AddErrorResult(AlertAndEventItemChecker.TextItemCannotBeEmpty, parentLocation.AppendNew(AlertAndEventConfigLocationTable.TextItemID));
+                else if (ruleContext.Services.TextLibraryService.Items.All<FenviDor.Hmi.TextLibrary.ITextLibraryItem>(t => t.Id != this._model.TextItemID))
+                    ruleContext.AddErrorResult(AlertAndEventItemChecker.TextItemNotExsit, parentLocation.AppendNew(AlertAndEventConfigLocationTable.TextItemID));
             }
             else if (this._model.UsingType == FenviDor.Hmi.Components.Text.TextUsingType.StringTable)
             {
@@ -80,9 +80,9 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 if (!(this._model is AlertAndEventItemModel model))
                     return;
                 if (string.IsNullOrEmpty(model.SelectedStringTableName) || !StringTableDAL.IsStringTableExist(model.SelectedStringTableName))
-                    ruleContext.AddErrorResult(global::FenviDor.Services.Fs.StringParser.Parse("${res:StringTable.ErrorMessage.StringTableNotExist}"), parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.StringTableContent));
+                    ruleContext.AddErrorResult(global::FenviDor.Services.Fs.StringParser.Parse("${res:StringTable.ErrorMessage.StringTableNotExist}"), parentLocation.AppendNew(AlertAndEventConfigLocationTable.StringTableContent));
                 else if (model.StringIdType == FenviDor.Hmi.Components.Common.VariableType.Constant && !StringTableDAL.IsContentExist(model.SelectedStringTableName, model.SelectedStringId))
-                    ruleContext.AddErrorResult(global::FenviDor.Services.Fs.StringParser.Parse("${res:StringTable.ErrorMessage.StringIdNotExists}"), parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.StringTableContent));
+                    ruleContext.AddErrorResult(global::FenviDor.Services.Fs.StringParser.Parse("${res:StringTable.ErrorMessage.StringIdNotExists}"), parentLocation.AppendNew(AlertAndEventConfigLocationTable.StringTableContent));
             }
         }
 

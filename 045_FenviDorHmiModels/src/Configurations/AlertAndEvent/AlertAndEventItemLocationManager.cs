@@ -65,7 +65,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             }
             // This is reached for any unlisted identity frame, and also for an Actions frame
             // followed by an unknown tab.
-            throw new NotRecognizedLocationFrameException((LocationFrame) identityLocationFrame);
+            throw new NotRecognizedLocationFrameException(identityLocationFrame);
         }
     }
 }

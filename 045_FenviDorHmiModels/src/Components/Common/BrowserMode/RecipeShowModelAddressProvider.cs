@@ -67,7 +67,7 @@ namespace FenviDor.Hmi.Models.Components.Common.BrowserMode
             // Resolves the address from the location that search produced, so the location frames
             // must match those appended in FindAddressesCore.
             var other = new RecipeNormalLocationManager(_model).GetData<IWritableAddress>(locatingContext);
-            return options.Replace(other, (AddressReplaceOptions) null);
+            return options.Replace(other, null);
         }
     }
 }

@@ -68,7 +68,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.Sector
             {
                 if (getData != null)
                 {
-                    getData(((IHasComment)_model).Comment);
+                    getData(_model.Comment);
                 }
                 return true;
             }

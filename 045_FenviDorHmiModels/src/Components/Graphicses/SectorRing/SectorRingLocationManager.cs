@@ -79,7 +79,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.SectorRing
             // value.
             if((locationFrame as IdentityLocationFrame)==ComponentBaseModel.LocationTable.Comment){
                 if(getData!=null){
-                    getData(((IHasComment)_model).Comment);
+                    getData(_model.Comment);
                 }
                 return true;
             }

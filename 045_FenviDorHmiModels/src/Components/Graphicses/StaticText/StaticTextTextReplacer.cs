@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
             // implement IHasComment.
             if (locatingContext.Dequeue() as IdentityLocationFrame == ComponentBaseModel.LocationTable.Comment)
             {
-                ((IHasComment)_model).Comment = replacementText;
+                _model.Comment = replacementText;
             }
         }
     }

@@ -61,7 +61,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart
             // id matches or not. Only a null or empty id gets as far as the search below.
             if (UniqueId.HasValue && UniqueId != Guid.Empty)
             {
-                if (((IGraphicModel)_model).UniqueId != UniqueId)
+                if (_model.UniqueId != UniqueId)
                 {
                     return Result;
                 }

@@ -48,7 +48,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.CommunicationSettingNew
                 // CommunicationSettingLocationManager expects to dequeue when the address is later
                 // replaced.
                 foreach (AddressSearchResult address in new ConditionControlAddressProvider(_model.ConditionControl).FindAddresses(parentLocation.AppendNew(
-                    (LocationFrame) CommunicationSettingLocationTable.ConditionControl), filter))
+                    CommunicationSettingLocationTable.ConditionControl), filter))
                     yield return address;
             }
         }

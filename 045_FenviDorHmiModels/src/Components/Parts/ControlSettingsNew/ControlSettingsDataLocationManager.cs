@@ -55,7 +55,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
             // A frame not in ControlSettingsDataLocationTable throws, so a frame added there needs
             // a branch here.
             if (identityFrame != (ControlSettingsDataLocationTable.SafetySettings))
-                throw new NotRecognizedLocationFrameException((LocationFrame)identityFrame);
+                throw new NotRecognizedLocationFrameException(identityFrame);
             else
                 return new LocalizedTextsDataLocationManager(_model.SafetySettings.LocalizedTexts).TryGetData<object>(locatingContext, getData);
         }

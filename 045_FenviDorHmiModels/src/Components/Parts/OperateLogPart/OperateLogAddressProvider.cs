@@ -59,7 +59,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart
 			if (UniqueId != null && UniqueId != Guid.Empty)
 			{
 				// Assumes the model is also an IGraphicModel. If it is not, the cast throws.
-				var realId = ((IGraphicModel)_model).UniqueId;
+				var realId = _model.UniqueId;
 				if (realId != UniqueId)
 				{
 					return results;

@@ -61,7 +61,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
             // gives an empty list.
             if (UniqueId != null && UniqueId != Guid.Empty)
             {
-                if (((IGraphicModel)this._model).UniqueId != UniqueId)
+                if (this._model.UniqueId != UniqueId)
                 {
                     return results;
                 }
@@ -99,7 +99,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
         /// </summary>
         public IEnumerable<IWritableAddress> GetAddressesByUniqueId(Guid? UniqueId)
         {
-            if (UniqueId != null && UniqueId != Guid.Empty && ((IGraphicModel)this._model).UniqueId != UniqueId)
+            if (UniqueId != null && UniqueId != Guid.Empty && this._model.UniqueId != UniqueId)
             {
                 return new List<IWritableAddress>();
             }
