@@ -41,7 +41,7 @@ namespace FenviDor.HMI
         {
             // The hard cast throws if the current state content is not a GraphicsViewContent of
             // GraphStatusInfo; a non-UIElement outline leaves the decorator empty.
-            Child = ((GraphicsViewContent<GraphStatusInfo>)_graphViewModel.CurrentGraphStatusViewContent).OutlineContent as System.Windows.UIElement;
+            Child = _graphViewModel.CurrentGraphStatusViewContent.OutlineContent as System.Windows.UIElement;
         }
 
         public void Dispose()
