@@ -43,7 +43,7 @@ namespace FenviDor.HMI
             // Placeholders reserve the ordered slots; a listed LCID matching no culture leaves its
             // slot null.
             for (int j = 0; j < collection.Count; j++)
-                this.Add((CultureInfo)null);
+                this.Add(null);
 
             foreach (var info in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
             {

@@ -20,7 +20,7 @@ namespace FenviDor.HMI.Converters
 
             // Keeps only the modules marked for export and takes each display name up to its first
             // dot. The results are joined with ";", and no selected modules gives an empty string.
-            var selectedModules = from p in modules where (p as AlertAndEventExportModule).IsExport == true select (p as AlertAndEventExportModule).DisplayName.Split('.')[0];
+            var selectedModules = from p in modules where p.IsExport == true select p.DisplayName.Split('.')[0];
 
 
             return string.Join(";", selectedModules);

@@ -38,9 +38,9 @@ namespace FenviDor.HMI.Converters
             }
             if (textItem == null) return DependencyProperty.UnsetValue;
             // The nullable comparison matters: with a state given, only an exact SN match counts.
-            var statusInfo = (state != null) ? textItem.TextStatusInfos.FirstOrDefault(x => (int?)x.SN == state) : textItem.TextStatusInfos.FirstOrDefault();
+            var statusInfo = (state != null) ? textItem.TextStatusInfos.FirstOrDefault(x => x.SN == state) : textItem.TextStatusInfos.FirstOrDefault();
             if (statusInfo == null) return DependencyProperty.UnsetValue;
-            var langInfo = (lang != null) ? statusInfo.LanguageTextInfos.FirstOrDefault(x => (int?)x.LanguageSN == lang) : statusInfo.LanguageTextInfos.FirstOrDefault();
+            var langInfo = (lang != null) ? statusInfo.LanguageTextInfos.FirstOrDefault(x => x.LanguageSN == lang) : statusInfo.LanguageTextInfos.FirstOrDefault();
             if (langInfo != null)
                 return langInfo.LanguageText;
             return DependencyProperty.UnsetValue;
