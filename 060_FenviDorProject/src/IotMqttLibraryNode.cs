@@ -34,7 +34,7 @@ namespace FenviDor.Project
             var viewModel = new MqttAddressMonitorPointViewModel(-1, 0, false, 0, false, true, true);
             var windowSetting = ViewSettingsProvider.GetWindowSettings("AddressLabelLibView");
             // Modal dialog: the tree stays blocked until the MQTT address window closes.
-            IoC.Get<IWindowManager>().ShowDialog(viewModel, null, (IDictionary<string, object>)windowSetting);
+            IoC.Get<IWindowManager>().ShowDialog(viewModel, null, windowSetting);
         }
     }
 }
