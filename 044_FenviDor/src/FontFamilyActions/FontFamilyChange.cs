@@ -27,7 +27,7 @@ namespace FontFamilyActions
             // would reject it.
             if (item == null || string.IsNullOrWhiteSpace(item.ToString())) return;
             new FontFamilyChange(
-                ((SelectionHelper)ServiceContainerExtension.GetRootService(((DesignContext)context).Services)).GetUnlockedItems(),
+                ServiceContainerExtension.GetRootService(((DesignContext)context).Services).GetUnlockedItems(),
                 item.ToString()).Execute4();
         }
 
@@ -58,7 +58,7 @@ namespace FontFamilyActions
                             return;
                     // Reached only when every affected element has a parent; one parentless
                     // element makes the whole operation a no-op, so no element is half-changed.
-                    TextBlockHelper.SetFontFamily(AffectedElements2(), (DesignContext)Context(), new FontFamily(value.ToString()));
+                    TextBlockHelper.SetFontFamily(AffectedElements2(), Context(), new FontFamily(value.ToString()));
                 }
                 catch
                 {
@@ -91,7 +91,7 @@ namespace FontSizeActions
             // which is still applied.
             if (fontSize == -999d) return;
             new FontSizeChange(
-                ((SelectionHelper)ServiceContainerExtension.GetRootService(((DesignContext)context).Services)).GetUnlockedItems(),
+                ServiceContainerExtension.GetRootService(((DesignContext)context).Services).GetUnlockedItems(),
                 fontSize).Execute4();
         }
 
@@ -115,7 +115,7 @@ namespace FontSizeActions
                     foreach (var component in AffectedElements2())
                         if (component.Parent == null)
                             return;
-                    TextBlockHelper.SetFontSize2(AffectedElements2(), (DesignContext)Context(), FontSize);
+                    TextBlockHelper.SetFontSize2(AffectedElements2(), Context(), FontSize);
                 }
                 catch
                 {
@@ -146,7 +146,7 @@ namespace SetFontItalicOps
             // The cast throws if isHasStyle is null or not a bool; there is no early return as for
             // font name and size.
             new SkewChange(
-                ((SelectionHelper)ServiceContainerExtension.GetRootService(((DesignContext)context).Services)).GetUnlockedItems(),
+                ServiceContainerExtension.GetRootService(((DesignContext)context).Services).GetUnlockedItems(),
                 (bool)isHasStyle).Execute4();
         }
 
@@ -170,7 +170,7 @@ namespace SetFontItalicOps
                     foreach (var component in AffectedElements2())
                         if (component.Parent == null)
                             return;
-                    TextBlockHelper.SetItalic(AffectedElements2(), (DesignContext)Context(), isHasStyle);
+                    TextBlockHelper.SetItalic(AffectedElements2(), Context(), isHasStyle);
                 }
                 catch
                 {

@@ -23,7 +23,7 @@ namespace SingleSelectorBindings
                 designItem,
                 (FenviDor.Components.Text.ITextRefreshable)this.viewModel,
                 new FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.SingleSelectorWritableTextModelAdapter(
-                    (FenviDor.Hmi.Components.Parts.SingleSelectorPart.Setting.ISingleSelectorSettingModel)((FenviDor.GraphicsDesigner.Binders.Components.ViewModelBase<FenviDor.GraphicsDesigner.Presentation.Shapes.SingleSelector, FenviDor.Components.Parts.SingleSelectorPart.SingleSelectorInfo>)this.viewModel).Model.SettingInfo,
+                    ((FenviDor.GraphicsDesigner.Binders.Components.ViewModelBase<FenviDor.GraphicsDesigner.Presentation.Shapes.SingleSelector, FenviDor.Components.Parts.SingleSelectorPart.SingleSelectorInfo>)this.viewModel).Model.SettingInfo,
                     stateId), languageConfigurationService, languageIndex, stateId);
         }
 

@@ -23,7 +23,7 @@ namespace StaticTextBindings
 
             // The status id is handed on to the context but not stored, since static text has no
             // statuses to check.
-            this.SetTextContext(designItem, (FenviDor.Components.Text.ITextRefreshable)this.viewModel, new FenviDor.Hmi.Models.Components.Graphicses.StaticText.StaticTextWritableTextModelAdapter((FenviDor.Hmi.Components.Graphicses.StaticText.IStaticTextNormalModel)((FenviDor.GraphicsDesigner.Binders.Components.ViewModelBase<FenviDor.GraphicsDesigner.Presentation.Shapes.StaticText, FenviDor.Components.Graphicses.StaticTextInfo>)this.viewModel).Model.NormalInfo), languageConfigurationService, languageIndex, statusId);
+            this.SetTextContext(designItem, (FenviDor.Components.Text.ITextRefreshable)this.viewModel, new FenviDor.Hmi.Models.Components.Graphicses.StaticText.StaticTextWritableTextModelAdapter(((FenviDor.GraphicsDesigner.Binders.Components.ViewModelBase<FenviDor.GraphicsDesigner.Presentation.Shapes.StaticText, FenviDor.Components.Graphicses.StaticTextInfo>)this.viewModel).Model.NormalInfo), languageConfigurationService, languageIndex, statusId);
         }
 
         protected override int GetLanguageIndex()

@@ -36,17 +36,17 @@ namespace SwitchPartBindings
             this.statusId = statusId;
             // The tag is cast to TagData, so a move model holding another kind of tag throws
             // InvalidCastException here.
-            this.SetTagProperty(new FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty.TagPropertyInfoAdapter((FenviDor.Hmi.Models.Components.Parts.Tag.TagData)moveViewModel.Model.Tag));
+            this.SetTagProperty(new FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty.TagPropertyInfoAdapter(moveViewModel.Model.Tag));
 
             // Runs last because the adapter reads the tag property stored on the line above.
             this.SetTextContext(
                 designItem, (FenviDor.Components.Text.ITextRefreshable)this.viewModel, new FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagWritableTextModelAdapter(
-                    (FenviDor.Hmi.Components.Parts.SwitchPart.TagProperty.ITagPropertyModel)this.GetTagProperty(), statusId), languageConfigurationService, languageIndex, statusId);
+                    this.GetTagProperty(), statusId), languageConfigurationService, languageIndex, statusId);
         }
 
         protected override int GetLanguageIndex()
         {
-            var tag = (FenviDor.Hmi.Models.Components.Parts.Tag.TagData)((FenviDor.GraphicsDesigner.Binders.Components.ViewModelBase<FenviDor.GraphicsDesigner.Presentation.Shapes.Move, FenviDor.Components.Parts.MovePart.MoveInfo>)this.viewModel).Model.Tag;
+            var tag = ((FenviDor.GraphicsDesigner.Binders.Components.ViewModelBase<FenviDor.GraphicsDesigner.Presentation.Shapes.Move, FenviDor.Components.Parts.MovePart.MoveInfo>)this.viewModel).Model.Tag;
             // Language-independent tags always edit language 1, whatever index the caller chose.
             if (!tag.IsLanguageIndependent)
             {
@@ -58,7 +58,7 @@ namespace SwitchPartBindings
 
         public override bool CheckStatusId()
         {
-            var tag = (FenviDor.Hmi.Models.Components.Parts.Tag.TagData)((FenviDor.GraphicsDesigner.Binders.Components.ViewModelBase<FenviDor.GraphicsDesigner.Presentation.Shapes.Move, FenviDor.Components.Parts.MovePart.MoveInfo>)this.viewModel).Model.Tag;
+            var tag = ((FenviDor.GraphicsDesigner.Binders.Components.ViewModelBase<FenviDor.GraphicsDesigner.Presentation.Shapes.Move, FenviDor.Components.Parts.MovePart.MoveInfo>)this.viewModel).Model.Tag;
             // True only if the tag has a status with the stored id; with no statuses it is false.
             return tag.Statuses.FirstOrDefault(t => t.Id == this.statusId) != null;
         }
