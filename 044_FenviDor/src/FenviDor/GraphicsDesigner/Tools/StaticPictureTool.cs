@@ -28,8 +28,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 			{
 				// Group label is looked up from the resource string each time, so it follows the
 				// current language.
-				string result = ICSharpCode.Core.StringParser.Parse("${res:Torvoto.Tools.Draw.Static.Images}");
-				return result;
+				return ICSharpCode.Core.StringParser.Parse("${res:Torvoto.Tools.Draw.Static.Images}");
 			}
 		}
 		protected override StaticPicture CreateGraphic()

@@ -34,8 +34,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// </summary>
         protected override Table CreateGraphic()
         {
-            var graphic = new Table();
-            return graphic;
+            return new Table();
         }
     }
 }
