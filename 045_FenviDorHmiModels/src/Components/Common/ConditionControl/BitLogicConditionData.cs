@@ -87,13 +87,11 @@ namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
     /// <returns>数据传输对象。</returns>
     public BitLogicConditionDto SaveTo()
     {
-      var dto = new BitLogicConditionDto
+      return new BitLogicConditionDto
       {
         BitStatus = BitStatus.ToDto(),
         Address = Address.SaveTo()
       };
-
-      return dto;
     }
 
     /// <summary>

@@ -69,10 +69,8 @@ namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
     {
       // The location manager walks the same index frames that FindAddressesCore appended, so the
       // context must come from this object's own search results.
-      var address = options.Replace(
+      return options.Replace(
         new LogicControlConditionLocationManager(_model).GetData<IWritableAddress>(locatingContext));
-
-      return address;
     }
   }
 }

@@ -74,12 +74,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator
         [NotNull]
         public AutoLoopDto SaveTo()
         {
-            var dto = new AutoLoopDto
+            return new AutoLoopDto
             {
                 Frequency = this.Frequency,
                 StatusCount = this.StatusCount
             };
-            return dto;
         }
 
         #endregion

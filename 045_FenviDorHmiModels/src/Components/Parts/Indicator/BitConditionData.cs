@@ -71,12 +71,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator
         [NotNull]
         public BitConditionDto SaveTo()
         {
-            var dto = new BitConditionDto
+            return new BitConditionDto
             {
                 BitOffset = this.BitOffset,
                 IsNegativeLogic = this.IsNegativeLogic
             };
-            return dto;
         }
     }
 }

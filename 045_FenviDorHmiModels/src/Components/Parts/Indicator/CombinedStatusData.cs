@@ -102,13 +102,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator
         [NotNull]
         public CombinedStatusDto SaveTo()
         {
-            var dto = new CombinedStatusDto
+            return new CombinedStatusDto
             {
                 BlinkType = this.BlinkType.ToDto(),
                 BlinkRate = this.BlinkRate,
                 Condition = this.Condition.SaveTo()
             };
-            return dto;
         }
 
         #endregion

@@ -201,7 +201,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PieChartPart
         [NotNull]
         public PieChartBackgroundAndBorderDto SaveTo()
         {
-            var dto = new PieChartBackgroundAndBorderDto()
+            return new PieChartBackgroundAndBorderDto()
             {
                 BackgroundFillMode = BackgroundFillMode,
                 BackgroundColor = BackgroundColor,
@@ -217,7 +217,6 @@ namespace FenviDor.Hmi.Models.Components.Parts.PieChartPart
                 BorderThickness = BorderThickness,
                 GradientMode = GradientMode
             };
-            return dto;
         }
     }
 }

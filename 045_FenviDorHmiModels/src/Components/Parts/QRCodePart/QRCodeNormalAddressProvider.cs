@@ -46,9 +46,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.QRCodePart
         protected override IAddress ReplaceAddressCore(LocatingContext locatingContext, AddressReplaceOptions options)
         {
             var resultAddress = new QRCodeNormalLocationManager(_model).GetData<IWritableAddress>(locatingContext);
-            var resultNewAddress = options.Replace(resultAddress);
-            
-            return resultNewAddress;
+            return options.Replace(resultAddress);
 
         }
 

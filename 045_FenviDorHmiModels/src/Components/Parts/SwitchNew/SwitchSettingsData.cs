@@ -59,12 +59,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew
 
         public SwitchSettingsDto SaveTo()
         {
-            var model = new SwitchSettingsDto
+            return new SwitchSettingsDto
             {
                 UseSwitch = UseSwitch,
                 ActionList = ActionList?.SaveTo().ToList()
             };
-            return model;
         }
 
         public override bool IsPropertyEffective(IPropertyInfo property)
