@@ -62,14 +62,12 @@ namespace FenviDor.Components.Parts.SwitchNew
         {
             // Only the keyboard sub-setting is filled; the others are created when their function
             // is chosen.
-            var result = new FunctionKeySwitchActionDto
+            return new FunctionKeySwitchActionDto
             {
                 Action = SwitchActionTypeDto.KeyDown,
                 Function = SwitchFunctionTypeDto.Keyboard,
                 KeyboardFunc = new KeyboardFuncActionDto { KeyboardFuncType = SwitchKeyboardFuncTypeDto.Return }
             };
-
-            return result;
         }
     }
 }

@@ -41,7 +41,7 @@ namespace FenviDor.Components.Parts.SwitchNew
         {
             // The group bounds are nonzero so they are written. A zero bound would be dropped and
             // would load back as zero.
-            var result = new SystemFuncActionDto
+            return new SystemFuncActionDto
             {
                 ExtendedMemoryPath = SwitchExtendedMemoryTypeDto.USB1,
                 GroupEnd = 64,
@@ -51,8 +51,6 @@ namespace FenviDor.Components.Parts.SwitchNew
                 SpecifiedFilePath = SwitchSpecifiedFileTypeDto.USB1,
                 SpecifiedFileName = "PrScreen"
             };
-
-            return result;
         }
     }
 }
