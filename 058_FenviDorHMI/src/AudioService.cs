@@ -54,8 +54,7 @@ namespace FenviDor.HMI
             {
                 return null;
             }
-            AudioFileInfo audio = audioLibInfo.FileCollection.FirstOrDefault(t=>t.FileId==audioFileId);
-            return audio;
+            return audioLibInfo.FileCollection.FirstOrDefault(t=>t.FileId==audioFileId);
         }
 
         /// <summary>
