@@ -101,7 +101,8 @@ namespace App.IotMqtt.PublishJson
         internal static object ToPathString(object a) { return (string)(Torvoto.PathName)a; } // PathToString
         internal static object TrimString(object a) { return ((string)a).Trim(); } // TrimText
 
-        // Helpers .2, .3 and .7 call under names PropertyAccessors gives other names (its name after //).
+        // Helpers .Build.cs, .PublishFields.cs and .ConfigurationLoading.cs call under names PropertyAccessors gives
+        // other names (its name after //).
         internal static object AppendToBuilder(object a, object b) { return ((System.Text.StringBuilder)a).Append((string)b); } // AppendText
         internal static object CombinePaths(object a) { return System.IO.Path.Combine((string[])a); } // the parts of a path array
         internal static object CombineThreePaths(object a, object b, object c) { return System.IO.Path.Combine((string)a, (string)b, (string)c); } // CombinePaths
