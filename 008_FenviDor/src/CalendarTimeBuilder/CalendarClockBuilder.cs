@@ -153,8 +153,9 @@ namespace CalendarTimeBuilder
                 BitHelper.SetBitOn(ref txtEdit._flag, 31);
                 txtEdit._dyna = DynaGraphBuilder.BuildDynaGraph(((CalendarAndTimeModel)model).DynamicGraphInfo, ((IBuildContext)buildContext).Services.RegisterTableService(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
             }
-            // A calendar without a picture has no graph id (0), as CalendarTimeExtensions (out of the build),
-            // which builds the same record through SwitchShadowExtensions, gives it.
+            // A calendar without a picture has no graph id (0), as in CalendarTimeExtensions (out of the
+            // build), which builds the record itself and takes only the graph id from
+            // SwitchShadowExtensions.ResolveBuildId (0 when UseGraph is off).
             txtEdit._gId = ((CalendarAndTimeModel)model).GraphProperty.UseGraph
                 ? GraphShadowExtensions.ResolveBuildId(((CalendarAndTimeModel)model).GraphProperty,
                     ((CalendarAndTimeModel)model).DisplaySettings.Position.GetSize(),
