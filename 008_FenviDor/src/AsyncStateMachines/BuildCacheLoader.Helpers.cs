@@ -108,9 +108,9 @@ namespace AsyncStateMachines
         internal static bool HasChangedMetadataFiles(object a) { return ((ProjectMetadata.ProjectMetadataManager)a).AnyFileChanged; }
         internal static bool IsConnectInfoMetadataChanged(object a) { return ((ProjectMetadata.ProjectMetadataManager)a).IsConnectInfoMetadatChanged; }
         internal static void SaveStepTracker(object a) { ((ProjectMetadata.ProjectMetadataManager)a).SaveMetadatas(); }
-        // The last output step before the tracker is saved. Neither this class nor DriverPackager (which calls its
-        // FinalizeBuildOutput at the same place) has a body for it, and nothing beside the call says what work is left
-        // after the bin and sub-CPU copies, so it does nothing.
+        // The last output step before the tracker is saved. DriverPackager calls FinalizeBuildOutput at the same place,
+        // which no class has, and nothing beside the call says what work is left after the bin and sub-CPU copies, so
+        // it does nothing.
         internal static void FinalizeBuild() { }
         internal static bool HasErrors(object a) { return ((ErrorReporting.RuleContext)a).HasErrors; }
         internal static bool GetHasErrors(object a) { return ((ErrorReporting.RuleContext)a).HasErrors; }
