@@ -435,8 +435,9 @@ namespace FenviDor.Build
 
                     var deviceService = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
                     // The register is looked up by RegId among the slave registers of the device's
-                    // PLC. If no register matches, regInfo is null and the access below
-                    // throw, which the catch passes on.
+                    // PLC. If no register matches, regInfo is null and the accesses below
+                    // (GetRegType, RegisterId) throw NullReferenceException, which the catch
+                    // passes on.
                     var regInfo = deviceService.GetSlaveRegInfosByDeviceId(plcId.Value).FirstOrDefault(p => p.Id == info.RegId);
 
                     addrMap.RegType = GetRegType(regInfo);
