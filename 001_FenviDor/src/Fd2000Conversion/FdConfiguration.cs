@@ -1,5 +1,5 @@
-// The device of a legacy HMI as the device lookup gives it, used by HmiProjectConverter, HmiProjectTransformJob,
-// Fd2000TransformHandler and Screen2.
+// The device of a legacy HMI as the device lookup gives it, used by HmiProjectConverter, HmiProjectTransformJob and
+// Fd2000TransformHandler, and implemented by Screen2.
 namespace Fd2000Conversion
 {
     /// <summary>
