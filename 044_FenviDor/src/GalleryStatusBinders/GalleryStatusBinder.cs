@@ -11,7 +11,7 @@ namespace GalleryStatusBinders
 	{
 		private readonly object _value;
 		/// <summary>
-		/// Throws InvalidCastException unless _value is a StatusGalleryNotifier.
+		/// _value is always the StatusGalleryNotifier the constructor made, so the cast cannot fail.
 		/// </summary>
 		public GraphStatusInfo StatusInfo => ((StatusGalleryNotifier) _value).StatusInfo;
 		public GraphStateInfo GraphState { get; private set; }
