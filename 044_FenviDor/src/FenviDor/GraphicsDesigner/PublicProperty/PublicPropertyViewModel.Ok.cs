@@ -90,7 +90,8 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                                     column < status.Items.Count;
                                     column++)
                                 {
-                                    // A null FontStyleInfo fails on the assignment below.
+                                    // A null FontStyleInfo throws NullReferenceException at
+                                    // whichever assignment below runs, if any.
                                     var fontStyleData = status.Items[column].FontStyleInfo;
                                     // The else pairs with UseFontStyle, not with the
                                     // library-visibility test. With UseFontStyle on and the
