@@ -111,8 +111,7 @@ namespace ComputeHelpers
         }
 
         /// <summary>
-        /// wst must be an IBuildContext, or the cast
-        /// throws InvalidCastException.
+        /// wst must be an IBuildContext, or the cast throws InvalidCastException.
         /// </summary>
         private static HmiServiceContainer GetServices(object wst)
         {

@@ -1,5 +1,5 @@
-// The pad's text search and replace, used by SearchAndReplaceViewModel. The texts live in the project's windows, so the project's window service
-// searches and replaces them.
+// The pad's text search and replace, used by SearchAndReplaceViewModel. The texts live in the project's windows, so
+// the project's window service searches and replaces them.
 using System;
 using System.Threading.Tasks;
 using FenviDor.Asynchronous;

@@ -24,8 +24,8 @@ namespace App.TimerOperations
 			{
 				_ops = new OperOffsTab()
 			};
-			// Operations are added in
-			// the order they should appear, so the macro comes before any bit or word action.
+			// Operations are added in the order they should appear, so the macro comes before any
+			// bit or word action.
 			var references = tempGroup._ops.References;
 
 			// タイママクロの設定

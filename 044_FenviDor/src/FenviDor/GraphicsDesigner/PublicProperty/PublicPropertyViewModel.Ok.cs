@@ -737,10 +737,10 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (Model.UseModifyFont)
                     {
-                        // There is no null guard on Statuses. With
-                        // font modification on, a MoveInfo must carry a NewTag with non-null
-                        // Statuses, otherwise a NullReferenceException stops the method. Graphics
-                        // handled by earlier passes keep their changes.
+                        // There is no null guard on Statuses. With font modification on, a MoveInfo
+                        // must carry a NewTag with non-null Statuses, otherwise a
+                        // NullReferenceException stops the method. Graphics handled by earlier
+                        // passes keep their changes.
                         foreach (var tagStatus in moveInfo.NewTag.Statuses)
                         {
                             var status = tagStatus as TagStatusData;
