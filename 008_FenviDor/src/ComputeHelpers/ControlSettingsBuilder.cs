@@ -105,7 +105,7 @@ namespace ComputeHelpers
         public static FenviDor.Build.Common.Structs.CondCtrl BuildCondCtrl(this object dgvb,object tsi,object bpo,object wg,object ac,object af)
         {
             var model = (ControlSettingsPropertyModel)dgvb;
-            // When the enable type is None, no condition is built and null is returned, so the
+            // When the enable type is Always, no condition is built and null is returned, so the
             // caller must accept a missing condition.
             return (model.EnableType != ControlSettingsEnableType.Always) ? ConditionControlBuilder.BuildVisibilityCondition(model.VisibilityInfo,tsi,bpo,wg,ac,af) : null;
         }
