@@ -43,7 +43,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
                 yield return _model.TimeSpanAddress;
             if (_model.UseBrowserReg)
                 yield return _model.BrowserAddress;
-            // Display type 0 alone uses the history file address, which is wrapped to fit the
+            // The History display type alone uses the history file address, which is wrapped to fit the
             // writable address interface.
             if (_model.DisplayType == TrendChartDisplayType.History)
                 yield return new NewAddressToWriteableAddressAdapter(_model.HistoryFileAddress);

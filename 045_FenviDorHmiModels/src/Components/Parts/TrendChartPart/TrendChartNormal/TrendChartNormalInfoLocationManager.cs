@@ -114,7 +114,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
                 }
                 return false;
             }
-            // Like the other branches, when display type is not 0 this returns false.
+            // Like the other branches, when the display type is not History this returns false.
             if (frame == TrendChartLocationTable.HistoryFileAddress)
             {
                 if (_model.DisplayType == TrendChartDisplayType.History)
