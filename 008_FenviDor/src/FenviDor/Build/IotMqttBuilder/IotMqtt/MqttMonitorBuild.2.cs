@@ -4,22 +4,11 @@ using System.Collections.Generic;
 namespace FenviDor.Build.IotMqttBuilder.IotMqtt
 {
     /// <summary>
-    /// One monitored data point as sent to the messaging build, with its device address, data
-    /// format, scaling and access level.
+    /// With default Newtonsoft.Json settings these property names become the JSON keys unchanged,
+    /// so renaming or recasing one changes the output.
     /// </summary>
     public class MqttMonitorBuild
     {
-        /// <summary>
-        /// Nested settings and the register list start non-null, so a point built without them
-        /// still carries empty defaults rather than null.
-        /// </summary>
-        public MqttMonitorBuild()
-        {
-            serial = new Serial();
-            registers = new List<RegistersItem>();
-            stringSetting = new StringSetting();
-            valueTransform = new ValueTransform();
-        }
         public string id { get; set; }
         public string name { get; set; }
         public string description { get; set; }
@@ -28,10 +17,6 @@ namespace FenviDor.Build.IotMqttBuilder.IotMqtt
         public int dataType { get; set; }
         public StringSetting stringSetting { get; set; }
         public string registerName { get; set; }
-        /// <summary>
-        /// Device address is split into main and sub parts; both are unsigned, so negative
-        /// addresses cannot be stored.
-        /// </summary>
         public uint mainAddress { get; set; }
         public uint subAddress { get; set; }
         public uint subIndex { get; set; }
@@ -44,15 +29,23 @@ namespace FenviDor.Build.IotMqttBuilder.IotMqtt
         public int privilege { get; set; }
         public ValueTransform valueTransform { get; set; }
         public string type { get; set; }
+
         public Serial serial { get; set; }
         public int plcId { get; set; }
         public List<RegistersItem> registers { get; set; }
+        /// <summary>
+        /// Creates the nested objects and the register list up front, so a new instance serializes
+        /// them as empty objects and an empty array rather than null.
+        /// </summary>
+        public MqttMonitorBuild()
+        {
+            stringSetting = new StringSetting();
+            valueTransform = new ValueTransform();
+            serial = new Serial();
+            registers = new List<RegistersItem>();
+        }
     }
 
-    /// <summary>
-    /// Serial port settings of the monitored device; all values are plain integers with no range
-    /// checks here.
-    /// </summary>
     public class Serial
     {
         public int portNo { get; set; }
