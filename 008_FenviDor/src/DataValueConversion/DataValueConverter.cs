@@ -1,78 +1,177 @@
+using System;
+using System.Runtime.CompilerServices;
+
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Data;
-using System;
 
 namespace DataValueConversion
 {
-    internal static partial class DataValueConverter
-    {
-        public static Var ConvertConstantToVar(this DataInfoBaseModel cModel, DataType dataType, object constInt16, object constInt32, object constInt64, object constFloat, object constDouble)
-        {
-            Var var = default;
+	static partial class DataValueConverter
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static Var ToVariable(this object model, DataType dataType, object arg1, object arg2, object arg3, object arg4, object arg5)
+		{
+			// Variable goes to tag resolution through the address compiler, Constant goes to parsing
+			// the constant text, and any other kind throws.
+			NumberType numberType = GetNumberType(model);
+			if (numberType == NumberType.Variable)
+			{
+				// The five extra arguments are passed through unchanged for the address compiler
+				// to use.
+				return (Var)ResolveValue(GetVariable(model), arg1, arg2, arg3, arg4, arg5);
+			}
+			if (numberType != NumberType.Constant)
+			{
+				throw new InvalidOperationException((string)JoinText("NumberType数据异常", GetNumberType(model).ToString()));
+			}
 
-            var numberType = cModel.Type;
+			// The data type alone picks the parsed width. For example, "300" as Byte gives ushort
+			// 300, and "-1" as Byte fails and gives 0.
+			switch (dataType)
+			{
+			case DataType.Bit:
+			case DataType.Bool:
+			case DataType.Byte:
+			{
+				ushort value;
+				// The TryParse result is ignored, so text that is empty, null, out of range or not
+				// a number yields 0 rather than an error.
+				ushort.TryParse((string)GetConstant(model), out value);
+				return (Var)BoxUShort(value);
+			}
+			case DataType.Word:
+			{
+				// Word is parsed as a signed 16-bit value, so "40000" falls outside the short
+				// range and gives 0.
+				short value;
+				short.TryParse((string)GetConstant(model), out value);
+				return (Var)BoxShort(value);
+			}
+			// UInt32 and UInt share the same unsigned 32-bit parse.
+			case DataType.UInt32:
+			case DataType.UInt:
+			{
+				uint value;
+				uint.TryParse((string)GetConstant(model), out value);
+				return (Var)BoxUInt(value);
+			}
+			case DataType.Int:
+			{
+				int value;
+				int.TryParse((string)GetConstant(model), out value);
+				return (Var)BoxInt(value);
+			}
+			case DataType.Float:
+			{
+				float value;
+				float.TryParse((string)GetConstant(model), out value);
+				return (Var)BoxFloat(value);
+			}
+			case DataType.Real:
+			{
+				double value;
+				double.TryParse((string)GetConstant(model), out value);
+				return (Var)BoxDouble(value);
+			}
+			case DataType.LWord:
+			{
+				ulong value;
+				ulong.TryParse((string)GetConstant(model), out value);
+				return (Var)BoxULong(value);
+			}
+			case DataType.Int32:
+			{
+				// Int32 is parsed as a signed 64-bit value here.
+				long value;
+				long.TryParse((string)GetConstant(model), out value);
+				return (Var)BoxLong(value);
+			}
+			default:
+				// Only the types listed above can hold a constant, and every other data type is
+				// rejected.
+				throw new InvalidOperationException((string)JoinText("DataType数据异常", dataType.ToString()));
+			}
+		}
 
-            // The five constant arguments are only passed on to ToVar; the Constant branch below
-            // never reads them.
-            if (numberType == NumberType.Variable)
-            {
-                var handleModel = cModel;
-                return VariableFactories.RegisterAddressBuilder.ToVar(handleModel.Variable, constInt16, constInt32, constInt64, constFloat, constDouble);
-            }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal FenviDor.Hmi.NumberType GetNumberType(object a)
+		{
+			// Throws InvalidCastException if the model is not a DataInfoBaseModel.
+			return ((FenviDor.Hmi.Models.Data.DataInfoBaseModel)a).Type;
+		}
 
-            if (numberType != NumberType.Constant)
-            {
-                throw new InvalidOperationException("NumberType数据异常" + cModel.Type.ToString());
-            }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object GetConstant(object a)
+		{
+			return ((FenviDor.Hmi.Models.Data.DataInfoBaseModel)a).Constant;
+		}
 
-            switch (dataType)
-            {
-                // BINARY shares the 16-bit unsigned conversion; BIN below shares the 32-bit one.
-                case DataType.UINT16:
-                case DataType.BINARY:
-                    // A failed parse is ignored: TryParse leaves the out value at zero, so null,
-                    // empty, non-numeric or out-of-range text becomes 0 here and in every case
-                    // below. Parsing uses the current culture, and a Constant that is not a string
-                    // throws on the cast.
-                    ushort.TryParse((string)cModel.Constant, out ushort constVal6);
-                    var = VarConversion.ValueConverter2.ToVarFromUInt16(constVal6);
-                    break;
-                case DataType.INT16:
-                    short.TryParse((string)cModel.Constant, out short constVal2);
-                    var = VarConversion.ValueConverter2.ToVarFromInt16(constVal2);
-                    break;
-                case DataType.UINT32:
-                case DataType.BIN:
-                    uint.TryParse((string)cModel.Constant, out uint constVal7);
-                    var = VarConversion.ValueConverter2.ToVarFromUInt32(constVal7);
-                    break;
-                case DataType.UINT64:
-                    ulong.TryParse((string)cModel.Constant, out ulong constVal10);
-                    var = VarConversion.ValueConverter2.ToVarFromUInt64(constVal10);
-                    break;
-                case DataType.INT32:
-                    int.TryParse((string)cModel.Constant, out int constVal4);
-                    var = VarConversion.ValueConverter2.ToVarFromInt32(constVal4);
-                    break;
-                case DataType.FLOAT:
-                    float.TryParse((string)cModel.Constant, out float constVal8);
-                    var = VarConversion.ValueConverter2.ToVarFromSingle(constVal8);
-                    break;
-                case DataType.DOUBLE:
-                    double.TryParse((string)cModel.Constant, out double constVal5);
-                    var = VarConversion.ValueConverter2.ToVarFromDouble(constVal5);
-                    break;
-                case DataType.LONG:
-                    long.TryParse((string)cModel.Constant, out long constVal);
-                    var = VarConversion.ValueConverter2.ToVarFromInt64(constVal);
-                    break;
-                // Any data type not listed above is rejected rather than given a default value.
-                default:
-                    throw new InvalidOperationException("DataType数据异常" + dataType.ToString());
-            }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object BoxShort(short a)
+		{
+			return Torvoto.Encoding.Conversion.VarFactory.ShortToVar(a);
+		}
 
-            return var;
-        }
-    }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object BoxInt(int a)
+		{
+			return Torvoto.Encoding.Conversion.VarFactory.IntToVar(a);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object BoxUShort(ushort a)
+		{
+			return Torvoto.Encoding.Conversion.VarFactory.UShortToVar(a);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object BoxUInt(uint a)
+		{
+			return Torvoto.Encoding.Conversion.VarFactory.UIntToVar(a);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object BoxFloat(float a)
+		{
+			return Torvoto.Encoding.Conversion.VarFactory.FloatToVar(a);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object BoxDouble(double a)
+		{
+			return Torvoto.Encoding.Conversion.VarFactory.DoubleToVar(a);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object BoxLong(long a)
+		{
+			return Torvoto.Encoding.Conversion.VarFactory.LongToVar(a);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object BoxULong(ulong a)
+		{
+			return Torvoto.Encoding.Conversion.VarFactory.ULongToVar(a);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object JoinText(object a, object b)
+		{
+			// Both arguments must be strings. A null string concatenates as empty.
+			return((string)a) + ((string)b);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object GetVariable(object a)
+		{
+			return((FenviDor.Hmi.Models.Data.DataInfoBaseModel)a).Variable;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static internal object ResolveValue(object a, object b, object c, object f, object g, object i)
+		{
+			return AddressCompiler.RegisterCompiler.BuildAddressValue(a, b, c, f, g, i);
+		}
+	}
 }
