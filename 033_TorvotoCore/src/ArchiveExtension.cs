@@ -152,7 +152,7 @@ namespace Torvoto.Core
 			s.Write(o.Count);
 			foreach (T v in o)
 			{
-				s.Write((IArchivable)v);
+				s.Write(v);
 			}
 		}
 
