@@ -31,9 +31,9 @@ namespace FenviDor.Build.Common.Structs
 			//_flag
 			reader.ReadUInt32(node, "_flag", "_flag", null, null, parentId);
 			//_objVal
-			reader.ReadRelativeData(StartReadPosition, node, context, () => { return new Var(); }, "_objVal", "目标值", "->Var", (string)null, (Uri)null, parentId, index++);
+			reader.ReadRelativeData(StartReadPosition, node, context, () => { return new Var(); }, "_objVal", "目标值", "->Var", null, null, parentId, index++);
 			//_delta
-			reader.ReadRelativeData(StartReadPosition, node, context, () => { return new Var(); }, "_delta", "误差值", "->Var", (string)null, (Uri)null, parentId, index++);
+			reader.ReadRelativeData(StartReadPosition, node, context, () => { return new Var(); }, "_delta", "误差值", "->Var", null, null, parentId, index++);
 			//_objbrh
 			reader.ReadBaseData(node, context, () => { return new TBrush(); }, "_objBrh", "目标区颜色", "->TBrush", null, null, parentId, index++);
 		}
