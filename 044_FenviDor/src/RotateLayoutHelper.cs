@@ -352,7 +352,7 @@ internal static class RotateLayoutHelper
     IComponent component = graphic as IComponent;
     if (component != null)
     {
-      return (string)((IHasDisplayName) component).DisplayName;
+      return component.DisplayName;
     }
     return graphic.ToString();
   }

@@ -196,7 +196,7 @@ namespace AddressExtractorProviders
                         // The abbreviation comes from AddressHelper with fixed arguments 0u, false
                         // and "" rather than from the address itself.
                         result.Add(new ComponentNewAddressDescriptor(
-                            s, location + " "+FenviDor.Hmi.Address.AddressHelper.GetAbbreviation((FenviDor.Hmi.Address.INewAddress)s,(FenviDor.Hmi.Device.IReadonlyDeviceService)FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.DeviceService, (FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService)FenviDor.Hmi.Services.HmiServices
+                            s, location + " "+FenviDor.Hmi.Address.AddressHelper.GetAbbreviation(s,FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.DeviceService, FenviDor.Hmi.Services.HmiServices
                             .ProjectService.CurrentProject.Services
                             .AddressLabelService, 0u, false, ""),
                             parameters.Union(new[] {new IAddressGetter((object o, object p) => (FenviDor.Hmi.Models.Address.AddressData)((FenviDor.Model.IManageProperties)o).ReadProperty((Csla.Core.IPropertyInfo)p), property)}).ToArray()));

@@ -59,7 +59,7 @@ namespace GraphicsClipboardPaste
             // version string that is present and differs from the running product's full version
             // stops the paste.
             if (projectAddition != null
-                && (string)projectAddition.SoftwareVersion != (string)FenviDor.Services.Fs.ProductInformation.FullVersion)
+                && projectAddition.SoftwareVersion != FenviDor.Services.Fs.ProductInformation.FullVersion)
             {
                 // Throwing here stops the paste before any reset runs, so no graphic is changed.
                 throw new FsProjectVersionMismatchException(FenviDor.Services.Fs.StringParser.Parse("${res:MismatchProjectVersionMessage}"));

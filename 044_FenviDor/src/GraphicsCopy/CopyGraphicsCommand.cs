@@ -118,7 +118,7 @@ namespace GraphicsCopy
 
             // The project is needed for device, text, image and language data; without it the
             // logging IDs stay recorded but nothing reaches the clipboard.
-            var hmiProject = (IHmiProject)((ProjectAccessor)ServiceContainerExtension.GetStorageService(Context().Services)).Project.ProjectContext;
+            var hmiProject = ServiceContainerExtension.GetStorageService(Context().Services).Project.ProjectContext;
             if (hmiProject == null)
                 return;
 

@@ -52,7 +52,7 @@ namespace GroupSelection
             }
             // Each time the designer selection changes, the tracked item is checked against its
             // group.
-            var groupItem = (DesignItem)GroupElementsCommand.FindGroupAncestor(SelectedItem);
+            var groupItem = GroupElementsCommand.FindGroupAncestor(SelectedItem);
             // An item with no group ancestor, or whose group was deselected, is dropped, which
             // raises SelectionChanged with the new item as null.
             if (groupItem == null || !_selectionService.IsComponentSelected(groupItem)) {

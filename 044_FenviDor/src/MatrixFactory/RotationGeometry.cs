@@ -322,10 +322,10 @@ namespace MatrixFactory
             if(item==null)
                 throw new ArgumentNullException("item");
             var designItem=(DesignItem)item;
-            IGraphic graphic=(IGraphic)((IGraphicsProvider)ServiceContainerExtension.GetGraphicsProvider(designItem.Services)).GetGraphic(designItem);
+            IGraphic graphic=ServiceContainerExtension.GetGraphicsProvider(designItem.Services).GetGraphic(designItem);
             IComponent component=graphic as IComponent;
             if(component!=null)
-                return (string)((IHasDisplayName)component).DisplayName;
+                return component.DisplayName;
             return graphic.ToString();
         }
     }

@@ -425,7 +425,7 @@ namespace MatrixHelpers
 			var component = gp as IComponent;
 			// Components report their DisplayName, and other graphics fall back to ToString. A
 			// component that does not implement IHasDisplayName makes this cast throw.
-			return component != null ? (string)((IHasDisplayName)component).DisplayName : gp.ToString();
+			return component != null ? component.DisplayName : gp.ToString();
 		}
 	}
 }

@@ -42,9 +42,9 @@ namespace UngroupCommands
         
         private void Ungroup()
         {
-            var designService = (IGraphicsProvider)ServiceContainerExtension.GetGraphicsProvider(this.Context().Services);
-            var rootRegistry = (IRootGraphicRegistry)ServiceContainerExtension.GetRootGraphicRegistry(this.Context().Services);
-            var groupRegistry = (IGroupGraphicRegistry)ServiceContainerExtension.GetGroupGraphicRegistry(this.Context().Services);
+            var designService = ServiceContainerExtension.GetGraphicsProvider(this.Context().Services);
+            var rootRegistry = ServiceContainerExtension.GetRootGraphicRegistry(this.Context().Services);
+            var groupRegistry = ServiceContainerExtension.GetGroupGraphicRegistry(this.Context().Services);
             List<DesignItem> list = new List<DesignItem>();
             // Only the first affected element is treated as the group. Throws if there are none.
             DesignItem groupItem = System.Linq.Enumerable.First(AffectedElements2());
@@ -64,7 +64,7 @@ namespace UngroupCommands
             foreach (DesignItem item in continous.Select(x => x.item))
             {
                 list.Add(item);
-                var g = (IGraphic)designService.GetGraphic(item);
+                var g = designService.GetGraphic(item);
                 // Each child is taken out of the old group's registry before it is registered at
                 // the root.
                 groupRegistry.UnregisterGroupGraphic(container, item);
@@ -103,7 +103,7 @@ namespace UngroupCommands
         
         private void SelectGroupItem(DesignItem unGroupedItem)
         {
-            ((ICSharpCode.WpfDesign.ISelectionService)this.Context().Services.Selection).SetSelectedComponents(new DesignItem[] { unGroupedItem });
+            this.Context().Services.Selection.SetSelectedComponents(new DesignItem[] { unGroupedItem });
         }
         
         private class SelectionUndoAction : ICSharpCode.WpfDesign.Designer.Services.ITransactionItem, ICSharpCode.WpfDesign.Designer.Services.IUndoAction

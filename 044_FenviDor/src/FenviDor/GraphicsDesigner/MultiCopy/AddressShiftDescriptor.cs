@@ -395,7 +395,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                 {
                     ShiftTarget = AddressShiftTarget.MainAddress;
 
-                    var rawData = (AddressRawData)((AddressData)NewAddressDescriptor.Address).Raw;
+                    var rawData = NewAddressDescriptor.Address.Raw;
 
                     LoggingService.Error(string.Concat("TagName===>", rawData.TagName));
                     LoggingService.Error(string.Concat("MainAddress===>", rawData.MainAddress.ToString()));

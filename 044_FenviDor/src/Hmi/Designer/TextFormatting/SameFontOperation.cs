@@ -33,7 +33,7 @@ namespace Hmi.Designer.TextFormatting
                 throw new ArgumentNullException("context");
             // The context must be a DesignContext; any other type throws an InvalidCastException.
             var designContext = (DesignContext)context;
-            var items = ((SelectionHelper)ServiceContainerExtension.GetRootService(designContext.Services)).GetUnlockedItems();
+            var items = ServiceContainerExtension.GetRootService(designContext.Services).GetUnlockedItems();
 
             foreach (var item in items)
             {
@@ -58,7 +58,7 @@ namespace Hmi.Designer.TextFormatting
                 return false;
             // Enabled only when the primary selection takes fonts and at least one other unlocked
             // item takes them too.
-            return ((SelectionHelper)ServiceContainerExtension.GetRootService(designContext.Services)).GetUnlockedItems()
+            return ServiceContainerExtension.GetRootService(designContext.Services).GetUnlockedItems()
                       .Any(t => t != primarySelection && TextBlockHelper.IsFontTarget(t));
         }
 
@@ -82,7 +82,7 @@ namespace Hmi.Designer.TextFormatting
                 var textBlock = TextBlockHelper.CollectTextBlocksOf(primaryItem).First();
                 var operationFactory =
                     Context().Services.GetService<IHandleTextOperationFactory>();
-                var hmiManager = (IHmiProject)((ProjectAccessor)ServiceContainerExtension.GetStorageService(Context().Services)).HmiProject;
+                var hmiManager = ServiceContainerExtension.GetStorageService(Context().Services).HmiProject;
 
                 foreach (var item in AffectedElements2())
                 {
