@@ -37,7 +37,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             // and restore actions. Absent actions add nothing.
             if (this._model.TriggerConditionCollection != null)
             {
-                foreach (IWritableAddress withWritableAddress in this._model.TriggerConditionCollection.SelectMany<IGraphicsConditionModel, IWritableAddress>((Func<IGraphicsConditionModel, IEnumerable<IWritableAddress>>) (graphicsConditionModel => (IEnumerable<IWritableAddress>) new GraphicsConditionAddressProvider(graphicsConditionModel).GetAddresses())))
+                foreach (IWritableAddress withWritableAddress in this._model.TriggerConditionCollection.SelectMany<IGraphicsConditionModel, IWritableAddress>(graphicsConditionModel => new GraphicsConditionAddressProvider(graphicsConditionModel).GetAddresses()))
                     yield return withWritableAddress;
             }
             if (this._model.BeforeAction != null)
@@ -70,24 +70,24 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 // IndexOf returns the first match, so a condition model present twice gets the
                 // lower index for both. The list is taken once so every lookup uses the same
                 // ordering.
-                foreach (AddressSearchResult withSearchResult in this._model.TriggerConditionCollection.SelectMany<IGraphicsConditionModel, AddressSearchResult>((Func<IGraphicsConditionModel, IEnumerable<AddressSearchResult>>) (conditionModel => new GraphicsConditionAddressProvider(conditionModel).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.TriggerConditionCollection).AppendNew((FenviDor.Locating.LocationFrame) new IndexLocationFrame(list.IndexOf(conditionModel))), filter))))
+                foreach (AddressSearchResult withSearchResult in this._model.TriggerConditionCollection.SelectMany<IGraphicsConditionModel, AddressSearchResult>(conditionModel => new GraphicsConditionAddressProvider(conditionModel).FindAddresses(parentLocation.AppendNew(AlertAndEventConfigLocationTable.TriggerConditionCollection).AppendNew(new IndexLocationFrame(list.IndexOf(conditionModel))), filter)))
                     yield return withSearchResult;
             }
             // Action locations nest the tab frame under Actions. GetDataCore dequeues them in that
             // order.
             if (this._model.BeforeAction != null)
             {
-                foreach (AddressSearchResult addressSearchResult in new AlertAndEventActionAddressProvider(this._model.BeforeAction).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.Actions).AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.BeforeAction), filter))
+                foreach (AddressSearchResult addressSearchResult in new AlertAndEventActionAddressProvider(this._model.BeforeAction).FindAddresses(parentLocation.AppendNew(AlertAndEventConfigLocationTable.Actions).AppendNew(AlertAndEventConfigLocationTable.BeforeAction), filter))
                     yield return addressSearchResult;
             }
             if (this._model.AfterAction != null)
             {
-                foreach (AddressSearchResult addressSearchResult in new AlertAndEventActionAddressProvider(this._model.AfterAction).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.Actions).AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.AfterAction), filter))
+                foreach (AddressSearchResult addressSearchResult in new AlertAndEventActionAddressProvider(this._model.AfterAction).FindAddresses(parentLocation.AppendNew(AlertAndEventConfigLocationTable.Actions).AppendNew(AlertAndEventConfigLocationTable.AfterAction), filter))
                     yield return addressSearchResult;
             }
             if (this._model.RestoreAction != null)
             {
-                foreach (AddressSearchResult addressSearchResult in new AlertAndEventActionAddressProvider(this._model.RestoreAction).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.Actions).AppendNew((FenviDor.Locating.LocationFrame) AlertAndEventConfigLocationTable.RestoreAction), filter))
+                foreach (AddressSearchResult addressSearchResult in new AlertAndEventActionAddressProvider(this._model.RestoreAction).FindAddresses(parentLocation.AppendNew(AlertAndEventConfigLocationTable.Actions).AppendNew(AlertAndEventConfigLocationTable.RestoreAction), filter))
                     yield return addressSearchResult;
             }
         }

@@ -70,13 +70,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
                     int? minLevel = conditionControl.EffectiveCondition.UserLevelCondition.MinLevel;
                     if (!minLevel.HasValue)
                     {
-                        ruleContext.AddErrorResult(StringParser.Parse("${res:UserLevel_SelectUserLevel}"), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.EnableControlSettings).AppendNew((LocationFrame)ConditionControlLocationTable.UserLevelCondition));
+                        ruleContext.AddErrorResult(StringParser.Parse("${res:UserLevel_SelectUserLevel}"), parentLocation.AppendNew(ControlSettingsDataLocationTable.EnableControlSettings).AppendNew(ConditionControlLocationTable.UserLevelCondition));
                     }
                     else
                     {
                         if (!ruleContext.Services.UserLevelService.Exists(minLevel.Value))
                         {
-                            ruleContext.AddErrorResult(StringParser.Parse("${res:UserLevel_LevelNotExsit}"), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.EnableControlSettings).AppendNew((LocationFrame)ConditionControlLocationTable.UserLevelCondition));
+                            ruleContext.AddErrorResult(StringParser.Parse("${res:UserLevel_LevelNotExsit}"), parentLocation.AppendNew(ControlSettingsDataLocationTable.EnableControlSettings).AppendNew(ConditionControlLocationTable.UserLevelCondition));
                         }
                     }
                 }
@@ -85,20 +85,20 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
                     int? permissionId = conditionControl.EffectiveCondition.UserPermissionCondition.PermissionId;
                     if (!permissionId.HasValue)
                     {
-                        ruleContext.AddErrorResult(StringParser.Parse("${res:UserPermission_SelectUserPermission}"), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.EnableControlSettings).AppendNew((LocationFrame)ConditionControlLocationTable.UserPermissionCondition));
+                        ruleContext.AddErrorResult(StringParser.Parse("${res:UserPermission_SelectUserPermission}"), parentLocation.AppendNew(ControlSettingsDataLocationTable.EnableControlSettings).AppendNew(ConditionControlLocationTable.UserPermissionCondition));
                     }
                     else
                     {
                         if (!ruleContext.Services.UserPermissionService.Exists(permissionId.Value))
                         {
-                            ruleContext.AddErrorResult(StringParser.Parse("${res:UserPermission_PermissionNotExsit}"), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.EnableControlSettings).AppendNew((LocationFrame)ConditionControlLocationTable.UserPermissionCondition));
+                            ruleContext.AddErrorResult(StringParser.Parse("${res:UserPermission_PermissionNotExsit}"), parentLocation.AppendNew(ControlSettingsDataLocationTable.EnableControlSettings).AppendNew(ConditionControlLocationTable.UserPermissionCondition));
                         }
                     }
                 }
                 // A logic condition with an empty item list is reported, since it has nothing to
                 // evaluate.
                 if (conditionControl.EffectiveCondition.IsLogicControl && !System.Linq.Enumerable.Any(conditionControl.EffectiveCondition.LogicControlCondition.LogicConditionItems))
-                    ruleContext.AddErrorResult(StringParser.Parse("${res:ConditionControl_AtLeastOneCondition}"), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.EnableControlSettings).AppendNew((LocationFrame)ConditionControlLocationTable.LogicCondition));
+                    ruleContext.AddErrorResult(StringParser.Parse("${res:ConditionControl_AtLeastOneCondition}"), parentLocation.AppendNew(ControlSettingsDataLocationTable.EnableControlSettings).AppendNew(ConditionControlLocationTable.LogicCondition));
             }
             // The cached project and device service are replaced whenever the current project
             // changes.
@@ -122,9 +122,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
             {
                 // An empty audio and a missing audio give different errors at the same location.
                 if (_model.SoundSettings.Audio.IsEmpty())
-                    ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetChooseAnAudioError(), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.AudioSelecter).AppendNew((LocationFrame)AudioSelectorLocationTable.AudioId));
+                    ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetChooseAnAudioError(), parentLocation.AppendNew(ControlSettingsDataLocationTable.AudioSelecter).AppendNew(AudioSelectorLocationTable.AudioId));
                 else if (!ruleContext.Services.AudioService.Exists(_model.SoundSettings.Audio))
-                    ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetAudioError(), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.AudioSelecter).AppendNew((LocationFrame)AudioSelectorLocationTable.AudioId));
+                    ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetAudioError(), parentLocation.AppendNew(ControlSettingsDataLocationTable.AudioSelecter).AppendNew(AudioSelectorLocationTable.AudioId));
             }
             // Logging texts are checked only when operations are recorded.
             if (_model.SafetySettings.IsRecordOperation)
@@ -141,19 +141,19 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
             if (_model.WrittenBeforeAction.IsTriggerMacro)
             {
                 if (!_model.WrittenBeforeAction.MacroId.HasValue || _model.WrittenBeforeAction.MacroId.Value.IsEmpty())
-                    ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetChooseAMacroError(), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.WrittenBeforeAction).AppendNew((LocationFrame)NotificationSettingsLocationTable.MacroNotification).AppendNew((LocationFrame)MacroSelectorLocationTable.MacroId));
+                    ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetChooseAMacroError(), parentLocation.AppendNew(ControlSettingsDataLocationTable.WrittenBeforeAction).AppendNew(NotificationSettingsLocationTable.MacroNotification).AppendNew(MacroSelectorLocationTable.MacroId));
                 else if (!ruleContext.Services.MacroService.Exists(_model.WrittenBeforeAction.MacroId.Value))
-                    ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetMacroBeforeError(), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.WrittenBeforeAction).AppendNew((LocationFrame)NotificationSettingsLocationTable.MacroNotification).AppendNew((LocationFrame)MacroSelectorLocationTable.MacroId));
+                    ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetMacroBeforeError(), parentLocation.AppendNew(ControlSettingsDataLocationTable.WrittenBeforeAction).AppendNew(NotificationSettingsLocationTable.MacroNotification).AppendNew(MacroSelectorLocationTable.MacroId));
             }
             if (!_model.WrittenAfterAction.IsTriggerMacro)
                 return;
             if (!_model.WrittenAfterAction.MacroId.HasValue || _model.WrittenAfterAction.MacroId.Value.IsEmpty())
-                ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetChooseAMacroError(), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.WrittenAfterAction).AppendNew((LocationFrame)NotificationSettingsLocationTable.MacroNotification).AppendNew((LocationFrame)MacroSelectorLocationTable.MacroId));
+                ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetChooseAMacroError(), parentLocation.AppendNew(ControlSettingsDataLocationTable.WrittenAfterAction).AppendNew(NotificationSettingsLocationTable.MacroNotification).AppendNew(MacroSelectorLocationTable.MacroId));
             else
             {
                 if (ruleContext.Services.MacroService.Exists(_model.WrittenAfterAction.MacroId.Value))
                     return;
-                ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetMacroBeforeError(), parentLocation.AppendNew((LocationFrame)ControlSettingsDataLocationTable.WrittenAfterAction).AppendNew((LocationFrame)NotificationSettingsLocationTable.MacroNotification).AppendNew((LocationFrame)MacroSelectorLocationTable.MacroId));
+                ruleContext.AddErrorResult(ControlSettingsPropertyChecker.GetMacroBeforeError(), parentLocation.AppendNew(ControlSettingsDataLocationTable.WrittenAfterAction).AppendNew(NotificationSettingsLocationTable.MacroNotification).AppendNew(MacroSelectorLocationTable.MacroId));
             }
         }
     }
