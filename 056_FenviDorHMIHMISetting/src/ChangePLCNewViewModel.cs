@@ -96,7 +96,7 @@ namespace FenviDor.HMI.HMISetting
             {
                 var mappingItem = new RegisterMappingItem {Source = x};
                 var item = mappingItem;
-                var register = _targetRegisters.FirstOrDefault(s => s.AddressWidth == ((IRegister) x).AddressWidth && s.Name == ((IRegister) x).Name);
+                var register = _targetRegisters.FirstOrDefault(s => s.AddressWidth == x.AddressWidth && s.Name == x.Name);
                 if (register == null)
                 {
                     // With no register of the same width and name on the target, bit-wide sources

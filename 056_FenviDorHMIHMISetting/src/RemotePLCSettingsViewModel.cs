@@ -149,7 +149,7 @@ namespace FenviDor.HMI.HMISetting
             {
                 // Flattens every master PLC config group into one map keyed by config ID;
                 // ToDictionary throws if two groups share an ID.
-                return PLCConfigManager.EthernetMasterPLCConfigs.SelectMany(o => o.Value).ToDictionary(o => ((PLCConfig)o).ID, o => (EthernetPLCConfig)o);
+                return PLCConfigManager.EthernetMasterPLCConfigs.SelectMany(o => o.Value).ToDictionary(o => o.ID, o => o);
             }
         }
 
