@@ -292,7 +292,7 @@ namespace FenviDor.Components
 		public static HmiWindowNode CreateDropDownWindowNode([NotNull] IWindowInformation windowInformation, [NotNull] IHmiWindowService windowService, [NotNull] List<Guid> selectedWindows)
 		{
 			// Not editable and shown with no checkbox, so it never enters the selection list.
-			var node = new HmiWindowNode(windowInformation, windowService, selectedWindows, false)
+			return new HmiWindowNode(windowInformation, windowService, selectedWindows, false)
 			{
 				ShowIcon = true,
 				IconHeight = 16d,
@@ -301,8 +301,6 @@ namespace FenviDor.Components
 				WindowType = WindowType.DropDown,
 				ShowCheckbox = false
 			};
-
-			return node;
 		}
 
         /// <summary>
@@ -315,7 +313,7 @@ namespace FenviDor.Components
         [NotNull]
         public static HmiWindowNode CreateRightDownWindowNode([NotNull] IWindowInformation windowInformation, [NotNull] IHmiWindowService windowService, [NotNull] List<Guid> selectedWindows)
         {
-            var node = new HmiWindowNode(windowInformation, windowService, selectedWindows, false)
+            return new HmiWindowNode(windowInformation, windowService, selectedWindows, false)
             {
                 ShowIcon = true,
                 IconHeight = 16d,
@@ -324,8 +322,6 @@ namespace FenviDor.Components
                 WindowType = WindowType.RightDown,
                 ShowCheckbox = false
             };
-
-            return node;
         }
 
         /// <summary>
@@ -339,7 +335,7 @@ namespace FenviDor.Components
 		public static HmiWindowNode CreatePublicWindowNode([NotNull] IWindowInformation windowInformation, [NotNull] IHmiWindowService windowService, [NotNull] List<Guid> selectedWindows)
 		{
 			// Not editable and shown with no checkbox, like the drop-down node.
-			var node = new HmiWindowNode(windowInformation, windowService, selectedWindows, false)
+			return new HmiWindowNode(windowInformation, windowService, selectedWindows, false)
 			{
 				ShowIcon = true,
 				IconHeight = 16d,
@@ -348,8 +344,6 @@ namespace FenviDor.Components
 				WindowType = WindowType.Public,
 				ShowCheckbox = false
 			};
-
-			return node;
 		}
 
 		/// <summary>
@@ -364,7 +358,7 @@ namespace FenviDor.Components
 		{
 			// Editable and keeps the default checkbox, so it can take part in the multi-window
 			// delete.
-			var node = new HmiWindowNode(windowInformation, windowService, selectedWindows)
+			return new HmiWindowNode(windowInformation, windowService, selectedWindows)
 			{
 				ShowIcon = true,
 				IconHeight = 16d,
@@ -372,8 +366,6 @@ namespace FenviDor.Components
 				IconKey = "Icon.FenviDor.BasicHMIWindow",
 				WindowType = WindowType.Basic
 			};
-
-			return node;
 		}
 
 		/// <summary>
@@ -386,7 +378,7 @@ namespace FenviDor.Components
 		[NotNull]
 		public static HmiWindowNode CreateKeyboardWindowNode([NotNull] IWindowInformation windowInformation, [NotNull] IHmiWindowService windowService, [NotNull] List<Guid> selectedWindows)
 		{
-			var node = new HmiWindowNode(windowInformation, windowService, selectedWindows)
+			return new HmiWindowNode(windowInformation, windowService, selectedWindows)
 			{
 				ShowIcon = true,
 				IconHeight = 16d,
@@ -394,8 +386,6 @@ namespace FenviDor.Components
 				IconKey = "Icon.FenviDor.KeyboardHMIWindow",
 				WindowType = WindowType.Keyboard
 			};
-
-			return node;
 		}
 
 		/// <summary>
@@ -408,7 +398,7 @@ namespace FenviDor.Components
 		[NotNull]
 		public static HmiWindowNode CreateSystemWindowNode([NotNull] IWindowInformation windowInformation, [NotNull] IHmiWindowService windowService, [NotNull] List<Guid> selectedWindows)
 		{
-			var node = new HmiWindowNode(windowInformation, windowService, selectedWindows)
+			return new HmiWindowNode(windowInformation, windowService, selectedWindows)
 			{
 				ShowIcon = true,
 				IconHeight = 16d,
@@ -416,8 +406,6 @@ namespace FenviDor.Components
 				IconKey = "Icon.FenviDor.SystemHMIWindow",
 				WindowType = WindowType.System
 			};
-
-			return node;
 		}
 	}
 }
