@@ -198,7 +198,7 @@ namespace FenviDor.AddressBrowser
         {
             // Attribute order does not matter for reading; each name here must match the name read
             // in Child_Fetch.
-            var xml = new XElement("CommonConfigInfo",
+            return new XElement("CommonConfigInfo",
                 new XAttribute("DeviceID", Convert.ToString(DeviceID)),
                 new XAttribute("AddressType", Convert.ToString(AddressType)),
                 new XAttribute("IsStationID", Convert.ToString(IsStationID)),
@@ -211,8 +211,6 @@ namespace FenviDor.AddressBrowser
                 new XAttribute("SubIndex", Convert.ToString(SubIndex))
 
                 );
-
-            return xml;
         }
 
         #endregion
