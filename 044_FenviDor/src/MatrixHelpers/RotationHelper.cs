@@ -241,9 +241,7 @@ namespace MatrixHelpers
 		{
 			DrawPrm graphic = PropertiesParser.Parse((UIElement)obj, ((FrameworkElementBase)obj).ColorBits);
 			var dp = TRect.ConvertFrom(new Rect(new Point(0, 0), new Size(viewWidth, viewHeight)));
-			Matrix renderTransform = FGLMatrix.FGLGetMatrix(dp, graphic);
-
-			return renderTransform;
+			return FGLMatrix.FGLGetMatrix(dp, graphic);
 		}
 
 		public static Matrix CreateRotationMatrix(Point pt, double angle, double scaleX, double scaleY)

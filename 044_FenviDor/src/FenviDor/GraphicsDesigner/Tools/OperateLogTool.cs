@@ -38,9 +38,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         {
             var id = GenerateComponentId(typeof(FenviDor.Components.Parts.OperateLogPart.OperateLogInfo));
 
-            var model = (FenviDor.GraphicsDesign.IGraphic)FenviDor.Components.Parts.OperateLogPart.OperateLogInfo.CreateAsChild(id);
-
-            return model;
+            return (FenviDor.GraphicsDesign.IGraphic)FenviDor.Components.Parts.OperateLogPart.OperateLogInfo.CreateAsChild(id);
         }
     }
 }
