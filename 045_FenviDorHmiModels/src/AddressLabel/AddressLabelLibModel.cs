@@ -45,12 +45,11 @@ namespace FenviDor.Hmi.Models.AddressLabel
                 throw new ArgumentNullException("dto");
             }
             // Files older than version 1 were exported as Csv, as the library info reads them.
-            var model = new AddressLabelLibModel
+            return new AddressLabelLibModel
             {
                 AddressLabels = (dto.AddressLabels ?? new List<AddressLabelInfoDto>()).Select(AddressLabelModel.Load).ToList(),
                 ImportExportType = dto.Version < 1 ? ImportExportType.Csv : dto.ImportExportType.FromDto(),
             };
-            return model;
         }
 
         [NotNull]

@@ -59,7 +59,7 @@ namespace FenviDor.Hmi.Models.AddressLabel
         [NotNull]
         public AddressLabelInfoDto Save()
         {
-            var dto = new AddressLabelInfoDto
+            return new AddressLabelInfoDto
             {
                 Id = Id,
                 Name = Name,
@@ -69,7 +69,6 @@ namespace FenviDor.Hmi.Models.AddressLabel
                 GroupName = GroupName,
                 AccessRight = AccessRight,
             };
-            return dto;
         }
     }
 }

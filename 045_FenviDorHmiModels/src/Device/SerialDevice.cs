@@ -44,9 +44,8 @@ namespace FenviDor.Hmi.Models.Device
         /// configuration is the fallback. Returns null when neither exists.
         /// </summary>
         public IDeviceConfiguration TryGetConfiguration() {
-            var configuration = _deviceConfigurationService.GetSlaveSerialPlcConfiguration(_portModel.PLCID)
+            return _deviceConfigurationService.GetSlaveSerialPlcConfiguration(_portModel.PLCID)
                 ?? _deviceConfigurationService.GetSerialPlcConfiguration(_portModel.PLCID);
-            return configuration;
         }
 
         public IDeviceConfiguration GetConfiguration() {

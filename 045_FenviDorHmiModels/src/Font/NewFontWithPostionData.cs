@@ -41,14 +41,12 @@ namespace FenviDor.Hmi.Models.Font
         public NewFontWithPostionDto SaveTo()
         {
             // Both FontWithStyle and FontPostion must be set before saving, or SaveTo throws.
-            var dto = new NewFontWithPostionDto
+            return new NewFontWithPostionDto
             {
                 FontWithStyle = FontWithStyle.SaveTo(),
                 FontPostion = FontPostion.SaveTo()
 
             };
-
-            return dto;
         }
 
         /// <summary>

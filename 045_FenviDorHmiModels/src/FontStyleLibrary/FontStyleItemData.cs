@@ -68,14 +68,11 @@ namespace FenviDor.Hmi.Models.FontStyleLibrary
         public FontStyleItemDto SaveTo()
         {
             // Font must be set before saving, or Font.SaveTo() throws.
-            FontStyleItemDto dto = new FontStyleItemDto
+            return new FontStyleItemDto
             {
                 Name = this.Name,
                 Font = this.Font.SaveTo(),
             };
-
-
-            return dto;
         }
         #endregion
 

@@ -18,7 +18,7 @@ namespace FenviDor.Hmi.Models.ToDataDto
         /// </summary>
         public static ControlSettingsDto Converter(this ControlSettingsPropertyInfoDto propertyInfoDto)
         {
-            ControlSettingsDto controlSettings = new ControlSettingsDto
+            return new ControlSettingsDto
             {
                 EnableControlSettings = GetEnableControlSettingsDto(propertyInfoDto),
                 IsFocuseConditionInvalid = propertyInfoDto.IsLostFocusWhenNotMatch,
@@ -30,7 +30,6 @@ namespace FenviDor.Hmi.Models.ToDataDto
                 WrittenAfterAction = GetNotificationSettingsAfterDto(propertyInfoDto),
                 WrittenBeforeAction = GetNotificationSettingsBeforeDto(propertyInfoDto)
             };
-            return controlSettings;
         }
 
         private static EnableControlSettingsDto GetEnableControlSettingsDto(ControlSettingsPropertyInfoDto propertyInfo)
@@ -64,7 +63,7 @@ namespace FenviDor.Hmi.Models.ToDataDto
 
         private static SafetySettingsDto GetSafetySettingsDto(ControlSettingsPropertyInfoDto dto)
         {
-            SafetySettingsDto safetySettings=new SafetySettingsDto
+            return new SafetySettingsDto
             {
                 IsConfirmBeforeOperation = dto.IsConfirmBeforeOperation,
                 IsRecordOperation = dto.IsRecordOperation,
@@ -73,17 +72,15 @@ namespace FenviDor.Hmi.Models.ToDataDto
                 WaitingTime = dto.WaitingTime,
                 LocalizedTexts = ToLocalizedTextsDto.Converter(dto.OperationMsg)
             };
-            return safetySettings;
         }
 
         private static SoundSettingsDto GetSoundSettingsDto(ControlSettingsPropertyInfoDto dto)
         {
-            SoundSettingsDto soundSettings=new SoundSettingsDto
+            return new SoundSettingsDto
             {
                 Audio = dto.AudioToPlay,
                 UseSound = dto.PlaySound
             };
-            return soundSettings;
         }
 
         //写后动作

@@ -13,7 +13,7 @@ namespace FenviDor.Hmi.Models.ToDataDto
         /// </summary>
         public static LocalizedTextsDto Converter(TitleSettingInfoDto dto)
         {
-            LocalizedTextsDto localized = new LocalizedTextsDto
+            return new LocalizedTextsDto
             {
                 CurrentLanguage = 1,
                 UsingType = dto.Type == TitleSettingTypeDto.TextLib ? TextUsingTypeDto.TextLib : TextUsingTypeDto.Tag,
@@ -24,7 +24,6 @@ namespace FenviDor.Hmi.Models.ToDataDto
                         Text = t.LabelContent
                     }).ToList()
             };
-            return localized;
         }
     }
 }

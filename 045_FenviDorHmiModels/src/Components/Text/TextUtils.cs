@@ -92,9 +92,7 @@ namespace FenviDor.Hmi.Models.Components.Text
           fontFileServiceObj = Fs.FontFileService;
         }
 
-        ushort fontId = FenviDor.GraphicsDesigner.Presentation.Media.TextUtils.GetFontId(fontFamily, fontFileServiceObj.GetFontFile(fontFamily), false);
-
-        return fontId;
+        return FenviDor.GraphicsDesigner.Presentation.Media.TextUtils.GetFontId(fontFamily, fontFileServiceObj.GetFontFile(fontFamily), false);
       }
       catch (System.InvalidOperationException ex)
       {

@@ -206,7 +206,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
         public static NumericCharCharSettingDto SyncCharSettingData(NumericCharCommonPropertyInfoDto commonDto,
             NumericCharCharSetInfoDto charFormat)
         {
-            var charSetting = new NumericCharCharSettingDto()
+            return new NumericCharCharSettingDto()
             {
                 TotalRowCount = charFormat.TotalRowCount,
                 ShowRowCount = charFormat.ShowRowCount,
@@ -225,7 +225,6 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                     UseSlidingScreen = commonDto.IsUseTouchGesture,
                 }
             };
-            return charSetting;
         }
 
         /// <summary>
@@ -234,7 +233,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
         /// </summary>
         public static NewFontWithPostionDto SyncFontSettingData(NumericCharFontPropertyInfoDto fontDto)
         {
-            var fontSetting = new NewFontWithPostionDto()
+            return new NewFontWithPostionDto()
             {
                 FontWithStyle = new NewFontWithFontStyleDto()
                 {
@@ -249,7 +248,6 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                     VerticalMargin = Convert.ToInt32(fontDto.NumericCharVerticalPosition.Margin),
                 }
             };
-            return fontSetting;
         }
 
         /// <summary>

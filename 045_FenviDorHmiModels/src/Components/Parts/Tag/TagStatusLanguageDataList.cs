@@ -44,7 +44,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Tag
         /// </summary>
         private NewFontData ToNewFont(IFontInfo font)
         {
-            var dto = new NewFontData
+            return new NewFontData
             {
                 FontType = font.FontType,
                 IsMonospaced = font.IsMonospaced,
@@ -69,7 +69,6 @@ namespace FenviDor.Hmi.Models.Components.Parts.Tag
                     }
                 }
             };
-            return dto;
         }
 
         public TagStatusLanguageDataList([NotNull] IEnumerable<TagStatusLanguageDto> items)

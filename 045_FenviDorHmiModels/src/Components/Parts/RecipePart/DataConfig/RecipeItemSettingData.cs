@@ -237,7 +237,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.DataConfig
         /// </summary>
         public RecipeItemSettingDto SaveTo()
         {
-            var dto = new RecipeItemSettingDto
+            return new RecipeItemSettingDto
             {
                 Id = Id,
                 DataItemName = DataItemName,
@@ -254,7 +254,6 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.DataConfig
                 NumericLimit = NumericLimit.SaveTo(),
                 AddressData = AddressData.SaveTo()
             };
-            return dto;
         }
         
     }

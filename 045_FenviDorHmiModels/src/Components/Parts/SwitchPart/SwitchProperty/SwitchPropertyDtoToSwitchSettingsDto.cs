@@ -335,12 +335,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 
 		private static BitCaculateOperationDto ToBitCaculateOperationDto(SwitchWordFuncInfoDto action)
 		{
-			var bitCaculateOperationDto = new BitCaculateOperationDto
+			return new BitCaculateOperationDto
 			{
 				BitwiseDigit = (uint)action.BitwiseDigit,
 				BitwiseMode = action.BitwiseMode
 			};
-			return bitCaculateOperationDto;
 		}
 
 		/// <summary>
