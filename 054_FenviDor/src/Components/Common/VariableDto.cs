@@ -40,7 +40,7 @@ namespace FenviDor.Components.Common
         {
             // A word address with BCD16 data is set up even when the constant is used, so Variable
             // is never null on a default object.
-            var info = new VariableDto
+            return new VariableDto
             {
                 VariableType = VariableTypeDto.Constant,
                 Constant = new object(),
@@ -51,7 +51,6 @@ namespace FenviDor.Components.Common
                 },
                 IsConstant = IsConstant
             };
-            return info;
         }
     }
 }

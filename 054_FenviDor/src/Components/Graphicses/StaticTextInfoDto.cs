@@ -33,13 +33,12 @@ namespace FenviDor.Components.Graphicses
         public static StaticTextInfoDto Default()
         {
             // TextAppearanceInfo and LampInfo stay null. Code that reads them must handle null.
-            var info = new StaticTextInfoDto
+            return new StaticTextInfoDto
             {
                 UniqueId = Guid.NewGuid(),
                 NormalInfo = StaticTextNormalInfoDto.Default(),
                 DisplaySettingInfo = DisplaySettingInfoDto.Default()
             };
-            return info;
         }
     }
 }

@@ -97,7 +97,7 @@ namespace FenviDor.Components.Graphicses
             const int  currentVersion = 3;
             // The content list starts empty, not null. Because an empty list is still written, it
             // survives a save and load as an empty list.
-            var normalInfo = new StaticTextNormalInfoDto
+            return new StaticTextNormalInfoDto
             {
                 Position = GraphicsPositionDto.Default(),
                 Rotate = GraphicsRotateDto.Default(),
@@ -108,7 +108,6 @@ namespace FenviDor.Components.Graphicses
                 StaticTextContentInfos = new List<StaticTextContentInfoDto>(),
                 Version = currentVersion,
             };
-            return normalInfo;
         }
     }
 }

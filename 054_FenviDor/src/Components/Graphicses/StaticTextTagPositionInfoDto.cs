@@ -25,12 +25,11 @@ namespace FenviDor.Components.Graphicses
         public static StaticTextTagPositionInfoDto Default()
         {
             // Both alignments default to Center. The margins stay at 0.0.
-            var info = new StaticTextTagPositionInfoDto
+            return new StaticTextTagPositionInfoDto
             {
                 TopBottomPosition = StaticTextLabelTopBottomPositionDto.Center,
                 LeftRightPosition = StaticTextLabelLeftRightPositionDto.Center,
             };
-            return info;
         }
     }
 }

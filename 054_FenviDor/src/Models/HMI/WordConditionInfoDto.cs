@@ -48,7 +48,7 @@ namespace FenviDor.Models.HMI
         {
             // RelationshipAB is copied into the member named Relationship; the comparators pass
             // through as they are.
-            var result = new WordConditionDto
+            return new WordConditionDto
             {
                 ComparatorA = ComparatorA,
                 ComparatorB = ComparatorB,
@@ -56,8 +56,6 @@ namespace FenviDor.Models.HMI
                 VariableA = AValue.ToVariableDto(),
                 VariableB = BValue.ToVariableDto()
             };
-
-            return result;
         }
     }
 }

@@ -187,14 +187,13 @@ namespace FenviDor.Components.Parts.SwitchPart
         /// </summary>
         private IndicatorBitDto GetIndicatorBitDto()
         {
-            var indicatorBitDto = new IndicatorBitDto
+            return new IndicatorBitDto
             {
                 Address = BitAddress.ToNewAddress(),
                 IsSameAsSwitchAddress = IsSameAsSwitchAddress,
                 Statuses = BitStateCollection.Select(t => t.ToBitStatusDto()).ToList(),
                 IsNegativeLogic = BitStateCollection.First().BitConditionInfo.BitState
             };
-            return indicatorBitDto;
         }
 
         /// <summary>
