@@ -90,7 +90,7 @@ namespace FenviDor.HMI
             // locating can navigate to them.
             return LocatingHelper.LocateOnViewLoaded(locatingContext, token, errorCallback, this, () =>
             {
-                var viewParts = new Dictionary<IdentityLocationFrame, FrameworkElement>
+                return new Dictionary<IdentityLocationFrame, FrameworkElement>
                 {
                     {
                         ExtendedPropertyLocationTable.SignAddress, SignAddress
@@ -99,7 +99,6 @@ namespace FenviDor.HMI
                         ExtendedPropertyLocationTable.DbOperation, DbOperationView
                     }
                 };
-                return viewParts;
             });
         }
     }

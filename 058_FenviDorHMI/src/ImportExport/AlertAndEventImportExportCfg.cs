@@ -44,14 +44,13 @@ namespace FenviDor.HMI.ImportExport
 
         private static OpenFileDialog OpenFileDialog()
         {
-            var dialog = new OpenFileDialog
+            return new OpenFileDialog
             {
                 DefaultExt = "*.cfg",
                 AddExtension = true,
                 Filter = "cfg files|*.cfg",
                 CheckPathExists = true,
             };
-            return dialog;
         }
 
         private static IEnumerable<AlertAndEventItem> LoadFromFile(string filePath)
