@@ -100,17 +100,13 @@ namespace FenviDor.HMIWizard.Views
                 switch (_dataModel.DisplayType)
                 {
                     case DisplayType.Clockwise:
-                        var cwImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Clockwise_A.png", UriKind.Relative));
-                        return cwImage;
+                        return new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Clockwise_A.png", UriKind.Relative));
                     case DisplayType.Counterclockwise:
-                        var ccwImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Counterclockwise_A.png", UriKind.Relative));
-                        return ccwImage;
+                        return new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Counterclockwise_A.png", UriKind.Relative));
                     case DisplayType.Reverse:
-                        var rImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Reverse_A.png", UriKind.Relative));
-                        return rImage;
+                        return new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Reverse_A.png", UriKind.Relative));
                     default:
-                        var nImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Normal_A.png", UriKind.Relative));
-                        return nImage;
+                        return new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Normal_A.png", UriKind.Relative));
                 }
             }
         }
