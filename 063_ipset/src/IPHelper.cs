@@ -31,10 +31,7 @@ namespace ipset
             // IPAddress.Address keeps the bytes in network order, and the low 32 bits are passed
             // unchanged. The result is a Win32 status code, where 0 means success. The address is
             // added without checking whether it already exists.
-            uint ret = MyAddIPAddress((uint)ipaddr.Address, (uint)subnet.Address, ifIndex, out NTEContext, out NTEInstance);
-
-
-            return ret;
+            return MyAddIPAddress((uint)ipaddr.Address, (uint)subnet.Address, ifIndex, out NTEContext, out NTEInstance);
         }
 
         /// <summary>
