@@ -38,7 +38,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         {
             var id = GenerateComponentId(typeof(FenviDor.Components.Parts.OperateLogPart.OperateLogInfo));
 
-            return (FenviDor.GraphicsDesign.IGraphic)FenviDor.Components.Parts.OperateLogPart.OperateLogInfo.CreateAsChild(id);
+            return FenviDor.Components.Parts.OperateLogPart.OperateLogInfo.CreateAsChild(id);
         }
     }
 }
