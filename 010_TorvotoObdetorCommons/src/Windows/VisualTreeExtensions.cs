@@ -77,10 +77,9 @@ namespace Torvoto.Obdetor.Commons.Windows
             {
                 return null;
             }
-            var parentDependencyObject = parent;
-            if (filter(parentDependencyObject))
+            if (filter(parent))
             {
-                return parentDependencyObject;
+                return parent;
             }
             return parent.FindAncestor(filter);
         }
