@@ -102,8 +102,7 @@ namespace FenviDor.Hmi.AutoRecover
         {
             // The cast assumes every closed project's AutoRecoverService is an
             // HmiAutoRecoverService; any other type throws InvalidCastException.
-            var serviceContainer = e.Project.Services;
-            var autoRecoverService = (HmiAutoRecoverService)serviceContainer.AutoRecoverService;
+            var autoRecoverService = (HmiAutoRecoverService)e.Project.Services.AutoRecoverService;
             autoRecoverService.Dettach();
         }
 
