@@ -1,5 +1,4 @@
 using FenviDor.HMIWizard;
-using FenviDor.Hmi.Transform.Fd2000.Data;
 using FenviDor.Hmi;
 using Hmi.DtoExport;
 using Fd2000Conversion;

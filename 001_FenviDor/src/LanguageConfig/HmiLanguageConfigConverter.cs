@@ -5,7 +5,6 @@ using FenviDor.HMI;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Transform.Fd2000.Data;
 using FenviDor.Models.HMI;
-using FenviDor.Workbench;
 using Hmi.DtoExport;
 using Fd2000Conversion;
 

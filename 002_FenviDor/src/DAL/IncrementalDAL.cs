@@ -1,7 +1,6 @@
 using FenviDor.Utility;
 using DirectoryName = ICSharpCode.Core.DirectoryName;
 using System.Text;
-using PathName = ICSharpCode.Core.PathName;
 namespace FenviDor.DAL
 {
     /// <summary>

@@ -9,7 +9,6 @@ namespace FenviDor.Models.HMI {
     using FenviDor.Hmi.Project;
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Components.Graphicses;
-    using FenviDor.Hmi.Reference;
     using Csla.Rules.CommonRules;
     using FenviDor.Reference;
     using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting.WordCondition;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Torvoto;
 using FenviDor.Build.Adapter;
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Components.Common;
 using FenviDor.Hmi.Configurations.Language;

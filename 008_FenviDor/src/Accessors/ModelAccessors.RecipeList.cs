@@ -4,7 +4,6 @@ using BuildContexts;
 using BuildServices;
 using Torvoto;
 using Torvoto.Annotations;
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build.ModelExtensions;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;

@@ -8,7 +8,6 @@ using BuildServices;
 using Torvoto;
 using Torvoto.Annotations;
 using FenviDor.Bindings;
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.DBModel;

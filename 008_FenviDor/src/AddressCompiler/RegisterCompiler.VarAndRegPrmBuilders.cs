@@ -21,7 +21,6 @@ using AddressSettings;
 using IAddressInfo = AddressInfos.IAddressInfo;
 using AddressViews;
 using BuildContexts;
-using BuildServices;
 using DeviceHosting;
 using DeviceTagAccess;
 using FormulaRegistries;

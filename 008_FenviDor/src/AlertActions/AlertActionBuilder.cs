@@ -2,7 +2,6 @@ using AddressCompiler;
 using BuildContexts;
 using BuildServices;
 using EventCounters;
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Configurations.AlertAndEvent;
 using LocalizationTables;
@@ -10,7 +9,6 @@ using Operations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TextLibrary;
 
 namespace AlertActions
 {

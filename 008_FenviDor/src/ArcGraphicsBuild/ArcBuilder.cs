@@ -1,5 +1,4 @@
 using FenviDor.Build.Common.Structs;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.Arc;
 using FenviDor.Utility;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using FenviDor.Asynchronous;
-using FenviDor.Build;
 using BuildPipeline;
 using ErrorReporting;
 

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Torvoto;
 using Torvoto.Core;
 using Torvoto.FsDataException;
-using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;
 using FenviDor.Build;
 using FenviDor.Hmi.Device;

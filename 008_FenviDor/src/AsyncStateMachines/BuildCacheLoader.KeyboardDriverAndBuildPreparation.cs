@@ -3,7 +3,6 @@ using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Asynchronous;
-using FenviDor.Build;
 using FenviDor.Build.Operations;
 using FenviDor.Build.Views.BuildMode;
 using FenviDor.Hmi.Device;

@@ -9,10 +9,8 @@ namespace AsyncStateMachines {
 	using BuildPipeline;
 	using ErrorReporting;
 	using VariableTagBuildLibrary;
-	using Torvoto.Infrastructure;
 	using Torvoto.Services;
 	using FenviDor.Asynchronous;
-	using FenviDor.Build;
 	using FenviDor.DAL;
 	using FenviDor.Hmi.AddressLabel;
 	using FenviDor.Hmi.Models.IotPlatformLabel;

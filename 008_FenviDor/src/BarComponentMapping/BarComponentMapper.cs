@@ -3,7 +3,6 @@ using System.Windows;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.BarPart;
 using AddressCompiler;
 using BarPartPresentation;

@@ -18,7 +18,6 @@ using FontRecords;
 using GraphicsLayout;
 using LocationState;
 using SwitchGraphShadow;
-using Rect = FenviDor.Build.Common.Structs.Rect;
 
 namespace CalendarTimeBuilder
 {

@@ -7,7 +7,6 @@ using AddressMapping;
 using App.Resources;
 using BuildContexts;
 using BuildServices;
-using Torvoto;
 using Torvoto.Encoding.Conversion;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
@@ -19,14 +18,11 @@ using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.WebCameraPart;
-using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using GraphicImages;
 using GraphicsLayout;
 using LocationState;
 using PathUtilities;
-using PictureInfos;
-using StringTables;
 
 namespace CameraConfiguration {
     /// <summary>

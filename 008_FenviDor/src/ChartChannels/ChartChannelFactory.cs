@@ -5,23 +5,16 @@ using System.Linq;
 using AddressCompiler;
 using BuildContexts;
 using BuildServices;
-using DataSamples;
 using Torvoto.Encoding.Conversion;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.Components.Common.DotMarkSetting;
-using FenviDor.Hmi.Models.Components.Common.LineMarkSetting;
 using FenviDor.Hmi.Models.Components.Common.LocalizedLanguage;
-using FenviDor.Hmi.Models.Components.Common.Variable;
 using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
-using FenviDor.Hmi.Models.Configurations.DataSample;
 using LocalizationTables;
 using PenStyleConversion;
-using TextLibrary;
 using VariableValueConversion;
 
 namespace ChartChannels

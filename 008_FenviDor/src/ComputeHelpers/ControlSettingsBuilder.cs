@@ -1,7 +1,6 @@
 namespace ComputeHelpers
 {
     using System;
-    using AudioInfos;
     using BuildContexts;
     using BuildServices;
     using Operations;
@@ -9,9 +8,7 @@ namespace ComputeHelpers
     using FenviDor.Build.Common;
     using FenviDor.Build.Common.Structs;
     using FenviDor.Hmi.Components.Parts;
-    using FenviDor.Hmi.Models.Components;
     using FenviDor.Hmi.Models.Components.Parts.ControlSetting;
-    using StringTables;
     using TitleTextBuilding;
 
     internal static class ControlSettingsBuilder

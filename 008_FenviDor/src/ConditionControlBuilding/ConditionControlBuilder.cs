@@ -7,7 +7,6 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using System.Windows;
 using FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew;
-using FenviDor.Hmi.Models.Components.Common.ConditionControl;
 
 namespace ConditionControlBuilding
 {

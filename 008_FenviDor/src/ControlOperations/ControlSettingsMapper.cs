@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using AudioInfos;
 using BuildContexts;
 using BuildServices;
-using DeviceHosting;
 using Torvoto;
 using FenviDor.Build.Common.Structs;
 using FenviDor.HMIWizard.Configurations;
@@ -16,8 +14,6 @@ using FenviDor.Hmi.Models.Components.Common.LocalizedLanguage;
 using FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew;
 using FenviDor.Hmi.Models.Device;
 using LocalizationTables;
-using StringTables;
-using TextLibrary;
 
 namespace ControlOperations
 {

@@ -11,12 +11,10 @@ using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.Components.Common.Variable;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet.Logic;
-using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet.Offset;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet.Ratio;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet.Zoom;
 

@@ -11,13 +11,10 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Configurations.Language;
-using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Configurations.DataSample;
-using FenviDor.Hmi.Models.TriggerConditions;
 using HistoryDataStore;
 using LocalizationTables;
 using TriggerConditionCompiler;
-using WindowLookups;
 
 namespace CsvExportBuilder
 {

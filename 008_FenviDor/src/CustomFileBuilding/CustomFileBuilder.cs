@@ -9,7 +9,6 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using System.Windows;
 using BuildContexts;
-using BuildServices;
 using AddressCompiler;
 using TriggerType = FenviDor.Hmi.Components.Parts.CustomFileManager.TriggerType;
 

@@ -3,7 +3,6 @@ using System.Windows;
 using FenviDor.Build.Common;
 using App.TimeTriggers;
 using BuildContexts;
-using BuildServices;
 using ChannelOffsetTables;
 using ConditionControls;
 using CursorZoomHelpers;
@@ -15,15 +14,9 @@ using ScaleRendering;
 using Structs							= FenviDor.Build.Common.Structs;
 using BitHelper							= Torvoto.BitHelper;
 using HmiDataBlock					= FenviDor.Hmi.Models.Components.Parts.DataBlockPart.DataBlockModel;
-using HmiDataBlockNormal			= FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Normal.DataBlockNormalModel;
 using DataBlockDirectionType		= FenviDor.Hmi.Components.Parts.DataBlockPart.DataBlockDirectionType;
 using DataBlockLocationTable		= FenviDor.Hmi.Models.Components.Parts.DataBlockPart.DataBlockLocationTable;
 using ComponentBaseModel			= FenviDor.Hmi.Models.Components.ComponentBaseModel;
-using ComponentLocationFrame		= FenviDor.Hmi.Models.Components.ComponentLocationFrame;
-using TabItemLocationFrame			= FenviDor.Locating.TabItemLocationFrame;
-using DisplaySettingsWithConditionModel		= FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition.DisplaySettingsWithConditionModel;
-using DisplaySettingsWithoutPositionData	= FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData;
-using OutputSettingsData			= FenviDor.Hmi.Models.Components.Common.OutputSettings.OutputSettingsData;
 
 namespace DataBlockConversion
 {

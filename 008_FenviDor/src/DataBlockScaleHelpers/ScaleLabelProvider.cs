@@ -4,7 +4,6 @@ using ComponentRendering;
 using FontItems;
 using GraphicExtensions;
 using FenviDor.Hmi.Components;
-using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Models.Components.Parts.DataBlockPart;
 
 namespace DataBlockScaleHelpers

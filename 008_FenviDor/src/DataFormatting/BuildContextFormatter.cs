@@ -7,7 +7,6 @@ namespace DataFormatting
     using FenviDor.Build.Common.Structs;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Address;
-    using FenviDor.Hmi.Models.Address;
     using FenviDor.Hmi.Models.Configurations.DataSample;
     using LocalizationTables;
     using System;

@@ -1,14 +1,12 @@
 namespace DataSampleChannels
 {
     using BuildContexts;
-    using BuildServices;
     using Torvoto;
     using FenviDor.Build.Common.Structs;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Models.Configurations.DataSample;
     using LocalizationTables;
     using System;
-    using TextLibrary;
 
     /// <summary>
     /// 数据采样辅助类

@@ -1,15 +1,10 @@
 using AddressCompiler;
 using AddressExtensions;
 using BuildContexts;
-using BuildServices;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
-using FenviDor.Hmi.AddressLabel;
-using FenviDor.Hmi.Device;
-using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Device.EthernetService;
 using PlcPortConfig;
-using RegisterTables;
 
 namespace EthernetSegmentFactories
 {

@@ -5,12 +5,9 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.FontStyleLibrary;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty;
-using FenviDor.Hmi.Models.Device;
 using FenviDor.Hmi.Models.Font;
 using BuildContexts;
 using BuildServices;
-using DeviceHosting;
-using HmiResources;
 
 namespace FontConversion
 {

@@ -4,11 +4,8 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Font;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using Torvoto.Presentation;
-using FenviDor.Hmi.Models.Device;
 using BuildContexts;
 using BuildServices;
-using DeviceHosting;
-using HmiResources;
 
 namespace FontRecords
 {

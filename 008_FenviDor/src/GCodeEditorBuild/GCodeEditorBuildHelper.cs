@@ -4,7 +4,6 @@ using System.Windows;
 using AddressCompiler;
 using IAddressInfo = AddressInfos.IAddressInfo;
 using BuildContexts;
-using BuildServices;
 using ConditionControls;
 using Torvoto;
 using Torvoto.Annotations;
@@ -30,8 +29,6 @@ using GraphicsLayout;
 using KeyboardInterop;
 using LocationState;
 using PenStyleConversion;
-using StringTables;
-using WindowLookups;
 using KeyMode = FenviDor.Hmi.Components.Parts.NumericCharPart.KeyMode;
 using SettingPopKey = FenviDor.Hmi.Components.Parts.NumericCharPart.SettingPopKey;
 

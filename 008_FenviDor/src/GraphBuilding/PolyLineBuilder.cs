@@ -6,7 +6,6 @@ using FenviDor.Hmi.Components.Graphicses;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.PolyLine;
-using FenviDor.Locating;
 using FenviDor.Components;
 using FenviDor.Components.Graphicses;
 using FenviDor.Build;
@@ -24,7 +23,6 @@ using CondBuilderHub;
 using LampControlMapping;
 using DynaGraphs;
 using LocationState;
-using TRotate = FenviDor.Build.Common.Structs.TRotate;
 
 namespace GraphBuilding
 {

@@ -6,7 +6,6 @@ using BuildContexts;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Components.Graphicses;
-using FenviDor.GraphicsDesign;
 using FenviDor.HMI;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models;

@@ -1,6 +1,5 @@
 namespace GraphicsBuildDispatch
 {
-    using App.GraphLibrary.Contracts;
     using BuildContexts;
     using CondBuilderHub;
     using ConditionControls;
@@ -14,12 +13,10 @@ namespace GraphicsBuildDispatch
     using FenviDor.Hmi.Components.Graphicses.StaticPicture;
     using FenviDor.Hmi.Components.Graphicses.VisiblityCommonSetting;
     using FenviDor.Hmi.Configurations.Language;
-    using FenviDor.Hmi.Device;
     using FenviDor.Hmi.Models;
     using FenviDor.Hmi.Models.Address;
     using FenviDor.Hmi.Models.Components;
     using FenviDor.Hmi.Models.Components.Graphicses;
-    using FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting;
     using FenviDor.Hmi.Models.Components.Graphicses.Line;
     using FenviDor.Hmi.Models.Components.Graphicses.StaticText;
     using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
@@ -31,14 +28,12 @@ namespace GraphicsBuildDispatch
     using LampDrawing;
     using LocationState;
     using PenStyleConversion;
-    using PictureInfos;
     using RotateConverters;
     using ShadowFactories;
     using StaticTextRendering;
     using System;
     using System.Collections.Generic;
     using System.Windows;
-    using Rect = FenviDor.Build.Common.Structs.Rect;
     using Size = System.Windows.Size;
 
     internal static class BuildGraphicsDispatcher

@@ -17,8 +17,6 @@ using FenviDor.Hmi.Models.Components.Graphicses.Line;
 using FenviDor.Hmi.Models.Components.Graphicses.Rectangle;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using LocationState;
-using TRotate = FenviDor.Build.Common.Structs.TRotate;
-using TShadow = FenviDor.Build.Common.Structs.TShadow;
 
 namespace GraphicsConversion
 {

@@ -1,12 +1,9 @@
 using BuildContexts;
-using BuildServices;
-using DataSamples;
 using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart;
-using FenviDor.Hmi.Models.Configurations.DataSample;
 using FontRecords;
 using FontExtensions;
 using HistoryDataBuilding;

@@ -1,6 +1,5 @@
 using App.Segments;
 using BuildContexts;
-using ConfigRules;
 using ConfigurationCache;
 using ElapsedTiming;
 using Torvoto.Annotations;
@@ -9,10 +8,8 @@ using Torvoto.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Build.Common;
 using FenviDor.DAL;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.Models.VariableTag;
-using FenviDor.Hmi.Models.Window;
 using FenviDor.Hmi.Services;
 using FenviDor.HMI.SplashScreen.Exceptions;
 using FenviDor.Project;
@@ -26,7 +23,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using VariableTags;
 
 namespace HmiBinaryBuild
 {

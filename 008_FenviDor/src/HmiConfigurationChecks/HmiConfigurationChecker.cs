@@ -1,12 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.Hmi.Configurations.AlertAndEvent;
-using FenviDor.Hmi.Configurations.DataSample;
-using FenviDor.Hmi.Configurations.Email;
-using FenviDor.Hmi.Configurations.ExtendedProperty;
-using FenviDor.Hmi.Configurations.GlobalConfig;
-using FenviDor.Hmi.Configurations.PLCControl;
-using FenviDor.Hmi.Configurations.PlanTask;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Configurations.AlertAndEvent;
 using FenviDor.Hmi.Models.Configurations.DataSample;

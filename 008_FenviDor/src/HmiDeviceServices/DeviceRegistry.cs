@@ -10,7 +10,6 @@ using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Device;
-using FenviDor.Hmi.Models.Device.EthernetConnect;
 using FenviDor.Hmi.Models.Device.EthernetConnect.EthernetHMI;
 using FenviDor.Hmi.Models.Device.EthernetConnect.EthernetPLC;
 using FenviDor.Hmi.Models.Device.EthernetConnect.InternetPLC;

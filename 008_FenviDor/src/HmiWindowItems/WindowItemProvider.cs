@@ -3,7 +3,6 @@ using ComponentRendering;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models;
-using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Window;
 using FenviDor.Hmi.TextLibrary;
 using FontItems;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using BuildContexts;
-using BuildServices;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Models.Components.Common.Keyboard;

@@ -1,16 +1,13 @@
 using System;
 using System.Linq;
 using BuildContexts;
-using BuildServices;
 using CondBuilderHub;
 using DynaGraphs;
 using FenviDor.Build;
 using FenviDor.Build.Shapes;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
 using FenviDor.Hmi.Components.Graphicses;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components;
-using FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting;
 using FenviDor.Hmi.Models.Components.Graphicses.Line;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using GraphicsArrowHelpers;

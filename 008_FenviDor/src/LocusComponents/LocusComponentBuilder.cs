@@ -1,18 +1,14 @@
 using System;
 using AddressCompiler;
 using BuildContexts;
-using BuildServices;
 using ConditionControls;
 using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesign;
-using FenviDor.Hmi.Components;
-using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Components.Parts.LocusPart;
 using FenviDor.Utility;
 using GraphicsLayout;
 using IndicatorDspBuilding;
 using Point = FenviDor.Build.Common.Structs.Point;
-using Rect = FenviDor.Build.Common.Structs.Rect;
 
 namespace LocusComponents
 {

@@ -4,7 +4,6 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Locating;
 using BuildContexts;
 using LocationState;
-using Macros;
 using System;
 
 namespace MacroBuild

@@ -9,7 +9,6 @@ namespace MeterGeometry
     using FenviDor.Build.Common.Structs;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using FenviDor.Hmi;
-    using FenviDor.Hmi.Device;
     using FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal;
     using Arc = FenviDor.Build.Common.Structs.Arc;
 

@@ -1,23 +1,16 @@
 using System;
 using System.Windows;
 using BuildContexts;
-using BuildServices;
 using ConditionControls;
 using FenviDor.Build.Adapter;
 using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesign;
-using FenviDor.Hmi.Components;
-using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.MovePart;
-using FenviDor.Hmi.Models.Components.Parts.MovePart.Normal;
-using FenviDor.Hmi.Models.Components.Parts.Tag;
-using FenviDor.Hmi.TextLibrary;
 using GraphicsLayout;
 using IndicatorBuilder;
 using LocationState;
 using MovePartScaling;
-using GraphicsPositionModel = FenviDor.Hmi.Models.Components.GraphicsPositionModel;
 
 namespace MovePartBuilders
 {

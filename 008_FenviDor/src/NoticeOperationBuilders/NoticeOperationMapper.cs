@@ -1,6 +1,5 @@
 using BuildContexts;
 using BuildServices;
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart.Notice;
 using Operations;

@@ -1,5 +1,4 @@
 using BuildContexts;
-using BuildServices;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Components.Common.NotificationSettings;

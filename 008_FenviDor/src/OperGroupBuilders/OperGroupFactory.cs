@@ -1,4 +1,3 @@
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using Operations;
 

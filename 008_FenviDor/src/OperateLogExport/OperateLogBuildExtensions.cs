@@ -7,9 +7,7 @@ namespace OperateLogExport {
     using FenviDor.Hmi.Font;
     using FenviDor.Hmi.Models;
     using FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal;
-    using FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal.OperateLogTable;
     using BuildContexts;
-    using BuildServices;
     using FontRecords;
     using FontExtensions;
     using OperateLogText;

@@ -1,9 +1,7 @@
 using BuildContexts;
 using ComponentRendering;
-using ConfigRules;
 using FenviDor.DAL;
 using FenviDor.Hmi.Components;
-using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.OperateLogPart;
 using FenviDor.Hmi.Models.Configurations.ExtendedProperty;

@@ -2,11 +2,9 @@ using System;
 using System.Text;
 using System.Windows;
 using System.Windows.Media;
-using App.GraphLibrary.Contracts;
 using BuildContexts;
 using BuildServices;
 using Torvoto.Presentation;
-using Torvoto.Services;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build.Shapes;
@@ -21,7 +19,6 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.StaticPicture;
 using LocationState;
-using PictureInfos;
 using Size = System.Windows.Size;
 namespace PictureBuild
 {

@@ -4,7 +4,6 @@ namespace PlanLogBuilder
 
     using AddressCompiler;
     using BuildContexts;
-    using BuildServices;
     using PlanTaskConversion;
 
     using FenviDor.Build.Common.Structs;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 
 namespace PlanSegmentConversion

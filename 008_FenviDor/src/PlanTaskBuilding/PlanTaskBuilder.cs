@@ -4,7 +4,6 @@ using BuildContexts;
 using Torvoto.Annotations;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Configurations;
-using FenviDor.Hmi.Models.Configurations.PlanTask;
 using FenviDor.Hmi.Locating;
 using LocationState;
 using PlanSegmentConversion;

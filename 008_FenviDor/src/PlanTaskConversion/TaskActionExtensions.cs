@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Configurations.PlanTask;
 

@@ -8,11 +8,8 @@ namespace PlcPortConfig
     using FenviDor.Build.Common.Structs;
     using FenviDor.HMIWizard;
     using FenviDor.HMIWizard.Configurations;
-    using FenviDor.Hmi.AddressLabel;
     using FenviDor.Hmi.Device;
-    using FenviDor.Hmi.Models.Address;
     using FenviDor.Hmi.Models.Device;
-    using RegisterTables;
     using System;
     using System.Runtime.CompilerServices;
 

@@ -4,8 +4,6 @@ namespace PrintLayout
     using Torvoto;
     using FenviDor.Build.Common.Structs;
     using FenviDor.Hmi.Models;
-    using WindowLookups;
-    using BuildServices;
     using BuildContexts;
     using AddressCompiler;
     internal static class PrintSettingsMapper

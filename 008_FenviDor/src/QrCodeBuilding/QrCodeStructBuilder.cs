@@ -6,7 +6,6 @@ namespace QrCodeBuilding
 
     using AddressCompiler;
     using BuildContexts;
-    using BuildServices;
     using ConditionControls;
     using DynaGraphs;
     using GraphicsLayout;
@@ -14,9 +13,7 @@ namespace QrCodeBuilding
 
     using Torvoto.Annotations;
     using FenviDor.Build.Common.Structs;
-    using FenviDor.Hmi.Models.Components;
     using FenviDor.Hmi.Models.Components.Parts.QRCodePart;
-    using FenviDor.Locating;
 
     using CodeType = FenviDor.Hmi.Components.Parts.QRCodePart.CodeType;
     using TriggerMode = FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode;

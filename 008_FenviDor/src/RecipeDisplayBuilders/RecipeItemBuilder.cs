@@ -5,7 +5,6 @@ namespace RecipeDisplayBuilders
 	using FontItems;
 	using ComponentRendering;
 	using BuildContexts;
-	using BuildServices;
 	using GraphicExtensions;
 	using System;
 	using FenviDor.Build.Adapter;

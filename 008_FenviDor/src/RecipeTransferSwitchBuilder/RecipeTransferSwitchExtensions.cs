@@ -2,7 +2,6 @@ using System;
 
 using BuildContexts;
 using BuildServices;
-using FormulaRegistries;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.RecipeTransferSwitchActions;
 using FenviDor.Build.Common.Structs;

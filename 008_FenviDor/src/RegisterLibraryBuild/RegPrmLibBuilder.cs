@@ -14,7 +14,6 @@ using DeviceHosting;
 using DeviceTagAccess;
 using FormulaRegistries;
 using LocationState;
-using RegisterModels;
 using RegistrationItems;
 using VariableTags;
 using WindowMetadata;

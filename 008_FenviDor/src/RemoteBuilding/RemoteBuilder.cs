@@ -1,14 +1,12 @@
 using System;
 using System.Runtime.CompilerServices;
 using BuildContexts;
-using DeviceHosting;
 using Torvoto.Annotations;
 using Torvoto.Encoding.Conversion;
 using Torvoto.Services;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Device;
-using FenviDor.Hmi.Models.Device.EthernetConnect;
 using FenviDor.Hmi.Models.Device.EthernetConnect.EthernetHMI;
 using FenviDor.Hmi.Models.Device.EthernetConnect.EthernetPLC;
 using HmiRemotePrmMapping;

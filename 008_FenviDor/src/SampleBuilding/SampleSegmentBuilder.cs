@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using DataSamples;
 using WindowMetadata;
 using LocationState;
 using Torvoto.Annotations;
@@ -8,8 +7,6 @@ using FenviDor.Build.Common.Structs;
 using Torvoto.Core;
 using FenviDor.Build.Common;
 using BuildContexts;
-using BuildServices;
-using FenviDor.Hmi.Models.Configurations.DataSample;
 using FenviDor.Hmi.Models.Configurations;
 using FenviDor.Hmi.Locating;
 using FenviDor.DAL;

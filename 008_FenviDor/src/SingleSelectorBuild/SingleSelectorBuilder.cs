@@ -15,7 +15,6 @@ using ConfigRules;
 using DataSamples;
 using DataValueConversion;
 using Torvoto.Services;
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build.ModelExtensions;
 using FenviDor.DBModel;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Torvoto.Annotations;
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;
@@ -12,7 +11,6 @@ using FenviDor.Hmi.Components.Parts.SingleSelectorPart.Setting;
 using FenviDor.Hmi.Components.Text;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Font;
-using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart;
 using FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Setting;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
@@ -24,7 +22,6 @@ using BuildServices;
 using FontRecords;
 using ShadowBuildHelpers;
 using TextBuilding;
-using TextLibrary;
 using Text = FenviDor.Build.Common.Structs.Text;
 
 namespace SingleSelectorTextBuilder

@@ -15,7 +15,6 @@ using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Window;
 using FenviDor.HMI.SplashScreen.Exceptions;
 using FenviDor.GraphicsDesigner.Presentation.Media;
-using FenviDor.Locating;
 using FenviDor.Project;
 using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;

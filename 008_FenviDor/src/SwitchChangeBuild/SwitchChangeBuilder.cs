@@ -14,7 +14,6 @@ using ShadowBuildHelpers;
 using SwitchChangeRendering;
 using SwitchTextParams;
 using TextBuilding;
-using TextLibrary;
 using System;
 using System.Collections.Generic;
 using System.Linq;

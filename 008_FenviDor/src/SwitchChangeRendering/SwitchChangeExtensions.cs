@@ -1,7 +1,6 @@
 using BuildContexts;
 using Torvoto.Annotations;
 using Torvoto.Encoding.Conversion;
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart;
@@ -18,7 +17,6 @@ using FontRecords;
 using ShadowBuildHelpers;
 using SwitchTextParams;
 using TextBuilding;
-using TextLibrary;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,6 @@ using BuildContexts;
 using BuildServices;
 using Torvoto.Annotations;
 using FenviDor.Build.Common.Structs;
-using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.TagProperty;
 using FenviDor.Hmi.Components.Text;
@@ -19,7 +18,6 @@ using FontRecords;
 using FontItems;
 using GraphicsAnimationHelpers;
 using TextBuilding;
-using TextLibrary;
 using Text = FenviDor.Build.Common.Structs.Text;
 
 namespace TagTextCache

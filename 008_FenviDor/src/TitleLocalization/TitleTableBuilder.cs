@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Components.Parts;
-using FenviDor.Model;
 using MirrorText;
 using TextBuilding;
 

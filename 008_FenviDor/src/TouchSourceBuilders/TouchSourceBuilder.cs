@@ -8,14 +8,12 @@ using FenviDor.Hmi.Models.Components.Parts.PopupWindowPart;
 using FenviDor.Hmi.Models.Components.Parts.TouchSourcePart;
 using AddressCompiler;
 using BuildContexts;
-using BuildServices;
 using ConditionControls;
 using DynaGraphs;
 using GraphicsLayout;
 using LocationState;
 using PopupWindowBuilding;
 using TriggerConditionMapping;
-using Rect = FenviDor.Build.Common.Structs.Rect;
 
 namespace TouchSourceBuilders
 {

@@ -10,7 +10,6 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Components.Parts.TrendChartPart;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi.Configurations.Language;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal;
@@ -18,7 +17,6 @@ using FontRecords;
 using ICSharpCode.Core;
 using LocalizationTables;
 using TableRendering;
-using TextLibrary;
 
 namespace TrendChartCursorUi
 {

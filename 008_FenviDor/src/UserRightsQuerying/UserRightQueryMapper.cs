@@ -3,7 +3,6 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.QueryProperty;
 using AddressCompiler;
 using BuildContexts;
-using BuildServices;
 
 namespace UserRightsQuerying
 {

@@ -9,7 +9,6 @@ using Torvoto.Encoding.Conversion;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Common;
-using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Common.Variable;
 using FenviDor.Hmi.Models.Number;
 

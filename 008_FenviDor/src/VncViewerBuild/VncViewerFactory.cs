@@ -11,7 +11,6 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components.Common;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.VNCClientPart;
 using GraphicsLayout;
 using RegisterTables;

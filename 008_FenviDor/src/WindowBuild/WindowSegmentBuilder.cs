@@ -17,11 +17,8 @@ using FenviDor.Utility;
 
 using AddressMapping;
 using BuildContexts;
-using BuildServices;
 using GraphicFactories;
-using HistoryDataExport;
 using WindowBuildHelpers;
-using WindowLookups;
 using WindowMetadata;
 
 using ICSharpCode.Core;

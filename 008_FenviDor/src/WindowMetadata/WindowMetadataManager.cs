@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using App.GraphLibrary.Contracts;
 using App.GraphLibrary.UsedGraphs;
-using AudioInfos;
 using BuildContexts;
-using DataSamples;
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Services;
@@ -15,16 +12,8 @@ using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Models.Configurations.DataSample;
 using FenviDor.Hmi.Models.Formula;
 using FenviDor.Hmi.Models.VariableTag;
-using FormulaRegistries;
 using GraphicImages;
-using HistoryDataExport;
-using HmiResources;
 using PathUtilities;
-using PictureInfos;
-using RegisterTables;
-using StringTables;
-using TextLibrary;
-using VariableTags;
 
 namespace WindowMetadata
 {

@@ -1,11 +1,8 @@
 using System;
 
 using BuildContexts;
-using BuildServices;
-using ConfigRules;
 using Operations;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WindowOperSwitchActions;
-using FenviDor.Hmi.Models.Configurations.GlobalConfig;
 using FenviDor.Build.Common.Structs;
 
 namespace WindowOperSwitchBuilder

@@ -3,7 +3,6 @@ using System.Windows;
 using AddressCompiler;
 using App.TimeTriggers;
 using BuildContexts;
-using BuildServices;
 using ChannelOffsetTables;
 using ChartStyling;
 using ConditionControls;
@@ -15,7 +14,6 @@ using Vernier.Chart;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Components;
-using FenviDor.Hmi.Models.Components.Common.OutputSettings;
 using FenviDor.Hmi.Models.Components.Parts.XYChartPart;
 using FenviDor.Utility;
 

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using FontItems;
 using BuildContexts;
-using IReadonlyFont = FenviDor.Hmi.Font.IReadonlyFont;
 using GraphicExtensions;
 using ComponentRendering;
 using FenviDor.Hmi.Models.Components.Parts.XYChartPart;
-using FenviDor.Hmi.Models.Components.Parts.XYChartPart.Scale.Setting;
 
 namespace XYChartLabels {
     internal class XYChartLabelProvider : GraphicBuildStrategy {

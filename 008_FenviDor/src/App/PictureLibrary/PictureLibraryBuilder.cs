@@ -28,7 +28,6 @@ using GraphicImages;
 using GraphicStrategies;
 using PathUtilities;
 using PictureBuild;
-using PictureInfos;
 using PictureTagging;
 using WindowMetadata;
 using ILoggingService = Torvoto.Services.ILoggingService;

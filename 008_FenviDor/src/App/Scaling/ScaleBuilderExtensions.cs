@@ -10,7 +10,6 @@ using FenviDor.Hmi.Models.Components.Graphicses.Scale;
 using GraphicsLayout;
 using LocationState;
 using ScaleDataConversion;
-using Rect = FenviDor.Build.Common.Structs.Rect;
 
 namespace App.Scaling
 {

@@ -7,11 +7,9 @@ using A = FenviDor.Hmi.Address.AddressType;
 using FenviDor.Build;
 using M = FenviDor.Hmi.Models.ModeBox.ModeBoxModel;
 using BuildContexts;
-using BuildServices;
 using TriggerConditionCompiler;
 using Torvoto.Presentation;
 using FenviDor.Hmi.Device;
-using FenviDor.Hmi.Models.TriggerConditions;
 
 namespace App.TimeTriggers
 {

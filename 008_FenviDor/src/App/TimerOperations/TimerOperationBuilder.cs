@@ -1,6 +1,5 @@
 using System;
 using BuildContexts;
-using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts.TimerPart;
 using FenviDor.Hmi.Models.Components.Parts.TimerPart.Function;

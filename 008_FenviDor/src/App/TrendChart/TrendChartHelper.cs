@@ -8,17 +8,13 @@ namespace App.TrendChart
   using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
   using FenviDor.Hmi.Models.Components.Parts.TrendChartPart;
   using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal;
-  using FenviDor.Hmi.Models.Components.Parts.ExportPDF;
   using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
   using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition;
-  using FenviDor.Hmi.Models.Components.Parts.ExportCSV;
   using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery;
   using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale;
-  using FenviDor.Locating;
   using LocationState;
   using System;
   using BuildServices;
-  using DataSamples;
   using BuildContexts;
   using HistoryQueryHelpers;
   using TrendChartScaleBuild;

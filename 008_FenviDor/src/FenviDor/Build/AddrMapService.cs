@@ -12,25 +12,17 @@ namespace FenviDor.Build
     using BuildContexts;
     using BuildPipeline;
     using BuildSegments;
-    using BuildServices;
-    using DeviceHosting;
-    using DeviceTagAccess;
     using PathUtilities;
-    using VariableTags;
 
     using FenviDor.AddrMap;
-    using FenviDor.Build.Common;
     using FenviDor.Build.Common.Structs;
     using FenviDor.HMI.HMISetting.AddrMap;
     using FenviDor.HMIWizard.Configurations;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Address;
-    using FenviDor.Hmi.AddressLabel;
-    using FenviDor.Hmi.Device;
     using FenviDor.Hmi.Device.Configuration;
     using FenviDor.Hmi.Models.AddrMap;
     using FenviDor.Hmi.Models.Address;
-    using FenviDor.Hmi.Models.Device;
     using FenviDor.Hmi.Models.Device.EthernetService;
     using FenviDor.Hmi.Services;
     using FenviDor.Models.HMI;

@@ -1,5 +1,4 @@
 using Torvoto;
-using FenviDor.Build.Common;
 using FenviDor.Build.Spy;
 using FenviDor.Build.Views;
 using FenviDor.HMIWizard.Configurations;

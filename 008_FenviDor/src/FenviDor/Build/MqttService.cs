@@ -2,19 +2,15 @@ using AddressCompiler;
 using AddressViews;
 using App.Devices.Ethernet;
 using BuildPipeline;
-using DeviceTagAccess;
 using Torvoto.Infrastructure;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.AddressLabel;
-using FenviDor.Hmi.Device;
 using FenviDor.Project;
 using PlcPortConfig;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using VariableTags;
 using AddressViewModel = AddressViews.AddressViewModel;
 
 namespace FenviDor.Build

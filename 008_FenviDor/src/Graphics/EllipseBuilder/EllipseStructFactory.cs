@@ -13,7 +13,6 @@ using FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
-using FenviDor.Components;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;

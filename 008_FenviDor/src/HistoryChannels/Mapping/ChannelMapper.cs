@@ -1,13 +1,11 @@
 using AddressCompiler;
 using BuildContexts;
-using BuildServices;
 using ConversionHost;
 using Torvoto;
 using Torvoto.Presentation;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart;
 using NumericCharDataType = FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType;
 

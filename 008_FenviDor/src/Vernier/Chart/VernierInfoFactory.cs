@@ -1,9 +1,7 @@
 using AddressCompiler;
 using BuildContexts;
-using BuildServices;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;
-using FenviDor.Hmi.Device;
 using Color = Torvoto.Presentation.ColorHelper;
 using XYChartModel = FenviDor.Hmi.Models.Components.Parts.XYChartPart.Normal.XYChartNormalModel;
 namespace Vernier.Chart

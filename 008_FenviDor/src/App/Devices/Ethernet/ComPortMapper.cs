@@ -6,11 +6,9 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Data;
 using FenviDor.Hmi.Models.Device.EthernetConnect.InternetPLC;
-using FenviDor.Hmi.Models.IPAddressInput;
 using FenviDor.HMIWizard.Configurations;
 using PlcPortConfig;
 using System;
-using VariableTags;
 
 namespace App.Devices.Ethernet
 {

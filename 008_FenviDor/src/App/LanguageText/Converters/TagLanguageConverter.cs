@@ -3,7 +3,6 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Configurations.Language;
 using BuildContexts;
-using BuildServices;
 using TextBuilding;
 
 namespace App.LanguageText.Converters

@@ -4,7 +4,6 @@ using Torvoto.Annotations;
 using FenviDor.Build.Common;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart;
-using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Normal;
 using BuildContexts;
 using LayoutBuild;
 using SwitchChangeBuilders;

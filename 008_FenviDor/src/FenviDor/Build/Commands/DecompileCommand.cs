@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using Torvoto.Services;
 using FenviDor.Build.Operations;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;

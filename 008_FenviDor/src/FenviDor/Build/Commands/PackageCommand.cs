@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using FenviDor.Hmi.Project;
 using FenviDor.Project;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Services;

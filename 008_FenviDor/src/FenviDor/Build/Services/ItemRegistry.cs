@@ -7,9 +7,7 @@ using AddressCompiler;
 using AddressInfos;
 using AddressMapping;
 using BuildContexts;
-using BuildServices;
 using RegisterComparers;
-using RegisterModels;
 using RegisterTables;
 using RegistrationItems;
 

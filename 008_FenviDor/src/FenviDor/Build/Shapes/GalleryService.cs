@@ -1,6 +1,5 @@
 using System.Windows;
 using Torvoto.Core;
-using FenviDor.GraphicsDesign;
 using FenviDor.Components;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.GraphicsDesigner.Presentation.Win32;

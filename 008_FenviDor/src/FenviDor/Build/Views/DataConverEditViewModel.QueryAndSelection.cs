@@ -7,7 +7,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Windows.Controls;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Common;
 using ICSharpCode.Core;

@@ -13,13 +13,11 @@ using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
 using FenviDor.Hmi.Device;
-using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting;
 using FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph;
 using FenviDor.Hmi.Models.Components.Graphicses.Sector;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
-using FenviDor.Locating;
 using GraphicsFillBrushes;
 using GraphicsLayout;
 using LampDrawing;
@@ -27,8 +25,6 @@ using LocationState;
 using PenStyleConversion;
 using RotateConverters;
 using ShadowFactories;
-using TRotate = FenviDor.Build.Common.Structs.TRotate;
-using TShadow = FenviDor.Build.Common.Structs.TShadow;
 
 namespace Torvoto.Pie.Graphics
 {

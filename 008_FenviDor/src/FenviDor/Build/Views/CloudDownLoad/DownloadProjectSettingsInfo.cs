@@ -1,6 +1,5 @@
 using System.IO;
 using Caliburn.Micro;
-using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Utility;
 
