@@ -13,7 +13,6 @@ using Torvoto.Annotations;
 using Torvoto.Core;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System;
 using FenviDor.Utility;
 
 namespace FenviDor.HMI.Controls

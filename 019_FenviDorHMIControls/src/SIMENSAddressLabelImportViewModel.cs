@@ -5,7 +5,6 @@ using Torvoto.Obdetor.Commons.Collections;
 using MessageService = Torvoto.Presentation.Services.MessageService;
 using FenviDor.HMI.Controls.ImportAndExport;
 using FenviDor.Hmi.AddressLabel;
-using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.ImportExport;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.AddressLabel;

@@ -16,7 +16,6 @@ namespace FenviDor.Components.Graphicses
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using FenviDor.GraphicsDesigner.Presentation.Win32;
     using FenviDor.Hmi;
-    using FenviDor.Hmi.Components;
     using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
     using Csla;
     using Csla.Core;

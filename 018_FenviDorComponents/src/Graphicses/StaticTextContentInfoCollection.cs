@@ -5,7 +5,6 @@ using System.Reflection;
 using Csla;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Configurations.Language;
-using FenviDor.Hmi.Font;
 using FenviDor.Model;
 using FenviDor.Hmi.Project;
 

@@ -9,7 +9,6 @@ using Torvoto.Core;
 using FenviDor.HMI;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Common;
-using FenviDor.Models.HMI;
 using FenviDor.Project;
 using FenviDor.Services.Fs;
 using FenviDor.HMI.Controls;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Torvoto;
 using FenviDor;
 
 namespace AutoRecoverPaths

@@ -10,7 +10,6 @@ using FenviDor.Hmi.Window;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.FormulaLibrary;
-using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using System;
 using System.Linq;

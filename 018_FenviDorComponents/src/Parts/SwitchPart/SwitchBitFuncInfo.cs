@@ -14,7 +14,6 @@ using FenviDor.HMIWizard;
 using FenviDor.Models.HMI;
 using FenviDor.Reference;
 using ICSharpCode.Core;
-using IRegister = FenviDor.Hmi.Device.Configuration.IRegister;
 using IWritableAddress = FenviDor.Hmi.Address.IWritableAddress;
 using AddressTypeEnum = FenviDor.Hmi.Address.AddressType;
 

@@ -8,7 +8,6 @@ using FenviDor.Asynchronous;
 using FenviDor.Components.Parts.GCodeEditor;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.GCodeEditor;
 using FenviDor.Hmi.Services;

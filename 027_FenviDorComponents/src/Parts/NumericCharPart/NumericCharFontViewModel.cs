@@ -4,7 +4,6 @@ using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Models;
 using FenviDor.View;
 using FenviDor.Services.Fs;
-using FenviDor.Models.HMI;
 
 namespace FenviDor.Components.Parts.NumericCharPart
 {

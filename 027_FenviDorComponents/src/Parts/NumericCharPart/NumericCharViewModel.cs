@@ -28,7 +28,6 @@ namespace FenviDor.Components.Parts.NumericCharPart
     using ICSharpCode.Core;
     using FenviDor.View;
     using FenviDor.DAL;
-    using Csla.Core;
 
     using StringParser = ICSharpCode.Core.StringParser;
     using FSStringParser = FenviDor.Services.Fs.StringParser;

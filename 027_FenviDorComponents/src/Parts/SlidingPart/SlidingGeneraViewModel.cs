@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using Csla.Core;
 using FenviDor.Components.Parts.SlidingPart.DataSource;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Options;

@@ -1,4 +1,3 @@
-using Csla.Core;
 
 namespace FenviDor.Components.Parts.TimerPart
 {

@@ -10,7 +10,6 @@ using FenviDor.HMI;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using Csla.Core;
 
 namespace FenviDor.Components.Parts.TrendChartPart
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Windows;
 using System.Windows.Controls;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Locating;

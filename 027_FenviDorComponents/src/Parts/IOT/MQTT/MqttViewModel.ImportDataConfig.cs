@@ -25,7 +25,6 @@ using FenviDor.IotMqtt.DataConfigDto;
 using FenviDor.IotMqtt.ConnectionConfigDto;
 using FenviDor.Components.Parts.IOT.MQTT.Common;
 using FenviDor.DAL;
-using FenviDor.Models.HMI.MqttModel;
 using FenviDor.Models.HMI;
 using FenviDor.Components.Parts.IOT.MQTT.MqttLibrary;
 using Reversible;

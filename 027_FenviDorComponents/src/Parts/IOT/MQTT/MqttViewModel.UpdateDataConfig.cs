@@ -29,7 +29,6 @@ using FenviDor.Hmi.Common;
 using FenviDor.Hmi.Macro;
 
 using ICSharpCode.SharpDevelop;
-using FenviDor.Models.HMI.MqttModel;
 
 namespace FenviDor.Components.Parts.IOT.MQTT
 {

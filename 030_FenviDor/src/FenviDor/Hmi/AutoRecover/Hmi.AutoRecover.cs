@@ -2,7 +2,6 @@ using System;
 using System.Windows.Threading;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Project;
-using FenviDor.Hmi.Services;
 using FenviDor.Workbench;
 using HmiAutoRecoverStatuses;
 using Unity;

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
-using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Configurations.DataSample;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;

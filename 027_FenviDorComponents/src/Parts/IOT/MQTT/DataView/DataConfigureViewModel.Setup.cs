@@ -1,6 +1,5 @@
 namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 {
-    using Csla.Core;
     using Torvoto.Infrastructure;
     using Torvoto.Services;
     using FenviDor.Components.Parts.IOT.MQTT.DataConfig;

@@ -9,7 +9,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
     using FenviDor.DAL;
     using FenviDor.HMI.Controls;
     using FenviDor.Models.HMI;
-    using FenviDor.Models.HMI.MqttModel;
     using FenviDor.View;
     using ICSharpCode.Core;
     using ICSharpCode.SharpDevelop.Project.Commands;
