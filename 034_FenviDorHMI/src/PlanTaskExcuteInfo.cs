@@ -6,10 +6,8 @@ namespace FenviDor.HMI
 
     using Torvoto.Annotations;
     using FenviDor.Hmi.Address;
-    using FenviDor.Hmi.Audio;
     using FenviDor.Hmi.Configurations.PlanTask;
     using FenviDor.Hmi.Data;
-    using FenviDor.Hmi.Macro;
     using FenviDor.Hmi.Models.Configurations.PlanTask;
     using FenviDor.Hmi.Project;
     using FenviDor.Hmi.Reference;

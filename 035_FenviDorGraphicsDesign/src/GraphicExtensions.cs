@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Torvoto;
 using Torvoto.Annotations;
-using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Graphic;
 
 namespace FenviDor.GraphicsDesign

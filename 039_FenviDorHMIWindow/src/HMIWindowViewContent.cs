@@ -41,7 +41,6 @@ using ICSharpCode.SharpDevelop;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Xaml;
 using FenviDor.HMI.Window;
-using PathName = ICSharpCode.Core.PathName;
 using FsDataException = Torvoto.FsDataException;
 
 namespace FenviDor.HMI.Window

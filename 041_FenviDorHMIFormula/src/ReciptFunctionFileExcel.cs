@@ -2,7 +2,6 @@ using Microsoft.Win32;
 using System;
 using System.IO;
 using System.Linq;
-using Torvoto;
 using FenviDor.Hmi.Services;
 
 namespace FenviDor.HMI.Formula

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Torvoto.Annotations;
 using FenviDor.Build.Common.Structs;
 

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ICSharpCode.SharpDevelop.Gui;
 using Torvoto.Annotations;
-using FenviDor.GraphicsDesigner;
 
 namespace FenviDor.HMI
 {

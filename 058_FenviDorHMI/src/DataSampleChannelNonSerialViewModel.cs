@@ -13,7 +13,6 @@ namespace FenviDor.HMI
     using FenviDor.Hmi.Locating;
     using FenviDor.Hmi.Models.Configurations.DataSample;
     using FenviDor.Locating;
-    using FenviDor.Models.HMI;
     using FenviDor.Services.Fs;
     using FenviDor.View;
 

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Caliburn.Micro;
-using Csla.Core;
 using Torvoto.Presentation.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Locating;

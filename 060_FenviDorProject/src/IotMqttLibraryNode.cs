@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Caliburn.Micro;
 using Torvoto.Core;
 using ICSharpCode.Core;

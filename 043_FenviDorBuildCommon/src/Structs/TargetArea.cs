@@ -1,5 +1,4 @@
 using FenviDor.Build.Common.Structs;
-using System;
 using System.IO;
 
 namespace FenviDor.Build.Common.Structs

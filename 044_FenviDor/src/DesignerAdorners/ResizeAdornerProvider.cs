@@ -11,7 +11,6 @@ using FenviDor.GraphicsDesigner.Gestures;
 using ICSharpCode.WpfDesign.Extensions;
 using System.Windows.Controls;
 using FenviDor.GraphicsDesigner.Extensions;
-using ICSharpCode.WpfDesign;
 using System.ComponentModel;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using IndexedPointOperations;

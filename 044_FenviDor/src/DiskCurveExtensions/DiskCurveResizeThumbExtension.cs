@@ -3,7 +3,6 @@
 using FenviDor.GraphicsDesigner.Extensions.Resize;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Extensions;
 using RestrictedResizeOperations;
 

@@ -2,7 +2,6 @@
 using DesignerAdorners;
 using EllipseArcBinding;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Extensions;
 using IndexedPointOperations;
 #endregion

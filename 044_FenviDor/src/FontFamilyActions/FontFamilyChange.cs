@@ -8,7 +8,6 @@ using System.Windows.Media;
 using FenviDor.GraphicsDesigner.Presentation;
 using System.Windows.Controls;
 using Designer.Core;
-using DesignModel;
 using Services;
 
 namespace FontFamilyActions

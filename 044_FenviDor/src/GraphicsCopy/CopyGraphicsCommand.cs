@@ -15,7 +15,6 @@ using FenviDor.DAL;
 using FenviDor.DBModel;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
-using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor;
 using FenviDor.GraphicsDesign;
@@ -25,7 +24,6 @@ using FenviDor.GraphicsDesigner.GraphicsClipboard.Addition;
 using FenviDor.Services;
 using App.Placement;
 using GraphicsPaste;
-using HmiProjectAccess;
 
 namespace GraphicsCopy
 {

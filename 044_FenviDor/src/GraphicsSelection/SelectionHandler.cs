@@ -1,11 +1,8 @@
 using System;
-using System.Collections.Generic;
 using FenviDor.GraphicsDesign;
 using ICSharpCode.WpfDesign;
-using FenviDor.GraphicsDesigner.Services;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Operations;
-using FenviDor.Hmi.Locating;
 using GroupGraphicsCommands;
 
 namespace GraphicsSelection {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using FenviDor.GraphicsDesign;
-using FenviDor.GraphicsDesign.GraphicsClipboard;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using ICSharpCode.SharpDevelop.Gui;

@@ -4,7 +4,6 @@ using DesignerResizing;
 using FenviDor.GraphicsDesigner.Extensions.Resize;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Extensions;
 
 #endregion

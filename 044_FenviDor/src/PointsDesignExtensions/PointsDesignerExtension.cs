@@ -1,7 +1,6 @@
 #region 0
 using DesignerAdorners;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Extensions;
 using IndexedPointOperations;
 using PointsGraphicsDesign;

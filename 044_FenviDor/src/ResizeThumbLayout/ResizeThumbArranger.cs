@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Media;
 using ICSharpCode.WpfDesign.Adorners;
 using AdornerLayouts;
 using MatrixHelpers;

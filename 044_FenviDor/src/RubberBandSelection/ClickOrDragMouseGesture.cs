@@ -11,7 +11,6 @@ using ICSharpCode.WpfDesign.Adorners;
 using System.Windows.Controls;
 using ICSharpCode.WpfDesign.Designer.Services;
 using GroupGraphicsCommands;
-using ItemCollections;
 
 namespace RubberBandSelection
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using DesignerAdorners;
 using EllipseScaleDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Extensions;
 using IndexedPointOperations;
 #endregion

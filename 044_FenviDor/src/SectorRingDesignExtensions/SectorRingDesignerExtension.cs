@@ -2,7 +2,6 @@
 using DesignerAdorners;
 using EllipseDesignExtensions;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Extensions;
 using IndexedPointOperations;
 using SectorRingDesigner;

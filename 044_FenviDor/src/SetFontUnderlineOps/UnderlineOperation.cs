@@ -7,7 +7,6 @@ using FenviDor.GraphicsDesigner.Operations.Resize;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner;
 using Designer.Core;
-using DesignModel;
 using Services;
 
 namespace SetFontUnderlineOps

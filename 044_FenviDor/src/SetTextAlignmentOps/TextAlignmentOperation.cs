@@ -8,7 +8,6 @@ using FenviDor.GraphicsDesigner;
 using System.Windows;
 using ICSharpCode.WpfDesign;
 using Designer.Core;
-using DesignModel;
 using Services;
 
 namespace SetTextAlignmentOps

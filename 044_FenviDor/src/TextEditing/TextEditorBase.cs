@@ -5,7 +5,6 @@ using System.Linq;
 using ICSharpCode.WpfDesign;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using DesignModel;
 using Services;
 
 namespace TextEditing

@@ -3,7 +3,6 @@ using System;
 using Torvoto;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Locating;

@@ -2,7 +2,6 @@ using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop.Gui;
 using FenviDor.Basic;
 using FenviDor.Services.Fs;
-using System.Windows.Media;
 using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.AddIn.Commands.StudioSetup

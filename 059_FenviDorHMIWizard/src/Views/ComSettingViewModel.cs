@@ -1,6 +1,4 @@
 using Caliburn.Micro;
-using Csla;
-using Csla.Core;
 using Torvoto.Controls;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using ICSharpCode.WpfDesign;
 using FenviDor.GraphicsDesigner;
-using GraphicsSelectionLocking;
 using OffsetPlacement;
 
 namespace App.Nudging

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Windows;
 using FenviDor.GraphicsDesigner;
 using OffsetPlacement;
-using DesignModel;
-using GraphicsSelectionLocking;
 
 namespace Nudge.Down
 {

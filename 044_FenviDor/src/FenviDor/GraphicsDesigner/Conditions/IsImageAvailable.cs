@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ICSharpCode.Core;
 using FenviDor.GraphicsDesign;
-using ICSharpCode.WpfDesign;
 using FenviDor.Components.Graphicses;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;

@@ -11,7 +11,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.DeviceTag;
-using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;

@@ -4,7 +4,6 @@ using ICSharpCode.SharpDevelop;
 using ICSharpCode.WpfDesign;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi;
-using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models;
 using FenviDor.Models;
 

@@ -8,7 +8,6 @@ namespace FenviDor.GraphicsDesigner.OutlineView {
 	using ContinuousLinq.Reactive;
 	using Torvoto.Annotations;
 	using ICSharpCode.WpfDesign;
-	using FenviDor.Hmi.Graphic;
 	
 	
 	public class IconProvider : ProviderBase {

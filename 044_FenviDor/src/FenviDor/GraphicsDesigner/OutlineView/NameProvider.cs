@@ -4,7 +4,6 @@ namespace FenviDor.GraphicsDesigner.OutlineView {
 	using ContinuousLinq.Reactive;
 	using Torvoto.Annotations;
 	using ICSharpCode.WpfDesign;
-	using FenviDor.Hmi.Graphic;
 	
 	
 	public class NameProvider : ProviderBase {

@@ -34,11 +34,8 @@ using FenviDor.Components.Parts.VNCClientPart;
 using FenviDor.Components.Parts.XYChartPart;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Components.Graphicses;
-using FenviDor.Hmi.Components.Parts.Tag;
 using FenviDor.Hmi.Models.Components.Common.ConditionControl;
-using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition;
 using FenviDor.Hmi.Models.Components.Parts.Tag;
-using FenviDor.Hmi.Models.Font;
 using FenviDor.View;
 
 namespace FenviDor.GraphicsDesigner.PublicProperty

@@ -2,7 +2,6 @@ using System;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.SlidingPart;
-using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesign;
 

@@ -1,7 +1,6 @@
 using FenviDor.Components.Graphicses;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesign;
-using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 
 namespace FenviDor.GraphicsDesigner.Tools

@@ -3,7 +3,6 @@ using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Parts.Indicator;
-using FenviDor.Hmi.Components.Parts.Switch;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 
 

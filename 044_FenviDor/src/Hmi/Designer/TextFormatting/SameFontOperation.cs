@@ -8,12 +8,9 @@ using System.Windows.Media;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Presentation;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.Hmi.Project;
 using FenviDor.Models.HMI;
 using ICSharpCode.WpfDesign;
 using Designer.Core;
-using DesignModel;
-using HmiProjectAccess;
 using Services;
 using TextBlock = FenviDor.GraphicsDesigner.Presentation.Shapes.TextBlock;
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.BarPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;

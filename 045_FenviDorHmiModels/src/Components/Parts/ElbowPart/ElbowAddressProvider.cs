@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.MeterPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;

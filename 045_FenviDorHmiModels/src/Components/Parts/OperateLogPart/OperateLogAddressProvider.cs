@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.OperateLogPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery;

@@ -1,6 +1,5 @@
 using ICSharpCode.Core;
 using ICSharpCode.WpfDesign.Designer.Controls;
-using FenviDor.GraphicsDesign;
 using ICSharpCode.WpfDesign;
 using FenviDor.Components.Parts.WebCameraPart;
 using FenviDor.Services;

@@ -9,7 +9,6 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
     using FenviDor.Locating;
     using FenviDor.Services.Fs;
     using FenviDor.Hmi.SearchAndReplace.Address;
-    using FenviDor.Hmi.Macro;
     using FenviDor.Hmi.Services;
     using FenviDor.Hmi.Components.Parts.NumericCharPart;
 
