@@ -101,8 +101,8 @@ namespace ArcGraphMapping
                 _ang2 = System.Convert.ToInt16(((FenviDor.Components.Graphicses.ArcInfo)a).NormalInfo.Angle.EndAngle)
             };
 
-            // The gallery shows an arc as the fan-shaped graphics type.
-            return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.FanShaped, new ArcGraphItem(GalleryService.ConvertGraphicsDashStyle(null, ((FenviDor.Components.Graphicses.ArcInfo)a).NormalInfo.BorderStyle, null, null, ((FenviDor.Components.Graphicses.ArcInfo)a).NormalInfo.Rotate, null, (FenviDor.Components.Parts.SwitchPart.GraphStateInfo)c, ((FenviDor.Components.GraphicsDashStyleBase<FenviDor.Components.GraphicsDashStyle>)((FenviDor.Components.Graphicses.ArcInfo)a).NormalInfo.BorderStyle).LineCanChanged, false), ArcPositionService.TranslateInfo(((FenviDor.Components.Graphicses.ArcInfo)a).NormalInfo.Position, b), param));
+            // The gallery shows an arc as the arc graphics type.
+            return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.Arc, new ArcGraphItem(GalleryService.ConvertGraphicsDashStyle(null, ((FenviDor.Components.Graphicses.ArcInfo)a).NormalInfo.BorderStyle, null, null, ((FenviDor.Components.Graphicses.ArcInfo)a).NormalInfo.Rotate, null, (FenviDor.Components.Parts.SwitchPart.GraphStateInfo)c, ((FenviDor.Components.GraphicsDashStyleBase<FenviDor.Components.GraphicsDashStyle>)((FenviDor.Components.Graphicses.ArcInfo)a).NormalInfo.BorderStyle).LineCanChanged, false), ArcPositionService.TranslateInfo(((FenviDor.Components.Graphicses.ArcInfo)a).NormalInfo.Position, b), param));
         }
     }
 }
