@@ -311,11 +311,11 @@ namespace FenviDor.Project
             }
             try
             {
-                return File.Exists(projectFileName)
+                if (File.Exists(projectFileName)
                     && !ProjectLock.IsLocked(projectFileName)
                     && FsProject.CheckVersion(projectFileName)
                     && CheckFsSoftwareVersionValid(projectFileName)
-                    && CheckCompatible(projectFileName);
+                    && CheckCompatible(projectFileName)) return true;
             }
             catch (ProjectLoadException)
             {
@@ -335,8 +335,19 @@ namespace FenviDor.Project
             catch (Exception)
             {
                 MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_FileDataError}").FormatWith(projectFileName));
-                return false;
             }
+            if (isDecrypt)
+            {
+                if (isOldEncryptVersion==false)
+                {
+                    EncryptProjectFile(projectFileName, password);
+                }
+                else
+                {
+                    EncryptProjectFile(projectFileName);
+                }
+            }
+            return false;
         }
 
         /// <summary>
