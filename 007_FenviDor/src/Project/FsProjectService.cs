@@ -562,7 +562,7 @@ namespace FenviDor.Project
             {
                 CurrentProject = null;
                 SetProjectState(ProjectState.ProjectNotLoaded);
-                _projectLock.ReleaseLock();
+                _projectLock?.ReleaseLock();
 
                 MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_InvalidImageFile}").FormatWith(ex.Message));
                 return;
@@ -580,7 +580,7 @@ namespace FenviDor.Project
             {
                 CurrentProject = null;
                 SetProjectState(ProjectState.ProjectNotLoaded);
-                _projectLock.ReleaseLock();
+                _projectLock?.ReleaseLock();
 
                 MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_FileLost}").FormatWith(ex.Path));
                 return;
@@ -589,7 +589,7 @@ namespace FenviDor.Project
             {
                 CurrentProject = null;
                 SetProjectState(ProjectState.ProjectNotLoaded);
-                _projectLock.ReleaseLock();
+                _projectLock?.ReleaseLock();
 
                 MessageService.ShowMessage(ex.Message);
                 return;
@@ -598,7 +598,7 @@ namespace FenviDor.Project
             {
                 CurrentProject = null;
                 SetProjectState(ProjectState.ProjectNotLoaded);
-                _projectLock.ReleaseLock();
+                _projectLock?.ReleaseLock();
 
                 MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_FileDataError}").FormatWith(ex.Message));
                 return;
@@ -607,7 +607,7 @@ namespace FenviDor.Project
             {
                 CurrentProject = null;
                 SetProjectState(ProjectState.ProjectNotLoaded);
-                _projectLock.ReleaseLock();
+                _projectLock?.ReleaseLock();
                 MessageService.ShowMessage(ex.Message);
                 return;
             }
@@ -618,7 +618,7 @@ namespace FenviDor.Project
                     var businessException = (FsProjectFileLostException)ex.BusinessException;
                     CurrentProject = null;
                     SetProjectState(ProjectState.ProjectNotLoaded);
-                    _projectLock.ReleaseLock();
+                    _projectLock?.ReleaseLock();
 
                     MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_FileLost}").FormatWith(businessException.Path));
                     return;
@@ -628,7 +628,7 @@ namespace FenviDor.Project
                     var businessException = (FsImageFileInvalidException)ex.BusinessException;
                     CurrentProject = null;
                     SetProjectState(ProjectState.ProjectNotLoaded);
-                    _projectLock.ReleaseLock();
+                    _projectLock?.ReleaseLock();
 
                     MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_InvalidImageFile}").FormatWith(businessException.ImageFilePath ?? businessException.Message));
                     return;
@@ -638,7 +638,7 @@ namespace FenviDor.Project
                     var businessException = (FsImageFileDamagedException)ex.BusinessException;
                     CurrentProject = null;
                     SetProjectState(ProjectState.ProjectNotLoaded);
-                    _projectLock.ReleaseLock();
+                    _projectLock?.ReleaseLock();
 
                     MessageService.ShowWarning(StringParser.Parse("${res:ProjectLoading_DamagedImageFile}").FormatWith(businessException.ImageFilePath ?? businessException.Message));
                     return;
@@ -668,7 +668,7 @@ namespace FenviDor.Project
                         var missingConfigException = (DeviceConfigurationMissingException)businessException.BusinessException;
                         CurrentProject = null;
                         SetProjectState(ProjectState.ProjectNotLoaded);
-                        _projectLock.ReleaseLock();
+                        _projectLock?.ReleaseLock();
 
                         MessageService.ShowMessage(missingConfigException.Message);
                         return;
@@ -677,7 +677,7 @@ namespace FenviDor.Project
 
                 CurrentProject = null;
                 SetProjectState(ProjectState.ProjectNotLoaded);
-                _projectLock.ReleaseLock();
+                _projectLock?.ReleaseLock();
 
                 throw;
             }
@@ -697,7 +697,7 @@ namespace FenviDor.Project
                 }
                 CurrentProject = null;
                 SetProjectState(ProjectState.ProjectNotLoaded);
-                _projectLock.ReleaseLock();
+                _projectLock?.ReleaseLock();
 
                 throw;
             }
