@@ -50,7 +50,7 @@ namespace FenviDor.Project
                 Services.Fs.MessageService.ShowWarning(Services.Fs.StringParser.Parse("${res:Project_InputPassword}"));
                 return;
             }
-            if (Md5EncryptDecryptHelper.Decrypt(PasswordInfo.LoadFromFile(_dir).Password, Md5EncryptDecryptHelper.PublicKey).Equals(InputPassword))
+            if (PasswordInfo.LoadFromFile(_dir).Password.Equals(Md5EncryptDecryptHelper.SHA256Encrypt(InputPassword)) || Md5EncryptDecryptHelper.Encrypt(InputPassword, Md5EncryptDecryptHelper.PublicKey).Equals(PasswordInfo.LoadFromFile(_dir).Password))
             {
                 TryClose(true);
                 return;
