@@ -207,10 +207,10 @@ namespace FenviDor.Models.HMI
             var rule = new Csla.Rules.CommonRules.Lambda(BitOffsetProperty, t =>
             {
                 var target = t.Target as GraphicsVisibilityConditionInfo;
-                if (target.ConditionModel != global::FenviDor.Hmi.Address.AddressType.Word || target.BitAddressInfo == null)
+                if (target.ConditionModel != global::FenviDor.Hmi.Address.AddressType.Word || target.WordAddressInfo == null)
                     return;
-                // The width is read from BitAddressInfo.DataType.
-                var bit = GetBit(target.BitAddressInfo.DataType);
+                // The width is read from WordAddressInfo.DataType.
+                var bit = GetBit(target.WordAddressInfo.DataType);
                 if (target.BitOffset < 0 || target.BitOffset > bit)
                     t.AddErrorResult(StringParser.Parse("${res:HMI_COMP_BitCondition_InvalidBitOffset}"));
             });

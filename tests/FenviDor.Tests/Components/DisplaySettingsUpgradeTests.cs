@@ -62,6 +62,25 @@ namespace FenviDor.Tests.Components
             Assert.Equal(RelationshipTypeDto.None, item.LogicRelation);
         }
 
+        [Fact]
+        public void AWordConditionChecksItsBitOffsetAgainstTheWordAddress()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance<IHmiProjectService>(new NoProject());
+            var condition = GraphicsVisibilityConditionInfo.FetchAsChild(new GraphicsVisibilityConditionInfoDto
+            {
+                Version = 3,
+                ConditionModel = AddressTypeDto.Word,
+                WordAddressInfo = new AddressInfoDto { AddressType = AddressTypeDto.Word, DataType = DataTypeDto.UInt },
+                BitOffset = 20,
+            });
+
+            condition.CheckRules(GraphicsVisibilityConditionInfo.BitOffsetProperty);
+
+            Assert.DoesNotContain(condition.BrokenRulesCollection, r => r.Property == GraphicsVisibilityConditionInfo.BitOffsetProperty.Name);
+        }
+
         /// <summary>No project open: the upgrade leaves user levels and permissions unset.</summary>
         private class NoProject : IHmiProjectService
         {
