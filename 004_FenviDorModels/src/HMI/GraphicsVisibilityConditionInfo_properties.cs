@@ -233,13 +233,20 @@ namespace FenviDor.Models.HMI
                 case DataType.SShort:
                 case DataType.UDShort:
                 case DataType.SDShort:
+                case DataType.UInt16:
+                case DataType.Int16:
                     return 16;
                 case DataType.UInt:
                 case DataType.SInt:
                 case DataType.Real:
+                case DataType.UInt32:
+                case DataType.Int32:
+                case DataType.Single:
                     return 32;
                 case DataType.UDLong:
                 case DataType.SDLong:
+                case DataType.UInt64:
+                case DataType.Int64:
                     return 64;
                 case DataType.BCD:
                     return 2;

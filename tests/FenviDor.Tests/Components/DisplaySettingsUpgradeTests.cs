@@ -72,7 +72,7 @@ namespace FenviDor.Tests.Components
             {
                 Version = 3,
                 ConditionModel = AddressTypeDto.Word,
-                WordAddressInfo = new AddressInfoDto { AddressType = AddressTypeDto.Word, DataType = DataTypeDto.UInt },
+                WordAddressInfo = new AddressInfoDto { AddressType = AddressTypeDto.Word, DataType = DataTypeDto.UInt32 },
                 BitOffset = 20,
             });
 
