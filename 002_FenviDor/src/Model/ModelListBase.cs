@@ -170,19 +170,19 @@ namespace FenviDor.Model
         {
             TC item = Items[index];
             base.RemoveItem(index);
+            var transaction = Transaction.Current;
             if (!DisableReferencedTrigger)
             {
-                var transaction = Transaction.Current;
                 RemoveItemReferenceCore(item);
-                // During ClearItems each removal is not recorded separately. The whole clear is
-                // recorded as one range edit.
-                if (transaction != null && !transaction.IsFinished && !IsClearingItems)
+            }
+            // During ClearItems each removal is not recorded separately. The whole clear is
+            // recorded as one range edit.
+            if (transaction != null && !transaction.IsFinished && !IsClearingItems)
+            {
+                if (!transaction.IsFinished)
                 {
-                    if (!transaction.IsFinished)
-                    {
-                        var edit = new ModelListEdit<T, TC>(ListEditAction.Remove, (T) this, item, index, -1);
-                        transaction.AddEdit(edit);
-                    }
+                    var edit = new ModelListEdit<T, TC>(ListEditAction.Remove, (T) this, item, index, -1);
+                    transaction.AddEdit(edit);
                 }
             }
         }

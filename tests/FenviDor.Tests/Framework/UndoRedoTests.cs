@@ -79,6 +79,31 @@ namespace FenviDor.Tests.Framework
         }
 
         [Fact]
+        public void AnItemRemovedWhileTheReferenceTriggerIsOffIsBroughtBackByAnUndo()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            var items = new NamedItems();
+            var item = new NamedItem { Name = "Pump" };
+            items.Add(item);
+
+            using (var session = UndoRedoSession.Create())
+            {
+                // As the text library's "delete all" removes its items.
+                using (var transaction = session.Begin("Delete all"))
+                {
+                    items.DisableReferencedTrigger = true;
+                    items.RemoveAt(0);
+                    items.DisableReferencedTrigger = false;
+                    transaction.Commit();
+                }
+
+                session.Undo();
+                Assert.Same(item, Assert.Single(items));
+            }
+        }
+
+        [Fact]
         public void AnEditOfTheProjectPasswordSettingIsUndoneAndRedone()
         {
             var container = DependencyResolverStartup.Start();
