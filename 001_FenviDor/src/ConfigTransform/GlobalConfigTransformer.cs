@@ -73,10 +73,10 @@ namespace ConfigTransform
                     ServiceExtensions.Format(_stringParser, "${res:Trans_FD2000_InitMacroMissing}", new object[] { extInfo.InitialMacro }));
             }
             
-            // Backlight saving is switched on by RealScrSaverTime, not by ScreenSaverTime, so a
-            // project with a backlight time but a zero screensaver time converts with backlight
-            // saving off.
-            result.BacklitConservationIsEnabled = (extInfo.RealScrSaverTime) != (0);
+            // Backlight saving is switched on by ScreenSaverTime, the backlight time copied next
+            // to it, so a project with a backlight time but a zero screensaver time keeps backlight
+            // saving on.
+            result.BacklitConservationIsEnabled = (extInfo.ScreenSaverTime) != (0);
             result.BacklitConservationTime = (int?)(extInfo.ScreenSaverTime);
             result.BacklitIsAutomatic = extInfo.AlarmBacklit;
             

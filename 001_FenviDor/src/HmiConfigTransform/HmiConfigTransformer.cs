@@ -33,9 +33,10 @@ namespace HmiConfigTransform {
             // The macro is only looked up when enabled, so a missing macro is reported only then.
             if (configInfo.InitMacroIsEnabled)
                 configInfo.InitMacro = OutputMessageExtensions.GetSecondaryIdAndReport(context, extInfo.InitialMacro, ServiceExtensions.Format(_stringParser, "${res:Trans_FD2000_InitMacroMissing}", new object[]{extInfo.InitialMacro}));
-            // Both enabled flags follow RealScrSaverTime, while the backlight time comes from
-            // ScreenSaverTime. A zero disables both features, but both times are still copied.
-            configInfo.BacklitConservationIsEnabled = extInfo.RealScrSaverTime != 0;
+            // Each enabled flag follows its own time: ScreenSaverTime for the backlight and
+            // RealScrSaverTime for the screensaver. A zero disables the feature, but both times are
+            // still copied.
+            configInfo.BacklitConservationIsEnabled = extInfo.ScreenSaverTime != 0;
             configInfo.BacklitConservationTime = new System.Nullable<int>(extInfo.ScreenSaverTime);
             configInfo.BacklitIsAutomatic = extInfo.AlarmBacklit;
             configInfo.ScreensaverIsEnabled = extInfo.RealScrSaverTime != 0;

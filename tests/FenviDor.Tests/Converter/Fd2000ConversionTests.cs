@@ -174,6 +174,21 @@ namespace FenviDor.Tests.Converter
         }
 
         [Fact]
+        public void ABacklightTimeWithNoScreensaverKeepsBacklightSavingOn()
+        {
+            Write("Line1.EV", "<EVProject Name=\"Line1\"><HMIs><HMI SystemID=\"12\" ProjectID=\"1\"><Info><ExtInfo>" +
+                "<ScreenSaverTime>10</ScreenSaverTime><RealScrSaverTime>0</RealScrSaverTime></ExtInfo></Info></HMI></HMIs></EVProject>");
+
+            Convert(12, new global::HmiConfigTransform.HmiConfigTransformer(Fake.Of<global::Torvoto.Services.IStringParser>((name, args) => "no window {0}")));
+
+            var config = DataContractSerializerHelper.LoadDto<GlobalConfigInfoDto>(
+                (string)HmiPathManager.Configurations.GetGlobalConfigFileName(new DirectoryName(Path.Combine(_dir, "out", "Line1"))));
+            Assert.True(config.BacklitConservationIsEnabled);
+            Assert.Equal(10, config.BacklitConservationTime);
+            Assert.False(config.ScreensaverIsEnabled);
+        }
+
+        [Fact]
         public void TheTransformCommandsRegistryServesItsHandlerAndAWholeConversion()
         {
             Write("Line1.EV", "<EVProject Name=\"Line1\"><HMIs><HMI SystemID=\"12\" ProjectID=\"1\"><Info>" +
