@@ -48,8 +48,8 @@ namespace HmiLanguageConfigs
                 // SN i reads font slot i - 1, so the source must hold at least TextLibraryLanguage
                 // font entries.
                 var font = extInfo[i - 1];
-                // True means a TrueType font, and false means the 16-bit vector font.
-                languageInfo.FontInfo.FontType = font.FontType ? FontTypeDto.TrueType : FontTypeDto.Vector16;
+                // True means the 16-bit vector font, and false means a TrueType font.
+                languageInfo.FontInfo.FontType = font.FontType ? FontTypeDto.Vector16 : FontTypeDto.TrueType;
                 languageInfo.FontInfo.FontName =
                     ValueNormalizer.NormalizeFontName(font.VectorFontName);
                 languageInfo.FontInfo.FontSize = font.VectorFontSize;

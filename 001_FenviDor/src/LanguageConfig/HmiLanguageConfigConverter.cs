@@ -50,10 +50,10 @@ namespace LanguageConfig
                 #region FontInfo
 
                 FontInfoDto fontInfo = languageInfo.FontInfo;
-                // A true FontType marks a system font; false marks a vector font.
+                // A true FontType marks a vector font; false marks a system font.
                 fontInfo.FontType = (font.FontType)
-                             ? FontTypeDto.Library
-                             : FontTypeDto.Vector;
+                             ? FontTypeDto.Vector
+                             : FontTypeDto.Library;
                 fontInfo.IsItalic = font.VectorFontItalic;
                 fontInfo.IsBold = font.VectorFontBold;
                 fontInfo.FontName = OutputCategoryFactory.GetFontName(font.VectorFontName);

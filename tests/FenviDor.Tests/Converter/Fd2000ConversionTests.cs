@@ -113,12 +113,12 @@ namespace FenviDor.Tests.Converter
             Assert.Equal(2, languages.DefaultLanguageInfoSN);
             Assert.Equal(new[] { 1, 2 }, languages.LanguageInfos.Select(l => l.SN));
             var first = languages.LanguageInfos[0].FontInfo;
-            Assert.Equal(FontTypeDto.Library, first.FontType);
+            Assert.Equal(FontTypeDto.Vector, first.FontType);
             Assert.Equal("Arial", first.FontName);
             Assert.Equal("#FFA0A0A4", first.FontColor);
             Assert.Equal(FontAlignmentDto.Center, first.Alignment);
             var second = languages.LanguageInfos[1].FontInfo;
-            Assert.Equal(FontTypeDto.Vector, second.FontType);
+            Assert.Equal(FontTypeDto.Library, second.FontType);
             Assert.Equal(FontInfoDto.Default().FontName, second.FontName);
             Assert.True(second.IsBold);
             Assert.Equal("#FF000000", second.FontColor);
