@@ -140,31 +140,31 @@ namespace AlertEventBuild
                         break;
                 }
                 evtPrtPrm._time._sepChar = sepChar;
+            }
 
-                //YPCQBFGI9W 时间get用打印处理
-                if (alertAndEventPrintSetModel.IsPrintTime)
+            //YPCQBFGI9W 时间get用打印处理
+            if (alertAndEventPrintSetModel.IsPrintTime)
+            {
+                // The time code lives in bits 4 to 6 (16, 32, 48, 64), so it never overlaps
+                // the date code. For example, YYMMDD with HHMMSS gives 1 | 64 = 65. An
+                // unmatched format adds nothing.
+                switch (alertAndEventPrintSetModel.TimeFormat)
                 {
-                    // The time code lives in bits 4 to 6 (16, 32, 48, 64), so it never overlaps
-                    // the date code. For example, YYMMDD with HHMMSS gives 1 | 64 = 65. An
-                    // unmatched format adds nothing.
-                    switch (alertAndEventPrintSetModel.TimeFormat)
-                    {
-                        case TimeFormatType.HHMM:
-                            evtPrtPrm._time._flag |= 32;
-                            break;
-                        case TimeFormatType.HHMMSS:
-                        case TimeFormatType._24HMS:
-                            evtPrtPrm._time._flag |= 64;
-                            break;
-                        case TimeFormatType.HHMMSSmS:
-                            evtPrtPrm._time._flag |= 16;
-                            break;
-                        // HHMMSS and _24HMS share one time code, so the runtime prints both the same
-                        // way.
-                        case TimeFormatType.MMSS:
-                            evtPrtPrm._time._flag |= 48;
-                            break;
-                    }
+                    case TimeFormatType.HHMM:
+                        evtPrtPrm._time._flag |= 32;
+                        break;
+                    case TimeFormatType.HHMMSS:
+                    case TimeFormatType._24HMS:
+                        evtPrtPrm._time._flag |= 64;
+                        break;
+                    case TimeFormatType.HHMMSSmS:
+                        evtPrtPrm._time._flag |= 16;
+                        break;
+                    // HHMMSS and _24HMS share one time code, so the runtime prints both the same
+                    // way.
+                    case TimeFormatType.MMSS:
+                        evtPrtPrm._time._flag |= 48;
+                        break;
                 }
             }
 
