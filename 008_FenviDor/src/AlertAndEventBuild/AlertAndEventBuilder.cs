@@ -152,30 +152,30 @@ namespace AlertAndEventBuild {
                 }
 
                 result._time._sepChar = sc;
+            }
 
-                if (GetIsPrintTime(evtPrtSetting)) {
-                    tf = GetTimeFormat(evtPrtSetting);
-                    // Time codes use the bits above the date code (16, 32, 48, 64), so both can be
-                    // ORed into one flag. For example, DayMonthYear with HourMinute gives 5 | 32 =
-                    // 37. Milliseconds are not encoded: both second formats give 64.
-                    switch (tf) {
-                        case TimeFormatType.HourMinute:
-                            result._time._flag |= 32u;
-                            break;
+            if (GetIsPrintTime(evtPrtSetting)) {
+                tf = GetTimeFormat(evtPrtSetting);
+                // Time codes use the bits above the date code (16, 32, 48, 64), so both can be
+                // ORed into one flag. For example, DayMonthYear with HourMinute gives 5 | 32 =
+                // 37. Milliseconds are not encoded: both second formats give 64.
+                switch (tf) {
+                    case TimeFormatType.HourMinute:
+                        result._time._flag |= 32u;
+                        break;
 
-                        case TimeFormatType.HourMinuteSecond:
-                        case TimeFormatType.HourMinuteSecondMillisecond:
-                            result._time._flag |= 64u;
-                            break;
+                    case TimeFormatType.HourMinuteSecond:
+                    case TimeFormatType.HourMinuteSecondMillisecond:
+                        result._time._flag |= 64u;
+                        break;
 
-                        case TimeFormatType.MinuteSecond:
-                            result._time._flag |= 16u;
-                            break;
+                    case TimeFormatType.MinuteSecond:
+                        result._time._flag |= 16u;
+                        break;
 
-                        case TimeFormatType.MinuteSecondMillisecond:
-                            result._time._flag |= 48u;
-                            break;
-                    }
+                    case TimeFormatType.MinuteSecondMillisecond:
+                        result._time._flag |= 48u;
+                        break;
                 }
             }
 

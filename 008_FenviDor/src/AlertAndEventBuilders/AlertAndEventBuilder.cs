@@ -136,29 +136,27 @@ namespace AlertAndEventBuilders
                         break;
                 }
                 header.FirstShort = c2;
-                // The time format is only written when the date is also printed. IsPrintTime alone
-                // has no effect here.
-                if (printSetModel.IsPrintTime)
+            }
+            if (printSetModel.IsPrintTime)
+            {
+                switch (printSetModel.TimeFormat)
                 {
-                    switch (printSetModel.TimeFormat)
-                    {
-                        case TimeFormatType._24:
-                            // Time format codes sit in bits 4 to 6 (16, 32, 48 or 64), so they
-                            // never overlap the date code. For example, yyyyMMdd with _24 gives 2
-                            // | 16 = 18. Both meridian variants share the code 64.
-                            header.LeadingCount |= 16u;
-                            break;
-                        case TimeFormatType._24_1:
-                            header.LeadingCount |= 48u;
-                            break;
-                        case TimeFormatType._12:
-                            header.LeadingCount |= 32u;
-                            break;
-                        case TimeFormatType.Meridian_12:
-                        case TimeFormatType.Meridian_12_1:
-                            header.LeadingCount |= 64u;
-                            break;
-                    }
+                    case TimeFormatType._24:
+                        // Time format codes sit in bits 4 to 6 (16, 32, 48 or 64), so they
+                        // never overlap the date code. For example, yyyyMMdd with _24 gives 2
+                        // | 16 = 18. Both meridian variants share the code 64.
+                        header.LeadingCount |= 16u;
+                        break;
+                    case TimeFormatType._24_1:
+                        header.LeadingCount |= 48u;
+                        break;
+                    case TimeFormatType._12:
+                        header.LeadingCount |= 32u;
+                        break;
+                    case TimeFormatType.Meridian_12:
+                    case TimeFormatType.Meridian_12_1:
+                        header.LeadingCount |= 64u;
+                        break;
                 }
             }
             // The print font always comes from FontModel.Default(), not from the print settings.
