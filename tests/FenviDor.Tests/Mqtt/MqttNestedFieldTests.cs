@@ -36,6 +36,14 @@ namespace FenviDor.Tests.Mqtt
             Assert.Equal(2, ((JArray)fields["list"]).Count);
         }
 
+        [Fact]
+        public void AMemberNameWithAQuoteIsWrittenAsItsKey()
+        {
+            var fields = Write(Field("pos", AttributeDataTypeDto.Object, Field("x \"mm\"", AttributeDataTypeDto.Int)));
+
+            Assert.Equal("x \"mm\"", (string)fields["pos"]["x \"mm\""]["anonymous_name"]);
+        }
+
         private static PublishModelData Field(string name, AttributeDataTypeDto type, params PublishModelData[] children)
         {
             return new PublishModelData { Name = name, AttributeType = type, DefaultValue = "0", PublishDataChild = new List<PublishModelData>(children) };

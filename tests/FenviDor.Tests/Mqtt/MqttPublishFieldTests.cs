@@ -75,6 +75,57 @@ namespace FenviDor.Tests.Mqtt
             Assert.Equal("say \"hi\" C:\\x", (string)field["default_value"]);
         }
 
+        [Fact]
+        public void ANamePointAndUnitWithQuotesAreWrittenAsValidJson()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var folder = MonoProcess.NewFolder();
+            Assert.True(DALInit.InitDBFile(folder));
+            IotMqttDAL.CreateTable(folder);
+            // a point measured in inches, its unit the inch mark, published under a field name that quotes it
+            Assert.True(IotMqttDAL.AddIotMqttMonitorPoint("Line", "Monitor", "Pipe \"A\"", "Word", "{}", "Int16", "0", "4", "0", "", false, 0, "\"",
+                0, "0", "0", "0", "0", "0", "0", "0"));
+            var tagId = IotMqttDAL.GetIotMqttMonitorPointByName("Pipe \"A\"").Rows[0]["Id"].ToString();
+            Assert.True(IotMqttDAL.AddMonitorPointUse(tagId, 1, 1, 0));
+            var build = new IotMqttAccessors();
+            Call(build, "LoadConfigurationData");
+            var fields = new StringBuilder();
+
+            Call(build, "AppendPublishFields", new List<PublishModelData>
+            {
+                new PublishModelData { Name = "size \"A\"", VariableId = tagId, MonitorInternalType = MonitorInternalTypeDto.Monitor, AttributeType = AttributeDataTypeDto.Int },
+            }, 0, fields);
+
+            var field = (JObject)JObject.Parse("{" + fields.ToString().TrimEnd(',') + "}")["data0_mqtt"];
+            Assert.Equal(new[] { "Pipe \"A\"", "size \"A\"", "\"" },
+                new[] { (string)field["relate_name"], (string)field["anonymous_name"], (string)field["unit"] });
+        }
+
+        [Fact]
+        public void AnEmptyIntegerDefaultIsWrittenAsNull()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var folder = MonoProcess.NewFolder();
+            Assert.True(DALInit.InitDBFile(folder));
+            IotMqttDAL.CreateTable(folder);
+            var build = new IotMqttAccessors();
+            Call(build, "LoadConfigurationData");
+            var fields = new StringBuilder();
+
+            // an unbound integer field whose default the user left empty
+            Call(build, "AppendPublishFields", new List<PublishModelData>
+            {
+                new PublishModelData { Name = "count", VariableId = "0", MonitorInternalType = MonitorInternalTypeDto.Monitor, AttributeType = AttributeDataTypeDto.Int, DefaultValue = "" },
+            }, 0, fields);
+
+            var field = (JObject)JObject.Parse("{" + fields.ToString().TrimEnd(',') + "}")["data0_mqtt"];
+            Assert.Equal(JTokenType.Null, field["default_value"].Type);
+        }
+
         private static void Call(object target, string name, params object[] args)
         {
             target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);

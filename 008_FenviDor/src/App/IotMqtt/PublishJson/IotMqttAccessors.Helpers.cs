@@ -221,9 +221,11 @@ namespace App.IotMqtt.PublishJson
         }
     }
 
-    // NullToEmpty, which .ConfigurationLoading.cs calls on a row's text: the text, or "" for null.
+    // NullToEmpty, which .ConfigurationLoading.cs calls on a row's text: the text, or "" for null; EscapeJson, which the
+    // field writers call on a text they put between quotes: the text with its backslashes and quotes escaped, or "".
     internal static class IotMqttStringExtensions
     {
         internal static string NullToEmpty(this string value) { return value ?? string.Empty; }
+        internal static string EscapeJson(this string value) { return (value ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\""); }
     }
 }

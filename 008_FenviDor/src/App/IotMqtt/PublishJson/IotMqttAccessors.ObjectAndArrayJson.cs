@@ -19,7 +19,7 @@ namespace App.IotMqtt.PublishJson
         {
             string itemJson = "";
             // The opening "name":{ starts the result whether or not a child is an array or object.
-            string tL = "\"" + xName + "\":{";
+            string tL = "\"" + xName.EscapeJson() + "\":{";
             bool isS = false;
             StringBuilder stringBuilder = new StringBuilder();
             foreach (var modelData in objList)
@@ -275,13 +275,13 @@ namespace App.IotMqtt.PublishJson
                     // empty strings. A fresh Guid is generated on every build, so "id" differs
                     // between two runs of the same project. combe_type takes BinationTypeId as raw
                     // text.
-                    itemJson = "\"" + modelData.Name + "\":" + "{\"obj_type\":\"" + attri_typeValue +
+                    itemJson = "\"" + modelData.Name.EscapeJson() + "\":" + "{\"obj_type\":\"" + attri_typeValue +
                         "\",\"bool_label_false\":\"1\",\"bool_label_true\":" +
-                        "\"1\",\"relate_name\":\"" + relateName + "\",\"anonymous_name\":\"" + modelData.Name +
+                        "\"1\",\"relate_name\":\"" + relateName.EscapeJson() + "\",\"anonymous_name\":\"" + modelData.Name.EscapeJson() +
                         "\",\"value_type\":\"" + value_typeValue.ToString().ToLower() + "\",\"item_id\":\"" + id +
                         "\",\"string_type\":\"" + string_type + "\",\"string_high_bit\":" + string_highbit.ToString().ToLower() +
                         ",\"string_number\":" + string_number.ToString() + ",\"combe_type\":" + modelData.BinationTypeId + ",\"decimal_point\":" + decimal_point + ",\"default_value\":" +
-                        (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unItText + "\"},";
+                        (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unItText.EscapeJson() + "\"},";
                     stringBuilder.Append(itemJson);
                 }
 
@@ -311,7 +311,7 @@ namespace App.IotMqtt.PublishJson
         {
             string itemJson = "";
             StringBuilder stringBuilder = new StringBuilder();
-            string arrayJsonPrefix = "\"" + xName + "\":[";
+            string arrayJsonPrefix = "\"" + xName.EscapeJson() + "\":[";
             foreach (var modelData in objList)
             {
                 ArrayItemContext filter = new ArrayItemContext();
@@ -556,11 +556,11 @@ namespace App.IotMqtt.PublishJson
                     // anonymous_name. The Guid changes on every build.
                     itemJson = "{\"obj_type\":\"" + attri_typeValue +
                         "\",\"bool_label_false\":\"1\",\"bool_label_true\":" +
-                        "\"1\",\"relate_name\":\"" + relateName + "\",\"anonymous_name\":\"" + modelData.Name +
+                        "\"1\",\"relate_name\":\"" + relateName.EscapeJson() + "\",\"anonymous_name\":\"" + modelData.Name.EscapeJson() +
                         "\",\"value_type\":\"" + value_typeValue.ToString().ToLower() + "\",\"item_id\":\"" + id +
                         "\",\"string_type\":\"" + string_type + "\",\"string_high_bit\":" + string_highbit.ToString().ToLower() +
                         ",\"string_number\":" + string_number.ToString() + ",\"combe_type\":" + modelData.BinationTypeId + ",\"decimal_point\":" + decimal_point + ",\"default_value\":" +
-                        (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unItText + "\"},";
+                        (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unItText.EscapeJson() + "\"},";
                     stringBuilder.Append(itemJson);
                 }
             }

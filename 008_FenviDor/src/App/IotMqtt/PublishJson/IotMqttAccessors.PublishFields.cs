@@ -312,11 +312,11 @@ namespace App.IotMqtt.PublishJson
                     // "data4_mqtt". The caller must trim the final comma or follow it with more
                     // members. index is passed by value, so the caller does not see these
                     // increments.
-                    monitorContent = "\"data" + index.ToString() + "_mqtt\":" + "{\"obj_type\":\"" + objType + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + relateName +
-                    "\",\"anonymous_name\":\"" + modelData.Name + "\",\"value_type\":\"" + attributeType.ToString().ToLower() + "\",\"item_id\":\"" + itemId + "\",\"string_type\":\"" + stringType + "\",\"string_high_bit\":" + stringHighBit.ToString().ToLower() +
+                    monitorContent = "\"data" + index.ToString() + "_mqtt\":" + "{\"obj_type\":\"" + objType + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + relateName.EscapeJson() +
+                    "\",\"anonymous_name\":\"" + modelData.Name.EscapeJson() + "\",\"value_type\":\"" + attributeType.ToString().ToLower() + "\",\"item_id\":\"" + itemId + "\",\"string_type\":\"" + stringType + "\",\"string_high_bit\":" + stringHighBit.ToString().ToLower() +
                     ",\"string_number\":" + stringNumber.ToString() + ",\"combe_type\":" + modelData.BinationTypeId.ToString() +
-                    ",\"decimal_point\":" + decimalPlace.ToString() + ",\"default_value\":" + modelData.DefaultValue + ",\"id\":\"" + Guid.NewGuid().ToString() +
-                    "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit + "\"},";
+                    ",\"decimal_point\":" + decimalPlace.ToString() + ",\"default_value\":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" + Guid.NewGuid().ToString() +
+                    "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit.EscapeJson() + "\"},";
 
                     stringBuilder.Append(monitorContent);
 
