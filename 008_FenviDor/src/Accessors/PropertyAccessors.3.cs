@@ -288,9 +288,9 @@ namespace Accessors
 						"_mqtt\":{\"obj_type\":\"",
 						objectType,
 						"\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"",
-						encode,
+						EscapeJson(encode),
 						"\",\"anonymous_name\":\"",
-						modelData.Name,
+						EscapeJson(modelData.Name),
 						"\",\"value_type\":\"",
 						valueType.ToString().ToLower(),
 						"\",\"item_id\":\"",
@@ -306,11 +306,11 @@ namespace Accessors
 						",\"decimal_point\":",
 						decimalPlace.ToString(),
 						",\"default_value\":",
-						modelData.DefaultValue,
+						string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue,
 						",\"id\":\"",
 						Guid.NewGuid().ToString(),
 						"\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"",
-						unit,
+						EscapeJson(unit),
 						"\"},"
 					});
 					builder.Append(entry);
@@ -481,6 +481,14 @@ namespace Accessors
 				break;
 			}
 			return attributeDataTypeDto;
+		}
+
+		/// <summary>
+		/// The text with its backslashes and quotes escaped for a JSON string, or "" for null.
+		/// </summary>
+		private static string EscapeJson(string value)
+		{
+			return (value ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"");
 		}
     }
 }

@@ -34,7 +34,7 @@ namespace Accessors
             string coutItem = "";
             // The result is "name":{"a":{...},"b":{...}}, with one keyed entry per attribute,
             // whether or not a child is an array or object.
-            string preArrayName = "\"" + arrayName + "\":{";
+            string preArrayName = "\"" + EscapeJson(arrayName) + "\":{";
             bool isFind = false;
             StringBuilder childObjecNames = new StringBuilder();
             // Each item is changed in place: its DecimalPlace, VariableId and DefaultValue are
@@ -222,7 +222,7 @@ namespace Accessors
                 }
                 // STRING and BOOLEAN defaults become JSON strings, so true becomes "true". Numeric
                 // defaults are inserted as they are, so they must already be valid JSON number
-                // text. Null or empty text would leave "default_value": with no value.
+                // text. Null or empty text is written as null.
                 switch (modelData.AttributeType)
                 {
                     case AttributeDataTypeDto.STRING:
@@ -261,15 +261,15 @@ namespace Accessors
                     // Both bool labels are fixed at "1", and anonymous_name repeats the attribute
                     // name. A new GUID is made for every entry on every build, so two builds of
                     // the same model never give identical text.
-                    coutItem = "\"" + modelData.Name + "\":{\"obj_type\":\"" + objType +
+                    coutItem = "\"" + EscapeJson(modelData.Name) + "\":{\"obj_type\":\"" + objType +
                                         "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" +
-                                        relateName + "\",\"anonymous_name\":\"" + modelData.Name + "\",\"value_type\":\"" +
+                                        EscapeJson(relateName) + "\",\"anonymous_name\":\"" + EscapeJson(modelData.Name) + "\",\"value_type\":\"" +
                                         valueType.ToString().ToLower() + "\",\"item_id\":\"" + itemId +
                                         "\",\"string_type\":\"" + encode + "\",\"string_high_bit\":" +
                                         isPossibleHighLow.ToString().ToLower() + ",\"string_number\":" +
                                         stringLength.ToString() + ",\"combe_type\":" + modelData.BinationTypeId.ToString() + ",\"decimal_point\":" +
-                                        decPoint.ToString() + ",\"default_value\":" + modelData.DefaultValue + ",\"id\":\"" +
-                                        Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit + "\"},";
+                                        decPoint.ToString() + ",\"default_value\":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" +
+                                        Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + EscapeJson(unit) + "\"},";
 
                     childObjecNames.Append(coutItem);
                 }
@@ -300,7 +300,7 @@ namespace Accessors
             StringBuilder aa = new StringBuilder();
             // The result has the form "name":[{...},{...}], and ends with a trailing comma, like
             // the object fragments.
-            string preArrayName = "\"" + arrayName + "\":[";
+            string preArrayName = "\"" + EscapeJson(arrayName) + "\":[";
             foreach (PublishModelData modelData in publishModelData)
             {
                 string objType = "";
@@ -506,10 +506,10 @@ namespace Accessors
                     // An element has the same fields as an object entry but no leading key. It
                     // also gets a fresh GUID on every build.
                     coutItem = "{\"obj_type\":\"" + objType + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" +
-                  relateName + "\",\"anonymous_name\":\"" + modelData.Name + "\",\"value_type\":\"" +
+                  EscapeJson(relateName) + "\",\"anonymous_name\":\"" + EscapeJson(modelData.Name) + "\",\"value_type\":\"" +
                   valueType.ToString().ToLower() + "\",\"item_id\":\"" + itemId + "\",\"string_type\":\"" + encode + "\",\"string_high_bit\":" +
-                  isPossibleHighLow.ToString().ToLower() + ",\"string_number\":" + stringLength.ToString() + ",\"combe_type\":" + modelData.BinationTypeId.ToString() + ",\"decimal_point\":" + decPoint.ToString() + ",\"default_value\":" + modelData.DefaultValue +
-                  ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit + "\"},";
+                  isPossibleHighLow.ToString().ToLower() + ",\"string_number\":" + stringLength.ToString() + ",\"combe_type\":" + modelData.BinationTypeId.ToString() + ",\"decimal_point\":" + decPoint.ToString() + ",\"default_value\":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) +
+                  ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + EscapeJson(unit) + "\"},";
                     aa.Append(coutItem);
                 }
             }

@@ -304,8 +304,8 @@ namespace Accessors
                    "\"obj_type\"" + ":" + "\"" + objType + "\"" + "," +
                    "\"bool_label_false\"" + ":" + "\"" + "1" + "\"" + "," +
                    "\"bool_label_true\"" + ":" + "\"" + "1" + "\"" + "," +
-                   "\"relate_name\"" + ":" + "\"" + relateName + "\"" + "," +
-                   "\"anonymous_name\"" + ":" + "\"" + modelData.Name + "\"" + "," +
+                   "\"relate_name\"" + ":" + "\"" + EscapeJson(relateName) + "\"" + "," +
+                   "\"anonymous_name\"" + ":" + "\"" + EscapeJson(modelData.Name) + "\"" + "," +
                    "\"value_type\"" + ":" + "\"" + typeString.ToString().ToLower() + "\"" + "," +
                    "\"item_id\"" + ":" + "\"" + item_id + "\"" + "," +
                    "\"string_type\"" + ":" + "\"" + encode + "\"" + "," +
@@ -313,11 +313,11 @@ namespace Accessors
                    "\"string_number\"" + ":" + stringLength.ToString() + "," +
                    "\"combe_type\"" + ":" + modelData.BinationTypeId.ToString() + "," +
                    "\"decimal_point\"" + ":" + decimalPlace.ToString() + "," +
-                   "\"default_value\"" + ":" + modelData.DefaultValue + "," +
+                   "\"default_value\"" + ":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + "," +
                    "\"id\"" + ":" + "\"" + Guid.NewGuid().ToString() + "\"" + "," +
                    "\"alarm_content\"" + ":" + "null" + "," +
                    "\"collect_separate_mode\"" + ":" + "false" + "," +
-                   "\"unit\"" + ":" + "\"" + unitDecimalPlace + "\"" +
+                   "\"unit\"" + ":" + "\"" + EscapeJson(unitDecimalPlace) + "\"" +
                    "}," + "";
                     jsonString.Append(json);
 
@@ -341,7 +341,7 @@ namespace Accessors
 
             string headJson = "";
 
-            headJson = "\"" + obejectName + "\"" + ":{";
+            headJson = "\"" + EscapeJson(obejectName) + "\"" + ":{";
             bool singleItem = false;
             StringBuilder jsonString = new StringBuilder();
             //发布小数点
@@ -597,12 +597,12 @@ namespace Accessors
                 {
                     // Nested entries are keyed by attribute name rather than a dataN_mqtt number,
                     // so two children with the same name give duplicate keys.
-                    json = "\"" + modelData.Name + "\"" + ":{" +
+                    json = "\"" + EscapeJson(modelData.Name) + "\"" + ":{" +
                       "\"obj_type\"" + ":" + "\"" + objType + "\"" + "," +
                       "\"bool_label_false\"" + ":" + "\"" + "1" + "\"" + "," +
                       "\"bool_label_true\"" + ":" + "\"" + "1" + "\"" + "," +
-                      "\"relate_name\"" + ":" + "\"" + relateName + "\"" + "," +
-                      "\"anonymous_name\"" + ":" + "\"" + modelData.Name + "\"" + "," +
+                      "\"relate_name\"" + ":" + "\"" + EscapeJson(relateName) + "\"" + "," +
+                      "\"anonymous_name\"" + ":" + "\"" + EscapeJson(modelData.Name) + "\"" + "," +
                       "\"value_type\"" + ":" + "\"" + typeString.ToString().ToLower() + "\"" + "," +
                       "\"item_id\"" + ":" + "\"" + item_id + "\"" + "," +
                       "\"string_type\"" + ":" + "\"" + encode + "\"" + "," +
@@ -610,11 +610,11 @@ namespace Accessors
                       "\"string_number\"" + ":" + stringLength.ToString() + "," +
                       "\"combe_type\"" + ":" + modelData.BinationTypeId.ToString() + "," +
                       "\"decimal_point\"" + ":" + decimalPlace.ToString() + "," +
-                      "\"default_value\"" + ":" + modelData.DefaultValue + "," +
+                      "\"default_value\"" + ":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + "," +
                       "\"id\"" + ":" + "\"" + Guid.NewGuid().ToString() + "\"" + "," +
                       "\"alarm_content\"" + ":" + "null" + "," +
                       "\"collect_separate_mode\"" + ":" + "false" + "," +
-                      "\"unit\"" + ":" + "\"" + unitDecimalPlace + "\"" +
+                      "\"unit\"" + ":" + "\"" + EscapeJson(unitDecimalPlace) + "\"" +
                       "}";
                     json = json + ",";
 

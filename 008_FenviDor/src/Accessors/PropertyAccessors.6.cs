@@ -46,7 +46,7 @@ namespace Accessors
         {
             string singleModel = "";
             StringBuilder strBuilder = new StringBuilder();
-            json = "\"" + json + "\":[";
+            json = "\"" + EscapeJson(json) + "\":[";
             foreach (var modelData in modelDatas)
             {
                 string objType = "";
@@ -236,12 +236,11 @@ namespace Accessors
                 }
                 if (!isInteralAttr)
                 {
-                    // Text fields other than the quoted defaults are concatenated without JSON
-                    // escaping, so names, units and encodings must not contain quotes or backslashes. A null
-                    // relateName, itemId or encoding becomes an empty string. Booleans are
+                    // Names and units are escaped as JSON text; item ids and encodings go in as
+                    // they are. A null relateName, itemId or encoding becomes an empty string. Booleans are
                     // lowercased to give the JSON literals true/false, and each build gets a fresh
                     // Guid as id.
-                    singleModel = "{\"obj_type\":\"" + objType + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + relateName + "\",\"anonymous_name\":\"" + modelData.Name + "\",\"value_type\":\"" + type.ToString().ToLower() + "\",\"item_id\":\"" + itemId + "\",\"string_type\":\"" + encoding + "\",\"string_high_bit\":" + possibleHighLow.ToString().ToLower() + ",\"string_number\":" + stringNumber.ToString() + ",\"combe_type\":" + modelData.BinationTypeId.ToString() + ",\"decimal_point\":" + decimalPlace.ToString() + ",\"default_value\":" + modelData.DefaultValue + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit + "\"},";
+                    singleModel = "{\"obj_type\":\"" + objType + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + EscapeJson(relateName) + "\",\"anonymous_name\":\"" + EscapeJson(modelData.Name) + "\",\"value_type\":\"" + type.ToString().ToLower() + "\",\"item_id\":\"" + itemId + "\",\"string_type\":\"" + encoding + "\",\"string_high_bit\":" + possibleHighLow.ToString().ToLower() + ",\"string_number\":" + stringNumber.ToString() + ",\"combe_type\":" + modelData.BinationTypeId.ToString() + ",\"decimal_point\":" + decimalPlace.ToString() + ",\"default_value\":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + EscapeJson(unit) + "\"},";
                     strBuilder.Append(singleModel);
                 }
             }

@@ -323,8 +323,8 @@ namespace App.IotMqtt.PublishJson
                     // and so on. The caller's copy of index is not advanced, because it is passed
                     // by value.
                     contentTemplate = "\"data" + index + "_mqtt\":{\"obj_type\":\"" + objType
-                        + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + relateName
-                        + "\",\"anonymous_name\":\"" + modelData.Name
+                        + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + relateName.EscapeJson()
+                        + "\",\"anonymous_name\":\"" + modelData.Name.EscapeJson()
                         + "\",\"value_type\":\"" + valueType.ToString().ToLower()
                         + "\",\"item_id\":\"" + itemId
                         + "\",\"string_type\":\"" + encode
@@ -334,7 +334,7 @@ namespace App.IotMqtt.PublishJson
                         + ",\"decimal_point\":" + decimalPlace
                         + ",\"default_value\":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue)
                         + ",\"id\":\"" + Guid.NewGuid()
-                        + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit + "\"},";
+                        + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit.EscapeJson() + "\"},";
 
                     stringBuilder.Append(contentTemplate);
                     // The index only advances for scalar entries, so nested arrays and objects
@@ -358,7 +358,7 @@ namespace App.IotMqtt.PublishJson
             string contentTemplate = string.Empty;
             // The object's own key opens the text. Child entries are keyed by their field Name,
             // not by the "dataN_mqtt" index.
-            string objectChildString = "\"" + name + "\":{";
+            string objectChildString = "\"" + name.EscapeJson() + "\":{";
             bool isChildObj = false;
 
             // Child entries are collected in a separate builder, so the trailing comma can be
@@ -630,9 +630,9 @@ namespace App.IotMqtt.PublishJson
                 {
                     // Entries are keyed by modelData.Name. Two children with the same Name
                     // therefore produce duplicate keys in one JSON object.
-                    contentTemplate = "\"" + modelData.Name + "\":{\"obj_type\":\"" + objType
-                        + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + relateName
-                        + "\",\"anonymous_name\":\"" + modelData.Name
+                    contentTemplate = "\"" + modelData.Name.EscapeJson() + "\":{\"obj_type\":\"" + objType
+                        + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + relateName.EscapeJson()
+                        + "\",\"anonymous_name\":\"" + modelData.Name.EscapeJson()
                         + "\",\"value_type\":\"" + valueType.ToString().ToLower()
                         + "\",\"item_id\":\"" + itemId
                         + "\",\"string_type\":\"" + encode
@@ -642,7 +642,7 @@ namespace App.IotMqtt.PublishJson
                         + ",\"decimal_point\":" + decimalPlace
                         + ",\"default_value\":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue)
                         + ",\"id\":\"" + Guid.NewGuid()
-                        + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit + "\"},";
+                        + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit.EscapeJson() + "\"},";
 
                     objectStringBuilder.Append(contentTemplate);
                 }

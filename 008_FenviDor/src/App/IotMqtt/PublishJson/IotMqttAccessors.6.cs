@@ -18,7 +18,7 @@ namespace App.IotMqtt.PublishJson
         {
             string arrykey = "";
             StringBuilder subscribedata = new StringBuilder();
-            string subscribedatastr = "\"" + arry + "\":[";
+            string subscribedatastr = "\"" + arry.EscapeJson() + "\":[";
             foreach (PublishModelData val in arrydata)
             {
                 PublishModelData modelData = val;
@@ -264,7 +264,7 @@ namespace App.IotMqtt.PublishJson
                     // Each record gets a fresh Guid for "id", so repeated builds of the same
                     // project never produce identical output. The bool labels, alarm content and
                     // separate-collect mode are always written with the same fixed values.
-                    arrykey = "{\"obj_type\":\"" + modelmonitorvalue + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + modelattributevalue + "\",\"anonymous_name\":\"" + modelData.Name + "\",\"value_type\":\"" + valuetype.ToString().ToLower() + "\",\"item_id\":\"" + indicator_id + "\",\"string_type\":\"" + stringEncode + "\",\"string_high_bit\":" + strHighLow.ToString().ToLower() + ",\"string_number\":" + StringLength.ToString() + ",\"combe_type\":" + modelData.BinationTypeId + ",\"decimal_point\":" + pointDecimal + ",\"default_value\":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit + "\"},";
+                    arrykey = "{\"obj_type\":\"" + modelmonitorvalue + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + modelattributevalue.EscapeJson() + "\",\"anonymous_name\":\"" + modelData.Name.EscapeJson() + "\",\"value_type\":\"" + valuetype.ToString().ToLower() + "\",\"item_id\":\"" + indicator_id + "\",\"string_type\":\"" + stringEncode + "\",\"string_high_bit\":" + strHighLow.ToString().ToLower() + ",\"string_number\":" + StringLength.ToString() + ",\"combe_type\":" + modelData.BinationTypeId + ",\"decimal_point\":" + pointDecimal + ",\"default_value\":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit.EscapeJson() + "\"},";
                     subscribedata.Append(arrykey);
                 }
             }
