@@ -92,9 +92,9 @@ namespace AlertAndEventBuilders
             {
                 BitHelper.SetBitOn(ref printOptions.Flags, 1);
             }
+            var header = (HeaderSerializer)printOptions.Header;
             if (printSetModel.IsPrintDate)
             {
-                var header = (HeaderSerializer)printOptions.Header;
                 // If the separator matches no case, FirstShort stays '\0'.
                 char c2 = '\0';
                 switch (printSetModel.DateFormat)
