@@ -249,7 +249,7 @@ namespace Accessors
 				{
 				case AttributeDataTypeDto.String:
 				case AttributeDataTypeDto.Bool:
-					modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+					modelData.DefaultValue = "\"" + EscapeJson(modelData.DefaultValue) + "\"";
 					break;
 				case AttributeDataTypeDto.Int:
 				case AttributeDataTypeDto.Long:

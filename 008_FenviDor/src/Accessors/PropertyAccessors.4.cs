@@ -227,7 +227,7 @@ namespace Accessors
                 {
                     case AttributeDataTypeDto.STRING:
                     case AttributeDataTypeDto.BOOLEAN:
-                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                        modelData.DefaultValue = "\"" + EscapeJson(modelData.DefaultValue) + "\"";
                         break;
                     case AttributeDataTypeDto.INTEGER:
                     case AttributeDataTypeDto.LONG:
@@ -474,7 +474,7 @@ namespace Accessors
                 {
                     case AttributeDataTypeDto.STRING:
                     case AttributeDataTypeDto.BOOLEAN:
-                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                        modelData.DefaultValue = "\"" + EscapeJson(modelData.DefaultValue) + "\"";
                         break;
                     case AttributeDataTypeDto.INTEGER:
                     case AttributeDataTypeDto.LONG:

@@ -256,10 +256,10 @@ namespace Accessors
                 switch (modelData.AttributeType)
                 {
                     case AttributeDataTypeDto.String:
-                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                        modelData.DefaultValue = "\"" + EscapeJson(modelData.DefaultValue) + "\"";
                         break;
                     case AttributeDataTypeDto.Boolean:
-                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                        modelData.DefaultValue = "\"" + EscapeJson(modelData.DefaultValue) + "\"";
                         break;
                     case AttributeDataTypeDto.Integer:
                         modelData.DefaultValue = modelData.DefaultValue;
@@ -557,10 +557,10 @@ namespace Accessors
                 switch (modelData.AttributeType)
                 {
                     case AttributeDataTypeDto.String:
-                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                        modelData.DefaultValue = "\"" + EscapeJson(modelData.DefaultValue) + "\"";
                         break;
                     case AttributeDataTypeDto.Boolean:
-                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                        modelData.DefaultValue = "\"" + EscapeJson(modelData.DefaultValue) + "\"";
                         break;
                     case AttributeDataTypeDto.Integer:
                         modelData.DefaultValue = modelData.DefaultValue;

@@ -215,7 +215,7 @@ namespace Accessors
                 {
                     case AttributeDataTypeDto.String:
                     case AttributeDataTypeDto.Boolean:
-                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                        modelData.DefaultValue = "\"" + EscapeJson(modelData.DefaultValue) + "\"";
                         break;
                     case AttributeDataTypeDto.Integer:
                     case AttributeDataTypeDto.Long:

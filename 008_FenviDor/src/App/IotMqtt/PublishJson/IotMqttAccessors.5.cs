@@ -284,7 +284,7 @@ namespace App.IotMqtt.PublishJson
                     case AttributeDataTypeDto.Boolean:
                         // String and Boolean defaults are wrapped in quotes, with quotes and
                         // backslashes escaped. A null default becomes an empty quoted string.
-                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                        modelData.DefaultValue = "\"" + modelData.DefaultValue.EscapeJson() + "\"";
                         break;
 
                     // Numeric defaults are emitted as raw JSON literals. An empty default
@@ -600,7 +600,7 @@ namespace App.IotMqtt.PublishJson
                 {
                     case AttributeDataTypeDto.String:
                     case AttributeDataTypeDto.Boolean:
-                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                        modelData.DefaultValue = "\"" + modelData.DefaultValue.EscapeJson() + "\"";
                         break;
                     case AttributeDataTypeDto.Int:
                     case AttributeDataTypeDto.UnInt:

@@ -279,7 +279,7 @@ namespace App.IotMqtt.PublishJson
                 {
                     case AttributeDataTypeDto.String:
                     case AttributeDataTypeDto.Boolean:
-                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+                        modelData.DefaultValue = "\"" + modelData.DefaultValue.EscapeJson() + "\"";
                         break;
                     case AttributeDataTypeDto.Int:
                     case AttributeDataTypeDto.Long:
