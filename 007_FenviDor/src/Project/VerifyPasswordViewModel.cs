@@ -50,7 +50,8 @@ namespace FenviDor.Project
                 Services.Fs.MessageService.ShowWarning(Services.Fs.StringParser.Parse("${res:Project_InputPassword}"));
                 return;
             }
-            if (PasswordInfo.LoadFromFile(_dir).Password.Equals(Md5EncryptDecryptHelper.SHA256Encrypt(InputPassword)) || Md5EncryptDecryptHelper.Encrypt(InputPassword, Md5EncryptDecryptHelper.PublicKey).Equals(PasswordInfo.LoadFromFile(_dir).Password))
+            var storedPassword = PasswordInfo.LoadFromFile(_dir).Password;
+            if (storedPassword.Equals(Md5EncryptDecryptHelper.SHA256Encrypt(InputPassword)) || Md5EncryptDecryptHelper.Encrypt(InputPassword, Md5EncryptDecryptHelper.PublicKey).Equals(storedPassword))
             {
                 TryClose(true);
                 return;
