@@ -179,11 +179,8 @@ namespace FenviDor.Model
             // recorded as one range edit.
             if (transaction != null && !transaction.IsFinished && !IsClearingItems)
             {
-                if (!transaction.IsFinished)
-                {
-                    var edit = new ModelListEdit<T, TC>(ListEditAction.Remove, (T) this, item, index, -1);
-                    transaction.AddEdit(edit);
-                }
+                var edit = new ModelListEdit<T, TC>(ListEditAction.Remove, (T) this, item, index, -1);
+                transaction.AddEdit(edit);
             }
         }
 
