@@ -110,8 +110,8 @@ namespace ChecksummedSections {
 			}
 			public void OnChecksumWritten(object sender, System.EventArgs e) {
 				SetPosition(GetStream(writer), checkSumPosition);
-				// A checksum above int.MaxValue, for example 0x80000000, makes Convert.ToInt32
-				// throw OverflowException instead of writing the bits.
+				// A checksum above int.MaxValue, for example 0x80000000, is written with its bits
+				// unchanged.
 				WriteInt32(writer, ConvertChecksumToInt32(GetContextChecksum(context)));
 			}
 			
@@ -121,7 +121,7 @@ namespace ChecksummedSections {
 			static int ConvertLengthToInt32(long value) { return System.Convert.ToInt32(value); }
 			static void WriteInt32(object writer, int value) { ((System.IO.BinaryWriter)writer).Write(value); }
 			static uint GetContextChecksum(object context) { return ((euxGbxjSDe0nqWD6M2s.SerializationContext)context).quMiNe5gBX(); }
-			static int ConvertChecksumToInt32(uint value) { return System.Convert.ToInt32(value); }
+			static int ConvertChecksumToInt32(uint value) { return unchecked((int)value); }
 			
 			static void InitializeSection() { AppRuntime.Bootstrap.wtpwAhpzcuI7p(); }
 			static void InitializeStatics() { Bootstrap.StaticInitializer.kLjw4iIsCLsZtxc4lksN0j(); }

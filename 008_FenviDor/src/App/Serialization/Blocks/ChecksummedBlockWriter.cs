@@ -180,8 +180,8 @@ namespace App.Serialization.Blocks {
                 // Like the size callback, this leaves the stream positioned just after the
                 // checksum slot.
                 SetStreamPosition(GetStreamBaseStream(writer), checkSumPosition);
-                // Convert.ToInt32 on a uint throws OverflowException for any checksum of
-                // 0x80000000 or above. Both callbacks need a stream that supports seeking.
+                // A checksum of 0x80000000 or above is written with its bits unchanged. Both
+                // callbacks need a stream that supports seeking.
                 WriteInt32Value(writer, ConvertUIntToInt(GetContextChecksum(context)));
             }
             
@@ -217,7 +217,7 @@ namespace App.Serialization.Blocks {
             
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal static int ConvertUIntToInt(uint a) {
-                return System.Convert.ToInt32(a);
+                return unchecked((int)a);
             }
         }
     }
