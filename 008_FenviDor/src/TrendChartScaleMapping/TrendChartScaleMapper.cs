@@ -343,6 +343,12 @@ namespace TrendChartScaleMapping
                         width = 8u;
                     }
                     break;
+                case DateFormatType.ss:
+                    if (width < 10u)
+                    {
+                        width = 10u;
+                    }
+                    break;
                 }
             }
 
