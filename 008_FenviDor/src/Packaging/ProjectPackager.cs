@@ -51,6 +51,8 @@ namespace Packaging {
                 // The main output is parked here while each sub-CPU output takes its place; a
                 // leftover from an earlier run is removed first.
                 string tempDirectory = Path.Combine((string)(PathName)projectDirectory, "Bin_temp");
+                // The sub-CPU folder that currently sits at the bin location, if any.
+                string occupyingSubCpuDirectory = null;
                 try {
                     if (Directory.Exists(tempDirectory)) {
                         Directory.Delete(tempDirectory, true);
@@ -70,8 +72,10 @@ namespace Packaging {
                         // checks it, then moved back before any error is reported so the folder
                         // layout is kept.
                         Directory.Move(subCpuDirectory, (string)(PathName)binDirectory);
+                        occupyingSubCpuDirectory = subCpuDirectory;
                         error = ProjectValidator.xJ2tA2EVNs(projectDirectory, stringParser);
                         Directory.Move((string)(PathName)binDirectory, subCpuDirectory);
+                        occupyingSubCpuDirectory = null;
                         if (error != null) {
                             action.Invoke(error);
                             return false;
@@ -84,8 +88,17 @@ namespace Packaging {
                     return false;
                 }
                 finally {
-                    // Restores the main output only when the bin location is empty, so a sub-CPU
-                    // folder left there by a failed move is not overwritten.
+                    // A sub-CPU folder still sitting at the bin location goes back first. The main
+                    // output is restored only when the bin location is empty, so a sub-CPU folder
+                    // that could not be moved back is not overwritten.
+                    if (occupyingSubCpuDirectory != null && Directory.Exists((string)(PathName)binDirectory) && !Directory.Exists(occupyingSubCpuDirectory)) {
+                        try {
+                            Directory.Move((string)(PathName)binDirectory, occupyingSubCpuDirectory);
+                        }
+                        catch (Exception ex) {
+                            loggingService.Error(ex.Message, ex);
+                        }
+                    }
                     if (Directory.Exists(tempDirectory) && !Directory.Exists((string)(PathName)binDirectory)) {
                         Directory.Move(tempDirectory, (string)(PathName)binDirectory);
                     }
