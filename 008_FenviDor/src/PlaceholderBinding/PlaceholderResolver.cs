@@ -91,7 +91,7 @@ namespace PlaceholderBinding
             IEnumerable<IWatchAddressItemModel>
                 watchAddressItems = ((IBuildContext)commandParam).Services.WatchAddressTableBuilder().WatchAddressItems;
 
-            isEvtItem = "";
+            isEvtItem = (string)instruments;
 
             List<OprarComloftInfo> OprarComloftinfo = new List<OprarComloftInfo>();
             // Names matching neither a watch-address entry nor a graphic stay in the text and get
@@ -157,8 +157,8 @@ namespace PlaceholderBinding
                     }
                 }
 
-                // Set only when at least one name was extracted; with an empty list the caller
-                // receives an empty string rather than the original text.
+                // The text with the found placeholders removed; with an empty list the original
+                // text set above is kept.
                 isEvtItem = (string)instruments;
             }
 

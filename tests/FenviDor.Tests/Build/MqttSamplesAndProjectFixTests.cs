@@ -38,8 +38,9 @@ using Xunit;
 namespace FenviDor.Tests.Build
 {
     /// <summary>
-    /// A default MQTT function's publish way, an older data sample's limit and the
-    /// operation-record fix of typed operation texts, each through the code that builds or stores them.
+    /// A default MQTT function's publish way, an older data sample's limit, the
+    /// operation-record fix of typed operation texts and the build of an operation text, each through the code that
+    /// builds or stores them.
     /// </summary>
     [Collection("IDE host")]
     public class MqttSamplesAndProjectFixTests : IDisposable
@@ -121,6 +122,17 @@ namespace FenviDor.Tests.Build
 
             var texts = OperationRecordDAL.LoadRecordTextLib(input.UniqueId.ToString()).Rows.Cast<System.Data.DataRow>();
             Assert.Equal(new[] { "1:Speed set" }, texts.Select(r => r["LanguageSN"] + ":" + r["Description"]));
+        }
+
+        [Fact]
+        public void AnOperationTextWithBracesButNoPlaceholderKeepsItsText()
+        {
+            var context = BuildProject.Open();
+            BuildProject.Keep(context.Services, "_watchAddressTableBuildService", Fake.Of<FenviDor.Hmi.WatchAddressTable.IWatchAddressTableBuildService>());
+
+            PlaceholderBinding.PlaceholderResolver.BuildOperationRecords(true, context, "Speed {} set", Guid.NewGuid().ToString(), "m1", 1, out var records, out var text);
+
+            Assert.Equal("Speed {} set", text);
         }
 
         private static void Open()
