@@ -95,9 +95,9 @@ namespace FenviDor.HMI
             if (FileName != newFileName)
             {
                 Name = newName;
-                FileName = newFileName;
-                // Name and FileName are assigned before the move and the save.
+                // The file moves from the old FileName before FileName takes the new path.
                 File.Move(FileName, newFileName);
+                FileName = newFileName;
 
                 Save(newFileName);
                 isSuccess = true;

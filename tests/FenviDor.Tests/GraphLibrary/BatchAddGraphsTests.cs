@@ -14,7 +14,8 @@ namespace FenviDor.Tests.GraphLibrary
 {
     /// <summary>
     /// The "batch add graphs" command (055's BatchAddGraphsViewModel through BatchAddGraphs): every graph file of a folder goes into the
-    /// project's graph library once, as a copy with an id of its own; a name the library holds is skipped.
+    /// project's graph library once, as a copy with an id of its own; a name the library holds is skipped. A graph renamed
+    /// in the library (055's GraphLibViewModel.RenameGraph) takes its file along.
     /// </summary>
     [Collection("IDE host")]
     public class BatchAddGraphsTests
@@ -56,6 +57,21 @@ namespace FenviDor.Tests.GraphLibrary
             Assert.Equal(0, BatchAddGraphs.AddGraphs(source, library, out skipped));
             Assert.Equal(2, skipped);
             Assert.Equal(2, library.ChildCategories.Count);
+        }
+
+        [Fact]
+        public void ARenamedGraphsFileMovesToItsNewName()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>(null));
+            var folder = MonoProcess.NewFolder();
+            var graph = NewGraph(folder, "Pump");
+
+            Assert.True(graph.RenameGraph("Valve"));
+
+            Assert.False(File.Exists(Path.Combine(folder, "Pump.fsvg")));
+            Assert.Equal("Valve", GraphInfo.FetchAsChild(Path.Combine(folder, "Valve.fsvg")).Name);
         }
     }
 }
