@@ -58,6 +58,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             typeof(Color),
             typeof(Table),
             new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.AffectsRender));
+        private static readonly DoubleCollection EmptyDoubleCollection = new DoubleCollection();
         public static readonly DependencyProperty ColumnWidthsProperty =
             DependencyProperty.Register("ColumnWidths",
             typeof(DoubleCollection),
@@ -210,7 +211,6 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 SetValue(ColumnWidthsProperty, value);
             }
         }
-        private static readonly DoubleCollection EmptyDoubleCollection = new DoubleCollection();
         private static object CustomColumnWidthsCoerceValueCallback(DependencyObject dependencyObject, object baseValue)
         {
             // A null value is replaced by the shared empty collection, so RowHeights and
