@@ -24,7 +24,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             return (BarShape) obj.GetValue(BarShapeStyleProperty);
         }
 
-        public static void SetBarShapeStyle(DependencyObject obj, Color value)
+        public static void SetBarShapeStyle(DependencyObject obj, BarShape value)
         {
             obj.SetValue(BarShapeStyleProperty, value);
         }
