@@ -219,23 +219,23 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 
         /// <summary>
         /// Maps each diagonal direction to a rotation in 90-degree steps offset by 45. For example,
-        /// LeftDownToRightUp gives 135. Straight directions give 0.
+        /// BottomLeft gives 315, as in the build. Straight directions give 0.
         /// </summary>
         private void RefreshAngel()
         {
             switch (Direction)
             {
                 case PipelineDirectionType.UpperLeft:
-                    RotateAngle = 45;
+                    RotateAngle = 135;
                     break;
                 case PipelineDirectionType.BottomLeft:
-                    RotateAngle = 135;
+                    RotateAngle = 315;
                     break;
                 case PipelineDirectionType.BottomRight:
                     RotateAngle = 225;
                     break;
                 case PipelineDirectionType.UpperRight:
-                    RotateAngle = 315;
+                    RotateAngle = 45;
                     break;
                 default:
                     RotateAngle = 0;
