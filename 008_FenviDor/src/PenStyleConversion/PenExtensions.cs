@@ -10,7 +10,7 @@ using Win32Pen = FenviDor.GraphicsDesigner.Presentation.Win32.TPen;
 namespace PenStyleConversion
 {
     /// <summary>
-    /// Converts element line settings into TPen records; dash codes are 1 Solid, 2 Dot, 3 Dash, 4
+    /// Converts element line settings into TPen records; dash codes are 1 Solid, 2 Dash, 3 Dot, 4
     /// DashDot, 5 DashDotDot, and any other style leaves the code as the default of a new TPen.
     /// </summary>
     static class PenExtensions
@@ -40,13 +40,13 @@ namespace PenStyleConversion
 
                     case DashStyleType.Dot:
 
-                        pen._flag = 2;
+                        pen._flag = 3;
 
                         break;
 
                     case DashStyleType.Dash:
 
-                        pen._flag = 3;
+                        pen._flag = 2;
 
                         break;
 
@@ -99,13 +99,13 @@ namespace PenStyleConversion
 
                     case DashStyleType.Dot:
 
-                        pen._flag = 2;
+                        pen._flag = 3;
 
                         break;
 
                     case DashStyleType.Dash:
 
-                        pen._flag = 3;
+                        pen._flag = 2;
 
                         break;
 
@@ -153,13 +153,13 @@ namespace PenStyleConversion
 
                     case DashStyleType.Dot:
 
-                        pen._flag = 2;
+                        pen._flag = 3;
 
                         break;
 
                     case DashStyleType.Dash:
 
-                        pen._flag = 3;
+                        pen._flag = 2;
 
                         break;
 
@@ -201,13 +201,13 @@ namespace PenStyleConversion
 
                 case DashStyleType.Dot:
 
-                    pen._flag |= 2;
+                    pen._flag |= 3;
 
                     break;
 
                 case DashStyleType.Dash:
 
-                    pen._flag |= 3;
+                    pen._flag |= 2;
 
                     break;
 

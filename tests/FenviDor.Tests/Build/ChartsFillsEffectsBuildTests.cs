@@ -36,7 +36,7 @@ namespace FenviDor.Tests.Build
 {
     /// <summary>
     /// Settings as the dialogs and the defaults set them, built: a disk curve's date labels and start position
-    /// (008 DiskCurveBuildHelpers), a window's fade effects (WindowBuildExtensions), a
+    /// (008 DiskCurveBuildHelpers), a dashed or dotted line's pen (PenExtensions), a window's fade effects (WindowBuildExtensions), a
     /// monitor point's data type in the MQTT binary export (017 BinFileExportHelper), and typed operation texts saved
     /// and reopened.
     /// </summary>
@@ -76,6 +76,14 @@ namespace FenviDor.Tests.Build
             var y = (ScaleInf)Invoke("BuildYScale", scale, context, DiskCurveStartPositionType.Point);
 
             Assert.Equal(2048u, y._flag & 2304u);
+        }
+
+        [Fact]
+        public void ADashedOrDottedLinesPenTakesItsStylesCode()
+        {
+            // the codes of DashStyleTypeExtension.ToFlag and PenServices.GraphicPenExtensions: Dash 2, Dot 3
+            Assert.Equal(2, PenStyleConversion.PenExtensions.CreatePenFromStyle(DashStyleType.Dash, 1, 0)._flag);
+            Assert.Equal(3, PenStyleConversion.PenExtensions.CreatePenFromStyle(DashStyleType.Dot, 1, 0)._flag);
         }
 
         [Fact]
