@@ -50,12 +50,12 @@ namespace SwitchChangeConverters
                     }
                 case FenviDor.Hmi.Components.Parts.SwitchPart.TagHorizontalAlignmentType.Center:
                     {
-                        b.LI1JMexth3 |= 512u;
+                        b.LI1JMexth3 |= 256u;
                         break;
                     }
                 case FenviDor.Hmi.Components.Parts.SwitchPart.TagHorizontalAlignmentType.Right:
                     {
-                        b.LI1JMexth3 |= 256u;
+                        b.LI1JMexth3 |= 512u;
                         break;
                     }
                 default:
@@ -76,12 +76,12 @@ namespace SwitchChangeConverters
                     }
                 case FenviDor.Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.Bottom:
                     {
-                        b.LI1JMexth3 |= 4096u;
+                        b.LI1JMexth3 |= 8192u;
                         break;
                     }
                 case FenviDor.Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.VerticlalCenter:
                     {
-                        b.LI1JMexth3 |= 8192u;
+                        b.LI1JMexth3 |= 4096u;
                         break;
                     }
                 default:

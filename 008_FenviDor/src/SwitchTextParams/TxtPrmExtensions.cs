@@ -23,27 +23,27 @@ namespace SwitchTextParams
                     textPrm._flag |= 0u;
                     break;
                 case TagHorizontalAlignmentType.Right:
-                    textPrm._flag |= 256u;
+                    textPrm._flag |= 512u;
                     break;
                 case TagHorizontalAlignmentType.Center:
-                    textPrm._flag |= 512u;
+                    textPrm._flag |= 256u;
                     break;
                 default:
                     throw new InvalidOperationException("标签水平对齐异常:" + _model.TagHorizontalPosition.TagHorizontalAlignmentType);
             }
 
             // Vertical flags use separate bits from horizontal ones, so both OR into one field.
-            // For example, Right with Center gives 256 | 8192 = 8448.
+            // For example, Right with Center gives 512 | 4096 = 4608.
             switch (_model.TagVerticalPosition.TagVerticalAlignmentType)
             {
                 case TagVerticalAlignmentType.Top:
                     textPrm._flag |= 0u;
                     break;
                 case TagVerticalAlignmentType.Bottom:
-                    textPrm._flag |= 4096u;
+                    textPrm._flag |= 8192u;
                     break;
                 case TagVerticalAlignmentType.Center:
-                    textPrm._flag |= 8192u;
+                    textPrm._flag |= 4096u;
                     break;
                 default:
                     throw new InvalidOperationException("标签垂直对齐异常:" + _model.TagVerticalPosition.TagVerticalAlignmentType);

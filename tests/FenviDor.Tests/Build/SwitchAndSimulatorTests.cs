@@ -8,10 +8,13 @@ using BuildContexts;
 using FenviDor.Components.Parts.SwitchNew;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
+using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions;
+using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Project;
 using FenviDor.Models.HMI;
 using FenviDor.Tests.Address;
@@ -28,7 +31,8 @@ namespace FenviDor.Tests.Build
 {
     /// <summary>
     /// A word switch's Add and Subtract reloaded and built (045 ManualCaculateOperationData → 008
-    /// SwitchOperationBuilder), a function key's clear events built (008 FunctionKeyOperMapper), and the simulator's
+    /// SwitchOperationBuilder), a function key's clear events built (008 FunctionKeyOperMapper), a switch change's tag
+    /// alignment (TxtPrmExtensions), and the simulator's
     /// process host (008 GuiProcessHost) when one device tool exits after the other (the stand-ins exit at once).
     /// </summary>
     [Collection("IDE host")]
@@ -74,6 +78,19 @@ namespace FenviDor.Tests.Build
             Assert.Equal(1282u, oper._flag);
             Assert.Equal(new[] { 1u }, oper._prm[0]._val);
             Assert.Equal(new[] { 64u }, oper._prm[1]._val);
+        }
+
+        [Fact]
+        public void ASwitchChangeTagAlignedRightAndBottomBuildsTheTextFlagsOfThoseSides()
+        {
+            var tag = new SwitchChangeLanguageTextModel
+            {
+                TagHorizontalPosition = new TagHorizontalPositionModel { TagHorizontalAlignmentType = TagHorizontalAlignmentType.Right },
+                TagVerticalPosition = new TagVerticalPositionModel { TagVerticalAlignmentType = TagVerticalAlignmentType.Bottom },
+            };
+
+            // as the word's text params (SwitchChangeBuilder.BuildTextParams) write them: Right 512, Bottom 8192, over the base bit 2
+            Assert.Equal(2u | 512u | 8192u, SwitchTextParams.TxtPrmExtensions.BuildTagTextParams(tag)._flag);
         }
 
         [Fact]

@@ -10,10 +10,10 @@ namespace App.Hmi.SwitchRendering
     /// </summary>
     static class SwitchTagMapper
     {
-        private const uint TagRightFlag = 256u;
-        private const uint TagCenterFlag = 512u;
-        private const uint TagBottomFlag = 4096u;
-        private const uint TagMiddleFlag = 8192u;
+        private const uint TagRightFlag = 512u;
+        private const uint TagCenterFlag = 256u;
+        private const uint TagBottomFlag = 8192u;
+        private const uint TagMiddleFlag = 4096u;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static LanguageFontItem BuildSwitchTagData(this ITagLanguageTextModel model)
@@ -36,7 +36,7 @@ namespace App.Hmi.SwitchRendering
                     throw new InvalidOperationException("标签水平位置异常:" + model.TagHorizontalPosition.TagHorizontalAlignmentType.ToString());
             }
             
-            // Top adds no bit, the same way Left does. Bottom sets 4096 and Center sets 8192,
+            // Top adds no bit, the same way Left does. Bottom sets 8192 and Center sets 4096,
             // which leaves the horizontal bits free.
             if (model.TagVerticalPosition.TagVerticalAlignmentType
                 == TagVerticalAlignmentType.Top)
