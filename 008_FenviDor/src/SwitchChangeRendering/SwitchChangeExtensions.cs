@@ -99,8 +99,8 @@ namespace SwitchChangeRendering
             var tag_hp = ((SwitchChangeBitModel)a).TagHorizontalPosition;
             var tag_vp = ((SwitchChangeBitModel)a).TagVerticalPosition;
             // Horizontal alignment uses bits 8–9 (0 left, 256 centre, 512 right) and vertical
-            // alignment bits 12–13 (0 top, 4096 bottom, 8192 centre), so both fit in one flag
-            // without overlap. For example, centre and bottom give 256 | 4096 = 4352.
+            // alignment bits 12–13 (0 top, 4096 centre, 8192 bottom), so both fit in one flag
+            // without overlap. For example, centre and bottom give 256 | 8192 = 8448.
             switch (tag_hp.TagHorizontalAlignmentType)
             {
                 case TagHorizontalAlignmentType.Left:
@@ -121,10 +121,10 @@ namespace SwitchChangeRendering
                     txtPrm._flag |= 0u;
                     break;
                 case TagVerticalAlignmentType.Bottom:
-                    txtPrm._flag |= 4096u;
+                    txtPrm._flag |= 8192u;
                     break;
                 case TagVerticalAlignmentType.Center:
-                    txtPrm._flag |= 8192u;
+                    txtPrm._flag |= 4096u;
                     break;
                 default:
                     throw new InvalidOperationException("标签垂直位置异常:"+tag_vp.TagVerticalAlignmentType);

@@ -12,6 +12,7 @@ using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart;
+using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Bit;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
@@ -32,7 +33,7 @@ namespace FenviDor.Tests.Build
     /// <summary>
     /// A word switch's Add and Subtract reloaded and built (045 ManualCaculateOperationData → 008
     /// SwitchOperationBuilder), a function key's clear events built (008 FunctionKeyOperMapper), a switch change's tag
-    /// alignment (TxtPrmExtensions), and the simulator's
+    /// alignment (TxtPrmExtensions, SwitchChangeExtensions), and the simulator's
     /// process host (008 GuiProcessHost) when one device tool exits after the other (the stand-ins exit at once).
     /// </summary>
     [Collection("IDE host")]
@@ -88,9 +89,11 @@ namespace FenviDor.Tests.Build
                 TagHorizontalPosition = new TagHorizontalPositionModel { TagHorizontalAlignmentType = TagHorizontalAlignmentType.Right },
                 TagVerticalPosition = new TagVerticalPositionModel { TagVerticalAlignmentType = TagVerticalAlignmentType.Bottom },
             };
+            var bit = new SwitchChangeBitModel { TagHorizontalPosition = tag.TagHorizontalPosition, TagVerticalPosition = tag.TagVerticalPosition };
 
             // as the word's text params (SwitchChangeBuilder.BuildTextParams) write them: Right 512, Bottom 8192, over the base bit 2
             Assert.Equal(2u | 512u | 8192u, SwitchTextParams.TxtPrmExtensions.BuildTagTextParams(tag)._flag);
+            Assert.Equal(2u | 512u | 8192u, SwitchChangeRendering.SwitchChangeExtensions.BuildTagTextParam(bit)._flag);
         }
 
         [Fact]
