@@ -406,13 +406,12 @@ namespace FenviDor.Components.Parts.PieChartPart
                 SecterWidth = pieChartNormalInfoDto.SecterWidth;
                 IsBorder = pieChartNormalInfoDto.IsBorder;
                 BorderColor = pieChartNormalInfoDto.BorderColor;
-                // An empty or missing colour list leaves both colour lists unassigned here, so
-                // they keep whatever value they had before the fetch instead of becoming new empty
-                // lists.
+                // An empty or missing colour list leaves both colour lists empty, as on a new
+                // chart.
+                ChannelColorList = new List<string>();
+                ChannelColorTempList = new List<string>();
                 if (pieChartNormalInfoDto.ChannelColorList != null && pieChartNormalInfoDto.ChannelColorList.Count > 0)
                 {
-                    ChannelColorList = new List<string>();
-                    ChannelColorTempList = new List<string>();
                     // Both lists start with identical contents, so a reset before any edit changes
                     // nothing.
                     pieChartNormalInfoDto.ChannelColorList.ForEach(item =>
