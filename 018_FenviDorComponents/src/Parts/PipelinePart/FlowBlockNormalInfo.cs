@@ -184,6 +184,8 @@ namespace FenviDor.Components.Parts.PipelinePart
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.TimerPart.TriggerAndBreak.ConditionOne}"));
                 }
             }));
+            AddFlowAreaLengthPropertyRule();
+            AddFlowAreaWidthPropertyRule();
             base.AddBusinessRules();
         }
 
@@ -442,11 +444,6 @@ namespace FenviDor.Components.Parts.PipelinePart
         protected override void OnReferenced(IHmiProject projectContext)
         {
             base.OnReferenced(projectContext);
-            // The flow-area rules are added only here and not in AddBusinessRules, because they
-            // need the parent PipelineInfo. Each call adds another copy of the rules to
-            // BusinessRules, so a repeated reference adds the same rules again.
-            AddFlowAreaLengthPropertyRule();
-            AddFlowAreaWidthPropertyRule();
             // The address rule is re-checked when the block is referenced or unreferenced, since
             // its validity can change with the project context.
             BusinessRules.CheckRules(FlowDirAddressProperty);
