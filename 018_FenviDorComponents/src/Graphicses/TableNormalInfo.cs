@@ -694,8 +694,9 @@ namespace FenviDor.Components.Graphicses
                     return;
                 }
 
+                var oldValue = _preHeight;
                 _preHeight = value;
-                Transaction.AddPropertyChange(t => _preHeight = t, _preHeight, value);
+                Transaction.AddPropertyChange(t => _preHeight = t, oldValue, value);
             }
         }
 
@@ -887,8 +888,9 @@ namespace FenviDor.Components.Graphicses
                     return;
                 }
 
+                var oldValue = _preWidth;
                 _preWidth = value;
-                Transaction.AddPropertyChange(t => _preWidth = t, _preWidth, value);
+                Transaction.AddPropertyChange(t => _preWidth = t, oldValue, value);
             }
         }
         #region ITableNormalModel Members
