@@ -125,7 +125,7 @@ namespace FenviDor.HMI.Controls
 
         public Task Locate(LocatingContext locatingContext, CancellationToken token, System.Action<Error> callback)
         {
-            return Locate(locatingContext, token, callback);
+            return new WatchAddressTableViewModel(_watchAddressTableInfo, false).Locate(locatingContext, token, callback);
         }
     }
 }
