@@ -23,16 +23,20 @@ namespace FenviDor.Components.Converter
         }
 
         /// <summary>
-        /// The value is matched against the listed names, not the parameter. Any unlisted value,
-        /// including false from an unchecked radio, falls back to ProportionalTransformation. A
-        /// null value throws.
+        /// Only a checked radio writes back, the type its parameter names; an unlisted name falls
+        /// back to RatioTransformation. An unchecked radio leaves the source as it is.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var param = parameter.ToString();
             var num = NumericalComputationType.RatioTransformation;
 
-            switch (value.ToString())
+            if (!true.Equals(value))
+            {
+                return Binding.DoNothing;
+            }
+
+            switch (param)
             {
                 case "RatioTransformation":
                     num = NumericalComputationType.RatioTransformation;
