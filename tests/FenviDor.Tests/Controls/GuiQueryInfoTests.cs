@@ -35,6 +35,49 @@ namespace FenviDor.Tests.Controls
         [Fact]
         public void AKeywordQueryTurnedIntoAMultiConditionOneSavesItsExtensionAndParameterAddressesInsteadOfTheKeyword()
         {
+            var query = Load(new GuiQueryDto
+            {
+                UseQuery = true,
+                QueryType = SearchTypeDto.Keyword,
+                TriggerAddress = Word(10),
+                SearchAddress = Word(20),
+                KeywordSearchAddress = Word(30),
+            }, out var data);
+            Assert.Equal(30u, query.KeywordSearchAddress.Raw.MainAddress);
+            Assert.Null(query.SearchExtensionAddress);
+
+            query.QureyType = SearchType.MultiSearchCondition;
+
+            Assert.Null(query.KeywordSearchAddress);
+            var saved = data.SaveTo();
+            Assert.Equal(SearchTypeDto.MultiSearchCondition, saved.QueryType);
+            Assert.Null(saved.KeywordSearchAddress);
+            Assert.NotNull(saved.SearchExtensionAddress);
+            Assert.NotNull(saved.ParameterAddress);
+            Assert.Equal(20u, saved.SearchAddress.Raw.MainAddress);
+        }
+
+        [Fact]
+        public void AQueryTurnedOffTakesAnotherTypeWithoutBreakingItsRules()
+        {
+            var query = Load(new GuiQueryDto
+            {
+                UseQuery = true,
+                QueryType = SearchTypeDto.Keyword,
+                TriggerAddress = Word(10),
+                SearchAddress = Word(20),
+                KeywordSearchAddress = Word(30),
+            }, out _);
+            query.UseQuery = false;
+
+            query.QureyType = SearchType.Recipe;
+
+            Assert.True(query.IsValid, query.BrokenRulesCollection.FirstOrDefault()?.Description);
+        }
+
+        /// <summary>Loads the query settings of <paramref name="dto"/> in a project whose panel has the LW register.</summary>
+        private static GuiQueryInfo Load(GuiQueryDto dto, out GuiQueryData data)
+        {
             var registers = new[] { AddressProject.Register("LW", 255, AddressWidthType.Word) };
             var configuration = Fake.Of<IHmiConfiguration>((name, args) =>
                 name == "get_Registers" ? registers
@@ -65,27 +108,8 @@ namespace FenviDor.Tests.Controls
             // As the configuration start-up task does when a project opens.
             FenviDor.HMIWizard.Configurations.VariableTagManager.Instance.Initial();
 
-            var data = new GuiQueryData(new GuiQueryDto
-            {
-                UseQuery = true,
-                QueryType = SearchTypeDto.Keyword,
-                TriggerAddress = Word(10),
-                SearchAddress = Word(20),
-                KeywordSearchAddress = Word(30),
-            });
-            var query = resolver.Resolve<GuiQueryInfo>().Load(data, events, deviceService, Fake.Of<IAddressLabelService>(null));
-            Assert.Equal(30u, query.KeywordSearchAddress.Raw.MainAddress);
-            Assert.Null(query.SearchExtensionAddress);
-
-            query.QureyType = SearchType.MultiSearchCondition;
-
-            Assert.Null(query.KeywordSearchAddress);
-            var saved = data.SaveTo();
-            Assert.Equal(SearchTypeDto.MultiSearchCondition, saved.QueryType);
-            Assert.Null(saved.KeywordSearchAddress);
-            Assert.NotNull(saved.SearchExtensionAddress);
-            Assert.NotNull(saved.ParameterAddress);
-            Assert.Equal(20u, saved.SearchAddress.Raw.MainAddress);
+            data = new GuiQueryData(dto);
+            return resolver.Resolve<GuiQueryInfo>().Load(data, events, deviceService, Fake.Of<IAddressLabelService>(null));
         }
 
         private static AddressDto Word(uint mainAddress)

@@ -338,6 +338,11 @@ namespace FenviDor.Hmi.Components.Common.GuiQuery
 					target.AddOutValueAndSyncData(context, ParameterAddressProperty, null);
 				}
 
+                // With query off the search address is null and there is no data type to set.
+                if (target.SearchAddress == null)
+                {
+                    return;
+                }
                 //如果类型为配方SQL
                 if (target.QureyType == SearchType.Recipe)
                 {
