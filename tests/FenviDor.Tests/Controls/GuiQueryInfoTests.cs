@@ -75,6 +75,24 @@ namespace FenviDor.Tests.Controls
             Assert.True(query.IsValid, query.BrokenRulesCollection.FirstOrDefault()?.Description);
         }
 
+        [Fact]
+        public void AMultiConditionQueryTurnedOffAndOnAgainGetsItsParameterAddressBack()
+        {
+            var query = Load(new GuiQueryDto
+            {
+                UseQuery = true,
+                QueryType = SearchTypeDto.MultiSearchCondition,
+                TriggerAddress = Word(10),
+                SearchAddress = Word(20),
+                SearchExtensionAddress = Word(40),
+                ParameterAddress = Word(50),
+            }, out _);
+            query.UseQuery = false;
+            query.UseQuery = true;
+            Assert.True(query.IsValid, query.BrokenRulesCollection.FirstOrDefault()?.Description);
+            Assert.NotNull(query.ParameterAddress);
+        }
+
         /// <summary>Loads the query settings of <paramref name="dto"/> in a project whose panel has the LW register.</summary>
         private static GuiQueryInfo Load(GuiQueryDto dto, out GuiQueryData data)
         {

@@ -256,7 +256,7 @@ namespace FenviDor.Hmi.Components.Common.GuiQuery
                         target.AddOutValueAndSyncData(context, ParameterAddressProperty, target._preParameterAddress??
 							target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, Hmi.DataType.Word, true), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalBits, false, true));
 						// 子配方参数地址不能改data-type
-						target.ParameterAddress.IsDataTypeEditable = false;
+						((NewAddressInfo)context.OutputPropertyValues[ParameterAddressProperty]).IsDataTypeEditable = false;
 					}
 				}
 				else
