@@ -343,10 +343,10 @@ namespace FenviDor.Hmi.Address
             // refreshed, because DoRefresh gives it the model.
             MainPart.IsWordAsBitVisibility = IsWordAsBitVisibility;  //设置WordAsBit的窗口值
             Items.Add(MainPart);
-            DoRefresh();
-            // Speeds is fetched after DoRefresh but before RefreshSpeed can run, because
-            // RefreshSpeed reads Speeds[0].
+            // Speeds is fetched before DoRefresh, because defaulting a label there runs
+            // RefreshSpeed, which reads Speeds[0].
             Speeds = SpeedCollection.Fetch();
+            DoRefresh();
             if (IsSpeedVisible)
             {
                 // A visible speed with no value defaults to Normal here. Later refreshes default
