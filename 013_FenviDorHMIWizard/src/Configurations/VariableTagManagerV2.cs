@@ -1326,13 +1326,16 @@ namespace FenviDor.HMIWizard.Configurations
         /// </summary>
         private void GenerateStructTagVariableCache(Guid deviceId, List<VariableTagNode> structVariableTagNodes)
         {
-            if (cacheVariableTagDic.ContainsKey(deviceId))
+            lock (addCacheObj)
             {
-                cacheVariableTagDic.Remove(deviceId);
-            }
-            if (cacheVariableTagComments.ContainsKey(deviceId))
-            {
-                cacheVariableTagComments.Remove(deviceId);
+                if (cacheVariableTagDic.ContainsKey(deviceId))
+                {
+                    cacheVariableTagDic.Remove(deviceId);
+                }
+                if (cacheVariableTagComments.ContainsKey(deviceId))
+                {
+                    cacheVariableTagComments.Remove(deviceId);
+                }
             }
             var variableTagDic = new Dictionary<Guid, List<VariableTagListItemV2>>();
             
@@ -1360,9 +1363,12 @@ namespace FenviDor.HMIWizard.Configurations
                 // Comments are loaded after the tag cache is in place. They are keyed by full
                 // name, which stays stable across rebuilds, unlike ids.
                 var comments = VariableTagV2DAL.GetCommentsByDeviceId(deviceId.ToString());
-                if (!cacheVariableTagComments.ContainsKey(deviceId))
+                lock (addCacheObj)
                 {
-                    cacheVariableTagComments.Add(deviceId, comments);
+                    if (!cacheVariableTagComments.ContainsKey(deviceId))
+                    {
+                        cacheVariableTagComments.Add(deviceId, comments);
+                    }
                 }
             }
         }
