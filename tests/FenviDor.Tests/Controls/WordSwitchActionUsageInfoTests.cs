@@ -1,14 +1,17 @@
 using System;
 using System.Reflection;
+using FenviDor.Components.Common;
 using FenviDor.Components.Parts.SwitchNew;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi;
+using FenviDor.Hmi.Address;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions;
 using FenviDor.Hmi.Project;
+using FenviDor.Models.HMI;
 using Torvoto.Infrastructure;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Services;
@@ -62,6 +65,34 @@ namespace FenviDor.Tests.Controls
             Assert.Equal(SwitchWordFuncType.Add, usage.FuncType);
             Assert.Null(usage.ManualCaculate);
             Assert.Equal(1, Convert.ToInt32(usage.AutoCaculate.ManualCaculate.PluseWith.Constant));
+        }
+
+        [Fact]
+        public void AnOrWithMinusOneLoadsAndShowsItsMaskInHexadecimal()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var usage = new WordSwitchActionUsageDto
+            {
+                FuncType = SwitchWordFuncTypeDto.Logic,
+                LogicCaculate = new LogicCaculateOperationDto
+                {
+                    LogicMode = SwitchLogicModeDto.OR,
+                    LogicData = new VariableDto { VariableType = VariableTypeDto.Constant, Constant = -1 },
+                },
+            };
+            var data = new WordSwitchActionData(new WordSwitchActionDto
+            {
+                Function = SwitchFunctionTypeDto.Word, Usage = usage,
+                Address = new AddressDto { AddressType = AddressTypeDto.Word, Version = 5, DataType = DataTypeDto.Int16 },
+            });
+            var devices = Fake.Of<IDeviceService>((name, args) => name == "GetDeviceCoreInfos" ? new IDeviceCoreInfo[0] : null);
+
+            var action = container.Resolve<IDependencyResolver>().Resolve<WordSwitchActionInfo>()
+                .Load(data, devices, Fake.Of<IAddressLabelService>());
+
+            Assert.EndsWith(" FFFFFFFF", action.Content);
         }
     }
 }

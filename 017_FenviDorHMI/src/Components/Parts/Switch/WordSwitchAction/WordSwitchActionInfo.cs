@@ -321,7 +321,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                         // NOT takes no operand, so nothing follows the address. A constant operand
                         // is shown as uppercase hexadecimal of its unsigned 32-bit value, so -1 is
                         // shown as FFFFFFFF.
-                        content = $@"{caculateMode} {logicMode} {address} {(Usage.LogicCaculate.LogicMode == SwitchLogicMode.NOT ? string.Empty : (Usage.LogicCaculate.LogicData.VariableType == VariableType.Constant ? Convert.ToString(Convert.ToInt64(Convert.ToUInt32(Usage.LogicCaculate.LogicData.Constant)), 16).ToUpper() : GetVariableAbbreviation(Usage.LogicCaculate.LogicData.Variable)))}";
+                        content = $@"{caculateMode} {logicMode} {address} {(Usage.LogicCaculate.LogicMode == SwitchLogicMode.NOT ? string.Empty : (Usage.LogicCaculate.LogicData.VariableType == VariableType.Constant ? Convert.ToString(Convert.ToInt64(Usage.LogicCaculate.LogicData.Constant) & 0xFFFFFFFF, 16).ToUpper() : GetVariableAbbreviation(Usage.LogicCaculate.LogicData.Variable)))}";
                     }
                     break;
             }
