@@ -237,9 +237,9 @@ namespace FenviDor.Hmi.DeviceTag
                     {
                         var searchDataTypes = new List<string>();
                         // Matching uses Contains, a substring test, not a prefix test. Every entry
-                        // holding "Category.DataType." is dropped, and then all members of every
-                        // data type in the category are added back. This rebuilds the category's
-                        // entries with the new member name.
+                        // holding "Category.DataType." is dropped, and then all members of that
+                        // data type are added back. This rebuilds the data type's entries with the
+                        // new member name.
                         foreach (var t in DataTypes.Where(t => t.Contains(category.Name + "." + dataTypeItem.Name + ".")))
                         {
                             searchDataTypes.Add(t);
@@ -251,7 +251,7 @@ namespace FenviDor.Hmi.DeviceTag
                         {
                             DataTypes.Remove(s);
                         }
-                        foreach (var dataType in category.DataTypes)
+                        foreach (var dataType in category.DataTypes.Where(t => t == dataTypeItem))
                         {
                             foreach (var memberInfo in dataType.Members)
                             {
