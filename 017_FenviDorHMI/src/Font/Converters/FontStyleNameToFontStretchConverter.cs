@@ -33,17 +33,17 @@ namespace FenviDor.Hmi.Font.Converters
                 case 25:
                     return FontStretches.UltraCondensed;
                 case 50:
-                    return FontStretches.SemiCondensed;
-                case 75:
                     return FontStretches.ExtraCondensed;
-                case 90:
+                case 75:
                     return FontStretches.Condensed;
+                case 90:
+                    return FontStretches.SemiCondensed;
                 case 110:
-                    return FontStretches.Expanded;
-                case 125:
-                    return FontStretches.ExtraExpanded;
-                case 150:
                     return FontStretches.SemiExpanded;
+                case 125:
+                    return FontStretches.Expanded;
+                case 150:
+                    return FontStretches.ExtraExpanded;
                 case 200:
                     return FontStretches.UltraExpanded;
                 default:
