@@ -635,18 +635,19 @@ namespace FenviDor.Components.Graphicses
                 {
                     case ScaleType.Vertical:
                         scale.ScalePositionType = ScalePositionType.Left;
+                        // The main tick length is saved before the height change handler and
+                        // RefreshMainScaleLength overwrite it, so a later switch back to circle or
+                        // arc can restore it.
+                        scale.PreMainScaleLength = scale.MainScaleLength;
                         // Returning from a circle or arc restores the height saved when the shape
                         // was squared. That height is held in _preHeightForArc.
                         scale.Position.Height = scale._preHeightForArc;
-                        // The main tick length is saved before RefreshMainScaleLength overwrites
-                        // it, so a later switch back to circle or arc can restore it.
-                        scale.PreMainScaleLength = scale.MainScaleLength;
                         scale.RefreshMainScaleLength();
                         break;
                     case ScaleType.Horizontal:
                         scale.ScalePositionType = ScalePositionType.Up;
-                        scale.Position.Height = scale._preHeightForArc;
                         scale.PreMainScaleLength = scale.MainScaleLength;
+                        scale.Position.Height = scale._preHeightForArc;
                         scale.RefreshMainScaleLength();
                         break;
                     case ScaleType.Circle:

@@ -49,5 +49,21 @@ namespace FenviDor.Tests.Components
                 Assert.Equal(list.Type == ScaleType.Vertical ? 0u : list.Type == ScaleType.Horizontal ? 1u : 3u, (flags._flag >> 8) & 3u);
             }
         }
+
+        [Fact]
+        public void ACircleKeepsItsMainTickLengthAfterATurnAsAStraightScale()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var info = ScaleNormalInfo.CreateAsChild();
+            info.ScaleType = ScaleType.Circle;
+            info.MainScaleLength = 12;
+
+            info.ScaleType = ScaleType.Vertical;
+            info.ScaleType = ScaleType.Circle;
+
+            Assert.Equal(12, info.MainScaleLength);
+        }
     }
 }
