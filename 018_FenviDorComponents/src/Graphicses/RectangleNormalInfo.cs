@@ -237,9 +237,9 @@ namespace FenviDor.Components.Graphicses
 				{
 					RectangleType = rectangleNormalInfoDto.RectangleType.FromDto();
 					// A child missing from the DTO is left unset rather than created, so that
-					// property stays null and the null checks in Save skip it. BorderStyle and Fill
-					// are the exception: Init and the rules need both, so they get the Child_Create
-					// default.
+					// property stays null and the null checks in Save skip it. BorderStyle, Fill and
+					// Position are the exception: Init, the rules and the height read in OnFetched
+					// need them, so they get the Child_Create default.
 					if(rectangleNormalInfoDto.BorderStyle != null)
 					   BorderStyle = GraphicsDashStyle.FetchAsChild(rectangleNormalInfoDto.BorderStyle);
 					else
@@ -251,6 +251,8 @@ namespace FenviDor.Components.Graphicses
 					   Radius = GraphicsRadius.FetchAsChild(rectangleNormalInfoDto.Radius);
   					if(rectangleNormalInfoDto.Position != null)
 					   Position = GraphicsPosition.FetchAsChild(rectangleNormalInfoDto.Position);
+					else
+					   Position = GraphicsPosition.CreateAsChild();
   					if(rectangleNormalInfoDto.Rotate != null)
 					   Rotate = GraphicsRotate.FetchAsChild(rectangleNormalInfoDto.Rotate);
   					if(rectangleNormalInfoDto.Fill != null)

@@ -65,5 +65,15 @@ namespace FenviDor.Tests.Components
             Assert.Equal(90, target.Angle.EndAngle);
             Assert.Null(target.BorderStyle);
         }
+
+        [Fact]
+        public void ARectangleWhoseDtoHasNoPositionStillLoads()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            var rectangle = RectangleNormalInfo.FetchAsChild(new RectangleNormalInfoDto());
+
+            Assert.NotNull(rectangle.Position);
+        }
     }
 }
