@@ -268,9 +268,9 @@ namespace FenviDor.Components.Graphicses
               else
               {
                   // Rect.Empty means no diagonal bounds were ever recorded. In that case a switch
-                  // between horizontal and vertical leaves Position unchanged. _lastPostionBound
-                  // is set only when leaving Diagonal.
-                  if (lineNormalInfo._lastPostionBound == Rect.Empty)
+                  // back to Diagonal leaves Position unchanged. _lastPostionBound is set only when
+                  // leaving Diagonal.
+                  if (lineNormalInfo._lastPostionBound == Rect.Empty && lineNormalInfo.LineType == LineType.Any)
                   {
                       return;
                   }

@@ -67,6 +67,25 @@ namespace FenviDor.Tests.Components
         }
 
         [Fact]
+        public void AHorizontalLineLoadedFromItsDtoTurnsUprightWhenMadeVertical()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            var line = LineNormalInfo.FetchAsChild(new LineNormalInfoDto
+            {
+                LineType = LineTypeDto.Horizontal,
+                Position = new GraphicsPositionDto { X = 100, Y = 100, Width = 50, Height = 0, MaxWidth = 1000, MaxHeight = 1000 },
+            });
+
+            line.LineType = FenviDor.Hmi.Components.Graphicses.LineType.Vertical;
+
+            Assert.Equal(50, line.Position.Height);
+            Assert.Equal(0, line.Position.Width);
+            Assert.Equal(125, line.Position.X);
+            Assert.Equal(75, line.Position.Y);
+        }
+
+        [Fact]
         public void ARectangleWhoseDtoHasNoPositionStillLoads()
         {
             var container = DependencyResolverStartup.Start();
