@@ -17,7 +17,8 @@ namespace FenviDor.Tests.Components
     /// <summary>
     /// A switch saved in the older format (version below 7: its actions in SwitchProperty), rebuilt as SwitchInfo and
     /// SwitchModel load it (045 SwitchPropertyDtoToSwitchSettingsDto, then the new model's SwitchSettingsData): its
-    /// word actions carry the operation their kind reads, and a keyboard key its key.
+    /// word actions carry the operation their kind reads, and a keyboard key its key. A loaded word action (018's
+    /// SwitchWordFuncInfo) that steps its address is valid only with a valid step.
     /// </summary>
     [Collection("IDE host")]
     public class OldSwitchFormatTests
@@ -60,6 +61,27 @@ namespace FenviDor.Tests.Components
             Assert.Equal(5, automatic.ExecutionTime);
             Assert.Equal(1.0, System.Convert.ToDouble(automatic.ManualCaculate.PluseWith.Constant));
             Assert.Equal("A", ((FunctionKeySwitchActionData)actions[2]).KeyboardFunc.Key);
+        }
+
+        [Fact]
+        public void ASubtractActionWhoseStepIsAnEmptyAddressIsNotValid()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>(null));
+            var dto = Word(SwitchWordFuncTypeDto.Subtract);
+            dto.ConstantValue = Constant("0");
+            dto.AddSubtract.Enable = true;
+            foreach (var data in new[] { dto.AddSubtract, dto.UpperLimit, dto.LowerLimit, dto.ConstantValue })
+                data.Variable = new AddressInfoDto();
+            dto.ASCIIVariable = new AddressInfoDto();
+            dto.LogicVariable = new AddressInfoDto();
+            var action = SwitchWordFuncInfo.FetchAsChild(dto);
+            Assert.True(action.IsValid);
+
+            action.AddSubtract.Type = FenviDor.Hmi.NumberType.Variable;
+
+            Assert.False(action.IsValid);
         }
 
         [Fact]

@@ -935,14 +935,17 @@ namespace FenviDor.Components.Parts.SwitchPart {
         #endregion Factory Methods
 
         /// <summary>
-        /// AddSubtract counts toward validity only for AddWithLimit, and ConstantValue only for
-        /// ConstantAssignment. For every other function type they are ignored.
+        /// AddSubtract counts toward validity only for add, subtract, increase and decrease, and
+        /// ConstantValue only for ConstantAssignment. For every other function type they are ignored.
         /// </summary>
         public override bool IsValid {
             get {
                 bool isValid = true;
                 switch (this.FuncType) {
                     case Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Add:
+                    case Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Subtract:
+                    case Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Increase:
+                    case Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Decrease:
                         isValid = this.AddSubtract.IsValid;
                         break;
                     case Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Constant:
