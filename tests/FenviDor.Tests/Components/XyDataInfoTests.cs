@@ -13,7 +13,8 @@ namespace FenviDor.Tests.Components
 {
     /// <summary>
     /// The data-point count of an XY chart (018's XyDataInfo): a constant count must be a whole number from 1 to
-    /// 4096; an address count is not checked by that rule.
+    /// 4096; an address count is not checked by that rule. An axis scale (ScaleSettingInfo) loaded without its ends gets a
+    /// new scale's ends.
     /// </summary>
     [Collection("IDE host")]
     public class XyDataInfoTests
@@ -58,6 +59,21 @@ namespace FenviDor.Tests.Components
             data.Constant = "5000";
             var broken = data.BrokenRulesCollection.Single(r => r.Property == nameof(XyDataInfo.Constant));
             Assert.Equal("from 1 to 4096", broken.Description);
+        }
+
+        [Fact]
+        public void AnAxisScaleLoadedWithoutItsEndsTakesAChangeOfItsMarks()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var scale = ScaleSettingInfo.FetchAsChild(new ScaleSettingInfoDto { UseSetting = true, ValueSettingMode = ValueSettingModeDto.Current });
+
+            scale.UseMark = true;
+
+            Assert.Equal(0, scale.CurrentMinimum.Constant);
+            Assert.Equal(100, scale.CurrentMaximum.Constant);
+            Assert.True(scale.IsValid);
         }
 
         private class RangeText : IStringParser

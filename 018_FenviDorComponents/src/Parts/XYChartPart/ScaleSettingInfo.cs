@@ -420,13 +420,19 @@ namespace FenviDor.Components.Parts.XYChartPart {
                 ChannelDataType = scaleSettingInfoDto.ChannelDataType.FromDto();
                 ChannelMinValue = scaleSettingInfoDto.ChannelMinValue;
                 ChannelMinValueType = scaleSettingInfoDto.ChannelMinValueType.FromDto();
-                // The same applies to both ends: a missing child record leaves that end null. The
+                // Unlike Font, a missing end is created with a new scale's default, because the
                 // min/max rules and OnPropertyChanged read both ends without a null check.
                 if (scaleSettingInfoDto.CurrentMinimum != null) {
                     CurrentMinimum = NumberInfo.FetchAsChild(scaleSettingInfoDto.CurrentMinimum);
+                } else {
+                    CurrentMinimum = NumberInfo.CreateAsChild();
+                    CurrentMinimum.Constant = 0;
                 }
                 if (scaleSettingInfoDto.CurrentMaximum != null) {
                     CurrentMaximum = NumberInfo.FetchAsChild(scaleSettingInfoDto.CurrentMaximum);
+                } else {
+                    CurrentMaximum = NumberInfo.CreateAsChild();
+                    CurrentMaximum.Constant = 100;
                 }
 
             }
