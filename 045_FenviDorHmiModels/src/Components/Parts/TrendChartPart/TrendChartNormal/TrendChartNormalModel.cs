@@ -7,6 +7,7 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartNormal;
 using FenviDor.Hmi.Models.Address;
+using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
@@ -298,11 +299,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
                 trendChartNormalInfoDto.BrowserAddress = AddressInfoDto.GetWordAddress();
             }
 
-            // Charts saved before version 6 are treated as history charts, so HistoryFileAddress
-            // is read for them below.
+            // Charts saved before version 6 are treated as history charts, and get the Int32 word
+            // address a new history chart reads its file number from.
             if (trendChartNormalInfoDto.Version < 6)
             {
                 trendChartNormalInfoDto.DisplayType = TrendChartDisplayTypeDto.History;
+                trendChartNormalInfoDto.HistoryFileAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, DataType.Int32, true).SaveTo();
             }
 
             // The rollback point starts at 1, not 0, when rollback did not exist yet.
