@@ -38,6 +38,22 @@ namespace FenviDor.Tests.Components
         }
 
         [Fact]
+        public void AChartSavedBeforeVersion6LoadsAsAHistoryChartWithAHistoryFileAddress()
+        {
+            new AddressProject(Guid.NewGuid(), null);
+            IoC.Resolve<IUnityContainer>().RegisterInstance<IAddressDeviceManager>(new LocalPanel());
+            var dto = new TrendChartNormalInfoDto();
+            TrendChartNormalInfo.CreateAsChild().Save(dto);
+            dto.Version = 5;
+            dto.HistoryFileAddress = null;
+
+            Assert.Equal(AddressType.Word, TrendChartNormalInfo.FetchAsChild(dto).HistoryFileAddress.AddressType);
+            dto.Version = 5;
+            dto.HistoryFileAddress = null;
+            Assert.Equal(AddressType.Word, TrendChartNormalModel.Load(dto).HistoryFileAddress.AddressType);
+        }
+
+        [Fact]
         public void ANewChartOpensOnADirectionItsListOffers()
         {
             new AddressProject(Guid.NewGuid(), null);

@@ -945,6 +945,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
             if (trendChartNormalInfoDto.Version < 6)
             {
                 trendChartNormalInfoDto.DisplayType = TrendChartDisplayTypeDto.History;
+                trendChartNormalInfoDto.HistoryFileAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, Hmi.DataType.Int32, true).SaveTo();
             }
 
             if (trendChartNormalInfoDto.Version < 7)
