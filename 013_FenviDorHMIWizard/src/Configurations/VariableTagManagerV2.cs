@@ -191,9 +191,12 @@ namespace FenviDor.HMIWizard.Configurations
                 foreach (var deviceId in deviceIds)
                 {
                     var tempDeviceId = Guid.Parse(deviceId);
-                    if (!cacheVariableTagDic.ContainsKey(tempDeviceId))
+                    lock (addCacheObj)
                     {
-                        Initial(tempDeviceId);
+                        if (!cacheVariableTagDic.ContainsKey(tempDeviceId))
+                        {
+                            Initial(tempDeviceId);
+                        }
                     }
                 }
             }
@@ -290,16 +293,20 @@ namespace FenviDor.HMIWizard.Configurations
             try
             {
                 // A missing cache entry is rebuilt from storage on demand.
-                if (!cacheVariableTagDic.ContainsKey(deviceId))
+                Dictionary<Guid, List<VariableTagListItemV2>> structVariableTagDic;
+                lock (addCacheObj)
                 {
-                    this.Initial(deviceId);
+                    if (!cacheVariableTagDic.ContainsKey(deviceId))
+                    {
+                        this.Initial(deviceId);
+                    }
+                    cacheVariableTagDic.TryGetValue(deviceId, out structVariableTagDic);
                 }
-                if (deviceId != Guid.Empty && cacheVariableTagDic.ContainsKey(deviceId))
+                if (deviceId != Guid.Empty && structVariableTagDic != null)
                 {
                     using (var monitor = AsynchronousWaitDialog.ShowWaitDialog(StringParser.Parse("${res:Fs.ShowDialog.LoadDataMessage}"), false, false))
                     {
                         monitor.Progress = double.NaN;
-                        var structVariableTagDic = cacheVariableTagDic[deviceId];
                         if (structVariableTagDic.ContainsKey(Guid.Empty))
                         {
                             VariableTagTreeNode rootNo = new VariableTagTreeNode(Guid.Empty.ToString(), RootNodeName, 0, deviceId, addressType);
@@ -322,13 +329,18 @@ namespace FenviDor.HMIWizard.Configurations
             var deviceId = parentNode.DeviceId;
             try
             {
-                if (!cacheVariableTagDic.ContainsKey(deviceId))
+                Dictionary<Guid, List<VariableTagListItemV2>> structVariableTagDic;
+                lock (addCacheObj)
                 {
-                    this.Initial(deviceId);
+                    if (!cacheVariableTagDic.ContainsKey(deviceId))
+                    {
+                        this.Initial(deviceId);
+                    }
+                    cacheVariableTagDic.TryGetValue(deviceId, out structVariableTagDic);
                 }
-                if (cacheVariableTagDic.ContainsKey(deviceId))
+                if (structVariableTagDic != null)
                 {
-                    FillSubVariableNodeList(parentNode, parentNode.AddressType, cacheVariableTagDic[deviceId], deviceId);
+                    FillSubVariableNodeList(parentNode, parentNode.AddressType, structVariableTagDic, deviceId);
                 }
             }
             catch (Exception ex)
@@ -348,11 +360,16 @@ namespace FenviDor.HMIWizard.Configurations
             try
             {
                 var deviceId = selectedNode.DeviceId;
-                if (cacheVariableTagDic.ContainsKey(deviceId))
+                Dictionary<Guid, List<VariableTagListItemV2>> structTagDic;
+                Dictionary<string, string> commentsDic;
+                lock (addCacheObj)
                 {
-                    var commentsDic = cacheVariableTagComments.ContainsKey(deviceId) ? cacheVariableTagComments[deviceId] : null;
+                    cacheVariableTagDic.TryGetValue(deviceId, out structTagDic);
+                    cacheVariableTagComments.TryGetValue(deviceId, out commentsDic);
+                }
+                if (structTagDic != null)
+                {
                     var addressTypeList = GetAddressTypeList(selectedNode.AddressType);
-                    var structTagDic = cacheVariableTagDic[deviceId];
 
                     bool isStringType = false;
                     if (!string.IsNullOrEmpty(selectedNode.DataType))
@@ -459,13 +476,18 @@ namespace FenviDor.HMIWizard.Configurations
             {
 
                 VariableTagItemData tagItemData = null;
+                Dictionary<Guid, List<VariableTagListItemV2>> structTagDic;
+                lock (addCacheObj)
+                {
+                    cacheVariableTagDic.TryGetValue(deviceId, out structTagDic);
+                }
                 if (cacheVariableTagNameDic.ContainsKey(deviceId) && cacheVariableTagNameDic[deviceId].ContainsKey(tagName))
                 {
                     tagItemData = cacheVariableTagNameDic[deviceId][tagName];
                 }
-                else if (cacheVariableTagDic.ContainsKey(deviceId))
+                else if (structTagDic != null)
                 {
-                    foreach (var tagAryAry in cacheVariableTagDic[deviceId].Values)
+                    foreach (var tagAryAry in structTagDic.Values)
                     {
                         VariableTagListItemV2 tagItem = null;
                         // The key is the device id text followed directly by the tag name, with no
@@ -537,10 +559,18 @@ namespace FenviDor.HMIWizard.Configurations
         public List<VariableTagListItem> GetVariableTagListByTagName(string tagName, Guid? deviceId, AddressType? addressType)
         {
             var listItems = new List<VariableTagListItem>();
-            if (deviceId != null && cacheVariableTagDic.ContainsKey(deviceId.Value))
+            Dictionary<Guid, List<VariableTagListItemV2>> structTagDic = null;
+            lock (addCacheObj)
+            {
+                if (deviceId != null)
+                {
+                    cacheVariableTagDic.TryGetValue(deviceId.Value, out structTagDic);
+                }
+            }
+            if (structTagDic != null)
             {
                 var addressTypeList = GetAddressTypeList(addressType);
-                foreach (var item in cacheVariableTagDic[deviceId.Value].Values)
+                foreach (var item in structTagDic.Values)
                 {
                     foreach (var child in item)
                     {
@@ -577,9 +607,9 @@ namespace FenviDor.HMIWizard.Configurations
                     keyword = tagName.Substring(0, tagName.Length - indexStr.Length - 2);
 
                     var addressTypeList = GetAddressTypeList(addressType);
-                    if (deviceId != null && cacheVariableTagDic.ContainsKey(deviceId.Value))
+                    if (structTagDic != null)
                     {
-                        foreach (var item in cacheVariableTagDic[deviceId.Value].Values)
+                        foreach (var item in structTagDic.Values)
                         {
                             foreach (var child in item)
                             {
@@ -628,11 +658,16 @@ namespace FenviDor.HMIWizard.Configurations
             {
                 try
                 {
-                    if (cacheVariableTagDic.ContainsKey(deviceId.Value))
+                    Dictionary<Guid, List<VariableTagListItemV2>> structTagDic;
+                    Dictionary<string, string> commentsDic;
+                    lock (addCacheObj)
                     {
-                        var commentsDic = cacheVariableTagComments.ContainsKey(deviceId.Value) ? cacheVariableTagComments[deviceId.Value] : null;
+                        cacheVariableTagDic.TryGetValue(deviceId.Value, out structTagDic);
+                        cacheVariableTagComments.TryGetValue(deviceId.Value, out commentsDic);
+                    }
+                    if (structTagDic != null)
+                    {
                         var addressTypeList = GetAddressTypeList(addressType);
-                        var structTagDic = cacheVariableTagDic[deviceId.Value];
 
                         for (int i = item.Start; i <= item.End; i++)
                         {
@@ -667,10 +702,15 @@ namespace FenviDor.HMIWizard.Configurations
         public List<VariableTagItemData> GetVariableTagDataByTagPattern(Guid deviceId, string tagPattern)
         {
             List<VariableTagItemData> tagItemDatas = null;
-            if (cacheVariableTagDic.ContainsKey(deviceId))
+            Dictionary<Guid, List<VariableTagListItemV2>> structTagDic;
+            lock (addCacheObj)
+            {
+                cacheVariableTagDic.TryGetValue(deviceId, out structTagDic);
+            }
+            if (structTagDic != null)
             {
                 tagItemDatas = new List<VariableTagItemData>();
-                foreach (var tagAryAry in cacheVariableTagDic[deviceId].Values)
+                foreach (var tagAryAry in structTagDic.Values)
                 {
                     foreach (var tagItem in tagAryAry)
                     {
@@ -929,14 +969,17 @@ namespace FenviDor.HMIWizard.Configurations
                 if (changedList?.Count > 0)
                 {
                     Dictionary<string, string> commentsDic;
-                    if (cacheVariableTagComments.ContainsKey(deviceId))
+                    lock (addCacheObj)
                     {
-                        commentsDic = cacheVariableTagComments[deviceId];
-                    }
-                    else
-                    {
-                        commentsDic = new Dictionary<string, string>();
-                        cacheVariableTagComments.Add(deviceId, commentsDic);
+                        if (cacheVariableTagComments.ContainsKey(deviceId))
+                        {
+                            commentsDic = cacheVariableTagComments[deviceId];
+                        }
+                        else
+                        {
+                            commentsDic = new Dictionary<string, string>();
+                            cacheVariableTagComments.Add(deviceId, commentsDic);
+                        }
                     }
                     var createdComments = new Dictionary<string, string>();
                     var commentsToUpdate = new Dictionary<string, string>();
@@ -1024,16 +1067,19 @@ namespace FenviDor.HMIWizard.Configurations
         /// </summary>
         public void RemoveVariableTagCache(Guid? deviceId = null)
         {
-            if (deviceId != null)
+            lock (addCacheObj)
             {
-                if (cacheVariableTagDic.ContainsKey(deviceId.Value))
+                if (deviceId != null)
                 {
-                    cacheVariableTagDic.Remove(deviceId.Value);
+                    if (cacheVariableTagDic.ContainsKey(deviceId.Value))
+                    {
+                        cacheVariableTagDic.Remove(deviceId.Value);
+                    }
                 }
-            }
-            else
-            {
-                cacheVariableTagDic.Clear();
+                else
+                {
+                    cacheVariableTagDic.Clear();
+                }
             }
             base.RemoveVariableTagCache(deviceId);
         }
@@ -1265,7 +1311,11 @@ namespace FenviDor.HMIWizard.Configurations
             var guid = new Guid(parentNode.TagId);
             if (structVariableTagDic.ContainsKey(guid))
             {
-                var commentsDic = cacheVariableTagComments.ContainsKey(deviceId) ? cacheVariableTagComments[deviceId] : null;
+                Dictionary<string, string> commentsDic;
+                lock (addCacheObj)
+                {
+                    cacheVariableTagComments.TryGetValue(deviceId, out commentsDic);
+                }
                 var addressTypeList = GetAddressTypeList(addressType);
                 foreach (var item in structVariableTagDic[guid])
                 {
@@ -1313,9 +1363,12 @@ namespace FenviDor.HMIWizard.Configurations
 
         public void DeleteVariableTagComments(Guid deviceId)
         {
-            if (cacheVariableTagComments.ContainsKey(deviceId))
+            lock (addCacheObj)
             {
-                cacheVariableTagComments.Remove(deviceId);
+                if (cacheVariableTagComments.ContainsKey(deviceId))
+                {
+                    cacheVariableTagComments.Remove(deviceId);
+                }
             }
         }
 
@@ -2131,13 +2184,16 @@ namespace FenviDor.HMIWizard.Configurations
         {
             try
             {
-                if (cacheVariableTagDic != null)
+                lock (addCacheObj)
                 {
-                    cacheVariableTagDic.Clear();
-                }
-                if (cacheVariableTagComments != null)
-                {
-                    cacheVariableTagComments.Clear();
+                    if (cacheVariableTagDic != null)
+                    {
+                        cacheVariableTagDic.Clear();
+                    }
+                    if (cacheVariableTagComments != null)
+                    {
+                        cacheVariableTagComments.Clear();
+                    }
                 }
                 if (instance != null)
                 {
