@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using FenviDor.DeviceTag;
+using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.Models.DeviceTag;
 using FenviDor.Hmi.Project;
 using FenviDor.HMIWizard.Configurations;
+using FenviDor.Services;
 using Torvoto.Infrastructure;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Unity;
@@ -15,8 +18,10 @@ namespace FenviDor.Tests.TagLib
 {
     /// <summary>
     /// A device port's struct tags as the tag library reads them from the project's tag file (one row per array
-    /// element), and a comment edited on one element saved back to that file.
+    /// element), and a comment edited on one element saved back to that file. The device tag page (017's
+    /// DeviceTagItemViewModel) keeps one type name for each data type member when a member is renamed.
     /// </summary>
+    [Collection("IDE host")]
     public class StructTagDetailsTests : IDisposable
     {
         private const string Header = "Id,Name,DataType,IsArray,Start,End,Index,Maxvalue,Minvalue,StationNo,Comments";
@@ -79,6 +84,30 @@ namespace FenviDor.Tests.TagLib
             Assert.False(StructTagCollection.SaveStructTagDetails(4, new List<DeviceStructTagArrayItemData> { before }));
             Assert.Equal(original, File.ReadAllText(file));
             Assert.False(File.Exists(file + ".bak"));
+        }
+
+        [Fact]
+        public void RenamingAMemberKeepsTheOtherDataTypesOfItsCategoryOnce()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<global::Torvoto.Services.IEventAggregator>(new global::Torvoto.Services.EventAggregator());
+            var resolver = container.Resolve<IDependencyResolver>();
+            var tags = Fake.Of<IDeviceTagLibraryService>((name, args) => name == "IsTagDevice" ? (object)true : name == "GetPreDefinedDataTypesByDeviceId" ? new IDataTypeData[0] : null);
+            var services = new FsServiceContainerProvider(Fake.Of<IServiceProvider>((name, args) => (Type)args[0] == typeof(IDeviceTagLibraryService) ? tags : null));
+            var project = Fake.Of<IHmiProject>((name, args) => name == "get_Services" ? services : null);
+            Func<string, string, DataTypeDataDto> type = (name, member) => new DataTypeDataDto { Name = name, Members = new List<DataTypeMemberDataDto> { new DataTypeMemberDataDto { Name = member, DataType = "INT" } } };
+            var model = resolver.Resolve<DeviceTagInfo>().Load(new DeviceTagData(new DeviceTagDataDto
+            {
+                TagItems = new List<DeviceTagItemDataDto>(),
+                Children = new List<DataTypeCategoryDataDto> { new DataTypeCategoryDataDto { Name = "Motor", DataTypes = new List<DataTypeDataDto> { type("Drive", "Speed"), type("Brake", "Force") } } }
+            }));
+            var page = new DeviceTagItemViewModel(resolver, Fake.Of<global::Torvoto.Services.IStringParser>(), project, Fake.Of<Caliburn.Micro.IWindowManager>(), Fake.Of<global::Torvoto.Services.IEventAggregator>()) { Model = model };
+            ((Caliburn.Micro.IActivate)page).Activate();
+            Assert.Equal(new[] { "Motor.Drive.Speed", "Motor.Brake.Force" }, page.DataTypes);
+
+            model.Children[0].DataTypes[0].Members[0].Name = "Rate";
+
+            Assert.Equal(new[] { "Motor.Brake.Force", "Motor.Drive.Rate" }, page.DataTypes);
         }
 
         private string Write(int port, params string[] rows)
