@@ -10,7 +10,8 @@ namespace FenviDor.Tests.Components
 {
     /// <summary>
     /// An arc component's settings (018's ArcNormalInfo with its border, angle, rotation and position) as a screen
-    /// loads them from its DTO and saves them back.
+    /// loads them from its DTO and saves them back. A line (LineNormalInfo) loaded horizontal turns upright when made
+    /// vertical, and a rectangle (RectangleNormalInfo) loads from a record with no position.
     /// </summary>
     [Collection("IDE host")]
     public class ArcNormalInfoTests

@@ -382,7 +382,7 @@ namespace FenviDor.Components.Parts.XYChartPart {
 
         /// <summary>
         /// Loads an existing scale as a child from a transfer record. DataPortal routes this to
-        /// Child_Fetch rather than Child_Create, so none of the defaults are applied.
+        /// Child_Fetch rather than Child_Create, so only a missing end gets a new scale's default.
         /// </summary>
         public static ScaleSettingInfo FetchAsChild(ScaleSettingInfoDto scaleSettingInfoDto) {
             return DataPortal.FetchChild<ScaleSettingInfo>(scaleSettingInfoDto);
