@@ -28,7 +28,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
         {
             // VisibilityInfo is told about the project first. Afterwards, only the macro rules
             // whose switch is on are rechecked, and the audio rule is rechecked here only while
-            // IsUseKeyboard is set.
+            // PlaySound is set.
             VisibilityInfo.OnReferenced(projectContext);
             if(IsTriggerMacroBefore)
             {
@@ -38,7 +38,7 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
             {
                 BusinessRules.CheckRules(TriggerMacroAfterProperty);
             }
-            if(IsUseKeyboard)
+            if(PlaySound)
             {
                 BusinessRules.CheckRules(AudioToPlayProperty);
             }
