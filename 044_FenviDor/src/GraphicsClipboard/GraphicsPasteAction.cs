@@ -93,6 +93,7 @@ namespace GraphicsClipboard {
                 if (xamlDesignContext == null) {
                     return;
                 }
+                var index = 1;
                 // Paste in ascending ZIndex so the original stacking order is kept and the
                 // top-level element ends up above the others.
                 foreach (var graphic in
@@ -105,12 +106,10 @@ namespace GraphicsClipboard {
 
                     designContainer.Graphicses.Add(graphic);
                     var xamlView = xamlDesignContext.XamlEditAction.Paste(((IGraphicsView)graphic).GetViewXaml().ToString(), designContext.RootItem);
-                    var index = 1;
                     foreach (var view in xamlView.OrderBy(x => x.ZIndex())) {
-                        // Each view of one graphic gets a layer above every layer that existed
-                        // before the paste, in its own z order starting at one higher than that
-                        // maximum. maxZIndex is read once, so the index restarts at 1 for every
-                        // graphic and views of different graphics can share a layer. checked turns
+                        // Each view gets a layer above every layer that existed before the paste,
+                        // in paste order starting at one higher than that maximum. The index runs
+                        // on across graphics, so no two pasted views share a layer. checked turns
                         // an int overflow into an OverflowException instead of a wrapped, negative
                         // layer.
                         rootGraphicRegistry.RegisterRootGraphic(graphic, view, checked(maxZIndex + index));
