@@ -118,14 +118,14 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
                 case OperateLogPart.DateFormat.MDY:
                     // In a custom format, "/" is replaced by the current thread culture's date
                     // separator, not the culture argument's. "-" and "." are inserted as written,
-                    // e.g. "-" gives the pattern "yy-MM-dd".
-                    result = now.ToString(string.Format("yy{0}MM{0}dd", split));
+                    // e.g. "-" gives the pattern "MM-dd-yy".
+                    result = now.ToString(string.Format("MM{0}dd{0}yy", split));
                     break;
                 case OperateLogPart.DateFormat.DMY:
                     result = now.ToString(string.Format("dd{0}MM{0}yy", split));
                     break;
                 case OperateLogPart.DateFormat.YDM:
-                    result = now.ToString(string.Format("MM{0}dd{0}yy", split));
+                    result = now.ToString(string.Format("yy{0}MM{0}dd", split));
                     break;
                 default:
                     throw new InvalidEnumArgumentException();
