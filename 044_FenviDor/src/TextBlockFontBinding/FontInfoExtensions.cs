@@ -50,7 +50,7 @@ namespace TextBlockFontBinding
         /// Both arguments must be non-null; calling it again replaces the earlier bindings, because
         /// SetBinding overwrites a binding on the same property.
         /// </summary>
-        public static void ApplyFontSettings(this TextBlock textBlock, FontInfo fontTextInfo)
+        public static void ApplyFontSettings(this TextBlock textBlock, object fontTextInfo)
         {
             if (textBlock == null)
                 throw new ArgumentNullException("textBlock");
@@ -63,13 +63,13 @@ namespace TextBlockFontBinding
             BindAlignment(textBlock, fontTextInfo);
         }
 
-        private static void BindText(TextBlock textBlock, FontInfo fontTextInfo)
+        private static void BindText(TextBlock textBlock, object fontTextInfo)
         {
             // Text is one-way: the element shows the text but never writes it into the settings.
             textBlock.SetBinding(TextBlock.TextProperty, GetOneWayBinding("Text", fontTextInfo));
         }
 
-        private static void BindTextFormat(TextBlock textBlock, FontInfo fontTextInfo)
+        private static void BindTextFormat(TextBlock textBlock, object fontTextInfo)
         {
             textBlock.SetBinding(TextBlock.FontFamilyProperty, GetBinding(FontNameProprtyPath, fontTextInfo));
             textBlock.SetBinding(TextBlock.FontSizeProperty, GetBinding(FontSizeProprtyPath, fontTextInfo));
@@ -110,7 +110,7 @@ namespace TextBlockFontBinding
             textBlock.SetBinding(ShapeShadow.ShadowYProperty, GetOneWayBinding(ShadowOffsetYProperyPath, fontTextInfo));
         }
 
-        private static void BindAlignment(TextBlock textBlock, FontInfo fontTextInfo)
+        private static void BindAlignment(TextBlock textBlock, object fontTextInfo)
         {
             // These paths have no "Font" prefix, so placement and margin come straight off the
             // source object and are written back to it two-way.
