@@ -495,13 +495,13 @@ namespace FenviDor.HMI
             var businessRule = new Lambda(WindowIdProperty, t =>
                {
                    var info = (PLCControlInfo)t.Target;
-                   if (ProjectContext != null && info.ControlType == PLCControlType.CaptureScreen && info.CaptureWindowIdType == CaptureWindowIdType.SelectedWindow)
+                   if (info.ProjectContext != null && info.ControlType == PLCControlType.CaptureScreen && info.CaptureWindowIdType == CaptureWindowIdType.SelectedWindow)
                    {
                        if (info.WindowId == Guid.Empty)
                        {
                            t.AddErrorResult(PLCControlModelChecker.CaptureWindowCannotBeEmpty);
                        }
-                       else if (!ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.Basic, info.WindowId))
+                       else if (!info.ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.Basic, info.WindowId))
                        {
                            t.AddErrorResult(PLCControlModelChecker.CaptureWindowNotExsit);
                        }
