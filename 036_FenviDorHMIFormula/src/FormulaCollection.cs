@@ -46,9 +46,11 @@ namespace FenviDor.HMI.Formula
                         // difference.
                         if (name != null && !Path.GetFileNameWithoutExtension(item).ToLower().Equals(name.ToLower()))
                         {
-                            // A name that cannot be a file name gives way: the recipe takes the
-                            // file's name and the file is rewritten in place.
-                            if (name.Contains("/") || name.Contains("\\") || !(ICSharpCode.Core.FileUtility.IsValidPath(name)))
+                            // A name that cannot be a file name, or whose file another recipe
+                            // already has, gives way: the recipe takes the file's name and the file
+                            // is rewritten in place.
+                            if (name.Contains("/") || name.Contains("\\") || !(ICSharpCode.Core.FileUtility.IsValidPath(name))
+                                || File.Exists(Path.Combine(Path.GetDirectoryName(item), name + ".cfg")))
                             {
                                 uiInfoDto.NormalInfo.Name = Path.GetFileNameWithoutExtension(item);
                                 DataContractSerializerHelper.SaveDto<FormulaInfoDto>(uiInfoDto, item);
@@ -64,8 +66,7 @@ namespace FenviDor.HMI.Formula
                             }
                         }
 
-                        // After a rename two files can end up as the same path; that file is added
-                        // only once.
+                        // Each file is added only once.
                         if (!this.Any(formula => formula.FileName == fileName))
                         {
                             this.Add(FormulaInfo.FetchAsChild(fileName));

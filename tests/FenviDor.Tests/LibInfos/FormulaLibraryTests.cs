@@ -44,6 +44,25 @@ namespace FenviDor.Tests.LibInfos
             Assert.Equal(new[] { "Mixing.cfg" }, Directory.GetFiles(recipeDir).Select(Path.GetFileName));
         }
 
+        [Fact]
+        public void ARecipeWhoseNameIsAnotherRecipesFileNameKeepsItsOwnFile()
+        {
+            var projectDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            var recipeDir = Directory.CreateDirectory(Path.Combine(projectDir, FormulaLibInfo.RelativeDir)).FullName;
+            for (var i = 0; i < 2; i++)
+            {
+                var recipe = FormulaInfo.CreateAsChild(0);
+                recipe.NormalInfo.Name = "Mixing";
+                recipe.SaveToFile(Path.Combine(recipeDir, "Mixing.cfg"));
+                if (i == 0) File.Move(Path.Combine(recipeDir, "Mixing.cfg"), Path.Combine(recipeDir, "old.cfg"));
+            }
+
+            var library = FormulaLibInfo.Load(projectDir);
+
+            Assert.Equal(2, library.Formulas.Count);
+            Assert.Equal(2, Directory.GetFiles(recipeDir).Length);
+        }
+
         internal class NoProject : IHmiProjectService
         {
             public IHmiProject CurrentProject { get { return null; } }
