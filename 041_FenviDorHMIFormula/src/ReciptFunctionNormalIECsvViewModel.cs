@@ -48,13 +48,11 @@ namespace FenviDor.HMI.Formula
             ExportShow = Visibility.Visible;
             ImportShow = Visibility.Visible;
             GuiImportData = guiExportData;
-            // When the import data is null the flag collapsed here is ExportShow, not ImportShow,
-            // and the later null check likewise collapses ImportShow.
             if (guiExportData == null)
-                ExportShow = Visibility.Collapsed;
+                ImportShow = Visibility.Collapsed;
             _guiExportData = guiImportData;
             if (guiImportData == null)
-                ImportShow = Visibility.Collapsed;
+                ExportShow = Visibility.Collapsed;
         }
 
         /// <summary>
