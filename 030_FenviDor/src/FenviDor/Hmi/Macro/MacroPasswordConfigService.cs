@@ -37,7 +37,7 @@ namespace FenviDor.Hmi.Macro
 
            _isUse = macro == null ? false : macro.IsUse;
 
-           if (macro == null || macro.Version < 1)
+           if (macro != null && macro.Version < 1)
            {
                macro.Password = MacroEncrypt.Decrypt(macro.Password, MacroEncrypt.PublicKey);
                MacroPasswordInfo.SaveDto(macro, MacroType.CommonMacro);
