@@ -123,7 +123,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     newValueTypeId = AttributeDataType.Int;
                     break;
                 case DataType.Word:
-                    newValueTypeId = AttributeDataType.Boolean;
+                    newValueTypeId = AttributeDataType.Int;
                     break;
                 case DataType.DWord:
                     newValueTypeId = AttributeDataType.Int;
