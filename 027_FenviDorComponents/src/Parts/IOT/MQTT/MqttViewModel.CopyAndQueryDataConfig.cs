@@ -141,7 +141,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     newValueTypeId = AttributeDataType.DateTime;
                     break;
                 case DataType.Int32:
-                    newValueTypeId = AttributeDataType.Array;
+                    newValueTypeId = AttributeDataType.Int;
                     break;
                 case DataType.Int64:
                     newValueTypeId = AttributeDataType.String;
