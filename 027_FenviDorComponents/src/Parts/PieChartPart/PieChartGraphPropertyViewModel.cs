@@ -234,11 +234,11 @@ namespace FenviDor.Components.Parts.PieChartPart {
 
         private void Model_PropertyChanged(object sender, PropertyChangedEventArgs e) {
             if (e != null) {
-                // A new library id changes the shown channel text, so the channel box reloads; a
+                // A new library id changes the shown channel or title text, so that box reloads; a
                 // Language change reloads both boxes.
                 if (e.PropertyName == "ChannelTextUsingType" || e.PropertyName == "ChannelTextLibId") {
                     RefreshText(true, false);
-                } else if (e.PropertyName == "TitleTextUsingType") {
+                } else if (e.PropertyName == "TitleTextUsingType" || e.PropertyName == "TitleTextLibId") {
                     RefreshText(false, true);
                 } else if (e.PropertyName == "Language") {
                     RefreshText(true, true);
