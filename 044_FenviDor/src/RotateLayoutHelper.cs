@@ -258,9 +258,9 @@ internal static class RotateLayoutHelper
     corners[minXIndex].X *= scaleX;
     corners[oppositeXIndex].X *= scaleX;
     Vector diagonal = corners[oppositeXIndex] - corners[minXIndex];
-    // Vector.AngleBetween returns degrees while angle was just converted to radians, and the
-    // difference is passed straight to Math.Cos and Math.Sin.
-    double relativeAngle = Vector.AngleBetween(new Vector(1.0, 0.0), diagonal) - angle;
+    // Vector.AngleBetween returns degrees, so it is converted to radians like angle before the
+    // difference is passed to Math.Cos and Math.Sin.
+    double relativeAngle = DegreesToRadians(Vector.AngleBetween(new Vector(1.0, 0.0), diagonal)) - angle;
     double cos = Math.Abs(Math.Cos(relativeAngle));
     double sin = Math.Abs(Math.Sin(relativeAngle));
     double width = diagonal.Length*cos;
@@ -278,7 +278,7 @@ internal static class RotateLayoutHelper
     corners[minYIndex].Y *= scaleY;
     corners[oppositeYIndex].Y *= scaleY;
     diagonal = corners[oppositeYIndex] - corners[minYIndex];
-    relativeAngle = Vector.AngleBetween(new Vector(1.0, 0.0), diagonal) - angle;
+    relativeAngle = DegreesToRadians(Vector.AngleBetween(new Vector(1.0, 0.0), diagonal)) - angle;
     cos = Math.Abs(Math.Cos(relativeAngle));
     sin = Math.Abs(Math.Sin(relativeAngle));
     width = diagonal.Length*cos;

@@ -8,6 +8,7 @@ namespace FenviDor.Tests.Designer
     /// <summary>
     /// The room a rotated item takes on the canvas, as the designer's placement works it out (044's
     /// MatrixRectExtensions.TransformBounds): the upright box around all four turned corners.
+    /// Also the bounds that 044's rotated-bounds helpers give a turned box after a scale.
     /// </summary>
     public class RotatedBoundsTests
     {
@@ -24,6 +25,32 @@ namespace FenviDor.Tests.Designer
             Assert.Equal(0, bounds.Y, 6);
             Assert.Equal(2 * half, bounds.Width, 6);
             Assert.Equal(2 * half, bounds.Height, 6);
+        }
+
+        // The 100x50 box at (10,20), turned by angle about its centre, scaled through one of 044's
+        // rotated-bounds helpers.
+        static Rect ScaleBox(string helper, double angle, double scaleX, double scaleY)
+        {
+            var box = new Rect(10, 20, 100, 50);
+            var centre = new Point(0.5, 0.5);
+            switch (helper)
+            {
+                case "RotationGeometry":
+                    return global::MatrixFactory.RotationGeometry.ScaleRotatedRect(global::MatrixFactory.RotationGeometry.GetRotateMatrix(centre, angle, 100, 50), box, centre, angle, scaleX, scaleY);
+                case "RotationHelper":
+                    return global::MatrixHelpers.RotationHelper.CalculateRotatedBounds(global::MatrixHelpers.RotationHelper.CreateRotationMatrix(centre, angle, 100, 50), box, centre, angle, scaleX, scaleY);
+                case "RotateLayoutHelper":
+                    return global::RotateLayoutHelper.ComputeRotatedBounds(global::RotateLayoutHelper.CreateRotateAroundMatrix(centre, angle, 100, 50), box, centre, angle, scaleX, scaleY);
+                default:
+                    return global::RotationLayout.LayoutHelpers.ComputeRotatedBounds(global::RotationLayout.LayoutHelpers.CreateScaledRotationMatrix(centre, angle, 100, 50), box, centre, angle, scaleX, scaleY);
+            }
+        }
+
+        [Theory]
+        [InlineData("RotateLayoutHelper")]
+        public void AnUnturnedBoxStretchedTwiceAsWideComesBackTwiceAsWide(string helper)
+        {
+            Assert.Equal(200, ScaleBox(helper, 0, 2, 1).Width, 6);
         }
     }
 }
