@@ -264,7 +264,7 @@ namespace RotationLayout
             vertexWillRotate[indexOppositeMinX].X *= scaleX;
 
             var diagonal = vertexWillRotate[indexOppositeMinX] - vertexWillRotate[indexOfMinX];
-            var delta = Vector.AngleBetween(new Vector(1, 0), diagonal) - angle;
+            var delta = DegreeToRadian(Vector.AngleBetween(new Vector(1, 0), diagonal)) - angle;
             var cos = Math.Abs(Math.Cos(delta));
             var sin = Math.Abs(Math.Sin(delta));
             var width = diagonal.Length * cos;
@@ -283,7 +283,7 @@ namespace RotationLayout
             // The width and height are measured again on the scaled min-Y diagonal. These final
             // values set the size of the returned bounds.
             diagonal = vertexWillRotate[indexOppositeMinY] - vertexWillRotate[indexOfMinY];
-            delta = Vector.AngleBetween(new Vector(1, 0), diagonal) - angle;
+            delta = DegreeToRadian(Vector.AngleBetween(new Vector(1, 0), diagonal)) - angle;
             cos = Math.Abs(Math.Cos(delta));
             sin = Math.Abs(Math.Sin(delta));
             width = diagonal.Length * cos;
