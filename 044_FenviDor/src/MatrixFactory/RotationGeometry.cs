@@ -246,7 +246,7 @@ namespace MatrixFactory
             corners[minXIndex].X*=scaleX;
             corners[oppositeXIndex].X*=scaleX;
             Vector edge=corners[oppositeXIndex]-corners[minXIndex];
-            double edgeAngle=Vector.AngleBetween(new Vector(1,0),edge)-angle;
+            double edgeAngle=DegreesToRadians(Vector.AngleBetween(new Vector(1,0),edge))-angle;
             double cos=Math.Abs(Math.Cos(edgeAngle));
             double sin=Math.Abs(Math.Sin(edgeAngle));
             double width=edge.Length*cos;
@@ -260,7 +260,7 @@ namespace MatrixFactory
             corners[minYIndex].Y*=scaleY;
             corners[oppositeYIndex].Y*=scaleY;
             edge=corners[oppositeYIndex]-corners[minYIndex];
-            edgeAngle=Vector.AngleBetween(new Vector(1,0),edge)-angle;
+            edgeAngle=DegreesToRadians(Vector.AngleBetween(new Vector(1,0),edge))-angle;
             cos=Math.Abs(Math.Cos(edgeAngle));
             sin=Math.Abs(Math.Sin(edgeAngle));
             width=edge.Length*cos;

@@ -49,6 +49,7 @@ namespace FenviDor.Tests.Designer
         [Theory]
         [InlineData("RotateLayoutHelper")]
         [InlineData("LayoutHelpers")]
+        [InlineData("RotationGeometry")]
         public void AnUnturnedBoxStretchedTwiceAsWideComesBackTwiceAsWide(string helper)
         {
             Assert.Equal(200, ScaleBox(helper, 0, 2, 1).Width, 6);
