@@ -270,7 +270,7 @@ internal static class RotateLayoutHelper
     Vector widthDirection = new Vector(direction.X*cos + direction.Y*sin,
       direction.Y*cos - direction.X*sin);
     Vector heightDirection = new Vector(direction.X*sin - direction.Y*cos,
-      direction.Y*cos + direction.X*sin);
+      direction.X*cos + direction.Y*sin);
     // The other two corners are rebuilt from the leftmost corner along the two direction vectors,
     // so the four points stay a rectangle before the Y scaling.
     corners[minYIndex] = corners[minXIndex] + widthDirection*width;

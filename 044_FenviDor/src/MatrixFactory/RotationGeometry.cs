@@ -254,7 +254,7 @@ namespace MatrixFactory
             Vector direction=edge;
             direction.Normalize();
             var widthAxis=new Vector(direction.X*cos+direction.Y*sin,direction.Y*cos-direction.X*sin);
-            var heightAxis=new Vector(direction.X*sin-direction.Y*cos,direction.Y*cos+direction.X*sin);
+            var heightAxis=new Vector(direction.X*sin-direction.Y*cos,direction.X*cos+direction.Y*sin);
             corners[minYIndex]=corners[minXIndex]+widthAxis*width;
             corners[oppositeYIndex]=corners[minXIndex]+heightAxis*height;
             corners[minYIndex].Y*=scaleY;

@@ -347,7 +347,7 @@ namespace MatrixHelpers
 			Vector axis0 = axis;
 			axis0.Normalize();
 			var widthAxis = new Vector(axis0.X * cosTheta + axis0.Y * sinTheta, axis0.Y * cosTheta - axis0.X * sinTheta);
-			var heightAxis = new Vector(axis0.X * sinTheta - axis0.Y * cosTheta, axis0.Y * cosTheta + axis0.X * sinTheta);
+			var heightAxis = new Vector(axis0.X * sinTheta - axis0.Y * cosTheta, axis0.X * cosTheta + axis0.Y * sinTheta);
 
 			pt[minY] = pt[minX] + widthAxis * width;
 			pt[oppositeY] = pt[minX] + heightAxis * height;

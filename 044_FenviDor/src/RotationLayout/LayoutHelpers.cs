@@ -273,7 +273,7 @@ namespace RotationLayout
             var direction = diagonal;
             direction.Normalize();
             var widthDirection = new Vector(direction.X * cos + direction.Y * sin, direction.Y * cos - direction.X * sin);
-            var heightDirection = new Vector(direction.X * sin - direction.Y * cos, direction.Y * cos + direction.X * sin);
+            var heightDirection = new Vector(direction.X * sin - direction.Y * cos, direction.X * cos + direction.Y * sin);
 
             vertexWillRotate[indexOfMinY] = vertexWillRotate[indexOfMinX] + widthDirection * width;
             vertexWillRotate[indexOppositeMinY] = vertexWillRotate[indexOfMinX] + heightDirection * height;

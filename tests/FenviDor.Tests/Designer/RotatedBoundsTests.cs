@@ -54,5 +54,20 @@ namespace FenviDor.Tests.Designer
         {
             Assert.Equal(200, ScaleBox(helper, 0, 2, 1).Width, 6);
         }
+
+        [Theory]
+        [InlineData("RotationHelper", 0)]
+        [InlineData("RotationGeometry", 0)]
+        [InlineData("RotateLayoutHelper", 0)]
+        [InlineData("LayoutHelpers", 0)]
+        public void ABoxScaledByOneKeepsItsBounds(string helper, double angle)
+        {
+            var bounds = ScaleBox(helper, angle, 1, 1);
+
+            Assert.Equal(10, bounds.X, 6);
+            Assert.Equal(20, bounds.Y, 6);
+            Assert.Equal(100, bounds.Width, 6);
+            Assert.Equal(50, bounds.Height, 6);
+        }
     }
 }
