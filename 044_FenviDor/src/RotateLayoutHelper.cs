@@ -285,18 +285,18 @@ internal static class RotateLayoutHelper
     height = diagonal.Length*sin;
     Point anchor = default(Point);
     // Picks the unit-square corner matching the topmost point; for index 0 it stays at (0, 0). For
-    // example, index 2 gives (0, 1).
+    // example, index 2 gives (1, 1).
     if (minYIndex == 1)
     {
       anchor = new Point(1.0, 0.0);
     }
     else if (minYIndex == 2)
     {
-      anchor = new Point(0.0, 1.0);
+      anchor = new Point(1.0, 1.0);
     }
     else if (minYIndex == 3)
     {
-      anchor = new Point(1.0, 1.0);
+      anchor = new Point(0.0, 1.0);
     }
     // The topmost rebuilt corner becomes the anchor, so the new rect is placed so that this corner
     // lands where it is now.

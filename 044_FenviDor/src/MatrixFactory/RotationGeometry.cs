@@ -275,11 +275,11 @@ namespace MatrixFactory
             }
             else if(minYIndex==2)
             {
-                anchor=new Point(0,1);
+                anchor=new Point(1,1);
             }
             else if(minYIndex==3)
             {
-                anchor=new Point(1,1);
+                anchor=new Point(0,1);
             }
             return ArrangeRect(matrix,bounds,relativeOrigin,new Size(width,height),anchor,corners[minYIndex]);
         }

@@ -370,11 +370,11 @@ namespace MatrixHelpers
 					break;
 
 				case 2:
-					scaleCenter = new Point(0, 1);
+					scaleCenter = new Point(1, 1);
 					break;
 
 				case 3:
-					scaleCenter = new Point(1, 1);
+					scaleCenter = new Point(0, 1);
 					break;
 
 				default:

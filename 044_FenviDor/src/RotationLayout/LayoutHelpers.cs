@@ -298,10 +298,10 @@ namespace RotationLayout
                     newHotPoint = new Point(1, 0);
                     break;
                 case 2:
-                    newHotPoint = new Point(0, 1);
+                    newHotPoint = new Point(1, 1);
                     break;
                 case 3:
-                    newHotPoint = new Point(1, 1);
+                    newHotPoint = new Point(0, 1);
                     break;
                 default:
                     newHotPoint = new Point();

@@ -60,6 +60,10 @@ namespace FenviDor.Tests.Designer
         [InlineData("RotationGeometry", 0)]
         [InlineData("RotateLayoutHelper", 0)]
         [InlineData("LayoutHelpers", 0)]
+        [InlineData("RotationHelper", 160)]
+        [InlineData("RotationGeometry", 160)]
+        [InlineData("RotateLayoutHelper", 160)]
+        [InlineData("LayoutHelpers", 160)]
         public void ABoxScaledByOneKeepsItsBounds(string helper, double angle)
         {
             var bounds = ScaleBox(helper, angle, 1, 1);
