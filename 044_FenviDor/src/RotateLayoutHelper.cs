@@ -263,6 +263,14 @@ internal static class RotateLayoutHelper
     double relativeAngle = DegreesToRadians(Vector.AngleBetween(new Vector(1.0, 0.0), diagonal)) - angle;
     double cos = Math.Abs(Math.Cos(relativeAngle));
     double sin = Math.Abs(Math.Sin(relativeAngle));
+    // The min-Y corner is rebuilt along widthDirection. Where it shares a height edge (1-2 or 3-0)
+    // with the min-X corner, that edge is the height, so the two factors trade places.
+    if ((minXIndex + minYIndex)%4 == 3)
+    {
+      double swap = cos;
+      cos = sin;
+      sin = swap;
+    }
     double width = diagonal.Length*cos;
     double height = diagonal.Length*sin;
     Vector direction = diagonal;

@@ -249,6 +249,12 @@ namespace MatrixFactory
             double edgeAngle=DegreesToRadians(Vector.AngleBetween(new Vector(1,0),edge))-angle;
             double cos=Math.Abs(Math.Cos(edgeAngle));
             double sin=Math.Abs(Math.Sin(edgeAngle));
+            // The min-Y corner is rebuilt along the first axis. Where it shares a height edge (1-2 or
+            // 3-0) with the min-X corner, that edge is the height, so the two factors trade places.
+            if((minXIndex+minYIndex)%4==3)
+            {
+                double swap=cos;cos=sin;sin=swap;
+            }
             double width=edge.Length*cos;
             double height=edge.Length*sin;
             Vector direction=edge;

@@ -341,6 +341,11 @@ namespace MatrixHelpers
 			double skew = GetRadians(Vector.AngleBetween(new Vector(1, 0), axis)) - radian;
 			double cosTheta = Math.Abs(Math.Cos(skew));
 			double sinTheta = Math.Abs(Math.Sin(skew));
+			// The min-Y corner is rebuilt along widthAxis. Where it shares a height edge (1-2 or 3-0)
+			// with the min-X corner, that edge is the height, so the two factors trade places.
+			if ((minX + minY) % 4 == 3) {
+				double swap = cosTheta; cosTheta = sinTheta; sinTheta = swap;
+			}
 			double width = axis.Length * cosTheta;
 			double height = axis.Length * sinTheta;
 

@@ -267,6 +267,14 @@ namespace RotationLayout
             var delta = DegreeToRadian(Vector.AngleBetween(new Vector(1, 0), diagonal)) - angle;
             var cos = Math.Abs(Math.Cos(delta));
             var sin = Math.Abs(Math.Sin(delta));
+            // The min-Y corner is rebuilt along widthDirection. Where it shares a height edge (1-2 or
+            // 3-0) with the min-X corner, that edge is the height, so the two factors trade places.
+            if ((indexOfMinX + indexOfMinY) % 4 == 3)
+            {
+                var swap = cos;
+                cos = sin;
+                sin = swap;
+            }
             var width = diagonal.Length * cos;
             var height = diagonal.Length * sin;
 

@@ -64,6 +64,10 @@ namespace FenviDor.Tests.Designer
         [InlineData("RotationGeometry", 160)]
         [InlineData("RotateLayoutHelper", 160)]
         [InlineData("LayoutHelpers", 160)]
+        [InlineData("RotationHelper", 30)]
+        [InlineData("RotationGeometry", 30)]
+        [InlineData("RotateLayoutHelper", 30)]
+        [InlineData("LayoutHelpers", 30)]
         public void ABoxScaledByOneKeepsItsBounds(string helper, double angle)
         {
             var bounds = ScaleBox(helper, angle, 1, 1);
