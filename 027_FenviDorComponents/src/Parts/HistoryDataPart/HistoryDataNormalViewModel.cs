@@ -614,9 +614,9 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                     // full list is (page - 1) * 20 + SelectedIndex. For example, page 2 with
                     // selection 3 gives row 23.
                     int index = (CurrentPageIndex - 1) * ItemCountInPage + SelectedIndex;
-                    // This only clamps when index is strictly greater than Count. An index equal
-                    // to Count still indexes past the end.
-                    if (index > Model.HistoryDataTableCollection.Count)
+                    // An index at or past Count, as a row kept from another page gives, is
+                    // clamped to the last row.
+                    if (index >= Model.HistoryDataTableCollection.Count)
                     {
                         index = Model.HistoryDataTableCollection.Count -1;
                         HistoryDataItemColum = Model.HistoryDataTableCollection[index].ColumnWidth;
@@ -714,7 +714,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 if (SelectedIndex >= 0)
                 {
                     int index = (CurrentPageIndex - 1) * ItemCountInPage + SelectedIndex;
-                    if (index > Model.HistoryDataTableCollection.Count)
+                    if (index >= Model.HistoryDataTableCollection.Count)
                     {
                         index = Model.HistoryDataTableCollection.Count - 1;
                         Model.HistoryDataTableCollection[index].ColumnWidth = HistoryDataItemColum;
