@@ -876,7 +876,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
         /// </summary>
         public void Up()
         {
-            if (SelectedIndex > 0)
+            if (SelectedIndex > 0 && SelectedIndex < HistoryDataTableCollectionData.Count)
             {
                 var realSelectIndex = SelectedIndex;
                 realSelectIndex = (CurrentPageIndex - 1) * ItemCountInPage + SelectedIndex;
