@@ -66,11 +66,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
             IWindowManager windowManager = Caliburn.Micro.IoC.Get<IWindowManager>();
             var dataConfig = DataConfigureSelectedItem;
+            // With no connection selected the list shows every connection's entries, so the
+            // entry's own connection is used.
+            var connection = ConnectionConfigNormal ?? Model.ConfigureConnection.First(x => x.Id == dataConfig.ConnId);
 
             #region 获取组合内容类型
             // Combination content types are loaded per connection, not per data entry. The
             // collection is rebuilt on every edit, so types added elsewhere show up in the dialog.
-            var dtbl = IotMqttDAL.GetBinationType(ConnectionConfigNormal.Id);
+            var dtbl = IotMqttDAL.GetBinationType(connection.Id);
             dataConfig.CombinationTypeDatas = new ObservableCollection<CombinationTypeInfo>();
             foreach (DataRow item in dtbl.Rows)
             {
@@ -481,28 +484,28 @@ namespace FenviDor.Components.Parts.IOT.MQTT
             // When the connection's topic variable type is Constant, an empty constant topic is
             // filled with the device ID. Both publish and subscribe data are read here whatever
             // the entry's function is, so both objects must be non-null at this point.
-            if (ConnectionConfigNormal.ConnectionConfigNormal.VariableType == VariableType.Constant)
+            if (connection.ConnectionConfigNormal.VariableType == VariableType.Constant)
             {
                 // 发布主题
                 if (dataConfig.ConfigPublishInfoData.VariableType == VariableType.Constant && string.IsNullOrEmpty(dataConfig.ConfigPublishInfoData.Topic))
                 {
                     // For example, DeviceID "dev01" with an empty topic gives the topic "dev01". A
                     // topic that is already set is never overwritten.
-                    dataConfig.ConfigPublishInfoData.Topic = ConnectionConfigNormal.ConnectionConfigNormal.DeviceID;
+                    dataConfig.ConfigPublishInfoData.Topic = connection.ConnectionConfigNormal.DeviceID;
                 }
 
                 // 订阅主题
                 if (dataConfig.ConfigSubscribeData.VariableType == VariableType.Constant && string.IsNullOrEmpty(dataConfig.ConfigSubscribeData.Topic))
                 {
                     // 如果是常量,直接赋值
-                    dataConfig.ConfigSubscribeData.Topic = ConnectionConfigNormal.ConnectionConfigNormal.DeviceID;
+                    dataConfig.ConfigSubscribeData.Topic = connection.ConnectionConfigNormal.DeviceID;
                 }
             }
             #endregion
 
             // The dialog works on dataConfig directly. The offline cache switch comes from the
             // connection, so cache fields are shown according to it.
-            DataConfigureViewModel dataConfigureViewModel = new DataConfigureViewModel(dataConfig, ConnectionConfigNormal.ConnectionConfigNormal.IsEnableOfflineCache);
+            DataConfigureViewModel dataConfigureViewModel = new DataConfigureViewModel(dataConfig, connection.ConnectionConfigNormal.IsEnableOfflineCache);
             // ShowDialog blocks until the dialog closes. Everything after this reloads the list
             // whether the user saved or cancelled.
             windowManager.ShowDialog(dataConfigureViewModel, null, WindowManagerSettings.DefaultShowDialogSettings);

@@ -78,9 +78,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT
             var windowManager = Caliburn.Micro.IoC.Get<IWindowManager>();
             // 绑定组合参数数据源
             var dataInfo = this.DataConfigureSelectedItem;
+            // With no connection selected the list shows every connection's entries, so the
+            // entry's own connection is used.
+            var connection = ConnectionConfigNormal ?? Model.ConfigureConnection.First(x => x.Id == dataInfo.ConnId);
             // Combination types are reread for this connection on every edit and replace the
             // previous collection rather than adding to it.
-            DataTable combinationDts = IotMqttDAL.GetBinationType(ConnectionConfigNormal.Id);
+            DataTable combinationDts = IotMqttDAL.GetBinationType(connection.Id);
             // 组合数据
             dataInfo.CombinationTypeDatas = new ObservableCollection<DataConfig.CombinationTypeInfo>();
             foreach (DataRow combination in combinationDts.Rows)
@@ -469,20 +472,20 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
             // When the connection uses a constant variable type, an empty constant topic defaults
             // to the connection's DeviceID. A topic already set is never overwritten.
-            if (this.ConnectionConfigNormal.ConnectionConfigNormal.VariableType == VariableType.Constant)
+            if (connection.ConnectionConfigNormal.VariableType == VariableType.Constant)
             {
                 if (dataInfo.ConfigPublishInfoData.VariableType == VariableType.Constant && string.IsNullOrEmpty(dataInfo.ConfigPublishInfoData.Topic))
                 {
-                    dataInfo.ConfigPublishInfoData.Topic = this.ConnectionConfigNormal.ConnectionConfigNormal.DeviceID;
+                    dataInfo.ConfigPublishInfoData.Topic = connection.ConnectionConfigNormal.DeviceID;
                 }
                 if (dataInfo.ConfigSubscribeData.VariableType == VariableType.Constant && string.IsNullOrEmpty(dataInfo.ConfigSubscribeData.Topic))
                 {
-                    dataInfo.ConfigSubscribeData.Topic = this.ConnectionConfigNormal.ConnectionConfigNormal.DeviceID;
+                    dataInfo.ConfigSubscribeData.Topic = connection.ConnectionConfigNormal.DeviceID;
                 }
             }
 
             // The offline cache flag is passed from the connection so the dialog can reflect it.
-            var dataConfigViewModel = new DataConfigureViewModel(dataInfo, ConnectionConfigNormal.ConnectionConfigNormal.IsEnableOfflineCache);
+            var dataConfigViewModel = new DataConfigureViewModel(dataInfo, connection.ConnectionConfigNormal.IsEnableOfflineCache);
             // ShowDialog blocks until the dialog closes, so everything after it runs on the edited
             // data.
             windowManager.ShowDialog(dataConfigViewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
