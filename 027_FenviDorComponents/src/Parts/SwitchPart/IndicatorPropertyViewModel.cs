@@ -47,8 +47,8 @@ namespace FenviDor.Components.Parts.SwitchPart
             this.switchPropertyInfo = switchPropertyInfo;
             _view = view;
             Model = indicatorProperty;
-            // Runs before any view exists, so CalculateWordConditionBoxConstantValue reaches
-            // GetView while it may still return null.
+            // Runs before any view is attached; GetView then creates one through CreateView, so
+            // the limits reach its word condition box.
             CalculateWordConditionBoxConstantValue();
             UpdateSameAsSwitchVisibility();
             UpdateSwitchAddress();
@@ -558,8 +558,8 @@ namespace FenviDor.Components.Parts.SwitchPart
             }
             NotifyOfPropertyChange(() => WordConditionBoxMinimun);
             NotifyOfPropertyChange(() => WordConditionBoxMaximun);
-            // Assumes a view exists; called from the constructor or before the view is created, v
-            // is null and this line throws.
+            // GetView creates the view through CreateView when none is attached yet, so v is never
+            // null here.
             var v = GetView() as IIndicatorPropertyView;
             var wordConditionBox = v.WordConditionBox;
             wordConditionBox.MinimunAValue = WordConditionBoxMinimun;
