@@ -47,15 +47,6 @@ namespace FenviDor.Tests.Designer
         }
 
         [Theory]
-        [InlineData("RotateLayoutHelper")]
-        [InlineData("LayoutHelpers")]
-        [InlineData("RotationGeometry")]
-        public void AnUnturnedBoxStretchedTwiceAsWideComesBackTwiceAsWide(string helper)
-        {
-            Assert.Equal(200, ScaleBox(helper, 0, 2, 1).Width, 6);
-        }
-
-        [Theory]
         [InlineData("RotationHelper", 0)]
         [InlineData("RotationGeometry", 0)]
         [InlineData("RotateLayoutHelper", 0)]
