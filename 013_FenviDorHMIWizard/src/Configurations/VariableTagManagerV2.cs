@@ -293,15 +293,7 @@ namespace FenviDor.HMIWizard.Configurations
             try
             {
                 // A missing cache entry is rebuilt from storage on demand.
-                Dictionary<Guid, List<VariableTagListItemV2>> structVariableTagDic;
-                lock (addCacheObj)
-                {
-                    if (!cacheVariableTagDic.ContainsKey(deviceId))
-                    {
-                        this.Initial(deviceId);
-                    }
-                    cacheVariableTagDic.TryGetValue(deviceId, out structVariableTagDic);
-                }
+                var structVariableTagDic = GetCachedTags(deviceId, true);
                 if (deviceId != Guid.Empty && structVariableTagDic != null)
                 {
                     using (var monitor = AsynchronousWaitDialog.ShowWaitDialog(StringParser.Parse("${res:Fs.ShowDialog.LoadDataMessage}"), false, false))
@@ -329,15 +321,7 @@ namespace FenviDor.HMIWizard.Configurations
             var deviceId = parentNode.DeviceId;
             try
             {
-                Dictionary<Guid, List<VariableTagListItemV2>> structVariableTagDic;
-                lock (addCacheObj)
-                {
-                    if (!cacheVariableTagDic.ContainsKey(deviceId))
-                    {
-                        this.Initial(deviceId);
-                    }
-                    cacheVariableTagDic.TryGetValue(deviceId, out structVariableTagDic);
-                }
+                var structVariableTagDic = GetCachedTags(deviceId, true);
                 if (structVariableTagDic != null)
                 {
                     FillSubVariableNodeList(parentNode, parentNode.AddressType, structVariableTagDic, deviceId);
@@ -360,13 +344,8 @@ namespace FenviDor.HMIWizard.Configurations
             try
             {
                 var deviceId = selectedNode.DeviceId;
-                Dictionary<Guid, List<VariableTagListItemV2>> structTagDic;
-                Dictionary<string, string> commentsDic;
-                lock (addCacheObj)
-                {
-                    cacheVariableTagDic.TryGetValue(deviceId, out structTagDic);
-                    cacheVariableTagComments.TryGetValue(deviceId, out commentsDic);
-                }
+                var structTagDic = GetCachedTags(deviceId);
+                var commentsDic = GetCachedComments(deviceId);
                 if (structTagDic != null)
                 {
                     var addressTypeList = GetAddressTypeList(selectedNode.AddressType);
@@ -476,11 +455,7 @@ namespace FenviDor.HMIWizard.Configurations
             {
 
                 VariableTagItemData tagItemData = null;
-                Dictionary<Guid, List<VariableTagListItemV2>> structTagDic;
-                lock (addCacheObj)
-                {
-                    cacheVariableTagDic.TryGetValue(deviceId, out structTagDic);
-                }
+                var structTagDic = GetCachedTags(deviceId);
                 if (cacheVariableTagNameDic.ContainsKey(deviceId) && cacheVariableTagNameDic[deviceId].ContainsKey(tagName))
                 {
                     tagItemData = cacheVariableTagNameDic[deviceId][tagName];
@@ -559,14 +534,7 @@ namespace FenviDor.HMIWizard.Configurations
         public List<VariableTagListItem> GetVariableTagListByTagName(string tagName, Guid? deviceId, AddressType? addressType)
         {
             var listItems = new List<VariableTagListItem>();
-            Dictionary<Guid, List<VariableTagListItemV2>> structTagDic = null;
-            lock (addCacheObj)
-            {
-                if (deviceId != null)
-                {
-                    cacheVariableTagDic.TryGetValue(deviceId.Value, out structTagDic);
-                }
-            }
+            var structTagDic = deviceId != null ? GetCachedTags(deviceId.Value) : null;
             if (structTagDic != null)
             {
                 var addressTypeList = GetAddressTypeList(addressType);
@@ -658,13 +626,8 @@ namespace FenviDor.HMIWizard.Configurations
             {
                 try
                 {
-                    Dictionary<Guid, List<VariableTagListItemV2>> structTagDic;
-                    Dictionary<string, string> commentsDic;
-                    lock (addCacheObj)
-                    {
-                        cacheVariableTagDic.TryGetValue(deviceId.Value, out structTagDic);
-                        cacheVariableTagComments.TryGetValue(deviceId.Value, out commentsDic);
-                    }
+                    var structTagDic = GetCachedTags(deviceId.Value);
+                    var commentsDic = GetCachedComments(deviceId.Value);
                     if (structTagDic != null)
                     {
                         var addressTypeList = GetAddressTypeList(addressType);
@@ -702,11 +665,7 @@ namespace FenviDor.HMIWizard.Configurations
         public List<VariableTagItemData> GetVariableTagDataByTagPattern(Guid deviceId, string tagPattern)
         {
             List<VariableTagItemData> tagItemDatas = null;
-            Dictionary<Guid, List<VariableTagListItemV2>> structTagDic;
-            lock (addCacheObj)
-            {
-                cacheVariableTagDic.TryGetValue(deviceId, out structTagDic);
-            }
+            var structTagDic = GetCachedTags(deviceId);
             if (structTagDic != null)
             {
                 tagItemDatas = new List<VariableTagItemData>();
@@ -1311,11 +1270,7 @@ namespace FenviDor.HMIWizard.Configurations
             var guid = new Guid(parentNode.TagId);
             if (structVariableTagDic.ContainsKey(guid))
             {
-                Dictionary<string, string> commentsDic;
-                lock (addCacheObj)
-                {
-                    cacheVariableTagComments.TryGetValue(deviceId, out commentsDic);
-                }
+                var commentsDic = GetCachedComments(deviceId);
                 var addressTypeList = GetAddressTypeList(addressType);
                 foreach (var item in structVariableTagDic[guid])
                 {
@@ -1358,6 +1313,37 @@ namespace FenviDor.HMIWizard.Configurations
                         FenviDor.Services.Fs.LoggingService.Error(ex.Message, ex);
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// The device's cached tags, or null, read under the cache lock; with initial, a missing
+        /// entry is rebuilt from storage first.
+        /// </summary>
+        private Dictionary<Guid, List<VariableTagListItemV2>> GetCachedTags(Guid deviceId, bool initial = false)
+        {
+            lock (addCacheObj)
+            {
+                if (initial && !cacheVariableTagDic.ContainsKey(deviceId))
+                {
+                    this.Initial(deviceId);
+                }
+                Dictionary<Guid, List<VariableTagListItemV2>> structTagDic;
+                cacheVariableTagDic.TryGetValue(deviceId, out structTagDic);
+                return structTagDic;
+            }
+        }
+
+        /// <summary>
+        /// The device's cached comments, or null, read under the cache lock.
+        /// </summary>
+        private Dictionary<string, string> GetCachedComments(Guid deviceId)
+        {
+            lock (addCacheObj)
+            {
+                Dictionary<string, string> commentsDic;
+                cacheVariableTagComments.TryGetValue(deviceId, out commentsDic);
+                return commentsDic;
             }
         }
 
