@@ -27,22 +27,22 @@ namespace FenviDor.Tests.Designer
             Assert.Equal(2 * half, bounds.Height, 6);
         }
 
-        // The 100x50 box at (10,20), turned by angle about its centre, scaled through one of 044's
+        // The 100x50 box at (10,20), turned by angle about its centre, scaled by one through one of 044's
         // rotated-bounds helpers.
-        static Rect ScaleBox(string helper, double angle, double scaleX, double scaleY)
+        static Rect ScaleBox(string helper, double angle)
         {
             var box = new Rect(10, 20, 100, 50);
             var centre = new Point(0.5, 0.5);
             switch (helper)
             {
                 case "RotationGeometry":
-                    return global::MatrixFactory.RotationGeometry.ScaleRotatedRect(global::MatrixFactory.RotationGeometry.GetRotateMatrix(centre, angle, 100, 50), box, centre, angle, scaleX, scaleY);
+                    return global::MatrixFactory.RotationGeometry.ScaleRotatedRect(global::MatrixFactory.RotationGeometry.GetRotateMatrix(centre, angle, 100, 50), box, centre, angle, 1, 1);
                 case "RotationHelper":
-                    return global::MatrixHelpers.RotationHelper.CalculateRotatedBounds(global::MatrixHelpers.RotationHelper.CreateRotationMatrix(centre, angle, 100, 50), box, centre, angle, scaleX, scaleY);
+                    return global::MatrixHelpers.RotationHelper.CalculateRotatedBounds(global::MatrixHelpers.RotationHelper.CreateRotationMatrix(centre, angle, 100, 50), box, centre, angle, 1, 1);
                 case "RotateLayoutHelper":
-                    return global::RotateLayoutHelper.ComputeRotatedBounds(global::RotateLayoutHelper.CreateRotateAroundMatrix(centre, angle, 100, 50), box, centre, angle, scaleX, scaleY);
+                    return global::RotateLayoutHelper.ComputeRotatedBounds(global::RotateLayoutHelper.CreateRotateAroundMatrix(centre, angle, 100, 50), box, centre, angle, 1, 1);
                 default:
-                    return global::RotationLayout.LayoutHelpers.ComputeRotatedBounds(global::RotationLayout.LayoutHelpers.CreateScaledRotationMatrix(centre, angle, 100, 50), box, centre, angle, scaleX, scaleY);
+                    return global::RotationLayout.LayoutHelpers.ComputeRotatedBounds(global::RotationLayout.LayoutHelpers.CreateScaledRotationMatrix(centre, angle, 100, 50), box, centre, angle, 1, 1);
             }
         }
 
@@ -61,7 +61,7 @@ namespace FenviDor.Tests.Designer
         [InlineData("LayoutHelpers", 30)]
         public void ABoxScaledByOneKeepsItsBounds(string helper, double angle)
         {
-            var bounds = ScaleBox(helper, angle, 1, 1);
+            var bounds = ScaleBox(helper, angle);
 
             Assert.Equal(10, bounds.X, 6);
             Assert.Equal(20, bounds.Y, 6);
